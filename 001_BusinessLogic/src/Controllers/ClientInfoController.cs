@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Web.Http;
+using System.Web.Http.Cors;
+using Newtonsoft.Json;
+using System.IO;
+using System.Net.Http.Headers;
+
+namespace BusinessLogic.Controllers
+{
+    [EnableCors(origins: "*", headers: "*", methods: "*")]
+    [AllowAnonymous]
+    public class ClientInfoController : ApiController
+    {
+        public HttpResponseMessage Get()
+        {
+            var clientID = Request.Headers.GetValues("ClientId").FirstOrDefault();
+            var url = "CustCode\\" + clientID + ".txt";
+
+            if (File.Exists(@url))
+            {
+                var content = File.ReadAllText(@url);
+                var details = JsonConvert.DeserializeObject<List<FirmFile>>(content);
+                string xx = JsonConvert.SerializeObject(Request.Headers.ToString());
+                File.WriteAllText("FirmInfo.txt", xx);
+                return Request.CreateResponse(HttpStatusCode.OK,
+                    details.Select(abc => new { value = abc.BusinessName, key = (abc.DbKey) }));
+            }
+            else
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound, new {message ="Invalid ClientId" });
+            }
+        }
+    }
+    public class FirmFile
+    {
+        public string BusinessName { get; set; }
+        public string DbKey { get; set; }
+        public string Url { get; set; }
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Web.Http;
+using System.Web.Http.Description;
+using BusinessLogic.Models;
+using Dapper;
+using Newtonsoft.Json;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web.Http.Cors;
+
+namespace BusinessLogic.Controllers
+{
+    [EnableCors("*", "*", "*")]
+    public class ClubController : ApiController
+    {
+        public HttpResponseMessage GetClubs(string select = "Id,Name,Alias,FormulaQty,FormulaValue", string where = "Status=1", string orderby = "Name", int take = 0, int skip = 0)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").
+                    Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
+                    Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
+                    Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
+                    Replace(" mod ", " % ");
+                var orders = db.Query(@"Select " + select + @" from ItemClubs where " + where + @" order by " + orderby).ToList();
+                if (take > 0)
+                {
+                    orders = orders.Skip(skip).Take(take).ToList();
+                }
+
+                var ordersString = JsonConvert.SerializeObject(orders);
+                var response = Request.CreateResponse(HttpStatusCode.OK);
+                response.Content = new StringContent(ordersString, Encoding.UTF8, "application/json");
+
+                return response;
+         }
+        }
+
+        // GET: api/Clubs/5
+        [ResponseType(typeof(Models.Club))]
+        public HttpResponseMessage GetClub(string id)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                var orders = db.Query(@"Select * from ItemClubs where Id = @id", new { id }).FirstOrDefault();
+                var ordersString = JsonConvert.SerializeObject(orders);
+                var response = Request.CreateResponse(HttpStatusCode.OK);
+                response.Content = new StringContent(ordersString, Encoding.UTF8, "application/json");
+
+            return response;
+            }
+        }
+        private bool ClubExists(string id)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                var query = @"SELECT Count(Id) AS Count FROM ItemClubs GROUP BY Id HAVING Id = @id";
+                var count = db.ExecuteScalar<int>(query, new { id });
+                return count > 0;
+            }
+        }
+
+    }
+}

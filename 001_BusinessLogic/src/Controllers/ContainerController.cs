@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Web.Http;
+using BusinessLogic.Models;
+using System.Data;
+using Dapper;
+using System.Data.SqlClient;
+using BusinessLogic;
+using System.Web.Http.Cors;
+using System.Web.Http.Description;
+using Newtonsoft.Json;
+using System.Text;
+
+namespace BusinessLogic.Controllers
+{
+    [EnableCors(origins: "*", headers: "*", methods: "*")]
+    public class ContainerController : ApiController
+    {
+        public HttpResponseMessage GetContainers(
+           string select = "Id,Name",
+        string where = "Status=1", string orderby = "Name", int take = 0, int skip = 0)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                where = where.Replace("'", "\"")
+                    .Replace(" eq ", " = ")
+                    .Replace(" ne ", " != ")
+                    .Replace(" gt ", " > ")
+                    .Replace(" ge ", " >= ")
+                    .Replace(" lt ", " < ")
+                    .Replace(" le ", " <= ")
+                    .Replace(" not ", " ! ")
+                    .Replace(" add ", " + ")
+                    .Replace(" sub ", " - ")
+                    .Replace(" mul ", " * ")
+                    .Replace(" div ", " / ")
+                    .Replace(" mod ", " % ");
+                var container=(db.Query<Container>("Select "+ select +" from Containers where "+ where +" order by "+orderby).ToList());
+                if (take > 0)
+                {
+                    container = container.Skip(skip).Take(take).ToList();
+                }
+
+                var data = JsonConvert.SerializeObject(container);
+                var result = Request.CreateResponse(HttpStatusCode.OK);
+                result.Content = new StringContent(data, Encoding.UTF8, "application/json");
+                return result;
+
+            }
+        }
+
+
+        // GET: api/Container/5
+        [ResponseType(typeof(Container))]
+        public HttpResponseMessage GetContainer(string id)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                var container = (db.Query<Container>("Select * from Containers where Id=@id", new { id })).FirstOrDefault();
+                var json = JsonConvert.SerializeObject(container);
+                var result = Request.CreateResponse(HttpStatusCode.OK);
+                result.Content = new StringContent(json, Encoding.UTF8, "application/json");
+                return result;
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (disposing)
+                {
+                    db.Dispose();
+                }
+                base.Dispose(disposing);
+            }
+        }
+
+        private bool ContainerExists(string id)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                var result = db.ExecuteScalar<int>("SELECT Count(Id) AS Count FROM Containers GROUP BY Id HAVING Id = @id", new { id });
+                return
+                  result > 0;
+            }
+        }
+    }
+}

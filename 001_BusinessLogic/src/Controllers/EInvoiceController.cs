@@ -1,0 +1,17 @@
+using BusinessLogic.Interface;
+using BusinessLogic.Models;
+using System.Net.Http;
+using BusinessLogic.DataAccess;
+using Dapper;
+using System.Data.SqlClient;
+using Newtonsoft.Json;
+using System.Web.Http;
+using System.Web.Http.Cors;
+
+namespace BusinessLogic.Controllers
+{
+  [EnableCors(origins: "*", headers: "*", methods: "*")]
+  public class EInvoiceController : ApiController
+  {
+  }
+}

@@ -1,0 +1,37 @@
+#region
+using BusinessLogic.Library;
+using Microsoft.Owin;
+using System.Net.Http;
+using System.Web.Http;
+using System.Web.Http.Cors;
+using Dapper;
+using System.Net.Http.Headers;
+using System.Web;
+using BusinessLogic.Exceptions;
+using Microsoft.Owin.Security.OAuth;
+using BusinessLogic.Models;
+#endregion
+
+namespace BusinessLogic.Controllers
+{
+    /// <summary>
+    /// One opening balance row: a ledger name and its amount.
+    /// </summary>
+    public class ImportBalList
+    {
+        public string Ledger { get; set; }
+
+        public decimal Amount { get; set; }
+    }
+
+    #region ImportLedgerListController
+    /// <summary>
+    /// Cross-origin calls are allowed from any origin, header and method, matching
+    /// ImportController.
+    /// </summary>
+    [EnableCors(origins: "*", headers: "*", methods: "*")]
+    public class ImportLedgerListController : ApiController
+    {
+    }
+    #endregion
+}

@@ -1,0 +1,75 @@
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Web.Http;
+using System.Web.Http.Cors;
+using System.Web.Http.Description;
+using System.Linq;
+using BusinessLogic.Models;
+using System.Data.SqlClient;
+using Dapper;
+using Newtonsoft.Json;
+using System.Data;
+using System.Net.Http.Headers;
+using System;
+
+namespace BusinessLogic.Controllers
+{
+    [EnableCors(origins: "*", headers: "*", methods: "*")]
+    public class LedgerGroupController : ApiController
+    {
+        // GET: api/LedgerGroups
+        public HttpResponseMessage GetLedgerGroups(string select = "Id,Name,Alias", string where = "Status=1", string orderby = "Numid", int take = 0, int skip = 0)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                where = where.Replace("\"", "'")
+                  .Replace(" eq ", " = ")
+                  .Replace(" ne ", " != ")
+                  .Replace(" gt ", " > ")
+                  .Replace(" ge ", " >= ")
+                  .Replace(" lt ", " < ")
+                  .Replace(" le ", " <= ")
+                  .Replace(" not ", " ! ")
+                  .Replace(" add ", " + ")
+                  .Replace(" sub ", " - ")
+                  .Replace(" mul ", " * ")
+                  .Replace(" div ", " / ")
+                  .Replace(" mod ", " % ")
+                  .Replace("false", " 0 ")
+                  .Replace("true", " 1 ");
+                var ledgerGroups = db.Query<LedgerGroup>("Select * from LedgerGroups where " + where + " order by " + orderby).ToList();
+
+                var jsonLedgerGroups = JsonConvert.SerializeObject(ledgerGroups);
+
+                var resp = Request.CreateResponse(HttpStatusCode.OK);
+                resp.Content = new StringContent(jsonLedgerGroups, Encoding.UTF8, "application/json");
+                return resp;
+            }
+        }
+
+        // GET: api/LedgerGroups/5
+        [ResponseType(typeof(LedgerGroup))]
+        public HttpResponseMessage GetLedgerGroup(string id)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                var ledgerGroup = db.Query<LedgerGroup>("Select * from LedgerGroups where Id = @id", new { id }).FirstOrDefault();
+
+                var jsonLedgerGroups = JsonConvert.SerializeObject(ledgerGroup);
+
+                var resp = Request.CreateResponse(HttpStatusCode.OK);
+                resp.Content = new StringContent(jsonLedgerGroups, Encoding.UTF8, "application/json");
+                return resp;
+            }
+        }
+
+        private bool LedgerGroupExists(string id)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                return db.ExecuteScalar<int>("Select count(*) from LedgerGroups where Id = @id", new { id }) > 0;
+            }
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
+using System.Web.Http;
+using BusinessLogic.Models;
+using Dapper;
+using Newtonsoft.Json;
+using System.Web.Http.Description;
+using OfficeOpenXml;
+using OfficeOpenXml.Style;
+using OfficeOpenXml.Table;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web;
+using BusinessLogic.Models.TallyModels;
+using System.Xml.Serialization;
+using System.Web.Http.Cors;
+
+namespace BusinessLogic.Controllers
+{
+    [EnableCors("*", "*", "*")]
+    public class LedgerGroupController : ApiController
+    {
+        public HttpResponseMessage GetLedgerGroups(string select = "Id,Name,Under", string where = "Status=1", string orderby = "Name", int take = 0, int skip = 0)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").
+                            Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
+                            Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
+                            Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
+                            Replace(" mod ", " % ");
+                var orders = db.Query(@"Select " + select + @" from LedgerGroups where " + where + @" order by " + orderby).ToList();
+                if (take > 0)
+                {
+                    orders = orders.Skip(skip).Take(take).ToList();
+                }
+
+                var ordersString = JsonConvert.SerializeObject(orders, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
+                var response = Request.CreateResponse(HttpStatusCode.OK);
+                response.Content = new StringContent(ordersString, Encoding.UTF8, "application/json");
+
+                return response;
+            }
+        }
+
+        public HttpResponseMessage Get(int id)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                var orders = db.Query(@"Select * from LedgerGroups where AccountingHeadId = '" + id + @"'");
+                var ordersString = JsonConvert.SerializeObject(orders, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
+                var response = Request.CreateResponse(HttpStatusCode.OK);
+                response.Content = new StringContent(ordersString, Encoding.UTF8, "application/json");
+
+                return response;
+            }
+        }
+    }
+}

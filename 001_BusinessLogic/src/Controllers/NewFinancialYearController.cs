@@ -1,0 +1,134 @@
+using Dapper;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Web;
+using System.Web.Http;
+using System.Web.Http.Cors;
+
+namespace BusinessLogic.Controllers
+{
+    [EnableCors(origins: "*", headers: "*", methods: "*")]
+    public class NewFinancialYearController : ApiController
+    {
+        [HttpPost]
+        public HttpResponseMessage PostBackup([FromBody] List<string> list)
+        {
+            try
+            {
+                var ClientUSID = Request.Headers.GetValues("ClientUSID").FirstOrDefault();
+
+                string path = "Temp\\" + list.LastOrDefault() + " M" + DateTime.Now.ToString("MM") + ".zip";
+                if (Directory.Exists(path))
+                {
+                    Directory.Delete(path);
+                }
+                File.WriteAllBytes(path, Convert.FromBase64String(list.FirstOrDefault()));
+                System.IO.Compression.ZipFile.ExtractToDirectory(path, "Temp\\");
+                File.Delete(path);
+                List<DataName> MyListFile = new List<DataName>();
+
+                if (File.Exists(Directory.GetCurrentDirectory() + "\\Data\\" + list.LastOrDefault().Replace("2122", "") + "2223.mdf"))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest, "Already Exist");
+                }
+                var query = "RESTORE FILELISTONLY FROM DISK = @disk with file = 1";
+                var connectionString = "Data Source=(LocalDB)\\MSSQLLocalDB;AttachDbFilename=" + Directory.GetCurrentDirectory() + "\\Data\\" + (list.LastOrDefault()) + ".mdf;Integrated Security=True;";
+                var DBName = "";
+                using (var connection = new System.Data.SqlClient.SqlConnection(connectionString))
+                using (var cmd = new System.Data.SqlClient.SqlCommand(query, connection))
+                {
+                    cmd.Parameters.AddWithValue("@disk", Directory.GetCurrentDirectory() + "\\Temp\\" + list.LastOrDefault() + ".bak");
+                    connection.Open();
+                    var rdr = cmd.ExecuteReader();
+                    while (rdr.Read())
+                    {
+                        MyListFile.Add(new DataName()
+                        {
+                            LogicalName = rdr["LogicalName"].ToString(),
+                            PhysicalName = rdr["PhysicalName"].ToString(),
+                            Type = rdr["Type"].ToString()
+                        });
+                    }
+                    connection.Close();
+                }
+                var destinationPath = Directory.GetCurrentDirectory() + "\\Data\\" + list.LastOrDefault().Replace("2122", "") + "2223";
+                DBName = list.LastOrDefault().Replace("2122", "") + "2223";
+                query = "RESTORE DATABASE @dbName FROM DISK = @disk WITH MOVE @dataName TO @dataPath , MOVE @logName TO @logPath";
+
+                using (var connection = new System.Data.SqlClient.SqlConnection(connectionString))
+                using (var cmd = new System.Data.SqlClient.SqlCommand(query, connection))
+                {
+                    cmd.Parameters.AddWithValue("@dbName", DBName);
+                    cmd.Parameters.AddWithValue("@disk", Directory.GetCurrentDirectory() + "\\Temp\\" + list.LastOrDefault() + ".bak");
+                    cmd.Parameters.AddWithValue("@dataName", MyListFile.Where(x => x.Type == "D").FirstOrDefault().LogicalName);
+                    cmd.Parameters.AddWithValue("@dataPath", destinationPath + ".mdf");
+                    cmd.Parameters.AddWithValue("@logName", MyListFile.Where(x => x.Type == "L").FirstOrDefault().LogicalName);
+                    cmd.Parameters.AddWithValue("@logPath", destinationPath + "_log" + ".ldf");
+                    connection.Open();
+                    cmd.ExecuteNonQuery();
+                    connection.Close();
+                }
+                File.Delete(Directory.GetCurrentDirectory() + "\\Temp\\" + list.LastOrDefault() + ".bak");
+
+                connectionString = "Data Source=(LocalDB)\\MSSQLLocalDB;AttachDbFilename=" + Directory.GetCurrentDirectory() + "\\Data\\" + DBName + ".mdf;Integrated Security=True;Pooling=False;";
+                string encodedString = "";
+                string BusinessName = "";
+                using (var conn = new System.Data.SqlClient.SqlConnection(connectionString))
+                {
+                    conn.Execute("Truncate table AccountsBooks");
+                    conn.Execute("Truncate table Adjustments");
+                    conn.Execute("Truncate table StocksBooks");
+                    conn.Execute("Truncate table VoucherFooters");
+                    conn.Execute("Truncate table VoucherMetas");
+                    conn.Execute("Truncate table Orders");
+                    conn.Execute("Delete from Vouchers");
+                    conn.Execute("Truncate table ITCs");
+                    conn.Execute("Update Ledgers set BalanceA = 0, BalanceB = 0, ClosingA = '', ClosingB = ''");
+
+                    conn.Execute("Update Businesses set StartDate = 20220401,EndDate = 20230331,FreezingUpto = 20220331");
+
+                    string dbServer = "Data";
+                    string dbName = DBName + ".mdf";
+                    string dbPassword = "<DB_PASSWORD>";
+                    string dbUser = "sa";
+                    string locationId = "SER";
+                    bool IsAPI = false;
+
+                    dbCredentials internalDbCredentials = new dbCredentials();
+                    internalDbCredentials.dbType = LorbenexDBType.Sqlserver;
+                    internalDbCredentials.dbName = dbName;
+                    internalDbCredentials.dbPwd = dbPassword;
+                    internalDbCredentials.dbServer = dbServer;
+                    internalDbCredentials.dbUser = dbUser;
+                    internalDbCredentials.locId = locationId;
+                    internalDbCredentials.IsAPI = IsAPI;
+
+                    encodedString = internalDbCredentials.GetEncode();
+
+                    BusinessName = conn.ExecuteScalar<string>("Select Name from Businesses");
+                }
+                var plainTextBytes = System.Text.Encoding.UTF8.GetBytes(BusinessName + ":" + encodedString);
+                var test = System.Convert.ToBase64String(plainTextBytes);
+                return Request.CreateResponse(HttpStatusCode.OK, new { Data = test });
+            }
+            catch (Exception e)
+            {
+                File.Delete(Directory.GetCurrentDirectory() + "\\Temp\\" + list.LastOrDefault() + ".bak");
+
+                if (e.InnerException != null)
+                {
+                    if (e.InnerException.InnerException != null)
+                    {
+                        return Request.CreateResponse(HttpStatusCode.InternalServerError, e.InnerException.InnerException.Message);
+                    }
+                    return Request.CreateResponse(HttpStatusCode.InternalServerError, e.InnerException.Message);
+                }
+                return Request.CreateResponse(HttpStatusCode.InternalServerError, e.Message);
+            }
+        }
+    }
+}

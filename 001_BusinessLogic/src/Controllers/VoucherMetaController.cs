@@ -1,0 +1,36 @@
+using BusinessLogic.Models;
+using Dapper;
+using Newtonsoft.Json;
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Mail;
+using System.Web.Http;
+using System.Web.Http.Cors;
+using System.Text;
+
+namespace BusinessLogic.Controllers
+{
+    [EnableCors(origins: "*", headers: "*", methods: "*")]
+    public class VoucherMetaController : ApiController
+    {
+        public HttpResponseMessage GetVoucherMetas(string select = "Id, VoucherId, Amount, Dated", string where = "VoucherId != null", string orderby = "Serial", int take = 0, int skip = 0)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ")
+                .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                var models = db.Query<dynamic>("SELECT VoucherMetas.*, Vouchers.Other3 as VouchersOther3, Vouchers.VoucherSeriesId as VouchersVoucherSeriesId, Items.Name as ItemsName FROM(VoucherMetas LEFT JOIN Vouchers ON VoucherMetas.VoucherId = Vouchers.Id) LEFT JOIN Items ON VoucherMetas.ItemId = Items.Id  where " + where + " order by " + orderby).ToList();
+                if (take > 0)
+                    models = models.Skip(skip).Take(take).ToList();
+                string jsonString = JsonConvert.SerializeObject(models, new JsonSerializerSettings() { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
+                HttpResponseMessage Response2 = Request.CreateResponse(HttpStatusCode.OK);
+                Response2.Content = new StringContent(jsonString, Encoding.UTF8, "application/json");
+                return Response2;
+            }
+        }
+    }
+}

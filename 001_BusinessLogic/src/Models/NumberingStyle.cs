@@ -1,0 +1,9 @@
+namespace BusinessLogic.Models {
+
+    public enum NumberingStyle {
+        Daily,
+        Monthly,
+        Continuous,
+        Manual
+    }
+}

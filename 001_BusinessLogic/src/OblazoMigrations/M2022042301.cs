@@ -1,0 +1,31 @@
+using BusinessLogic.Controllers;
+using BusinessLogic.Models;
+using Dapper;
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web.Http;
+
+namespace BusinessLogic.OblazoMigrations
+{
+    class M2022042301
+    {
+        public void Execute(string connStr)
+        {
+            try
+            {
+                using (IDbConnection db = new SqlConnection(connStr))
+                {
+                    db.Execute("Insert into MenuButtons Values('MHO147','btnOutstandingReceivable','Outstanding Receivable','S','report.png','','','AccountsBooks','MHO7','Report','','','','','','Pag_ReportLedger','',349,147,'MHO',1)");
+                    db.Execute("Insert into MenuButtons Values('MHO148','btnOutstandingPayable','Outstanding Payable','S','report.png','','','AccountsBooks','MHO7','Report','','','','','','Pag_ReportLedger','',350,148,'MHO',1)");
+
+                    var ms = db.Execute("Update OblazoMigrations set  Upto = " + this.GetType().Name.Replace("M", ""));
+                }
+            }
+            catch (Exception migError)
+            {
+                throw new Exception("Migration Error " + this.GetType().Name + " : " + migError.Message);
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using BusinessLogic.Controllers;
+using BusinessLogic.Models;
+using Dapper;
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Web.Http;
+
+namespace BusinessLogic.OblazoMigrations
+{
+    class M2022042701
+    {
+        public void Execute(string connStr)
+        {
+            try
+            {
+                using (IDbConnection db = new SqlConnection(connStr))
+                {
+                    db.Execute("Insert into MenuButtons Values('MHO150','btnCashBook','CashBook','S','report.png','','','AccountsBooks','MHO7','Report','','','','','','Pag_ReportLedger','',25,150,'MHO',1)");
+
+                    var ms = db.Execute("Update OblazoMigrations set  Upto = " + this.GetType().Name.Replace("M", ""));
+                }
+            }
+            catch (Exception migError)
+            {
+                throw new Exception("Migration Error " + this.GetType().Name + " : " + migError.Message);
+            }
+        }
+    }
+}

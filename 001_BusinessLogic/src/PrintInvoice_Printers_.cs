@@ -1,0 +1,901 @@
+using BusinessLogic.Models;
+using Dapper;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+
+namespace BusinessLogic
+{
+    public static partial class PrintInvoice
+    {
+        /// <summary>
+        /// Builds one copy of the tax invoice for the voucher id and returns the PDF bytes.
+        /// CopyName sets the header colour and the caption in the copy strip. Lines flow over as
+        /// many pages as needed, and each page repeats the full header. The totals, tax summary,
+        /// amount in words, bank details and terms are printed once, on the last page. The
+        /// connection string comes from the request, so the caller's request decides which database
+        /// is read.
+        /// </summary>
+        public static byte[] Belvedex1(string id, HttpRequestMessage Request, string CopyName)
+        {
+            using (IDbConnection cn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                // The header row comes from Vouchers and the lines come from GetVoucher. If the id
+                // matches no voucher, the first use of voucher further down throws. GetVoucher
+                // must return at least one line, because the branch, buyer and bank fields are all
+                // read from the first line.
+                Voucher voucher = cn.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                PrintFormat model = GetVoucher(id, cn);
+                // This culture is not used further down; amounts are formatted through the
+                // IndianCurrency extension and "N2".
+                CultureInfo indianCurrency = new System.Globalization.CultureInfo("hi-IN");
+
+                // The page size is set again before Open, so the first page really is landscape A4
+                // (842 x 595 points). Every coordinate below is measured in points from the
+                // bottom-left corner of that rotated page.
+                Document document = new Document(PageSize.A4_LANDSCAPE);
+                document.SetPageSize(PageSize.A4.Rotate());
+
+                // The PDF is built in memory and returned as bytes. Nothing is written to disk.
+                MemoryStream memoryStream = new MemoryStream();
+                PdfWriter writer = PdfWriter.GetInstance(document, memoryStream);
+                document.Open();
+
+                // Everything is drawn at absolute positions on the direct content layer, so
+                // nothing flows onto a new page by itself. Each page's frame, header and column
+                // rules have to be drawn again by hand after NewPage.
+                PdfContentByte cb = writer.DirectContent;
+
+                // The three shaded bands are the copy-title strip (515-528), the "Details of
+                // Receiver / Consignee" strip (450-463) and the item table header (320-345). All
+                // later text y-values are placed to sit inside these bands.
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+
+                // Rows start at y 310 and step down 10, so the 15th row sits at y 170. Up to 15
+                // lines, the totals band at 155-170 fits on the first page under the last row.
+                // With more lines the band is drawn later, on whichever page the totals land.
+                if (model.voucher.Count() <= 15)
+                {
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse((0.5).ToString()));
+
+                }
+
+                // These four lines form the outer frame: x 20 to 820, y 25 to 580. The column
+                // rules and the bottom section all stop at y 25 to meet it.
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+
+                // The copy name chooses the header colour only: red for the recipient's original,
+                // blue for the transporter's duplicate, yellow for the supplier's triplicate, and
+                // black for any other value. The copy name must match these strings exactly,
+                // including case. The text in each branch is otherwise the same.
+                if (CopyName == "Original for Recipient")
+                {
+                    // Mobile, phone and email are right-aligned against x 810 (alignment 2), so
+                    // longer values grow leftward and stay inside the frame.
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                    // Alignment 1 centres on x 420, which is roughly the middle of the 20-820
+                    // frame. The business name, address and city stack under it at 564, 555 and
+                    // 542.
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                    // The label and the GSTIN value share the same anchor x 380 and y 530 but use
+                    // different alignment codes, so the pair meets at that point.
+                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+
+                    // This text sits at y 518, inside the shaded strip from 515 to 528. The series
+                    // name is centred and the copy name is right-aligned in the same strip.
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                }
+                else if (CopyName == "Duplicate for Transporter")
+                {
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                }
+                else if (CopyName == "Triplicate for Supplier")
+                {
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                }
+                else
+                {
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                }
+
+                // The left column of invoice facts uses labels at x 23 and values at x 105, one
+                // row every 13 points from 506 down to 467. State and State Code share the last
+                // row, which is why their x positions differ.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", float.Parse("23"), float.Parse("506"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", float.Parse("105"), float.Parse("506"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", float.Parse("23"), float.Parse("493"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, float.Parse("105"), float.Parse("493"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", float.Parse("23"), float.Parse("480"), float.Parse("0"));
+                // The voucher date goes through Utility.ToDate and prints as, for example,
+                // "05-Mar-2024". Its month abbreviation follows the server's current culture.
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), float.Parse("105"), float.Parse("480"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", float.Parse("23"), float.Parse("467"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, float.Parse("85"), float.Parse("467"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", float.Parse("220"), float.Parse("467"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, float.Parse("280"), float.Parse("467"), float.Parse("0"));
+
+                // The right column of transport facts uses labels at x 420 and values at x 490.
+                // The E-Way Bill label and its number are both right-aligned on x 810, so the
+                // number is drawn over the label's position.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", float.Parse("420"), float.Parse("506"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", float.Parse("490"), float.Parse("506"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", float.Parse("810"), float.Parse("506"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", float.Parse("810"), float.Parse("506"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", float.Parse("420"), float.Parse("493"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", float.Parse("490"), float.Parse("493"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", float.Parse("420"), float.Parse("480"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", float.Parse("490"), float.Parse("480"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", float.Parse("420"), float.Parse("467"), float.Parse("0"));
+                // The Narration field is what appears as Place of Supply.
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", float.Parse("500"), float.Parse("467"), float.Parse("0"));
+
+
+
+                // "Billed to" is centred at x 163 over the left half and "Shipped to" at x 625
+                // over the right half. The vertical rule at x 410 divides the two halves.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", float.Parse("163"), float.Parse("454"), float.Parse("0"));
+                // Labels sit at fixed rows: 441 name, 428 address, 376 mobile, 363 GSTIN, 350
+                // state. Rows 415 to 389 are left for the wrapping address and the city/pincode
+                // line.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("23"), float.Parse("441"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", float.Parse("23"), float.Parse("428"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("23"), float.Parse("376"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("23"), float.Parse("363"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("23"), float.Parse("350"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", float.Parse("625"), float.Parse("454"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("420"), float.Parse("441"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", float.Parse("420"), float.Parse("428"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("420"), float.Parse("376"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("420"), float.Parse("363"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("420"), float.Parse("350"), float.Parse("0"));
+
+
+
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", float.Parse("80"), float.Parse("441"), float.Parse("0"));
+                // Address line 1 is drawn as column text so it can wrap inside x 80-304 and y
+                // 415-441 with 10-point leading. That leaves room for about two lines before
+                // Address2 at y 402. A null address becomes ", " so the chunk is never empty.
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("80"), float.Parse("415"), float.Parse("304"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", float.Parse("80"), float.Parse("402"), float.Parse("0"));
+                // City and pincode are joined with " - ". If either is null, the string
+                // concatenation prints it as empty, for example "Pune - ".
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, float.Parse("80"), float.Parse("389"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", float.Parse("80"), float.Parse("376"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", float.Parse("80"), float.Parse("363"), float.Parse("0"));
+                // This prints the state name with its GST state code in brackets, for example
+                // "Maharashtra (27)". A null state name becomes an empty string before the
+                // bracket.
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", float.Parse("80"), float.Parse("350"), float.Parse("0"));
+
+                // When the voucher carries a cash customer name, the consignee block shows the
+                // cash fields from the voucher row instead of the ship-to party from the lines.
+                // City and GSTIN still come from the first line.
+                if (!string.IsNullOrEmpty(voucher.CashCustomerName))
+                {
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
+                    // The consignee address wraps in the wider box x 475-810 with the same
+                    // 26-point height as the billed-to address.
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+
+                }
+                else
+                {
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+
+                }
+
+                // This rule at x 410 separates billed-to from shipped-to, between the top of the
+                // table header (345) and the copy strip (515).
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+
+
+                // This short horizontal rule at y 332 splits the CGST, SGST and IGST headers into
+                // a "%" and an "Amt" sub-row. Only those three columns have the split.
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 332, 750, 332);
+
+
+                // Column headings sit at y 335, with second-line captions at 325, all inside the
+                // 320-345 band. Their x positions match the right-aligned value anchors used for
+                // each row.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", float.Parse("22"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", float.Parse("60"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", float.Parse("245"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", float.Parse("244"), float.Parse("325"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", float.Parse("280"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", float.Parse("335"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", float.Parse("382"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("433"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", float.Parse("477"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", float.Parse("488"), float.Parse("325"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", float.Parse("517"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("517"), float.Parse("325"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", float.Parse("580"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("570"), float.Parse("325"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", float.Parse("640"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("635"), float.Parse("325"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", float.Parse("710"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", float.Parse("700"), float.Parse("325"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", float.Parse("810"), float.Parse("335"), float.Parse("0"));
+
+
+                // y is the baseline of the next item row. x is the serial number, and it is not
+                // reset on new pages, so numbering continues across pages.
+                int y = 310;
+                int x = 1;
+
+                foreach (VoucherPrint i in model.voucher)
+                {
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, x.ToString(), float.Parse("40"), float.Parse(y.ToString()), float.Parse("0"));
+
+                    // A non-empty Remark2 replaces the item name as the description. The item name
+                    // is shown only when Remark2 is empty.
+                    if(!string.IsNullOrEmpty(i.Remark2))
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, i.Remark2, float.Parse("45"), float.Parse(y.ToString()), float.Parse("0"));
+                    else
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, i.ItemName, float.Parse("45"), float.Parse(y.ToString()), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, i.HSNCode ?? "", float.Parse("245"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, i.Variant ?? "", float.Parse("280"), float.Parse(y.ToString()), float.Parse("0"));
+                    // Numeric cells are right-aligned on the x just left of each column rule, for
+                    // example Qty at 353 before the rule at 355. Each value is rounded to two
+                    // decimals before formatting.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Quantity).Round(2).IndianCurrency(), float.Parse("353"), float.Parse(y.ToString()), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Rate).Round(2).IndianCurrency(), float.Parse("410"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Amount).Round(2).IndianCurrency(), float.Parse("473"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Rebate2).Round(2).IndianCurrency(), float.Parse("498"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.TaxableAmount).Round(2).IndianCurrency(), float.Parse("557"), float.Parse(y.ToString()), float.Parse("0"));
+                    // Tax percentages use plain ToString, not IndianCurrency, so a rate like 9
+                    // prints as "9" or "9.00" depending on the decimal value's own scale.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.CPer).Round(2).ToString(), float.Parse("578"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.CAmt).Round(2).IndianCurrency(), float.Parse("620"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.SPer).Round(2).ToString(), float.Parse("644"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.SAmt).Round(2).IndianCurrency(), float.Parse("684"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.IPer).Round(2).ToString(), float.Parse("708"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.IAmt).Round(2).IndianCurrency(), float.Parse("748"), float.Parse(y.ToString()), float.Parse("0"));
+                    // The line total is taxable amount plus CGST, SGST and IGST, without rounding
+                    // first. For example, 1000 + 90 + 90 + 0 gives 1180.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, ((i.TaxableAmount + i.CAmt + i.SAmt + i.IAmt).IndianCurrency()), float.Parse("810"), float.Parse(y.ToString()), float.Parse("0"));
+
+                    // Each row takes 10 points. The first page holds rows at 310, 300, ... 30,
+                    // which is 29 rows, before the check below starts a page.
+                    y = y - 10;
+                    x = x + 1;
+
+                    // The row at y 30 is the last that fits above the frame bottom at 25. Once y
+                    // drops to 20, the current page is closed off and the header is repeated on a
+                    // fresh page.
+                    if (y < 30)
+                    {
+                        // Before leaving a full page, the column rules are drawn down to the frame
+                        // bottom at 25. On the final page they stop at 155 above the totals band
+                        // instead. The rules at 580, 645 and 710 start at 332 because they only
+                        // split the tax sub-columns.
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 42, 345, 42, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 218, 345, 218, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 268, 345, 268, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 290, 345, 290, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 355, 345, 355, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 413, 345, 413, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 475, 345, 475, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 500, 345, 500, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 345, 560, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 332, 580, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 623, 345, 620, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 645, 332, 645, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 685, 345, 685, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 710, 332, 710, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 750, 345, 750, 25);
+
+                        // After NewPage the content byte belongs to the new page. y is reset to
+                        // 310 right after, and the whole header, party block and table heading are
+                        // redrawn from the same data.
+                        document.NewPage();
+
+                        y = 310;
+                        // Continuation pages get the same three bands but never the totals band.
+                        // That band is drawn only once, on the page where the totals land.
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+
+                        if (CopyName == "Original for Recipient")
+                        {
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                        }
+                        else if (CopyName == "Duplicate for Transporter")
+                        {
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                        }
+                        else if (CopyName == "Triplicate for Supplier")
+                        {
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                        }
+                        else
+                        {
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                        }
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", float.Parse("23"), float.Parse("506"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", float.Parse("105"), float.Parse("506"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", float.Parse("23"), float.Parse("493"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, float.Parse("105"), float.Parse("493"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", float.Parse("23"), float.Parse("480"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), float.Parse("105"), float.Parse("480"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", float.Parse("23"), float.Parse("467"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, float.Parse("85"), float.Parse("467"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", float.Parse("220"), float.Parse("467"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, float.Parse("280"), float.Parse("467"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", float.Parse("420"), float.Parse("506"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", float.Parse("490"), float.Parse("506"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", float.Parse("810"), float.Parse("506"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", float.Parse("810"), float.Parse("506"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", float.Parse("420"), float.Parse("493"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", float.Parse("490"), float.Parse("493"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", float.Parse("420"), float.Parse("480"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", float.Parse("490"), float.Parse("480"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", float.Parse("420"), float.Parse("467"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", float.Parse("500"), float.Parse("467"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", float.Parse("163"), float.Parse("454"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("23"), float.Parse("441"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", float.Parse("23"), float.Parse("428"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("23"), float.Parse("376"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("23"), float.Parse("363"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("23"), float.Parse("350"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", float.Parse("625"), float.Parse("454"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("420"), float.Parse("441"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", float.Parse("420"), float.Parse("428"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("420"), float.Parse("376"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("420"), float.Parse("363"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("420"), float.Parse("350"), float.Parse("0"));
+
+
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", float.Parse("80"), float.Parse("441"), float.Parse("0"));
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("80"), float.Parse("415"), float.Parse("304"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", float.Parse("80"), float.Parse("402"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, float.Parse("80"), float.Parse("389"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", float.Parse("80"), float.Parse("376"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", float.Parse("80"), float.Parse("363"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", float.Parse("80"), float.Parse("350"), float.Parse("0"));
+
+                        if (!string.IsNullOrEmpty(voucher.CashCustomerName))
+                        {
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+
+                        }
+                        else
+                        {
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+
+                        }
+
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+
+
+                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 332, 750, 332);
+
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", float.Parse("22"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", float.Parse("60"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", float.Parse("245"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", float.Parse("244"), float.Parse("325"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", float.Parse("280"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", float.Parse("335"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", float.Parse("382"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("433"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", float.Parse("475"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", float.Parse("488"), float.Parse("325"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", float.Parse("517"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("517"), float.Parse("325"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", float.Parse("580"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("570"), float.Parse("325"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", float.Parse("640"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("635"), float.Parse("325"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", float.Parse("710"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", float.Parse("700"), float.Parse("325"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", float.Parse("810"), float.Parse("335"), float.Parse("0"));
+
+
+                    }
+                }
+
+                // If the last row was at y 160 or lower, there is no room for the totals band at
+                // 155-170. A new page is started holding only the header and an empty table, and
+                // the totals go there. Exactly 15 rows on the last page (last row at 170, y 160)
+                // still fit.
+                if (y < 160)
+                {
+                    // These column rules close off the page that ran out of room for totals. They
+                    // extend to the frame bottom at 25.
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 42, 345, 42, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 218, 345, 218, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 268, 345, 268, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 290, 345, 290, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 355, 345, 355, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 413, 345, 413, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 475, 345, 475, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 500, 345, 500, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 345, 560, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 332, 580, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 623, 345, 620, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 645, 332, 645, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 685, 345, 685, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 710, 332, 710, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 750, 345, 750, 25);
+
+                    document.NewPage();
+
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+                    // This overflow page is the only place the totals band is drawn when there are
+                    // more than 15 lines in total, since the band at the top of the method depends
+                    // on the full line count.
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse((0.5).ToString()));
+
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+
+                    if (CopyName == "Original for Recipient")
+                    {
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                    }
+                    else if (CopyName == "Duplicate for Transporter")
+                    {
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                    }
+                    else if (CopyName == "Triplicate for Supplier")
+                    {
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                    }
+                    else
+                    {
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+
+                    }
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", float.Parse("23"), float.Parse("506"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", float.Parse("105"), float.Parse("506"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", float.Parse("23"), float.Parse("493"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, float.Parse("105"), float.Parse("493"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", float.Parse("23"), float.Parse("480"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), float.Parse("105"), float.Parse("480"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", float.Parse("23"), float.Parse("467"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, float.Parse("85"), float.Parse("467"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", float.Parse("220"), float.Parse("467"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, float.Parse("280"), float.Parse("467"), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", float.Parse("420"), float.Parse("506"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", float.Parse("490"), float.Parse("506"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", float.Parse("810"), float.Parse("506"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", float.Parse("810"), float.Parse("506"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", float.Parse("420"), float.Parse("493"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", float.Parse("490"), float.Parse("493"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", float.Parse("420"), float.Parse("480"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", float.Parse("490"), float.Parse("480"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", float.Parse("420"), float.Parse("467"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", float.Parse("500"), float.Parse("467"), float.Parse("0"));
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", float.Parse("163"), float.Parse("454"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("23"), float.Parse("441"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", float.Parse("23"), float.Parse("428"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("23"), float.Parse("376"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("23"), float.Parse("363"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("23"), float.Parse("350"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", float.Parse("625"), float.Parse("454"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("420"), float.Parse("441"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", float.Parse("420"), float.Parse("428"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("420"), float.Parse("376"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("420"), float.Parse("363"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("420"), float.Parse("350"), float.Parse("0"));
+
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", float.Parse("80"), float.Parse("441"), float.Parse("0"));
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("80"), float.Parse("415"), float.Parse("304"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", float.Parse("80"), float.Parse("402"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, float.Parse("80"), float.Parse("389"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", float.Parse("80"), float.Parse("376"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", float.Parse("80"), float.Parse("363"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", float.Parse("80"), float.Parse("350"), float.Parse("0"));
+
+                    if (!string.IsNullOrEmpty(voucher.CashCustomerName))
+                    {
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+
+                    }
+                    else
+                    {
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+
+
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+
+                    }
+
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+
+
+                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 332, 750, 332);
+
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", float.Parse("22"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", float.Parse("60"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", float.Parse("245"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", float.Parse("244"), float.Parse("325"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", float.Parse("280"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", float.Parse("335"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", float.Parse("382"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("433"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", float.Parse("475"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", float.Parse("488"), float.Parse("325"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", float.Parse("517"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("517"), float.Parse("325"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", float.Parse("580"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("570"), float.Parse("325"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", float.Parse("640"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("635"), float.Parse("325"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", float.Parse("710"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", float.Parse("700"), float.Parse("325"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", float.Parse("810"), float.Parse("335"), float.Parse("0"));
+                }
+
+                // On the page that carries the totals, the column rules stop at y 155, the bottom
+                // of the totals band. The summary block below 155 has its own layout.
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("42"), int.Parse("345"), int.Parse("42"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("218"), int.Parse("345"), int.Parse("218"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("268"), int.Parse("345"), int.Parse("268"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("290"), int.Parse("345"), int.Parse("290"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("355"), int.Parse("345"), int.Parse("355"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("413"), int.Parse("345"), int.Parse("413"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("475"), int.Parse("345"), int.Parse("475"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("500"), int.Parse("345"), int.Parse("500"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("560"), int.Parse("345"), int.Parse("560"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("580"), int.Parse("332"), int.Parse("580"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("623"), int.Parse("345"), int.Parse("623"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("645"), int.Parse("332"), int.Parse("645"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("685"), int.Parse("345"), int.Parse("685"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("710"), int.Parse("332"), int.Parse("710"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("750"), int.Parse("345"), int.Parse("750"), int.Parse("155"));
+
+
+                // The totals row sits at y 158 inside the 155-170 band, under the same
+                // right-aligned anchors as the item rows. Rate, discount and percentage columns
+                // are not summed.
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.Quantity)).Round(2).IndianCurrency(), float.Parse("353"), float.Parse("158"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.Amount)).Round(2).IndianCurrency(), float.Parse("473"), float.Parse("158"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.TaxableAmount)).Round(2).IndianCurrency(), float.Parse("557"), float.Parse("158"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.CAmt)).Round(2).IndianCurrency(), float.Parse("620"), float.Parse("158"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.SAmt)).Round(2).IndianCurrency(), float.Parse("682"), float.Parse("158"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.IAmt)).Round(2).IndianCurrency(), float.Parse("748"), float.Parse("158"), float.Parse("0"));
+                // The grand total repeats the per-line formula over all lines without rounding.
+                // For example, lines of 1180 and 590 print 1770.
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.TaxableAmount + o.CAmt + o.SAmt + o.IAmt)).IndianCurrency(), float.Parse("810"), float.Parse("158"), float.Parse("0"));
+
+
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amt.", float.Parse("605"), float.Parse("140"), float.Parse("0"));
+                // AwayFromZero rounds a half cent up in size. For example, 1234.565 becomes
+                // 1234.57, where the default banker's rounding would give 1234.56.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.TaxableAmount))), 2, MidpointRounding.AwayFromZero).ToString("N2"), float.Parse("815"), float.Parse("140"), float.Parse("0"));
+
+                // Total is the gross the round-off is measured from. It adds both Rebate amounts
+                // and TAmt to the taxable value and whichever GST applies.
+                decimal Total = 0;
+
+                // When the buyer's GST state code differs from the branch's, the supply is
+                // inter-state and only IGST is added and printed. When the codes are equal, CGST
+                // and SGST are used instead. The codes are compared as stored, so any difference
+                // in format counts as inter-state.
+                if (model.voucher.FirstOrDefault().BGSTCode != model.voucher.FirstOrDefault().BranchGSTCode)
+                {
+                    Total = (model.voucher.Sum(o => o.Rebate2Amount) + model.voucher.Sum(o => o.Rebate1Amount) + model.voucher.Sum(o => o.IAmt) + model.voucher.Sum(o => o.TAmt) + model.voucher.Sum(o => o.TaxableAmount));
+                    // IGST takes the 130 row. The CGST and SGST branch uses rows 130 and 120, so
+                    // the Round Off line at 110 and the Total Amount line at 100 stay fixed either
+                    // way.
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", float.Parse("605"), float.Parse("130"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.IAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), float.Parse("815"), float.Parse("130"), float.Parse("0"));
+                }
+
+                else
+                {
+                    Total = (model.voucher.Sum(o => o.Rebate2Amount) + model.voucher.Sum(o => o.SAmt) + model.voucher.Sum(o => o.CAmt) + model.voucher.Sum(o => o.TAmt) + model.voucher.Sum(o => o.TaxableAmount) + model.voucher.Sum(o => o.Rebate1Amount));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", float.Parse("605"), float.Parse("130"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.CAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), float.Parse("815"), float.Parse("130"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", float.Parse("605"), float.Parse("120"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.SAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), float.Parse("815"), float.Parse("120"), float.Parse("0"));
+                }
+
+                // Round off is the gap between the total rounded to whole rupees and the total
+                // rounded to paise, both rounding away from zero. Total 1234.565 gives 1235 -
+                // 1234.57 = 0.43, and 1234.40 gives 1234 - 1234.40 = -0.40. The value can be
+                // positive or negative and is at most 0.50 in size.
+                decimal RoundOff = Math.Round(Total, MidpointRounding.AwayFromZero) - Math.Round(Total, 2, MidpointRounding.AwayFromZero);
+
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", float.Parse("605"), float.Parse("110"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, (Math.Round(((RoundOff)), 2, MidpointRounding.AwayFromZero)).ToString("N2"), float.Parse("815"), float.Parse("110"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", float.Parse("605"), float.Parse("100"), float.Parse("0"));
+                // Total Amount and the amount in words both print the voucher's stored Amount, not
+                // the Total computed above.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, (Math.Round(((voucher.Amount)), 2, MidpointRounding.AwayFromZero)).ToString("N2"), float.Parse("815"), float.Parse("100"), float.Parse("0"));
+
+                // ConvertAmount turns the stored voucher amount into words. The sentence starts at
+                // x 28 on the 128 row, above the bank section's divider at 125.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Total Invoice Amount :  In Words : Rs. " + ConvertAmount(voucher.Amount), float.Parse("28"), float.Parse("128"), float.Parse("0"));
+
+                // These rules split the bottom area into three parts. The rule at y 125 spans the
+                // left part only, up to x 595. The rule at x 595 separates the summary figures on
+                // the right. The rule at x 470 starts at 125 and separates bank details and terms
+                // from the customer signature area.
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("20"), int.Parse("125"), int.Parse("595"), int.Parse("125"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("595"), int.Parse("155"), int.Parse("595"), int.Parse("25"));
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("470"), int.Parse("125"), int.Parse("470"), int.Parse("25"));
+
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Details", float.Parse("28"), float.Parse("115"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Name :", float.Parse("28"), float.Parse("105"), float.Parse("0"));
+                // Bank name and branch are joined with a space. A null on either side prints as
+                // empty.
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, model.voucher.FirstOrDefault().Bank1Name + " " + model.voucher.FirstOrDefault().Bank1Branch, float.Parse("90"), float.Parse("105"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Account No. :", float.Parse("28"), float.Parse("95"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, (model.voucher.FirstOrDefault().Bank1AccountNumber ?? ""), float.Parse("90"), float.Parse("95"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "IFSC :", float.Parse("28"), float.Parse("85"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, (model.voucher.FirstOrDefault().Bank1IFSC ?? ""), float.Parse("90"), float.Parse("85"), float.Parse("0"));
+
+                // This divider at y 80 runs only across the left part, x 20-470, and separates
+                // bank details from the terms. The matching divider at 720 covers x 595-820 for
+                // the signatory block.
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("20"), int.Parse("80"), int.Parse("470"), int.Parse("80"));
+
+                // Customer Signature is centred at x 530, in the space between the rules at 470
+                // and 595.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Customer Signature", float.Parse("530"), float.Parse("30"), float.Parse("0"));
+
+                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("595"), int.Parse("80"), int.Parse("820"), int.Parse("80"));
+
+                // The certification, the "For <business>" line and Authorised Signatory are
+                // right-aligned on x 815, inside the frame edge at 820.
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", float.Parse("815"), float.Parse("70"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + model.voucher.FirstOrDefault().BusinessName, float.Parse("815"), float.Parse("60"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Authorised Signatory", float.Parse("815"), float.Parse("30"), float.Parse("0"));
+
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Terms and Condition:", float.Parse("35"), float.Parse("70"), float.Parse("0"));
+
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("1. Goods once sold can not be taken back or exchange."), float.Parse("28"), float.Parse("60"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("2. No Guarantee No Claim."), float.Parse("28"), float.Parse("50"), float.Parse("0"));
+                // The jurisdiction clause uses the branch city from the first line. A null city
+                // prints as "subject to  Jurisdiction only."
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("3. All disputes subject to " + model.voucher.FirstOrDefault().BranchCity + " Jurisdiction only."), float.Parse("28"), float.Parse("40"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("4. Interest will be charged @ 18% per annum if payment is not made at the time of Due Date."), float.Parse("28"), float.Parse("30"), float.Parse("0"));
+
+                // The footer at y 15 is below the frame bottom at 25, outside the bordered area.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Oblazo Software", float.Parse("25"), float.Parse("15"), float.Parse("0"));
+                // Print date and time come from the server clock when the PDF is built, not from
+                // the voucher. "HH:mm tt" shows 24-hour time with an AM/PM marker, for example
+                // "14:05 PM".
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Date : " + DateTime.Now.ToString("dd-MMM-yyyy"), float.Parse("200"), float.Parse("15"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Time : " + DateTime.Now.ToString("HH:mm tt"), float.Parse("500"), float.Parse("15"), float.Parse("0"));
+                // CloseStream must be set before Close. Otherwise Close would close the memory
+                // stream along with the document.
+                writer.CloseStream = false;
+                // Close writes the remaining page content and the PDF trailer. The byte array
+                // taken after it is a complete file; one taken before it would be cut short.
+                document.Close();
+
+                return memoryStream.ToArray();
+            }
+
+
+        }
+
+    }
+}

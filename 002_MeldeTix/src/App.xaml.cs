@@ -1,0 +1,6 @@
+using System.Windows;
+
+namespace MeldeTix{
+    public partial class App : Application{
+    }
+}

@@ -1,0 +1,12 @@
+namespace MeldeTix.Models
+{
+    /// <summary>
+    /// Holds only an id and a name.
+    /// </summary>
+    public class ItemGroup3
+    {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,106 @@
+using MeldeTix.Helpers;
+using MeldeTix.ReportGrid;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace MeldeTix.Views
+{
+    public partial class VOblazoReport : Page 
+    {
+        /// <summary>
+        /// Lets the user pick another ledger, limited to the groups that suit the current report,
+        /// then reloads.
+        /// </summary>
+        private void ChangeLedger_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+
+                if (Alias == "Stock" || Alias == "ItemLedger")
+                {
+                    Win_LedgerName ShowDialog = new Win_LedgerName(arguments["LedgerId"], "MHO17");
+                    ShowDialog.ShowDialog();
+                    // The dialog's result is not checked, so whatever id and name it holds when it
+                    // closes replace the current ones.
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                }
+                else if (Alias == "Report Customer Billwise" || Alias == "Report Customer ItemWise" || Alias== "Customer Brokerage")
+                {
+                    Win_LedgerName ShowDialog = new Win_LedgerName(arguments["LedgerId"], "MHO20");
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                }
+                else if (Alias == "Report Supplier Billwise" || Alias == "Supplier InBill Discount" || Alias == "Report Supplier ItemWise" || Alias == "Report Supplier BillDue")
+                {
+                    Win_LedgerName ShowDialog = new Win_LedgerName(arguments["LedgerId"], "MHO23");
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                }                
+                else if (Alias == "Payment Collector Outstanding")
+                {
+                    Win_LedgerName ShowDialog = new Win_LedgerName(arguments["LedgerId"], "MAN8,MHO40");
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                }
+                else if(Alias== "Sales Man Details")
+                {
+                    // Group ids come from every ledger under "Salesman" and are joined with
+                    // commas, the same form as the fixed codes above. Repeated group ids are kept.
+                    // If no ledger matches, the list passed on is empty.
+                    var SalesManIds = ApiHelper.LoadLedgerVM("", "1").Where(o => o.Under == "Salesman").Select(o => new { o.Id, o.GroupId }).ToList();
+                    List<string> group_ids = new List<string>();
+                    foreach(var id in SalesManIds)
+                    {
+                        group_ids.Add(id.GroupId);
+                    }
+                    string LedgerGroups = string.Join(",", group_ids);
+                    Win_LedgerName ShowDialog = new Win_LedgerName(arguments["LedgerId"], LedgerGroups);
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                }
+                else
+                {
+                    // Reports not named above pass no group filter and hand their alias to the
+                    // dialog instead.
+                    Win_LedgerName ShowDialog = new Win_LedgerName(arguments["LedgerId"], "",Alias);
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                }
+                // One reload serves every branch. If the dialog or the reload throws, the message
+                // box shows the error and any values already written stay.
+                LoadData();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+        private void ChangeItem_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Win_Item ShowDialog = new Win_Item(arguments["ItemId"]);
+                ShowDialog.ShowDialog();
+                arguments["ItemId"] = ShowDialog.SelectedItem;
+                arguments["ItemName"] = ShowDialog.SelectedItemName;
+                LoadData();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+    }
+}
