@@ -11,9 +11,7 @@ using iTextSharp.text;
 using iTextSharp.text.pdf;
 
 using Newtonsoft.Json;
-using DevExpress.XtraReports.UI;
 using BusinessLogic.Models;
-using BusinessLogic.Repository;
 using Dapper;
 using ClosedXML.Excel;
 using System.Net.Http.Headers;

@@ -10,8 +10,6 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Globalization;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 
 namespace BusinessLogic
 {

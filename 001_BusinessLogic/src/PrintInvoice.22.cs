@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using Dapper;
-using DevExpress.XtraReports.UI;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Zen.Barcode;

@@ -1,4 +1,3 @@
-using DevExpress.XtraReports.UI;
 using Dapper;
 using System.Linq;
 using System.Web;
@@ -12,7 +11,6 @@ using iTextSharp.text.pdf;
 using System.Drawing;
 using System.Net.Http;
 using ClosedXML.Excel;
-using DevExpress.XtraReports.Parameters;
 using System.Security.Policy;
 using System.Dynamic;
 using System.Linq.Dynamic;

@@ -8,7 +8,6 @@ using System.IO;
 using System.Data;
 using System.Data.SqlClient;
 using System.Net.Http.Headers;
-using BusinessLogic.Models.ReportModel;
 using Dapper;
 using ClosedXML.Excel;
 using System.Web;

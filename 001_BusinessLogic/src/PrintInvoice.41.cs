@@ -1,6 +1,4 @@
 using BusinessLogic.Models;
-using BusinessLogic.XtraReport;
-using CRM.Abtraction;
 using Dapper;
 using iTextSharp.text;
 using iTextSharp.text.pdf;

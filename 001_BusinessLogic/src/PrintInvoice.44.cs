@@ -10,9 +10,6 @@ using Dapper;
 using System.Globalization;
 using BusinessLogic.Models;
 
-using iTextSharp.xmp;
-using iTextSharp.xmp.options;
-using iTextSharp.xmp.properties;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 

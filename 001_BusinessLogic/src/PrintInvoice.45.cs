@@ -5,17 +5,13 @@ using System.Data.SqlClient;
 using System.Globalization;
 using System.Linq;
 
-using BusinessLogic.Models.Rest;
 using System.Net.Mail;
 using Google.Apis.Gmail.v1;
 using Google.Apis.Gmail.v1.Data;
 using MimeKit;
 using mime = MimeKit;
-using BusinessLogic.Models.Reports;
-using DevExpress.XtraReports.UI;
 using System.IO;
 using System.Web;
-using BusinessLogic.Models.Reports.PDF;
 using System.Net.Http;
 
 using iTextSharp.text;

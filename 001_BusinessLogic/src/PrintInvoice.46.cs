@@ -1,6 +1,4 @@
 using BusinessLogic.Models;
-using BusinessLogic.Models.Master;
-using BusinessLogic.Services.Master;
 using Dapper;
 using iTextSharp.text;
 using iTextSharp.text.pdf;

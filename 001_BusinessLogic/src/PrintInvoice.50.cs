@@ -18,7 +18,7 @@ using BusinessLogic.Models;
 
 namespace BusinessLogic
 {
-    public static class PrintInvoice
+    public static partial class PrintInvoice
     {
         public static Byte[] DoPdf3(string id, HttpRequestMessage Request, string CopyName)
         {

@@ -1,7 +1,6 @@
 using iTextSharp.text;
 using iTextSharp.text.html.simpleparser;
 using iTextSharp.text.pdf;
-using BusinessLogic.ModelsList;
 using BusinessLogic.Models;
 using Dapper;
 using System;

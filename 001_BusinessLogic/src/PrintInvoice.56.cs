@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.ComponentModel.DataAnnotations;
-using BusinessLogic.Context;
 using Dapper;
 using BusinessLogic.Models;
 using System.Net.Http;

@@ -1,5 +1,4 @@
 using BusinessLogic.Models;
-using BusinessLogic.Public;
 using Dapper;
 using iTextSharp.text;
 using iTextSharp.text.pdf;

@@ -11,7 +11,6 @@ using BusinessLogic.Models;
 using System.IO;
 using System.Net.Mail;
 using MimeKit;
-using iTextSharp.text.api;
 using System.Globalization;
 using RestSharp;
 

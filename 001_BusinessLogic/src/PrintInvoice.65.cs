@@ -13,7 +13,6 @@ using BusinessLogic.Models;
 using RestSharp;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using BusinessLogic.Models.Admin;
 using System.IO.Compression;
 using System.Security.Cryptography;
 using System.Drawing;

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.Parameters;
 using System.IO;
 using BusinessLogic.Models;
 using System.Data;
@@ -15,7 +12,6 @@ using System.Globalization;
 using iTextSharp.text.pdf;
 using iTextSharp.text;
 using System.IO.Compression;
-using DevExpress.XtraExport;
 using MimeKit;
 
 namespace BusinessLogic

@@ -17,7 +17,7 @@ using BusinessLogic.Models;
 
 namespace BusinessLogic
 {
-    public static class PrintInvoice
+    public static partial class PrintInvoice
     {
         /// <summary>
         /// Builds the PDF invoice for one voucher and returns its bytes. id selects the voucher;

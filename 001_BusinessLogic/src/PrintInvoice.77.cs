@@ -9,8 +9,6 @@ using iTextSharp.text.pdf;
 using iTextSharp.text.html.simpleparser;
 using System.IO;
 using BusinessLogic.Models;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting;
 using System.Globalization;
 
 namespace BusinessLogic

@@ -11,7 +11,6 @@ using Dapper;
 using Newtonsoft.Json;
 using Excel = ClosedXML.Excel;
 using BusinessLogic.Models;
-using BusinessLogic.Common;
 using System.Globalization;
 
 namespace BusinessLogic

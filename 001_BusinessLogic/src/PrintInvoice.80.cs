@@ -1,7 +1,5 @@
 using BusinessLogic.Models;
 using Dapper;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 using System;
 using System.Data;
 using System.Data.SqlClient;
@@ -11,7 +9,7 @@ using System.Net.Http;
 
 namespace BusinessLogic
 {
-    public static class PrintInvoice
+    public static partial class PrintInvoice
     {
         #region 474 - Brilevan
 

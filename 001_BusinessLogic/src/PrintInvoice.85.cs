@@ -1,5 +1,4 @@
 using BusinessLogic.Models;
-using BusinessLogic.Models.PODCOTrans;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System;

@@ -1,4 +1,3 @@
-using DevExpress.XtraReports.UI;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System;

@@ -8,12 +8,12 @@ using System.Data;
 using System.Data.SqlClient;
 using Dapper;
 using System.Linq;
-using static BusinessLogic.Models;
+using BusinessLogic.Models;
 using System.Globalization;
 
 namespace BusinessLogic
 {
-    public static class PrintInvoice
+    public static partial class PrintInvoice
     {
         /// <summary>
         /// Builds everything the receipt prints for one voucher id. The main query returns one row

@@ -14,14 +14,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 
 using System.IO;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraRichEdit;
-using BusinessLogic.GstInvoice;
 using System.Runtime.InteropServices;
 using System.Drawing.Imaging;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.Native;
-using HSNList;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Gmail.v1;
 using Google.Apis.Services;

@@ -3,6 +3,7 @@ using System.Timers;
 using Microsoft.Owin.Hosting;
 using System.IO;
 using Newtonsoft.Json;
+using RestSharp;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 

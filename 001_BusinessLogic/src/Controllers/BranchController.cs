@@ -17,7 +17,7 @@ using System.Web;
 namespace BusinessLogic.Controllers
 {
     [EnableCorsAttribute("*", "*", "*")]
-    public class BranchController : ApiController
+    public partial class BranchController : ApiController
     {
         // GET: api/Branch
         public HttpResponseMessage GetBranches(string select = "Id,Name,WhatsAppURL,WhatsAppUserName,WhatsAppPassword", string where = "Status=1", string orderby = "Name", int take = 0, int skip = 0)

@@ -1,7 +1,5 @@
-using BusinessLogic.Interface;
 using BusinessLogic.Models;
 using System.Net.Http;
-using BusinessLogic.DataAccess;
 using Dapper;
 using System.Data.SqlClient;
 using Newtonsoft.Json;

@@ -8,7 +8,6 @@ using System.Web.Http.Cors;
 using System.Data.SqlClient;
 using Dapper;
 
-using OblazoCashSaleApp.Helpers;
 
 namespace BusinessLogic.Controllers
 {

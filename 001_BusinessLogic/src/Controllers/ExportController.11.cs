@@ -10,22 +10,17 @@ using Dapper;
 using System.Web;
 using System.IO;
 using BusinessLogic.Models;
-using Context;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting;
 using System.Web.UI;
 using System.Data.SqlClient;
 using BusinessLogic;
 using System.Security.Cryptography;
 using System.Net.Mail;
 using System.Net.NetworkInformation;
-using DevExpress.XtraPrinting.Drawing;
 using ClosedXML.Excel;
 using System.IO.Compression;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCors(origins: "*", headers: "*", methods: "*")]
     public partial class ExportController : ApiController
     {
         /// <summary>

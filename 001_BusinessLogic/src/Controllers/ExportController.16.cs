@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Web.Http;
 using Dapper;
 using System.IO;
-using DevExpress.XtraReports.UI;
 using System.Web.Http.Cors;
 using System.Runtime.InteropServices;
 using System.Data.SqlClient;

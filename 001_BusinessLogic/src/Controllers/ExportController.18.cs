@@ -7,14 +7,8 @@ using Dapper;
 using Newtonsoft.Json;
 using System.Net.Http;
 using System.Data;
-using DevExpress.XtraReports.UI;
 using BusinessLogic.Models;
-using BusinessLogic.Reports;
-using DevExpress.XtraReports.Parameters;
-using DevExpress.XtraPrinting;
 using System.Drawing.Printing;
-using DevExpress.XtraPrinting.BarCode;
-using DevExpress.XtraPrinting.Native;
 using ClosedXML.Excel;
 using System.Web.Http.Cors;
 

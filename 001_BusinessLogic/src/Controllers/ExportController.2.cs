@@ -14,7 +14,6 @@ using iTextSharp.text.pdf;
 
 namespace BusinessLogic.Controllers
 {
-	[EnableCors(origins: "*", headers: "*", methods: "*")]
 	public partial class ExportController : System.Web.Http.ApiController
 	{
 		public byte[] BarReport(int FromDate, int ToDate, string Mode)

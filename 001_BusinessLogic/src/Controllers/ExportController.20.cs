@@ -1,4 +1,3 @@
-using BusinessLogic.Filters;
 using Dapper;
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,6 @@ using System.Net.Http;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using BusinessLogic.Models;
-using BusinessLogic.ReportModel;
 using ClosedXML.Excel;
 using System.Web.Hosting;
 using System.Web;

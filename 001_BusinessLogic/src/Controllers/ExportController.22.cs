@@ -1,7 +1,4 @@
-using BusinessLogic.CloudImplementation;
-using BusinessLogic.DbContexts;
 using BusinessLogic.Models;
-using BusinessLogic.Services;
 using Dapper;
 using iTextSharp.text;
 using iTextSharp.text.pdf;

@@ -19,7 +19,6 @@ using System.Net.Mail;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCors(origins:"*",headers:"*",methods:"*")]
     public partial class ExportController : ApiController
     {
         public class TFormatBar

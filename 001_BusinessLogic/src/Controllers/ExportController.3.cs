@@ -1,4 +1,3 @@
-using BusinessLogic.Helpers;
 using ClosedXML.Excel;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
@@ -16,11 +15,8 @@ using System.Web;
 using System.Security.Cryptography;
 using System.IO;
 using System.Dynamic;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 using System.IO.Compression;
 using System.Web.Http.Cors;
-using DevExpress.XtraReports.UI;
 using System.Linq.Expressions;
 
 namespace BusinessLogic.Controllers

@@ -1,4 +1,3 @@
-using BusinessLogic.Helpers;
 using BusinessLogic.Models;
 using Dapper;
 using System;

@@ -1,5 +1,4 @@
 using BusinessLogic.Models;
-using Common;
 using Dapper;
 using iTextSharp.text;
 using System;

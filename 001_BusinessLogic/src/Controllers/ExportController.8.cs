@@ -1,10 +1,8 @@
 using Dapper;
-using DevExpress.XtraReports.UI;
 using Google.Apis.Gmail.v1;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using MimeKit;
-using PingendoTemplateExporter;
 using RestSharp;
 using System;
 using System.Data.SqlClient;
@@ -16,7 +14,6 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using Zen.Barcode;
-using static BusinessLogic.ExcelApi;
 
 namespace BusinessLogic.Controllers
 {

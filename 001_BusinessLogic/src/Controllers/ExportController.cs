@@ -16,7 +16,6 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using System.Web;
 using DocumentFormat.OpenXml;
-using BusinessLogic.Reports;
 
 namespace BusinessLogic.Controllers
 {

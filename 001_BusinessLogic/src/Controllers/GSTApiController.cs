@@ -2,6 +2,7 @@ using BusinessLogic.Models;
 using BusinessLogic.ViewModels;
 using Dapper;
 using Newtonsoft.Json;
+using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

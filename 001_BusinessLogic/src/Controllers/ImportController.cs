@@ -1,14 +1,9 @@
 #region
-using BusinessLogic.EInvoiceResponse;
-using BusinessLogic.Exceptions;
-using BusinessLogic.Library;
 using BusinessLogic.Models;
 using Microsoft.Owin;
-using Microsoft.Owin.Security.OAuth;
 using MimeKit;
 using MimeKit.Text;
 using Newtonsoft.Json.Linq;
-using RazorEngine.Text;
 using System;
 using System.IO;
 using System.Net;

@@ -1,5 +1,4 @@
 #region
-using BusinessLogic.Library;
 using Microsoft.Owin;
 using System.Net.Http;
 using System.Web.Http;
@@ -7,8 +6,6 @@ using System.Web.Http.Cors;
 using Dapper;
 using System.Net.Http.Headers;
 using System.Web;
-using BusinessLogic.Exceptions;
-using Microsoft.Owin.Security.OAuth;
 using BusinessLogic.Models;
 #endregion
 

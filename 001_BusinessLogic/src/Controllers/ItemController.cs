@@ -15,7 +15,6 @@ using OfficeOpenXml.Table;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
-using BusinessLogic.Models.TallyModels;
 using System.Web.Http.Cors;
 
 namespace BusinessLogic.Controllers

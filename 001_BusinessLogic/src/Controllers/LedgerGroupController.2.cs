@@ -15,8 +15,7 @@ using System;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class LedgerGroupController : ApiController
+    public partial class LedgerGroupController : ApiController
     {
         // GET: api/LedgerGroups
         public HttpResponseMessage GetLedgerGroups(string select = "Id,Name,Alias", string where = "Status=1", string orderby = "Numid", int take = 0, int skip = 0)

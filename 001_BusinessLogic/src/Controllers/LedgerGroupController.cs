@@ -15,37 +15,14 @@ using OfficeOpenXml.Table;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web;
-using BusinessLogic.Models.TallyModels;
 using System.Xml.Serialization;
 using System.Web.Http.Cors;
 
 namespace BusinessLogic.Controllers
 {
     [EnableCors("*", "*", "*")]
-    public class LedgerGroupController : ApiController
+    public partial class LedgerGroupController : ApiController
     {
-        public HttpResponseMessage GetLedgerGroups(string select = "Id,Name,Under", string where = "Status=1", string orderby = "Name", int take = 0, int skip = 0)
-        {
-            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
-            {
-                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").
-                            Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
-                            Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
-                            Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
-                            Replace(" mod ", " % ");
-                var orders = db.Query(@"Select " + select + @" from LedgerGroups where " + where + @" order by " + orderby).ToList();
-                if (take > 0)
-                {
-                    orders = orders.Skip(skip).Take(take).ToList();
-                }
-
-                var ordersString = JsonConvert.SerializeObject(orders, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
-                var response = Request.CreateResponse(HttpStatusCode.OK);
-                response.Content = new StringContent(ordersString, Encoding.UTF8, "application/json");
-
-                return response;
-            }
-        }
 
         public HttpResponseMessage Get(int id)
         {

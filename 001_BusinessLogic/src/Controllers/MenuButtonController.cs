@@ -1,11 +1,9 @@
 using System;
 using System.Web.Http;
-using DevExpress.XtraReports.UI;
 using System.Linq;
 using BusinessLogic.Models;
 using System.Web;
 using RestSharp;
-using DevExpress.XtraReports.Expressions;
 using System.Net.Http;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,6 +1,5 @@
 using BusinessLogic.Models;
 using Dapper;
-using DevExpress.XtraReports.UI;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

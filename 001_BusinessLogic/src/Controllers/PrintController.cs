@@ -1,5 +1,4 @@
 using BusinessLogic.Models;
-using DevExpress.XtraReports.UI;
 using Dynamitey;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
@@ -14,7 +13,6 @@ using System.Web;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using System.Net.Http.Headers;
-using DevExpress.XtraPrinting;
 using Zen.Barcode;
 using Dapper;
 using System.Web.Http.Description;

@@ -1,5 +1,4 @@
 using Dapper;
-using DevExpress.XtraReports.UI;
 using Microsoft.Owin.Hosting;
 using Newtonsoft.Json;
 using RestSharp;

@@ -8,7 +8,6 @@ using System.Web.Http;
 using System.Web;
 using Dapper;
 using BusinessLogic;
-using DevExpress.XtraReports.UI;
 using Newtonsoft.Json;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,4 +1,3 @@
-using BusinessLogic.Document;
 using BusinessLogic.Models;
 using ClosedXML.Excel;
 using Dapper;

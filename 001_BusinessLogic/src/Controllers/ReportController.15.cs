@@ -1,6 +1,4 @@
-using BusinessLogic.Filters;
 using BusinessLogic.Models;
-using BusinessLogic.Models.Custom;
 using Dapper;
 using MimeKit;
 using RestSharp;

@@ -1,8 +1,6 @@
 using BusinessLogic.Controllers;
 using BusinessLogic.Models;
 using Dapper;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Gmail.v1;
 using Google.Apis.Services;
@@ -36,7 +34,6 @@ using Google.Apis.Gmail.v1.Data;
 using MimeKit.Utils;
 using System.Net.Mail;
 using System.Xml.XPath;
-using LedgerOpeningBalance = BusinessLogic.Models.LedgerOpeningBalance;
 using static Dapper.SqlMapper;
 
 namespace BusinessLogic.Controllers

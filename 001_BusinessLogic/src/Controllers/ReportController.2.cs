@@ -11,15 +11,12 @@ using System.Net.Http;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using Exception = System.Exception;
-using DevExpress.XtraReports.UI;
 using System.Dynamic;
 using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using FilterExp.data;
 using System.Linq.Dynamic;
 using System.Linq.Expressions;
-using FilterExp;
 
 namespace BusinessLogic.Controllers
 {

@@ -1,5 +1,3 @@
-using BusinessLogic.Modal;
-using BusinessLogic.Helper;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,20 +7,16 @@ using System.Net.Http;
 using System.Text;
 using System.Web.Http;
 using System.Data.SqlClient;
-using BusinessLogic.ModelView;
 using Dapper;
-using BusinessLogic.Modals;
 using Newtonsoft.Json;
 using System.Web.Http.Cors;
-using BusinessLogic.Service;
 using System.Net.Mail;
 using RestSharp;
 using iTextSharp.text;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class ReportController : ApiController
+    public partial class ReportController : ApiController
     {
         /// <summary>
         /// Builds one day's voucher report for the book named by Mode. OnDate is compared directly

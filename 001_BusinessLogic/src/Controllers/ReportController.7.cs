@@ -1,5 +1,4 @@
 using Dapper;
-using DevExpress.XtraReports.UI;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

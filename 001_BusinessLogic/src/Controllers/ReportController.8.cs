@@ -10,8 +10,6 @@ using System.Net;
 using System.Text;
 using System.Web.Http;
 using System.Web.Http.Cors;
-using BusinessLogic.Models.Reports.Print;
-using BusinessLogic.Reports;
 
 namespace BusinessLogic.Controllers
 {

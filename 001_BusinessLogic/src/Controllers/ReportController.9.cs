@@ -6,8 +6,6 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using System.Web.Http;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 using System.Xml;
 using System.Text;
 using Dapper;

@@ -6,7 +6,6 @@ using System.Net.Http.Headers;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using System.Web.UI;
-using BusinessLogic.Localization;
 using BusinessLogic.Models;
 using Dapper;
 

@@ -15,8 +15,7 @@ namespace BusinessLogic.Controllers
     using System.Net.Http.Headers;
     using System.Net.Http.Formatting;
 
-    [EnableCors("*", "*", "*")]
-    public class TallyConnController : ApiController
+    public partial class TallyConnController : ApiController
     {
 
         #region GeneratePharsels

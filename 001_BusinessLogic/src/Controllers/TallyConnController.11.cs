@@ -4,13 +4,11 @@ using System.Web.Http;
 using System.Web.Http.Cors;
 using Dapper;
 using Newtonsoft.Json;
-using BusinessLogic.Models.TallyLive;
 using BusinessLogic.Models;
 using Microsoft.CSharp.RuntimeBinder;
 
 namespace BusinessLogic.Controllers
 {
-	[EnableCors(origins: "*", headers: "*", methods: "*")]
 	public partial class TallyConnController : ApiController
 	{
 		/// <summary>

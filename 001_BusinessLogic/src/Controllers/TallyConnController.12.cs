@@ -6,7 +6,6 @@ using System.Web.Http;
 using Newtonsoft.Json;
 using System.Web.Http.Description;
 using BusinessLogic.Models;
-using BusinessLogic.Models.TallyModels;
 using System.Web.Http.Cors;
 
 namespace BusinessLogic.Controllers

@@ -1,6 +1,4 @@
 using BusinessLogic.Controllers;
-using BusinessLogic.DBML;
-using BusinessLogic.Services.Mail;
 using Dapper;
 using System;
 using System.Collections.Generic;
@@ -16,13 +14,10 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Net.Http.Formatting;
 using System.IO;
-using BusinessLogic.Services;
 using ClosedXML.Excel;
 using RestSharp;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using BusinessLogic.TallyLibrary;
-using BusinessLogic.TallyLibrary.FunctionClasses;
 
 namespace BusinessLogic.Controllers
 {

@@ -16,8 +16,7 @@ using System.Web.Http.Cors;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class TallyConnController : ApiController
+    public partial class TallyConnController : ApiController
     {
         /// <summary>
         /// Builds one Tally import envelope holding a Receipt voucher for each matching voucher in

@@ -13,8 +13,7 @@ using System.Web.Http.Cors;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCorsAttribute("*", "*", "*")]
-    public class TallyConnController : ApiController
+    public partial class TallyConnController : ApiController
     {
         public static string Payment(IDbConnection conn, int FromDate, int ToDate, string Mode = "Business")
         {

@@ -9,8 +9,7 @@ using System.Web.Http.Cors;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class TallyConnController : ApiController
+    public partial class TallyConnController : ApiController
     {
         public static string Contra(System.Data.IDbConnection conn, int FromDate, int ToDate, string Mode = "Business")
         {

@@ -10,8 +10,7 @@ using System.Xml.Serialization;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCors(origins: "*", headers: "*", methods: "*")]
-    public class TallyConnController : ApiController
+    public partial class TallyConnController : ApiController
     {
         /// <summary>
         /// Returns the whole envelope serialized as one XML string.

@@ -4,37 +4,23 @@ using System.Linq;
 using System.Linq.Dynamic;
 using System.Net.Http;
 using System.Web.Http;
-using Core.Common.Utils;
-using Core.Common.Enums;
 using System.Data.SqlClient;
-using Core.Common.Data;
 using System.Dynamic;
 using System.Data;
 using System.Web.Http.Cors;
 using Newtonsoft.Json;
-using BusinessLogic.DataSource;
-using BusinessLogic.Shared;
-using DataAccess;
-using BusinessObjects;
 using Newtonsoft.Json.Linq;
-using Core.Services;
-using Core.Auth;
-using BusinessObjects.Auth;
 using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System.Web;
-using DevExpress.XtraReports.UI;
 using System.Drawing.Imaging;
-using DevExpress.XtraPrinting;
 using Zen.Barcode;
-using BusinessLogic.Xml;
 using System.Xml.Serialization;
 using Dapper;
 namespace BusinessLogic.Controllers
 {
-        [EnableCorsAttribute("*", "*", "*")]
-        public class TallyConnController : ApiController
+        public partial class TallyConnController : ApiController
         {
             /// <summary>
             /// Mode accepts "Business", "Personal" or "Mix" and throws ArgumentException for

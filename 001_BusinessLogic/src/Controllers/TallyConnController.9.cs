@@ -1,8 +1,5 @@
 using BusinessLogic.Models;
-using BusinessLogic.Models.Masters;
 using BusinessLogic.ViewModels;
-using BusinessLogic.ViewModels.Masters;
-using Dapper.Contrib.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -10,18 +7,15 @@ using System.Dynamic;
 using System.Linq;
 using System.Web.Http.Cors;
 using Dapper;
-using BusinessLogic.Library;
 using System.Web.Http;
 using System.Data.Common;
 using System.Data;
-using System.Data.SQLite;
 using System.Xml.Serialization;
 using System.IO;
 
 namespace BusinessLogic.Controllers
 {
-    [EnableCors(origins : "*", headers : "*", methods : "*")]
-    public class TallyConnController : ApiController
+    public partial class TallyConnController : ApiController
     {
         /// <summary>
         /// Builds one TALLYMESSAGE per matching credit note and returns the whole envelope as an
