@@ -54,7 +54,7 @@ namespace Tests
             }.GetEncode();
             Anonymous.BaseAddress = Client.BaseAddress = new Uri(Url);
             Client.DefaultRequestHeaders.Add("DbKey", DbKey);
-            Client.DefaultRequestHeaders.Add("Auth", "MHO1");
+            Client.DefaultRequestHeaders.Add("Auth", Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:admin")));
         }
 
         /// <summary>Logs in as the client's login page does and keeps the Authorization it is given.</summary>

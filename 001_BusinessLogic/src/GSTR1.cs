@@ -53,7 +53,17 @@ namespace BusinessLogic
         public decimal? camt { get; set; }
     }
 
-    
+    public class B2cs
+    {
+        public string sply_ty { get; set; }
+        public int rt { get; set; }
+        public string typ { get; set; }
+        public string pos { get; set; }
+        public decimal txval { get; set; }
+        public decimal camt { get; set; }
+        public decimal samt { get; set; }
+        public decimal csamt { get; set; }
+    }
 
     public class Cdnr
     {
@@ -61,7 +71,18 @@ namespace BusinessLogic
         public List<Nt> nt { get; set; }
     }
 
-  
+    public class Nt
+    {
+        public string ntty { get; set; }
+        public string nt_num { get; set; }
+        public string nt_dt { get; set; }
+        public string pos { get; set; }
+        public string rchrg { get; set; }
+        public string inv_typ { get; set; }
+        public decimal val { get; set; }
+        public List<Itm> itms { get; set; }
+    }
+
     public class DocDet
     {
         public int doc_num { get; set; }
@@ -74,13 +95,35 @@ namespace BusinessLogic
         public List<DocDet> doc_det { get; set; }
     }
 
-   
+    public class Doc
+    {
+        public int num { get; set; }
+        public string from { get; set; }
+        public string to { get; set; }
+        public int totnum { get; set; }
+        public int cancel { get; set; }
+        public int net_issue { get; set; }
+    }
+
     public class Hsn
     {
         public List<Datum> data { get; set; }
     }
 
-   
+    public class Datum
+    {
+        public int num { get; set; }
+        public string hsn_sc { get; set; }
+        public string desc { get; set; }
+        public string uqc { get; set; }
+        public decimal qty { get; set; }
+        public decimal txval { get; set; }
+        public decimal iamt { get; set; }
+        public decimal camt { get; set; }
+        public decimal samt { get; set; }
+        public decimal rt { get; set; }
+    }
+
     public class Nil
     {
         public List<Inv> inv { get; set; }

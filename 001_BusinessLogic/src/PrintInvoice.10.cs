@@ -63,7 +63,7 @@ namespace BusinessLogic
                 }
                 // The words sit in a column box from (20,70) to (290,100) with 10pt leading, so
                 // long amounts wrap inside it instead of running into "Total" at x=300.
-                OblazoPdf.DrawColumnText(objDirectContent, new Phrase(new Chunk("IN WORDS:-Rs." + ConvertAmount(voucher1.Amount), FontFactory.GetFont("Helvetica", 8f, Font.NORMAL, BaseColor.BLACK))), (float)20, (float)70, (float)290, (float)100, 10f, 0);
+                OblazoPdf.DrawColumnText(objDirectContent, new Phrase(new Chunk("IN WORDS:-Rs." + ConvertAmount(voucher1.Amount), FontFactory.GetFont("Helvetica", 8f, Font.NORMAL, BaseColor.Black))), (float)20, (float)70, (float)290, (float)100, 10f, 0);
                 OblazoPdf.DrawText(objDirectContent, "Bold", "", "0,0,0", 11f, 0, "Total", (float)300, (float)70, 0.0f);
                 // The total is the voucher header's Amount, not a sum of the printed rows, so it
                 // shows whatever is stored even if the rows differ.
@@ -116,7 +116,7 @@ namespace BusinessLogic
                     y -= 12;
                     ++Sno1;
                 }
-                OblazoPdf.DrawColumnText(objDirectContent, new Phrase(new Chunk("IN WORDS:-Rs." + ConvertAmount(voucher1.Amount), FontFactory.GetFont("Helvetica", 8f, Font.NORMAL, BaseColor.BLACK))), (float)20, (float)70, (float)290, (float)100, 10f, 0);
+                OblazoPdf.DrawColumnText(objDirectContent, new Phrase(new Chunk("IN WORDS:-Rs." + ConvertAmount(voucher1.Amount), FontFactory.GetFont("Helvetica", 8f, Font.NORMAL, BaseColor.Black))), (float)20, (float)70, (float)290, (float)100, 10f, 0);
                 OblazoPdf.DrawText(objDirectContent, "Bold", "", "0,0,0", 11f, 0, "Total", (float)300, (float)70, 0.0f);
                 OblazoPdf.DrawText(objDirectContent, "Bold", "", "0,0,0", 11f, 2, Extensions.IndianCurrency(voucher1.Amount), (float)400, (float)70, 0.0f);
                 OblazoPdf.DrawText(objDirectContent, "", "", "0,0,0", 10f, 2, "For " + ((IEnumerable<VoucherPrint>)Invoice.voucher).FirstOrDefault<VoucherPrint>().BusinessName, (float)400, (float)55, 0.0f);

@@ -111,7 +111,7 @@ namespace BusinessLogic
                 // The first address line is wrapped inside a box from x 23 to 253 between y 595
                 // and 615, so a long line folds onto a second line instead of crossing into the
                 // ship-to half. A null value prints ", ".
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 23, 595, 253, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 23, 595, 253, 615, 10, Element.ALIGN_JUSTIFIED);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BAddress2 ?? "", 23, 585, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BCity + " - " + A.voucher.FirstOrDefault().BPincode, 23, 575, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BMobile ?? "", 80, 565, 0);
@@ -124,7 +124,7 @@ namespace BusinessLogic
                 if (!string.IsNullOrEmpty(Voucher.CashCustomerName))
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashCustomerName ?? "", 303, 615, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk( Voucher.CashAddress1 ?? ", " , FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk( Voucher.CashAddress1 ?? ", " , FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, Element.ALIGN_JUSTIFIED);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashAddress2 ?? "", 303, 585, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().CashCity + " - " + A.voucher.FirstOrDefault().CashPincode, 303, 575, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashMobile ?? "", 360, 565, 0);
@@ -134,7 +134,7 @@ namespace BusinessLogic
                 else
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().ShipTo ?? "", 303, 615, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().SAddress1 ?? ", " , FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().SAddress1 ?? ", " , FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, Element.ALIGN_JUSTIFIED);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SAddress2 ?? "", 303, 585, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SCity + " - " + A.voucher.FirstOrDefault().SPincode, 303, 575, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SMobile ?? "", 360, 565, 0);
@@ -204,7 +204,7 @@ namespace BusinessLogic
                     }
                     else
                     {
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Details.ItemName, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 58, TY + 10, 230, TY - 10, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Details.ItemName, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 58, TY + 10, 230, TY - 10, 10, Element.ALIGN_JUSTIFIED);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Details.MetaMultiWeight ?? "", 58, TY - 13, 0);
                         TY = TY - 43;
                     }
@@ -315,7 +315,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 303, 545, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BillTo ?? "", 23, 615, 0);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk((A.voucher.FirstOrDefault().BAddress1 ?? ", "), FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 23, 595, 253, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk((A.voucher.FirstOrDefault().BAddress1 ?? ", "), FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 23, 595, 253, 615, 10, Element.ALIGN_JUSTIFIED);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BAddress2 ?? "", 23, 585, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BCity + " - " + A.voucher.FirstOrDefault().BPincode, 23, 575, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BMobile ?? "", 80, 565, 0);
@@ -326,7 +326,7 @@ namespace BusinessLogic
                         if (!string.IsNullOrEmpty(Voucher.CashCustomerName))
                         {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashCustomerName ?? "", 303, 615, 0);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.CashAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.CashAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, Element.ALIGN_JUSTIFIED);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashAddress2 ?? "", 303, 585, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().CashCity + " - " + A.voucher.FirstOrDefault().CashPincode, 303, 575, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashMobile ?? "", 360, 565, 0);
@@ -336,7 +336,7 @@ namespace BusinessLogic
                         else
                         {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().ShipTo ?? "", 303, 615, 0);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, Element.ALIGN_JUSTIFIED);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SAddress2 ?? "", 303, 585, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SCity + " - " + A.voucher.FirstOrDefault().SPincode, 303, 575, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SMobile ?? "", 360, 565, 0);
@@ -466,7 +466,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 303, 545, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BillTo ?? "", 23, 615, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 23, 595, 253, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 23, 595, 253, 615, 10, Element.ALIGN_JUSTIFIED);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BAddress2 ?? "", 23, 585, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BCity + " - " + A.voucher.FirstOrDefault().BPincode, 23, 575, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().BMobile ?? "", 80, 565, 0);
@@ -477,7 +477,7 @@ namespace BusinessLogic
                     if (!string.IsNullOrEmpty(Voucher.CashCustomerName))
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashCustomerName ?? "", 303, 615, 0);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.CashAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.CashAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, Element.ALIGN_JUSTIFIED);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashAddress2 ?? "", 303, 585, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().CashCity + " - " + A.voucher.FirstOrDefault().CashPincode, 303, 575, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Voucher.CashMobile ?? "", 360, 565, 0);
@@ -487,7 +487,7 @@ namespace BusinessLogic
                     else
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().ShipTo ?? "", 303, 615, 0);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, iTextSharp.text.pdf.PdfWriter.ALIGN_JUSTIFIED);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 303, 595, 580, 615, 10, Element.ALIGN_JUSTIFIED);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SAddress2 ?? "", 303, 585, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SCity + " - " + A.voucher.FirstOrDefault().SPincode, 303, 575, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, A.voucher.FirstOrDefault().SMobile ?? "", 360, 565, 0);

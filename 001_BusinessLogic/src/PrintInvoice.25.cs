@@ -72,7 +72,7 @@ namespace BusinessLogic
                 {
                     // The name is wrapped into a 70-point column (x 5 to 75) so that long names
                     // stay clear of the right-aligned weight at x 140.
-                    OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(val.ItemName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.BLACK))), 5, height - 8, 75, height + 8, 8, 0);
+                    OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(val.ItemName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.Black))), 5, height - 8, 75, height + 8, 8, 0);
                     // The weight is rounded to one decimal and then formatted with "{0:C}" under
                     // hi-IN, so it prints in that culture's currency format.
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, String.Format(culture, "{0:C}", val.Weight.Round(1)), 140, height, 0);
@@ -83,7 +83,7 @@ namespace BusinessLogic
 
                 // The narration goes directly under the last row, because height has already been
                 // stepped past it.
-                OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(ObjectRelational.Narration ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.BLACK))), 5, height - 8, 140, height + 8, 8, 0);
+                OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(ObjectRelational.Narration ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.Black))), 5, height - 8, 140, height + 8, 8, 0);
 
                 // The MemoryStream must stay open after document.Close(). Without this line,
                 // closing the document would also close the stream.
@@ -279,7 +279,7 @@ namespace BusinessLogic
                
                 var Party_balances = dapper.ExecuteScalar<decimal>("Select Sum(Amount) as Amount from AccountsBooks where Ledger_Id = @Ledger_Id and A = 1", new { Ledger_Id = ObjectRelational.Ledger_Id });
 
-                OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BusinessName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, Font.NORMAL, BaseColor.BLACK))), 10, itemcount - 40, 140, itemcount - 20,10,1);
+                OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BusinessName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, Font.NORMAL, BaseColor.Black))), 10, itemcount - 40, 140, itemcount - 20,10,1);
                 OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 43, 140, itemcount - 43);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_RIGHT, "Date", 140, itemcount - 55, 0);
                 OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, (Utility.ToDate(ObjectRelational.VoucherDate)).ToString("dd-MMM-yyyy"), 140, itemcount - 65, 0);
@@ -289,7 +289,7 @@ namespace BusinessLogic
                 // The bill-to column spans 20 points from itemcount - 100 up to itemcount - 80.
                 // Its lower part runs past the rule at itemcount - 85, and there is 40 points of
                 // space before the next rule at itemcount - 125.
-                OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, Font.NORMAL, BaseColor.BLACK))), 10, itemcount - 100, 140, itemcount - 80,20,1);
+                OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, Font.NORMAL, BaseColor.Black))), 10, itemcount - 100, 140, itemcount - 80,20,1);
                 OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 85, 140, itemcount - 85);
                 OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 125, 140, itemcount - 125);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, "Description of Goods", 70, itemcount - 135, 0);
@@ -305,7 +305,7 @@ namespace BusinessLogic
                 int height = itemcount - 165;
                 foreach (var val in voucher.voucher)
                 {
-                    OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(val.ItemName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.BLACK))), 5, height - 8, 75, height + 8,8,0);
+                    OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(val.ItemName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.Black))), 5, height - 8, 75, height + 8,8,0);
                     // The quantity is formatted with "{0:C}" under hi-IN, so it prints in that
                     // culture's currency format.
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, String.Format(culture, "{0:C}", val.Quantity), 140, height, 0);

@@ -33,7 +33,7 @@ namespace BusinessLogic
                 // The page is set to A4 rotated, 842 by 595 points. All coordinates below are
                 // absolute with the origin at the bottom left, and the border runs from 20 to 820
                 // across and 25 to 580 up.
-                var doc = new Document(PageSize.A4_LANDSCAPE);
+                var doc = new Document(PageSize.A4.Rotate());
                 doc.SetPageSize(PageSize.A4.Rotate());
                 MemoryStream memoryStream = new MemoryStream();
                 PdfWriter writer = PdfWriter.GetInstance(doc, memoryStream);

@@ -35,7 +35,7 @@ namespace BusinessLogic
                 hi = new CultureInfo("hi-IN");
                 // The size set in the constructor is replaced at once by rotated A4. Its 842x595
                 // landscape box is what every coordinate below is placed on.
-                Document doc = new Document(PageSize.A4_LANDSCAPE);
+                Document doc = new Document(PageSize.A4.Rotate());
                 doc.SetPageSize(PageSize.A4.Rotate());
                 MemoryStream memoryStream = new MemoryStream();
                 PdfWriter instance = PdfWriter.GetInstance(doc, memoryStream);

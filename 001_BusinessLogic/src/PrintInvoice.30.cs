@@ -55,7 +55,7 @@ namespace BusinessLogic
 
         // Rotating the A4 size gives a 842 x 595 point page. All x values below fit in 20..820 and
         // all y values in 15..580.
-        Document document = new Document(iTextSharp.text.PageSize.A4_LANDSCAPE);
+        Document document = new Document(iTextSharp.text.PageSize.A4.Rotate());
         document.SetPageSize(iTextSharp.text.PageSize.A4.Rotate());
         MemoryStream memoryStream = new MemoryStream();
         PdfWriter writer = PdfWriter.GetInstance(document, memoryStream);

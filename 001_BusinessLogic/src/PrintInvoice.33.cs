@@ -103,7 +103,7 @@ namespace BusinessLogic
                 }
 
                 //Table items End
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("Amount in Words:-Rs." + ConvertAmount(stockVoucher.Amount), FontFactory.GetFont("Times-Bold", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 20, 65, 290, 95, 9, 0);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("Amount in Words:-Rs." + ConvertAmount(stockVoucher.Amount), FontFactory.GetFont("Times-Bold", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 20, 65, 290, 95, 9, 0);
                 //  Total/NetAmount
                 int Ypoint = 111;
                 foreach (var item in printVoucher.BGST)

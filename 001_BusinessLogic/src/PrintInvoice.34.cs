@@ -119,7 +119,7 @@ namespace BusinessLogic
 
                 // The address is upper-cased and wrapped into a column box from y 428 down to 404.
                 // That leaves about two lines before the Mob No. row at 392.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(BAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 55, 428, 210, 404, 12, Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(BAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 55, 428, 210, 404, 12, Element.ALIGN_TOP);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BMobile ?? "", 55, 392);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BGSTIN ?? "", 55, 380);
@@ -137,7 +137,7 @@ namespace BusinessLogic
 
                 // The shipping address uses the same 24-point-high box as the billing address, in
                 // the right half.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(SAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 250, 428, 405, 404, 12, Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(SAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 250, 428, 405, 404, 12, Element.ALIGN_TOP);
 
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().SMobile ?? "", 250, 392);
@@ -193,11 +193,11 @@ namespace BusinessLogic
                     {
                         // The description box spans y - 12 to y + 12, so wrapped text can reach
                         // slightly into the 22-point gap of the next row.
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(item.Remark2 ?? "", FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 30, y - 12, 157, y + 12, 12, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(item.Remark2 ?? "", FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 30, y - 12, 157, y + 12, 12, Element.ALIGN_TOP);
                     }
                     else
                     {
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(item.ItemName + " " + item.Remark, FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 30, y - 12, 157, y + 12, 12, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(item.ItemName + " " + item.Remark, FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 30, y - 12, 157, y + 12, 12, Element.ALIGN_TOP);
                     }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 1, item.HSNCode ?? "", 230, y);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 1, item.Variant ?? "", 265, y);
@@ -295,7 +295,7 @@ namespace BusinessLogic
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BillTo ?? "", 55, 428);
 
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(BAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 55, 428, 210, 404, 12, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(BAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 55, 428, 210, 404, 12, Element.ALIGN_TOP);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BMobile ?? "", 55, 392);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BGSTIN ?? "", 55, 380);
@@ -311,7 +311,7 @@ namespace BusinessLogic
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().ShipTo ?? "", 250, 428);
 
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(SAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 250, 428, 405, 404, 12, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(SAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 250, 428, 405, 404, 12, Element.ALIGN_TOP);
 
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().SMobile ?? "", 250, 392);
@@ -416,7 +416,7 @@ namespace BusinessLogic
 
                     // BAdd and SAdd are reused from the first page. Their values come from the
                     // same first item row, so they are identical.
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(BAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 55, 428, 210, 404, 12, Element.ALIGN_TOP);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(BAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 55, 428, 210, 404, 12, Element.ALIGN_TOP);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BMobile ?? "", 55, 392);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BGSTIN ?? "", 55, 380);
@@ -432,7 +432,7 @@ namespace BusinessLogic
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().ShipTo ?? "", 250, 428);
 
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(SAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 250, 428, 405, 404, 12, Element.ALIGN_TOP);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk(SAdd.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 250, 428, 405, 404, 12, Element.ALIGN_TOP);
 
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().SMobile ?? "", 250, 392);

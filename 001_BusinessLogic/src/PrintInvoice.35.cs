@@ -100,7 +100,7 @@ namespace BusinessLogic
                 // The address wraps inside the box x 55–210, y 428–404 with 12-point leading. That
                 // gives room for about two lines between the Address label (416) and Mob No.
                 // (392); longer text is cut off.
-                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(company.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.BLACK))), 55, 428, 210, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(company.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))), 55, 428, 210, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BMobile ?? "", 55, 392);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BGSTIN ?? "", 55, 380);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BState ?? "", 55, 368);
@@ -117,7 +117,7 @@ namespace BusinessLogic
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().ShipTo ?? "", 250, 428);
                 // This is the same two-line wrap box for the consignee, spanning x 250–405.
-                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(consignee.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.BLACK))), 250, 428, 405, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(consignee.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))), 250, 428, 405, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SMobile ?? "", 250, 392);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SGSTIN ?? "", 250, 380);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SState ?? "", 250, 368);
@@ -181,7 +181,7 @@ namespace BusinessLogic
                     // The item name wraps in a box from h-12 to h+12. A name longer than the
                     // 22-point row step can run into the row below.
                     OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(voucherItem.ItemName ?? "",
-                            iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.BLACK))),
+                            iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))),
                         30, h - 12, 157, h + 12, 12, iTextSharp.text.Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 2, voucherItem.HSNCode ?? "", 185, h);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 2, voucherItem.Variant ?? "", 208, h);

@@ -99,7 +99,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Party Name", 17f, 470, 0.0f);
               
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Address", 17f, 460, 0.0f);
-                var ph = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(),iTextSharp.text.FontFactory.GetFont("Times",8,0, iTextSharp.text.BaseColor.BLACK)));
+                var ph = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(),iTextSharp.text.FontFactory.GetFont("Times",8,0, iTextSharp.text.BaseColor.Black)));
                 // The address is wrapped inside a column from x 60 to 210 and y 440 to 470 with
                 // 12-point leading. Text longer than that box can run into the City line at y 440.
                 OblazoPdf.DrawColumnText(cb, ph, 60.0f, 440f, 210f, 470f, 12, iTextSharp.text.Element.ALIGN_TOP);
@@ -133,7 +133,7 @@ namespace BusinessLogic
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, " : " + PT.voucher.FirstOrDefault().ShipTo, 255f, 470, 0.0f);
                
-                var phs = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.BLACK)));
+                var phs = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.Black)));
                 OblazoPdf.DrawColumnText(cb, phs, 255.0f, 440f, 405f, 470f, 12, iTextSharp.text.Element.ALIGN_TOP);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SCity, 255f, 440, 0.0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SGSTIN, 255f, 430, 0.0f);
@@ -285,7 +285,7 @@ namespace BusinessLogic
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, " : " + PT.voucher.FirstOrDefault().BillTo, 60f, 470, 0.0f);
                        
-                        var phk = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.BLACK)));
+                        var phk = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.Black)));
                         OblazoPdf.DrawColumnText(cb, phk, 60.0f, 440f, 210f, 470f, 12, iTextSharp.text.Element.ALIGN_TOP);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().BCity, 60f, 440, 0.0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().BGSTIN, 60f, 430, 0.0f);
@@ -307,7 +307,7 @@ namespace BusinessLogic
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, " : " + PT.voucher.FirstOrDefault().ShipTo, 255f, 470, 0.0f);
                        
-                        var phj = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.BLACK)));
+                        var phj = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.Black)));
                         OblazoPdf.DrawColumnText(cb, phj, 255.0f, 440f, 405f, 470f, 12, iTextSharp.text.Element.ALIGN_TOP);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SCity, 255f, 440, 0.0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SGSTIN, 255f, 430, 0.0f);
@@ -412,7 +412,7 @@ namespace BusinessLogic
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, " : " + PT.voucher.FirstOrDefault().BillTo, 60f, 470, 0.0f);
                    
-                    var phn = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.BLACK)));
+                    var phn = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.Black)));
                     OblazoPdf.DrawColumnText(cb, phn, 60.0f, 440f, 210f, 470f, 12, iTextSharp.text.Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().BCity, 60f, 440, 0.0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().BGSTIN, 60f, 430, 0.0f);
@@ -434,7 +434,7 @@ namespace BusinessLogic
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, " : " + PT.voucher.FirstOrDefault().ShipTo, 255f, 470, 0.0f);
                 
-                    var phl = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.BLACK)));
+                    var phl = new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(BillAddress.ToUpper(), iTextSharp.text.FontFactory.GetFont("Times", 8, 0, iTextSharp.text.BaseColor.Black)));
                     OblazoPdf.DrawColumnText(cb, phl, 255.0f, 440f, 405f, 470f, 12, iTextSharp.text.Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SCity, 255f, 440, 0.0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SGSTIN, 255f, 430, 0.0f);

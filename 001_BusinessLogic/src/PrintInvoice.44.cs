@@ -63,7 +63,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "Credit Ledger : ", 30, (float)695.0, 0);
                 // The party name is laid out in a column box from y 657 to 690 with 15-point
                 // leading, so a long name wraps inside that box instead of running past x 300.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Values.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont("Helvetica-Bold", 11, 0, BaseColor.BLACK))), 30, (float)657.0, 300, 690, 15, 0);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Values.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont("Helvetica-Bold", 11, 0, BaseColor.Black))), 30, (float)657.0, 300, 690, 15, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BAddress1 + " " + Values.voucher.FirstOrDefault().BAddress2, 30, (float)645.0, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BCity ?? "", 30, (float)630.0, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BState ?? "", 30, (float)615.0, 0);
@@ -218,7 +218,7 @@ namespace BusinessLogic
 
                 // The words go in a column box from x 20 to 290 and y 70 to 100 with 10-point
                 // leading so a long amount wraps left of the Total label at x 300.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("IN WORDS:-Rs." + ConvertAmount(voucherInfo.Amount), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 20, (float)70.0, 290, 100, 10, 0);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("IN WORDS:-Rs." + ConvertAmount(voucherInfo.Amount), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 20, (float)70.0, 290, 100, 10, 0);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "Total", 300, (float)70.0, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, voucherInfo.Amount.IndianCurrency(), 400, (float)70.0, 0);

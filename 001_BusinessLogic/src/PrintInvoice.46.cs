@@ -71,7 +71,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, PrintData.voucher.FirstOrDefault().BranchAdd1 + PrintData.voucher.FirstOrDefault().BranchAdd2, 20, 685, 0);
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, PrintData.voucher.FirstOrDefault().BranchCity, 20, 670, 0);
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 15, 3, "To,", 340, 760, 0);
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(PrintData.voucher.FirstOrDefault().BillTo, FontFactory.GetFont("Helvetica", 17, Font.NORMAL, BaseColor.BLACK))), 345, 720, 590, 760, 20, 4);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(PrintData.voucher.FirstOrDefault().BillTo, FontFactory.GetFont("Helvetica", 17, Font.NORMAL, BaseColor.Black))), 345, 720, 590, 760, 20, 4);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, 3, PrintData.voucher.FirstOrDefault().BCity ?? "", 345, 700, 0);
 
@@ -124,11 +124,11 @@ namespace BusinessLogic
                         // value prints No.
                         if (meta.M1IsTDS == 1)
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 20, top - 20, 180, top, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 20, top - 20, 180, top, 10, 4);
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 20, top - 20, 180, top, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 20, top - 20, 180, top, 10, 4);
                         }
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Sale Advice No.:", 20, top - 70, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Remark:", 180, top - 70, 0);
@@ -136,7 +136,7 @@ namespace BusinessLogic
                         var Add = meta.M1Address1;
                         Add = Add + " " + meta.M1Address2;
                         Add = Add + " " + meta.M1City;
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Add, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.BLACK))), 20, top - 40, 180, top - 20, 10, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Add, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.Black))), 20, top - 40, 180, top - 20, 10, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, meta.M1State, 20, top - 50, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN: ", 20, top - 60, 0);
                         // The Remark value comes from the voucher header, so every party block
@@ -155,7 +155,7 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias ?? "", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 185, top - 20, 345, top, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias ?? "", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 185, top - 20, 345, top, 10, 4);
 
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, meta.M2GSTIN ?? "", 230, top - 60, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, meta.M2State, 185, top - 50, 0);
@@ -164,7 +164,7 @@ namespace BusinessLogic
                             var Add1 = meta.M2Address1;
                             Add1 = Add1 + " " + meta.M2Address2;
                             Add1 = Add1 + " " + meta.M2City;
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Add1, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.BLACK))), 185, top - 40, 345, top - 20, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Add1, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.Black))), 185, top - 40, 345, top - 20, 10, 4);
                         }
                         // Item rows are matched by alias pair, not ledger ids, so two ledgers
                         // sharing both aliases are listed and summed together under one header.

@@ -70,7 +70,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, pf.voucher.FirstOrDefault().BranchCity, 20, 670, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 15, 3, "To,", 340, 760, 0);
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(pf.voucher.FirstOrDefault().BillTo, FontFactory.GetFont("Helvetica", 17f, Font.NORMAL, BaseColor.BLACK))), 345, 720, 590, 760, 20, 4);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(pf.voucher.FirstOrDefault().BillTo, FontFactory.GetFont("Helvetica", 17f, Font.NORMAL, BaseColor.Black))), 345, 720, 590, 760, 20, 4);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, 3, pf.voucher.FirstOrDefault().BCity ?? "", 345, 700, 0);
                 OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, 3, "Dear Sir,", 25, 640, 0);
                 OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, 3, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625, 0);
@@ -112,17 +112,17 @@ namespace BusinessLogic
                         // other value prints "No".
                         if (meta.M1IsTDS == 1)
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10f, Font.NORMAL, BaseColor.BLACK))), 20, y - 20, 180, y, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10f, Font.NORMAL, BaseColor.Black))), 20, y - 20, 180, y, 10, 4);
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10f, Font.NORMAL, BaseColor.BLACK))), 20, y - 20, 180, y, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10f, Font.NORMAL, BaseColor.Black))), 20, y - 20, 180, y, 10, 4);
                         }
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Sale Advice No.:", 20, y - 70, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Remark:", 180, y - 70, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, meta.M1GSTIN ?? "", 65, y - 60, 0);
                         addTxt = meta.M1Address1 + " " + meta.M1Address2 + " " + meta.M1City;
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(addTxt, FontFactory.GetFont("Helvetica", 10f, Font.NORMAL, BaseColor.BLACK))), 20, y - 40, 180, y - 20, 10, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(addTxt, FontFactory.GetFont("Helvetica", 10f, Font.NORMAL, BaseColor.Black))), 20, y - 40, 180, y - 20, 10, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, meta.M1State, 20, y - 50, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN: ", 20, y - 60, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.Other3 ?? "", 100, y - 70, 0);
@@ -135,12 +135,12 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias ?? "", FontFactory.GetFont("Helvetica-Bold", 10f, Font.NORMAL, BaseColor.BLACK))), 185, y - 20, 345, y, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias ?? "", FontFactory.GetFont("Helvetica-Bold", 10f, Font.NORMAL, BaseColor.Black))), 185, y - 20, 345, y, 10, 4);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, meta.M2GSTIN ?? "", 230, y - 60, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, meta.M2State, 185, y - 50, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN: ", 185, y - 60, 0);
                             addTxt = meta.M2Address1 + " " + meta.M2Address2 + " " + meta.M2City;
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(addTxt, FontFactory.GetFont("Helvetica", 10f, Font.NORMAL, BaseColor.BLACK))), 185, y - 40, 345, y - 20, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(addTxt, FontFactory.GetFont("Helvetica", 10f, Font.NORMAL, BaseColor.Black))), 185, y - 40, 345, y - 20, 10, 4);
                         }
                         // All rows of this party are printed here, matched by M1Alias and M2Alias
                         // rather than by ledger ids. The outer loop then skips those rows because

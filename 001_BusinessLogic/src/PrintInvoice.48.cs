@@ -116,9 +116,9 @@ namespace BusinessLogic
                         // M1IsTDS set to 1 prints "Yes" for 194(Q) after the alias. Any other
                         // value prints "No".
                         if (meta.M1IsTDS == 1)
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 10, y - 20, 168, y, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 10, y - 20, 168, y, 10, Element.ALIGN_TOP);
                         else
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 10, y - 20, 168, y, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 10, y - 20, 168, y, 10, Element.ALIGN_TOP);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.LEFT, meta.Remark ?? "", 214, y - 70);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.LEFT, meta.M1State ?? "", 10, y - 50);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.LEFT, "GSTIN: ", 10, y - 60);
@@ -136,7 +136,7 @@ namespace BusinessLogic
                         else
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.LEFT, meta.M2GSTIN ?? "", 215, y - 60);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 170, y - 20, 328, y, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 170, y - 20, 328, y, 10, Element.ALIGN_TOP);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.LEFT, meta.M2State ?? "", 170, y - 50);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.LEFT, "GSTIN: ", 170, y - 60);
                             addr = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;

@@ -120,9 +120,9 @@ namespace BusinessLogic
                         // The bill-to name carries a 194(Q) Yes or No tag driven only by M1IsTDS
                         // equal to 1. Any other value prints No.
                         if (meta.M1IsTDS == 1)
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10f, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 10, y - 20, 168, y, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10f, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 10, y - 20, 168, y, 10, Element.ALIGN_TOP);
                         else
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10f, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 10, y - 20, 168, y, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10f, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 10, y - 20, 168, y, 10, Element.ALIGN_TOP);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, meta.Remark ?? "", 214, y - 70, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, meta.M1State ?? "", 10, y - 50, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN: ", 10, y - 60, 0);
@@ -137,7 +137,7 @@ namespace BusinessLogic
                         else
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, meta.M2GSTIN ?? "", 215, y - 60, 0);
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 10f, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 170, y - 20, 328, y, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 10f, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 170, y - 20, 328, y, 10, Element.ALIGN_TOP);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, meta.M2State ?? "", 170, y - 50, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN: ", 170, y - 60, 0);
                             Address = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;

@@ -150,13 +150,13 @@ namespace BusinessLogic
                             // ColumnText wraps the alias inside a 160-point wide box from x 20 to
                             // 180, so long names break onto a second line instead of running into
                             // the ship-to column.
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.M1Alias + "( Under 194(Q): Yes )", iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 20, HeaderY - 20, 180, HeaderY, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.M1Alias + "( Under 194(Q): Yes )", iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 20, HeaderY - 20, 180, HeaderY, 10, Element.ALIGN_TOP);
 
 
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.M1Alias + "( Under 194(Q): No )", iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 20, HeaderY - 20, 180, HeaderY, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.M1Alias + "( Under 194(Q): No )", iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 20, HeaderY - 20, 180, HeaderY, 10, Element.ALIGN_TOP);
 
                         }
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_LEFT, item.M1State, 20, HeaderY - 50, 0);
@@ -167,7 +167,7 @@ namespace BusinessLogic
 
 
                         string add = item.M1Address1 + " " + item.M1Address2 + " " + item.M1City;
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(add, iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA, 10, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 20, HeaderY - 40, 180, HeaderY - 20, 10, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(add, iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA, 10, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 20, HeaderY - 40, 180, HeaderY - 20, 10, Element.ALIGN_TOP);
 
                         // When the bill-to and ship-to ledgers match, the ship-to column just says
                         // "Same" and skips the second party's alias, address, state and GSTIN.
@@ -179,13 +179,13 @@ namespace BusinessLogic
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_LEFT, item.M2GSTIN ?? "", 230, HeaderY - 60, 0);
 
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.M2Alias, iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 185, HeaderY - 20, 345, HeaderY, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.M2Alias, iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 185, HeaderY - 20, 345, HeaderY, 10, Element.ALIGN_TOP);
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_LEFT, item.M2State, 185, HeaderY - 50, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_LEFT, "GSTIN: ", 185, HeaderY - 60, 0);
 
                             add = item.M2Address1 + " " + item.M2Address2 + " " + item.M2City;
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(add, iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA, 10, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 185, HeaderY - 40, 345, HeaderY - 20, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(add, iTextSharp.text.FontFactory.GetFont(FontFactory.HELVETICA, 10, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 185, HeaderY - 40, 345, HeaderY - 20, 10, Element.ALIGN_TOP);
                         }
 
 

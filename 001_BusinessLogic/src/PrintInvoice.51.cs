@@ -25,7 +25,7 @@ namespace BusinessLogic
                 var Culture = new CultureInfo("hi-IN");
                 // The size set by the constructor is replaced right after by A4 rotated, 842 x 595
                 // points. All the coordinates below assume this landscape box.
-                Document document = new Document(PageSize.A4_LANDSCAPE);
+                Document document = new Document(PageSize.A4.Rotate());
                 document.SetPageSize(iTextSharp.text.PageSize.A4.Rotate());
                 MemoryStream memoryStream = new MemoryStream();
                 PdfWriter writer = PdfWriter.GetInstance(document, memoryStream);
@@ -102,14 +102,14 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, V.Other3 ?? "", 32f, y);
                         if (i.M1IsTDS == 1)
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M1Alias + "( Under 194(Q): Yes )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 95f, y - 10, 265f, y + 10, 10f, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M1Alias + "( Under 194(Q): Yes )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f, y - 10, 265f, y + 10, 10f, 4);
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M1Alias + "( Under 194(Q): No )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 95f, y - 10, 265f, y + 10, 10f, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M1Alias + "( Under 194(Q): No )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f, y - 10, 265f, y + 10, 10f, 4);
                         }
                         A = i.M1Address1 + " " + i.M1Address2 + i.M1City;
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 95f,y - 30, 265f, y-10,10f , 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f,y - 30, 265f, y-10,10f , 4);
                         // Replace throws if the state is null. The "UnClassified" placeholder
                         // prints as blank.
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M1State.Replace("UnClassified",""), 95f, y-40);
@@ -123,9 +123,9 @@ namespace BusinessLogic
                         else
                         {
 
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 275f, y - 10, 445f, y + 10, 10f, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275f, y - 10, 445f, y + 10, 10f, 4);
                             A = i.M2Address1 + " " + i.M2Address2 + i.M2City;
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 275f, y - 30, 445f, y - 10, 10f, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275f, y - 30, 445f, y - 10, 10f, 4);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M2State.Replace("UnClassified", ""), 275f, y - 40);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M2GSTIN ?? "", 275f, y - 50);
                         }
@@ -211,7 +211,7 @@ namespace BusinessLogic
                 // so changing the header layout means adjusting these breaks by hand.
                 stringBuilder.Append("<br/><br/><br/><br/><br/><br/><p style=font-size:10px;color:brown;>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;Please arrange to deliver at factory gate <b style=font-size:11px;color:black>" + AmtTotalInWord + "</b>Quintal Sugar Dry & Fresh under advice to us as Under:</p>");
                 var stringReader = new System.IO.StringReader(stringBuilder.ToString());
-                var htmlWorker = new HTMLWorker(document);
+                var htmlWorker = new HtmlWorker(document);
                 htmlWorker.Parse(stringReader);
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 0, "All Disputes Subject to " + VoucherFormat.voucher.FirstOrDefault().BranchCity + " Jurisdiction only", 35f, 50);
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 0, "Transport to be arranged by buyer.", 35f, 40);

@@ -69,7 +69,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 15f, 3, "To,", 340f, 760f, 0f);
                 // BillTo wraps inside the box 340 to 590 wide and 720 to 760 high. Longer text is
                 // cut off rather than pushed down into the city line.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(PF.voucher.FirstOrDefault().BillTo ,FontFactory.GetFont("Helvetica", 17, Font.NORMAL, BaseColor.BLACK))), 340, 720, 590, 760, 20, 4);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(PF.voucher.FirstOrDefault().BillTo ,FontFactory.GetFont("Helvetica", 17, Font.NORMAL, BaseColor.Black))), 340, 720, 590, 760, 20, 4);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17f, 3, PF.voucher.FirstOrDefault().BCity ?? "", 340f, 700f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "129,129,129", 11f, 3, "Dear Sir,", 25f, 640f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "129,129,129", 11f, 3, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25f, 625f, 0f);
@@ -112,11 +112,11 @@ namespace BusinessLogic
                         // M1IsTDS equal to 1 prints Yes for 194(Q). Any other value prints No.
                         if (meta.M1IsTDS == 1)
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 20, position - 20, 180, position, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 20, position - 20, 180, position, 10, 4);
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 20, position - 20, 180, position, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 20, position - 20, 180, position, 10, 4);
                         }
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Sale Advice No.:", 20f, position - 70, 0f);
@@ -124,7 +124,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, meta.M1GSTIN ?? "", 65f, position - 60, 0f);
 
                         address = meta.M1Address1 + " " + meta.M1Address2 + " " + meta.M1City;
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.BLACK))), 20, position - 40, 180, position - 20, 10, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.Black))), 20, position - 40, 180, position - 20, 10, 4);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, meta.M1State, 20f, position - 50, 0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, "GSTIN: ", 20f, position - 60, 0f);
@@ -142,13 +142,13 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias , FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 185, position - 20, 345, position, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias , FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 185, position - 20, 345, position, 10, 4);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, meta.M2GSTIN ?? "", 230f, position - 60, 0f);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, meta.M2State, 185f, position - 50, 0f);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, "GSTIN: ", 185f, position - 60, 0f);
 
                             address = meta.M2Address1 + " " + meta.M2Address2 + " " + meta.M2City;
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.BLACK))), 185, position - 40, 345, position - 20, 10, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.Black))), 185, position - 40, 345, position - 20, 10, 4);
                         }
 
                         // All rows with this bill-to and ship-to alias pair are drawn here, not

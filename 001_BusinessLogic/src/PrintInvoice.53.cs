@@ -33,7 +33,7 @@ namespace BusinessLogic
                 // amounts.
                 CultureInfo hindi = new CultureInfo("hi-IN");
 
-                iTextSharp.text.Document pdfDoc = new iTextSharp.text.Document(iTextSharp.text.PageSize.A4_LANDSCAPE);
+                iTextSharp.text.Document pdfDoc = new iTextSharp.text.Document(iTextSharp.text.PageSize.A4.Rotate());
                 // This rotates A4 to landscape. All coordinates assume an 842 x 595 point page
                 // with the origin at the bottom left.
                 pdfDoc.SetPageSize(iTextSharp.text.PageSize.A4.Rotate());
@@ -132,9 +132,9 @@ namespace BusinessLogic
                             tds = "No";
                         }
 
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M1Alias, iTextSharp.text.FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 95, MY - 10, 265, MY + 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M1Alias, iTextSharp.text.FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, MY - 10, 265, MY + 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
                         MAdd = meta.M1Address1 + " " + meta.M1Address2 + meta.M1City;
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(MAdd, iTextSharp.text.FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 95, MY - 30, 265, MY - 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(MAdd, iTextSharp.text.FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, MY - 30, 265, MY - 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
 
                         // The "UnClassified" placeholder state is hidden. A null state would throw
                         // here.
@@ -150,9 +150,9 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 283, MY - 10, 445, MY + 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 283, MY - 10, 445, MY + 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
                             MAdd = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(MAdd, iTextSharp.text.FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 283, MY - 30, 445, MY - 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(MAdd, iTextSharp.text.FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 283, MY - 30, 445, MY - 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, meta.M2State.Replace("UnClassified", ""), 283, MY - 40, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, meta.M2GSTIN ?? "", 283, MY - 50, 0);
@@ -287,7 +287,7 @@ namespace BusinessLogic
                 my.Append("<br/><br/><br/><br/><br/><br/><p style=font-size:11px;color:brown;>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;Please arrange to deliver at factory gate <b style=font-size:12px;color:black>" + q1 + "</b>Quintal Sugar Dry & Fresh under advice to us as Under:</p>");
                 StringReader strr1 = new StringReader(my.ToString());
 
-                HTMLWorker htmlparser1 = new HTMLWorker(pdfDoc);
+                HtmlWorker htmlparser1 = new HtmlWorker(pdfDoc);
                 htmlparser1.Parse(strr1);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 10, 0, "All Disputes Subject to " + print.voucher.FirstOrDefault().BranchCity + " Jurisdiction only", 35, 10, 0);

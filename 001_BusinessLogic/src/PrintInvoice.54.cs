@@ -40,7 +40,7 @@ namespace BusinessLogic
                 // The hi-IN culture makes the {0:C} amounts print with the rupee sign and Indian
                 // digit grouping, e.g. 1,23,456.00.
                 CultureInfo culture = new CultureInfo("hi-IN");
-                iTextSharp.text.Document document = new iTextSharp.text.Document(PageSize.A4_LANDSCAPE);
+                iTextSharp.text.Document document = new iTextSharp.text.Document(PageSize.A4.Rotate());
                 // A4 rotated gives about 842 x 595 points. All the coordinates below assume this
                 // landscape size.
                 document.SetPageSize(PageSize.A4.Rotate());
@@ -129,15 +129,15 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_LEFT, v.Other3 ?? "", 32, start, (float)(0));
                         if (meta.M1IsTDS == 1)
                         {
-                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 95, start - 10, 265, start + 10, 10, (int)Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 95, start - 10, 265, start + 10, 10, (int)Element.ALIGN_TOP);
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 95, start - 10, 265, start + 10, 10, (int)Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 95, start - 10, 265, start + 10, 10, (int)Element.ALIGN_TOP);
                         }
 
                         ML = meta.M1Address1 + " " + meta.M1Address2 + meta.M1City;
-                        OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(ML, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 95, start - 10 - 20, 265, start - 10, 10, (int)Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(ML, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 95, start - 10 - 20, 265, start - 10, 10, (int)Element.ALIGN_TOP);
                         // The "UnClassified" state placeholder is removed from the printed text.
                         // M1State must not be null here, because Replace is called on it directly.
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_JUSTIFIED, meta.M1State.Replace("UnClassified", ""), 95, start - 40, (float)(0));
@@ -152,9 +152,9 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.BLACK))), 275, start - 10, 445, start + 10, 10, (int)Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 275, start - 10, 445, start + 10, 10, (int)Element.ALIGN_TOP);
                             ML = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;
-                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(ML, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 275, start - 10 - 20, 445, start - 10, 10, (int)Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(ML, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 275, start - 10 - 20, 445, start - 10, 10, (int)Element.ALIGN_TOP);
                             OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_JUSTIFIED, meta.M2State.Replace("UnClassified", ""), 275, start - 40, (float)(0));
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_JUSTIFIED, meta.M2GSTIN ?? "", 275, start - 50, (float)(0));
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_JUSTIFIED, meta.M2PAN ?? "", 275, start - 60, (float)(0));
@@ -244,7 +244,7 @@ namespace BusinessLogic
                 // sizes or breaks moves it relative to the drawn lines.
                 sb.Append("<br/><br/><br/><br/><br/><br/><p style=font-size:11px;color:rgb(0,97,131);>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;Please arrange to deliver at factory gate <b style=font-size:12px;color:black>" + (s1) + "</b>Quintal Sugar Dry & Fresh under advice to us as Under:</p>");
                 StringReader sr1 = new StringReader(sb.ToString());
-                HTMLWorker hw = new HTMLWorker(document);
+                HtmlWorker hw = new HtmlWorker(document);
                 hw.Parse(sr1);
 
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, "All Disputes Subject to " + prop.voucher.FirstOrDefault().BranchCity + " Jurisdiction only", 35, 40, (float)(0));

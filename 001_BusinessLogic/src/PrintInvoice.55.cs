@@ -31,7 +31,7 @@ namespace BusinessLogic
                 CultureInfo cul = new CultureInfo("hi-IN");
 
                 // Single A4 landscape printing
-                Document doc = new Document(PageSize.A4_LANDSCAPE);
+                Document doc = new Document(PageSize.A4.Rotate());
                 // This is set again explicitly as A4 rotated, which gives 842 × 595 points. All
                 // the fixed coordinates below assume that size.
                 doc.SetPageSize(PageSize.A4.Rotate());
@@ -121,11 +121,11 @@ namespace BusinessLogic
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.LEFT, result.Other3 ?? "", 32, curr);
                         if (vl.M1IsTDS == 1)
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(vl.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 95, curr - 10, 265, curr + 10, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(vl.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, curr - 10, 265, curr + 10, 10, Element.ALIGN_TOP);
                         else
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(vl.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 95, curr - 10, 265, curr + 10, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(vl.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, curr - 10, 265, curr + 10, 10, Element.ALIGN_TOP);
                         address = vl.M1Address1 + " " + vl.M1Address2 + vl.M1City;
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(address, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 95, curr - 30, 265, curr - 10, 10, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(address, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, curr - 30, 265, curr - 10, 10, Element.ALIGN_TOP);
                         // M1State must not be null. "UnClassified" is blanked so that a missing
                         // state prints as empty.
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.JUSTIFIED, vl.M1State.Replace("UnClassified", ""), 95, curr - 40);
@@ -139,9 +139,9 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(vl.M2Alias, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 275, curr - 10, 445, curr + 10, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(vl.M2Alias, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275, curr - 10, 445, curr + 10, 10, Element.ALIGN_TOP);
                             address = vl.M2Address1 + " " + vl.M2Address2 + vl.M2City;
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(address, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 275, curr - 30, 445, curr - 10, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(address, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275, curr - 30, 445, curr - 10, 10, Element.ALIGN_TOP);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.JUSTIFIED, vl.M2State.Replace("UnClassified", ""), 275, curr - 40);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.JUSTIFIED, vl.M2GSTIN ?? "", 275, curr - 50);
                         }
@@ -242,7 +242,7 @@ namespace BusinessLogic
 
                 StringReader reader = new StringReader(strAttachment.ToString());
 
-                HTMLWorker worker = new HTMLWorker(doc);
+                HtmlWorker worker = new HtmlWorker(doc);
                 // The paragraph goes through the document flow, while everything else is drawn
                 // straight onto the content byte at fixed coordinates. The two do not know about
                 // each other's positions.

@@ -136,15 +136,15 @@ namespace BusinessLogic
                         // other value prints "No".
                         if (meta.M1IsTDS == 1)
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 9, Font.NORMAL, BaseColor.BLACK))), 17, pageRow - 10, 170, pageRow + 10, 10f, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", FontFactory.GetFont("Helvetica-Bold", 9, Font.NORMAL, BaseColor.Black))), 17, pageRow - 10, 170, pageRow + 10, 10f, Element.ALIGN_TOP);
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 9, Font.NORMAL, BaseColor.BLACK))), 17, pageRow - 10, 170, pageRow + 10, 10f, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 9, Font.NORMAL, BaseColor.Black))), 17, pageRow - 10, 170, pageRow + 10, 10f, Element.ALIGN_TOP);
                         }
                         // The remark box spans 60 points in height next to the party so that long
                         // remarks can wrap.
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.Remark == null ? "" : meta.Remark, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 518, pageRow - 45, 585, pageRow + 15, 10f, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.Remark == null ? "" : meta.Remark, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 518, pageRow - 45, 585, pageRow + 15, 10f, Element.ALIGN_TOP);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, meta.M1State == null ? "" : meta.M1State, 17f, pageRow - 40, 0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, "GSTIN: ", 17f, pageRow - 50, 0f);
@@ -154,7 +154,7 @@ namespace BusinessLogic
                         // The "UnClassified" placeholder is removed from the joined address before
                         // it is drawn.
                         string text = meta.M1Address1 + ", " + meta.M1Address2;
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(text.Replace("UnClassified", ""), FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 17, pageRow - 30, 170, pageRow - 10, 10f, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(text.Replace("UnClassified", ""), FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 17, pageRow - 30, 170, pageRow - 10, 10f, Element.ALIGN_TOP);
                         // When the bill-to and ship-to ledgers are the same, "Same" is printed
                         // instead of repeating the address.
                         if (meta.MLedgerId == meta.MLedgerId2)
@@ -165,13 +165,13 @@ namespace BusinessLogic
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, meta.M2GSTIN == null ? "" : meta.M2GSTIN, 222f, pageRow - 50, 0f);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, meta.M2PAN == null ? "" : meta.M2PAN, 222f, pageRow - 60, 0f);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 9, Font.NORMAL, BaseColor.BLACK))), 172, pageRow - 10, 325, pageRow + 10, 10f, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 9, Font.NORMAL, BaseColor.Black))), 172, pageRow - 10, 325, pageRow + 10, 10f, Element.ALIGN_TOP);
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, meta.M2State == null ? "" : meta.M2State, 177f, pageRow - 40, 0f);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, "GSTIN: ", 177f, pageRow - 50, 0f);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, "PAN: ", 177f, pageRow - 60, 0f);
                             text = meta.M2Address1 + ", " + meta.M2Address2;
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(text.Replace("UnClassified", ""), FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 172, pageRow - 30, 325, pageRow - 10, 10f, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(text.Replace("UnClassified", ""), FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 172, pageRow - 30, 325, pageRow - 10, 10f, Element.ALIGN_TOP);
                         }
                         // This draws every item line for the current alias pair. Each line moves
                         // pageRow down 17 points, so the penalty and tax block below starts under
@@ -181,7 +181,7 @@ namespace BusinessLogic
                             // Weight is shown rounded to whole quintals. The line amount at 154
                             // uses the unrounded quantity and rate.
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, (meta1.Quantity).Round(0).ToString(), 334f, pageRow + 5, 0f);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta1.ItemName + " " + v.Other1, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 361f, pageRow - 45, 416f, pageRow + 15, 9f, Element.ALIGN_TOP);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta1.ItemName + " " + v.Other1, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 361f, pageRow - 45, 416f, pageRow + 15, 9f, Element.ALIGN_TOP);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, (meta1.Rate).Round(0).ToString(), 454f, pageRow + 5, 0f);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", (meta1.Quantity * meta1.Rate).Round(2)), 515, pageRow + 5, 0f);
                             // tottrip collects the unrounded quantity for the grand weight total

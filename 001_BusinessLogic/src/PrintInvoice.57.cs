@@ -23,7 +23,7 @@ namespace BusinessLogic
 				var vg = db.Query<Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
 				Models.PrintFormat printformat = GetVoucher(id, db);
 				CultureInfo India = new CultureInfo("hi-IN");
-				Document doc = new Document(PageSize.A4_LANDSCAPE);
+				Document doc = new Document(PageSize.A4.Rotate());
 				// The rotated A4 size is 842 x 595 points. The page size has to be set before Open
 				// so that it applies to the first page. The frame drawn below uses x from 30 to
 				// 820 and y from 60 to 570.
@@ -118,9 +118,9 @@ namespace BusinessLogic
 						{
 							Mod = "No";
 						}
-						OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.BLACK))), 95, top - 10, 265, top + 10, 10, 4);
+						OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.Black))), 95, top - 10, 265, top + 10, 10, 4);
 						Name = meta.M1Address1 + " " + meta.M1Address2 + meta.M1City + " " + meta.M1Pincode;
-						OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Name, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.BLACK))), 95, top - 30, 265, top - 10, 10, 4);
+						OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Name, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.Black))), 95, top - 30, 265, top - 10, 10, 4);
 
 						// The placeholder state "UnClassified" is printed as blank.
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, meta.M1State.Replace("UnClassified", ""), 95, top - 40, 0f);
@@ -133,9 +133,9 @@ namespace BusinessLogic
 						}
 						else
                         {
-							OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.BLACK))), 275, top - 10, 445, top + 10, 10, 4);
+							OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.Black))), 275, top - 10, 445, top + 10, 10, 4);
 							Name = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City + " " + meta.M2Pincode;
-							OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Name, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.BLACK))), 275, top - 30, 445, top - 10, 10, 4);
+							OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Name, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.Black))), 275, top - 30, 445, top - 10, 10, 4);
 							OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, meta.M2State.Replace("UnClassified", ""), 275, top - 40, 0f);
 							OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, meta.M2GSTIN ?? "", 275, top - 50, 0f);
 						}
@@ -236,7 +236,7 @@ namespace BusinessLogic
 				var advicestring = new StringReader(advice.ToString());
 
 				// create the HTML worker and use our HTML stringreader as input
-				HTMLWorker htmlW = new HTMLWorker(doc);
+				HtmlWorker htmlW = new HtmlWorker(doc);
 				htmlW.Parse(advicestring);
 
 				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 0, "All Disputes Subject to " + printformat.voucher.FirstOrDefault().BranchCity + " Jurisdiction only", 35, 50, 0f);

@@ -130,7 +130,7 @@ namespace BusinessLogic
                 // ?? binds looser than +, so this reads BAddress1 ?? ("" + ", "). A non-null
                 // address is printed with no trailing comma, and a null one prints just ", ". The
                 // same holds for SAddress1 and for the repeated header blocks below.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.BLACK))),
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.Black))),
                     23, 560, 304, 580, 10, Element.ALIGN_TOP);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().BAddress2 ?? "", 23, 550, 0);
@@ -141,7 +141,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().BGSTCode ?? "", 260, 505, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().ShipTo ?? "", 308, 580, 0);
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().SAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.BLACK))),
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().SAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.Black))),
                     308, 560, 575, 580, 10, Element.ALIGN_TOP);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().SAddress2 ?? "", 308, 550, 0);
@@ -280,7 +280,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Master.EwayBill ?? "", 430, 610, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().BillTo ?? "", 23, 580, 0);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.BLACK))),
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.Black))),
                         23, 560, 304, 580, 10, Element.ALIGN_TOP);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().BAddress2 ?? "", 23, 550, 0);
@@ -291,7 +291,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().BGSTCode ?? "", 260, 505, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().ShipTo ?? "", 308, 580, 0);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().SAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.BLACK))),
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().SAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.Black))),
                         308, 560, 575, 580, 10, Element.ALIGN_TOP);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().SAddress2 ?? "", 308, 550, 0);
@@ -401,7 +401,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Master.EwayBill ?? "", 430, 610, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().BillTo ?? "", 23, 580, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.BLACK))),
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.Black))),
                         23, 560, 304, 580, 10, Element.ALIGN_TOP);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().BAddress2 ?? "", 23, 550, 0);
@@ -412,7 +412,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().BGSTCode ?? "", 260, 505, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().ShipTo ?? "", 308, 580, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().SAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.BLACK))),
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().SAddress1 ?? "" + ", " ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 10, BaseColor.Black))),
                         308, 560, 575, 580, 10, Element.ALIGN_TOP);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault().SAddress2 ?? "", 308, 550, 0);

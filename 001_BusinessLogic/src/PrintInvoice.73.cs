@@ -64,7 +64,7 @@ namespace BusinessLogic
                 {
                     // Item names go into a column box (x 5 to 75, 20 points high) so long names
                     // wrap instead of running into the quantity column.
-                    OblazoPdf.DrawColumnText(canvas, new Phrase(new Chunk(o.ItemName ?? "", FontFactory.GetFont("Helvetica-Bold", 8f, Font.NORMAL, BaseColor.BLACK))), 5, gap - 10, 75, gap + 10, 8, 0);
+                    OblazoPdf.DrawColumnText(canvas, new Phrase(new Chunk(o.ItemName ?? "", FontFactory.GetFont("Helvetica-Bold", 8f, Font.NORMAL, BaseColor.Black))), 5, gap - 10, 75, gap + 10, 8, 0);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 0, string.Format(india, "{0:C}", o.Quantity), 80, gap);
                     OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, string.Format(india, "{0:C}", o.Quantity * o.Rate), 140, gap);
                     OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 10, 140, gap - 10);
@@ -240,7 +240,7 @@ namespace BusinessLogic
                 int gap = (int)(len - 65);
                 // The receiver name gets a 20-point-high column box so that it can wrap to a
                 // second line within the page width.
-                OblazoPdf.DrawColumnText(canvas, new Phrase(new Chunk(printFormat.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont("Helvetica-Bold", 8, Font.NORMAL, BaseColor.BLACK))), 10, gap, 140, gap + 20, 8, 0);
+                OblazoPdf.DrawColumnText(canvas, new Phrase(new Chunk(printFormat.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont("Helvetica-Bold", 8, Font.NORMAL, BaseColor.Black))), 10, gap, 140, gap + 20, 8, 0);
                 OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 5, 140, gap - 5);
                 gap = gap - 15;
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Qty", 25, gap);

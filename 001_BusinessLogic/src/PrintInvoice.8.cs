@@ -115,14 +115,14 @@ namespace BusinessLogic
                     // The address is wrapped in a box from X 60 to 205 and from Y 475 up to 461.
                     // This keeps a long address inside the bill-to column instead of running into
                     // ship-to.
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BMobile ?? "", 60, 581 - CopyCountY - 123);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 2, dtVoucher.voucher.FirstOrDefault().BCode ?? "", 205, 581 - CopyCountY - 123);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTIN ?? "", 60, 581 - CopyCountY - 133);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BState ?? "", 60, 581 - CopyCountY - 145);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTCode ?? "", 175, 581 - CopyCountY - 145);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().ShipTo ?? "", 250, 581 - CopyCountY - 106);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SMobile ?? "", 250, 581 - CopyCountY - 123);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SGSTIN ?? "", 250, 581 - CopyCountY - 133);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SState ?? "", 250, 581 - CopyCountY - 145);
@@ -136,7 +136,7 @@ namespace BusinessLogic
                     {
                         BillTo = dtVoucher.voucher.FirstOrDefault().BAddress1 + " " + dtVoucher.voucher.FirstOrDefault().BAddress2 + " " + dtVoucher.voucher.FirstOrDefault().BCity;
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BillTo ?? "", 60, 581 - CopyCountY - 106);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BMobile ?? "", 60, 581 - CopyCountY - 123);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 2, dtVoucher.voucher.FirstOrDefault().BCode ?? "", 205, 581 - CopyCountY - 123);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTIN ?? "", 60, 581 - CopyCountY - 133);
@@ -144,7 +144,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTCode ?? "", 175, 581 - CopyCountY - 145);
                         ShipTo = dtVoucher.voucher.FirstOrDefault().CashAddress1 + " " + dtVoucher.voucher.FirstOrDefault().CashAddress2 + " " + dtVoucher.voucher.FirstOrDefault().CashCity;
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().CashCustomerName ?? "", 250, 581 - CopyCountY - 106);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().CashMobile ?? "", 250, 581 - CopyCountY - 123);
                         // GSTIN, state and state code for the cash customer are drawn only when
                         // CashPartyId is set. Otherwise those three slots stay blank.
@@ -160,7 +160,7 @@ namespace BusinessLogic
                         BillTo = dtVoucher.voucher.FirstOrDefault().BAddress1 + " " + dtVoucher.voucher.FirstOrDefault().BAddress2 + " " + dtVoucher.voucher.FirstOrDefault().BCity;
                         ShipTo = dtVoucher.voucher.FirstOrDefault().SAddress1 + " " + dtVoucher.voucher.FirstOrDefault().SAddress2 + " " + dtVoucher.voucher.FirstOrDefault().SCity;
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BillTo ?? "", 60, 581 - CopyCountY - 106);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BMobile ?? "", 60, 581 - CopyCountY - 123);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 2, dtVoucher.voucher.FirstOrDefault().BCode ?? "", 205, 581 - CopyCountY - 123);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTIN ?? "", 60, 581 - CopyCountY - 133);
@@ -168,7 +168,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTCode ?? "", 175, 581 - CopyCountY - 145);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().ShipTo ?? "", 250, 581 - CopyCountY - 106);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SMobile ?? "", 250, 581 - CopyCountY - 123);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SGSTIN ?? "", 250, 581 - CopyCountY - 133);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SState ?? "", 250, 581 - CopyCountY - 145);
@@ -229,7 +229,7 @@ namespace BusinessLogic
                         {
                             // The box runs from Y - 15 to Y + 7, so the first wrapped line sits
                             // level with the row's other columns.
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.Remark2, FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 30, Y - 15, 190, Y + 7, 7, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.Remark2, FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 30, Y - 15, 190, Y + 7, 7, 4);
                             Y -= 20;
                         }
                     }
@@ -242,7 +242,7 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(itemHindiNameWithVariant, FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 30, Y - 15, 190, Y + 7, 7, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(itemHindiNameWithVariant, FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 30, Y - 15, 190, Y + 7, 7, 4);
                             Y -= 20;
                         }
                     }
@@ -301,14 +301,14 @@ namespace BusinessLogic
                             BillTo = dtVoucher.voucher.FirstOrDefault().BAddress1 + " " + dtVoucher.voucher.FirstOrDefault().BAddress2 + " " + dtVoucher.voucher.FirstOrDefault().BCity;
                             ShipTo = dtVoucher.voucher.FirstOrDefault().SAddress1 + " " + dtVoucher.voucher.FirstOrDefault().SAddress2 + " " + dtVoucher.voucher.FirstOrDefault().SCity;
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BillTo ?? "", 60, 581 - CopyCountY - 106);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BMobile ?? "", 60, 581 - CopyCountY - 123);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 2, dtVoucher.voucher.FirstOrDefault().BCode ?? "", 205, 581 - CopyCountY - 123);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTIN ?? "", 60, 581 - CopyCountY - 133);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BState ?? "", 60, 581 - CopyCountY - 145);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTCode ?? "", 175, 581 - CopyCountY - 145);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().ShipTo ?? "", 250, 581 - CopyCountY - 106);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SMobile ?? "", 250, 581 - CopyCountY - 123);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SGSTIN ?? "", 250, 581 - CopyCountY - 133);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SState ?? "", 250, 581 - CopyCountY - 145);
@@ -320,7 +320,7 @@ namespace BusinessLogic
                             {
                                 BillTo = dtVoucher.voucher.FirstOrDefault().BAddress1 + " " + dtVoucher.voucher.FirstOrDefault().BAddress2 + " " + dtVoucher.voucher.FirstOrDefault().BCity;
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BillTo ?? "", 60, 581 - CopyCountY - 106);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BMobile ?? "", 60, 581 - CopyCountY - 123);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 2, dtVoucher.voucher.FirstOrDefault().BCode ?? "", 205, 581 - CopyCountY - 123);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTIN ?? "", 60, 581 - CopyCountY - 133);
@@ -328,7 +328,7 @@ namespace BusinessLogic
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTCode ?? "", 175, 581 - CopyCountY - 145);
                                 ShipTo = dtVoucher.voucher.FirstOrDefault().CashAddress1 + " " + dtVoucher.voucher.FirstOrDefault().CashAddress2 + " " + dtVoucher.voucher.FirstOrDefault().CashCity;
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().CashCustomerName ?? "", 250, 581 - CopyCountY - 106);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().CashMobile ?? "", 250, 581 - CopyCountY - 123);
                                 if (dtVoucher.voucher.FirstOrDefault().CashPartyId != null)
                                 {
@@ -342,7 +342,7 @@ namespace BusinessLogic
                                 BillTo = dtVoucher.voucher.FirstOrDefault().BAddress1 + " " + dtVoucher.voucher.FirstOrDefault().BAddress2 + " " + dtVoucher.voucher.FirstOrDefault().BCity;
                                 ShipTo = dtVoucher.voucher.FirstOrDefault().SAddress1 + " " + dtVoucher.voucher.FirstOrDefault().SAddress2 + " " + dtVoucher.voucher.FirstOrDefault().SCity;
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BillTo ?? "", 60, 581 - CopyCountY - 106);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BillTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 60, 475, 205, 581 - CopyCountY - 120, 7, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BMobile ?? "", 60, 581 - CopyCountY - 123);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 2, dtVoucher.voucher.FirstOrDefault().BCode ?? "", 205, 581 - CopyCountY - 123);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTIN ?? "", 60, 581 - CopyCountY - 133);
@@ -350,7 +350,7 @@ namespace BusinessLogic
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().BGSTCode ?? "", 175, 581 - CopyCountY - 145);
 
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().ShipTo ?? "", 250, 581 - CopyCountY - 106);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.BLACK))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ShipTo.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 6, Font.NORMAL, BaseColor.Black))), 250, 475, 405, 581 - CopyCountY - 120, 7, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SMobile ?? "", 250, 581 - CopyCountY - 123);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SGSTIN ?? "", 250, 581 - CopyCountY - 133);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 6, 0, dtVoucher.voucher.FirstOrDefault().SState ?? "", 250, 581 - CopyCountY - 145);

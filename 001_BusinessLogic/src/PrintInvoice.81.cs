@@ -190,7 +190,7 @@ namespace BusinessLogic
                             // The column box runs from HEIGHT-11 to HEIGHT+11 with 11-point
                             // leading, which leaves room for about two lines. Any text past that
                             // is not drawn.
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(p.Remark2, FontFactory.GetFont("Helvetica", 11, Font.NORMAL, BaseColor.BLACK))), 54, HEIGHT - 11, 270, HEIGHT + 11, 11, Element.ALIGN_LEFT);                            
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(p.Remark2, FontFactory.GetFont("Helvetica", 11, Font.NORMAL, BaseColor.Black))), 54, HEIGHT - 11, 270, HEIGHT + 11, 11, Element.ALIGN_LEFT);                            
                             HEIGHT = HEIGHT - 27;
                         }
                     }
@@ -215,7 +215,7 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(p.ItemName, FontFactory.GetFont("Helvetica", 11, Font.NORMAL, BaseColor.BLACK))), 54, HEIGHT - 11, 270, HEIGHT + 11, 11, Element.ALIGN_LEFT);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(p.ItemName, FontFactory.GetFont("Helvetica", 11, Font.NORMAL, BaseColor.Black))), 54, HEIGHT - 11, 270, HEIGHT + 11, 11, Element.ALIGN_LEFT);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.Remark == null ? "" : p.Remark.ToString(), 54, HEIGHT - 24, 0);
                             if (!string.IsNullOrWhiteSpace(p.Remark))
                             {

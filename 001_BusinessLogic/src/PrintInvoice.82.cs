@@ -145,7 +145,7 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(dtDataRow.Remark2, iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 54, h - 11, 270, h + 11, 11, iTextSharp.text.Element.ALIGN_LEFT);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(dtDataRow.Remark2, iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 54, h - 11, 270, h + 11, 11, iTextSharp.text.Element.ALIGN_LEFT);
                             h -= 27;
 
                         }
@@ -169,7 +169,7 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(dtDataRow.ItemName, iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 54, h - 11, 270, h + 11, 11, iTextSharp.text.Element.ALIGN_LEFT);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(dtDataRow.ItemName, iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 54, h - 11, 270, h + 11, 11, iTextSharp.text.Element.ALIGN_LEFT);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, dtDataRow.Remark ?? "", 54, h - 24, 0);
 
 

@@ -53,7 +53,7 @@ namespace BusinessLogic
 
                 // The billing address is printed in upper case and wrapped between x 17 and 400
                 // beneath the party name.
-                Chunk cDeAddress = new Chunk(Address.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 8, Font.NORMAL, BaseColor.BLACK));
+                Chunk cDeAddress = new Chunk(Address.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 8, Font.NORMAL, BaseColor.Black));
                 OblazoPdf.DrawColumnText(cb, new Phrase(cDeAddress), 17, 458, 400, 488, 9, Element.ALIGN_TOP);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, PrnData.voucher.FirstOrDefault().BMobile ?? "", 55, 450, 0);
@@ -122,7 +122,7 @@ namespace BusinessLogic
 
                 // The amount is rounded to 2 places before it is turned into words, so paise
                 // beyond two digits never appear in the text.
-                Chunk cDE2 = new Chunk("In Words:-Rs. " + ConvertAmount(Extensions.Round(oData.Amount, 2)), FontFactory.GetFont(FontFactory.HELVETICA, 8, Font.NORMAL, BaseColor.BLACK));
+                Chunk cDE2 = new Chunk("In Words:-Rs. " + ConvertAmount(Extensions.Round(oData.Amount, 2)), FontFactory.GetFont(FontFactory.HELVETICA, 8, Font.NORMAL, BaseColor.Black));
 
                 // The words wrap inside the box from x 17 to 230 and y 62 to 82, which keeps them
                 // left of the divider at x 250.
@@ -193,7 +193,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, 895, 220, 895);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Bill To", 0, 885, 0);
-                Chunk cDeAddress = new Chunk(PrnData.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.BLACK));
+                Chunk cDeAddress = new Chunk(PrnData.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.Black));
                 // The Bill To text wraps between x 30 and 220, from y 895 down to 875, sitting
                 // beside the label.
                 OblazoPdf.DrawColumnText(cb, new Phrase(cDeAddress), 30, 875, 220, 895, 10, Element.ALIGN_LEFT);

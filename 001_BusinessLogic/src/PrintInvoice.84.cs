@@ -88,7 +88,7 @@ namespace BusinessLogic
                 // The address wraps inside a column from y 428 down to 404 with 12-point leading.
                 // That gives about two lines, and anything longer is cut off before Mob No. at
                 // 392.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(billToAddress.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 55f, 428, 210f, 404f, 12);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(billToAddress.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 55f, 428, 210f, 404f, 12);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().BMobile ?? "", 55f, 392);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().BGSTIN ?? "", 55f, 380);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().BState ?? "", 55f, 368);
@@ -100,7 +100,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "State", 212f, 368);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "State Code", 322f, 368);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().ShipTo ?? "", 250f, 428f);
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(shipToAddress.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 250f, 428, 405f, 404f, 12);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(shipToAddress.ToUpper(), FontFactory.GetFont("Helvetica", 8, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 250f, 428, 405f, 404f, 12);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().SMobile ?? "", 250f, 392);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().SGSTIN ?? "", 250f, 380);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().SState ?? "", 250f, 368);

@@ -73,14 +73,14 @@ namespace BusinessLogic {
                             address1 = p.voucher.FirstOrDefault().SAddress1 + " " + p.voucher.FirstOrDefault().SAddress2 + " " + p.voucher.FirstOrDefault().SCity;
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BillTo ?? "", 55, 518, 0);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BMobile ?? "", 55, 482, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BCode ?? "", 55, 470, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BState ?? "", 55, 458, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BGSTCode ?? "", 175, 458, 0);
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 250, 518, 0);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().SMobile ?? "", 250, 482, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
@@ -89,7 +89,7 @@ namespace BusinessLogic {
                             address = v.CashAddress1 + " " + v.CashAddress2 + " " + p.voucher.FirstOrDefault().CashCity;
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashCustomerName ?? "", 55, 518, 0);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashMobile ?? "", 55, 482, 0);
                         // Code and state come only from a linked cash party. Without one, those
                         // fields stay blank.
@@ -100,7 +100,7 @@ namespace BusinessLogic {
                         }
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashCustomerName ?? "", 250, 518, 0);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashMobile ?? "", 250, 482, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
@@ -109,14 +109,14 @@ namespace BusinessLogic {
                             address1 = p.voucher.FirstOrDefault().SAddress1 + " " + p.voucher.FirstOrDefault().SAddress2 + " " + p.voucher.FirstOrDefault().SCity;
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BillTo ?? "", 55, 518, 0);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BMobile ?? "", 55, 482, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BCode ?? "", 55, 470, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BState ?? "", 55, 458, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BGSTCode ?? "", 175, 458, 0);
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 250, 518, 0);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().SMobile ?? "", 250, 482, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
@@ -172,7 +172,7 @@ namespace BusinessLogic {
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, r.Remark2 ?? "", 30, i, 0);
                                 i = i - 10;
                             } else {
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(r.Remark2 ?? "", FontFactory.GetFont("Helvetica", 7, 0, BaseColor.BLACK))), 30, i + 10, 165, i - 20, 10, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(r.Remark2 ?? "", FontFactory.GetFont("Helvetica", 7, 0, BaseColor.Black))), 30, i + 10, 165, i - 20, 10, 4);
                                 i = i - 20;
                             }
                         } else {
@@ -180,7 +180,7 @@ namespace BusinessLogic {
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, r.ItemName + " " + r.Remark, 30, i, 0);
                                 i = i - 10;
                             } else {
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(r.ItemName + " " + r.Remark, FontFactory.GetFont("Helvetica", 7, 0, BaseColor.BLACK))), 30, i + 10, 165, i - 20, 10, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(r.ItemName + " " + r.Remark, FontFactory.GetFont("Helvetica", 7, 0, BaseColor.Black))), 30, i + 10, 165, i - 20, 10, 4);
                                 i = i - 20;
                             }
                         }
@@ -259,14 +259,14 @@ namespace BusinessLogic {
                                     address1 = p.voucher.FirstOrDefault().SAddress1 + " " + p.voucher.FirstOrDefault().SAddress2 + " " + p.voucher.FirstOrDefault().SCity;
 
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BillTo ?? "", 55, 518, 0);
-                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BMobile ?? "", 55, 482, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BCode ?? "", 55, 470, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BState ?? "", 55, 458, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BGSTCode ?? "", 175, 458, 0);
 
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 250, 518, 0);
-                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().SMobile ?? "", 250, 482, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
@@ -275,7 +275,7 @@ namespace BusinessLogic {
                                     address = v.CashAddress1 + " " + v.CashAddress2 + " " + p.voucher.FirstOrDefault().CashCity;
 
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashCustomerName ?? "", 55, 518, 0);
-                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashMobile ?? "", 55, 482, 0);
                                 if (v.CashPartyId != null) {
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().CashCustomerCode ?? "", 55, 470, 0);
@@ -284,7 +284,7 @@ namespace BusinessLogic {
                                 }
 
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashCustomerName ?? "", 250, 518, 0);
-                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashMobile ?? "", 250, 482, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
@@ -293,14 +293,14 @@ namespace BusinessLogic {
                                     address1 = p.voucher.FirstOrDefault().SAddress1 + " " + p.voucher.FirstOrDefault().SAddress2 + " " + p.voucher.FirstOrDefault().SCity;
 
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BillTo ?? "", 55, 518, 0);
-                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BMobile ?? "", 55, 482, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BCode ?? "", 55, 470, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BState ?? "", 55, 458, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BGSTCode ?? "", 175, 458, 0);
 
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 250, 518, 0);
-                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().SMobile ?? "", 250, 482, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
@@ -372,14 +372,14 @@ namespace BusinessLogic {
                                 address1 = p.voucher.FirstOrDefault().SAddress1 + " " + p.voucher.FirstOrDefault().SAddress2 + " " + p.voucher.FirstOrDefault().SCity;
 
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BillTo ?? "", 55, 518, 0);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BMobile ?? "", 55, 482, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BCode ?? "", 55, 470, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BState ?? "", 55, 458, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BGSTCode ?? "", 175, 458, 0);
 
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 250, 518, 0);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().SMobile ?? "", 250, 482, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
@@ -388,7 +388,7 @@ namespace BusinessLogic {
                                 address = v.CashAddress1 + " " + v.CashAddress2 + " " + p.voucher.FirstOrDefault().CashCity;
 
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashCustomerName ?? "", 55, 518, 0);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashMobile ?? "", 55, 482, 0);
                             if (v.CashPartyId != null) {
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().CashCustomerCode ?? "", 55, 470, 0);
@@ -397,7 +397,7 @@ namespace BusinessLogic {
                             }
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashCustomerName ?? "", 250, 518, 0);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, v.CashMobile ?? "", 250, 482, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
@@ -406,14 +406,14 @@ namespace BusinessLogic {
                                 address1 = p.voucher.FirstOrDefault().SAddress1 + " " + p.voucher.FirstOrDefault().SAddress2 + " " + p.voucher.FirstOrDefault().SCity;
 
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BillTo ?? "", 55, 518, 0);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 55, 518, 210, 494, 12, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 55, 518, 210, 494, 12, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BMobile ?? "", 55, 482, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BCode ?? "", 55, 470, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BState ?? "", 55, 458, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().BGSTCode ?? "", 175, 458, 0);
 
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 250, 518, 0);
-                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.BLACK))), 250, 518, 405, 494, 12, 4);
+                                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address1.ToUpper(), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 250, 518, 405, 494, 12, 4);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().SMobile ?? "", 250, 482, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 470, 0);
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);

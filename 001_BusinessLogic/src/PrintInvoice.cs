@@ -10,11 +10,33 @@ using Dapper;
 using System.Linq;
 using BusinessLogic.Models;
 using System.Globalization;
+using DevExpress.XtraReports.UI;
 
 namespace BusinessLogic
 {
     public static partial class PrintInvoice
     {
+        private static string ConvertAmount(decimal amount) => Controllers.PrintController.ConvertAmount(amount);
+
+        /// <summary>
+        /// Prints the voucher through the report layout Reports\<name>.repx, one detail band per
+        /// voucher line. The copy name reaches the layout as the parameter CopyName.
+        /// </summary>
+        public static byte[] GetXtraReport(string name, string id, HttpRequestMessage Request, string CopyName)
+        {
+            using (IDbConnection cn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                XtraReport report = XtraReport.FromFile(Path.Combine("Reports", name + ".repx"), true);
+                report.DataSource = GetVoucher(id, cn).voucher;
+                report.Parameters["CopyName"] = CopyName;
+                using (MemoryStream ms = new MemoryStream())
+                {
+                    report.ExportToPdf(ms);
+                    return ms.ToArray();
+                }
+            }
+        }
+
         /// <summary>
         /// Builds everything the receipt prints for one voucher id. The main query returns one row
         /// per VoucherMetas line, ordered by Serial, and repeats the voucher, party, branch and
@@ -114,7 +136,7 @@ namespace BusinessLogic
                 {
                     // The column box spans tpos − 10 to tpos + 10, so the item name can wrap onto
                     // a second line within that height. Text beyond that height is not shown.
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Det.ItemName + (string.IsNullOrEmpty(Det.HSNCode) ? "" : "(" + Det.HSNCode + ")"), FontFactory.GetFont("Helvetica-Bold", 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))), 5, tpos - 10, 140f, tpos + 10, 8, PdfContentByte.ALIGN_CENTER);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Det.ItemName + (string.IsNullOrEmpty(Det.HSNCode) ? "" : "(" + Det.HSNCode + ")"), FontFactory.GetFont("Helvetica-Bold", 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 5, tpos - 10, 140f, tpos + 10, 8, PdfContentByte.ALIGN_CENTER);
                     tpos -= 15;
                     // The line reads as quantity, the item's Variant, then @ and the rate, e.g.
                     // "₹2.00 kg@₹50.00".

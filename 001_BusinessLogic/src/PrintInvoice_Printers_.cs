@@ -39,7 +39,7 @@ namespace BusinessLogic
                 // The page size is set again before Open, so the first page really is landscape A4
                 // (842 x 595 points). Every coordinate below is measured in points from the
                 // bottom-left corner of that rotated page.
-                Document document = new Document(PageSize.A4_LANDSCAPE);
+                Document document = new Document(PageSize.A4.Rotate());
                 document.SetPageSize(PageSize.A4.Rotate());
 
                 // The PDF is built in memory and returned as bytes. Nothing is written to disk.

@@ -494,6 +494,46 @@ namespace BusinessLogic
             return stocksBooks;
         }
        
+        public static List<AccountsBook> WriteAccountBook(System.Data.IDbConnection conn, Voucher voucher, System.Data.IDbTransaction scope = null)
+        {
+            if (voucher.VoucherSeriesNav == null)
+            {
+                voucher.VoucherSeriesNav = conn.Query<VoucherSeries>("Select * from VoucherSeries where Id = @Id", new { Id = voucher.VoucherSeriesId }, scope).FirstOrDefault();
+                voucher.VoucherSeriesNav.VoucherGroupNav = conn.Query<VoucherGroup>("Select * from VoucherGroups where Id = @Id", new { Id = voucher.VoucherSeriesNav.VoucherGroupId }, scope).FirstOrDefault();
+            }
+            var ledgers = conn.Query<Ledger>("Select * from Ledgers", null, scope).ToList();
+            var indexes = ledgers.Select(o => new LedgerIndex { Id = o.Id, LedgerId = o.Id, LedgerNav = o }).ToList();
+            Func<string, LedgerIndex> index = id => indexes.FirstOrDefault(o => o.Id == id);
+            var taxCategories = conn.Query<TaxCategory>("Select * from TaxCategories", null, scope).ToList();
+            foreach (var t in taxCategories)
+            {
+                t.PurLedgerIndexNav = index(t.PurLedgerId); t.SaleLedgerIndexNav = index(t.SaleLedgerId);
+                t.CInLedgerIndexNav = index(t.CInLedgerId); t.SInLedgerIndexNav = index(t.SInLedgerId); t.IInLedgerIndexNav = index(t.IInLedgerId);
+                t.COutLedgerIndexNav = index(t.COutLedgerId); t.SOutLedgerIndexNav = index(t.SOutLedgerId); t.IOutLedgerIndexNav = index(t.IOutLedgerId);
+            }
+            var items = new List<Item>();
+            foreach (var itemId in voucher.Metas.Select(o => o.ItemId).Where(o => !string.IsNullOrEmpty(o)).Distinct())
+            {
+                var item = conn.Query<Item>("Select * from Items where Id = @Id", new { Id = itemId }, scope).FirstOrDefault();
+                if (item == null) continue;
+                item.TaxCategoryNav = taxCategories.FirstOrDefault(o => o.Id == item.TaxCategoryId);
+                items.Add(item);
+            }
+            var tdsHeads = conn.Query<TDSHead>("Select * from TDSHeads", null, scope).ToList();
+            tdsHeads.ForEach(o => o.LedgerIndexNav = index(o.Ledger_Id));
+            var sundries = conn.Query<Sundry>("Select * from Sundries", null, scope).ToList();
+            foreach (var s in sundries)
+            {
+                s.LedgerNav = ledgers.FirstOrDefault(o => o.Id == s.Ledger_Id);
+                s.TDSHeadNav = tdsHeads.FirstOrDefault(o => o.Id == s.TDSHead_Id);
+            }
+            foreach (var footer in voucher.Footers.Where(o => o.SundryNav == null))
+            {
+                footer.SundryNav = sundries.FirstOrDefault(o => o.Id == footer.Sundry_Id);
+            }
+            return WriteAccountBook(voucher, items, ledgers, indexes);
+        }
+
         public static List<AccountsBook> WriteAccountBookOpening(System.Data.IDbConnection conn,Ledger ledger)
         {
             var accountsBooks = new List<AccountsBook>();
@@ -793,6 +833,17 @@ namespace BusinessLogic
             }
         }
 
+        /// <summary>
+        /// The server part of a connection string: the appSettings entry "DbServer" when it is set
+        /// (e.g. "Data Source=127.0.0.1,14333;User ID=sa;Password=..."), else LocalDB with
+        /// Integrated Security.
+        /// </summary>
+        public static string GetDbServer()
+        {
+            string dbServer = System.Configuration.ConfigurationManager.AppSettings["DbServer"];
+            return string.IsNullOrEmpty(dbServer) ? @"Data Source=(LocalDB)\MSSQLLocalDB;Integrated Security=True" : dbServer;
+        }
+
         public static string GetDbConnectionString(HttpRequestMessage Request)
         {
            
@@ -816,10 +867,8 @@ namespace BusinessLogic
                 throw new Exception("Invalid dbKey.");
             }
 
-            var builder = new SqlConnectionStringBuilder();
-            builder.DataSource = @"(LocalDB)\MSSQLLocalDB";
+            var builder = new SqlConnectionStringBuilder(GetDbServer());
             builder.AttachDBFilename = dbFilePath;
-            builder.IntegratedSecurity = true;
             var ConnectionString = builder.ConnectionString;
             Migrate(ConnectionString);
 

@@ -313,4 +313,77 @@ namespace BusinessLogic
 
     }
 
+    public class clsTALLYMESSAGE
+    {
+        public clsVOUCHER VOUCHER { get; set; }
+        public clsLEDGER LEDGER { get; set; }
+        public clsGROUP GROUP { get; set; }
+    }
+
+    public class clsVOUCHER
+    {
+        /// <summary>
+        /// ACTION and VCHTYPE are attributes of the VOUCHER element; the rest are child elements.
+        /// </summary>
+        [System.Xml.Serialization.XmlAttribute]
+        public string ACTION { get; set; }
+        [System.Xml.Serialization.XmlAttribute]
+        public string VCHTYPE { get; set; }
+        public string DATE { get; set; }
+        public string REFERENCEDATE { get; set; }
+        public string NARRATION { get; set; }
+        public string VOUCHERTYPENAME { get; set; }
+        public string REFERENCE { get; set; }
+        public string VOUCHERNUMBER { get; set; }
+        public string PARTYLEDGERNAME { get; set; }
+        /// <summary>
+        /// Each entry is its own ALLLEDGERENTRIES.LIST element directly under VOUCHER, with no
+        /// wrapper.
+        /// </summary>
+        [System.Xml.Serialization.XmlElement("ALLLEDGERENTRIES.LIST")]
+        public List<clsALLLEDGERENTRIESLIST> ALLLEDGERENTRIES_LIST { get; set; }
+        [System.Xml.Serialization.XmlElement("ALLINVENTORYENTRIES.LIST")]
+        public List<clsALLINVENTORYENTRIESLIST> ALLINVENTORYENTRIES_LIST { get; set; }
+    }
+
+    public class clsALLLEDGERENTRIESLIST
+    {
+        public string LEDGERNAME { get; set; }
+        public string ISDEEMEDPOSITIVE { get; set; }
+        public string ISLASTDEEMEDPOSITIVE { get; set; }
+        public decimal AMOUNT { get; set; }
+    }
+
+    public class clsLEDGER
+    {
+        [System.Xml.Serialization.XmlAttribute]
+        public string NAME { get; set; }
+        [System.Xml.Serialization.XmlAttribute]
+        public string ACTION { get; set; }
+        [System.Xml.Serialization.XmlElement("NAME.LIST")]
+        public clsNAMELIST NAME_LIST { get; set; }
+        public string PARENT { get; set; }
+        public string GSTREGISTRATIONTYPE { get; set; }
+        public string PARTYGSTIN { get; set; }
+        public string LEDSTATENAME { get; set; }
+        public string PINCODE { get; set; }
+        public string ISBILLWISEON { get; set; }
+        public string AFFECTSSTOCK { get; set; }
+        public decimal OPENINGBALANCE { get; set; }
+    }
+
+    public class clsGROUP
+    {
+        [System.Xml.Serialization.XmlAttribute]
+        public string NAME { get; set; }
+        [System.Xml.Serialization.XmlAttribute]
+        public string RESERVEDNAME { get; set; }
+        public string PARENT { get; set; }
+        public string ISSUBLEDGER { get; set; }
+        public string ISBILLWISEON { get; set; }
+        public string ISCOSTCENTRESON { get; set; }
+        [System.Xml.Serialization.XmlElement("LANGUAGENAME.LIST")]
+        public clsLANGUAGENAMELIST LANGUAGENAME_LIST { get; set; }
+    }
+
 }

@@ -26,9 +26,9 @@ namespace BusinessLogic
         }
         private static string EncryptString(string plainText)
         {
-            var saltStringBytes = Encoding.UTF8.GetBytes("SALT_PLACEHOLDER");
+            var saltStringBytes = Encoding.UTF8.GetBytes("YOUR_IV_16_CHARS");
 
-            string passPhrase = "PASSPHRASE_PLACEHOLDER";
+            string passPhrase = "YOUR_DB_KEY_PASSWORD";
             int keysize = 256;
 
             var password = new PasswordDeriveBytes(passPhrase, null);

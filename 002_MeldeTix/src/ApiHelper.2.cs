@@ -332,7 +332,7 @@ namespace MeldeTix
                 throw new Exception(data.Content);
             }
         }
-        public static object GetFile(string id)
+        public static bs<string, byte[]> GetFile(string id)
         {
             RestRequest req;
             req = new RestRequest($"UploadFile/{id}", Method.GET);
@@ -341,7 +341,7 @@ namespace MeldeTix
             var data = client.Execute(req);
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                var File = JsonConvert.DeserializeObject<object>(data.Content);
+                var File = JsonConvert.DeserializeObject<bs<string, byte[]>>(data.Content);
                 return File;
             }
             else

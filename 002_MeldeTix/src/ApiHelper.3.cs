@@ -244,7 +244,7 @@ namespace MeldeTix
                 if (response.Content.Contains("Message"))
                 {
                     dynamic json = JsonConvert.DeserializeObject(response.Content);
-                    throw new Exception(json.Value.Message);
+                    throw new Exception((string)json.Message);
                 }
 
                 // The bytes arrive as a JSON string, which Json.NET reads from base64 into a byte

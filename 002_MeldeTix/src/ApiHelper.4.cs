@@ -9,6 +9,7 @@ namespace MeldeTix
     using Newtonsoft.Json;
     using System.Data;
     using RestSharp;
+    using DataFormat = RestSharp.DataFormat;
     using System.Data.SqlClient;
     using System.Windows;
     using System.Windows.Controls;

@@ -1,7 +1,7 @@
 using MeldeTix.Models;
-using MeldeTix.Report;
 using Newtonsoft.Json;
 using RestSharp;
+using DataFormat = RestSharp.DataFormat;
 using RestSharp.Authenticators;
 using System;
 using System.Collections.Generic;
@@ -9,7 +9,6 @@ using System.Linq;
 using System.Net;
 using System.Windows;
 
-using TaxProEInvoice;
 
 
 namespace MeldeTix

@@ -24,7 +24,6 @@ using System.Data;
 using System.Globalization;
 using System.Reflection;
 using System.Web;
-using OblazoText;
 using TaxProEInvoice.API;
 using System.Drawing.Imaging;
 using System.Net;
@@ -172,7 +171,8 @@ namespace MeldeTix
         {
             Master,
             Voucher,
-            Report
+            Report,
+            Edit
         }
 
         /// <summary>
@@ -406,8 +406,10 @@ namespace MeldeTix
                             using (var reader = new PdfReader(p))
                             {
 
-                                // Add the entire document instead of page-by-page
-                                copy.AddDocument(reader);
+                                for (int i = 1; i <= reader.NumberOfPages; i++)
+                                {
+                                    copy.AddPage(copy.GetImportedPage(reader, i));
+                                }
                             }
                         }
                         // The document must close before ms.ToArray so the trailer is written;
@@ -613,14 +615,14 @@ namespace MeldeTix
                 // points). The field name is "Signature" plus the page number, so signing the same
                 // page twice reuses the name.
                 appearance.SetVisibleSignature(new iTextSharp.text.Rectangle(370, 45, 550, 85), pageNo, "Signature" + pageNo.ToString());
-                appearance.SignatureRenderingMode = PdfSignatureAppearance.RenderingMode.NAME_AND_DESCRIPTION;
+                appearance.Render = PdfSignatureAppearance.SignatureRender.NameAndDescription;
                 appearance.SignatureCreator = "Oblazo Software";
 
                 appearance.Layer2Text = "Digitally signed by " + GetDSCKey(cert.Subject, "CN") + " DN: c=" + GetDSCKey(cert.Subject, "c") + ", o=" + GetDSCKey(cert.Subject, "o") + ", cn=" + GetDSCKey(cert.Subject, "cn") + ", serialNumber=" + GetDSCKey(cert.Subject, "SERIALNUMBER") + ", postalCode=" + GetDSCKey(cert.Subject, "postalCode") + ", st=" + GetDSCKey(cert.Subject, "S") + ", Date: " + appearance.SignDate.ToString("yyyy.MM.dd HH:mm:ss zzz");
 
                 // Detached CMS signature with no CRL, OCSP or timestamp. An estimated size of 0
                 // lets iTextSharp pick the size of the reserved space.
-                MakeSignature.SignDetached(appearance, pks, certBC, null, null, null, 0, CryptoStandard.CMS);
+                MakeSignature.SignDetached(appearance, pks, certBC, null, null, null, 0, CryptoStandard.Cms);
                 reader.Close();
                 stamper.Close();
                 File.Copy("TempSign.pdf", MyPath, true);

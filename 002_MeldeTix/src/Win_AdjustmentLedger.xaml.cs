@@ -2,7 +2,7 @@ using MeldeTix.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -77,7 +77,7 @@ namespace MeldeTix
                 // The string predicate is parsed at runtime by System.Linq.Dynamic into "A=1" or
                 // "B=1", so Mode must name a property of Adjustment. The grid shows only
                 // adjustments without a voucher that are flagged for the current mode.
-                MyDataGrid.ItemsSource = ledger1.Adjustments.Where(o => string.IsNullOrEmpty(o.Voucher_Id)).Where(Mode+"=1");
+                MyDataGrid.ItemsSource = ledger1.Adjustments.Where(o => string.IsNullOrEmpty(o.Voucher_Id)).AsQueryable().Where(Mode+"=1");
                 dprDated.Focus();
             }
             catch (Exception ex)
@@ -167,7 +167,7 @@ namespace MeldeTix
                         {
                             custom.RecordNumber = i++;
                         }
-                        MyDataGrid.ItemsSource = ledger1.Adjustments.Where(o => string.IsNullOrEmpty(o.Voucher_Id)).Where(Mode + "=1");
+                        MyDataGrid.ItemsSource = ledger1.Adjustments.Where(o => string.IsNullOrEmpty(o.Voucher_Id)).AsQueryable().Where(Mode + "=1");
                         // This redraws the rows so the new record numbers and amounts appear.
                         MyDataGrid.Items.Refresh();
                         if (Utility.Mode == "A")
@@ -219,7 +219,7 @@ namespace MeldeTix
                         adjustment = new Adjustment();
                         // The new record number is one more than the count of this mode's
                         // adjustments, including those already tied to a voucher.
-                        serial = ledger1.Adjustments.Where(Mode+"=1").ToList().Count + 1;
+                        serial = ledger1.Adjustments.AsQueryable().Where(Mode+"=1").ToList().Count + 1;
                         adjustment.RecordNumber = serial++;
                         adjustment.Serial = 1;
                     }
@@ -270,7 +270,7 @@ namespace MeldeTix
                         // Clearing the edit target puts the next Add back into create mode.
                         adjustmentEdit = null;
                     }
-                    MyDataGrid.ItemsSource = ledger1.Adjustments.Where(o => string.IsNullOrEmpty(o.Voucher_Id)).Where(Mode+"=1");
+                    MyDataGrid.ItemsSource = ledger1.Adjustments.Where(o => string.IsNullOrEmpty(o.Voucher_Id)).AsQueryable().Where(Mode+"=1");
                     MyDataGrid.Items.Refresh();
                     MyDataGrid.ScrollIntoView(adjustment);
                     if (Utility.Mode == "A")

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using ClosedXML.Excel;
 using Newtonsoft.Json;
 using RestSharp;
-using TaxProEInvoice;
 using MeldeTix.Models;
 using System.Data.SqlClient;
 

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using ClosedXML.Excel;
 using Newtonsoft.Json;
 using RestSharp;
-using TaxProEInvoice;
 using MeldeTix.Models;
 using System.Data;
 using System.Data.SqlClient;

@@ -15,7 +15,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Dynamitey;
 using MeldeTix.Models;
-using MeldeTix.Validations;
 using MeldeTix.Views;
 using Newtonsoft.Json;
 using Image = System.Drawing.Image;
@@ -700,7 +699,7 @@ namespace MeldeTix
                         // created, so Firm.txt stays unchanged.
                         if (!string.IsNullOrEmpty(data.Split(':')[0].ToString()))
                         {
-                            string businessName = data.Split(':')[0] + " 2022-2023";
+                            string businessName = data.Split(':')[0] + " " + (Utility.StartDate / 10000 + 1) + "-" + (Utility.EndDate / 10000 + 1);
                             // The name is compared case-insensitively, so a firm already listed is
                             // not added twice. The file is still rewritten.
                             if (firmFile.Where(o => o.BusinessName.ToLower() == businessName.ToLower()).Count() == 0)

@@ -1,5 +1,3 @@
-using BusinessLogic.DataAccess;
-using BusinessLogic.Helper;
 using MeldeTix.Models;
 using System;
 using System.Collections.Generic;

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Input;
-using BusinessLogic.DataAccess;
-using BusinessLogic.Helper;
  
 
 namespace MeldeTix

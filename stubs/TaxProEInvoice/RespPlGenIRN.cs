@@ -1,13 +1,5 @@
 // Stand-in for the e-invoice SDK's reply types (TaxProEInvoice), which are not served here: the
 // IRN generation reply as the client reads it back from JSON to print the e-way bill.
-namespace TaxProEInvoice
-{
-}
-
-namespace TaxProEInvoice.API.Models
-{
-}
-
 namespace TaxProEInvoice.API
 {
     public class RespPlGenIRN

@@ -39,9 +39,9 @@ namespace BusinessLogic.Controllers
                 DebitLedger = Request.Headers.GetValues("DebitLedger").FirstOrDefault();
 
                 string query = "";
-                query = @"SELECT Adjustments.ReffNo, Adjustments.Dated, Adjustments.DueDate, Sum(IIf(Adjustments.IsNew=1,Adjustments.Amount,-1*Adjustments.Amount)) AS Amount FROM Adjustments LEFT JOIN Vouchers ON Adjustments.Voucher_Id = Vouchers.Id WHERE((((Vouchers.Ledger_Id) = @DebitLedger) AND ((Vouchers.LedgerId2) = @CreditLedger)) OR (((Vouchers.Ledger_Id) = @CreditLedger) AND((Vouchers.LedgerId2) = @DebitLedger))) and((Adjustments.Amount) > 0) GROUP BY Adjustments.ReffNo, Adjustments.Dated, Adjustments.DueDate;";
+                query = @"SELECT Adjustments.ReffNo, Adjustments.Dated, Adjustments.DueDate, Sum(IIf(Adjustments.IsNew=1,Adjustments.Amount,-1*Adjustments.Amount)) AS Amount FROM Adjustments LEFT JOIN Vouchers ON Adjustments.Voucher_Id = Vouchers.Id WHERE((((Vouchers.Ledger_Id) = @DebitLedger) AND ((Vouchers.LedgerId2) = @CreditLedger)) OR (((Vouchers.Ledger_Id) = @CreditLedger) AND((Vouchers.LedgerId2) = @DebitLedger))) and((Adjustments.Amount) > 0) and ((@UserMode = 'A' and Adjustments.A = 1) or (@UserMode = 'B' and Adjustments.B = 1) or (@UserMode = 'AB' and Adjustments.AB = 1)) GROUP BY Adjustments.ReffNo, Adjustments.Dated, Adjustments.DueDate;";
 
-                List<Adjustment> DataList = Enumerable.ToList(db.Query<Adjustment>(query, new { DebitLedger, CreditLedger }));
+                List<Adjustment> DataList = Enumerable.ToList(db.Query<Adjustment>(query, new { DebitLedger, CreditLedger, UserMode }));
                 var jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(DataList.Where(o => o.Amount != 0).OrderBy(o => o.ReffNo.Length).ToList(), new Newtonsoft.Json.JsonSerializerSettings()
                 {
                     ReferenceLoopHandling = Newtonsoft.Json.ReferenceLoopHandling.Ignore

@@ -41,7 +41,7 @@ namespace BusinessLogic.Controllers
         }
 
         // GET: api/Clubs/5
-        [ResponseType(typeof(Models.Club))]
+        [ResponseType(typeof(Models.ItemClub))]
         public HttpResponseMessage GetClub(string id)
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))

@@ -7,7 +7,7 @@ using System.Text;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using System.Web.Http.Description;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using Newtonsoft.Json;
 using BusinessLogic.Models;
 using Dapper;
@@ -130,11 +130,11 @@ namespace BusinessLogic.Controllers
               where = where + "ItemClubId = \"" + copyRate.ItemClubId + "\"";
             }
 
-            List<Item> xItems = items.Where(where).ToList();
+            List<Item> xItems = items.AsQueryable().Where(where).ToList();
 
             if (xItems.Count > 0)
               {
-                foreach (Item xItem in items.Where(where))
+                foreach (Item xItem in items.AsQueryable().Where(where))
                 {
 
                   decimal value = Dynamitey.Dynamic.InvokeGet(xItem, copyRate.RateFrom);

@@ -33,9 +33,9 @@ namespace BusinessLogic.Controllers
             // below. Equal means a supply inside the branch's state, and different means one to
             // another state. Only the first Branches row is read.
             Branch = conn.ExecuteScalar<string>("Select top 1 State from Branches");
-            // Excel is started through COM, so every object taken from it must be released at the
+            // Where Excel runs through COM, every object taken from it must be released at the
             // end. Otherwise the Excel process stays alive after the request.
-            Excel.Application excelApp =Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046"))) as Excel.Application;
+            Excel.Application excelApp = new Excel.Application();
             string path = Directory.GetCurrentDirectory() + "\\eFile\\GSTR1.xlsx";
             // The template is only opened here and is later saved under Temp, so the file in eFile
             // is never changed.
@@ -401,15 +401,15 @@ System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflect
             excelApp.Quit();
 
 
-            if (workbook != null)
+            if (workbook != null && Marshal.IsComObject(workbook))
             {
                 Marshal.ReleaseComObject(workbook);
             }
-            if (worksheet != null)
+            if (worksheet != null && Marshal.IsComObject(worksheet))
             {
                 Marshal.ReleaseComObject(worksheet);
             }
-            if (excelApp != null)
+            if (excelApp != null && Marshal.IsComObject(excelApp))
             {
                 Marshal.ReleaseComObject(excelApp);
             }

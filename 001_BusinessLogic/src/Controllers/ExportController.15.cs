@@ -473,15 +473,15 @@ HAVING(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward' Or(
             // and the application are released explicitly; the ranges are left to GC.Collect.
             excl.Quit();
 
-            if (workbook != null)
+            if (workbook != null && System.Runtime.InteropServices.Marshal.IsComObject(workbook))
             {
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(workbook);
             }
-            if (activeSheet != null)
+            if (activeSheet != null && System.Runtime.InteropServices.Marshal.IsComObject(activeSheet))
             {
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(activeSheet);
             }
-            if (excl != null)
+            if (excl != null && System.Runtime.InteropServices.Marshal.IsComObject(excl))
             {
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(excl);
             }

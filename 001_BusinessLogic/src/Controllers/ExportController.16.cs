@@ -28,9 +28,8 @@ namespace BusinessLogic.Controllers
             // intrastate test below.
             state = conn.ExecuteScalar<string>("Select top 1 State from Branches");
             Microsoft.Office.Interop.Excel.Application xlApp;
-            // Creates the COM server from its class ID and casts it to the Excel application.
-            // Excel must be installed on the host running the API.
-            xlApp = (Microsoft.Office.Interop.Excel.Application)Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("00024500-0000-0000-C000-000000000046")));
+            // Starts the Excel application that opens, fills and saves the template below.
+            xlApp = new Microsoft.Office.Interop.Excel.Application();
             // The template is read from eFile under the process's current directory. The sheet
             // names used below must exist in it.
             string filePath = Directory.GetCurrentDirectory() + "\\eFile\\GSTR1.xlsx";
@@ -385,15 +384,15 @@ namespace BusinessLogic.Controllers
             // Excel is closed and its COM references are dropped before zipping, so the saved
             // workbook is no longer held open by the Excel process when it is read.
             xlApp.Quit();
-            if (xlWorkbook != null)
+            if (xlWorkbook != null && Marshal.IsComObject(xlWorkbook))
             {
                 Marshal.ReleaseComObject(xlWorkbook);
             }
-            if (xlWorksheet != null)
+            if (xlWorksheet != null && Marshal.IsComObject(xlWorksheet))
             {
                 Marshal.ReleaseComObject(xlWorksheet);
             }
-            if (xlApp != null)
+            if (xlApp != null && Marshal.IsComObject(xlApp))
             {
                 Marshal.ReleaseComObject(xlApp);
             }

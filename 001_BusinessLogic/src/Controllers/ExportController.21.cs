@@ -265,7 +265,7 @@ namespace BusinessLogic.Controllers
                     }
                     else
                     {
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Rec.CreditLedger, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 205, Y + 10, 380, Y - 10, 10, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Rec.CreditLedger, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 205, Y + 10, 380, Y - 10, 10, Element.ALIGN_TOP);
                     }
                     if (NarrL <= 15)
                     {
@@ -273,7 +273,7 @@ namespace BusinessLogic.Controllers
                     }
                     else
                     {
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Rec.Narr, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 392, Y + 10, 513, Y - 10, 10, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Rec.Narr, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 392, Y + 10, 513, Y - 10, 10, Element.ALIGN_TOP);
                     }
                     // The longer text decides the row height. A row with wrapped text takes 25
                     // points and its rule goes 15 below the baseline; otherwise the row takes 15

@@ -140,7 +140,7 @@ namespace BusinessLogic.Controllers
                 }
                 else
                 {
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.Ledger, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 205, (y + 10), 299, (y - 10), 10, 4);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.Ledger, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 205, (y + 10), 299, (y - 10), 10, 4);
                 }
 
                 if (clen <= 15)
@@ -149,7 +149,7 @@ namespace BusinessLogic.Controllers
                 }
                 else
                 {
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.Narration, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.BLACK))), 310, (y + 10), 388, (y - 10), 10, 4);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.Narration, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 310, (y + 10), 388, (y - 10), 10, 4);
                 }
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, item.Amount > 0 ? (item.Amount.Round(2)).IndianCurrency() : "", 447, y, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, item.Amount < 0 ? (Math.Abs(item.Amount).Round(2)).IndianCurrency() : "", 511, y, 0);

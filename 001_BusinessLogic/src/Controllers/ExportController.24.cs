@@ -160,7 +160,7 @@ namespace BusinessLogic.Controllers
                 {
                     OblazoPdf.DrawColumnText(
                         cb,
-                        new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(r.Ledger, iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))),
+                        new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(r.Ledger, iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))),
                         205,
                         float.Parse((DrawAt + 10).ToString()),
                         299,
@@ -179,7 +179,7 @@ namespace BusinessLogic.Controllers
                 {
                     OblazoPdf.DrawColumnText(
                         cb,
-                        new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(r.Narration, iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.BLACK))),
+                        new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(r.Narration, iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))),
                         306,
                         float.Parse((DrawAt + 10).ToString()),
                         387,

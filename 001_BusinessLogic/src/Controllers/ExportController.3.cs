@@ -92,7 +92,7 @@ namespace BusinessLogic.Controllers
                 }
                 else
                 {
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.LedgerName, FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 22, CurrentStart + 10,123, CurrentStart - 10, 10, Element.ALIGN_TOP);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.LedgerName, FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 22, CurrentStart + 10,123, CurrentStart - 10, 10, Element.ALIGN_TOP);
                 }
                 // Remarks up to 12 characters fit on one line in the 235–345 column. Longer ones
                 // are wrapped the same way as long ledger names.
@@ -102,7 +102,7 @@ namespace BusinessLogic.Controllers
                 }
                 else
                 {
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.Remark, FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, BaseColor.BLACK))), 235, CurrentStart+10, 343, CurrentStart - 10, 10, Element.ALIGN_TOP);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(item.Remark, FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, BaseColor.Black))), 235, CurrentStart+10, 343, CurrentStart - 10, 10, Element.ALIGN_TOP);
                 }
                 // Row height is chosen by whichever text is longer, the ledger name or the remark.
                 // A wrapped cell needs 25 points and a single line needs 15. In the else branch

@@ -362,9 +362,9 @@ namespace BusinessLogic.Controllers
                     }
                 }
 
-                Font normal = FontFactory.GetFont("Arial", 9, Font.NORMAL, BaseColor.BLACK);
-                Font bold = FontFactory.GetFont("Arial", 9, Font.BOLD, BaseColor.BLACK);
-                Font bold1 = FontFactory.GetFont("Arial", 12, Font.BOLD, BaseColor.BLACK);
+                Font normal = FontFactory.GetFont("Arial", 9, Font.NORMAL, BaseColor.Black);
+                Font bold = FontFactory.GetFont("Arial", 9, Font.BOLD, BaseColor.Black);
+                Font bold1 = FontFactory.GetFont("Arial", 12, Font.BOLD, BaseColor.Black);
 
                 // A4 with margins left 20, right 15, top 20, bottom 20 points.
                 Document doc = new Document(PageSize.A4, 20, 15, 20, 20);

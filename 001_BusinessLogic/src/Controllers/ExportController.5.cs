@@ -317,9 +317,9 @@ namespace BusinessLogic.Controllers
                         lastDate = row.DummyDate;
                     }
                 }
-                var normalFont = FontFactory.GetFont("Arial", 9, Font.NORMAL, BaseColor.BLACK);
-                var boldFont = FontFactory.GetFont("Arial", 9, Font.BOLD, BaseColor.BLACK);
-                var HeadFont = FontFactory.GetFont("Arial", 12, Font.BOLD, BaseColor.BLACK);
+                var normalFont = FontFactory.GetFont("Arial", 9, Font.NORMAL, BaseColor.Black);
+                var boldFont = FontFactory.GetFont("Arial", 9, Font.BOLD, BaseColor.Black);
+                var HeadFont = FontFactory.GetFont("Arial", 12, Font.BOLD, BaseColor.Black);
                 // A4 with margins of 20 left, 15 right, 20 top and 20 bottom. The table's locked
                 // width of 560 fits inside the 595-point A4 width less 35 of margins.
                 Document doc = new Document(PageSize.A4, 20f, 15f, 20f, 20f);

@@ -120,9 +120,9 @@ namespace BusinessLogic.Controllers
         {
             CultureInfo culture = new CultureInfo("hi-IN");
 
-            Font NormalSizeNormalFont = FontFactory.GetFont("Arial", 9, Font.NORMAL, BaseColor.BLACK);
-            Font NormalSizeBoldFont = FontFactory.GetFont("Arial", 9, Font.BOLD, BaseColor.BLACK);
-            Font LargeSizeBoldFont = FontFactory.GetFont("Arial", 12, Font.BOLD, BaseColor.BLACK);
+            Font NormalSizeNormalFont = FontFactory.GetFont("Arial", 9, Font.NORMAL, BaseColor.Black);
+            Font NormalSizeBoldFont = FontFactory.GetFont("Arial", 9, Font.BOLD, BaseColor.Black);
+            Font LargeSizeBoldFont = FontFactory.GetFont("Arial", 12, Font.BOLD, BaseColor.Black);
             Document doc = new Document(PageSize.A4, 20, 15, 20, 20);
             MemoryStream workStream = new MemoryStream();
             PdfWriter pdfWriter = PdfWriter.GetInstance(doc, workStream);

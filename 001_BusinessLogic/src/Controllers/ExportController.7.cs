@@ -261,9 +261,9 @@ namespace BusinessLogic.Controllers
             var culture = new CultureInfo("hi-IN");
 
             
-            var fontDetail = FontFactory.GetFont("Arial", 9f, iTextSharp.text.Font.NORMAL, BaseColor.BLACK);
-            var fontDetailB = FontFactory.GetFont("Arial", 9f, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
-            var fontDetailSmallB = FontFactory.GetFont("Arial", 12f, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
+            var fontDetail = FontFactory.GetFont("Arial", 9f, iTextSharp.text.Font.NORMAL, BaseColor.Black);
+            var fontDetailB = FontFactory.GetFont("Arial", 9f, iTextSharp.text.Font.BOLD, BaseColor.Black);
+            var fontDetailSmallB = FontFactory.GetFont("Arial", 12f, iTextSharp.text.Font.BOLD, BaseColor.Black);
 
             // The margins are left 20, right 15, top 20 and bottom 20 points. The page is then
             // switched to landscape A4 so the six columns fit.

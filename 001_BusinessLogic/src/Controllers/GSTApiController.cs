@@ -18,6 +18,10 @@ namespace BusinessLogic.Controllers
     [EnableCors(origins: "*", headers: "*", methods: "*")]
     public class GSTApiController : ApiController
     {
+        private static string GspSandboxUrl => System.Configuration.ConfigurationManager.AppSettings["GspSandboxUrl"] ?? "http://gstsandbox.charteredinfo.com/";
+        private static string GspUrl => System.Configuration.ConfigurationManager.AppSettings["GspUrl"] ?? "https://einvapi.charteredinfo.com/";
+        private static string NicSandboxUrl => System.Configuration.ConfigurationManager.AppSettings["NicSandboxUrl"] ?? "https://einv-apisandbox.nic.in/";
+        private static string NicUrl => System.Configuration.ConfigurationManager.AppSettings["NicUrl"] ?? "https://api.einvoice1.gst.gov.in/";
         public HttpResponseMessage GetEInvoice(string id)
         {
             try
@@ -100,12 +104,12 @@ namespace BusinessLogic.Controllers
                 var tokenResult = JsonConvert.DeserializeObject<EWayBillToken>(branch.EWayBillToken);
                 if (business.Name == "SANDBOX")
                 {
-                    restClient = new RestSharp.RestClient("http://gstsandbox.charteredinfo.com/ewaybillapi/dec/v1.03/ewayapi?action=GENEWAYBILL&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + branch.GstNumber + "&username=" + branch.EWayBillUserName + "&authtoken=" + tokenResult.authtoken);
+                    restClient = new RestSharp.RestClient(GspSandboxUrl + "ewaybillapi/dec/v1.03/ewayapi?action=GENEWAYBILL&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + branch.GstNumber + "&username=" + branch.EWayBillUserName + "&authtoken=" + tokenResult.authtoken);
 
                 }
                 else
                 {
-                    restClient = new RestSharp.RestClient("https://einvapi.charteredinfo.com/v1.03/dec/ewayapi?action=GENEWAYBILL&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + branch.GstNumber + "&username=" + branch.EWayBillUserName + "&authtoken=" + tokenResult.authtoken);
+                    restClient = new RestSharp.RestClient(GspUrl + "v1.03/dec/ewayapi?action=GENEWAYBILL&aspid=YOUR_ASP_ID&password=YOUR_ASP_PASSWORD&gstin=" + branch.GstNumber + "&username=" + branch.EWayBillUserName + "&authtoken=" + tokenResult.authtoken);
                 }
                 restClient.Timeout = -1;
                 RestSharp.RestRequest restRequest = new RestSharp.RestRequest(RestSharp.Method.POST);
@@ -203,11 +207,11 @@ namespace BusinessLogic.Controllers
                 RestSharp.RestClient restClient;
                 if (business.Name == "SANDBOX")
                 {
-                    restClient = new RestSharp.RestClient("http://gstsandbox.charteredinfo.com/ewaybillapi/dec/v1.03/auth");
+                    restClient = new RestSharp.RestClient(GspSandboxUrl + "ewaybillapi/dec/v1.03/auth");
                 }
                 else
                 {
-                    restClient = new RestSharp.RestClient("https://einvapi.charteredinfo.com/v1.03/dec/auth");
+                    restClient = new RestSharp.RestClient(GspUrl + "v1.03/dec/auth");
                 }
                 restClient.Timeout = -1;
                 RestSharp.RestRequest restRequest = new RestSharp.RestRequest(RestSharp.Method.GET);
@@ -325,11 +329,11 @@ namespace BusinessLogic.Controllers
                 RestSharp.RestClient objRestClient;
                 if (business.Name == "SANDBOX")
                 {
-                    objRestClient = new RestSharp.RestClient("https://einv-apisandbox.nic.in/eivital/api/heartbeat/ping");
+                    objRestClient = new RestSharp.RestClient(NicSandboxUrl + "eivital/api/heartbeat/ping");
                 }
                 else
                 {
-                    objRestClient = new RestSharp.RestClient("https://api.einvoice1.gst.gov.in/eivital/api/heartbeat/ping");
+                    objRestClient = new RestSharp.RestClient(NicUrl + "eivital/api/heartbeat/ping");
                 }
                 objRestClient.Timeout = -1;
                 RestSharp.RestRequest objRestRequest = new RestSharp.RestRequest(RestSharp.Method.GET);
@@ -356,11 +360,11 @@ namespace BusinessLogic.Controllers
                 RestSharp.RestClient objRestClient;
                 if (business.Name == "SANDBOX")
                 {
-                    objRestClient = new RestSharp.RestClient("http://gstsandbox.charteredinfo.com/eivital/api/heartbeat/ping");
+                    objRestClient = new RestSharp.RestClient(GspSandboxUrl + "eivital/api/heartbeat/ping");
                 }
                 else
                 {
-                    objRestClient = new RestSharp.RestClient("https://einvapi.charteredinfo.com/eiewb/api/heartbeat/ping");
+                    objRestClient = new RestSharp.RestClient(GspUrl + "eiewb/api/heartbeat/ping");
                 }
                 objRestClient.Timeout = -1;
                 RestSharp.RestRequest objRestRequest = new RestSharp.RestRequest(RestSharp.Method.GET);
@@ -398,11 +402,11 @@ namespace BusinessLogic.Controllers
                 RestSharp.RestClient objRestClient;
                 if (business.Name == "SANDBOX")
                 {
-                    objRestClient = new RestSharp.RestClient("http://gstsandbox.charteredinfo.com/eivital/dec/v1.04/auth");
+                    objRestClient = new RestSharp.RestClient(GspSandboxUrl + "eivital/dec/v1.04/auth");
                 }
                 else
                 {
-                    objRestClient = new RestSharp.RestClient("https://einvapi.charteredinfo.com/eivital/dec/v1.04/auth");
+                    objRestClient = new RestSharp.RestClient(GspUrl + "eivital/dec/v1.04/auth");
                 }
                 objRestClient.Timeout = -1;
                 RestSharp.RestRequest objRestRequest = new RestSharp.RestRequest(RestSharp.Method.GET);
@@ -449,11 +453,11 @@ namespace BusinessLogic.Controllers
                 RestSharp.RestClient objRestClient;
                 if (business.Name == "SANDBOX")
                 {
-                    objRestClient = new RestSharp.RestClient("http://gstsandbox.charteredinfo.com/eicore/dec/v1.03/Invoice?QrCodeSize=250");
+                    objRestClient = new RestSharp.RestClient(GspSandboxUrl + "eicore/dec/v1.03/Invoice?QrCodeSize=250");
                 }
                 else
                 {
-                    objRestClient = new RestSharp.RestClient("https://einvapi.charteredinfo.com/eicore/dec/v1.03/Invoice?QrCodeSize=250");
+                    objRestClient = new RestSharp.RestClient(GspUrl + "eicore/dec/v1.03/Invoice?QrCodeSize=250");
                 }
                 RestSharp.RestRequest objRestRequest = new RestSharp.RestRequest(RestSharp.Method.POST);
                 objRestRequest.AddHeader("Gstin", branch.GstNumber);
@@ -530,11 +534,11 @@ namespace BusinessLogic.Controllers
                 RestSharp.RestClient objRestClient;
                 if (business.Name == "SANDBOX")
                 {
-                    objRestClient = new RestSharp.RestClient("http://gstsandbox.charteredinfo.com/eicore/dec/v1.03/Invoice?QrCodeSize=250");
+                    objRestClient = new RestSharp.RestClient(GspSandboxUrl + "eicore/dec/v1.03/Invoice?QrCodeSize=250");
                 }
                 else
                 {
-                    objRestClient = new RestSharp.RestClient("https://einvapi.charteredinfo.com/eicore/dec/v1.03/Invoice?QrCodeSize=250");
+                    objRestClient = new RestSharp.RestClient(GspUrl + "eicore/dec/v1.03/Invoice?QrCodeSize=250");
                 }
                 RestSharp.RestRequest objRestRequest = new RestSharp.RestRequest(RestSharp.Method.POST);
                 objRestRequest.AddHeader("Gstin", branch.GstNumber);
@@ -600,11 +604,11 @@ namespace BusinessLogic.Controllers
                 RestSharp.RestClient objRestClient;
                 if (business.Name == "SANDBOX")
                 {
-                    objRestClient = new RestSharp.RestClient("http://gstsandbox.charteredinfo.com/eicore/dec/v1.03/Invoice/irn/" + Uri.EscapeDataString(IRN));
+                    objRestClient = new RestSharp.RestClient(GspSandboxUrl + "eicore/dec/v1.03/Invoice/irn/" + Uri.EscapeDataString(IRN));
                 }
                 else
                 {
-                    objRestClient = new RestSharp.RestClient("https://einvapi.charteredinfo.com/eicore/dec/v1.03/Invoice/irn/" + Uri.EscapeDataString(IRN));
+                    objRestClient = new RestSharp.RestClient(GspUrl + "eicore/dec/v1.03/Invoice/irn/" + Uri.EscapeDataString(IRN));
                 }
                 RestSharp.RestRequest objRestRequest = new RestSharp.RestRequest(RestSharp.Method.GET);
                 objRestRequest.AddParameter("Gstin", branch.GstNumber);

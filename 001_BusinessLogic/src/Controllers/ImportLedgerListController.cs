@@ -21,6 +21,25 @@ namespace BusinessLogic.Controllers
         public decimal Amount { get; set; }
     }
 
+    /// <summary>
+    /// One opening stock row: an item by name and variant, its quantity, weight and rate, and the
+    /// id of the godown ledger that holds it.
+    /// </summary>
+    public class StockList
+    {
+        public string Name { get; set; }
+
+        public string Variant { get; set; }
+
+        public decimal Quantity { get; set; }
+
+        public decimal Weight { get; set; }
+
+        public decimal Rate { get; set; }
+
+        public string GodownId { get; set; }
+    }
+
     #region ImportLedgerListController
     /// <summary>
     /// Cross-origin calls are allowed from any origin, header and method, matching

@@ -52,12 +52,12 @@ namespace BusinessLogic.Controllers {
                     v.EntryDate = Convert.ToInt32(DateTime.Now.ToString("yyyyMMdd"));
                     v.EntryTime = Convert.ToInt32(DateTime.Now.ToString("HHmmss"));
                     v.EnteredBy = conn.ExecuteScalar<string>("Select top 1 Id from UserInfoes");
+                    v.VoucherDate = int.Parse(tallymessage.VOUCHER.DATE);
                     var mnum = conn.ExecuteScalar<int>("Select  isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = '" + v.VoucherSeriesId + "' and VoucherDate = " + v.VoucherDate);
                     v.Number = mnum + 1;
                     v.ReferenceNumber = tallymessage.VOUCHER.REFERENCE;
                     v.FormatedNumber = v.ReferenceNumber;
                     v.Ledger_Id = "MHO173";
-                    v.VoucherDate = int.Parse(tallymessage.VOUCHER.DATE);
                     v.Dated = int.Parse(tallymessage.VOUCHER.DATE);
                     int srl = 1;
                     

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using BusinessLogic.Models;
 
 namespace BusinessLogic.Controllers
 {

@@ -20,6 +20,14 @@ namespace BusinessLogic.Controllers
             try
             {
                 var ClientUSID = Request.Headers.GetValues("ClientUSID").FirstOrDefault();
+                // The new year follows the year of the firm being carried forward, e.g. "2122" becomes "2223".
+                DateTime start;
+                using (var current = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))
+                {
+                    start = Utility.StartDate(current).ToDate();
+                }
+                string oldYear = start.ToString("yy") + start.AddYears(1).ToString("yy");
+                string newYear = start.AddYears(1).ToString("yy") + start.AddYears(2).ToString("yy");
 
                 string path = "Temp\\" + list.LastOrDefault() + " M" + DateTime.Now.ToString("MM") + ".zip";
                 if (Directory.Exists(path))
@@ -31,12 +39,12 @@ namespace BusinessLogic.Controllers
                 File.Delete(path);
                 List<DataName> MyListFile = new List<DataName>();
 
-                if (File.Exists(Directory.GetCurrentDirectory() + "\\Data\\" + list.LastOrDefault().Replace("2122", "") + "2223.mdf"))
+                if (File.Exists(Directory.GetCurrentDirectory() + "\\Data\\" + list.LastOrDefault().Replace(oldYear, "") + newYear + ".mdf"))
                 {
                     return Request.CreateResponse(HttpStatusCode.BadRequest, "Already Exist");
                 }
                 var query = "RESTORE FILELISTONLY FROM DISK = @disk with file = 1";
-                var connectionString = "Data Source=(LocalDB)\\MSSQLLocalDB;AttachDbFilename=" + Directory.GetCurrentDirectory() + "\\Data\\" + (list.LastOrDefault()) + ".mdf;Integrated Security=True;";
+                var connectionString = Utility.GetDbServer() + ";AttachDbFilename=" + Directory.GetCurrentDirectory() + "\\Data\\" + (list.LastOrDefault()) + ".mdf;";
                 var DBName = "";
                 using (var connection = new System.Data.SqlClient.SqlConnection(connectionString))
                 using (var cmd = new System.Data.SqlClient.SqlCommand(query, connection))
@@ -55,8 +63,8 @@ namespace BusinessLogic.Controllers
                     }
                     connection.Close();
                 }
-                var destinationPath = Directory.GetCurrentDirectory() + "\\Data\\" + list.LastOrDefault().Replace("2122", "") + "2223";
-                DBName = list.LastOrDefault().Replace("2122", "") + "2223";
+                var destinationPath = Directory.GetCurrentDirectory() + "\\Data\\" + list.LastOrDefault().Replace(oldYear, "") + newYear;
+                DBName = list.LastOrDefault().Replace(oldYear, "") + newYear;
                 query = "RESTORE DATABASE @dbName FROM DISK = @disk WITH MOVE @dataName TO @dataPath , MOVE @logName TO @logPath";
 
                 using (var connection = new System.Data.SqlClient.SqlConnection(connectionString))
@@ -74,7 +82,7 @@ namespace BusinessLogic.Controllers
                 }
                 File.Delete(Directory.GetCurrentDirectory() + "\\Temp\\" + list.LastOrDefault() + ".bak");
 
-                connectionString = "Data Source=(LocalDB)\\MSSQLLocalDB;AttachDbFilename=" + Directory.GetCurrentDirectory() + "\\Data\\" + DBName + ".mdf;Integrated Security=True;Pooling=False;";
+                connectionString = Utility.GetDbServer() + ";AttachDbFilename=" + Directory.GetCurrentDirectory() + "\\Data\\" + DBName + ".mdf;Pooling=False;";
                 string encodedString = "";
                 string BusinessName = "";
                 using (var conn = new System.Data.SqlClient.SqlConnection(connectionString))
@@ -89,7 +97,7 @@ namespace BusinessLogic.Controllers
                     conn.Execute("Truncate table ITCs");
                     conn.Execute("Update Ledgers set BalanceA = 0, BalanceB = 0, ClosingA = '', ClosingB = ''");
 
-                    conn.Execute("Update Businesses set StartDate = 20220401,EndDate = 20230331,FreezingUpto = 20220331");
+                    conn.Execute("Update Businesses set StartDate = @StartDate,EndDate = @EndDate,FreezingUpto = @FreezingUpto", new { StartDate = int.Parse(start.AddYears(1).ToString("yyyyMMdd")), EndDate = int.Parse(start.AddYears(2).AddDays(-1).ToString("yyyyMMdd")), FreezingUpto = int.Parse(start.AddYears(1).AddDays(-1).ToString("yyyyMMdd")) });
 
                     string dbServer = "Data";
                     string dbName = DBName + ".mdf";

@@ -90,7 +90,7 @@ namespace BusinessLogic.Controllers
                     }
                     else if (ewaybillParameter == "EwayBill")
                     {
-                        PrintName = "CreateEWayBill";
+                        PrintName = "CreateEWayBillBackup";
                     }
                     else if (ewaybillParameter == "EwayBillIRN")
                     {
@@ -100,7 +100,7 @@ namespace BusinessLogic.Controllers
                     {
                         if (string.IsNullOrEmpty(PrintName))
                         {
-                            return Request.CreateResponse(HttpStatusCode.OK, new { Success = "Format Name Required" });
+                            return Request.CreateResponse(HttpStatusCode.OK, new { Message = "Format Name Required" });
                         }
 
                         if (PrintName.Contains(".repx"))
@@ -123,7 +123,7 @@ namespace BusinessLogic.Controllers
             }
             catch (Exception e)
             {
-                return Request.CreateResponse(HttpStatusCode.OK, new { Success = e.Message });
+                return Request.CreateResponse(HttpStatusCode.OK, new { Message = e.Message });
             }
         }
 
@@ -144,8 +144,8 @@ namespace BusinessLogic.Controllers
                             //Create a PdfReader bound to that byte array
                             using (var reader = new PdfReader(p))
                             {
-                                //Add the entire document instead of page-by-page
-                                copy.AddDocument(reader);
+                                //Add the entire document
+                                for (int i = 1; i <= reader.NumberOfPages; i++) copy.AddPage(copy.GetImportedPage(reader, i));
                             }
                         }
 

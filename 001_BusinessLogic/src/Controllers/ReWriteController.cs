@@ -69,6 +69,7 @@ namespace BusinessLogic.Controllers
 					mode1 = Request.Headers.GetValues("Mode").FirstOrDefault();
 					return UpdateLedgerBalance(mode1);
 				case "AdjustmentRemarkDrareZa":
+				case "AdjustmentRemarkVeldariaJi":
 					var reffNo = Request.Headers.GetValues("ReffNo").FirstOrDefault();
 					ledgerId = Request.Headers.GetValues("LedgerId").FirstOrDefault();
 					var dated = int.Parse(Request.Headers.GetValues("Dated").FirstOrDefault());
@@ -78,9 +79,11 @@ namespace BusinessLogic.Controllers
 					var mode2 = Request.Headers.GetValues("Mode").FirstOrDefault();
 					return ItemBatchNo(isEdit, mode2);
 				case "DrareZa":
+				case "VeldariaJi":
 					mode1 = Request.Headers.GetValues("Mode").FirstOrDefault();
 					return DrareZa(mode1);
 				case "DrareZaDueDays":
+				case "VeldariaJiDueDays":
 					mode1 = Request.Headers.Contains("Mode") ? Request.Headers.GetValues("Mode").FirstOrDefault() : "Business";
 					return DrareZaDueDays(mode1);
 				default:
@@ -95,7 +98,7 @@ namespace BusinessLogic.Controllers
 				cnn.Execute($"Delete from AccountsBooks");
 				cnn.Execute($"Delete from StocksBooks");
 
-				var ledgers = cnn.Query<Ledger>($"Select * from Ledgers where BalanceA <> 0 or BalanceB <> 0", null, null, true).ToList();
+				var ledgers = cnn.Query<Ledger>($"Select * from Ledgers where BalanceA <> 0 or BalanceB <> 0", param: null, null, true).ToList();
 				var accountsBooks = new List<AccountsBook>();
 				foreach (var led in ledgers)
 				{
@@ -103,7 +106,7 @@ namespace BusinessLogic.Controllers
 				}
 
 
-				var vouchers = cnn.Query<Voucher>($"Select * from Vouchers", null, null, true).ToList();
+				var vouchers = cnn.Query<Voucher>($"Select * from Vouchers", param: null, null, true).ToList();
 				var stocksBooks = new List<StocksBook>();
 				foreach (var voucher in vouchers)
 				{
@@ -133,7 +136,7 @@ namespace BusinessLogic.Controllers
 		{
 			using (var cnn = new SqlConnection(Utility.GetDbConnectionString(Request)))
 			{
-				var ledgers = cnn.Query<Ledger>($"Select * from Ledgers where MaintainBalanceAdjustment = 1 and (BalanceA <> 0 or BalanceB <> 0)", null, null, true).ToList();
+				var ledgers = cnn.Query<Ledger>($"Select * from Ledgers where MaintainBalanceAdjustment = 1 and (BalanceA <> 0 or BalanceB <> 0)", param: null, null, true).ToList();
 				var adjustments = new List<Adjustment>();
 				
 				foreach (var led in ledgers)
@@ -267,9 +270,9 @@ namespace BusinessLogic.Controllers
 		{
 			using (var cnn = new SqlConnection(Utility.GetDbConnectionString(Request)))
 			{
-				var ad = cnn.Query<Adjustment>($"Select * from Adjustments where Voucher_Id is not null", null, null, true).ToList();
-				var vouchers = cnn.Query<Voucher>($"Select * from Vouchers", null, null, true).ToList();
-				var ledgers = cnn.Query<Ledger>($"Select * from Ledgers", null, null, true).ToList();
+				var ad = cnn.Query<Adjustment>($"Select * from Adjustments where Voucher_Id is not null", param: null, null, true).ToList();
+				var vouchers = cnn.Query<Voucher>($"Select * from Vouchers", param: null, null, true).ToList();
+				var ledgers = cnn.Query<Ledger>($"Select * from Ledgers", param: null, null, true).ToList();
 				foreach (var a in ad.Where(o => o.IsNew == 1))
 				{
 					if (a.RecordNumber == 1)
@@ -482,7 +485,7 @@ namespace BusinessLogic.Controllers
 					remark = ad.Remark;
 				}
 
-				return Request.CreateResponse(HttpStatusCode.OK, new { remark });
+				return Request.CreateResponse(HttpStatusCode.OK, new { Remark = remark });
 			}
 		}
 
@@ -504,7 +507,7 @@ namespace BusinessLogic.Controllers
 				Stock = cnn.Query<ModReportItem>($"SELECT StocksBooks.BatchNo, Items.Name,Items.VariantValue,Items.Alias, StocksBooks.ItemId as Id, StocksBooks.Remark1,StocksBooks.Remark2,StocksBooks.Remark3,SUM(StocksBooks.Quantity) AS ClosingQty, SUM(StocksBooks.Weight) AS ClosingWht FROM " +
 					$" StocksBooks LEFT OUTER JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Items ON StocksBooks.ItemId = Items.Id WHERE " +
 					$" Vouchers.Status > 0 AND StocksBooks.{Mode} = 1 " +
-					$" GROUP BY StocksBooks.BatchNo, Items.Name, Items.Alias, StocksBooks.ItemId,Items.VariantValue,StocksBooks.Remark1,StocksBooks.Remark2,StocksBooks.Remark3", null, null, true).ToList();
+					$" GROUP BY StocksBooks.BatchNo, Items.Name, Items.Alias, StocksBooks.ItemId,Items.VariantValue,StocksBooks.Remark1,StocksBooks.Remark2,StocksBooks.Remark3", param: null, null, true).ToList();
 				if (IsEdit == "Y")
 				{
 					Stock = Stock.ToList();
@@ -520,6 +523,129 @@ namespace BusinessLogic.Controllers
 				r.Content = new StringContent(jsonString, Encoding.UTF8, "application/json");
 				return r;
 			}
+		}
+
+		private HttpResponseMessage DistinctGodownId(string Mode)
+		{
+			Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
+			if (!IsBookColumn(Mode))
+			{
+				return Request.CreateResponse(HttpStatusCode.BadRequest, "Invalid mode.");
+			}
+
+			using (var cnn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+			{
+				// The godowns that hold stock in this mode; the main godown (no GodownId) is added by the caller.
+				var ledgers = cnn.Query($"SELECT Ledgers.Id, Ledgers.Name, Ledgers.Alias, Ledgers.Address1, Ledgers.Address2, Ledgers.Code, Ledgers.GSTIN, Ledgers.GroupId, Cities.Name AS City " +
+					$"FROM Ledgers LEFT JOIN Cities ON Ledgers.City_Id = Cities.Id WHERE Ledgers.Id IN (SELECT DISTINCT GodownId FROM StocksBooks WHERE {Mode} = 1) ORDER BY Ledgers.Name").ToList();
+
+				var r = Request.CreateResponse(HttpStatusCode.OK);
+				r.Content = new StringContent(JsonConvert.SerializeObject(ledgers), Encoding.UTF8, "application/json");
+				return r;
+			}
+		}
+
+		private HttpResponseMessage DistinctNarration(string Mode)
+		{
+			Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
+			if (!IsBookColumn(Mode))
+			{
+				return Request.CreateResponse(HttpStatusCode.BadRequest, "Invalid mode.");
+			}
+
+			using (var cnn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+			{
+				var narrations = cnn.Query<DistinctNarr>($"SELECT DISTINCT Vouchers.Narration AS Name FROM Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id " +
+					$"WHERE VoucherSeries.{Mode} = 1 AND Vouchers.Narration IS NOT NULL AND Vouchers.Narration <> '' ORDER BY Vouchers.Narration").ToList();
+
+				var r = Request.CreateResponse(HttpStatusCode.OK);
+				r.Content = new StringContent(JsonConvert.SerializeObject(narrations), Encoding.UTF8, "application/json");
+				return r;
+			}
+		}
+
+		/// <summary>
+		/// Clears the opening balance of every ledger for the mode (BalanceA for A/Business, BalanceB
+		/// otherwise) before new balances are carried forward, and rewrites the opening postings to match.
+		/// </summary>
+		private HttpResponseMessage UpdateLedgerBalance(string Mode)
+		{
+			var column = Mode == "A" || Mode == "Business" ? "BalanceA" : "BalanceB";
+			using (var cnn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+			{
+				cnn.Execute($"Update Ledgers set {column} = 0");
+				cnn.Execute("Delete from AccountsBooks where VoucherId is null");
+				var ledgers = cnn.Query<Ledger>("Select * from Ledgers where BalanceA <> 0 or BalanceB <> 0").ToList();
+				foreach (var led in ledgers)
+				{
+					foreach (var A in Utility.WriteAccountBookOpening(cnn, led))
+					{
+						cnn.Execute($"Insert into AccountsBooks(A,AB,Amount,B,Dated,Id,Ledger_Id,Narration,OppositeLedger_Id,ReferenceNumber,Serial,VoucherId) values (@A,@AB,@Amount,@B,@Dated,@Id,@Ledger_Id,@Narration,@OppositeLedger_Id,@ReferenceNumber,@Serial,@VoucherId)", A);
+					}
+				}
+			}
+			return Request.CreateResponse(HttpStatusCode.OK, "Save Successfully");
+		}
+
+		/// <summary>
+		/// Gives every adjusting entry (IsNew 0) of the mode the remark of the reference (IsNew 1) it
+		/// adjusts, as AdjustmentRemarkDrareZa does for one entry.
+		/// </summary>
+		private HttpResponseMessage DrareZa(string Mode)
+		{
+			Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
+			if (!IsBookColumn(Mode))
+			{
+				return Request.CreateResponse(HttpStatusCode.BadRequest, "Invalid mode.");
+			}
+
+			using (var cnn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+			{
+				var ad = cnn.Query<Adjustment>($"Select * from Adjustments where {Mode} = 1").ToList();
+				foreach (var a in ad.Where(o => o.IsNew == 0))
+				{
+					var reference = ad.FirstOrDefault(o => o.IsNew == 1 && o.LedgerId == a.LedgerId && o.ReffNo == a.ReffNo);
+					if (reference != null && reference.Remark != a.Remark)
+					{
+						cnn.Execute("Update Adjustments set Remark = @Remark where Id = @Id", new { reference.Remark, a.Id });
+					}
+				}
+			}
+			return Request.CreateResponse(HttpStatusCode.OK, "Save Successfully");
+		}
+
+		/// <summary>
+		/// Sets the due date of every new reference made by a voucher to its date plus the ledger's
+		/// DueDays, and gives each adjusting entry the due date of the reference it adjusts.
+		/// </summary>
+		private HttpResponseMessage DrareZaDueDays(string Mode)
+		{
+			Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
+			if (!IsBookColumn(Mode))
+			{
+				return Request.CreateResponse(HttpStatusCode.BadRequest, "Invalid mode.");
+			}
+
+			using (var cnn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+			{
+				var ad = cnn.Query<Adjustment>($"Select * from Adjustments where {Mode} = 1").ToList();
+				var ledgers = cnn.Query<Ledger>("Select Id, DueDays from Ledgers").ToList();
+				foreach (var a in ad.Where(o => o.IsNew == 1 && o.Voucher_Id != null && o.Dated > 0))
+				{
+					var ledger = ledgers.FirstOrDefault(o => o.Id == a.LedgerId);
+					a.DueDate = int.Parse(a.Dated.ToDate().AddDays(ledger != null ? ledger.DueDays : 0).ToString("yyyyMMdd"));
+					cnn.Execute("Update Adjustments set DueDate = @DueDate where Id = @Id", a);
+				}
+				foreach (var a in ad.Where(o => o.IsNew == 0))
+				{
+					var reference = ad.FirstOrDefault(o => o.IsNew == 1 && o.LedgerId == a.LedgerId && o.ReffNo == a.ReffNo);
+					if (reference != null)
+					{
+						cnn.Execute("Update Adjustments set DueDate = @DueDate where Id = @Id", new { reference.DueDate, a.Id });
+					}
+				}
+			}
+			return Request.CreateResponse(HttpStatusCode.OK, "Save Successfully");
 		}
 	}
 }

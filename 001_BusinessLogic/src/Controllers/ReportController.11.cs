@@ -294,9 +294,48 @@ namespace BusinessLogic.Controllers
             }
         }
 
+        /// <summary>
+        /// The standard trial balance summed by ledger group.
+        /// </summary>
         public HttpResponseMessage GroupTrial(int ToDate, string Mode = "Business")
         {
-            return new HttpResponseMessage();
+            HttpResponseMessage trial = StandardTrial(ToDate, Mode);
+            if (trial.StatusCode != HttpStatusCode.OK)
+            {
+                return trial;
+            }
+            var groups = JsonConvert.DeserializeObject<List<ModReportAccount>>(trial.Content.ReadAsStringAsync().Result)
+                .GroupBy(o => o.LedgerGroup).Select(g => new { LedgerGroup = g.Key, Amount = g.Sum(o => o.Amount) })
+                .Where(o => o.Amount != 0).OrderBy(o => o.LedgerGroup);
+            HttpResponseMessage message = base.Request.CreateResponse(HttpStatusCode.OK);
+            message.Content = new StringContent(JsonConvert.SerializeObject(groups, Formatting.Indented), Encoding.UTF8, "application/json");
+            return message;
+        }
+
+        /// <summary>
+        /// The ledger statement of each ledger in the CASH-IN-HAND group, one after another in
+        /// ledger name order.
+        /// </summary>
+        public HttpResponseMessage CashLedger(int FromDate, int ToDate, string Mode = "Business")
+        {
+            List<string> cashLedgers;
+            using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(base.Request)))
+            {
+                cashLedgers = connection.Query<string>("SELECT Ledgers.Id FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id WHERE LedgerGroups.Name = 'CASH-IN-HAND' ORDER BY Ledgers.Name").ToList();
+            }
+            var rows = new List<object>();
+            foreach (string id in cashLedgers)
+            {
+                HttpResponseMessage statement = Ledger(id, FromDate, ToDate, Mode);
+                if (statement.StatusCode != HttpStatusCode.OK)
+                {
+                    return statement;
+                }
+                rows.AddRange(JsonConvert.DeserializeObject<List<object>>(statement.Content.ReadAsStringAsync().Result));
+            }
+            HttpResponseMessage message = base.Request.CreateResponse(HttpStatusCode.OK);
+            message.Content = new StringContent(JsonConvert.SerializeObject(rows, Formatting.Indented), Encoding.UTF8, "application/json");
+            return message;
         }
     }
 }

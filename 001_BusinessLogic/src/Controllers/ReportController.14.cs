@@ -140,7 +140,7 @@ namespace BusinessLogic.Controllers
             {
                 // All ledger names are loaded once so that the opposite-ledger ids in the result
                 // can be turned into names in memory, without a query per row.
-                List<BusinessLogic.Models.Ledger> ledgers = dbConnection.Query<BusinessLogic.Models.Ledger>("Select Id,Name from Ledgers", null, null, true).ToList();
+                List<BusinessLogic.Models.Ledger> ledgers = dbConnection.Query<BusinessLogic.Models.Ledger>("Select Id,Name from Ledgers", param: null, null, true).ToList();
                 Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
                 if (Mode != "A" && Mode != "B" && Mode != "AB")
                 {
@@ -202,7 +202,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection dbConnection = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                List<BusinessLogic.Models.Ledger> ledgers = dbConnection.Query<BusinessLogic.Models.Ledger>("Select Id,Name from Ledgers", null, null, true).ToList();
+                List<BusinessLogic.Models.Ledger> ledgers = dbConnection.Query<BusinessLogic.Models.Ledger>("Select Id,Name from Ledgers", param: null, null, true).ToList();
                 Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
                 if (Mode != "A" && Mode != "B" && Mode != "AB")
                 {
@@ -266,7 +266,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection dbConnection = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                List<BusinessLogic.Models.Ledger> ledgers = dbConnection.Query<BusinessLogic.Models.Ledger>("Select Id,Name from Ledgers", null, null, true).ToList();
+                List<BusinessLogic.Models.Ledger> ledgers = dbConnection.Query<BusinessLogic.Models.Ledger>("Select Id,Name from Ledgers", param: null, null, true).ToList();
                 Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
                 if (Mode != "A" && Mode != "B" && Mode != "AB")
                 {

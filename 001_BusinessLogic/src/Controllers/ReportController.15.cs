@@ -101,7 +101,7 @@ namespace BusinessLogic.Controllers
                     {
                         VoucherNumber = "";
                     }
-                    else if (aa.Style == (decimal)VchNumberingStyle.ContinuingYearly)
+                    else if (aa.Style == (decimal)NumberingStyle.Continuous)
                     {
                         Number = conn.ExecuteScalar<int>(@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id", new { aa.Id });
                         // The highest existing number plus one, padded with zeros to MinimumWidth.
@@ -109,7 +109,7 @@ namespace BusinessLogic.Controllers
                         // never truncates, so 12345 stays 12345.
                         VoucherNumber = aa.Prefix + (Number + 1).ToString().PadLeft((int)aa.MinimumWidth, '0') + aa.Postfix;
                     }
-                    else if (aa.Style == (decimal)VchNumberingStyle.ContinuingYearMonthly)
+                    else if (aa.Style == (decimal)NumberingStyle.Monthly)
                     {
                         // MyDate is read as yyyyMMdd digits, so 20240315 gives month "03" and year
                         // "2024". In SQL, SUBSTRING starting at 0 with length 5 returns only the
@@ -118,14 +118,14 @@ namespace BusinessLogic.Controllers
                         Number = conn.ExecuteScalar<int>($@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id and Substring(convert(varchar(10), Vouchers.VoucherDate), 5, 2) = {MyDate.ToString().Substring(4, 2)} and Substring(convert(varchar(10), Vouchers.VoucherDate), 0, 5) = {MyDate.ToString().Substring(0, 4)}", new { aa.Id });
                         VoucherNumber = aa.Prefix + (Number + 1).ToString().PadLeft((int)aa.MinimumWidth, '0') + aa.Postfix;
                     }
-                    else if (aa.Style == (decimal)VchNumberingStyle.DailyRestart)
+                    else if (aa.Style == (decimal)NumberingStyle.Daily)
                     {
                         // Restarts numbering on each day by matching VoucherDate exactly against
                         // MyDate.
                         Number = conn.ExecuteScalar<int>($@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id and VoucherDate = {MyDate.ToString()}", new { aa.Id });
                         VoucherNumber = aa.Prefix + (Number + 1).ToString().PadLeft((int)aa.MinimumWidth, '0') + aa.Postfix;
                     }
-                    else if (aa.Style == (decimal)VchNumberingStyle.ManualInput)
+                    else if (aa.Style == (decimal)NumberingStyle.Manual)
                     {
                         VoucherNumber = "";
                     }

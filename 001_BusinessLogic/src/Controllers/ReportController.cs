@@ -99,6 +99,11 @@ namespace BusinessLogic.Controllers
                     int toDateGT = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                     string remmodGT = Request.Headers.Contains("Mode") ? Request.Headers.GetValues("Mode").FirstOrDefault() : "Business";
                     return GroupTrial(toDateGT, remmodGT);
+                case "CashLedger":
+                    int fromDateCL = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                    int toDateCL = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                    string remmodCL = Request.Headers.Contains("Mode") ? Request.Headers.GetValues("Mode").FirstOrDefault() : "Business";
+                    return CashLedger(fromDateCL, toDateCL, remmodCL);
                 case "Ledger":
                     int fromDateF = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
                     int toDateF = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());

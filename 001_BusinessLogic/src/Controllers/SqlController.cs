@@ -24,13 +24,13 @@ namespace BusinessLogic.Controllers
     public class SqlController : ApiController
     {
         [HttpGet]
-        public HttpResponseMessage GetSql(string id,int isDouble=0)
+        public HttpResponseMessage GetSql(string id,int isdecimal=0)
         {
             id = OblazoApiHelper.UrlDecode(id);
             using (IDbConnection conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
   
-                if (isDouble==0)
+                if (isdecimal==0)
                 {
                     string[] columns = conn.Query<string>(id, null, null, true, null, null).ToArray();
                     var serializedResponse = JsonConvert.SerializeObject(columns);

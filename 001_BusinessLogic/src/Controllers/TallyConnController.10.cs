@@ -60,13 +60,13 @@ namespace BusinessLogic.Controllers
                 TypeGroup.VOUCHER = new clsVOUCHER();
                 TypeGroup.VOUCHER.ACTION = "Create";
                 TypeGroup.VOUCHER.VCHTYPE = "Debit Note";
-                TypeGroup.VOUCHER.DATE = dbobj1.FirstOrDefault().Dated.ToDate().ToString("yyyyMMdd");
+                TypeGroup.VOUCHER.DATE = ((int)dbobj1.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
                 TypeGroup.VOUCHER.NARRATION = dbobj1.FirstOrDefault().Narration;
                 TypeGroup.VOUCHER.VOUCHERTYPENAME = "Debit Note";
 
                 TypeGroup.VOUCHER.VOUCHERNUMBER = dbobj1.FirstOrDefault().Number.ToString();
                 TypeGroup.VOUCHER.PARTYLEDGERNAME = dbobj1.FirstOrDefault().Ledger;
-                TypeGroup.VOUCHER.REFERENCEDATE = dbobj1.FirstOrDefault().Dated.ToDate().ToString("yyyyMMdd");
+                TypeGroup.VOUCHER.REFERENCEDATE = ((int)dbobj1.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
 
                 List<clsALLLEDGERENTRIESLIST> AllGroup = new List<clsALLLEDGERENTRIESLIST>();
 

@@ -50,7 +50,7 @@ namespace BusinessLogic.Controllers
                 string query1 = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number HAVING(AccountsBooks.VoucherId = @VoucherId)";
                 // Rows are sorted by summed amount, ascending, so the first row holds the most
                 // negative amount and supplies the date, narration, number and party ledger below.
-                dynamic res1 = conn.Query(query1, new { VoucherId = ledger1.voucherId }).OrderBy(abc => abc.Amount).ToList();
+                var res1 = conn.Query(query1, new { VoucherId = ledger1.voucherId }).OrderBy(abc => abc.Amount).ToList();
 
                 clsTALLYMESSAGE clsTALLYMESSAGE = new clsTALLYMESSAGE();
                 clsTALLYMESSAGE.VOUCHER = new clsVOUCHER();
@@ -58,7 +58,7 @@ namespace BusinessLogic.Controllers
                 clsTALLYMESSAGE.VOUCHER.VCHTYPE = "Receipt";
                 // If a voucher has no AccountsBooks rows, FirstOrDefault returns null and this
                 // line throws.
-                clsTALLYMESSAGE.VOUCHER.DATE = res1.FirstOrDefault().Dated.ToDate().ToString("yyyyMMdd");
+                clsTALLYMESSAGE.VOUCHER.DATE = ((int)res1.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
                 clsTALLYMESSAGE.VOUCHER.NARRATION = res1.FirstOrDefault().Narration;
                 clsTALLYMESSAGE.VOUCHER.VOUCHERTYPENAME = "Receipt";
                 clsTALLYMESSAGE.VOUCHER.VOUCHERNUMBER = res1.FirstOrDefault().Number.ToString();

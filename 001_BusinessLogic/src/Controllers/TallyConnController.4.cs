@@ -68,7 +68,7 @@ namespace BusinessLogic.Controllers
                 clsVOUCHER tvv = tv.VOUCHER;
                 // A voucher with no ledger rows makes FirstOrDefault return null and this line
                 // throws, aborting the whole export.
-                tvv.DATE = (rds.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                tvv.DATE = ((int)rds.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
                 clsVOUCHER tvv1 = tv.VOUCHER;
                 tvv1.NARRATION = (rds.FirstOrDefault().Narration);
                 tv.VOUCHER.VOUCHERTYPENAME = "Payment";

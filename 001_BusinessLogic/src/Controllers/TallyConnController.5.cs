@@ -72,7 +72,7 @@ namespace BusinessLogic.Controllers
                 tallyMessage.VOUCHER.VCHTYPE = "Contra";
                 // With no AccountsBooks rows FirstOrDefault returns null, and reading Dated from
                 // it throws.
-                tallyMessage.VOUCHER.DATE = voucherLedgers.FirstOrDefault().Dated.ToString("yyyyMMdd");
+                tallyMessage.VOUCHER.DATE = ((int)voucherLedgers.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
                 tallyMessage.VOUCHER.NARRATION = voucherLedgers.FirstOrDefault().Narration;
                 tallyMessage.VOUCHER.VOUCHERTYPENAME = "Contra";
                 tallyMessage.VOUCHER.VOUCHERNUMBER = voucherLedgers.FirstOrDefault().Number.ToString();

@@ -47,7 +47,7 @@ namespace BusinessLogic.Controllers
                 string itemSql = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number HAVING(AccountsBooks.VoucherId = @VoucherId)";
                 // Entries are summed per ledger, then sorted by descending amount, so the first
                 // row carries the largest amount.
-                dynamic itemList = conn.Query<dynamic>(itemSql, new { VoucherId = (object)invoice.voucherId }).OrderByDescending(abc => abc.Amount).ToList<dynamic>();
+                var itemList = conn.Query<dynamic>(itemSql, new { VoucherId = (object)invoice.voucherId }).OrderByDescending(abc => abc.Amount).ToList<dynamic>();
 
                 clsTALLYMESSAGE massage = new clsTALLYMESSAGE();
                 massage.VOUCHER = new clsVOUCHER();
@@ -57,7 +57,7 @@ namespace BusinessLogic.Controllers
 
                 // Date, narration, number and party ledger all come from that first row. A voucher
                 // with no AccountsBooks rows leaves FirstOrDefault null, and this line throws.
-                massage.VOUCHER.DATE = itemList.FirstOrDefault().Dated.ToDate().ToString("yyyyMMdd");
+                massage.VOUCHER.DATE = ((int)itemList.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
                 massage.VOUCHER.NARRATION = itemList.FirstOrDefault().Narration;
                 massage.VOUCHER.VOUCHERTYPENAME = "journal";
 

@@ -29,15 +29,15 @@ namespace BusinessLogic.Controllers
             ENVELOPE TALLYMESSAGE = new ENVELOPE();
             string xmldata = "";
 
-            TALLYMESSAGE.HEADER = new BusinessLogic.Controllers.clsHEADER();
+            TALLYMESSAGE.HEADER = new clsHEADER();
             TALLYMESSAGE.HEADER.TALLYREQUEST = "Import Data";
 
-            TALLYMESSAGE.BODY = new BusinessLogic.Controllers.clsBODY();
-            TALLYMESSAGE.BODY.IMPORTDATA = new BusinessLogic.Controllers.clsIMPORTDATA();
-            TALLYMESSAGE.BODY.IMPORTDATA.REQUESTDESC = new BusinessLogic.Controllers.clsREQUESTDESC();
+            TALLYMESSAGE.BODY = new clsBODY();
+            TALLYMESSAGE.BODY.IMPORTDATA = new clsIMPORTDATA();
+            TALLYMESSAGE.BODY.IMPORTDATA.REQUESTDESC = new clsREQUESTDESC();
             TALLYMESSAGE.BODY.IMPORTDATA.REQUESTDESC.REPORTNAME = "All Masters";
 
-            var requestdata = new List<BusinessLogic.Controllers.clsTALLYMESSAGE>();
+            var requestdata = new List<clsTALLYMESSAGE>();
 
             // Both date bounds are inclusive and compared as integers against VoucherDate.
             string str = "SELECT  Vouchers.Id as voucherId FROM VoucherGroups RIGHT OUTER JOIN VoucherSeries ON VoucherGroups.Id = VoucherSeries.VoucherGroupId RIGHT OUTER JOIN    Vouchers ON VoucherSeries.Id = Vouchers.VoucherSeriesId  WHERE(VoucherGroups.Name = 'Sale') AND(VoucherSeries." + Mode + " = 1) AND(Vouchers.Status > 0) AND(Vouchers.VoucherDate >= " + FromDate + " AND Vouchers.VoucherDate <= " + ToDate + ")";
@@ -50,26 +50,26 @@ namespace BusinessLogic.Controllers
                 var data1 = conn.Query<dynamic>(SQL, new { voucherId = voucherId });
                 // Sorting by Amount descending puts the largest amount first, so the header fields
                 // below (date, narration, number, party ledger) all come from that row.
-                dynamic vanh = data1.OrderByDescending(abc => abc.Amount).ToList();
+                var vanh = data1.OrderByDescending(abc => abc.Amount).ToList();
 
-                var data2 = new BusinessLogic.Controllers.clsTALLYMESSAGE();
+                var data2 = new clsTALLYMESSAGE();
 
                 // With no ledger rows, VOUCHER stays null, yet the empty message is still added to
                 // the request data below.
                 if (vanh != null && vanh.Count > 0)
                 {
-                    data2.VOUCHER = new BusinessLogic.Controllers.clsVOUCHER();
+                    data2.VOUCHER = new clsVOUCHER();
                     data2.VOUCHER.ACTION = "Create";
                     data2.VOUCHER.VCHTYPE = "Sales";
                     // The date is written as yyyyMMdd, for example 20240131.
-                    data2.VOUCHER.DATE = vanh.FirstOrDefault().Dated.ToDate().ToString("yyyyMMdd");
+                    data2.VOUCHER.DATE = ((int)vanh.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
                     data2.VOUCHER.NARRATION = vanh.FirstOrDefault().Narration;
                     data2.VOUCHER.VOUCHERTYPENAME = "Sales";
                     data2.VOUCHER.VOUCHERNUMBER = vanh.FirstOrDefault().Number.ToString();
                     data2.VOUCHER.PARTYLEDGERNAME = vanh.FirstOrDefault().Ledger;
                 }
 
-                var ledgers = new List<BusinessLogic.Controllers.clsALLLEDGERENTRIESLIST>();
+                var ledgers = new List<clsALLLEDGERENTRIESLIST>();
                 foreach (var aa in vanh)
                 {
                     var data3 = new clsALLLEDGERENTRIESLIST();

@@ -54,7 +54,7 @@ namespace BusinessLogic.Controllers
                     var LedgerGroup= conn.Query<dynamic>(Query).ToList();
                     foreach (var item in LedgerGroup)
                     {
-                        string QueryTwo = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.FormatedNumber as [Number],Vouchers.ReferenceDate as [ReferenceDate] ,SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, Vouchers.FormatedNumber, Vouchers.ReferenceDate HAVING(AccountsBooks.VoucherId = @voucherId)";
+                        string QueryTwo = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.FormatedNumber as [Number],Vouchers.Dated as [ReferenceDate] ,SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, Vouchers.FormatedNumber, Vouchers.Dated HAVING(AccountsBooks.VoucherId = @voucherId)";
                         // Rows come back ordered by ascending Amount, so the most negative ledger
                         // line comes first and supplies the voucher's date, narration, number and
                         // party name.
@@ -69,12 +69,12 @@ namespace BusinessLogic.Controllers
                             objb.VOUCHER.VCHTYPE = "Purchase";
                             // Dated and ReferenceDate are stored as values that ToDate converts;
                             // the output always uses the yyyyMMdd form, for example 20240315.
-                            objb.VOUCHER.DATE = result2.FirstOrDefault().Dated.ToDate().ToString("yyyyMMdd");
+                            objb.VOUCHER.DATE = ((int)result2.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
                             objb.VOUCHER.NARRATION = result2.FirstOrDefault().Narration;
                             objb.VOUCHER.VOUCHERTYPENAME = "Purchase";
                             objb.VOUCHER.VOUCHERNUMBER = result2.FirstOrDefault().Number??"";
                             objb.VOUCHER.PARTYLEDGERNAME = result2.FirstOrDefault().Ledger;
-                            objb.VOUCHER.REFERENCEDATE = result2.FirstOrDefault().ReferenceDate.ToDate().ToString("yyyyMMdd");
+                            objb.VOUCHER.REFERENCEDATE = ((int)result2.FirstOrDefault().ReferenceDate).ToDate().ToString("yyyyMMdd");
                         }
                         var ALLLEDGERENTRIESLIST = new List<clsALLLEDGERENTRIESLIST>();
                         foreach (var res2 in result2)

@@ -69,7 +69,7 @@ namespace BusinessLogic.Controllers
                 TM.VOUCHER.VCHTYPE = "Credit Note";
                 // Every selected voucher needs at least one AccountsBooks row, since the header
                 // fields read the first entry.
-                TM.VOUCHER.DATE = LedgerEntries.FirstOrDefault().Dated.ToDate().ToString("yyyyMMdd");
+                TM.VOUCHER.DATE = ((int)LedgerEntries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
                 TM.VOUCHER.NARRATION = LedgerEntries.FirstOrDefault().Narration;
                 TM.VOUCHER.VOUCHERTYPENAME = "Credit Note";
                 TM.VOUCHER.VOUCHERNUMBER = LedgerEntries.FirstOrDefault().Number.ToString();

@@ -148,7 +148,7 @@ namespace BusinessLogic.Controllers
             List<clsTALLYMESSAGE> DATA = new List<clsTALLYMESSAGE>();
             // System groups (IsSystem = 0 filter) are left out. The left join keeps groups whose
             // Under points to no row, giving them a null Under.
-            string qrystr = "SELECT        LedgerGroups.Name, LedgerGroups_1.Name AS Under, LedgerGroups.IsSystem FROM LedgerGroups LEFT OUTER JOIN LedgerGroups LedgerGroups_1 ON LedgerGroups.Under = LedgerGroups_1.Id WHERE(LedgerGroups.IsSystem = 0) order by LedgerGroups.Name";
+            string qrystr = "SELECT        LedgerGroups.Name AS LedgerGroup, LedgerGroups_1.Name AS Under, LedgerGroups.IsSystem FROM LedgerGroups LEFT OUTER JOIN LedgerGroups LedgerGroups_1 ON LedgerGroups.Under = LedgerGroups_1.Id WHERE(LedgerGroups.IsSystem = 0) order by LedgerGroups.Name";
             List<ModLedgerGroup> lst = conn.Query<ModLedgerGroup>(qrystr).ToList();
 
             // These fixed groups are appended after the sorted query rows, so they come last in

@@ -89,6 +89,181 @@ namespace BusinessLogic.Controllers
             }
         }
 
+        // GET: api/Voucher?select=&where=&orderby=
+        public HttpResponseMessage GetVouchers(string select = "Vouchers.*", string where = "Vouchers.Status=1", string orderby = "Vouchers.VoucherDate,Vouchers.Number")
+        {
+            using (IDbConnection dbcon = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").
+                        Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
+                        Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
+                        Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
+                        Replace(" mod ", " % ");
+                var vouchers = dbcon.Query("Select " + select + " from ((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id where " + where + " order by " + orderby).ToList();
+                return Request.CreateResponse(HttpStatusCode.OK, vouchers);
+            }
+        }
+
+        // POST: api/Voucher
+        public HttpResponseMessage PostVoucher(Voucher voucher)
+        {
+            return SaveVoucher(voucher, true);
+        }
+
+        // PATCH: api/Voucher/5
+        public HttpResponseMessage PatchVoucher(string id, Voucher voucher)
+        {
+            voucher.Id = id;
+            return SaveVoucher(voucher, false);
+        }
+
+        // DELETE: api/Voucher/5
+        public HttpResponseMessage DeleteVoucher(string id)
+        {
+            using (IDbConnection dbcon = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (!VoucherExists(id))
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound, new { Message = "Voucher not found." });
+                }
+                WriteAuditTrail(dbcon, id, "Delete", null);
+                RemoveVoucher(dbcon, id);
+                return Request.CreateResponse(HttpStatusCode.OK, id);
+            }
+        }
+
+        private HttpResponseMessage SaveVoucher(Voucher voucher, bool isNew)
+        {
+            try
+            {
+                using (IDbConnection dbcon = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))
+                {
+                    voucher.VoucherSeriesNav = dbcon.Query<VoucherSeries>("Select * from VoucherSeries where Id = @Id", new { Id = voucher.VoucherSeriesId }).FirstOrDefault();
+                    if (voucher.VoucherSeriesNav == null)
+                    {
+                        return Request.CreateResponse(HttpStatusCode.BadRequest, new { Message = "Voucher Series not found." });
+                    }
+                    voucher.VoucherSeriesNav.VoucherGroupNav = dbcon.Query<VoucherGroup>("Select * from VoucherGroups where Id = @Id", new { Id = voucher.VoucherSeriesNav.VoucherGroupId }).FirstOrDefault();
+                    if (!isNew && !VoucherExists(voucher.Id))
+                    {
+                        return Request.CreateResponse(HttpStatusCode.NotFound, new { Message = "Voucher not found." });
+                    }
+
+                    string auth = Request.Headers.Contains("Auth") ? Encoding.UTF8.GetString(Convert.FromBase64String(Request.Headers.GetValues("Auth").First())) : ":";
+                    string number = Request.Headers.Contains("Number") ? Request.Headers.GetValues("Number").First() : "";
+                    if (isNew || !string.IsNullOrEmpty(number))
+                    {
+                        SetDefaultValues(voucher, number, auth.Split(':')[0], auth.Split(':')[1]);
+                    }
+                    else if (voucher.Dated.ToString().Length != 8)
+                    {
+                        voucher.Dated = voucher.VoucherDate;
+                    }
+                    if (isNew)
+                    {
+                        voucher.NumId = dbcon.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from Vouchers where Branch_Id = @Branch_Id", new { voucher.Branch_Id }) + 1;
+                        voucher.Id = voucher.Branch_Id + voucher.NumId.ToString();
+                        voucher.EntryDate = Convert.ToInt32(DateTime.Now.ToString("yyyyMMdd"));
+                        voucher.EntryTime = Convert.ToInt32(DateTime.Now.ToString("HHmmss"));
+                    }
+                    else
+                    {
+                        WriteAuditTrail(dbcon, voucher.Id, "Update", voucher);
+                        RemoveVoucher(dbcon, voucher.Id);
+                    }
+
+                    int serial = 1;
+                    foreach (var meta in voucher.Metas)
+                    {
+                        meta.VoucherId = voucher.Id;
+                        if (meta.Serial == 0) meta.Serial = serial;
+                        serial = meta.Serial + 1;
+                        meta.Id = voucher.Id + "|" + meta.Serial.ToString() + (meta.GridNumber == 0 ? "" : "|" + meta.GridNumber.ToString());
+                        if (meta.Dated == 0) meta.Dated = voucher.Dated;
+                    }
+                    serial = 1;
+                    foreach (var footer in voucher.Footers)
+                    {
+                        footer.Voucher_Id = voucher.Id;
+                        if (footer.Serial == 0) footer.Serial = serial;
+                        serial = footer.Serial + 1;
+                        footer.Id = voucher.Id + "|" + footer.Serial.ToString();
+                    }
+                    serial = 1;
+                    foreach (var adjustment in voucher.Adjustments)
+                    {
+                        adjustment.Voucher_Id = voucher.Id;
+                        if (adjustment.Serial == 0) adjustment.Serial = serial;
+                        serial = adjustment.Serial + 1;
+                        adjustment.Id = voucher.Id + "|" + adjustment.Serial.ToString();
+                        if (adjustment.Dated == 0) adjustment.Dated = voucher.Dated;
+                        adjustment.A = voucher.VoucherSeriesNav.A;
+                        adjustment.B = voucher.VoucherSeriesNav.B;
+                        adjustment.AB = voucher.VoucherSeriesNav.AB;
+                    }
+                    voucher.Accounts = Utility.WriteAccountBook(dbcon, voucher);
+                    voucher.Stocks = Utility.WriteStockBook(voucher);
+
+                    Utility.Insert(dbcon, "Vouchers", voucher);
+                    voucher.Metas.ForEach(o => Utility.Insert(dbcon, "VoucherMetas", o));
+                    voucher.Footers.ForEach(o => Utility.Insert(dbcon, "VoucherFooters", o));
+                    voucher.Adjustments.ForEach(o => Utility.Insert(dbcon, "Adjustments", o));
+                    foreach (var A in voucher.Accounts)
+                    {
+                        dbcon.Execute($"Insert into AccountsBooks(A,AB,Amount,B,Dated,Id,Ledger_Id,Narration,OppositeLedger_Id,ReferenceNumber,Serial,VoucherId) values (@A,@AB,@Amount,@B,@Dated,@Id,@Ledger_Id,@Narration,@OppositeLedger_Id,@ReferenceNumber,@Serial,@VoucherId)", A);
+                    }
+                    foreach (var s in voucher.Stocks)
+                    {
+                        dbcon.Execute($"Insert into StocksBooks(A,AB,Amount,B,BatchNo,GodownId,Id,ItemId,Quantity,Remark1,Remark2,Remark3,Remark4,Remark5,Serial,VoucherId,Weight) values (@A,@AB,@Amount,@B,@BatchNo,@GodownId,@Id,@ItemId,@Quantity,@Remark1,@Remark2,@Remark3,@Remark4,@Remark5,@Serial,@VoucherId,@Weight)", s);
+                    }
+                    Utility.WriteOrder(dbcon, voucher, true);
+                    if (isNew)
+                    {
+                        WriteAuditTrail(dbcon, voucher.Id, "Insert", voucher);
+                    }
+                }
+                return GetVoucher(voucher.Id);
+            }
+            catch (Exception ex)
+            {
+                return Request.CreateResponse(HttpStatusCode.BadRequest, new { Message = (ex.InnerException ?? ex).Message });
+            }
+        }
+
+        /// <summary>Removes a voucher with its lines, adjustments, orders and books.</summary>
+        private static void RemoveVoucher(IDbConnection dbcon, string id)
+        {
+            dbcon.Execute("Delete from AccountsBooks where VoucherId = @id", new { id });
+            dbcon.Execute("Delete from StocksBooks where VoucherId = @id", new { id });
+            dbcon.Execute("Delete from Adjustments where Voucher_Id = @id", new { id });
+            dbcon.Execute("Delete from Orders where VoucherId = @id", new { id });
+            dbcon.Execute("Delete from VoucherFooters where Voucher_Id = @id", new { id });
+            dbcon.Execute("Delete from VoucherMetas where VoucherId = @id", new { id });
+            dbcon.Execute("Delete from Vouchers where Id = @id", new { id });
+        }
+
+        /// <summary>Keeps the voucher before and after a change when the AuditTrail header asks for it.</summary>
+        private void WriteAuditTrail(IDbConnection dbcon, string id, string action, Voucher voucher)
+        {
+            if (!Request.Headers.Contains("AuditTrail") || Request.Headers.GetValues("AuditTrail").First() != "1")
+            {
+                return;
+            }
+            string before = action == "Insert" ? null : JsonConvert.SerializeObject(dbcon.Query<Voucher>("Select * from Vouchers where Id = @id", new { id }).FirstOrDefault());
+            string after = voucher == null ? null : JsonConvert.SerializeObject(voucher, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore, NullValueHandling = NullValueHandling.Ignore });
+            dbcon.Execute("Insert into AuditTrails(ID,Date,VoucherId,Action,Time,VoucherJson1,VoucherJson2,UserId) values (@ID,@Date,@VoucherId,@Action,@Time,@VoucherJson1,@VoucherJson2,@UserId)", new
+            {
+                ID = dbcon.ExecuteScalar<int>("Select isnull(max(ID),0) from AuditTrails") + 1,
+                Date = Convert.ToInt32(DateTime.Now.ToString("yyyyMMdd")),
+                VoucherId = id,
+                Action = action,
+                Time = Convert.ToInt32(DateTime.Now.ToString("HHmmss")),
+                VoucherJson1 = before,
+                VoucherJson2 = after,
+                UserId = Utility.GetAuth(Request, dbcon)
+            });
+        }
+
         private bool VoucherExists(string id)
         {
             using (IDbConnection dbcon = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))

@@ -11,6 +11,16 @@ namespace BusinessLogic.Models
         public Data data { get; set; }
     }
 
+    public class Data
+    {
+        public string gstin { get; set; }
+        public string rtnprd { get; set; }
+        public string gendt { get; set; }
+        public Itcsumm itcsumm { get; set; }
+        public Cpsumm cpsumm { get; set; }
+        public Docdata docdata { get; set; }
+    }
+
     public class Itcsumm
     {
         public Itcavl itcavl { get; set; }
@@ -21,9 +31,29 @@ namespace BusinessLogic.Models
         public Nonrevsup nonrevsup { get; set; }
     }
 
+    public class Nonrevsup
+    {
+        public decimal igst { get; set; }
+        public decimal cgst { get; set; }
+        public decimal sgst { get; set; }
+        public decimal cess { get; set; }
+    }
+
     public class Cpsumm
     {
         public B2b1[] b2b { get; set; }
+    }
+
+    public class B2b1
+    {
+        public string ctin { get; set; }
+        public string trdnm { get; set; }
+        public int ttldocs { get; set; }
+        public decimal txval { get; set; }
+        public decimal igst { get; set; }
+        public decimal cgst { get; set; }
+        public decimal sgst { get; set; }
+        public decimal cess { get; set; }
     }
 
     public class Docdata

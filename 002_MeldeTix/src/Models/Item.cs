@@ -1,4 +1,3 @@
-using BusinessLogic.Tables;
 using FluentValidation;
 using MeldeTix;
 using System;

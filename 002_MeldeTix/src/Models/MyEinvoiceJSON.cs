@@ -1,4 +1,3 @@
-using TaxProEInvoice.API.Models;
 
 namespace MeldeTix.Models
 {

@@ -1,3 +1,5 @@
+using FluentValidation;
+
 namespace MeldeTix.Models
 {
     /// <summary>

@@ -169,11 +169,11 @@ namespace MeldeTix.ReportGrid
                         // empty string and is treated as not bold.
                         if(!string.IsNullOrEmpty(TempDt.Rows[i][0].ToString()) && Convert.ToBoolean(TempDt.Rows[i][0]))
                         {
-                            fn = new Font(Font.FontFamily.HELVETICA, 9, Font.BOLD);
+                            fn = new Font(Font.HELVETICA, 9, Font.BOLD);
                         }
                         else
                         {
-                            fn = new Font(Font.FontFamily.HELVETICA, 9);
+                            fn = new Font(Font.HELVETICA, 9);
                         }
 
                         if (TempDt.Columns[lstDC[j]].DataType == typeof(DateTime))
@@ -214,13 +214,13 @@ namespace MeldeTix.ReportGrid
                     PdfPCell cell;
                     if (result)
                     {
-                        Font font = new Font(Font.FontFamily.HELVETICA, 9, 1);
+                        Font font = new Font(Font.HELVETICA, 9, 1);
                         cell = new PdfPCell(new Phrase((numVal.IndianCurrencyWithoutSymbol()), font));
                         cell.HorizontalAlignment = Element.ALIGN_RIGHT;
                     }
                     else
                     {
-                        Font fontw = new Font(Font.FontFamily.HELVETICA, 9,1);
+                        Font fontw = new Font(Font.HELVETICA, 9,1);
 
                         cell = new PdfPCell(new Phrase(results, fontw));
 
@@ -447,7 +447,7 @@ namespace MeldeTix.ReportGrid
                 // Times-Bold with Cp1252 is a built-in font that is not embedded. Characters
                 // outside Cp1252 will not render.
                 BaseFont helvetica = BaseFont.CreateFont("Times-Bold", "Cp1252", false);
-                Font font = new Font(helvetica, 10, 1, BaseColor.BLACK);
+                Font font = new Font(helvetica, 10, 1, BaseColor.Black);
 
                 //Coloum Header
                 PdfPTable dt = new PdfPTable(_lstDC.Count);

@@ -219,7 +219,7 @@ namespace MeldeTix.Views
                 if (string.IsNullOrEmpty(txtFile.Text))
                 {
                     importlst = new List<ImportBalList>();
-                    List<ModReportTrading> Lst = ApiHelper.LoadBalanceSheet(cmbFirm.SelectedValue.ToString(), 20210401, 20220331);
+                    List<ModReportTrading> Lst = ApiHelper.LoadBalanceSheet(cmbFirm.SelectedValue.ToString(), Utility.StartDate - 10000, Utility.EndDate - 10000);
                     foreach (ModReportTrading item in Lst)
                     {
                         ImportBalList _ImportBalList = new ImportBalList();

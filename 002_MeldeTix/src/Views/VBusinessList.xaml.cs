@@ -9,7 +9,7 @@ namespace MeldeTix.Views
     using System.Windows.Input;
     using System.IO;
     using Newtonsoft.Json;
-    using BusinessLogic;
+    using OblazoApiHelper = BusinessLogic.OblazoApiHelper;
 
     public partial class VBusinessList : Page
     {

@@ -185,7 +185,7 @@ namespace MeldeTix.Views
         public void LoadData()
         {
             // The payment-mode list holds only the two listed ledgers, and only the active ones.
-            this.cmbModOfPayment.ItemsSource = ApiHelper.LoadLedgerVM(ledgerList: "MHO15,MHO16", isActive: "1");
+            this.cmbModOfPayment.ItemsSource = ApiHelper.LoadLedgerVM("MHO15,MHO16", "1");
             // The time is stamped once at load and is not updated afterwards.
             txtTimer.Text = DateTime.Now.ToString("dd-MMM-yyyy HH:mm:ss tt");
         }
@@ -542,7 +542,7 @@ namespace MeldeTix.Views
                         txtCardNumber.Text = txtCard.Text;
                         // A card is found by an exact, case-sensitive match of the typed number
                         // against active ledger names. Only the first match is used.
-                        string ledgerId = ApiHelper.LoadLedgerVM(isActive: "1").Where(o => o.Name == txtCard.Text).Select(o => o.Id).FirstOrDefault();
+                        string ledgerId = ApiHelper.LoadLedgerVM("", "1").Where(o => o.Name == txtCard.Text).Select(o => o.Id).FirstOrDefault();
 
                         if (!String.IsNullOrEmpty(ledgerId))
                         {

@@ -14,11 +14,9 @@ using ClosedXML.Excel;
 using System.Windows.Controls.Ribbon;
 using System.Drawing;
 using System.Drawing.Printing;
-using MeldeTix.Reports;
 
 using Dynamitey;
 using FluentValidation;
-using MeldeTix.Reports.Excel;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using System.ComponentModel;

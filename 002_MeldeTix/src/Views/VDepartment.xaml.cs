@@ -160,7 +160,7 @@ namespace MeldeTix.Views
                     if (string.IsNullOrWhiteSpace(department.Id))
                         ApiHelper.SaveDepartment(department, true);
                     else
-                        ApiHelper.SaveDepartment(department);
+                        ApiHelper.SaveDepartment(department, false);
                     if (MyParent != null)
                     {
                         // LoadData is looked up by name at run time. A parent without a

@@ -179,7 +179,7 @@ namespace MeldeTix.Views
                     {
                         // LoadData is looked up by name at runtime, so the parent page must have a
                         // parameterless LoadData member.
-                        MyParent.InvokeMemberAction("LoadData");
+                        Dynamic.InvokeMemberAction(MyParent, "LoadData");
                     }
                     // The Action tab lives on the shared main ribbon and has to go before the page
                     // is left.
@@ -229,7 +229,7 @@ namespace MeldeTix.Views
                             ApiHelper.Delete<LedgerClub>(Id);
                             if (MyParent != null)
                             {
-                                MyParent.InvokeMemberAction("LoadData");
+                                Dynamic.InvokeMemberAction(MyParent, "LoadData");
                             }
                             RemoveMenu();
                             OblazoNavigator.GoBack();

@@ -1,6 +1,4 @@
 using BusinessLogic;
-using MeldeTix.ViewModels.Masters;
-using MeldeTix.ViewModels.Transactions;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using MeldeTix.Models;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Dynamic;
 using Dynamitey;
 
@@ -57,7 +57,7 @@ namespace MeldeTix.Views
                         else if (TableName.ToLower() == "cities") { DataList.ItemsSource = ApiHelper.Delete<City>(selectedItem.Id); }
                         else if (TableName.ToLower() == "chargesets") { DataList.ItemsSource = ApiHelper.Delete<ChargeSet>(selectedItem.Id); }
                         else if (TableName.ToLower() == "copyrates") { DataList.ItemsSource = ApiHelper.Delete<CopyRate>(selectedItem.Id); }
-                        else if (TableName.ToLower() == "containers") { DataList.ItemsSource = ApiHelper.Delete<BusinessLogic.Models.Container>(selectedItem.Id); }
+                        else if (TableName.ToLower() == "containers") { DataList.ItemsSource = ApiHelper.Delete<Models.Container>(selectedItem.Id); }
                         else if (TableName.ToLower() == "departments") { DataList.ItemsSource = ApiHelper.Delete<Department>(selectedItem.Id); }
                         else if (TableName.ToLower() == "ledgerclubs") { DataList.ItemsSource = ApiHelper.Delete<LedgerClub>(selectedItem.Id); }
                         else if (TableName.ToLower() == "itemclubs") { DataList.ItemsSource = ApiHelper.Delete<ItemClub>(selectedItem.Id); }

@@ -1,8 +1,6 @@
-using MeldeTix.Reports;
-using MeldeTix.Utilities;
 using System;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -10,7 +8,6 @@ using BusinessLogic;
 using System.Collections;
 using Microsoft.Win32;
 using ClosedXML.Excel;
-using BusinessLogic.Licensing;
 
 namespace MeldeTix.Views
 {
@@ -39,7 +36,7 @@ namespace MeldeTix.Views
                 }
 
                 /* added Dynamic as IEnumerable<dynamic> has no Where function*/
-                DataList.ItemsSource = ItemsSource.Where(SearchString, txtSearch.Text.ToUpper());
+                DataList.ItemsSource = ItemsSource.AsQueryable().Where(SearchString, txtSearch.Text.ToUpper());
 
                 txtSearch.Focus();
             }

@@ -1,4 +1,3 @@
-using BusinessLogic.Classes;
 using MeldeTix.Models;
 using System;
 using System.Collections;
@@ -372,7 +371,7 @@ namespace MeldeTix.Views
                     }
                     else if (TableName.ToLower() == "containers")
                     {
-                        ItemsSource = ApiHelper.Get<Container>(parameters);
+                        ItemsSource = ApiHelper.Get<Models.Container>(parameters);
                     }
                     else if (TableName.ToLower() == "departments")
                     {

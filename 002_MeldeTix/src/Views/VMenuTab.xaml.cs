@@ -2,13 +2,12 @@ using MeldeTix.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Dynamic;
+using System.Linq.Dynamic.Core;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using MeldeTix.ViewModels;
 using System.ComponentModel;
 using System.Windows.Threading;
 using System.Windows.Controls.Ribbon;
@@ -266,7 +265,7 @@ namespace MeldeTix.Views
         {
             try
             {
-                var result = Utility.Show("Quit ?", "Yes", "No", x: 200);
+                var result = Utility.Show("Quit ?", "Yes", "No", Width: 200);
                 // Button1 is the "Yes" button.
                 if (result == Utility.MessageResult.Button1)
                 {

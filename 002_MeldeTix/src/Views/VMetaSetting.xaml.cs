@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using MeldeTix.Models;
 using Dynamitey;
-using OPS.Components.Controls;
 using System.ComponentModel;
 using System.Windows.Threading;
 

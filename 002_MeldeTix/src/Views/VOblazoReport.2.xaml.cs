@@ -1,4 +1,3 @@
-using MeldeTix.Helpers;
 using MeldeTix.ReportGrid;
 using System;
 using System.Collections.Generic;

@@ -25,7 +25,7 @@ namespace MeldeTix.Views
             {
                 // With nothing chosen in cmbFirm, SelectedValue is null and ToString throws; the
                 // catch shows the message.
-                var rows = ApiHelper.LoadPendingSaudaItemWise(20210401, 20220331, cmbFirm.SelectedValue.ToString());
+                var rows = ApiHelper.LoadPendingSaudaItemWise(Utility.StartDate - 10000, Utility.EndDate - 10000, cmbFirm.SelectedValue.ToString());
 
                 var ItemRows = ApiHelper.Get<Item>(new Dictionary<string, string>(), cmbFirm.SelectedValue.ToString());
 

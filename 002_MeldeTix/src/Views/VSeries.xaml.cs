@@ -1,4 +1,3 @@
-using BusinessLogic.Models;
 using MeldeTix.Models;
 using System;
 using System.Collections.Generic;

@@ -209,7 +209,7 @@ namespace MeldeTix.Views
                 if (string.IsNullOrEmpty(txtFile.Text))
                 {
                     importlst = new List<StockList>();
-                    var lst = ApiHelper.LoadReportStockValuation(cmbFirm.SelectedValue.ToString(), "", "", "", "", "", 20210401, 20220331, "*");
+                    var lst = ApiHelper.LoadReportStockValuation(cmbFirm.SelectedValue.ToString(), "", "", "", "", "", Utility.StartDate - 10000, Utility.EndDate - 10000, "*");
                     foreach (var item in lst)
                     {
                         // Rows with both quantity and weight at zero are dropped. Quantity and

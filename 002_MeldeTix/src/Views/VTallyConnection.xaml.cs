@@ -10,7 +10,6 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using Microsoft.Win32;
-using DeviceId;
 using System.Management;
 using System.IO;
 using System.Windows.Controls.Ribbon;

@@ -19,7 +19,6 @@ using Microsoft.Win32;
 using Dynamitey;
 using BusinessLogic;
 using RestSharp;
-using WIN_Class;
 
 namespace MeldeTix.Views {
     /// <summary>

@@ -1,0 +1,288 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using Dapper;
+
+namespace BusinessLogic.OblazoMigrations
+{
+    /// <summary>
+    /// Runs before M2022012601 on a database that has no OblazoMigrations table yet. On an empty
+    /// database it creates the base tables, as the classes in Models map to them, and the rows the
+    /// later steps and the login need: the business, branch MHO, its admin user and the first
+    /// voucher group and series. Columns and tables that later steps add are left to them.
+    /// </summary>
+    class M2022012501
+    {
+        static readonly string[] Tables =
+        {
+            "Create Table AccountsBooks(Id nvarchar(128) NOT NULL PRIMARY KEY,VoucherId nvarchar(128),Serial int NOT NULL,"
+                + "Ledger_Id nvarchar(128),OppositeLedger_Id nvarchar(128),Amount money NOT NULL,ReferenceNumber nvarchar(255),"
+                + "Narration nvarchar(255),A int NOT NULL,B int NOT NULL,AB int NOT NULL,Dated int NOT NULL)",
+            "Create Table Adjustments(Id nvarchar(128) NOT NULL PRIMARY KEY,Serial int NOT NULL,RecordNumber int NOT NULL,"
+                + "LedgerId nvarchar(128),Voucher_Id nvarchar(128),IsNew int NOT NULL,ReffNo nvarchar(255),Dated int NOT NULL,"
+                + "DueDate int NOT NULL,Amount money NOT NULL,Remark nvarchar(255),A int NOT NULL,B int NOT NULL,AB int NOT NULL)",
+            "Create Table Branches(Id nvarchar(3) NOT NULL PRIMARY KEY,Name nvarchar(255) NOT NULL,BusinessId int NOT NULL,"
+                + "GstUserName nvarchar(max),EInvoiceUserName nvarchar(max),EInvoicePassword nvarchar(max),"
+                + "EInvoiceToken nvarchar(max),EWayBillUserName nvarchar(max),EWayBillPassword nvarchar(max),"
+                + "EWayBillToken nvarchar(max),GstApiLoginDetails nvarchar(max),GstApiSettingDetails nvarchar(max),"
+                + "GstNumber nvarchar(max),Address1 nvarchar(max),Address2 nvarchar(max),City nvarchar(255),State nvarchar(255),"
+                + "PinCode nvarchar(max),email nvarchar(max),ContactNumber nvarchar(max),ContactPerson nvarchar(max),"
+                + "Bank1Name nvarchar(max),Bank1Branch nvarchar(max),Bank1IFSC nvarchar(max),Bank1AccountNumber nvarchar(max),"
+                + "Bank2Name nvarchar(max),Bank2Branch nvarchar(max),Bank2IFSC nvarchar(max),Bank2AccountNumber nvarchar(max),"
+                + "Bank3Name nvarchar(max),Bank3Branch nvarchar(max),Bank3IFSC nvarchar(max),Bank3AccountNumber nvarchar(max),"
+                + "LUTNumber nvarchar(max),SmtpUserName nvarchar(max),SmtpPassword nvarchar(max),SmtpHost nvarchar(max),"
+                + "SmtpPort int NOT NULL,SmtpEnableSSL int NOT NULL,SmsURL nvarchar(max),SmsUserName nvarchar(max),"
+                + "SmsPassword nvarchar(max),SmsAuthKey nvarchar(max),SmsSenderId nvarchar(max),SmsRouteId nvarchar(max),"
+                + "SmsContentType nvarchar(max),WhatsAppURL nvarchar(max),WhatsAppUserName nvarchar(max),"
+                + "WhatsAppPassword nvarchar(max),Other1 nvarchar(max),Other2 nvarchar(max),Other3 nvarchar(max),"
+                + "GstApiToken nvarchar(max),GstApiTokenTime datetime,Status int NOT NULL)",
+            "Create Table Businesses(Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,Name nvarchar(max),PAN nvarchar(max),"
+                + "TAN nvarchar(max),IEC nvarchar(max),CIN nvarchar(max),MSME nvarchar(max),StartUp nvarchar(max),"
+                + "LicenceNumber nvarchar(max),Other1 nvarchar(max),Other2 nvarchar(max),Other3 nvarchar(max),"
+                + "LegalName nvarchar(max),StartDate int NOT NULL,EndDate int NOT NULL,Status int NOT NULL,"
+                + "FreezingUpto int NOT NULL)",
+            "Create Table CPMSSetting(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(max),"
+                + "DiscountLedgerId nvarchar(128),SalesGodownId nvarchar(128),CreditBillManyDebit nvarchar(max),"
+                + "Status int NOT NULL)",
+            "Create Table ChargeMetas(Id nvarchar(50) NOT NULL PRIMARY KEY,ChargeSetId nvarchar(128),Serial int NOT NULL,"
+                + "SundryId nvarchar(128),Amount money NOT NULL,Status int NOT NULL)",
+            "Create Table ChargeSets(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(50) NOT NULL,"
+                + "Alias nvarchar(50) NOT NULL,Branch_Id nvarchar(128) NOT NULL,NumId int NOT NULL,"
+                + "EnteredBy nvarchar(128) NOT NULL,Status int NOT NULL)",
+            "Create Table Cities(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(50) NOT NULL,Alias nvarchar(50) NOT NULL,"
+                + "Branch_Id nvarchar(128) NOT NULL,NumId int NOT NULL,EnteredBy nvarchar(128) NOT NULL,Status int NOT NULL)",
+            "Create Table Companies(Id nvarchar(128) NOT NULL PRIMARY KEY,Code nvarchar(max),Name nvarchar(max),"
+                + "Status int NOT NULL)",
+            "Create Table Containers(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255),Branch_Id nvarchar(128),"
+                + "EnteredBy nvarchar(128),NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table ControlRooms(Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,Feature nvarchar(max),"
+                + "PossibleValues nvarchar(max),SelectedValue nvarchar(max))",
+            "Create Table CopyRates(Id nvarchar(50) NOT NULL PRIMARY KEY,ItemGroup1 nvarchar(128),ItemGroup2 nvarchar(128),"
+                + "ItemGroup3 nvarchar(128),ItemGroup4 nvarchar(128),ItemId nvarchar(128),ItemName nvarchar(255),"
+                + "TaxCategoryId nvarchar(128),Variant nvarchar(255),RateFrom nvarchar(255),RateTo nvarchar(255),"
+                + "Insurance money NOT NULL,Rebate money NOT NULL,Rebate2 money NOT NULL,Discount1 money NOT NULL,"
+                + "Discount2 money NOT NULL,Tax money NOT NULL,Freight money NOT NULL,[On] nvarchar(255),Profit money NOT NULL,"
+                + "Rounding nvarchar(255),ItemClubId nvarchar(128),Branch_Id nvarchar(128) NOT NULL,NumId int NOT NULL,"
+                + "EnteredBy nvarchar(128) NOT NULL,Status int NOT NULL)",
+            "Create Table Departments(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255),Branch_Id nvarchar(128),"
+                + "EnteredBy nvarchar(128),NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table Discounts(Id nvarchar(50) NOT NULL PRIMARY KEY,ItemGroupId nvarchar(128),ItemId nvarchar(128),"
+                + "LedgerGroupId nvarchar(128),LedgerId nvarchar(128),Quantity money NOT NULL,RebateValue money NOT NULL,"
+                + "Rate money NOT NULL,Branch_Id nvarchar(50) NOT NULL,NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table ITCs(Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,GenDate nvarchar(max),RtnPrd nvarchar(max),"
+                + "FilingDate nvarchar(max),InvDate nvarchar(max),Gstin nvarchar(max),TradeName nvarchar(max),InvNum nvarchar(max),"
+                + "Taxable money NOT NULL,CGST money NOT NULL,SGST money NOT NULL,IGST money NOT NULL,CESS money NOT NULL,"
+                + "InvTyp nvarchar(max),InvRev nvarchar(max),InvITCavl nvarchar(max),InvRsn nvarchar(max),VoucherId nvarchar(max),"
+                + "Remark nvarchar(max))",
+            "Create Table ItemClubs(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255),Branch_Id nvarchar(128),"
+                + "EnteredBy nvarchar(128),NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table ItemGroup2(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(100) NOT NULL,"
+                + "Branch_Id nvarchar(50) NOT NULL,EnteredBy nvarchar(50) NOT NULL,NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table ItemGroup3(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(100) NOT NULL,"
+                + "Branch_Id nvarchar(50) NOT NULL,EnteredBy nvarchar(50) NOT NULL,NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table ItemGroup4(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(100) NOT NULL,"
+                + "Branch_Id nvarchar(50) NOT NULL,EnteredBy nvarchar(50) NOT NULL,NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table ItemGroups(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255) NOT NULL,Under nvarchar(128),"
+                + "Branch_Id nvarchar(128) NOT NULL,EnteredBy nvarchar(128) NOT NULL,NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table Items(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255) NOT NULL,Alias nvarchar(255),"
+                + "HSNCode nvarchar(255),Skucode nvarchar(255),Branch_Id nvarchar(128),EnteredBy nvarchar(128),NumId int NOT NULL,"
+                + "SaleRate money NOT NULL,PurchaseRate money NOT NULL,ItemGroup1 nvarchar(128),ItemGroup2 nvarchar(128),"
+                + "ItemGroup3 nvarchar(128),ItemGroup4 nvarchar(128),Status int NOT NULL,Rate1 money NOT NULL,Rate2 money NOT NULL,"
+                + "Rate3 money NOT NULL,Rate4 money NOT NULL,Rate5 money NOT NULL,MinLevel money NOT NULL,MaxLevel money NOT NULL,"
+                + "CommissionPercentage money NOT NULL,CommissionRate money NOT NULL,ItemCode nvarchar(max),"
+                + "TransportWeight money NOT NULL,BoxQuantity money NOT NULL,SaleDiscount1Value money NOT NULL,"
+                + "SaleDiscount2Value money NOT NULL,SaleDiscount3Value money NOT NULL,PurchaseDiscount1Value money NOT NULL,"
+                + "PurchaseDiscount2Value money NOT NULL,PurchaseDiscount3Value money NOT NULL,BoxType nvarchar(max),"
+                + "ContainerId nvarchar(128),MaintainStock bit NOT NULL,Variant nvarchar(255),VariantValue money NOT NULL,"
+                + "UOM nvarchar(255),RateOn nvarchar(255),RateDivider money NOT NULL,MRP money NOT NULL,Cost money NOT NULL,"
+                + "GodownLedgerId nvarchar(100),DepartmentId nvarchar(128),SquareFeet money NOT NULL,SquareMetres money NOT NULL,"
+                + "TaxCategoryId nvarchar(128),ItemClubId nvarchar(128))",
+            "Create Table Kantas(Id nvarchar(50) NOT NULL PRIMARY KEY,VehicleNo nvarchar(255),VehicleType nvarchar(255),"
+                + "Date int NOT NULL,Dated int NOT NULL,GDate int NOT NULL,TDate int NOT NULL,GTime int NOT NULL,"
+                + "TTime int NOT NULL,Ledger_Id nvarchar(128),FormatedNumber nvarchar(255),EwayBill nvarchar(255),"
+                + "PartyWeight money NOT NULL,Freight money NOT NULL,ItemId nvarchar(128),GRNumber nvarchar(255),"
+                + "GrossWeight money NOT NULL,TareWeight money NOT NULL,DeductionWeight money NOT NULL,"
+                + "ReceiptWeight money NOT NULL,NetWeight money NOT NULL,Rate money NOT NULL,Remarks nvarchar(max),"
+                + "Branch_Id nvarchar(max),NumId int NOT NULL,EnteredBy nvarchar(max),GrossScale nvarchar(50),"
+                + "TareScale nvarchar(max),Number int NOT NULL,GrossUser nvarchar(max),TareUser nvarchar(max),Status int NOT NULL)",
+            "Create Table LedgerClubs(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255),Branch_Id nvarchar(128),"
+                + "EnteredBy nvarchar(128),NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table LedgerGroups(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255) NOT NULL,"
+                + "Alias nvarchar(255) NOT NULL,Nature nvarchar(1) NOT NULL,Under nvarchar(128),Branch_Id nvarchar(128) NOT NULL,"
+                + "EnteredBy nvarchar(128),NumId int NOT NULL,HierarchyId nvarchar(255) NOT NULL,Status int NOT NULL,"
+                + "IsSystem bit NOT NULL,DisplayIndex int NOT NULL)",
+            "Create Table Ledgers(Id nvarchar(128) NOT NULL PRIMARY KEY,GroupId nvarchar(128) NOT NULL,"
+                + "Name nvarchar(255) NOT NULL,Alias nvarchar(255),Address1 nvarchar(255),Address2 nvarchar(255),"
+                + "ContactNumber1 nvarchar(255),ContactNumber2 nvarchar(255),EmailId nvarchar(255),PAN nvarchar(255),"
+                + "AdhaarNo nvarchar(255),State_Id nvarchar(128),City_Id nvarchar(128),Pincode nvarchar(255),GSTIN nvarchar(255),"
+                + "CreditLimit money NOT NULL,DueDays int NOT NULL,Agent nvarchar(128),TransporterId nvarchar(255),"
+                + "PaymentCollectorId nvarchar(255),SalesManId nvarchar(255),LedgerClubId nvarchar(255),Remark nvarchar(255),"
+                + "ClosingA nvarchar(max),ClosingB nvarchar(max),IgnoreNature bit NOT NULL,BalanceA money NOT NULL,"
+                + "BalanceB money NOT NULL,Status int NOT NULL,RegStatus nvarchar(255),RateApplicable nvarchar(255),"
+                + "RateApplicable2 nvarchar(255),Branch_Id nvarchar(128) NOT NULL,UserLogin nvarchar(255),UserPwd nvarchar(255),"
+                + "DefaultRebate money NOT NULL,DefaultRebateType nvarchar(max),DefaultRebat2 money NOT NULL,"
+                + "DefaultRebate2Type nvarchar(max),DefaultRebat3 money NOT NULL,DefaultRebate3Type nvarchar(max),"
+                + "DistanceKM money NOT NULL,AllowPS bit NOT NULL,EnteredBy nvarchar(128) NOT NULL,EximCode nvarchar(255),"
+                + "Code nvarchar(255),NumId int NOT NULL,ContactPerson nvarchar(255),TurnOver money NOT NULL,IsTDS int NOT NULL,"
+                + "SisterConcernLedgerId nvarchar(128),LicenceNumber nvarchar(255),LegalName nvarchar(max),"
+                + "MaintainBalanceAdjustment int NOT NULL)",
+            "Create Table MenuButtons(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255) NOT NULL,Alias nvarchar(255),"
+                + "Size nvarchar(1),Image nvarchar(max),ToolTip nvarchar(max),KeyTip nvarchar(max),TableName nvarchar(max),"
+                + "UiMenuGroupId nvarchar(128),Nature nvarchar(max),SelectClause nvarchar(max),DisplayClause nvarchar(max),"
+                + "SearchClause nvarchar(max),WhereClause nvarchar(max),OrderByClause nvarchar(max),PageName nvarchar(max),"
+                + "Setting nvarchar(max),DisplayIndex int NOT NULL,NumId int NOT NULL,Branch_Id nvarchar(128),Status int NOT NULL)",
+            "Create Table MetaSettings(Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,Name nvarchar(max),"
+                + "DisplayName nvarchar(max),ControlName nvarchar(max),PropertyName nvarchar(max),UIDisplayIndex int NOT NULL,"
+                + "GridDisplayIndex int NOT NULL,UIWidth int NOT NULL,GridWidth int NOT NULL,FocusRequired int NOT NULL,"
+                + "TotalRequired int NOT NULL,IsReleased int NOT NULL,DefaultValue nvarchar(max),ReadOnly int NOT NULL)",
+            "Create Table Orders(Id nvarchar(50) NOT NULL PRIMARY KEY,Type nvarchar(255),VoucherId nvarchar(255),"
+                + "RVoucherId nvarchar(255),Remark nvarchar(255),Ledger_Id nvarchar(128),ItemId nvarchar(128),"
+                + "Quantity money NOT NULL,Weight money NOT NULL,Rate money NOT NULL,Serial int NOT NULL)",
+            "Create Table ProductionMetas(Id nvarchar(50) NOT NULL PRIMARY KEY,ProductionId nvarchar(128),"
+                + "ItemId nvarchar(128),Serial int NOT NULL,Quantity money NOT NULL)",
+            "Create Table Productions(Id nvarchar(50) NOT NULL PRIMARY KEY,ItemId nvarchar(128),Branch_Id nvarchar(max),"
+                + "NumId int NOT NULL,EnteredBy nvarchar(128) NOT NULL,Status int NOT NULL)",
+            "Create Table Roles(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(50) NOT NULL,NumId int NOT NULL,"
+                + "Branch_Id nvarchar(128) NOT NULL,Status int NOT NULL)",
+            "Create Table States(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(50) NOT NULL,Alias nvarchar(50) NOT NULL,"
+                + "GSTCode nvarchar(2),Branch_Id nvarchar(128) NOT NULL,EnteredBy nvarchar(128) NOT NULL,NumId int NOT NULL,"
+                + "Status int NOT NULL)",
+            "Create Table StockCategories(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(max),Status int NOT NULL)",
+            "Create Table StocksBooks(Id nvarchar(50) NOT NULL PRIMARY KEY,VoucherId nvarchar(50) NOT NULL,"
+                + "Serial int NOT NULL,ItemId nvarchar(50),Quantity money NOT NULL,Weight money NOT NULL,Amount money NOT NULL,"
+                + "Remark1 nvarchar(255),Remark2 nvarchar(255),Remark3 nvarchar(255),Remark4 nvarchar(255),Remark5 nvarchar(255),"
+                + "GodownId nvarchar(50),A int NOT NULL,B int NOT NULL,AB int NOT NULL)",
+            "Create Table Sundries(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(50) NOT NULL,"
+                + "Alias nvarchar(50) NOT NULL,Type int NOT NULL,DefaultValue money NOT NULL,EffectSalePurchaseLedger int NOT NULL,"
+                + "Ledger_Id nvarchar(128),TDSHead_Id nvarchar(128),Nature nvarchar(max),[On] nvarchar(max),RoundOff nvarchar(max),"
+                + "Branch_Id nvarchar(128) NOT NULL,NumId int NOT NULL,EnteredBy nvarchar(128) NOT NULL,Status int NOT NULL)",
+            "Create Table TDSHeads(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(50) NOT NULL,[Limit] money NOT NULL,"
+                + "Percentage money NOT NULL,Ledger_Id nvarchar(128),Section nvarchar(max),Branch_Id nvarchar(max) NOT NULL,"
+                + "NumId int NOT NULL,EnteredBy nvarchar(128) NOT NULL,Status int NOT NULL)",
+            "Create Table TaxCategories(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255),Alias nvarchar(255),"
+                + "IsService int NOT NULL,GST money NOT NULL,PurLedgerId nvarchar(255),SaleLedgerId nvarchar(255),"
+                + "CInLedgerId nvarchar(255),SInLedgerId nvarchar(255),IInLedgerId nvarchar(255),COutLedgerId nvarchar(255),"
+                + "SOutLedgerId nvarchar(255),IOutLedgerId nvarchar(255),Branch_Id nvarchar(128) NOT NULL,NumId int NOT NULL,"
+                + "EnteredBy nvarchar(128) NOT NULL,Status int NOT NULL)",
+            "Create Table UIMenuGroups(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255) NOT NULL,Alias nvarchar(255),"
+                + "UiMenuTabId nvarchar(128),DisplayIndex int NOT NULL,NumId int NOT NULL,Branch_Id nvarchar(128),"
+                + "ToolTip nvarchar(max),KeyTip nvarchar(max),Status int NOT NULL)",
+            "Create Table UIMenuTabs(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255) NOT NULL,Alias nvarchar(255),"
+                + "DisplayIndex int NOT NULL,NumId int NOT NULL,Branch_Id nvarchar(128),ToolTip nvarchar(max),KeyTip nvarchar(max),"
+                + "Status int NOT NULL)",
+            "Create Table UserInfoes(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(50) NOT NULL,"
+                + "Password nvarchar(50) NOT NULL,RoleId nvarchar(50) NOT NULL,Branch_Id nvarchar(128) NOT NULL,NumId int NOT NULL,"
+                + "Status int NOT NULL,AllowModeChange int NOT NULL,AllowEdit int NOT NULL,AllowDelete int NOT NULL,"
+                + "AllowBackDateEntry int NOT NULL,LedgerMaster int NOT NULL,ItemMaster int NOT NULL,Sales int NOT NULL,"
+                + "Purchase int NOT NULL,Receipt int NOT NULL,Payment int NOT NULL,JournalVoucher int NOT NULL,Contra int NOT NULL,"
+                + "StockJournal int NOT NULL,OtherVoucher int NOT NULL,BulkUpdate int NOT NULL,AdministrativeTool int NOT NULL,"
+                + "Backup int NOT NULL,Export int NOT NULL,AccountReport int NOT NULL,StockReport int NOT NULL,"
+                + "GSTReport int NOT NULL,CustomerHistory int NOT NULL,SupplierHistory int NOT NULL,AgentReport int NOT NULL,"
+                + "OutstandingReport int NOT NULL,OtherReport int NOT NULL,RateChange int NOT NULL,Charges int NOT NULL,"
+                + "PartyRate int NOT NULL,OTPRequiredOnSundry int NOT NULL,DiscountChange int NOT NULL)",
+            "Create Table VoucherFooters(Id nvarchar(128) NOT NULL PRIMARY KEY,Voucher_Id nvarchar(128),"
+                + "Sundry_Id nvarchar(128),Serial int NOT NULL,Name nvarchar(50),Value money NOT NULL,Amount money NOT NULL,"
+                + "BroughtDown money NOT NULL,TDSAmount money NOT NULL,Type int NOT NULL,Nature nvarchar(max))",
+            "Create Table VoucherGroups(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255) NOT NULL,"
+                + "Alias nvarchar(255),Branch_Id nvarchar(128) NOT NULL,EnteredBy nvarchar(128) NOT NULL,NumId int NOT NULL,"
+                + "AccountsBook int NOT NULL,InventoryBook int NOT NULL,Status int NOT NULL)",
+            "Create Table VoucherMetas(Id nvarchar(128) NOT NULL PRIMARY KEY,VoucherId nvarchar(128),Serial int NOT NULL,"
+                + "Ledger_Id nvarchar(128),LedgerId2 nvarchar(128),Amount money NOT NULL,ReferenceNumber nvarchar(max),"
+                + "Dated int NOT NULL,ItemId nvarchar(128),ComputeQuantity nvarchar(max),VariantValue money NOT NULL,"
+                + "UOM nvarchar(255),BoxQuantity money NOT NULL,Quantity money NOT NULL,FreeQuantity money NOT NULL,"
+                + "StockQuantity money NOT NULL,Weight money NOT NULL,FreeWeight money NOT NULL,StockWeight money NOT NULL,"
+                + "LessWeight money NOT NULL,Rate money NOT NULL,RateOn nvarchar(255),RateDivider money NOT NULL,"
+                + "RatePer money NOT NULL,Packing nvarchar(max),Remark nvarchar(255),Remark2 nvarchar(255),Remark3 nvarchar(255),"
+                + "Rebate1 money NOT NULL,Rebate1Type nvarchar(max),Rebate1Nature int NOT NULL,Rebate1Amount money NOT NULL,"
+                + "Rebate2 money NOT NULL,Rebate2Type nvarchar(max),Rebate2Nature int NOT NULL,Rebate2Amount money NOT NULL,"
+                + "Rebate3 money NOT NULL,Rebate3Type nvarchar(max),Rebate3Nature int NOT NULL,Rebate3Amount money NOT NULL,"
+                + "SundryAmount money NOT NULL,Sundry2Amount money NOT NULL,TaxableAmount money NOT NULL,CPer money NOT NULL,"
+                + "SPer money NOT NULL,IPer money NOT NULL,TPer money NOT NULL,TDSPer money NOT NULL,CAmt money NOT NULL,"
+                + "SAmt money NOT NULL,IAmt money NOT NULL,TAmt money NOT NULL,TDSAmt money NOT NULL,GodownLedger_Id nvarchar(128),"
+                + "GridNumber int NOT NULL,GST money NOT NULL,TaxCategoryId nvarchar(128),HSNCode nvarchar(255),"
+                + "CLedgerId nvarchar(128),SLedgerId nvarchar(128),ILedgerId nvarchar(128),MultiWeight nvarchar(255),"
+                + "CommissionPer money NOT NULL,CommissionAt money NOT NULL,MRP money NOT NULL,Rate2 money NOT NULL,"
+                + "DORate money NOT NULL,IsService int NOT NULL,Amount2 money NOT NULL,GridAmount money NOT NULL,"
+                + "RateDis money NOT NULL,Bharti money NOT NULL)",
+            "Create Table VoucherSeries(Id nvarchar(128) NOT NULL PRIMARY KEY,Status int NOT NULL,"
+                + "Name nvarchar(255) NOT NULL,Alias nvarchar(255),VoucherGroupId nvarchar(128) NOT NULL,"
+                + "Branch_Id nvarchar(128) NOT NULL,EnteredBy nvarchar(128) NOT NULL,NumId int NOT NULL,PrintFormat nvarchar(max),"
+                + "PrintCopy nvarchar(max),Style int NOT NULL,Prefix nvarchar(max),Postfix nvarchar(max),MinimumWidth int NOT NULL,"
+                + "AllowExampted nvarchar(max),TaxNature nvarchar(50),CashCreditNature nvarchar(50),RateApplicable nvarchar(255),"
+                + "FooterSetting nvarchar(max),DepartmentId nvarchar(128),DisplayIndex int NOT NULL,A int NOT NULL,B int NOT NULL,"
+                + "AB int NOT NULL)",
+            "Create Table Vouchers(Id nvarchar(128) NOT NULL PRIMARY KEY,VoucherSeriesId nvarchar(128) NOT NULL,"
+                + "Number int NOT NULL,FormatedNumber nvarchar(255),Ledger_Id nvarchar(128),DispatchFrom nvarchar(128),"
+                + "LedgerId2 nvarchar(128),Agent nvarchar(128),IEPortId nvarchar(128),TransporterId nvarchar(128),"
+                + "SalesManId nvarchar(128),TransportDocNumber nvarchar(255),TransportDocDate int NOT NULL,"
+                + "TransportVehicleNumber nvarchar(255),TransportFreightType nvarchar(255),Amount money NOT NULL,"
+                + "VoucherDate int NOT NULL,Branch_Id nvarchar(128),NumId int NOT NULL,EnteredBy nvarchar(128),"
+                + "ReferenceNumber nvarchar(100),Dated int NOT NULL,LiftingDate int NOT NULL,Irn nvarchar(max),"
+                + "EwayBill nvarchar(max),AcknowledgementNumber nvarchar(max),AcknowledgementDate nvarchar(max),"
+                + "Other1 nvarchar(max),Other2 nvarchar(max),Other3 nvarchar(255),Other4 nvarchar(max),Other5 nvarchar(255),"
+                + "Other6 nvarchar(max),Other7 nvarchar(max),Other8 nvarchar(max),Other9 nvarchar(max),Other10 nvarchar(max),"
+                + "MOP nvarchar(max),Status int NOT NULL,TotalQuantity money NOT NULL,TotalWeight money NOT NULL,"
+                + "EInvoiceJson nvarchar(max),EWayBillJson nvarchar(max),CashCustomerName nvarchar(255),CashAddress1 nvarchar(255),"
+                + "CashAddress2 nvarchar(255),CashPincode nvarchar(255),CashMobile nvarchar(255),CashCity nvarchar(255),"
+                + "CashState nvarchar(max),RoundOff money NOT NULL,Narration nvarchar(255),CreditLedgerId nvarchar(255),"
+                + "DebitLedgerId nvarchar(255),ManualRoundOff int NOT NULL,IncludingTax int NOT NULL,RCM int NOT NULL,"
+                + "EntryDate int NOT NULL,EntryTime int NOT NULL,ApprovedBy nvarchar(128),CashPartyId nvarchar(128),"
+                + "OrderId nvarchar(255),OrderId2 nvarchar(255),IsDirect int NOT NULL,TDS money NOT NULL,UploadFile nvarchar(255))"
+        };
+
+        public void Execute(string connStr)
+        {
+            try
+            {
+                using (IDbConnection db = new SqlConnection(connStr))
+                {
+                    // A database made before the steps began has the base tables already.
+                    try
+                    {
+                        db.ExecuteScalar<int>("Select count(*) from Businesses");
+                        return;
+                    }
+                    catch (SqlException) { }
+                    foreach (var table in Tables)
+                    {
+                        db.Execute(table);
+                    }
+                    Insert(db, "Businesses", "Name,LegalName,StartDate,EndDate,Status,FreezingUpto", new Models.Business
+                    { Name = "Demo Traders", LegalName = "Demo Traders", StartDate = 20220401, EndDate = 20230331, Status = 1, FreezingUpto = 20220331 });
+                    Insert(db, "Branches", "Id,Name,BusinessId,State,SmtpPort,SmtpEnableSSL,Status", new Models.Branch
+                    { Id = "MHO", Name = "Head Office", BusinessId = 1, State = "MHO1" });
+                    Insert(db, "States", "Id,Name,Alias,GSTCode,Branch_Id,EnteredBy,NumId,Status", new Models.State
+                    { Id = "MHO1", Name = "Maharashtra", Alias = "Maharashtra", GSTCode = "27", Branch_Id = "MHO", EnteredBy = "MHO1", NumId = 1 });
+                    Insert(db, "Roles", "Id,Name,NumId,Branch_Id,Status", new Models.Role
+                    { Id = "MHO1", Name = "Admin", NumId = 1, Branch_Id = "MHO" });
+                    Insert(db, "UserInfoes", "Id,Name,Password,RoleId,Branch_Id,NumId,Status,AllowModeChange,AllowEdit,AllowDelete,"
+                        + "AllowBackDateEntry,LedgerMaster,ItemMaster,Sales,Purchase,Receipt,Payment,JournalVoucher,Contra,StockJournal,"
+                        + "OtherVoucher,BulkUpdate,AdministrativeTool,Backup,Export,AccountReport,StockReport,GSTReport,CustomerHistory,"
+                        + "SupplierHistory,AgentReport,OutstandingReport,OtherReport,RateChange,Charges,PartyRate,OTPRequiredOnSundry,DiscountChange",
+                        new Models.UserInfo { Id = "MHO1", Name = "admin", Password = "admin", RoleId = "MHO1", Branch_Id = "MHO", NumId = 1 });
+                    Insert(db, "VoucherGroups", "Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status", new Models.VoucherGroup
+                    { Id = "MHO1", Name = "Sale", Alias = "Sale", Branch_Id = "MHO", EnteredBy = "MHO1", NumId = 1, AccountsBook = 1, InventoryBook = -1 });
+                    Insert(db, "VoucherSeries", "Id,Status,Name,Alias,VoucherGroupId,Branch_Id,EnteredBy,NumId,PrintFormat,PrintCopy,Style,Prefix,Postfix,"
+                        + "MinimumWidth,AllowExampted,TaxNature,CashCreditNature,RateApplicable,DisplayIndex,A,B,AB", new Models.VoucherSeries
+                    {
+                        Id = "MHO1", Name = "Sale", Alias = "Sale", VoucherGroupId = "MHO1", Branch_Id = "MHO", EnteredBy = "MHO1", NumId = 1,
+                        PrintFormat = "CreateTaxInvoicePaper", PrintCopy = "", Style = 2, Prefix = "", Postfix = "", MinimumWidth = 3, AllowExampted = "Allowed",
+                        TaxNature = "Default Including Tax", CashCreditNature = "Credit", RateApplicable = "SaleRate", A = 1, AB = 1
+                    });
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception("Migration Error " + this.GetType().Name + " : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Inserts the named columns of one row, each value taken from the property of that name.
+        /// </summary>
+        private static void Insert(IDbConnection db, string table, string columns, object row)
+        {
+            db.Execute("Insert into " + table + "(" + columns + ") Values(@" + columns.Replace(",", ",@") + ")", row);
+        }
+    }
+}

@@ -1,0 +1,282 @@
+using MeldeTix.Models;
+using MeldeTix.ReportGrid;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Ribbon;
+using System.Windows.Input;
+using System.Windows.Media.Imaging;
+
+namespace MeldeTix.Views
+{
+    /// <summary>
+    /// Interaction logic for VOblazoReport.xaml
+    /// </summary>
+    public partial class VOblazoReport : Page
+    {
+        private Dictionary<string, string> arguments;
+        private string Alias = "";
+        private bool ShowDialog = true;
+        Win_PreLoader PreLoader = new Win_PreLoader("Loading...");
+
+        /// <summary>
+        /// A null argument dictionary starts the report from the first of the login month to the
+        /// login date with no ledger or item chosen. With ShowDialog the ledger or item dialog
+        /// opens before the first load for the reports that need one.
+        /// </summary>
+        public VOblazoReport(string alias, Dictionary<string, string> arg = null, bool ShowDialog = true)
+        {
+            Alias = alias;
+            this.ShowDialog = ShowDialog;
+            arguments = arg;
+            System.ComponentModel.BackgroundWorker worker = new System.ComponentModel.BackgroundWorker();
+            worker.DoWork += (s, e) => Dispatcher.Invoke((Action)(() =>
+            {
+                try
+                {
+                    InitializeComponent();
+                    DateTime date = Utility.ToDate(Utility.LoginDate);
+                    if (arguments == null)
+                    {
+                        arguments = new Dictionary<string, string>();
+                    }
+                    var defaults = new Dictionary<string, string>
+                    {
+                        { "FromDate", new DateTime(date.Year, date.Month, 1).ToString("yyyyMMdd") },
+                        { "ToDate", date.ToString("yyyyMMdd") },
+                        { "Style", "Summarized" }
+                    };
+                    foreach (var key in new[] { "FromDate", "ToDate", "LedgerId", "LedgerName", "ItemId", "ItemName", "Style", "Remark", "OutstandingLedgerId", "OutstandingReffNo", "VId", "VType" })
+                    {
+                        if (!arguments.ContainsKey(key))
+                        {
+                            arguments.Add(key, defaults.ContainsKey(key) ? defaults[key] : "");
+                        }
+                    }
+                    MyTitle.Text = Alias;
+                    if (this.ShowDialog && (Alias.Contains("Ledger") && Alias != "ItemLedger" || Alias.StartsWith("Report Customer") || Alias.StartsWith("Report Supplier") || Alias == "Customer Brokerage"))
+                    {
+                        ChangeLedger_Click(this, new RoutedEventArgs());
+                    }
+                    else if (this.ShowDialog && Alias == "ItemLedger")
+                    {
+                        ChangeItem_Click(this, new RoutedEventArgs());
+                    }
+                    else
+                    {
+                        LoadData();
+                    }
+                }
+                catch (Exception ex) { MessageBox.Show(ex.Message); }
+            }), System.Windows.Threading.DispatcherPriority.Background);
+            worker.RunWorkerCompleted += (s, e) => PreLoader.Close();
+            worker.RunWorkerAsync();
+            PreLoader.ShowDialog();
+        }
+
+        /// <summary>
+        /// Fetches the report named by Alias and shows it in MyGrid. The first entry of each
+        /// display clause is the hidden id that ReportToVoucher reads from the row; column
+        /// positions there follow these clauses.
+        /// </summary>
+        private void LoadData()
+        {
+            try
+            {
+                int from = int.Parse(arguments["FromDate"]);
+                int to = int.Parse(arguments["ToDate"]);
+                string ledgerId = arguments["LedgerId"];
+                IEnumerable list;
+                string display;
+                const string Vouchers = "!VoucherId,Date=Dated:1,Type:1,No.=FormatedNumber:1,Particulars=Ledger:2,Narration:2,Debit:1,Credit:1,Balance=RunningBalance:1";
+                const string Trial = "!LedgerId,Group=LedgerGroup:2,Ledger=LedgerName:2,Opening:1,Debit=TotalDr:1,Credit=TotalCr:1,Closing:1,Dr/Cr=ClosingDrCr:1";
+                const string Sauda = "!VoucherId,Type:1,No.=FormatedNumber:1,Date=VDate:1,Ledger=LedgerName:2,Item=ItemName:2,Qty:1,Weight:1,Balance:1";
+                switch (Alias)
+                {
+                    case "Report Ledger":
+                    case "Report Customer Billwise":
+                    case "Report Supplier Billwise":
+                        list = arguments["Style"] == "Detailed" ? ApiHelper.LoadReportDetailedLedger(ledgerId, from, to, Utility.Mode) : ApiHelper.LoadReportLedger(ledgerId, from, to, Utility.Mode);
+                        display = Vouchers;
+                        break;
+                    case "Report Customer ItemWise":
+                    case "Report Supplier ItemWise":
+                        list = ApiHelper.LoadReportInventoryLedger(ledgerId, from, to, Utility.Mode);
+                        display = Vouchers;
+                        break;
+                    case "DayBook":
+                        list = ApiHelper.LoadReportDayBook(from, to, Utility.Mode);
+                        display = Vouchers;
+                        break;
+                    case "Customer Brokerage":
+                        list = ApiHelper.LoadReportCustomerBrokerage(ledgerId, from, to);
+                        display = "!VoucherId,Date:1,No.=FormatedNumber:1,Party=BillTo:2,Item=ItemName:2,Quantity:1,Weight:1,Rate:1,Amount:1,Commission=CommissionAmt:1";
+                        break;
+                    case "OpeningTrial":
+                        list = ApiHelper.LoadReportOpeningTrial(Utility.Mode);
+                        display = Trial;
+                        break;
+                    case "StandardTrial":
+                        list = ApiHelper.LoadReportStandardTrial(to, Utility.Mode);
+                        display = Trial;
+                        break;
+                    case "Moved A/c Summary":
+                        list = ApiHelper.LoadReportMovedAccount(from, to, Utility.Mode);
+                        display = Trial;
+                        break;
+                    case "Stock":
+                        list = ApiHelper.LoadReportStock("", "", "", "", "", from, to, "");
+                        display = "!ItemId,Group=ItemGroup1:1,Item=Name:2,Variant:1,Opening=OpnQty:1,Inward=InwardQty:1,Outward=OutwardQty:1,Closing=Quantity:1,Amount:1";
+                        break;
+                    case "ItemLedger":
+                        list = ApiHelper.LoadReportItemLedgerDetail(arguments["ItemId"], from, to, Utility.Mode, "");
+                        display = "!VoucherId,Date=Dated:1,Type=VoucherType:1,No.=FormatedNumber:1,Particular:2,Inward=InflowQty:1,Outward=OutflowQty:1,Closing=ClosingQty:1";
+                        break;
+                    case "Group Outstanding":
+                        list = ApiHelper.LoadGroupOutstanding(from, to);
+                        display = "!LedgerId,Ledger=LedgerName:2,City:1,Group=GroupName:1,Date=Dated:1,Due=DueDate:1,Days:1,Pending=PendingV:1,Remark:1,Ref=ReffNo:1";
+                        break;
+                    case "Outstanding Report All":
+                        list = ApiHelper.LoadDetailOutstanding(from, to);
+                        display = "!LedgerId,City:1,Ledger=LedgerName:2,Date=Dated:1,Due=DueDate:1,Days:1,Pending=PendingV:1,Ref=ReffNo:1,Remark:1";
+                        break;
+                    case "Detail Outstanding":
+                        list = ApiHelper.LoadDetailOutstanding(arguments["OutstandingLedgerId"], arguments["Remark"], arguments["OutstandingReffNo"]);
+                        display = "!Voucher_Id,Date=Dated:1,Series=VouSeries:1,No.=FormatedNumber:1,Amount=AmountV:1,Pending=PendingV:1,Remark:1";
+                        break;
+                    case "Brand Sauda Pending":
+                        list = ApiHelper.LoadPendingSaudaBrandWise(from, to);
+                        display = Sauda;
+                        break;
+                    case "Sauda Detail":
+                        list = ApiHelper.LoadPendingSaudaDetail(ledgerId, from, to);
+                        display = Sauda;
+                        break;
+                    default:
+                        throw new Exception("Report " + Alias + " is not available.");
+                }
+                ReportDate.Text = Utility.ToDate(from).ToString("dd-MMM-yyyy") + " to " + Utility.ToDate(to).ToString("dd-MMM-yyyy") + (arguments["LedgerName"] != "" ? "  " + arguments["LedgerName"] : "");
+                DrawReport(list, display);
+            }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
+        }
+
+        /// <summary>
+        /// Each clause entry is "Field", "Header=Field" or "!Field", with an optional ":width";
+        /// "!" keeps the column in the row but hides it.
+        /// </summary>
+        private void DrawReport(IEnumerable list, string display)
+        {
+            var columns = new List<GridReportColumn>();
+            var table = new DataTable();
+            foreach (string entry in display.Split(','))
+            {
+                string[] parts = entry.TrimStart('!').Split(':');
+                string[] names = parts[0].Split('=');
+                var col = new GridReportColumn
+                {
+                    ColumnName = names.Last(),
+                    DisplayName = names[0],
+                    DisplayIndex = columns.Count,
+                    Width = parts.Length > 1 ? int.Parse(parts[1]) : 1,
+                    IsVisible = !entry.StartsWith("!")
+                };
+                columns.Add(col);
+                table.Columns.Add(col.ColumnName);
+            }
+            foreach (object row in list ?? new List<object>())
+            {
+                table.Rows.Add(columns.Select(c => row.GetType().GetProperty(c.ColumnName)?.GetValue(row)?.ToString() ?? "").ToArray());
+            }
+            MyGrid.DataSource = table;
+            MyGrid.DisplayColumns = columns;
+            MyGrid.ReportHeaders = new List<string> { Alias, ReportDate.Text };
+            MyGrid.DataBind();
+        }
+
+        public void LoadMenu()
+        {
+            RemoveMenu();
+            RibbonTab tab = new RibbonTab { Header = "Action", Name = "tabAction", KeyTip = "Z" };
+            RibbonGroup group = new RibbonGroup { Header = "Menu" };
+            AddButton(group, "Date", "btnDate", "D", Date_Click);
+            AddButton(group, "Ledger", "btnLedger", "L", ChangeLedger_Click);
+            AddButton(group, "Item", "btnItem", "I", ChangeItem_Click);
+            AddButton(group, "Close", "btnClose", "C", Close_Click);
+            tab.Items.Add(group);
+            Utility.MainMenu.Items.Add(tab);
+            Utility.MainMenu.SelectedIndex = Utility.MainMenu.Items.Count - 1;
+        }
+
+        private static void AddButton(RibbonGroup group, string label, string name, string keyTip, RoutedEventHandler click)
+        {
+            RibbonButton button = new RibbonButton { Label = label, Name = name, KeyTip = keyTip };
+            button.Click += click;
+            button.LargeImageSource = new BitmapImage(new Uri("pack://application:,,,/Icons/pixels.png"));
+            group.Items.Add(button);
+        }
+
+        /// <summary>
+        /// Only one "Action" tab is expected, and it is the last item.
+        /// </summary>
+        public void RemoveMenu()
+        {
+            foreach (RibbonTab tab in Utility.MainMenu.Items)
+            {
+                if (tab.Header.ToString() == "Action")
+                {
+                    Utility.MainMenu.Items.RemoveAt(Utility.MainMenu.Items.Count - 1);
+                    break;
+                }
+            }
+        }
+
+        private void Date_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                Win_ChangeDateRange win = new Win_ChangeDateRange(Utility.ToDate(int.Parse(arguments["FromDate"])), Utility.ToDate(int.Parse(arguments["ToDate"])), Alias);
+                win.ShowDialog();
+                arguments["FromDate"] = win.FromDate.ToString("yyyyMMdd");
+                arguments["ToDate"] = win.ToDate.ToString("yyyyMMdd");
+                LoadData();
+            }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
+        }
+
+        private void Close_Click(object sender, RoutedEventArgs e)
+        {
+            RemoveMenu();
+            OblazoNavigator.GoBack();
+        }
+
+        private void Page_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                LoadMenu();
+                MyGrid.OblazoGrid.Focus();
+            }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
+        }
+
+        /// <summary>
+        /// Escape goes back, F2 changes dates, F3 the ledger, F4 the item, and Enter opens what
+        /// lies behind the selected row.
+        /// </summary>
+        private void Page_PreviewKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.Key == Key.Escape) Close_Click(sender, e);
+            else if (e.Key == Key.F2) Date_Click(sender, e);
+            else if (e.Key == Key.F3) ChangeLedger_Click(sender, e);
+            else if (e.Key == Key.F4) ChangeItem_Click(sender, e);
+            else if (e.Key == Key.Return && MyGrid.OblazoGrid.IsKeyboardFocusWithin) ReportToVoucher();
+            else return;
+            e.Handled = true;
+        }
+    }
+}
