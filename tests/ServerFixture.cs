@@ -25,6 +25,11 @@ namespace Tests
         public readonly HttpClient Anonymous = new HttpClient();
         public readonly HttpClient Client = new HttpClient();
         private readonly Process sqlServer;
+        private readonly AppDomain serverDomain;
+
+        private static void StartServer() => OblazoApiHelper.StartServer(ConfigurationManager.AppSettings["url"]);
+
+        private static void StopServer() => OblazoApiHelper.StopServer();
 
         public ServerFixture()
         {
@@ -41,7 +46,15 @@ namespace Tests
             string line;
             while ((line = sqlServer.StandardOutput.ReadLine()) != null && !line.Contains("listening")) { }
 
-            OblazoApiHelper.StartServer(Url);
+            // The server runs in a domain of its own whose base directory ends with a separator, as the program's does
+            // and as the server's paths expect (the test host's has none under Mono).
+            var setup = new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/",
+                ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile,
+            };
+            serverDomain = AppDomain.CreateDomain("Server", null, setup);
+            serverDomain.DoCallBack(StartServer);
 
             DbKey = new dbCredentials
             {
@@ -88,7 +101,7 @@ namespace Tests
 
         public void Dispose()
         {
-            OblazoApiHelper.StopServer();
+            serverDomain.DoCallBack(StopServer);
             try { sqlServer.Kill(); } catch (InvalidOperationException) { }
         }
 

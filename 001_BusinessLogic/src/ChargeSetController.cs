@@ -23,7 +23,7 @@ namespace BusinessLogic
                 {
                     using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
                     {
-                        where = where.Replace("'", "\"")
+                        where = where.Replace("\"", "'")
                              .Replace(" eq ", " = ")
                              .Replace(" ne ", " != ")
                              .Replace(" gt ", " > ")
@@ -190,6 +190,20 @@ namespace BusinessLogic
                     }
                 }
 
+
+                public HttpResponseMessage DeleteChargeSet(string id)
+                {
+                    if (!ChargeSetExists(id))
+                    {
+                        return Request.CreateResponse(HttpStatusCode.NotFound);
+                    }
+                    using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+                    {
+                        db.Execute("Delete from ChargeMetas where ChargeSetId = @id", new { id });
+                        db.Execute("Delete from ChargeSets where Id = @id", new { id });
+                    }
+                    return Request.CreateResponse(HttpStatusCode.OK, id);
+                }
 
                 protected override void Dispose(bool disposing)
                 {

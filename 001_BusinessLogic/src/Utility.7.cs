@@ -12,7 +12,7 @@ namespace BusinessLogic
         public static void Insert(IDbConnection conn, string table, object row)
         {
             var values = ColumnValues(conn, table, row);
-            conn.Execute("Insert into " + table + "(" + string.Join(",", values.ParameterNames) + ") values (" + string.Join(",", values.ParameterNames.Select(o => "@" + o)) + ")", values);
+            conn.Execute("Insert into " + table + "(" + string.Join(",", values.ParameterNames.Select(o => "[" + o + "]")) + ") values (" + string.Join(",", values.ParameterNames.Select(o => "@" + o)) + ")", values);
         }
 
         /// <summary>Updates the row with the row's Id from those columns of the table that the row has.</summary>

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace MeldeTix
 {
@@ -52,10 +53,11 @@ namespace MeldeTix
             panel.Children.Add(txtSearch);
             panel.Children.Add(popup);
             Content = panel;
+            BuildColumns();
 
             txtSearch.TextChanged += (s, e) => { if (txtSearch.IsKeyboardFocused) Filter(); };
             txtSearch.PreviewKeyDown += TxtSearch_PreviewKeyDown;
-            txtSearch.LostKeyboardFocus += (s, e) => { if (popup.IsOpen && !grid.IsKeyboardFocusWithin) Pick(grid.SelectedItem); };
+            txtSearch.LostKeyboardFocus += (s, e) => { if (popup.IsOpen && !(e.NewFocus is Visual v && grid.IsAncestorOf(v))) Pick(grid.SelectedItem); };
             grid.PreviewMouseLeftButtonUp += (s, e) => { if (grid.SelectedItem != null) Pick(grid.SelectedItem); };
         }
 
@@ -76,18 +78,31 @@ namespace MeldeTix
             set
             {
                 displayMemberPath = value ?? "";
-                grid.Columns.Clear();
-                foreach (var c in Layout().Where(o => o.Shown))
-                {
-                    var col = new DataGridTextColumn { Header = c.Header, Binding = new Binding(c.Path) };
-                    if (c.Right)
-                    {
-                        col.ElementStyle = new Style(typeof(TextBlock));
-                        col.ElementStyle.Setters.Add(new Setter(TextBlock.HorizontalAlignmentProperty, HorizontalAlignment.Right));
-                    }
-                    grid.Columns.Add(col);
-                }
+                BuildColumns();
                 Temp();
+            }
+        }
+
+        /// <summary>
+        /// One grid column per shown entry of the layout; with no layout the rows show the items
+        /// themselves.
+        /// </summary>
+        private void BuildColumns()
+        {
+            grid.Columns.Clear();
+            foreach (var c in Layout().Where(o => o.Shown))
+            {
+                var col = new DataGridTextColumn { Header = c.Header, Binding = new Binding(c.Path) };
+                if (c.Right)
+                {
+                    col.ElementStyle = new Style(typeof(TextBlock));
+                    col.ElementStyle.Setters.Add(new Setter(TextBlock.HorizontalAlignmentProperty, HorizontalAlignment.Right));
+                }
+                grid.Columns.Add(col);
+            }
+            if (grid.Columns.Count == 0)
+            {
+                grid.Columns.Add(new DataGridTextColumn { Binding = new Binding(".") });
             }
         }
 

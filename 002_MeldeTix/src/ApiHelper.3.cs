@@ -50,10 +50,10 @@ namespace MeldeTix
          
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                // The body is read as a dynamic object whose Value.Message field holds the rate
-                // text. A body without that shape fails at runtime when the member is accessed.
+                // The body is read as a dynamic object whose StockLastPurRate field holds the rate
+                // text, empty when the item has no purchase yet.
                 dynamic d = JsonConvert.DeserializeObject(response.Content);
-                return d.Value.Message;
+                return (string)d.StockLastPurRate;
             }
             throw new Exception(response.Content);
 
@@ -179,13 +179,13 @@ namespace MeldeTix
             decimal BD = 0;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                // The body is only parsed when it contains "BD". Any other 200 body, and any
-                // non-200 status, returns 0 without throwing, so callers cannot tell a zero
+                // The body is only parsed when it carries the amount "A". Any other 200 body, and
+                // any non-200 status, returns 0 without throwing, so callers cannot tell a zero
                 // balance from a failed call.
-                if (response.Content.Contains("BD"))
+                if (response.Content.Contains("\"A\""))
                 {
                     dynamic d = JsonConvert.DeserializeObject(response.Content);
-                    BD = d.BD;
+                    BD = (decimal)d.A;
                 }
                 return BD;
 

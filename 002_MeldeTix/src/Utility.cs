@@ -25,6 +25,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Web;
 using TaxProEInvoice.API;
+using OblazoPdf = BusinessLogic.OblazoPdf;
 using System.Drawing.Imaging;
 using System.Net;
 using System.Dynamic;

@@ -29,6 +29,7 @@ namespace SqlServer
             connection.CreateFunction("tsql_convert", (object[] a) => Convert(a), true);
             connection.CreateFunction("tsql_format", (object[] a) => Format(a), true);
             connection.CreateFunction("getdate", () => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff", Inv));
+            connection.CreateFunction("db_name", () => Name);
             connection.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant());
             connection.CreateFunction("len", (object v) => v == null || v is DBNull ? null : (object)(long)Text(v).TrimEnd(' ').Length, true);
             connection.CreateFunction("serverproperty", (string p) => ServerProperty(p), true);
@@ -430,7 +431,7 @@ namespace SqlServer
             if (token.StartsWith("@"))
                 return parameters.TryGetValue(token, out object v) && !(v is DBNull) ? Text(v) : throw new BackupException(137, "Must declare the scalar variable \"" + token + "\".");
             if (token.StartsWith("N'") || token.StartsWith("n'")) token = token.Substring(1);
-            return token.StartsWith("'") ? token.Substring(1, token.Length - 2).Replace("''", "'") : token;
+            return token.StartsWith("'") ? token.Substring(1, token.Length - 2).Replace("''", "'") : token.Trim('[', ']');
         }
 
         static string LocalPath(string file) => Path.GetFullPath(file.Replace('\\', '/'));

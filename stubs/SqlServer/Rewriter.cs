@@ -1,6 +1,7 @@
-// Stand-in for SQL Server, which is not served here (LocalDB can't run on this machine): turns the
-// T-SQL of a TDS batch into statements SQLite runs (TOP, ISNULL, CONVERT, FORMAT, TRUNCATE, dbo.,
-// nvarchar(MAX), deferred-ON joins, identity and case-insensitive text columns in DDL, ...).
+// Stand-in for SQL Server, which is not served here (LocalDB can't run on this machine): it speaks
+// TDS 7.4 and runs the statements on SQLite. This part turns the T-SQL of a batch into statements
+// SQLite runs (TOP, ISNULL, CONVERT, FORMAT, TRUNCATE, dbo., nvarchar(MAX), deferred-ON joins,
+// identity and case-insensitive text columns in DDL, ...).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -121,7 +122,8 @@ namespace SqlServer
             }
             r.General(names);
             if (w0 == "create" && w1 == "table") r.CreateTable();
-            if (w0 == "alter" && w1 == "table" && r.W(3) == "add") s.Sql = r.AlterAdd();
+            int add = w0 == "alter" && w1 == "table" ? sig.FindIndex(t => t.Kind == K.Word && t.Low == "add") : -1;
+            if (add > 2) s.Sql = r.AlterAdd(add);
             else s.Sql = string.Concat(tokens.Select(t => t.Text)).Trim();
             result.Add(s);
         }
@@ -139,7 +141,7 @@ namespace SqlServer
 
             public string W(int k) => k >= 0 && k < n && sig[k].Kind == K.Word ? sig[k].Low : "";
             public string O(int k) => k >= 0 && k < n ? sig[k].Orig : "";
-            string Name(int k) => k < 0 || k >= n ? "" : sig[k].Kind == K.Quoted ? sig[k].Low.Substring(1, sig[k].Low.Length - 2) : sig[k].Kind == K.Word ? sig[k].Low : "";
+            string Name(int k) => k < 0 || k >= n ? "" : sig[k].Kind == K.Quoted ? sig[k].Low.Trim('[', ']', '"') : sig[k].Kind == K.Word ? sig[k].Low : "";
 
             void Blank(int from, int to)
             {
@@ -194,6 +196,7 @@ namespace SqlServer
                         else if (call && t.Low == "convert") Convert(i);
                         else if (t.Low == "max" && O(i - 1) == "(" && O(i + 1) == ")" && (Name(i - 2).Contains("char") || Name(i - 2).Contains("binary"))) t.Text = "-1";
                         else if (t.Low == "with" && call && (W(i + 2) == "nolock" || W(i + 2) == "readuncommitted" || W(i + 2) == "rowlock" || W(i + 2) == "updlock" || W(i + 2) == "holdlock")) Blank(i, Match(i + 1));
+                        else if (t.Low == "clustered" || t.Low == "nonclustered") Blank(i, i);
                         else if (t.Low == "top" && (W(i - 1) == "select" || W(i - 1) == "distinct" || W(i - 1) == "all")) Top(i);
                     }
                 }
@@ -367,7 +370,6 @@ namespace SqlServer
                         identity = true;
                         Blank(j, O(j + 1) == "(" ? Match(j + 1) : j);
                     }
-                    else if (W(j) == "clustered" || W(j) == "nonclustered") Blank(j, j);
                     else if (W(j) == "primary") primary = true;
                     else if (W(j) == "collate") collate = true;
                 }
@@ -410,8 +412,7 @@ namespace SqlServer
                         constraints.Add((a, b));
                         for (int j = a; j < b; j++)
                         {
-                            if (W(j) == "clustered" || W(j) == "nonclustered") Blank(j, j);
-                            else if (W(j) == "with" && O(j + 1) == "(") Blank(j, Match(j + 1));
+                            if (W(j) == "with" && O(j + 1) == "(") Blank(j, Match(j + 1));
                             else if (W(j) == "on" && W(j - 1) != "delete" && W(j - 1) != "update") Blank(j, j + 1);
                         }
                     }
@@ -424,15 +425,16 @@ namespace SqlServer
             }
 
             /// <summary>ALTER TABLE t ADD c1 type, c2 type, FOREIGN KEY … → one ALTER TABLE … ADD per column.</summary>
-            public string AlterAdd()
+            public string AlterAdd(int add)
             {
                 var parts = new List<string>();
-                foreach (var (from, b) in Split(4, n))
+                string table = string.Concat(sig.Skip(2).Take(add - 2).Select(t => t.Text));
+                foreach (var (from, b) in Split(add + 1, n))
                 {
                     int a = W(from) == "column" ? from + 1 : from;
                     if (a >= b || sig[a].Kind == K.Word && TableConstraint.Contains(sig[a].Low)) continue;
                     Column(a, b);
-                    parts.Add("ALTER TABLE " + sig[2].Text + " ADD " + string.Join(" ", sig.Skip(a).Take(b - a).Select(t => t.Text).Where(t => t.Length > 0)));
+                    parts.Add("ALTER TABLE " + table + " ADD " + string.Join(" ", sig.Skip(a).Take(b - a).Select(t => t.Text).Where(t => t.Length > 0)));
                 }
                 return string.Join(";\n", parts);
             }

@@ -24,7 +24,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
                 List<Branch> BranchList = Enumerable.ToList(db.Query<Branch>("Select * from Branches where " + where + " order by " + orderby));
                 var BranchjsonData = Newtonsoft.Json.JsonConvert.SerializeObject(BranchList, new Newtonsoft.Json.JsonSerializerSettings()
@@ -136,7 +136,7 @@ email=@email where Id = @Id", branchUI);
                     }
                 }
 
-                var jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(new { BranchId = branchUI.Id, BranchName = branchUI.Name });
+                var jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(new { Id = branchUI.Id, Name = branchUI.Name });
                 var result = Request.CreateResponse(HttpStatusCode.OK);
                 result.Content = new StringContent(jsonData, Encoding.UTF8, "application/json");
                 return result;
@@ -170,11 +170,25 @@ email=@email where Id = @Id", branchUI);
                     }
                 }
 
-                var jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(new { BranchId = branch.Id, BranchName = branch.Name });
+                var jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(new { Id = branch.Id, Name = branch.Name });
                 var result = Request.CreateResponse(HttpStatusCode.OK);
                 result.Content = new StringContent(jsonData, Encoding.UTF8, "application/json");
                 return result;
             }
+        }
+
+        // DELETE: api/Branch/5
+        public HttpResponseMessage DeleteBranch(string id)
+        {
+            if (!BranchExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from Branches where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         private bool BranchExists(string id)

@@ -26,7 +26,7 @@ namespace BusinessLogic.Controllers
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
 
-                where = where.Replace("'", "\"")
+                where = where.Replace("\"", "'")
                     .Replace(" eq ", " = ")
                     .Replace(" ne ", " != ")
                     .Replace(" gt ", " > ")
@@ -58,7 +58,7 @@ namespace BusinessLogic.Controllers
 
                 var json = JsonConvert.SerializeObject(business);
                 Business aa = JsonConvert.DeserializeObject<Business>(json);
-                var data = (db.Query<Branch>("Select * from Branches where Id = '" + id.ToString() + "'").ToList());
+                var data = (db.Query<Branch>("Select * from Branches where BusinessId = '" + id.ToString() + "'").ToList());
                 var json1 = JsonConvert.SerializeObject(data);
                 aa.Branches = JsonConvert.DeserializeObject<List<Branch>>(json1);
                 var json2 = JsonConvert.SerializeObject(aa);
@@ -107,6 +107,31 @@ namespace BusinessLogic.Controllers
                 result.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 return result;
             }
+        }
+
+        // POST: api/Business
+        [ResponseType(typeof(Business))]
+        public HttpResponseMessage PostBusiness(Business business)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                business.Id = db.ExecuteScalar<int>("Insert into Businesses(CIN,EndDate,FreezingUpto,IEC,LegalName,LicenceNumber,MSME,Name,Other1,Other2,Other3,PAN,StartDate,StartUp,Status,TAN) values (@CIN,@EndDate,@FreezingUpto,@IEC,@LegalName,@LicenceNumber,@MSME,@Name,@Other1,@Other2,@Other3,@PAN,@StartDate,@StartUp,@Status,@TAN); Select cast(SCOPE_IDENTITY() as int)", business);
+                return GetBusiness(business.Id);
+            }
+        }
+
+        // DELETE: api/Business/5
+        public HttpResponseMessage DeleteBusiness(int id)
+        {
+            if (!BusinessExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from Businesses where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         private bool BusinessExists(int id)

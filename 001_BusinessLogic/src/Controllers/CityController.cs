@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -24,7 +25,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"")
+                where = where.Replace("\"", "'")
                     .Replace(" eq ", " = ")
                     .Replace(" ne ", " != ")
                     .Replace(" gt ", " > ")
@@ -61,6 +62,52 @@ namespace BusinessLogic.Controllers
                 result.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 return result;
             }
+        }
+
+        // PUT: api/City/5
+        [ResponseType(typeof(City))]
+        public HttpResponseMessage PutCity(string id, City cityUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != cityUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                cityUI.EnteredBy = Utility.GetAuth(Request, db);
+                if (Utility.Update(db, "Cities", cityUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetCity(id);
+            }
+        }
+
+        // POST: api/City
+        [ResponseType(typeof(City))]
+        public HttpResponseMessage PostCity(City city)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                city.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitCity(db, new List<City> { city });
+                Utility.Insert(db, "Cities", city);
+                return GetCity(city.Id);
+            }
+        }
+
+        // DELETE: api/City/5
+        public HttpResponseMessage DeleteCity(string id)
+        {
+            if (!CityExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from Cities where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         private bool CityExists(string id)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -24,7 +25,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"")
+                where = where.Replace("\"", "'")
                     .Replace(" eq ", " = ")
                     .Replace(" ne ", " != ")
                     .Replace(" gt ", " > ")
@@ -64,6 +65,52 @@ namespace BusinessLogic.Controllers
                 result.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 return result;
             }
+        }
+
+        // PUT: api/Container/5
+        [ResponseType(typeof(Container))]
+        public HttpResponseMessage PutContainer(string id, Container containerUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != containerUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                containerUI.EnteredBy = Utility.GetAuth(Request, db);
+                if (Utility.Update(db, "Containers", containerUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetContainer(id);
+            }
+        }
+
+        // POST: api/Container
+        [ResponseType(typeof(Container))]
+        public HttpResponseMessage PostContainer(Container container)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                container.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitContainer(db, new List<Container> { container });
+                Utility.Insert(db, "Containers", container);
+                return GetContainer(container.Id);
+            }
+        }
+
+        // DELETE: api/Container/5
+        public HttpResponseMessage DeleteContainer(string id)
+        {
+            if (!ContainerExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from Containers where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         protected override void Dispose(bool disposing)

@@ -25,7 +25,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
                 List<ControlRoom> objControlRoom = db.Query<ControlRoom>("Select * from ControlRooms where " + where + " order by " + orderby).ToList();
 
@@ -247,6 +247,7 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
 
                 var JSONString = JsonConvert.SerializeObject(new
                 {
+                    Id = ControlRoomUI.Id,
                     Feature = ControlRoomUI.Feature,
                     PossibleValues = ControlRoomUI.PossibleValues,
                     SelectedValue = ControlRoomUI.SelectedValue
@@ -259,6 +260,31 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
             }
         }
 
+
+        // POST: api/ControlRoom
+        [ResponseType(typeof(ControlRoom))]
+        public HttpResponseMessage PostControlRooms(ControlRoom controlRoom)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                controlRoom.Id = db.ExecuteScalar<int>("Insert into ControlRooms(Feature,PossibleValues,SelectedValue) values (@Feature,@PossibleValues,@SelectedValue); Select cast(SCOPE_IDENTITY() as int)", controlRoom);
+                return GetControlRooms(controlRoom.Id);
+            }
+        }
+
+        // DELETE: api/ControlRoom/5
+        public HttpResponseMessage DeleteControlRooms(int id)
+        {
+            if (!ControlRoomExists(id.ToString()))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from ControlRooms where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
 
         protected override void Dispose(bool disposing)
         {
@@ -276,7 +302,7 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                return db.ExecuteScalar<int>("Select count(*) from ControlRooms where Feature = @key", new { key }) > 0;
+                return db.ExecuteScalar<int>("Select count(*) from ControlRooms where Id = @key", new { key }) > 0;
             }
         }
     }

@@ -24,7 +24,7 @@ namespace BusinessLogic.Controllers
     {
       using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
       {
-        where = where.Replace("\'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
+        where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
                  .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ")
                  .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ") ;
 
@@ -59,6 +59,52 @@ namespace BusinessLogic.Controllers
       }
     }
 
+
+    // PUT: api/Department/5
+    [ResponseType(typeof(Department))]
+    public HttpResponseMessage PutDepartment(string id, Department departmentUI)
+    {
+      using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+      {
+        if (id != departmentUI.Id)
+        {
+          return Request.CreateResponse(HttpStatusCode.BadRequest);
+        }
+        departmentUI.EnteredBy = Utility.GetAuth(Request, db);
+        if (Utility.Update(db, "Departments", departmentUI) == 0)
+        {
+          return Request.CreateResponse(HttpStatusCode.NotFound);
+        }
+        return GetDepartment(id);
+      }
+    }
+
+    // POST: api/Department
+    [ResponseType(typeof(Department))]
+    public HttpResponseMessage PostDepartment(Department department)
+    {
+      using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+      {
+        department.EnteredBy = Utility.GetAuth(Request, db);
+        Utility.FitDepartment(db, new List<Department> { department });
+        Utility.Insert(db, "Departments", department);
+        return GetDepartment(department.Id);
+      }
+    }
+
+    // DELETE: api/Department/5
+    public HttpResponseMessage DeleteDepartment(string id)
+    {
+      if (!DepartmentExists(id))
+      {
+        return Request.CreateResponse(HttpStatusCode.NotFound);
+      }
+      using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+      {
+        db.Execute("Delete from Departments where Id = @id", new { id });
+      }
+      return Request.CreateResponse(HttpStatusCode.OK, id);
+    }
 
     protected override void Dispose(bool disposing)
     {

@@ -25,7 +25,7 @@ namespace BusinessLogic.Controllers
       using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
       {
         where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
-                 .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" or ", " || ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ")
+                 .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ")
                  .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
         var queryString = "select rec.*, rec.ItemGroupsName,rec.ItemsVariant,rec.ItemsName,rec.LedgerGroupsName,rec.LedgersName,rec.BranchesName from (SELECT Discounts.*,(select  ItemGroups.Name from ItemGroups where Discounts.ItemGroupId = ItemGroups.Id) AS ItemGroupsName,(select Items.Variant from Items where Discounts.ItemId = Items.Id) AS ItemsVariant, (select Items.Name from Items where Discounts.ItemId = Items.Id) AS ItemsName, (select LedgerGroups.Name from LedgerGroups where Discounts.LedgerGroupId = LedgerGroups.Id) AS LedgerGroupsName, (select Ledgers.Name from Ledgers where Discounts.LedgerId = Ledgers.Id ) AS LedgersName,(select  Branches.Name from Branches where Discounts.Branch_Id = Branches.Id ) AS BranchesName from Discounts) as rec  where " + where + " order by " + orderby + "; ";
@@ -119,11 +119,35 @@ namespace BusinessLogic.Controllers
         {
           
         }
-        var fields = new { Rebate.ItemGroupId, Rebate.ItemId, Rebate.LedgerGroupId, Rebate.LedgerId, Rebate.RebateValue, Rebate.Rate };
+        var fields = new { Rebate.Id, Rebate.ItemGroupId, Rebate.ItemId, Rebate.LedgerGroupId, Rebate.LedgerId, Rebate.RebateValue, Rebate.Rate };
         string json = JsonConvert.SerializeObject(fields);
         HttpResponseMessage result = Request.CreateResponse(HttpStatusCode.OK);
         result.Content = new StringContent(json, Encoding.UTF8, "application/json");
         return result;
+      }
+    }
+
+    // POST: Discount
+    public HttpResponseMessage PostDiscount(Discount rebate)
+    {
+      using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+      {
+        Utility.FitDiscount(db, new List<Discount> { rebate });
+        Utility.Insert(db, "Discounts", rebate);
+        return GetDiscount(rebate.Id);
+      }
+    }
+
+    // DELETE: Discount/5
+    public HttpResponseMessage DeleteDiscount(string id)
+    {
+      using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+      {
+        if (db.Execute("Delete from Discounts where Id = @id", new { id }) == 0)
+        {
+          return Request.CreateResponse(HttpStatusCode.NotFound);
+        }
+        return Request.CreateResponse(HttpStatusCode.OK, id);
       }
     }
     

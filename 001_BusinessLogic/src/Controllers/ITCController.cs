@@ -25,7 +25,7 @@ namespace BusinessLogic.Controllers {
 
             using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request))) {
                 where = where
-                     .Replace("'", "\"")
+                     .Replace("\"", "'")
                      .Replace(" eq ", " = ")
                      .Replace(" ne ", " != ")
                      .Replace(" gt ", " > ")

@@ -34,7 +34,7 @@ namespace BusinessLogic.Controllers
             {
                 city.EnteredBy = enteredBy;
                 Utility.FitCity(db, new List<City> { city });
-                Insert(db, "Cities", "Id,Name,Alias,Branch_Id,NumId,EnteredBy,Status", city);
+                Utility.Insert(db, "Cities", city);
             });
         }
 
@@ -44,7 +44,7 @@ namespace BusinessLogic.Controllers
             {
                 state.EnteredBy = enteredBy;
                 Utility.FitState(db, new List<State> { state });
-                Insert(db, "States", "Id,Name,Alias,GSTCode,Branch_Id,EnteredBy,NumId,Status", state);
+                Utility.Insert(db, "States", state);
             });
         }
 
@@ -65,7 +65,7 @@ namespace BusinessLogic.Controllers
             {
                 group.EnteredBy = enteredBy;
                 Utility.FitledgerGroup(db, new List<LedgerGroup> { group });
-                Insert(db, "LedgerGroups", "Id,Name,Alias,Nature,Under,Branch_Id,EnteredBy,NumId,HierarchyId,Status,IsSystem,DisplayIndex", group);
+                Utility.Insert(db, "LedgerGroups", group);
             });
         }
 
@@ -81,19 +81,14 @@ namespace BusinessLogic.Controllers
                 if (!string.IsNullOrWhiteSpace(ledger.GSTIN) && ledger.GSTIN.Length > 2
                     && db.ExecuteScalar<int>("Select count(*) from States where GSTCode = @GSTCode", new { GSTCode = ledger.GSTIN.Substring(0, 2) }) == 0)
                 {
-                    missing.Add("State of GSTIN");
+                    missing.Add("State of GSTIN " + ledger.GSTIN);
                 }
                 return Exists(db, "Ledgers", ledger.Name) ?? NotFound(missing);
             }, (db, ledger, enteredBy) =>
             {
                 ledger.EnteredBy = enteredBy;
                 Utility.FitLedger(db, new List<Ledger> { ledger });
-                Insert(db, "Ledgers", "Id,GroupId,Name,Alias,Address1,Address2,ContactNumber1,ContactNumber2,EmailId,PAN,AdhaarNo,State_Id,City_Id,"
-                    + "Pincode,GSTIN,CreditLimit,DueDays,Agent,TransporterId,PaymentCollectorId,SalesManId,LedgerClubId,Remark,ClosingA,ClosingB,"
-                    + "IgnoreNature,BalanceA,BalanceB,Status,RegStatus,RateApplicable,RateApplicable2,Branch_Id,UserLogin,UserPwd,DefaultRebate,"
-                    + "DefaultRebateType,DefaultRebat2,DefaultRebate2Type,DefaultRebat3,DefaultRebate3Type,DistanceKM,AllowPS,EnteredBy,EximCode,"
-                    + "Code,NumId,ContactPerson,TurnOver,IsTDS,SisterConcernLedgerId,LicenceNumber,TAN,WhatsappGpId,DefaultShipTo,LegalName,"
-                    + "MaintainBalanceAdjustment", ledger);
+                Utility.Insert(db, "Ledgers", ledger);
             });
         }
 
@@ -108,7 +103,7 @@ namespace BusinessLogic.Controllers
             {
                 group.EnteredBy = enteredBy;
                 Utility.FitItemGroup(db, new List<ItemGroup> { group });
-                Insert(db, "ItemGroups", "Id,Name,Under,Branch_Id,EnteredBy,NumId,Status", group);
+                Utility.Insert(db, "ItemGroups", group);
             });
         }
 
@@ -118,7 +113,7 @@ namespace BusinessLogic.Controllers
             {
                 group.EnteredBy = enteredBy;
                 Utility.FitItemGroup2(db, new List<ItemGroup2> { group });
-                Insert(db, "ItemGroup2", "Id,Name,Branch_Id,EnteredBy,NumId,Status", group);
+                Utility.Insert(db, "ItemGroup2", group);
             });
         }
 
@@ -128,7 +123,7 @@ namespace BusinessLogic.Controllers
             {
                 group.EnteredBy = enteredBy;
                 Utility.FitItemGroup3(db, new List<ItemGroup3> { group });
-                Insert(db, "ItemGroup3", "Id,Name,Branch_Id,EnteredBy,NumId,Status", group);
+                Utility.Insert(db, "ItemGroup3", group);
             });
         }
 
@@ -138,7 +133,7 @@ namespace BusinessLogic.Controllers
             {
                 group.EnteredBy = enteredBy;
                 Utility.FitItemGroup4(db, new List<ItemGroup4> { group });
-                Insert(db, "ItemGroup4", "Id,Name,Branch_Id,EnteredBy,NumId,Status", group);
+                Utility.Insert(db, "ItemGroup4", group);
             });
         }
 
@@ -165,11 +160,7 @@ namespace BusinessLogic.Controllers
             {
                 item.EnteredBy = enteredBy;
                 Utility.FitItem(db, new List<Item> { item });
-                Insert(db, "Items", "Alias,BoxQuantity,BoxType,Branch_Id,CommissionPercentage,CommissionRate,ContainerId,Cost,DepartmentId,EnteredBy,"
-                    + "GodownLedgerId,HSNCode,Id,ItemClubId,ItemCode,ItemGroup1,ItemGroup2,ItemGroup3,ItemGroup4,MRP,MaintainStock,MaxLevel,MinLevel,"
-                    + "Name,NumId,PurchaseDiscount1Value,PurchaseDiscount2Value,PurchaseDiscount3Value,PurchaseRate,Rate1,Rate2,Rate3,Rate4,Rate5,"
-                    + "RateDivider,RateOn,SaleDiscount1Value,SaleDiscount2Value,SaleDiscount3Value,SaleRate,Skucode,SquareFeet,SquareMetres,Status,"
-                    + "TaxCategoryId,TransportWeight,UOM,Variant,VariantValue", item);
+                Utility.Insert(db, "Items", item);
             });
         }
 
@@ -190,7 +181,7 @@ namespace BusinessLogic.Controllers
             }, (db, rate, enteredBy) =>
             {
                 Utility.FitDiscount(db, new List<Discount> { rate });
-                Insert(db, "Discounts", "Id,ItemGroupId,ItemId,LedgerGroupId,LedgerId,Quantity,RebateValue,Rate,Branch_Id,NumId,Status", rate);
+                Utility.Insert(db, "Discounts", rate);
             });
         }
         #endregion
@@ -339,11 +330,6 @@ namespace BusinessLogic.Controllers
         private static string Exists(IDbConnection db, string table, string name)
         {
             return db.ExecuteScalar<int>("Select count(*) from " + table + " where Name = @name", new { name }) > 0 ? name + " Already Exist" : null;
-        }
-
-        private static void Insert(IDbConnection db, string table, string columns, object row)
-        {
-            db.Execute("INSERT INTO [" + table + "](" + columns + ") VALUES (@" + columns.Replace(",", ",@") + ")", row);
         }
 
         private HttpResponseMessage Reply(HttpStatusCode status, object value)

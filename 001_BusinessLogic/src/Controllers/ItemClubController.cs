@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -26,7 +27,7 @@ namespace BusinessLogic.Controllers {
 
             using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request))) {
                 where = where
-                     .Replace("'", "\"")
+                     .Replace("\"", "'")
                      .Replace(" eq ", " = ")
                      .Replace(" ne ", " != ")
                      .Replace(" gt ", " > ")
@@ -60,6 +61,52 @@ namespace BusinessLogic.Controllers {
                 response.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 return response;
             }
+        }
+
+        // PUT: api/ItemClub/5
+        [ResponseType(typeof(ItemClub))]
+        public HttpResponseMessage PutItemClub(string id, ItemClub itemClubUI)
+        {
+            using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != itemClubUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                itemClubUI.EnteredBy = Utility.GetAuth(Request, conn);
+                if (Utility.Update(conn, "ItemClubs", itemClubUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetItemClub(id);
+            }
+        }
+
+        // POST: api/ItemClub
+        [ResponseType(typeof(ItemClub))]
+        public HttpResponseMessage PostItemClub(ItemClub itemClub)
+        {
+            using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                itemClub.EnteredBy = Utility.GetAuth(Request, conn);
+                Utility.FitItemClub(conn, new List<ItemClub> { itemClub });
+                Utility.Insert(conn, "ItemClubs", itemClub);
+                return GetItemClub(itemClub.Id);
+            }
+        }
+
+        // DELETE: api/ItemClub/5
+        public HttpResponseMessage DeleteItemClub(string id)
+        {
+            if (!ItemClubExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                conn.Execute("Delete from ItemClubs where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         protected override void Dispose(bool disposing) {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -32,7 +33,7 @@ namespace BusinessLogic.Controllers
                         Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
-                var orders = db.Query(@"SELECT Items.*,(select Branches.Name from Branches where Items.Branch_Id = Branches.Id) AS BranchesName,(select  UserInfoes.Name from UserInfoes where Items.EnteredBy = UserInfoes.Id) AS UserInfoesName, (select ItemGroups.Name from ItemGroups where Items.ItemGroup1 = ItemGroups.Id) AS ItemGroupsName, (select ItemGroup2.Name from ItemGroup2 where Items.ItemGroup2 = ItemGroup2.Id)  AS ItemGroup2Name, (select ItemGroup3.Name from ItemGroup3 where Items.ItemGroup3 = ItemGroup3.Id)  AS ItemGroup3Name, (select ItemGroup4.Name from ItemGroup4 where  Items.ItemGroup4 = ItemGroup4.Id) AS ItemGroup4Name, (select Containers.Name  from Containers where Items.ContainerId = Containers.Id) AS ContainersName, (select Ledgers.Name from Ledgers where  Items.GodownLedgerId = Ledgers.Id) AS GodownName, (select Departments.Name  from Departments where Items.DepartmentId = Departments.Id) AS DepartmentsName,(select  TaxCategories.Name from TaxCategories where Items.TaxCategoryId = TaxCategories.Id) AS TaxCategoriesName,(select TaxCategories.GST from TaxCategories where Items.TaxCategoryId = TaxCategories.Id) AS TaxCategoriesGST, (select ItemClubs.Name from ItemClubs where  Items.TaxCategoryId = ItemClubs.Id ) AS ItemClubsName from Items where " + where + @" order by " + orderby).ToList();
+                var orders = db.Query(@"SELECT Items.*,(select Branches.Name from Branches where Items.Branch_Id = Branches.Id) AS BranchesName,(select  UserInfoes.Name from UserInfoes where Items.EnteredBy = UserInfoes.Id) AS UserInfoesName, (select ItemGroups.Name from ItemGroups where Items.ItemGroup1 = ItemGroups.Id) AS ItemGroupsName, (select ItemGroup2.Name from ItemGroup2 where Items.ItemGroup2 = ItemGroup2.Id)  AS ItemGroup2Name, (select ItemGroup3.Name from ItemGroup3 where Items.ItemGroup3 = ItemGroup3.Id)  AS ItemGroup3Name, (select ItemGroup4.Name from ItemGroup4 where  Items.ItemGroup4 = ItemGroup4.Id) AS ItemGroup4Name, (select Containers.Name  from Containers where Items.ContainerId = Containers.Id) AS ContainersName, (select Ledgers.Name from Ledgers where  Items.GodownLedgerId = Ledgers.Id) AS GodownName, (select Departments.Name  from Departments where Items.DepartmentId = Departments.Id) AS DepartmentsName,(select  TaxCategories.Name from TaxCategories where Items.TaxCategoryId = TaxCategories.Id) AS TaxCategoriesName,(select TaxCategories.GST from TaxCategories where Items.TaxCategoryId = TaxCategories.Id) AS TaxCategoriesGST, (select ItemClubs.Name from ItemClubs where  Items.ItemClubId = ItemClubs.Id ) AS ItemClubsName from Items where " + where + @" order by " + orderby).ToList();
                 if (take > 0)
                 {
                     orders = orders.Skip(skip).Take(take).ToList();
@@ -59,6 +60,52 @@ namespace BusinessLogic.Controllers
 
                 return response;
             }
+        }
+
+        // PUT: api/Items/5
+        [ResponseType(typeof(Item))]
+        public HttpResponseMessage PutItem(string id, Item itemUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != itemUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                itemUI.EnteredBy = Utility.GetAuth(Request, db);
+                if (Utility.Update(db, "Items", itemUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetItem(id);
+            }
+        }
+
+        // POST: api/Items
+        [ResponseType(typeof(Item))]
+        public HttpResponseMessage PostItem(Item item)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                item.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitItem(db, new List<Item> { item });
+                Utility.Insert(db, "Items", item);
+                return GetItem(item.Id);
+            }
+        }
+
+        // DELETE: api/Items/5
+        public HttpResponseMessage DeleteItem(string id)
+        {
+            if (!ItemExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from Items where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         private bool ItemExists(string id)

@@ -4,6 +4,7 @@ namespace BusinessLogic.Controllers
     using Dapper;
     using Newtonsoft.Json;
     using System;
+    using System.Collections.Generic;
     using System.Data;
     using System.Data.SqlClient;
     using System.Linq;
@@ -24,7 +25,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
                  , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ")
                  .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var resultList = db.Query<ItemGroup2>("Select *  from ItemGroup2 where " + where + " order by " + orderby).ToList();
@@ -80,6 +81,30 @@ namespace BusinessLogic.Controllers
                 res.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 return res;
             }
+        }
+
+        public HttpResponseMessage PostItemGroup(ItemGroup2 itemGroup)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                itemGroup.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitItemGroup2(db, new List<ItemGroup2> { itemGroup });
+                Utility.Insert(db, "ItemGroup2", itemGroup);
+                return GetItemGroup(itemGroup.Id);
+            }
+        }
+
+        public HttpResponseMessage DeleteItemGroup(string id)
+        {
+            if (!ItemGroupExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from ItemGroup2 where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         private bool ItemGroupExists(string id)

@@ -1,4 +1,5 @@
 using System.Net;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Web.Http;
@@ -69,6 +70,52 @@ namespace BusinessLogic.Controllers
         }
 
 
+
+        // PUT: api/Itemgroups/5
+        [ResponseType(typeof(ItemGroup))]
+        public HttpResponseMessage PutItemGroup(string id, ItemGroup itemGroupUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != itemGroupUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                itemGroupUI.EnteredBy = Utility.GetAuth(Request, db);
+                if (db.Execute("Update ItemGroups set Name=@Name,Under=@Under,EnteredBy=@EnteredBy where Id = @Id", itemGroupUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetItemGroup(id);
+            }
+        }
+
+        // POST: api/Itemgroups
+        [ResponseType(typeof(ItemGroup))]
+        public HttpResponseMessage PostItemGroup(ItemGroup itemGroup)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                itemGroup.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitItemGroup(db, new List<ItemGroup> { itemGroup });
+                Utility.Insert(db, "ItemGroups", itemGroup);
+                return GetItemGroup(itemGroup.Id);
+            }
+        }
+
+        // DELETE: api/Itemgroups/5
+        public HttpResponseMessage DeleteItemGroup(string id)
+        {
+            if (!ItemGroupExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from ItemGroups where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
 
         private bool ItemGroupExists(string id)
         {

@@ -26,7 +26,7 @@ namespace BusinessLogic.Controllers
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 select = "new(" + select + ")";
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
                  , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ")
                  .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var resultList = db.Query<dynamic>("select rec.*, rec.LedgersName, rec.BranchesName, rec.UserInfoesName from (SELECT Kantas.*," +
@@ -53,6 +53,20 @@ namespace BusinessLogic.Controllers
                 return res;
             }
         }
+        // DELETE: api/Kanta/5
+        public HttpResponseMessage DeleteKanta(string id)
+        {
+            if (!KantaExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from Kantas where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
+
         protected override void Dispose(bool disposing)
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))

@@ -4,6 +4,7 @@ namespace BusinessLogic.Controllers
     using Dapper;
     using Newtonsoft.Json;
     using System;
+    using System.Collections.Generic;
     using System.Data;
     using System.Data.SqlClient;
     using System.Linq;
@@ -24,7 +25,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
                  , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ")
                  .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var resultList = db.Query<LedgerClub>("Select * from LedgerClubs where " + where + " order by " + orderby).ToList();
@@ -47,6 +48,52 @@ namespace BusinessLogic.Controllers
                 return res;
             }
         }
+        // PUT: api/LedgerClub/5
+        [ResponseType(typeof(LedgerClub))]
+        public HttpResponseMessage PutLedgerClub(string id, LedgerClub ledgerClubUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != ledgerClubUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                ledgerClubUI.EnteredBy = Utility.GetAuth(Request, db);
+                if (Utility.Update(db, "LedgerClubs", ledgerClubUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetLedgerClub(id);
+            }
+        }
+
+        // POST: api/LedgerClub
+        [ResponseType(typeof(LedgerClub))]
+        public HttpResponseMessage PostLedgerClub(LedgerClub ledgerClub)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                ledgerClub.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitLedgerClub(db, new List<LedgerClub> { ledgerClub });
+                Utility.Insert(db, "LedgerClubs", ledgerClub);
+                return GetLedgerClub(ledgerClub.Id);
+            }
+        }
+
+        // DELETE: api/LedgerClub/5
+        public HttpResponseMessage DeleteLedgerClub(string id)
+        {
+            if (!LedgerClubExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from LedgerClubs where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
+
         protected override void Dispose(bool disposing)
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
 using System.Text;
@@ -61,6 +62,67 @@ namespace BusinessLogic.Controllers
                 resp.Content = new StringContent(jsonLedgerGroups, Encoding.UTF8, "application/json");
                 return resp;
             }
+        }
+
+        // PUT: api/LedgerGroups/5
+        [ResponseType(typeof(LedgerGroup))]
+        public HttpResponseMessage PutLedgerGroup(string id, LedgerGroup ledgerGroupUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != ledgerGroupUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                if (!LedgerGroupExists(id))
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                var hierarchyId = db.ExecuteScalar<string>("Select HierarchyId from LedgerGroups where Id = @id", new { id });
+                ledgerGroupUI.EnteredBy = Utility.GetAuth(Request, db);
+                ledgerGroupUI.HierarchyId = db.ExecuteScalar<string>("Select HierarchyId from LedgerGroups where Id = @Under", new { ledgerGroupUI.Under }) + id + ";";
+                db.Execute("Update LedgerGroups set Name=@Name,Alias=@Alias,Nature=@Nature,Under=@Under,DisplayIndex=@DisplayIndex,EnteredBy=@EnteredBy where Id = @Id", ledgerGroupUI);
+                if (!string.IsNullOrEmpty(hierarchyId))
+                {
+                    // The group and every group under it take the new path.
+                    db.Execute("Update LedgerGroups set HierarchyId = Replace(HierarchyId, @from, @to) where HierarchyId like @under", new { from = hierarchyId, to = ledgerGroupUI.HierarchyId, under = hierarchyId + "%" });
+                }
+                return GetLedgerGroup(id);
+            }
+        }
+
+        // POST: api/LedgerGroups
+        [ResponseType(typeof(LedgerGroup))]
+        public HttpResponseMessage PostLedgerGroup(LedgerGroup ledgerGroup)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                ledgerGroup.EnteredBy = Utility.GetAuth(Request, db);
+                try
+                {
+                    Utility.FitledgerGroup(db, new List<LedgerGroup> { ledgerGroup });
+                }
+                catch (Exception ex)
+                {
+                    return Request.CreateErrorResponse(HttpStatusCode.BadRequest, ex.Message);
+                }
+                Utility.Insert(db, "LedgerGroups", ledgerGroup);
+                return GetLedgerGroup(ledgerGroup.Id);
+            }
+        }
+
+        // DELETE: api/LedgerGroups/5
+        public HttpResponseMessage DeleteLedgerGroup(string id)
+        {
+            if (!LedgerGroupExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from LedgerGroups where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         private bool LedgerGroupExists(string id)

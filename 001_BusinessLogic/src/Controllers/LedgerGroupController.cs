@@ -24,6 +24,7 @@ namespace BusinessLogic.Controllers
     public partial class LedgerGroupController : ApiController
     {
 
+        [NonAction]
         public HttpResponseMessage Get(int id)
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))

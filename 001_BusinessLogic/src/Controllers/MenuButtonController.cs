@@ -26,7 +26,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var retValue = db.Query<MenuButton>("Select " + select + " from MenuButtons where " + where + " order by " + orderby).ToList();
                 var jsonString = JsonConvert.SerializeObject(retValue, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
                 var response = Request.CreateResponse(HttpStatusCode.OK);
@@ -79,6 +79,37 @@ namespace BusinessLogic.Controllers
             }
         }
 
+
+        // POST: api/MenuButton
+        [ResponseType(typeof(MenuButton))]
+        public HttpResponseMessage PostMenuButton(MenuButton menuButton)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (String.IsNullOrWhiteSpace(menuButton.Branch_Id))
+                {
+                    menuButton.Branch_Id = db.ExecuteScalar<string>("Select top 1 id from Branches");
+                }
+                menuButton.NumId = db.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from MenuButtons where Branch_Id = @Branch_Id", new { menuButton.Branch_Id }) + 1;
+                menuButton.Id = menuButton.Branch_Id + menuButton.NumId.ToString();
+                Utility.Insert(db, "MenuButtons", menuButton);
+                return GetMenuButton(menuButton.Id);
+            }
+        }
+
+        // DELETE: api/MenuButton/5
+        public HttpResponseMessage DeleteMenuButton(string id)
+        {
+            if (!MenuButtonExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from MenuButtons where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
 
         protected override void Dispose(bool disposing)
         {

@@ -45,5 +45,34 @@ namespace BusinessLogic.Controllers
                 return response;
             }
         }
+
+        // PUT: api/MetaSetting/5
+        [ResponseType(typeof(MetaSetting))]
+        public HttpResponseMessage PutMetaSettings(int id, MetaSetting metaSettingUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != metaSettingUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                if (Utility.Update(db, "MetaSettings", metaSettingUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetMetaSettings(id);
+            }
+        }
+
+        // POST: api/MetaSetting
+        [ResponseType(typeof(MetaSetting))]
+        public HttpResponseMessage PostMetaSettings(MetaSetting metaSetting)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                metaSetting.Id = db.ExecuteScalar<int>("Insert into MetaSettings(Name,DisplayName,ControlName,PropertyName,UIDisplayIndex,GridDisplayIndex,UIWidth,GridWidth,FocusRequired,TotalRequired,IsReleased,DefaultValue,[ReadOnly]) values (@Name,@DisplayName,@ControlName,@PropertyName,@UIDisplayIndex,@GridDisplayIndex,@UIWidth,@GridWidth,@FocusRequired,@TotalRequired,@IsReleased,@DefaultValue,@ReadOnly); Select cast(SCOPE_IDENTITY() as int)", metaSetting);
+                return GetMetaSettings(metaSetting.Id);
+            }
+        }
     }
 }

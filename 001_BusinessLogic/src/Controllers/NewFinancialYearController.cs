@@ -121,7 +121,9 @@ namespace BusinessLogic.Controllers
                 }
                 var plainTextBytes = System.Text.Encoding.UTF8.GetBytes(BusinessName + ":" + encodedString);
                 var test = System.Convert.ToBase64String(plainTextBytes);
-                return Request.CreateResponse(HttpStatusCode.OK, new { Data = test });
+                var reply = Request.CreateResponse(HttpStatusCode.OK);
+                reply.Content = new StringContent(test);
+                return reply;
             }
             catch (Exception e)
             {

@@ -3,6 +3,7 @@ using Dapper;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Net;
@@ -66,6 +67,73 @@ namespace BusinessLogic.Controllers
                 HttpResponseMessage result = Request.CreateResponse(HttpStatusCode.OK);
                 result.Content = new StringContent(json3, Encoding.UTF8, "application/json");
                 return result;
+            }
+        }
+
+        // PATCH /api/Production/{id}
+        [ResponseType(typeof(Production))]
+        public HttpResponseMessage PatchProduction(string id, Production productionUI)
+        {
+            using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != productionUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                productionUI.EnteredBy = Utility.GetAuth(Request, conn);
+                if (Utility.Update(conn, "Productions", productionUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                WriteMetas(conn, productionUI);
+                return GetProductions(id);
+            }
+        }
+
+        // POST /api/Production
+        [ResponseType(typeof(Production))]
+        public HttpResponseMessage PostProduction(Production production)
+        {
+            using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (String.IsNullOrWhiteSpace(production.Branch_Id))
+                {
+                    production.Branch_Id = conn.ExecuteScalar<string>("Select top 1 id from Branches");
+                }
+                production.NumId = conn.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from Productions where Branch_Id = @Branch_Id", new { production.Branch_Id }) + 1;
+                production.Id = production.Branch_Id + production.NumId.ToString();
+                production.EnteredBy = Utility.GetAuth(Request, conn);
+                Utility.Insert(conn, "Productions", production);
+                WriteMetas(conn, production);
+                return GetProductions(production.Id);
+            }
+        }
+
+        // DELETE /api/Production/{id}
+        public HttpResponseMessage DeleteProduction(string id)
+        {
+            if (!ProductionExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                conn.Execute("Delete from ProductionMetas where ProductionId = @id", new { id });
+                conn.Execute("Delete from Productions where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
+
+        private static void WriteMetas(IDbConnection conn, Production production)
+        {
+            conn.Execute("Delete from ProductionMetas where ProductionId = @Id", new { production.Id });
+            int i = 1;
+            foreach (var meta in production.ProductionMetas)
+            {
+                meta.ProductionId = production.Id;
+                meta.Serial = i++;
+                meta.Id = production.Id + "|" + meta.Serial.ToString();
+                Utility.Insert(conn, "ProductionMetas", meta);
             }
         }
 

@@ -22,7 +22,7 @@ namespace BusinessLogic.Controllers
 
             using (IDbConnection conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"");
+                where = where.Replace("\"", "'");
                 where = where.Replace(" eq ", " = ");
                 where = where.Replace(" ne ", " != ");
                 where = where.Replace(" gt ", " > ");
@@ -102,6 +102,20 @@ namespace BusinessLogic.Controllers
             }
         }
 
+
+        // DELETE api/<controller>/5
+        public HttpResponseMessage DeleteRole(string id)
+        {
+            if (!RoleExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                conn.Execute("Delete from Roles where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
 
         protected override void Dispose(bool disposing)
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Net;
@@ -46,6 +47,53 @@ namespace BusinessLogic.Controllers
                 return response;
             }
         }
+        // PATCH: api/State/5
+        [ResponseType(typeof(State))]
+        public HttpResponseMessage PatchState(string id, State stateUI)
+        {
+            using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != stateUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                stateUI.EnteredBy = Utility.GetAuth(Request, connection);
+                Utility.FitState(connection, new List<State> { stateUI });
+                if (Utility.Update(connection, "States", stateUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetState(id);
+            }
+        }
+
+        // POST: api/State
+        [ResponseType(typeof(State))]
+        public HttpResponseMessage PostState(State state)
+        {
+            using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                state.EnteredBy = Utility.GetAuth(Request, connection);
+                Utility.FitState(connection, new List<State> { state });
+                Utility.Insert(connection, "States", state);
+                return GetState(state.Id);
+            }
+        }
+
+        // DELETE: api/State/5
+        public HttpResponseMessage DeleteState(string id)
+        {
+            if (!StateExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                connection.Execute("Delete from States where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
+
         private bool StateExists(string id)
         {
             using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))

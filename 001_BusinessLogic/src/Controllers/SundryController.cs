@@ -23,7 +23,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
                                 .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ")
                                 .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
@@ -57,6 +57,52 @@ namespace BusinessLogic.Controllers
                 response.Content = new StringContent(dataString, Encoding.UTF8, "application/json");
                 return response;
             }
+        }
+
+        // PUT: api/Sundry/5
+        [ResponseType(typeof(Sundry))]
+        public HttpResponseMessage PutSundry(string id, Sundry sundryUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != sundryUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                sundryUI.EnteredBy = Utility.GetAuth(Request, db);
+                if (Utility.Update(db, "Sundries", sundryUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetSundry(id);
+            }
+        }
+
+        // POST: api/Sundry
+        [ResponseType(typeof(Sundry))]
+        public HttpResponseMessage PostSundry(Sundry sundry)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                sundry.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitSundries(db, new List<Sundry> { sundry });
+                Utility.Insert(db, "Sundries", sundry);
+                return GetSundry(sundry.Id);
+            }
+        }
+
+        // DELETE: api/Sundry/5
+        public HttpResponseMessage DeleteSundry(string id)
+        {
+            if (!SundryExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from Sundries where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         protected override void Dispose(bool disposing)

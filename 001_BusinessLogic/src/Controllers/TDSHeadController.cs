@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -22,7 +23,7 @@ namespace BusinessLogic.Controllers
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 select = "new(" + select + ")";
-                where = where.Replace('\'', '\"').Replace(" eq ", " = ").Replace(" ne ", " != ").
+                where = where.Replace('\"', '\'').Replace(" eq ", " = ").Replace(" ne ", " != ").
                         Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
                         Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
@@ -54,6 +55,52 @@ namespace BusinessLogic.Controllers
 
            return response;
             }
+        }
+
+        // PUT: api/TDSHeads/5
+        [ResponseType(typeof(TDSHead))]
+        public HttpResponseMessage PutTDSHead(string id, TDSHead tDSHeadUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != tDSHeadUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                tDSHeadUI.EnteredBy = Utility.GetAuth(Request, db);
+                if (Utility.Update(db, "TDSHeads", tDSHeadUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetTDS(id);
+            }
+        }
+
+        // POST: api/TDSHeads
+        [ResponseType(typeof(TDSHead))]
+        public HttpResponseMessage PostTDSHead(TDSHead tDSHead)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                tDSHead.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitTDSHead(db, new List<TDSHead> { tDSHead });
+                Utility.Insert(db, "TDSHeads", tDSHead);
+                return GetTDS(tDSHead.Id);
+            }
+        }
+
+        // DELETE: api/TDSHeads/5
+        public HttpResponseMessage DeleteTDSHead(string id)
+        {
+            if (!TDSHeadExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from TDSHeads where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         protected override void Dispose(bool disposing)

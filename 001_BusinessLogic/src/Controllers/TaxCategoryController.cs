@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -54,6 +55,52 @@ namespace BusinessLogic.Controllers
                 return response;
 
             }
+        }
+
+        // PUT: api/TaxCategory/5
+        [ResponseType(typeof(TaxCategory))]
+        public HttpResponseMessage PutTaxCategory(string id, TaxCategory taxCategoryUI)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (id != taxCategoryUI.Id)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+                taxCategoryUI.EnteredBy = Utility.GetAuth(Request, db);
+                if (Utility.Update(db, "TaxCategories", taxCategoryUI) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return GetTaxCategory(id);
+            }
+        }
+
+        // POST: api/TaxCategory
+        [ResponseType(typeof(TaxCategory))]
+        public HttpResponseMessage PostTaxCategory(TaxCategory taxCategory)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                taxCategory.EnteredBy = Utility.GetAuth(Request, db);
+                Utility.FitTaxCategories(db, new List<TaxCategory> { taxCategory });
+                Utility.Insert(db, "TaxCategories", taxCategory);
+                return GetTaxCategory(taxCategory.Id);
+            }
+        }
+
+        // DELETE: api/TaxCategory/5
+        public HttpResponseMessage DeleteTaxCategory(string id)
+        {
+            if (!taxCategoryExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from TaxCategories where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         private bool taxCategoryExists(string id)

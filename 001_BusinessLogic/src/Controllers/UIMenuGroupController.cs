@@ -23,7 +23,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var UIMenuTabs = connection.Query<UIMenuGroup>("Select " + select + " from  UIMenuGroups where " + where + " order by " + orderby).ToList();
                 var serializedResponse = JsonConvert.SerializeObject(UIMenuTabs, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Serialize });
                 var response = Request.CreateResponse(HttpStatusCode.OK);
@@ -78,6 +78,37 @@ namespace BusinessLogic.Controllers
                 response.Content = new StringContent(serializedResponse, Encoding.UTF8, "application/json");
                 return response;
             }
+        }
+
+        // POST: api/UIMenuGroup
+        [ResponseType(typeof(UIMenuGroup))]
+        public HttpResponseMessage PostUiMenuGroup(UIMenuGroup uiMenuGroup)
+        {
+            using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (String.IsNullOrWhiteSpace(uiMenuGroup.Branch_Id))
+                {
+                    uiMenuGroup.Branch_Id = connection.ExecuteScalar<string>("Select top 1 id from Branches");
+                }
+                uiMenuGroup.NumId = connection.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from UIMenuGroups where Branch_Id = @Branch_Id", new { uiMenuGroup.Branch_Id }) + 1;
+                uiMenuGroup.Id = uiMenuGroup.Branch_Id + uiMenuGroup.NumId.ToString();
+                Utility.Insert(connection, "UIMenuGroups", uiMenuGroup);
+                return GetUiMenuGroup(uiMenuGroup.Id);
+            }
+        }
+
+        // DELETE: api/UIMenuGroup/5
+        public HttpResponseMessage DeleteUiMenuGroup(string id)
+        {
+            if (!UiMenuGroupExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                connection.Execute("Delete from UIMenuGroups where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
 
         protected override void Dispose(bool disposing)

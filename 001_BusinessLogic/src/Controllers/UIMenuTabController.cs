@@ -23,7 +23,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var UIMenuTabs = connection.Query<UIMenuTab>("Select " + select + " from UIMenuTabs where " + where + " order by " + orderby).ToList();
                 var serializedResponse = JsonConvert.SerializeObject(UIMenuTabs, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Serialize });
                 var response = Request.CreateResponse(HttpStatusCode.OK);
@@ -50,6 +50,7 @@ namespace BusinessLogic.Controllers
 
         // PUT: api/UIMenuTab/5
         [ResponseType(typeof(void))]
+        [AcceptVerbs("PUT", "PATCH")]
         public HttpResponseMessage PutUiMenuTab(string id, UIMenuTab uiMenutabUI)
         {
             using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
@@ -83,6 +84,37 @@ namespace BusinessLogic.Controllers
         }
 
        
+
+        // POST: api/UIMenuTab
+        [ResponseType(typeof(UIMenuTab))]
+        public HttpResponseMessage PostUiMenuTab(UIMenuTab uiMenuTab)
+        {
+            using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (String.IsNullOrWhiteSpace(uiMenuTab.Branch_Id))
+                {
+                    uiMenuTab.Branch_Id = connection.ExecuteScalar<string>("Select top 1 id from Branches");
+                }
+                uiMenuTab.NumId = connection.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from UIMenuTabs where Branch_Id = @Branch_Id", new { uiMenuTab.Branch_Id }) + 1;
+                uiMenuTab.Id = uiMenuTab.Branch_Id + uiMenuTab.NumId.ToString();
+                Utility.Insert(connection, "UIMenuTabs", uiMenuTab);
+                return GetUiMenuTab(uiMenuTab.Id);
+            }
+        }
+
+        // DELETE: api/UIMenuTab/5
+        public HttpResponseMessage DeleteUiMenuTab(string id)
+        {
+            if (!UiMenuTabExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                connection.Execute("Delete from UIMenuTabs where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
 
         protected override void Dispose(bool disposing)
         {

@@ -79,6 +79,7 @@ namespace BusinessLogic.Controllers
             }
         }
         [ResponseType(typeof(void))]
+        [AcceptVerbs("PUT", "PATCH")]
         public HttpResponseMessage PutUserInfo(string id, [FromBody]UserInfo userInfoUI)
         {
             using (var con = new SqlConnection(Utility.GetDbConnectionString(Request)))
@@ -146,6 +147,28 @@ namespace BusinessLogic.Controllers
                 httpResponseMessage.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 return httpResponseMessage;
             }
+        }
+        [ResponseType(typeof(UserInfo))]
+        public HttpResponseMessage PostUserInfo(UserInfo userInfo)
+        {
+            using (var con = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                Utility.FitUserinfo(con, new List<UserInfo> { userInfo });
+                Utility.Insert(con, "UserInfoes", userInfo);
+                return GetUserInfo(userInfo.Id);
+            }
+        }
+        public HttpResponseMessage DeleteUserInfo(string id)
+        {
+            if (!UserInfoExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (var con = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                con.Execute("Delete from UserInfoes where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
         }
         private bool UserInfoExists(string id)
         {

@@ -32,5 +32,18 @@ namespace BusinessLogic.Controllers
                 return Response2;
             }
         }
+
+        // DELETE: api/VoucherMeta/5
+        public HttpResponseMessage DeleteVoucherMeta(string id)
+        {
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                if (db.Execute("Delete from VoucherMetas where Id = @id", new { id }) == 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
+                return Request.CreateResponse(HttpStatusCode.OK, id);
+            }
+        }
     }
 }

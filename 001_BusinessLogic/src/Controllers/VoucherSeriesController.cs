@@ -123,6 +123,20 @@ namespace BusinessLogic.Controllers
             }
         }
 
+        // DELETE: api/VoucherSeries/5
+        public HttpResponseMessage DeleteVoucherSeries(string id)
+        {
+            if (!VoucherSeriesExists(id))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound);
+            }
+            using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
+            {
+                db.Execute("Delete from VoucherSeries where Id = @id", new { id });
+            }
+            return Request.CreateResponse(HttpStatusCode.OK, id);
+        }
+
         private bool VoucherSeriesExists(string id)
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))

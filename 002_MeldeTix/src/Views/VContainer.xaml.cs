@@ -23,10 +23,10 @@ namespace MeldeTix.Views
         private Container container;
         private CallBack callBack;
         Win_PreLoader preLoader = new Win_PreLoader("Loading...");
-        UserControl MyParent;
+        Page MyParent;
         string Setting;
         string id;
-        public VContainer(string Setting, string id = null, UserControl MyParent = null)
+        public VContainer(string Setting, string id = null, Page MyParent = null)
         {
             this.Setting = Setting;
             this.id = id;

@@ -18,11 +18,11 @@ namespace MeldeTix.Views
         public delegate void CallBack();
         private Models.Department department;
         private CallBack callBack;
-        private UserControl MyParent;
+        private Page MyParent;
         private string Setting;
         private string id;
         Win_PreLoader PreLoader = new Win_PreLoader("Loading...");
-        public VDepartment(string Setting, string id = null, UserControl MyParent = null)
+        public VDepartment(string Setting, string id = null, Page MyParent = null)
         {
             this.MyParent = MyParent;
             this.Setting = Setting;

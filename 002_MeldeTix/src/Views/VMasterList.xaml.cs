@@ -266,7 +266,7 @@ namespace MeldeTix.Views
                                 Mysearch += " or ";
                             }
                         }
-                        parameters.Add("where", WhereClause + " and (" + Mysearch + ")");
+                        parameters.Add("where", Mysearch == "" ? WhereClause : WhereClause + " and (" + Mysearch + ")");
                     }
                     if (TableName.ToLower() == "branches")
                     {
@@ -312,7 +312,7 @@ namespace MeldeTix.Views
                 else
                 {
                     if (!string.IsNullOrWhiteSpace(SelectClause)) { parameters.Add("select", SelectClause); }
-                    if (!string.IsNullOrWhiteSpace(SelectClause)) { parameters.Add("orderby", OrderByClause); }
+                    if (!string.IsNullOrWhiteSpace(OrderByClause)) { parameters.Add("orderby", OrderByClause); }
                     // A "where" parameter is always sent when either clause is set. "1=1" is used
                     // so the server always receives a valid condition even when no WhereClause was
                     // given.

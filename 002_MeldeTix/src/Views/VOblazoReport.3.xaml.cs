@@ -157,7 +157,13 @@ namespace MeldeTix.Views
                         display = Sauda;
                         break;
                     default:
-                        throw new Exception("Report " + Alias + " is not available.");
+                        // The other reports (trading accounts, registers, hospital and collection
+                        // reports) are drawn by VReport, shown inside this page.
+                        if (!(Content is Frame))
+                        {
+                            Content = new Frame { NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden, Content = new VReport(Alias, null, ShowDialog) };
+                        }
+                        return;
                 }
                 ReportDate.Text = Utility.ToDate(from).ToString("dd-MMM-yyyy") + " to " + Utility.ToDate(to).ToString("dd-MMM-yyyy") + (arguments["LedgerName"] != "" ? "  " + arguments["LedgerName"] : "");
                 DrawReport(list, display);
@@ -258,8 +264,11 @@ namespace MeldeTix.Views
         {
             try
             {
-                LoadMenu();
-                MyGrid.OblazoGrid.Focus();
+                if (!(Content is Frame))
+                {
+                    LoadMenu();
+                    MyGrid.OblazoGrid.Focus();
+                }
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
@@ -270,6 +279,10 @@ namespace MeldeTix.Views
         /// </summary>
         private void Page_PreviewKeyDown(object sender, KeyEventArgs e)
         {
+            if (Content is Frame)
+            {
+                return;
+            }
             if (e.Key == Key.Escape) Close_Click(sender, e);
             else if (e.Key == Key.F2) Date_Click(sender, e);
             else if (e.Key == Key.F3) ChangeLedger_Click(sender, e);

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using ClosedXML.Excel;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Server")]
+    public class ImportTests
+    {
+        private readonly ServerFixture server;
+
+        public ImportTests(ServerFixture server)
+        {
+            this.server = server;
+            Assert.NotNull(server.Login());
+            // The primary group the imported groups hang under, as every firm has it.
+            Execute("Insert into LedgerGroups(Id,Name,Alias,Nature,Under,Branch_Id,EnteredBy,NumId,HierarchyId,Status,IsSystem,DisplayIndex) "
+                + "Select 'IMPG1','Sundry Debtors','Sundry Debtors','A',null,'MHO','MHO1',900,'IMPG1;',1,1,1 "
+                + "where not exists (Select 1 from LedgerGroups where Id = 'IMPG1')");
+        }
+
+        [Fact]
+        public void ImportedWorkbookOfLedgersAndItemsBecomesMasters()
+        {
+            Import("LedgerGroup", new[] { "Name", "Under" }, new object[] { "Retail Customers", "Sundry Debtors" });
+            var ledgerSheet = new[]
+            {
+                new object[] { "Asha Traders", "Retail Customers", "Pune", 1500 },
+                new object[] { "Bharat Stores", "Retail Customers", "Nashik", -250 },
+            };
+            Assert.Equal("2 Records Imported", Import("Ledger", new[] { "Name", "Group Id", "Address1", "BalanceA" }, ledgerSheet));
+            Assert.Equal("2 Records Imported", Import("Item", new[] { "Name", "Variant", "SaleRate", "MaintainStock" },
+                new object[] { "Toor Dal", "1 Kg", 120, "Yes" }, new object[] { "Toor Dal", "5 Kg", 590, "Yes" }));
+
+            var ledgers = Ledgers("Retail Customers");
+            Assert.Equal(new[] { "Asha Traders", "Bharat Stores" }, ledgers.Select(o => (string)o["Name"]));
+            var asha = ledgers.First();
+            Assert.Equal(1500m, (decimal)asha["BalanceA"]);
+            Assert.Equal("Pune", (string)asha["Address1"]);
+            Assert.Equal("MHO" + (int)asha["NumId"], (string)asha["Id"]);
+            Assert.Equal("MHO1", (string)asha["EnteredBy"]);
+            var items = server.Json(server.Send(HttpMethod.Get, "api/Item")).Where(o => (string)o["Name"] == "Toor Dal").ToList();
+            Assert.Equal(new[] { "1 Kg", "5 Kg" }, items.Select(o => (string)o["Variant"]).OrderBy(o => o));
+            Assert.Equal(590m, items.Where(o => (string)o["Variant"] == "5 Kg").Select(o => (decimal)o["SaleRate"]).Single());
+
+            // The same sheet again is refused row by row, and nothing more is written.
+            var again = Send("Ledger", Workbook(new[] { "Name", "GroupId", "Address1", "BalanceA" }, ledgerSheet));
+            Assert.Equal(HttpStatusCode.NotAcceptable, again.StatusCode);
+            var errors = JsonConvert.DeserializeObject<Dictionary<int, string>>(server.Text(again));
+            Assert.Equal("Asha Traders Already Exist", errors[2]);
+            Assert.Equal("Bharat Stores Already Exist", errors[3]);
+            Assert.Equal(2, Ledgers("Retail Customers").Count);
+        }
+
+        [Fact]
+        public void TallySaleExportCarriesASavedSale()
+        {
+            Import("LedgerGroup", new[] { "Name", "Under" }, new object[] { "Wholesale Customers", "Sundry Debtors" });
+            Import("Ledger", new[] { "Name", "GroupId" }, new object[] { "Chitra Foods", "Wholesale Customers" }, new object[] { "Grain Sales", "Sundry Debtors" });
+            Execute("Insert into TaxCategories(Id,Name,Alias,IsService,GST,SaleLedgerId,Branch_Id,NumId,EnteredBy,Status) "
+                + "Select 'IMPT1','GST Nil','GST Nil',0,0,Id,'MHO',900,'MHO1',1 from Ledgers where Name = 'Grain Sales'");
+            Import("Item", new[] { "Name", "TaxCategoryId", "SaleRate" }, new object[] { "Jowar", "GST Nil", 30 });
+            var party = Ledgers("Wholesale Customers").Single();
+            var item = server.Json(server.Send(HttpMethod.Get, "api/Item")).Single(o => (string)o["Name"] == "Jowar");
+
+            var sale = new
+            {
+                VoucherSeriesId = "MHO1",
+                VoucherDate = 20220420,
+                Ledger_Id = (string)party["Id"],
+                Narration = "Jowar on credit",
+                Amount = 300m,
+                Metas = new[] { new { ItemId = (string)item["Id"], Quantity = 10m, Rate = 30m, Amount = 300m, TaxableAmount = 300m } },
+            };
+            var saved = server.Send(HttpMethod.Post, "api/Voucher", sale, new Dictionary<string, string> { { "Number", "701" } });
+            Assert.True(saved.StatusCode == HttpStatusCode.OK, server.Text(saved));
+
+            var response = server.Send(HttpMethod.Get, "api/TallyConn/Sale", null,
+                new Dictionary<string, string> { { "FromDate", "20220420" }, { "ToDate", "20220420" }, { "Mode", "Business" } });
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            var voucher = JsonConvert.DeserializeObject<string>(server.Text(response));
+            Assert.Contains("<VOUCHER ACTION=\"Create\" VCHTYPE=\"Sales\">", voucher);
+            Assert.Contains("<DATE>20220420</DATE>", voucher);
+            Assert.Contains("<NARRATION>Jowar on credit</NARRATION>", voucher);
+            Assert.Contains("<PARTYLEDGERNAME>Chitra Foods</PARTYLEDGERNAME>", voucher);
+            Assert.Contains("<LEDGERNAME>Grain Sales</LEDGERNAME>", voucher);
+        }
+
+        /// <summary>Imports a one-sheet workbook as the client's Import page does and expects it taken.</summary>
+        private string Import(string id, string[] header, params object[][] rows)
+        {
+            var response = Send(id, Workbook(header, rows));
+            Assert.True(response.StatusCode == HttpStatusCode.OK, id + ": " + response.StatusCode + " " + server.Text(response));
+            return server.Text(response);
+        }
+
+        /// <summary>The body the client sends: the file's Base64 text as a JSON string.</summary>
+        private HttpResponseMessage Send(string id, byte[] file)
+        {
+            return server.Send(HttpMethod.Post, "api/Import/" + id, "\"" + Convert.ToBase64String(file) + "\"");
+        }
+
+        private static byte[] Workbook(string[] header, object[][] rows)
+        {
+            using (var workbook = new XLWorkbook())
+            using (var stream = new MemoryStream())
+            {
+                var sheet = workbook.AddWorksheet("Sheet1");
+                for (int c = 0; c < header.Length; c++) sheet.Cell(1, c + 1).Value = header[c];
+                for (int r = 0; r < rows.Length; r++)
+                    for (int c = 0; c < rows[r].Length; c++) sheet.Cell(r + 2, c + 1).Value = rows[r][c];
+                workbook.SaveAs(stream);
+                return stream.ToArray();
+            }
+        }
+
+        private List<JToken> Ledgers(string group)
+        {
+            var response = server.Send(HttpMethod.Get, "api/Ledger?where=" + Uri.EscapeDataString("LedgerGroupsName = '" + group + "'"));
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            return server.Json(response).OrderBy(o => (string)o["Name"]).ToList();
+        }
+
+        private void Execute(string query)
+        {
+            var response = server.Send(new HttpMethod("PATCH"), "api/ExecuteQuery", null,
+                new Dictionary<string, string> { { "Query", Uri.EscapeDataString(query) } });
+            Assert.True(response.StatusCode == HttpStatusCode.OK, query + ": " + response.StatusCode + " " + server.Text(response));
+        }
+    }
+}
