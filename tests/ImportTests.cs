@@ -20,10 +20,7 @@ namespace Tests
         {
             this.server = server;
             Assert.NotNull(server.Login());
-            // The primary group the imported groups hang under, as every firm has it.
-            Execute("Insert into LedgerGroups(Id,Name,Alias,Nature,Under,Branch_Id,EnteredBy,NumId,HierarchyId,Status,IsSystem,DisplayIndex) "
-                + "Select 'IMPG1','Sundry Debtors','Sundry Debtors','A',null,'MHO','MHO1',900,'IMPG1;',1,1,1 "
-                + "where not exists (Select 1 from LedgerGroups where Id = 'IMPG1')");
+            server.PrimaryGroup();
         }
 
         [Fact]

@@ -95,6 +95,22 @@ namespace Tests
             return Client.SendAsync(request).Result;
         }
 
+        /// <summary>Runs SQL as the admin's query page does (PATCH ExecuteQuery).</summary>
+        public void Execute(string query)
+        {
+            var response = Send(new HttpMethod("PATCH"), "api/ExecuteQuery", null, new Dictionary<string, string> { { "Query", Uri.EscapeDataString(query) } });
+            if (!response.IsSuccessStatusCode) throw new InvalidOperationException(query + ": " + Text(response));
+        }
+
+        /// <summary>The primary group that other ledger groups hang under, as every firm has it; the base data has none.</summary>
+        public string PrimaryGroup()
+        {
+            Execute("Insert into LedgerGroups(Id,Name,Alias,Nature,Under,Branch_Id,EnteredBy,NumId,HierarchyId,Status,IsSystem,DisplayIndex) "
+                + "Select 'IMPG1','Sundry Debtors','Sundry Debtors','A',null,'MHO','MHO1',900,'IMPG1;',1,1,1 "
+                + "where not exists (Select 1 from LedgerGroups where Id = 'IMPG1')");
+            return "IMPG1";
+        }
+
         public string Text(HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
 
         public JToken Json(HttpResponseMessage response) => JToken.Parse(Text(response));

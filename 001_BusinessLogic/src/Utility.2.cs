@@ -338,7 +338,7 @@ namespace BusinessLogic
         /// </summary>
         public static IRestResponse SendWhatsAppAPI(string Message, string receiverMobileNumber, string UserName, string Password, string WhatsAppGpId)
         {
-            var client = new RestClient("https://app.messageautosender.com/api/v1/message/create");
+            var client = new RestClient((System.Configuration.ConfigurationManager.AppSettings["WhatsAppApiUrl"] ?? "https://app.messageautosender.com/") + "api/v1/message/create");
             // A timeout of -1 lets the call wait without a time limit.
             client.Timeout = -1;
             var request = new RestRequest(Method.POST);
@@ -383,7 +383,7 @@ namespace BusinessLogic
             {
                 var msg = new MailMessage();
                 SmtpClient SmtpServer = new SmtpClient();
-                SmtpServer.Host = "smtp.gmail.com";
+                SmtpServer.Host = System.Configuration.ConfigurationManager.AppSettings["GmailSmtpHost"] ?? "smtp.gmail.com";
                 msg.From = new MailAddress(FromEmailId);
                 List<string> emailList = ToEmailId.Split(',').ToList();
                 foreach (string email in emailList)
@@ -405,7 +405,7 @@ namespace BusinessLogic
                     msg.Body = "Invoice Email" + Environment.NewLine + Mill + " from " + Firmname;
                     msg.Attachments.Add(new Attachment(new MemoryStream(byteArray), DoNumber + ".pdf"));
                 }
-                SmtpServer.Port = 587;
+                SmtpServer.Port = int.Parse(System.Configuration.ConfigurationManager.AppSettings["GmailSmtpPort"] ?? "587");
                 SmtpServer.Credentials = new NetworkCredential(FromEmailId, Password);
                 SmtpServer.EnableSsl = true;
                 // The send is started but not awaited, so a failure during delivery does not reach

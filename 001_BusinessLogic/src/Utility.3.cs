@@ -103,7 +103,7 @@ namespace BusinessLogic
         {
             MailMessage msg = new MailMessage();
             SmtpClient smtp = new SmtpClient();
-            smtp.Host = "smtp.mail.yahoo.com";
+            smtp.Host = System.Configuration.ConfigurationManager.AppSettings["YahooSmtpHost"] ?? "smtp.mail.yahoo.com";
             msg.From = new MailAddress(FromEmailId);
             // MailAddressCollection.Add accepts a comma-separated list, so several recipients work
             // here as well.
@@ -122,7 +122,7 @@ namespace BusinessLogic
             }
             // Port 587 with EnableSsl uses STARTTLS, authenticating as the sender with the given
             // password.
-            smtp.Port = 587;
+            smtp.Port = int.Parse(System.Configuration.ConfigurationManager.AppSettings["YahooSmtpPort"] ?? "587");
             smtp.Credentials = new System.Net.NetworkCredential(FromEmailId, Password);
             smtp.EnableSsl = true;
             smtp.SendMailAsync(msg);

@@ -90,7 +90,7 @@ namespace BusinessLogic
                         var byteArray = JsonConvert.DeserializeObject<byte[]>(response.Content);
                         System.IO.File.WriteAllBytes("testing.pdf", byteArray);
 
-                        SendWhatsApp(byteArray, notification.MobileNumber, "https://app.messageautosender.com/message/new", "", "", string.IsNullOrEmpty(notification.FileName) ? "Report" : notification.FileName);
+                        SendWhatsApp(byteArray, notification.MobileNumber, (System.Configuration.ConfigurationManager.AppSettings["WhatsAppApiUrl"] ?? "https://app.messageautosender.com/") + "message/new", "", "", string.IsNullOrEmpty(notification.FileName) ? "Report" : notification.FileName);
                     }
                 }
             }

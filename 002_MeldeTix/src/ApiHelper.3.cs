@@ -295,7 +295,7 @@ namespace MeldeTix
         {
             // A separate RestClient with its own fixed base address is used here, so this local
             // client hides the shared one for this call only.
-            var client = new RestClient("http://backup.example:51101/api/Backup");
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["BackupUrl"] ?? "http://backup.example:51101/api/Backup");
            
             var request = new RestRequest(Method.POST);
             request.RequestFormat = DataFormat.Json;
@@ -320,7 +320,7 @@ namespace MeldeTix
         public static byte[] AMC()
         {
             string ClientUSID = File.ReadAllText("ClientUSID.txt");
-            var client = new RestClient("http://crm.example/api/");
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["CrmUrl"] ?? "http://crm.example/api/");
             var request = new RestRequest("OblazoAPI");
 
             request.RequestFormat = DataFormat.Json;

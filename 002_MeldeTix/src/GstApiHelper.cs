@@ -18,7 +18,7 @@ namespace MeldeTix
             // This changes a process-wide setting, so after it runs every later HTTPS connection
             // in the app uses only TLS 1.2.
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
-            var client = new RestClient("https://gstapi.charteredinfo.com/commonapi/v1.1/search");
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["GstinSearchUrl"] ?? "https://gstapi.charteredinfo.com/commonapi/v1.1/search");
 
             var request = new RestRequest(Method.GET);
             request.AddParameter("aspid", "YOUR_ASP_ID");

@@ -319,7 +319,7 @@ namespace MeldeTix
         /// </summary>
         public static IRestResponse SendWhatsAppAPI(string Message, string receiverMobileNumber, string UserName, string Password)
         {
-            var client = new RestClient("https://app.messageautosender.com/api/v1/message/create");
+            var client = new RestClient((System.Configuration.ConfigurationManager.AppSettings["WhatsAppApiUrl"] ?? "https://app.messageautosender.com/") + "api/v1/message/create");
             client.Timeout = -1;
             var request = new RestRequest(Method.POST);
 

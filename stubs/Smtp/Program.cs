@@ -1,15 +1,15 @@
 // Stand-in for the mail providers' SMTP servers (Gmail's and Yahoo's, used by
 // Utility.SendEmailGmail and SendEmailYahoo), which are not served here: a small SMTP server on
-// 127.0.0.1 with STARTTLS (a certificate for 127.0.0.1 made at start; its thumbprint is printed)
-// and AUTH LOGIN/PLAIN. Each message it accepts is kept, as sent with its attachments, as
-// <folder>/<time>.eml.
+// 127.0.0.1 with STARTTLS (a certificate for 127.0.0.1 made at start; its thumbprint is printed;
+// openssl.cnf beside it lets in the TLS 1.0 that Mono's SmtpClient speaks) and AUTH LOGIN/PLAIN.
+// Each message it accepts is kept, as sent with its attachments, as <folder>/<time>.eml.
 // Usage: Smtp --port N [--folder DIR]
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
-using System.Security.Authentication;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -38,6 +38,7 @@ namespace Smtp
             }
             folder = Path.GetFullPath(folder);
             Directory.CreateDirectory(folder);
+            setenv("OPENSSL_CONF", Path.Combine(AppContext.BaseDirectory, "openssl.cnf"), 1);
             using (var rsa = RSA.Create(2048))
             {
                 var request = new CertificateRequest("CN=127.0.0.1", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
@@ -80,9 +81,7 @@ namespace Smtp
                         {
                             writer.WriteLine("220 Ready to start TLS");
                             var ssl = new SslStream(stream);
-                            #pragma warning disable SYSLIB0039
-                            ssl.AuthenticateAsServer(certificate, false, SslProtocols.Tls | SslProtocols.Tls12 | SslProtocols.Tls13, false);
-#pragma warning restore SYSLIB0039
+                            ssl.AuthenticateAsServer(certificate);
                             stream = ssl;
                             reader = new StreamReader(stream, Encoding.Latin1);
                             writer = new StreamWriter(stream, Encoding.Latin1) { AutoFlush = true, NewLine = "\r\n" };
@@ -142,10 +141,12 @@ namespace Smtp
                 }
                 catch (Exception e) when (e is IOException || e is System.Security.Authentication.AuthenticationException)
                 {
-                    Console.Error.WriteLine("DEBUG " + e);
                 }
             }
         }
+
+        [DllImport("libc")]
+        private static extern int setenv(string name, string value, int overwrite);
 
         private static string Decode(string base64)
         {

@@ -69,13 +69,29 @@ namespace SqlServer
             }
         }
 
+        HashSet<string> bits;
+
+        /// <summary>The names of the columns declared bit, which SQL Server compares with 'True' and 'False' as 1 and 0.</summary>
+        HashSet<string> BitColumns()
+        {
+            if (bits != null) return bits;
+            bits = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+            using (var command = connection.CreateCommand())
+            {
+                command.CommandText = "SELECT p.name FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND lower(p.type) = 'bit'";
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read()) bits.Add(reader.GetString(0));
+            }
+            return bits;
+        }
+
         /// <summary>Runs a batch: each statement gives its result set or count, an error ends the batch.</summary>
         public void Run(string batch, Dictionary<string, object> parameters, TdsWriter w)
         {
             List<Statement> statements;
             try
             {
-                statements = Rewriter.Translate(batch, parameters.Keys);
+                statements = Rewriter.Translate(batch, parameters.Keys, BitColumns());
             }
             catch (Exception e)
             {
@@ -91,7 +107,10 @@ namespace SqlServer
                 {
                     switch (s.Kind)
                     {
-                        case "sql": Query(s.Sql, parameters, w, more); break;
+                        case "sql":
+                            Query(s.Sql, parameters, w, more);
+                            if (Rewriter.FirstWord(s.Sql) == "create" || Rewriter.FirstWord(s.Sql) == "alter") bits = null;
+                            break;
                         case "backup": Backup(Argument(s.Args[0], parameters)); w.Done(more, 0, 0); break;
                         case "filelist": FileList(Argument(s.Args[0], parameters), w); w.Done(more | 0x10, 0xC1, 2); break;
                         case "restore": Restore(s.Args, parameters); w.Done(more, 0, 0); break;

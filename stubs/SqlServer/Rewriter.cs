@@ -49,7 +49,7 @@ namespace SqlServer
 
         public static string FirstWord(string sql) => Lex(sql).FirstOrDefault(t => t.Kind == K.Word)?.Low ?? "";
 
-        public static List<Statement> Translate(string batch, ICollection<string> parameterNames)
+        public static List<Statement> Translate(string batch, ICollection<string> parameterNames, ICollection<string> bitColumns = null)
         {
             var result = new List<Statement>();
             var current = new List<Tok>();
@@ -57,21 +57,21 @@ namespace SqlServer
             {
                 if (t.Kind == K.Sym && t.Orig == ";")
                 {
-                    Add(current, parameterNames, result);
+                    Add(current, parameterNames, bitColumns, result);
                     current = new List<Tok>();
                 }
                 else current.Add(t);
             }
-            Add(current, parameterNames, result);
+            Add(current, parameterNames, bitColumns, result);
             return result;
         }
 
-        static void Add(List<Tok> tokens, ICollection<string> names, List<Statement> result)
+        static void Add(List<Tok> tokens, ICollection<string> names, ICollection<string> bits, List<Statement> result)
         {
             var sig = tokens.Where(t => t.Kind != K.Space).ToList();
             if (sig.Count == 0) return;
             var s = new Statement { Original = string.Concat(tokens.Select(t => t.Orig)).Trim() };
-            var r = new Rewrite(sig);
+            var r = new Rewrite(sig) { Bits = bits };
             string w0 = r.W(0), w1 = r.W(1);
             switch (w0)
             {
@@ -132,6 +132,7 @@ namespace SqlServer
         {
             readonly List<Tok> sig;
             readonly int n;
+            public ICollection<string> Bits;
 
             public Rewrite(List<Tok> sig)
             {
@@ -185,6 +186,8 @@ namespace SqlServer
                         else if (t.Low == "@@rowcount") t.Text = "changes()";
                         else if (!t.Low.StartsWith("@@")) t.Text = names.FirstOrDefault(p => string.Equals(p, t.Orig, StringComparison.OrdinalIgnoreCase)) ?? t.Text;
                     }
+                    else if (t.Kind == K.Str && (t.Low == "'true'" || t.Low == "'false'") && O(i - 1) == "=" && Bits != null
+                        && Bits.Contains(Name(O(i - 2) == ")" ? i - 3 : i - 2))) t.Text = t.Low == "'true'" ? "1" : "0";
                     else if (t.Kind == K.Sym && t.Orig == "+" && (i > 0 && sig[i - 1].Kind == K.Str || i + 1 < n && sig[i + 1].Kind == K.Str)) t.Text = "||";
                     else if ((t.Kind == K.Word || t.Kind == K.Quoted) && Name(i) == "dbo" && O(i + 1) == ".") Blank(i, i + 1);
                     else if (t.Kind == K.Word)

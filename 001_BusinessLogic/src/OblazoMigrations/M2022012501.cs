@@ -269,6 +269,10 @@ namespace BusinessLogic.OblazoMigrations
                         PrintFormat = "CreateTaxInvoicePaper", PrintCopy = "", Style = 2, Prefix = "", Postfix = "", MinimumWidth = 3, AllowExampted = "Allowed",
                         TaxNature = "Default Including Tax", CashCreditNature = "Credit", RateApplicable = "SaleRate", A = 1, AB = 1
                     });
+                    foreach (var feature in new[] { "Manual ShipTo Required", "Auto Round Off" })
+                    {
+                        Insert(db, "ControlRooms", "Feature,PossibleValues,SelectedValue", new Models.ControlRoom { Feature = feature, PossibleValues = "Yes|No", SelectedValue = "No" });
+                    }
                 }
             }
             catch (Exception ex)

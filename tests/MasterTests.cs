@@ -1,0 +1,135 @@
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Masters created, changed, listed and deleted as the client's master screens do.</summary>
+    [Collection("Server")]
+    public class MasterTests
+    {
+        private static readonly HttpMethod Patch = new HttpMethod("PATCH");
+        private readonly ServerFixture server;
+
+        public MasterTests(ServerFixture server)
+        {
+            this.server = server;
+            Assert.NotNull(server.Login());
+        }
+
+        [Fact]
+        public void LedgerGroupAndLedgerAreSavedWithTheirOpeningBalance()
+        {
+            var refused = server.Send(HttpMethod.Post, "api/ledgergroup/", new { Name = "Field Debtors" });
+            Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
+            Assert.Contains("Under is Required", server.Text(refused));
+
+            var group = Save(HttpMethod.Post, "api/ledgergroup/", new { Name = "Field Debtors", Under = server.PrimaryGroup() });
+            Assert.Equal("A", (string)group["Nature"]);
+            Assert.Equal(server.PrimaryGroup() + ";" + group["Id"] + ";", (string)group["HierarchyId"]);
+            Assert.Equal("Field Debtors", (string)server.Json(server.Send(HttpMethod.Get, "api/LedgerGroup/" + group["Id"]))["Name"]);
+            var ledger = Save(HttpMethod.Post, "api/ledger/", new { Name = "Kiran Agencies", GroupId = (string)group["Id"], BalanceA = 500m });
+            string id = (string)ledger["Id"];
+            Assert.Equal("MHO" + ledger["NumId"], id);
+            Assert.Equal("MHO1", (string)ledger["EnteredBy"]);
+            Assert.Equal(500m, Opening(ledger));
+
+            ledger["Name"] = "Kiran Agencies Pune";
+            ledger["BalanceA"] = 750m;
+            Assert.Equal(750m, Opening(Save(Patch, "api/ledger/" + id, ledger)));
+            var listed = server.Json(server.Send(HttpMethod.Get, "api/Ledger?where=LedgerGroups.Name eq 'Field Debtors'"));
+            Assert.Equal("Kiran Agencies Pune", (string)listed.Single()["Name"]);
+
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Ledger/" + id).StatusCode);
+            Assert.Empty(server.Json(server.Send(HttpMethod.Get, "api/Ledger?where=LedgerGroups.Name eq 'Field Debtors'")));
+            Assert.Equal(HttpStatusCode.NotFound, server.Send(HttpMethod.Delete, "api/Ledger/" + id).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/LedgerGroup/" + group["Id"]).StatusCode);
+        }
+
+        [Fact]
+        public void ItemIsSavedWithItsGroupsAndClub()
+        {
+            var brand = Save(HttpMethod.Post, "api/itemgroup2/", new { Name = "Sunrise Brand" });
+            var club = Save(HttpMethod.Post, "api/itemClub/", new { Name = "Rice Club" });
+            var item = Save(HttpMethod.Post, "api/item/", new { Name = "Basmati Rice", ItemGroup2 = (string)brand["Id"], ItemClubId = (string)club["Id"], SaleRate = 80m });
+            string id = (string)item["Id"];
+            Assert.Equal(id, (string)item["ItemCode"]);
+            Assert.Equal("Basmati Rice", (string)item["Alias"]);
+
+            item["SaleRate"] = 85m;
+            Save(HttpMethod.Put, "api/item/" + id, item);
+            Assert.Equal(HttpStatusCode.BadRequest, server.Send(HttpMethod.Put, "api/item/MHO0", item).StatusCode);
+            var listed = server.Json(server.Send(HttpMethod.Get, "api/Item?where=Items.Name eq 'Basmati Rice'")).Single();
+            Assert.Equal(85m, (decimal)listed["SaleRate"]);
+            Assert.Equal("Sunrise Brand", (string)listed["ItemGroup2Name"]);
+            Assert.Equal("Rice Club", (string)listed["ItemClubsName"]);
+
+            foreach (var path in new[] { "api/Item/" + id, "api/ItemGroup2/" + brand["Id"], "api/ItemClub/" + club["Id"] })
+            {
+                Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, path).StatusCode);
+            }
+            Assert.Empty(server.Json(server.Send(HttpMethod.Get, "api/Item?where=Items.Name eq 'Basmati Rice'")));
+        }
+
+        [Fact]
+        public void ControlRoomSettingIsSavedByItsNumber()
+        {
+            var setting = Save(HttpMethod.Post, "api/ControlRoom/", new { Feature = "Test Switch", PossibleValues = "Yes|No", SelectedValue = "No" });
+            int id = (int)setting["Id"];
+            setting["SelectedValue"] = "Yes";
+            Assert.Equal(id, (int)Save(HttpMethod.Put, "api/ControlRoom/" + id, setting)["Id"]);
+            setting["Id"] = id + 1;
+            Assert.Equal(HttpStatusCode.BadRequest, server.Send(HttpMethod.Put, "api/ControlRoom/" + id, setting).StatusCode);
+            var listed = server.Json(server.Send(HttpMethod.Get, "api/ControlRoom?where=Feature eq 'Test Switch'"));
+            Assert.Equal("Yes", (string)listed.Single()["SelectedValue"]);
+
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/ControlRoom/" + id).StatusCode);
+            Assert.Empty(server.Json(server.Send(HttpMethod.Get, "api/ControlRoom?where=Feature eq 'Test Switch'")));
+        }
+
+        [Fact]
+        public void MenuTabGroupAndButtonAreSaved()
+        {
+            var tab = Save(HttpMethod.Post, "api/uiMenuTab/", new { Name = "Masters2", DisplayIndex = 9 });
+            tab["Name"] = "Extra Masters";
+            Save(Patch, "api/uiMenuTab/" + tab["Id"], tab);
+            var group = Save(HttpMethod.Post, "api/uiMenuGroup/", new { Name = "Places", UiMenuTabId = (string)tab["Id"] });
+            var button = Save(HttpMethod.Post, "api/MenuButton/", new { Name = "Towns", UiMenuGroupId = (string)group["Id"], TableName = "Cities", PageName = "VCity" });
+            Assert.Equal("MHO" + button["NumId"], (string)button["Id"]);
+            Assert.Equal("Extra Masters", (string)server.Json(server.Send(HttpMethod.Get, "api/UIMenuTab?where=Id eq '" + tab["Id"] + "'")).Single()["Name"]);
+            Assert.Equal("Towns", (string)server.Json(server.Send(HttpMethod.Get, "api/MenuButton?where=UiMenuGroupId eq '" + group["Id"] + "'")).Single()["Name"]);
+
+            foreach (var path in new[] { "api/MenuButton/" + button["Id"], "api/UIMenuGroup/" + group["Id"], "api/UIMenuTab/" + tab["Id"] })
+            {
+                Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, path).StatusCode);
+            }
+            Assert.Equal(HttpStatusCode.NotFound, server.Send(HttpMethod.Delete, "api/UIMenuTab/" + tab["Id"]).StatusCode);
+        }
+
+        [Fact]
+        public void UserLogsInWithThePasswordChangedThroughUserInfo()
+        {
+            var user = Save(HttpMethod.Post, "api/userInfo/", new { Name = "clerk", Password = "first" });
+            user["Password"] = "second";
+            Save(Patch, "api/userInfo/" + user["Id"], user);
+            Assert.Null(server.Login("clerk", "first"));
+            Assert.NotNull(server.Login("clerk", "second"));
+            Assert.NotNull(server.Login());
+            Assert.Contains("clerk", server.Json(server.Send(HttpMethod.Get, "api/UserInfo")).Select(o => (string)o["Name"]));
+
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/UserInfo/" + user["Id"]).StatusCode);
+            Assert.Null(server.Login("clerk", "second"));
+        }
+
+        private JObject Save(HttpMethod method, string path, object body)
+        {
+            var response = server.Send(method, path, body);
+            Assert.True(response.StatusCode == HttpStatusCode.OK, path + ": " + response.StatusCode + " " + server.Text(response));
+            return (JObject)server.Json(response);
+        }
+
+        private static decimal Opening(JObject ledger) => ledger["Accounts"].Where(o => (int)o["A"] == 1).Sum(o => (decimal)o["Amount"]);
+    }
+}
