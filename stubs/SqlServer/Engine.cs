@@ -24,6 +24,9 @@ namespace SqlServer
             Name = name;
             connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = path, Pooling = false, DefaultTimeout = 30 }.ToString());
             connection.Open();
+            // SQL Server reads "x" as a name (QUOTED_IDENTIFIER ON), never as a string.
+            SQLitePCL.raw.sqlite3_db_config(connection.Handle, SQLitePCL.raw.SQLITE_DBCONFIG_DQS_DML, 0, out int _);
+            SQLitePCL.raw.sqlite3_db_config(connection.Handle, SQLitePCL.raw.SQLITE_DBCONFIG_DQS_DDL, 0, out int _);
             Execute("PRAGMA busy_timeout = 30000");
             Execute("PRAGMA journal_mode = WAL");
             connection.CreateFunction("tsql_convert", (object[] a) => Convert(a), true);

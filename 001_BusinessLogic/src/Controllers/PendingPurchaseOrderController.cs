@@ -16,12 +16,12 @@ namespace BusinessLogic.Controllers
     [EnableCors(origins: "*", headers: "*", methods: "*")]
     public class PendingPurchaseOrderController : ApiController
     {
-        public HttpResponseMessage GetPendingPurchaseOrder(string id)
+        public HttpResponseMessage GetPendingPurchaseOrder(string id = null)
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                List<Order1> order1 = db.Query<Order1>("SELECT Vouchers.Other3 as Other3, VoucherMetas.Quantity as Quantity FROM(VoucherMetas LEFT JOIN Vouchers ON VoucherMetas.VoucherId = Vouchers.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id WHERE Vouchers.VoucherSeriesId = 'MHO10' and Vouchers.Ledger_Id = @id;", new { id }).ToList();
-                List<Order1> order2 = db.Query<Order1>("SELECT Vouchers.Other3 as Other3, (-1 * VoucherMetas.Quantity) as Quantity FROM(VoucherMetas LEFT JOIN Vouchers ON VoucherMetas.VoucherId = Vouchers.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id WHERE Vouchers.VoucherSeriesId = 'MHO2' and Vouchers.Ledger_Id = @id;", new { id }).ToList();
+                List<Order1> order1 = db.Query<Order1>("SELECT Vouchers.Id as Voucher_Id, Vouchers.Other3 as Other3, VoucherMetas.Quantity as Quantity FROM(VoucherMetas LEFT JOIN Vouchers ON VoucherMetas.VoucherId = Vouchers.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id WHERE Vouchers.VoucherSeriesId = 'MHO10' and (@id is null or Vouchers.Ledger_Id = @id);", new { id }).ToList();
+                List<Order1> order2 = db.Query<Order1>("SELECT Vouchers.Other3 as Other3, (-1 * VoucherMetas.Quantity) as Quantity FROM(VoucherMetas LEFT JOIN Vouchers ON VoucherMetas.VoucherId = Vouchers.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id WHERE Vouchers.VoucherSeriesId = 'MHO2' and (@id is null or Vouchers.Ledger_Id = @id);", new { id }).ToList();
 
                 List<Order1> order = new List<Order1>();
                 order.AddRange(order1);
@@ -33,12 +33,14 @@ namespace BusinessLogic.Controllers
                       Ledger_Id = grp.Key.Ledger_Id,
                       Name = grp.Key.Name,
                       Other3 = grp.Key.Other3,
+                      Voucher_Id = grp.Max(t => t.Voucher_Id),
                       Quantity = grp.Sum(t => t.Quantity)
                   }).ToList();
                 grouped = grouped.GroupBy(t => new { t.Other3 })
                   .Select(grp => new Order1()
                   {
                       Other3 = grp.Key.Other3,
+                      Voucher_Id = grp.Max(t => t.Voucher_Id),
                       Quantity = grp.Sum(t => t.Quantity)
                   }).ToList();
                 grouped = grouped.Where(o => o.Quantity != 0).ToList();

@@ -332,6 +332,7 @@ namespace BusinessLogic.Controllers
 
 		public HttpResponseMessage ItemStock(string Id, string BatchNo, string Mode)
 		{
+			Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
 			if (!IsBookColumn(Mode))
 			{
 				return Request.CreateResponse(HttpStatusCode.BadRequest, "Invalid mode.");
@@ -350,7 +351,7 @@ namespace BusinessLogic.Controllers
 					AND = AND + "StocksBooks.BatchNo = @BatchNo and ";
 				}
 				var Stock = cnn.Query<ModReportItem>($"SELECT StocksBooks.ItemId as Id, SUM(StocksBooks.Quantity) AS ClosingQty, SUM(StocksBooks.Weight) AS ClosingWht FROM " +
-				$"  StocksBooks LEFT OUTER JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id WHERE " + AND + " (Vouchers.Status > 0) AND(StocksBooks.{Mode} = 1) and StocksBooks.ItemId = @Id" +
+				$"  StocksBooks LEFT OUTER JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id WHERE " + AND + $" (Vouchers.Status > 0) AND(StocksBooks.{Mode} = 1) and StocksBooks.ItemId = @Id" +
 				$" GROUP BY StocksBooks.ItemId", new { Id, BatchNo }, null, true).ToList();
 
 				if (Stock.Where(o => o.Id == Report.Id).Count() > 0)
@@ -496,6 +497,7 @@ namespace BusinessLogic.Controllers
 
 		public HttpResponseMessage ItemBatchNo(string IsEdit, string Mode)
 		{
+			Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
 			if (!IsBookColumn(Mode))
 			{
 				return Request.CreateResponse(HttpStatusCode.BadRequest, "Invalid mode.");

@@ -118,9 +118,9 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection con = new SqlConnection(Utility.GetDbConnectionString(this.Request)))
             {
-                // The IRN is looked up in the Other6 column. When more than one voucher matches,
+                // The IRN is looked up in the Irn column. When more than one voucher matches,
                 // only the first row returned is used, and the query sets no ordering.
-                var voucher = con.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Other6 = @IRN", new { IRN }).FirstOrDefault();
+                var voucher = con.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Irn = @IRN", new { IRN }).FirstOrDefault();
 
                 if (voucher != null)
                 {

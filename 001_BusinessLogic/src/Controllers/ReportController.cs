@@ -244,7 +244,7 @@ namespace BusinessLogic.Controllers
                     string stateGR = Request.Headers.GetValues("VState").FirstOrDefault();
                     string taxStatusGR = Request.Headers.GetValues("TaxStatus").FirstOrDefault();
                     string taxSlabLRGR = Request.Headers.GetValues("TaxSlab").FirstOrDefault();
-                    return GSTRegister(ledgerGR,fromDateGR, toDateGR, vTypeGR, regStatusGR, stateGR, taxStatusGR, taxSlabLRGR, "Business");
+                    return GSTRegister(ledgerGR,fromDateGR, toDateGR, vTypeGR, regStatusGR, stateGR, taxStatusGR, taxSlabLRGR, modeGR);
                 case "LedgerBalance":
                     string gr_1st = Request.Headers.GetValues("GroupId").FirstOrDefault();
                     int toDtLB = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());

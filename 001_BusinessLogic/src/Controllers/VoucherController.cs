@@ -221,12 +221,46 @@ namespace BusinessLogic.Controllers
                     {
                         WriteAuditTrail(dbcon, voucher.Id, "Insert", voucher);
                     }
+                    SendMessages(dbcon, voucher);
                 }
                 return GetVoucher(voucher.Id);
             }
             catch (Exception ex)
             {
                 return Request.CreateResponse(HttpStatusCode.BadRequest, new { Message = (ex.InnerException ?? ex).Message });
+            }
+        }
+
+        /// <summary>Sends the saved voucher by SMS, WhatsApp and mail as the save's headers ask, through the branch's accounts.</summary>
+        private void SendMessages(IDbConnection dbcon, Voucher voucher)
+        {
+            Func<string, string> header = name => Request.Headers.Contains(name) ? Request.Headers.GetValues(name).First() : "";
+            var branch = dbcon.Query<Branch>("Select * from Branches where Id = @Id", new { Id = voucher.Branch_Id }).FirstOrDefault();
+            if (header("SMS") == "Yes")
+            {
+                Utility.SendSms(header("Content"), header("ReceiverMobileNumber"), branch.SmsURL);
+            }
+            if (header("WhatsAppMSG") == "Yes")
+            {
+                Utility.SendWhatsAppAPI(header("Content"), header("ReceiverMobileNumber"), branch.WhatsAppUserName, branch.WhatsAppPassword, header("ReceiverWhatsappGpId"));
+            }
+            if (header("WhatsAppMSG2") == "Yes")
+            {
+                Utility.SendWhatsAppAPI(header("Content2"), header("ReceiverMobileNumber2"), branch.WhatsAppUserName, branch.WhatsAppPassword, header("ReceiverWhatsappGpId2"));
+            }
+            if (header("WhatsAppPDF") != "Yes" && header("Mail") != "Yes")
+            {
+                return;
+            }
+            byte[] pdf = Dynamitey.Dynamic.InvokeMember(Dynamitey.InvokeContext.CreateStatic(typeof(PrintInvoice)), voucher.VoucherSeriesNav.PrintFormat, new object[] { voucher.Id, Request, header("Copy") });
+            if (header("WhatsAppPDF") == "Yes")
+            {
+                Utility.SendWhatsApp(pdf, header("ReceiverMobileNumber"), branch.WhatsAppURL, branch.WhatsAppUserName, branch.WhatsAppPassword, voucher.FormatedNumber);
+            }
+            if (header("Mail") == "Yes")
+            {
+                var party = dbcon.Query<Ledger>("Select * from Ledgers where Id = @Id", new { Id = voucher.Ledger_Id }).FirstOrDefault();
+                Utility.SendEmailGmail(pdf, party.EmailId, branch.email, branch.SmtpPassword, voucher.FormatedNumber, party.Name, branch.Name, header("IsDO"));
             }
         }
 

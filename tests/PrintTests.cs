@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Text.RegularExpressions;
+using iTextSharp.text.pdf;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    [Collection("Server")]
+    public class PrintTests
+    {
+        private readonly ServerFixture server;
+        private readonly string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+
+        public PrintTests(ServerFixture server)
+        {
+            this.server = server;
+            server.Login();
+        }
+
+        private JToken Post(string path, object body)
+        {
+            var response = server.Send(HttpMethod.Post, path, body);
+            Assert.True(response.IsSuccessStatusCode, path + ": " + server.Text(response));
+            return server.Json(response);
+        }
+
+        /// <summary>GET api/Print/{id} with the headers the client's LoadPrint sends.</summary>
+        private HttpResponseMessage Print(string id, string printName)
+        {
+            return server.Send(HttpMethod.Get, "api/Print/" + id, null, new Dictionary<string, string>
+            {
+                { "IsBarcode", "No" }, { "EwayBill", "" }, { "CopyName", "" }, { "PrintName", printName },
+            });
+        }
+
+        /// <summary>The text the pages show: the layouts write WinAnsi strings with Tj.</summary>
+        internal static string Text(byte[] pdf)
+        {
+            var reader = new PdfReader(pdf);
+            var text = new StringBuilder();
+            for (int page = 1; page <= reader.NumberOfPages; page++)
+                foreach (Match m in Regex.Matches(Encoding.GetEncoding(1252).GetString(reader.GetPageContent(page)), @"\(((?:\\.|[^\\)])*)\)\s*Tj"))
+                    text.AppendLine(m.Groups[1].Value);
+            return text.ToString();
+        }
+
+        [Fact]
+        public void SaleVoucherPrintsWithLayoutsOfTwoFamilies()
+        {
+            string group = (string)Post("api/LedgerGroup", new { Name = "Debtors " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string party = (string)Post("api/Ledger", new { Name = "Sharma Traders " + suffix, GroupId = group, GSTIN = "27ABCDE1234F1Z5", Status = 1 })["Id"];
+            string sales = (string)Post("api/Ledger", new { Name = "Sales " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)Post("api/TaxCategory", new { Name = "GST 18 " + suffix, GST = 18, SaleLedgerId = sales })["Id"];
+            string item = (string)Post("api/Item", new { Name = "Almirah " + suffix, TaxCategoryId = tax, HSNCode = "94032010" })["Id"];
+            string voucher = (string)Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1",
+                VoucherDate = 20220501,
+                Dated = 20220501,
+                Ledger_Id = party,
+                LedgerId2 = party,
+                Amount = 2360,
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 2, Rate = 1000, TaxableAmount = 2000, Amount = 2000, CPer = 9, SPer = 9, CAmt = 180, SAmt = 180, TaxCategoryId = tax } }
+            })["Id"];
+
+            // KP is an A4 GST invoice, GP an A5 one.
+            foreach (var layout in new[] { "KP", "GP" })
+            {
+                var response = Print(voucher, layout);
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                var text = Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
+                Assert.Contains("Sharma Traders " + suffix, text);
+                Assert.Contains("Almirah " + suffix, text);
+                Assert.Contains("94032010", text);
+                Assert.Contains("2,000.00", text);
+                Assert.Contains("2,360.00", text);
+            }
+        }
+
+        [Fact]
+        public void MissingVoucherGivesTheMessageTheClientReads()
+        {
+            var body = server.Text(Print("NO" + suffix, ""));
+            Assert.Contains("Message", body);
+            dynamic json = JsonConvert.DeserializeObject(body);
+            Assert.Equal("Format Name Required", (string)json.Message);
+        }
+    }
+}
