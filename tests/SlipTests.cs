@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Net;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Tests
 {
@@ -14,12 +12,10 @@ namespace Tests
         private static readonly object Lock = new object();
         private static Dictionary<string, string> ids;
         private readonly ServerFixture server;
-        private readonly ITestOutputHelper output;
 
-        public SlipTests(ServerFixture server, ITestOutputHelper output)
+        public SlipTests(ServerFixture server)
         {
             this.server = server;
-            this.output = output;
             server.Login();
             lock (Lock)
             {
@@ -28,31 +24,52 @@ namespace Tests
         }
 
         [Fact]
-        public void Explore()
+        public void GstRegisterShowsTheBookOfTheMode()
         {
-            void Show(string path, Dictionary<string, string> h = null)
-            {
-                var r = server.Send(HttpMethod.Get, path, null, h);
-                output.WriteLine(path + " -> " + (int)r.StatusCode + " " + server.Text(r));
-            }
-            Show("api/ReWrite/AdjustmentRemarkVeldariaJi", new Dictionary<string, string> { { "ReffNo", "SLIP-1" }, { "LedgerId", ids["Party"] }, { "Dated", "20220415" }, { "Mode", "A" } });
-            Show("api/ReWrite/TDSBroughtDown", new Dictionary<string, string> { { "Type", "MHO1" }, { "BillTo", ids["Party"] }, { "TDSHead", ids["Freight"] } });
-            Show("api/ReWrite/ItemLastPurRate", new Dictionary<string, string> { { "ItemId", ids["Item"] }, { "Mode", "A" } });
-            Show("api/ReWrite/DistinctNarration", new Dictionary<string, string> { { "Mode", "A" } });
-            Show("api/ReWrite/DistinctGodownId", new Dictionary<string, string> { { "Mode", "A" } });
-            Show("api/ReWrite/ItemStock", new Dictionary<string, string> { { "ItemId", ids["Item"] }, { "BatchNo", "" }, { "Mode", "A" } });
-            Show("api/ReWrite/ItemBatchNo", new Dictionary<string, string> { { "IsEdit", "N" }, { "Mode", "Business" } });
-            Show("api/PendingPurchaseOrder");
-            Show("api/PendingPurchaseOrder/" + ids["Party"]);
-            server.Execute("Update Vouchers set Irn = 'IRN-SLIP-1' where Id = '" + ids["Sale"] + "'");
-            Show("api/Report/VoucherByIRN", new Dictionary<string, string> { { "IRN", "IRN-SLIP-1" } });
-            var h = new Dictionary<string, string> { { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "LedgerId", "" }, { "VType", "" }, { "RegStatus", "" }, { "VState", "" }, { "TaxStatus", "" }, { "TaxSlab", "" }, { "Mode", "Personal" } };
-            Show("api/Report/GST Register", h);
-            h["Mode"] = "Business";
-            Show("api/Report/GST Register", h);
+            Assert.DoesNotContain(GstRegister("Personal"), o => (string)o["VoucherId"] == ids["Sale"]);
+            Assert.Contains(GstRegister("Business"), o => (string)o["VoucherId"] == ids["Sale"]);
         }
 
-        /// <summary>A sale of one item with a footer charge and a bill reference, and a purchase order for the same party.</summary>
+        [Fact]
+        public void VoucherIsFoundByItsIrn()
+        {
+            server.Execute("Update Vouchers set Irn = 'IRN-SLIP-1' where Id = '" + ids["Sale"] + "'");
+            var response = server.Send(HttpMethod.Get, "api/Report/VoucherByIRN", null, new Dictionary<string, string> { { "IRN", "IRN-SLIP-1" } });
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Equal(ids["Sale"], (string)server.Json(response));
+        }
+
+        [Fact]
+        public void ItemStockAndBatchesAnswerForTheModeByEitherName()
+        {
+            foreach (var mode in new[] { "A", "Business" })
+            {
+                var stock = server.Send(HttpMethod.Get, "api/ReWrite/ItemStock", null, new Dictionary<string, string> { { "ItemId", ids["Item"] }, { "BatchNo", "" }, { "Mode", mode } });
+                Assert.True(stock.StatusCode == HttpStatusCode.OK, mode + ": " + server.Text(stock));
+                Assert.Equal(-3m, (decimal)server.Json(stock)["ClosingQty"]);
+            }
+            var batches = server.Send(HttpMethod.Get, "api/ReWrite/ItemBatchNo", null, new Dictionary<string, string> { { "IsEdit", "N" }, { "Mode", "Business" } });
+            Assert.True(batches.StatusCode == HttpStatusCode.OK, server.Text(batches));
+            Assert.Contains(server.Json(batches), o => (string)o["Id"] == ids["Item"] && (decimal)o["ClosingQty"] == -3m);
+        }
+
+        [Fact]
+        public void PendingPurchaseOrdersOfEveryPartyNameTheirVoucher()
+        {
+            var response = server.Send(HttpMethod.Get, "api/PendingPurchaseOrder");
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            Assert.Contains(server.Json(response), o => (string)o["Voucher_Id"] == ids["Order"] && (string)o["Other3"] == "SLIP-PO-1" && (decimal)o["Quantity"] == 7m);
+        }
+
+        private JToken GstRegister(string mode)
+        {
+            var headers = new Dictionary<string, string> { { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "LedgerId", "" }, { "VType", "" }, { "RegStatus", "" }, { "VState", "" }, { "TaxStatus", "" }, { "TaxSlab", "" }, { "Mode", mode } };
+            var response = server.Send(HttpMethod.Get, "api/Report/GST Register", null, headers);
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            return server.Json(response);
+        }
+
+        /// <summary>A sale of one item on the Business book, and a purchase order for the same party.</summary>
         private Dictionary<string, string> WriteSale()
         {
             var made = new Dictionary<string, string>();
@@ -63,17 +80,14 @@ namespace Tests
                 return (string)server.Json(response)["Id"];
             }
             string group = Post("LedgerGroup", new { Name = "Slip Debtors", Under = server.PrimaryGroup() });
-            foreach (var name in new[] { "Party", "Sales", "Freight" })
+            foreach (var name in new[] { "Party", "Sales" })
                 made[name] = Post("Ledger", new { Name = "Slip " + name, GroupId = group });
             string tax = Post("TaxCategory", new { Name = "Slip GST", SaleLedgerId = made["Sales"] });
             made["Item"] = Post("Item", new { Name = "Slip Item", TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
-            made["Freight"] = Post("Sundry", new { Name = "Slip Freight", Ledger_Id = made["Freight"], Nature = "Add" });
             made["Sale"] = Post("Voucher", new
             {
-                VoucherSeriesId = "MHO1", VoucherDate = 20220415, Ledger_Id = made["Party"], Amount = 350m, Narration = "Slip narration",
+                VoucherSeriesId = "MHO1", VoucherDate = 20220415, Ledger_Id = made["Party"], Amount = 300m,
                 Metas = new[] { new { Serial = 1, ItemId = made["Item"], Quantity = 3m, StockQuantity = 3m, Rate = 100m, Amount = 300m, TaxableAmount = 300m, Ledger_Id = made["Sales"] } },
-                Footers = new[] { new { Serial = 1, Sundry_Id = made["Freight"], Name = "Freight", Value = 50m, Amount = 50m } },
-                Adjustments = new[] { new { ReffNo = "SLIP-1", Amount = 350m, IsNew = 1, LedgerId = made["Party"], Dated = 20220415, DueDate = 20220515, Remark = "Slip remark" } },
             });
             server.Execute("Insert into VoucherGroups(Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status) "
                 + "Select 'SLPG1','Purchase Order','Purchase Order','MHO','MHO1',902,0,0,1 where not exists (Select 1 from VoucherGroups where Id = 'SLPG1')");

@@ -276,6 +276,11 @@ namespace MeldeTix.Views
                 {
                     if (Validate())
                     {
+                        // A ledger that keeps bill-wise balances gets its breakup before the save.
+                        if (voucher.LedgerIndexNav?.LedgerNav?.MaintainBalanceAdjustment == 1)
+                        {
+                            new Win_AdjustmentVoucher(voucher, Alias, voucher.FormatedNumber, voucher.ReferenceNumber).ShowDialog();
+                        }
                         if (!string.IsNullOrEmpty(txtNarration.Text))
                         {
                             voucher.Narration = txtNarration.Text;

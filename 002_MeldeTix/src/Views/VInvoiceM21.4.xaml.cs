@@ -559,6 +559,13 @@ namespace MeldeTix.Views
                     return;
                 }
                 Refresh();
+                // A party that keeps bill-wise balances gets its breakup before the save.
+                if (cmbBillTo.SelectedItem is Ledger party && party.MaintainBalanceAdjustment == 1)
+                {
+                    voucher.LedgerIndexNav = new LedgerIndex { Id = party.Id, LedgerId = party.Id, LedgerNav = party };
+                    if (Alias == "Supply") new Win_AdjustmentSupplyVoucher(voucher, Alias).ShowDialog();
+                    else new Win_AdjustmentVoucher(voucher, Alias, voucher.FormatedNumber, voucher.ReferenceNumber).ShowDialog();
+                }
                 if (string.IsNullOrWhiteSpace(voucher.Id))
                 {
                     ApiHelper.SaveVoucher(voucher, true);

@@ -66,6 +66,16 @@ namespace MeldeTix.Views
                     arguments["LedgerId"] = ShowDialog.selectedLedgerId;
                     arguments["LedgerName"] = ShowDialog.selectedLedgerName;
                 }
+                else if (Alias == "Criss Cross Ledger" || Alias == "Mutual Sale")
+                {
+                    Win_CrissCrossPartyName ShowDialog = new Win_CrissCrossPartyName(arguments["LedgerId"], arguments["LedgerId2"], arguments["SeriesId"], "", Alias);
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                    arguments["LedgerId2"] = ShowDialog.selectedLedgerId2;
+                    arguments["LedgerName2"] = ShowDialog.selectedLedgerName2;
+                    arguments["SeriesId"] = ShowDialog.selectedSeries;
+                }
                 else
                 {
                     // Reports not named above pass no group filter and hand their alias to the
@@ -89,6 +99,16 @@ namespace MeldeTix.Views
         {
             try
             {
+                // The commission detail is filtered by brand, the first item group.
+                if (Alias == "Detailed Commission Report")
+                {
+                    Win_BrandName brand = new Win_BrandName(arguments["CommItemGroupId"]);
+                    brand.ShowDialog();
+                    arguments["CommItemGroupId"] = brand.selectedItemGroupId;
+                    arguments["CommBrandName"] = brand.selectedItemGroupName;
+                    LoadData();
+                    return;
+                }
                 Win_Item ShowDialog = new Win_Item(arguments["ItemId"]);
                 ShowDialog.ShowDialog();
                 arguments["ItemId"] = ShowDialog.SelectedItem;

@@ -50,7 +50,7 @@ namespace MeldeTix.Views
                         { "ToDate", date.ToString("yyyyMMdd") },
                         { "Style", "Summarized" }
                     };
-                    foreach (var key in new[] { "FromDate", "ToDate", "LedgerId", "LedgerName", "ItemId", "ItemName", "Style", "Remark", "OutstandingLedgerId", "OutstandingReffNo", "VId", "VType" })
+                    foreach (var key in new[] { "FromDate", "ToDate", "LedgerId", "LedgerName", "ItemId", "ItemName", "Style", "Remark", "OutstandingLedgerId", "OutstandingReffNo", "VId", "VType", "LedgerId2", "LedgerName2", "SeriesId", "CommItemGroupId", "CommLedgerId", "CommBrandName" })
                     {
                         if (!arguments.ContainsKey(key))
                         {
@@ -58,11 +58,11 @@ namespace MeldeTix.Views
                         }
                     }
                     MyTitle.Text = Alias;
-                    if (this.ShowDialog && (Alias.Contains("Ledger") && Alias != "ItemLedger" || Alias.StartsWith("Report Customer") || Alias.StartsWith("Report Supplier") || Alias == "Customer Brokerage"))
+                    if (this.ShowDialog && (Alias.Contains("Ledger") && Alias != "ItemLedger" || Alias.StartsWith("Report Customer") || Alias.StartsWith("Report Supplier") || Alias == "Customer Brokerage" || Alias == "Mutual Sale"))
                     {
                         ChangeLedger_Click(this, new RoutedEventArgs());
                     }
-                    else if (this.ShowDialog && Alias == "ItemLedger")
+                    else if (this.ShowDialog && (Alias == "ItemLedger" || Alias == "Detailed Commission Report"))
                     {
                         ChangeItem_Click(this, new RoutedEventArgs());
                     }
@@ -111,6 +111,22 @@ namespace MeldeTix.Views
                     case "DayBook":
                         list = ApiHelper.LoadReportDayBook(from, to, Utility.Mode);
                         display = Vouchers;
+                        break;
+                    case "Criss Cross Ledger":
+                        list = ApiHelper.LoadReportCrissCrossLedger(ledgerId, arguments["LedgerId2"], from, to, Utility.Mode);
+                        display = Vouchers;
+                        break;
+                    case "Mutual Sale":
+                        list = ApiHelper.LoadReportMutualSale(ledgerId, arguments["LedgerId2"], arguments["SeriesId"], from, to);
+                        display = "!Id,Date=VoucherDate:1,No.=ReferenceNumber:1,Credit=CreditLedger:2,Debit=DebitLedger:2,Series:1,Amount:1";
+                        break;
+                    case "Total Commission Report":
+                        list = ApiHelper.LoadCommissionReport(from, to);
+                        display = "!ItemGroupId,!LedgerId,Brand=ItemGroup:2,Ledger:2,Qty:1,Weight:1,Amount:1";
+                        break;
+                    case "Detailed Commission Report":
+                        list = ApiHelper.LoadDetailedCommissionReport(arguments["CommItemGroupId"], arguments["CommLedgerId"], from, to);
+                        display = "!VoucherId,Date=VoucherDate:1,No.=FormatedNumber:1,Purchase=PurLedgerName:2,Sale=SaleLedgerName:2,Qty:1,Weight:1,Amount:1";
                         break;
                     case "Customer Brokerage":
                         list = ApiHelper.LoadReportCustomerBrokerage(ledgerId, from, to);

@@ -258,6 +258,37 @@ namespace MeldeTix.Views
                     }
                     ReportDate.Text = Utility.ToDate(int.Parse(arguments["FromDate"])).ToString("dd-MMM-yyyy") + " to " + Utility.ToDate(int.Parse(arguments["ToDate"])).ToString("dd-MMM-yyyy");
                 }
+                if (Alias == "Group Profit/Loss" || Alias == "Group BalanceSheet")
+                {
+                    if (ShowDialog == true)
+                    {
+                        Win_DateLedgerGroup win = new Win_DateLedgerGroup(Utility.ToDate(int.Parse(arguments["FromDate"])), Utility.ToDate(int.Parse(arguments["ToDate"])), arguments["LedgerGroupId"]);
+                        win.ShowDialog();
+                        arguments = win.arguments;
+                        ShowDialog = false;
+                    }
+                    ReportDate.Text = Utility.ToDate(int.Parse(arguments["FromDate"])).ToString("dd-MMM-yyyy") + " to " + Utility.ToDate(int.Parse(arguments["ToDate"])).ToString("dd-MMM-yyyy");
+                }
+                if (Alias == "Sale Report" || Alias == "Purchase Report")
+                {
+                    if (ShowDialog == true)
+                    {
+                        Win_SaleRegisterFilter win = new Win_SaleRegisterFilter(Utility.ToDate(int.Parse(arguments["FromDate"])), Utility.ToDate(int.Parse(arguments["ToDate"])), arguments["LedgerId"], Alias);
+                        win.ShowDialog();
+                        arguments = win.arguments;
+                        ShowDialog = false;
+                    }
+                    ReportDate.Text = Utility.ToDate(int.Parse(arguments["FromDate"])).ToString("dd-MMM-yyyy") + " to " + Utility.ToDate(int.Parse(arguments["ToDate"])).ToString("dd-MMM-yyyy");
+                }
+                if (Alias == "Sales Man Details" && ShowDialog == true)
+                {
+                    // The group filter returns no dates, so its keys are merged into the current
+                    // arguments instead of replacing them.
+                    Win_ChangeItemGroups win = new Win_ChangeItemGroups(Alias);
+                    win.ShowDialog();
+                    foreach (var arg in win.arguments) arguments[arg.Key] = arg.Value;
+                    ShowDialog = false;
+                }
 
                 if (Alias == "DayBook")
                 {
@@ -453,6 +484,18 @@ namespace MeldeTix.Views
                     DisplayClause = "!Id,EntryNo:1,Date=VoucherDateV:1,PurLedger:1,Mill:1,PurQty:1,PurRate:1,MillGrade:1,SaleLedger:1,SaleQty:1,SaleRate:1,DoRate:1,PurCommQtl:1,PurCommPer:1,SaleCommQtl:1,SaleCommPer:1,DONumber:1,Remark:1";
                     DrawReport(List, DisplayClause);
                 }
+                else if (Alias == "Sale Report" || Alias == "Purchase Report")
+                {
+                    List<ModItemTransaction> List = ApiHelper.LoadReportFilter(int.Parse(arguments["FromDate"]), int.Parse(arguments["ToDate"]), Alias == "Sale Report" ? "SaleFilter" : "PurchaseFilter", arguments["ItemId"], arguments["ItemGroup1"], arguments["ItemGroup2"], arguments["ItemGroup3"], arguments["ItemVariant"], arguments["LedgerId"], arguments["DateType"]);
+                    DisplayClause = "!VoucherId,Date:1,No.=FormatedNumber:1,Party=BillTo:2,Item=ItemName:2,Quantity:1,Rate:1,Amount:1";
+                    DrawReport(List, DisplayClause);
+                }
+                else if (Alias == "Sales Man Details")
+                {
+                    List<History> List = ApiHelper.LoadReportSalesManOutstanding(arguments["LedgerId"], arguments["ItemGroup1"], arguments["ItemGroup2"], int.Parse(arguments["FromDate"]), int.Parse(arguments["ToDate"]), arguments["Department"], arguments["Rates"], arguments["Ledger"]);
+                    DisplayClause = "!VoucherId,Date=Dated:1,Type=VoucherGroupName:1,No.=FormatedNumber:1,Party=Ledger:2,Item=ItemName:2,Quantity:1,Rate:1,Amount=ItemTaxable:1";
+                    DrawReport(List, DisplayClause);
+                }
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); };
         }
@@ -636,6 +679,13 @@ namespace MeldeTix.Views
                     arguments["LedgerId"] = winLedger.selectedLedgerId;
                     arguments["LedgerName"] = winLedger.selectedLedgerName;
                 }
+                else if (Alias == "Group Profit/Loss" || Alias == "Group BalanceSheet")
+                {
+                    Win_LedgerGroup winLedgerGroup = new Win_LedgerGroup(arguments["LedgerGroupId"]);
+                    winLedgerGroup.ShowDialog();
+                    arguments["LedgerGroupId"] = winLedgerGroup.selectedLedgerGroupId;
+                    arguments["LedgerGroupName"] = winLedgerGroup.selectedLedgerGroupName;
+                }
 
                 else if (Alias == "Sales Man Details")
                 {
@@ -747,9 +797,8 @@ namespace MeldeTix.Views
                         arg.Add("LedgerGroupId", drv.Row.ItemArray[0]);
                         arg.Add("FromDate", arguments["FromDate"]);
                         arg.Add("ToDate", arguments["ToDate"]);
-                        // Passing true makes the new page show its filter dialog only for aliases
-                        // that have one; Group BalanceSheet has none, so the flag has no effect
-                        // there.
+                        // Passing true makes the new page show its date and group dialog first,
+                        // with this row's group preselected.
                         VReport reportLedger = new VReport("Group BalanceSheet", arg, true);
                         RemoveMenu(); OblazoNavigator.Navigate(reportLedger);
                         DataList.Focus();

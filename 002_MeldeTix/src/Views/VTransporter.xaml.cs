@@ -163,6 +163,11 @@ namespace MeldeTix.Views
                 {
                     if (Validate())
                     {
+                        // A ledger that keeps bill-wise balances gets its opening breakup first.
+                        if (ledger.MaintainBalanceAdjustment == 1)
+                        {
+                            new Win_AdjustmentLedger(ledger).ShowDialog();
+                        }
                         // Swaps in a tab whose Save button is disabled during the save. Both catch
                         // blocks call LoadMenu to bring back an enabled Save.
                         RefreshLoadMenu();
