@@ -25,7 +25,7 @@ namespace Tests
         public readonly HttpClient Anonymous = new HttpClient();
         public readonly HttpClient Client = new HttpClient();
         private readonly Process sqlServer;
-        private readonly AppDomain serverDomain;
+        public readonly AppDomain ServerDomain;
 
         private static void StartServer() => OblazoApiHelper.StartServer(ConfigurationManager.AppSettings["url"]);
 
@@ -53,8 +53,8 @@ namespace Tests
                 ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/",
                 ConfigurationFile = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile,
             };
-            serverDomain = AppDomain.CreateDomain("Server", null, setup);
-            serverDomain.DoCallBack(StartServer);
+            ServerDomain = AppDomain.CreateDomain("Server", null, setup);
+            ServerDomain.DoCallBack(StartServer);
 
             DbKey = new dbCredentials
             {
@@ -68,6 +68,13 @@ namespace Tests
             Anonymous.BaseAddress = Client.BaseAddress = new Uri(Url);
             Client.DefaultRequestHeaders.Add("DbKey", DbKey);
             Client.DefaultRequestHeaders.Add("Auth", Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:admin")));
+        }
+
+        /// <summary>Stops and starts the server as the program does, so that its start reads the working folder again.</summary>
+        public void Restart()
+        {
+            ServerDomain.DoCallBack(StopServer);
+            ServerDomain.DoCallBack(StartServer);
         }
 
         /// <summary>Logs in as the client's login page does and keeps the Authorization it is given.</summary>
@@ -117,7 +124,7 @@ namespace Tests
 
         public void Dispose()
         {
-            serverDomain.DoCallBack(StopServer);
+            ServerDomain.DoCallBack(StopServer);
             try { sqlServer.Kill(); } catch (InvalidOperationException) { }
         }
 

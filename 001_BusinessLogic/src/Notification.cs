@@ -6,6 +6,7 @@ namespace BusinessLogic
     public class Notification
     {
         public string DbKey { get; set; }
+        public string Authorization { get; set; }
         public string ReportName { get; set; }
         public string FileName { get; set; }
         public string MobileNumber { get; set; }

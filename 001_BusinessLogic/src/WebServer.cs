@@ -75,6 +75,7 @@ namespace BusinessLogic
                         request.RequestFormat = RestSharp.DataFormat.Json;
 
                         request.AddHeader("DbKey", notification.DbKey);
+                        request.AddHeader("Authorization", notification.Authorization);
                         if (notification.IncludeToday == 1)
                         {
                             request.AddHeader("FromDate", DateTime.Now.AddDays((notification.NoOfDays * -1) + 1).ToString("yyyyMMdd"));

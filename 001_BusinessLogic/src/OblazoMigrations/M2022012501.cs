@@ -269,10 +269,12 @@ namespace BusinessLogic.OblazoMigrations
                         PrintFormat = "CreateTaxInvoicePaper", PrintCopy = "", Style = 2, Prefix = "", Postfix = "", MinimumWidth = 3, AllowExampted = "Allowed",
                         TaxNature = "Default Including Tax", CashCreditNature = "Credit", RateApplicable = "SaleRate", A = 1, AB = 1
                     });
-                    foreach (var feature in new[] { "Manual ShipTo Required", "Auto Round Off" })
+                    foreach (var feature in new[] { "Manual ShipTo Required", "Auto Round Off", "Weight Required" })
                     {
                         Insert(db, "ControlRooms", "Feature,PossibleValues,SelectedValue", new Models.ControlRoom { Feature = feature, PossibleValues = "Yes|No", SelectedValue = "No" });
                     }
+                    Insert(db, "ControlRooms", "Feature,PossibleValues,SelectedValue", new Models.ControlRoom
+                    { Feature = "Stock Valuation Method", PossibleValues = "AverageRate|LastPurchaseRate", SelectedValue = "AverageRate" });
                 }
             }
             catch (Exception ex)
