@@ -24,13 +24,6 @@ namespace Tests
             server.Login();
         }
 
-        private JToken Post(string path, object body)
-        {
-            var response = server.Send(HttpMethod.Post, path, body);
-            Assert.True(response.IsSuccessStatusCode, path + ": " + server.Text(response));
-            return server.Json(response);
-        }
-
         /// <summary>GET api/Print/{id} with the headers the client's LoadPrint sends.</summary>
         private HttpResponseMessage Print(string id, string printName)
         {
@@ -54,12 +47,12 @@ namespace Tests
         [Fact]
         public void SaleVoucherPrintsWithLayoutsOfTwoFamilies()
         {
-            string group = (string)Post("api/LedgerGroup", new { Name = "Debtors " + suffix, Under = "Primary", Nature = "A" })["Id"];
-            string party = (string)Post("api/Ledger", new { Name = "Sharma Traders " + suffix, GroupId = group, GSTIN = "27ABCDE1234F1Z5", Status = 1 })["Id"];
-            string sales = (string)Post("api/Ledger", new { Name = "Sales " + suffix, GroupId = group, Status = 1 })["Id"];
-            string tax = (string)Post("api/TaxCategory", new { Name = "GST 18 " + suffix, GST = 18, SaleLedgerId = sales })["Id"];
-            string item = (string)Post("api/Item", new { Name = "Almirah " + suffix, TaxCategoryId = tax, HSNCode = "94032010" })["Id"];
-            string voucher = (string)Post("api/Voucher", new
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Debtors " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string party = (string)server.Post("api/Ledger", new { Name = "Sharma Traders " + suffix, GroupId = group, GSTIN = "27ABCDE1234F1Z5", Status = 1 })["Id"];
+            string sales = (string)server.Post("api/Ledger", new { Name = "Sales " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 18 " + suffix, GST = 18, SaleLedgerId = sales })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Almirah " + suffix, TaxCategoryId = tax, HSNCode = "94032010" })["Id"];
+            string voucher = (string)server.Post("api/Voucher", new
             {
                 VoucherSeriesId = "MHO1",
                 VoucherDate = 20220501,

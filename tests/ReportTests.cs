@@ -20,13 +20,6 @@ namespace Tests
             server.Login();
         }
 
-        private JToken Post(string path, object body)
-        {
-            var response = server.Send(HttpMethod.Post, path, body);
-            Assert.True(response.IsSuccessStatusCode, path + ": " + server.Text(response));
-            return server.Json(response);
-        }
-
         private JToken Get(string path, Dictionary<string, string> headers = null)
         {
             var response = server.Send(HttpMethod.Get, path, null, headers);
@@ -36,12 +29,12 @@ namespace Tests
 
         private string Group(string name)
         {
-            return (string)Post("api/LedgerGroup", new { Name = name, Under = "Primary", Nature = "A" })["Id"];
+            return (string)server.Post("api/LedgerGroup", new { Name = name, Under = "Primary", Nature = "A" })["Id"];
         }
 
         private string Ledger(string name, string groupId, decimal balanceA = 0, decimal balanceB = 0, string cityId = null)
         {
-            return (string)Post("api/Ledger", new { Name = name + " " + suffix, GroupId = groupId, BalanceA = balanceA, BalanceB = balanceB, City_Id = cityId, Status = 1 })["Id"];
+            return (string)server.Post("api/Ledger", new { Name = name + " " + suffix, GroupId = groupId, BalanceA = balanceA, BalanceB = balanceB, City_Id = cityId, Status = 1 })["Id"];
         }
 
         [Fact]
@@ -59,8 +52,8 @@ namespace Tests
         [Fact]
         public void MergingTwoCitiesMovesTheLedgersOfOneToTheOther()
         {
-            string kept = (string)Post("api/City", new { Name = "Surat " + suffix })["Id"];
-            string merged = (string)Post("api/City", new { Name = "Udhna " + suffix })["Id"];
+            string kept = (string)server.Post("api/City", new { Name = "Surat " + suffix })["Id"];
+            string merged = (string)server.Post("api/City", new { Name = "Udhna " + suffix })["Id"];
             string ledger = Ledger("Ramesh", Group("Debtors " + suffix), cityId: merged);
 
             Get("api/Merge/City", new Dictionary<string, string> { { "ToMerge", kept + "|" + merged }, { "MergeWith", kept } });
@@ -76,9 +69,9 @@ namespace Tests
             string group = Group("Sundry " + suffix);
             string party = Ledger("Party", group, balanceB: 300);
             string sales = Ledger("Sales", group);
-            string tax = (string)Post("api/TaxCategory", new { Name = "Nil " + suffix, SaleLedgerId = sales })["Id"];
-            string item = (string)Post("api/Item", new { Name = "Rice " + suffix, TaxCategoryId = tax })["Id"];
-            string voucher = (string)Post("api/Voucher", new
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "Nil " + suffix, SaleLedgerId = sales })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Rice " + suffix, TaxCategoryId = tax })["Id"];
+            string voucher = (string)server.Post("api/Voucher", new
             {
                 VoucherSeriesId = "MHO1",
                 VoucherDate = 20220501,

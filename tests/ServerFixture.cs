@@ -102,6 +102,14 @@ namespace Tests
             return Client.SendAsync(request).Result;
         }
 
+        /// <summary>Creates a record as the client's Save does and returns what the server gives back.</summary>
+        public JToken Post(string path, object body)
+        {
+            var response = Send(HttpMethod.Post, path, body);
+            Assert.True(response.IsSuccessStatusCode, path + ": " + Text(response));
+            return Json(response);
+        }
+
         /// <summary>Runs SQL as the admin's query page does (PATCH ExecuteQuery).</summary>
         public void Execute(string query)
         {

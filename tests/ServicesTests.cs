@@ -172,11 +172,6 @@ namespace Tests
                 errors == SslPolicyErrors.None || certificate.GetCertHashString() == thumbprint;
         }
 
-        private string Post(string path, object body)
-        {
-            var response = server.Send(HttpMethod.Post, path, body);
-            Assert.True(response.IsSuccessStatusCode, path + ": " + server.Text(response));
-            return (string)server.Json(response)["Id"];
-        }
+        private string Post(string path, object body) => (string)server.Post(path, body)["Id"];
     }
 }

@@ -73,12 +73,7 @@ namespace Tests
         private Dictionary<string, string> WriteSale()
         {
             var made = new Dictionary<string, string>();
-            string Post(string type, object body)
-            {
-                var response = server.Send(HttpMethod.Post, "api/" + type, body);
-                Assert.True(response.IsSuccessStatusCode, type + ": " + server.Text(response));
-                return (string)server.Json(response)["Id"];
-            }
+            string Post(string type, object body) => (string)server.Post("api/" + type, body)["Id"];
             string group = Post("LedgerGroup", new { Name = "Slip Debtors", Under = server.PrimaryGroup() });
             foreach (var name in new[] { "Party", "Sales" })
                 made[name] = Post("Ledger", new { Name = "Slip " + name, GroupId = group });

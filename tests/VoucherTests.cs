@@ -146,12 +146,7 @@ namespace Tests
         private Dictionary<string, string> WriteMasters()
         {
             var made = new Dictionary<string, string>();
-            string Post(string type, object body)
-            {
-                var response = server.Send(HttpMethod.Post, "api/" + type, body);
-                Assert.True(response.IsSuccessStatusCode, type + ": " + server.Text(response));
-                return (string)server.Json(response)["Id"];
-            }
+            string Post(string type, object body) => (string)server.Post("api/" + type, body)["Id"];
             string group = Post("LedgerGroup", new { Name = "Voucher Test Debtors", Under = server.PrimaryGroup() });
             foreach (var name in new[] { "Kiran Traders", "Sales", "Output CGST", "Output SGST", "Freight", "Cash" })
                 made[name == "Kiran Traders" ? "Party" : name] = Post("Ledger", new { Name = name + (name == "Kiran Traders" ? "" : " V"), GroupId = group, MaintainBalanceAdjustment = name == "Kiran Traders" ? 1 : 0 });
