@@ -17,7 +17,7 @@ namespace BusinessLogic.Controllers
     [EnableCors(origins: "*", headers: "*", methods: "*")]
     public class VoucherMetaController : ApiController
     {
-        public HttpResponseMessage GetVoucherMetas(string select = "Id, VoucherId, Amount, Dated", string where = "VoucherId is not null", string orderby = "Serial", int take = 0, int skip = 0)
+        public HttpResponseMessage GetVoucherMetas(string select = "Id, VoucherId, Amount, Dated", string where = "not VoucherId is null", string orderby = "Serial", int take = 0, int skip = 0)
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
