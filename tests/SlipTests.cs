@@ -31,6 +31,13 @@ namespace Tests
         }
 
         [Fact]
+        public void VoucherLinesListWithoutAFilter()
+        {
+            var lines = server.Json(server.Send(HttpMethod.Get, "api/VoucherMeta"));
+            Assert.Contains(lines, o => (string)o["VoucherId"] == ids["Sale"]);
+        }
+
+        [Fact]
         public void VoucherIsFoundByItsIrn()
         {
             server.Execute("Update Vouchers set Irn = 'IRN-SLIP-1' where Id = '" + ids["Sale"] + "'");
