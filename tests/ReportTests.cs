@@ -50,6 +50,30 @@ namespace Tests
         }
 
         [Fact]
+        public void LedgerGroupGivesTheStatementOfEachLedgerOfTheGroup()
+        {
+            string group = Group("Group " + suffix);
+            Ledger("Anil", group, balanceA: 500);
+            Ledger("Sunil", group, balanceA: -200);
+
+            var rows = Get("api/Report/LedgerGroup", new Dictionary<string, string> { { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "LedgerId", group }, { "Mode", "Business" } });
+
+            Assert.Equal(2, rows.Count());
+            Assert.Contains(rows, o => (string)o["LedgerName"] == "Anil " + suffix && (decimal)o["Amount"] == 500m);
+            Assert.Contains(rows, o => (string)o["LedgerName"] == "Sunil " + suffix && (decimal)o["Amount"] == -200m);
+        }
+
+        [Fact]
+        public void RewritingTheBillsWritesEachOpeningBillOnce()
+        {
+            string party = (string)server.Post("api/Ledger", new { Name = "Bills " + suffix, GroupId = Group("Bills " + suffix), BalanceA = 300m, MaintainBalanceAdjustment = 1 })["Id"];
+
+            Get("api/ReWrite/Adjustment");
+
+            Assert.Equal(300m, (decimal)Get("api/Ledger/" + party)["Adjustments"].Single()["Amount"]);
+        }
+
+        [Fact]
         public void MergingTwoCitiesMovesTheLedgersOfOneToTheOther()
         {
             string kept = (string)server.Post("api/City", new { Name = "Surat " + suffix })["Id"];

@@ -76,6 +76,18 @@ namespace Tests
         }
 
         [Fact]
+        public void LedgerReportNamesTheOtherSideOfTheSale()
+        {
+            string id = (string)SaveSale(null, 10m)["Id"];
+            var party = server.Json(Report("Ledger", new Dictionary<string, string> { { "LedgerId", ids["Party"] } }));
+            var sales = server.Json(Report("Ledger", new Dictionary<string, string> { { "LedgerId", ids["Sales"] } }));
+            server.Send(HttpMethod.Delete, "api/Voucher/" + id);
+
+            Assert.Equal("Sales V", (string)party.Single(o => (string)o["VoucherId"] == id)["Ledger"]);
+            Assert.Equal("Kiran Traders", (string)sales.Single(o => (string)o["VoucherId"] == id)["Ledger"]);
+        }
+
+        [Fact]
         public void VoucherWithoutItsSeriesIsRefused()
         {
             var response = server.Send(HttpMethod.Post, "api/Voucher", new { VoucherSeriesId = "NOSUCH", VoucherDate = 20220415, Ledger_Id = ids["Party"] });

@@ -235,9 +235,9 @@ namespace BusinessLogic.Controllers
             foreach (string rec in DebitLedger)
             {
                 OblazoPdf.DrawRectangle(cb, "200,200,200", "200,200,200", 20, Y - 15, 585, Y - 15, 585, Y, 20, Y, 1f);
-                // This takes the name from the first matching row, so a group whose debit ledger
-                // is null would throw on ToUpper.
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, Report.Where(o => o.DebitLedger == rec).FirstOrDefault().DebitLedger.ToUpper(), 25, Y - 10, 0);
+                // This takes the name from the first matching row; a group whose debit ledger is
+                // null gets an empty band.
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, Report.Where(o => o.DebitLedger == rec).FirstOrDefault().DebitLedger?.ToUpper() ?? "", 25, Y - 10, 0);
                 // Moves 25 points down from the band top, so the first row's baseline sits 10
                 // points below the band's lower edge.
                 Y -= 25;

@@ -30,7 +30,7 @@ namespace BusinessLogic.Controllers
                 // "Mix" maps to "AB", which matches neither filter branch, so mixed mode keeps all
                 // rows.
                 Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Mix", "AB");
-                var query = "SELECT Kantas.Id, Kantas.ItemId, Items.Name AS Item, Kantas.DeductionWeight, Kantas.Freight, Kantas.GRNumber AS GRNo, Kantas.FormatedNumber AS INV, Kantas.NetWeight, Ledgers.Name AS Party, Kantas.PartyWeight, Kantas.ReceiptWeight, Kantas.Rate, Kantas.Number, Kantas.VehicleNo AS VehicleNo, Kantas.GrossScale FROM (Kantas LEFT JOIN Items ON Kantas.ItemId = Items.Id) LEFT JOIN Ledgers ON Kantas.Ledger_Id = Ledgers.Id WHERE (((Kantas.Date)>="
+                var query = "SELECT Kantas.Id, Kantas.ItemId, Items.Name AS Item, Kantas.DeductionWeight, Kantas.Freight, Kantas.GRNumber AS GRNo, Kantas.FormatedNumber AS INV, Kantas.NetWeight, Ledgers.Name AS Party, Kantas.PartyWeight, Kantas.ReceiptWeight, Kantas.Rate, Kantas.Number AS Slip, Kantas.VehicleNo AS VehicleNo, Kantas.GrossScale FROM (Kantas LEFT JOIN Items ON Kantas.ItemId = Items.Id) LEFT JOIN Ledgers ON Kantas.Ledger_Id = Ledgers.Id WHERE (((Kantas.Date)>="
                 + "@FromDate And (Kantas.Date)<=@ToDate));";
                 // Both dates are bound as parameters and compared inclusively, so a single day
                 // needs FromDate equal to ToDate.

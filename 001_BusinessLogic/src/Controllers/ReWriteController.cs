@@ -141,6 +141,7 @@ namespace BusinessLogic.Controllers
 				
 				foreach (var led in ledgers)
 				{
+					cnn.Execute("Delete from Adjustments where LedgerId = @Id and Voucher_Id is null", new { led.Id });
 					adjustments.AddRange(Utility.WriteAdjustmentOpening(cnn, led));
 				}
 

@@ -159,7 +159,11 @@ HAVING(((Sum(cast([Vouchers].[Other1] as int)-cast([Vouchers].[Other3] as int)))
                 // The opening row has SerialNo -1 and Dated = FromDate, so after the sort it comes
                 // before same-day vouchers (SerialNo 0). Its Amount is the sum of all postings
                 // before FromDate; with no such postings SUM gives null and the row still appears.
-                List<ModReportAccount> cr = db.Query<ModReportAccount>(@"SELECT  Led.LedgerName,Led.VoucherId, Led.LedgerId, Led.dated, Led.FormatedNumber, Led.Narration, Led.Type, Led.Amount, Led.Ledger, Led.SerialNo, 
+                // The report runs once for each ledger of the group ID, one after another.
+                List<ModReportAccount> cr = new List<ModReportAccount>();
+                foreach (var LedgerId in db.Query<string>("Select Id from Ledgers where GroupId=@ID", new { ID }).ToList())
+                {
+                    List<ModReportAccount> led = db.Query<ModReportAccount>(@"SELECT  Led.LedgerName,Led.VoucherId, Led.LedgerId, Led.dated, Led.FormatedNumber, Led.Narration, Led.Type, Led.Amount, Led.Ledger, Led.SerialNo, 
                   Led.ReferenceNumber
 FROM      (SELECT     
         '' as LedgerId, " + FromDate + @" as dated, 'Opening Balance' as FormatedNumber, '' as VoucherId, '' as Narration, '' as ReferenceNumber, '' as Type, 
@@ -183,29 +187,30 @@ GROUP By  AccountsBooks.ReferenceNumber,Ledgers.Name , AccountsBooks.Ledger_Id, 
                          Vouchers.DebitLedgerId, Vouchers.CreditLedgerId, AccountsBooks.Ledger_Id, AccountsBooks." + Mode + @", Vouchers.Status, 
                          AccountsBooks.Narration
 HAVING  AccountsBooks.Ledger_Id = @ID AND (AccountsBooks.Dated >= " + FromDate + @"  And AccountsBooks.Dated <= " + ToDate + " ) " + @" AND (AccountsBooks.VoucherId Is Null or Vouchers.Status > 0) AND AccountsBooks." + Mode + " = 1 )" +
-@" AS Led", new { ID }).ToList();
+@" AS Led", new { ID = LedgerId }).ToList();
 
-                foreach (var drcr in cr)
-                {
-                    if (!String.IsNullOrEmpty(drcr.Ledger))
+                    foreach (var drcr in led)
                     {
-                        // Ledger holds the counter-ledger Id picked by the query: the credit
-                        // ledger when the voucher's net amount is positive, else the debit ledger.
-                        // Here it is swapped for that ledger's name.
-                        drcr.Ledger = Ledgers.Where(o => o.Id == drcr.Ledger).FirstOrDefault().Name;
+                        if (!String.IsNullOrEmpty(drcr.Ledger))
+                        {
+                            // Ledger holds the counter-ledger Id picked by the query: the credit
+                            // ledger when the voucher's net amount is positive, else the debit ledger.
+                            // Here it is swapped for that ledger's name.
+                            drcr.Ledger = Ledgers.Where(o => o.Id == drcr.Ledger).FirstOrDefault().Name;
+                        }
+                        else
+                        {
+                            drcr.Ledger = "";
+                        }
+                        // Every row, including the opening row whose LedgerId is empty, takes the name
+                        // of its ledger.
+                        drcr.LedgerName = Ledgers.Where(o => o.Id == LedgerId).FirstOrDefault().Name;
                     }
-                    else
-                    {
-                        drcr.Ledger = "";
-                    }
-                    // Every row, including the opening row whose LedgerId is empty, takes the name
-                    // of the requested ledger ID.
-                    drcr.LedgerName = Ledgers.Where(o => o.Id == ID).FirstOrDefault().Name;
+
+                    // Each ledger's rows are ordered by date, then SerialNo, so the opening balance
+                    // (-1) leads its day.
+                    cr.AddRange(led.OrderBy(s => s.Dated).ThenBy(s => s.SerialNo));
                 }
-
-                // Rows are ordered by date, then SerialNo, so the opening balance (-1) leads its
-                // day.
-                cr = cr.OrderBy(s => s.Dated).ThenBy(s => s.SerialNo).ToList();
 
                 string raL = JsonConvert.SerializeObject(cr.Select(o => new { o.LedgerName, o.VoucherId, o.Dated, o.Type, o.FormatedNumber, o.Ledger, o.Narration, o.ReferenceNumber, o.Amount }), Formatting.Indented, new JsonSerializerSettings
                 {
@@ -227,7 +232,7 @@ HAVING  AccountsBooks.Ledger_Id = @ID AND (AccountsBooks.Dated >= " + FromDate +
 
                 // Weighbridge entries are fetched for the date range only. The mode is applied
                 // afterwards in memory, keyed on GrossScale.
-                List<ModKantaReport> cr = db.Query<ModKantaReport>(@"SELECT Kantas.Id, Kantas.ItemId, Items.Name AS Item, Kantas.DeductionWeight, Kantas.Freight, Kantas.GRNumber AS GRNo, Kantas.FormatedNumber AS INV, Kantas.NetWeight, Ledgers.Name AS Party, Kantas.PartyWeight, Kantas.ReceiptWeight, Kantas.Rate, Kantas.Number, Kantas.VehicleNo, Kantas.GrossScale FROM(Kantas LEFT JOIN Items ON Kantas.ItemId = Items.Id) LEFT JOIN Ledgers ON Kantas.Ledger_Id = Ledgers.Id WHERE(((Kantas.Date) >= " + FromDate + " And(Kantas.Date) <= " + ToDate + "));").ToList();
+                List<ModKantaReport> cr = db.Query<ModKantaReport>(@"SELECT Kantas.Id, Kantas.ItemId, Items.Name AS Item, Kantas.DeductionWeight, Kantas.Freight, Kantas.GRNumber AS GRNo, Kantas.FormatedNumber AS INV, Kantas.NetWeight, Ledgers.Name AS Party, Kantas.PartyWeight, Kantas.ReceiptWeight, Kantas.Rate, Kantas.Number AS Slip, Kantas.VehicleNo, Kantas.GrossScale FROM(Kantas LEFT JOIN Items ON Kantas.ItemId = Items.Id) LEFT JOIN Ledgers ON Kantas.Ledger_Id = Ledgers.Id WHERE(((Kantas.Date) >= " + FromDate + " And(Kantas.Date) <= " + ToDate + "));").ToList();
 
                 // Business keeps entries whose GrossScale is not "3", and Personal keeps only "3".
                 // Any other mode, including Mix, keeps all entries.

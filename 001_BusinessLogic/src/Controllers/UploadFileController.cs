@@ -47,7 +47,7 @@ namespace BusinessLogic.Controllers
                     {
                         Directory.CreateDirectory("Documents");
                     }
-                    string fileName = int.Parse(DateTime.Now.Date.ToString("yyyyMMdd")).ToString() + vMaster.FormatedNumber + ext;
+                    string fileName = int.Parse(DateTime.Now.Date.ToString("yyyyMMdd")).ToString() + vMaster.FormatedNumber?.Replace("/", "-") + ext;
                     File.WriteAllBytes(Directory.GetCurrentDirectory() + "\\Documents\\" + fileName, bytes);
                     vMaster.UploadFile = fileName;
                     con.Execute("Update Vouchers set UploadFile=@UploadFile where Id = @Id", new { UploadFile = vMaster.UploadFile, Id = id });

@@ -202,6 +202,8 @@ namespace BusinessLogic.Controllers
                         adjustment.AB = voucher.VoucherSeriesNav.AB;
                     }
                     voucher.Accounts = Utility.WriteAccountBook(dbcon, voucher);
+                    voucher.DebitLedgerId = voucher.Accounts.FirstOrDefault(o => o.Amount > 0)?.Ledger_Id;
+                    voucher.CreditLedgerId = voucher.Accounts.FirstOrDefault(o => o.Amount < 0)?.Ledger_Id;
                     voucher.Stocks = Utility.WriteStockBook(voucher);
 
                     Utility.Insert(dbcon, "Vouchers", voucher);
