@@ -40,6 +40,8 @@ namespace Tests
             Assert.Equal(new[] { "Asha Traders", "Bharat Stores" }, ledgers.Select(o => (string)o["Name"]));
             var asha = ledgers.First();
             Assert.Equal(1500m, (decimal)asha["BalanceA"]);
+            var accounts = server.Json(server.Send(HttpMethod.Get, "api/Ledger/" + asha["Id"]))["Accounts"];
+            Assert.Equal(1500m, accounts.Where(o => (int)o["A"] == 1).Sum(o => (decimal)o["Amount"]));
             Assert.Equal("Pune", (string)asha["Address1"]);
             Assert.Equal("MHO" + (int)asha["NumId"], (string)asha["Id"]);
             Assert.Equal("MHO1", (string)asha["EnteredBy"]);

@@ -74,6 +74,22 @@ namespace Tests
         }
 
         [Fact]
+        public void LedgerAndItemInUseAreNotDeleted()
+        {
+            string party = (string)Save(HttpMethod.Post, "api/ledger/", new { Name = "Used Party", GroupId = server.PrimaryGroup() })["Id"];
+            string tax = (string)Save(HttpMethod.Post, "api/TaxCategory/", new { Name = "Used GST", SaleLedgerId = party })["Id"];
+            string item = (string)Save(HttpMethod.Post, "api/item/", new { Name = "Used Item", TaxCategoryId = tax })["Id"];
+            var sale = Save(HttpMethod.Post, "api/Voucher", new { VoucherSeriesId = "MHO1", VoucherDate = 20220415, Ledger_Id = party, Metas = new[] { new { ItemId = item, Quantity = 1m } } });
+            Assert.Equal(HttpStatusCode.Conflict, server.Send(HttpMethod.Delete, "api/Item/" + item).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Voucher/" + sale["Id"]).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Item/" + item).StatusCode);
+            // The tax category still names the ledger.
+            Assert.Equal(HttpStatusCode.Conflict, server.Send(HttpMethod.Delete, "api/Ledger/" + party).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/TaxCategory/" + tax).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Ledger/" + party).StatusCode);
+        }
+
+        [Fact]
         public void ControlRoomSettingIsSavedByItsNumber()
         {
             var setting = Save(HttpMethod.Post, "api/ControlRoom/", new { Feature = "Test Switch", PossibleValues = "Yes|No", SelectedValue = "No" });

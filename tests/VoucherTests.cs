@@ -83,6 +83,21 @@ namespace Tests
             Assert.Contains("Message", server.Text(response));
         }
 
+        /// <summary>A stock transfer as the stock transfer page builds it, its lines numbered from 0.</summary>
+        [Fact]
+        public void StockTransferOfTwoLinesIsSaved()
+        {
+            var transfer = new
+            {
+                VoucherSeriesId = ids["TransferSeries"], VoucherDate = 20220331, Dated = 20220331, IncludingTax = 1, Ledger_Id = ids["Cash"], Amount = 200m,
+                Metas = new[] { "Wheat", "Rice" }.Select((item, serial) => new { Serial = serial, ItemId = ids[item], Quantity = 2m, StockQuantity = 2m, Rate = 50m, TaxableAmount = 100m, Amount = 100m, GridAmount = 100m }),
+            };
+            var saved = server.Send(HttpMethod.Post, "api/Voucher", transfer);
+            Assert.True(saved.StatusCode == HttpStatusCode.OK, server.Text(saved));
+            Assert.Equal(new[] { 1, 2 }, server.Json(saved)["Metas"].Select(o => (int)o["Serial"]));
+            server.Send(HttpMethod.Delete, "api/Voucher/" + (string)server.Json(saved)["Id"]);
+        }
+
         /// <summary>Two items at 5% GST and a freight charge on the sale series, as the voucher page sends it.</summary>
         private JObject SaveSale(string id, decimal wheat, object adjustments = null)
         {
@@ -158,6 +173,9 @@ namespace Tests
             server.Execute("Insert into VoucherGroups(Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status) "
                 + "Select 'VCHG1','Receipt','Receipt','MHO','MHO1',901,1,0,1 where not exists (Select 1 from VoucherGroups where Id = 'VCHG1')");
             made["ReceiptSeries"] = Post("VoucherSeries", new { Name = "Receipt V", VoucherGroupId = receiptGroup, Style = 2, A = 1, AB = 1 });
+            server.Execute("Insert into VoucherGroups(Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status) "
+                + "Select 'VCHG2','Stock Transfer','Stock Transfer','MHO','MHO1',903,0,1,1 where not exists (Select 1 from VoucherGroups where Id = 'VCHG2')");
+            made["TransferSeries"] = Post("VoucherSeries", new { Name = "Stock Transfer V", VoucherGroupId = "VCHG2", Style = 2, A = 1, AB = 1 });
             return made;
         }
     }

@@ -338,7 +338,7 @@ namespace MeldeTix
             if (response.Content.Contains("message"))
             {
                 dynamic d = JsonConvert.DeserializeObject(response.Content);
-                throw new Exception(d.Value.message);
+                throw new Exception(d.Value.message.Value);
 
             }
             throw new Exception(response.Content);

@@ -89,6 +89,7 @@ namespace BusinessLogic.Controllers
                 ledger.EnteredBy = enteredBy;
                 Utility.FitLedger(db, new List<Ledger> { ledger });
                 Utility.Insert(db, "Ledgers", ledger);
+                LedgerController.WriteOpening(db, ledger);
             });
         }
 

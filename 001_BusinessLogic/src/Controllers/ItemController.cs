@@ -103,6 +103,10 @@ namespace BusinessLogic.Controllers
             }
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
+                if (MergeController.InUse(db, MergeController.ItemReferences, id))
+                {
+                    return Request.CreateResponse(HttpStatusCode.Conflict, new { Message = "The item is in use and can't be deleted." });
+                }
                 db.Execute("Delete from Items where Id = @id", new { id });
             }
             return Request.CreateResponse(HttpStatusCode.OK, id);

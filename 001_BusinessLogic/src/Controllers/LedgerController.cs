@@ -136,6 +136,10 @@ namespace BusinessLogic.Controllers
             }
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
+                if (MergeController.InUse(db, MergeController.LedgerReferences, id))
+                {
+                    return Request.CreateResponse(HttpStatusCode.Conflict, new { Message = "The ledger is in use and can't be deleted." });
+                }
                 db.Execute("Delete from AccountsBooks where Ledger_Id = @id and VoucherId is null", new { id });
                 db.Execute("Delete from Adjustments where LedgerId = @id and Voucher_Id is null", new { id });
                 db.Execute("Delete from Ledgers where Id = @id", new { id });
@@ -144,7 +148,7 @@ namespace BusinessLogic.Controllers
         }
 
         /// <summary>Posts the ledger's opening balance, and its opening bill when it keeps bill-wise balances, as ReWrite does.</summary>
-        private static void WriteOpening(IDbConnection db, Ledger ledger)
+        internal static void WriteOpening(IDbConnection db, Ledger ledger)
         {
             db.Execute("Delete from AccountsBooks where Ledger_Id = @Id and VoucherId is null", new { ledger.Id });
             Utility.WriteAccountBookOpening(db, ledger).ForEach(o => Utility.Insert(db, "AccountsBooks", o));

@@ -17,6 +17,34 @@ namespace BusinessLogic.Controllers
     [EnableCors(origins: "*", headers: "*", methods: "*")]
     public partial class MergeController : ApiController
     {
+        /// <summary>The columns that refer to a ledger.</summary>
+        internal static readonly string[] LedgerReferences = {
+            "AccountsBooks.Ledger_Id", "AccountsBooks.OppositeLedger_Id", "Adjustments.LedgerId", "Discounts.LedgerId", "Items.GodownLedgerId", "Kantas.Ledger_Id",
+            "Ledgers.Agent", "Ledgers.TransporterId", "Ledgers.PaymentCollectorId", "Ledgers.SalesManId", "Ledgers.SisterConcernLedgerId", "Ledgers.DefaultShipTo",
+            "Orders.Ledger_Id", "StocksBooks.GodownId", "Sundries.Ledger_Id", "TDSHeads.Ledger_Id",
+            "TaxCategories.PurLedgerId", "TaxCategories.SaleLedgerId", "TaxCategories.CInLedgerId", "TaxCategories.SInLedgerId", "TaxCategories.IInLedgerId",
+            "TaxCategories.COutLedgerId", "TaxCategories.SOutLedgerId", "TaxCategories.IOutLedgerId",
+            "Vouchers.Ledger_Id", "Vouchers.DispatchFrom", "Vouchers.LedgerId2", "Vouchers.Agent", "Vouchers.IEPortId", "Vouchers.TransporterId", "Vouchers.SalesManId",
+            "Vouchers.CashPartyId", "Vouchers.CreditLedgerId", "Vouchers.DebitLedgerId",
+            "VoucherMetas.Ledger_Id", "VoucherMetas.LedgerId2", "VoucherMetas.GodownLedger_Id", "VoucherMetas.CLedgerId", "VoucherMetas.SLedgerId", "VoucherMetas.ILedgerId"
+        };
+
+        /// <summary>The columns that refer to an item.</summary>
+        internal static readonly string[] ItemReferences = {
+            "CopyRates.ItemId", "Discounts.ItemId", "Kantas.ItemId", "Orders.ItemId", "Productions.ItemId", "ProductionMetas.ItemId", "StocksBooks.ItemId", "VoucherMetas.ItemId"
+        };
+
+        /// <summary>Whether a row refers to id through one of the references; a ledger's own opening rows, which go with it, don't count.</summary>
+        internal static bool InUse(System.Data.IDbConnection cnn, string[] references, string id)
+        {
+            return references.Any(reference =>
+            {
+                var column = reference.Split('.');
+                string opening = reference == "AccountsBooks.Ledger_Id" ? " and VoucherId is not null" : reference == "Adjustments.LedgerId" ? " and Voucher_Id is not null" : "";
+                return cnn.ExecuteScalar<int>($"Select count(*) from {column[0]} where {column[1]} = @Id{opening}", new { Id = id }) > 0;
+            });
+        }
+
         // GET: api/Merge/5
         public HttpResponseMessage Get(string id)
         {
@@ -64,23 +92,12 @@ namespace BusinessLogic.Controllers
                     cnn.Execute("Update Ledgers set BalanceA = 0, BalanceB = 0 where Id = @Id", new { Id = id });
                 }
             }
-            return Merge("Ledgers", new[] {
-                "AccountsBooks.Ledger_Id", "AccountsBooks.OppositeLedger_Id", "Adjustments.LedgerId", "Discounts.LedgerId", "Items.GodownLedgerId", "Kantas.Ledger_Id",
-                "Ledgers.Agent", "Ledgers.TransporterId", "Ledgers.PaymentCollectorId", "Ledgers.SalesManId", "Ledgers.SisterConcernLedgerId", "Ledgers.DefaultShipTo",
-                "Orders.Ledger_Id", "StocksBooks.GodownId", "Sundries.Ledger_Id", "TDSHeads.Ledger_Id",
-                "TaxCategories.PurLedgerId", "TaxCategories.SaleLedgerId", "TaxCategories.CInLedgerId", "TaxCategories.SInLedgerId", "TaxCategories.IInLedgerId",
-                "TaxCategories.COutLedgerId", "TaxCategories.SOutLedgerId", "TaxCategories.IOutLedgerId",
-                "Vouchers.Ledger_Id", "Vouchers.DispatchFrom", "Vouchers.LedgerId2", "Vouchers.Agent", "Vouchers.IEPortId", "Vouchers.TransporterId", "Vouchers.SalesManId",
-                "Vouchers.CashPartyId", "Vouchers.CreditLedgerId", "Vouchers.DebitLedgerId",
-                "VoucherMetas.Ledger_Id", "VoucherMetas.LedgerId2", "VoucherMetas.GodownLedger_Id", "VoucherMetas.CLedgerId", "VoucherMetas.SLedgerId", "VoucherMetas.ILedgerId"
-            }, toMerge, mergeWith, keep == "Yes");
+            return Merge("Ledgers", LedgerReferences, toMerge, mergeWith, keep == "Yes");
         }
 
         private HttpResponseMessage Item(string toMerge, string mergeWith)
         {
-            return Merge("Items", new[] {
-                "CopyRates.ItemId", "Discounts.ItemId", "Kantas.ItemId", "Orders.ItemId", "Productions.ItemId", "ProductionMetas.ItemId", "StocksBooks.ItemId", "VoucherMetas.ItemId"
-            }, toMerge, mergeWith, false);
+            return Merge("Items", ItemReferences, toMerge, mergeWith, false);
         }
 
         private HttpResponseMessage ItemGroup(string group, string toMerge, string mergeWith)

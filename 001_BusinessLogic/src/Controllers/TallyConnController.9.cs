@@ -58,10 +58,10 @@ namespace BusinessLogic.Controllers
                 // entry.
                 string GetLedgerEntry = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number HAVING(AccountsBooks.VoucherId = @VoucherId)";
                 object VoucherIdParam = VH.voucherId;
-                // Entries are sorted by summed amount, largest first, so the first row (used below
-                // for date, narration, number and party ledger) is the ledger with the highest
+                // Entries are sorted by summed amount, ascending, so the first row (used below
+                // for date, narration, number and party ledger) is the party, the most negative
                 // amount.
-                var LedgerEntries =conn.Query(GetLedgerEntry, new { VoucherId = VoucherIdParam }).OrderByDescending(abc => abc.Amount).ToList();
+                var LedgerEntries =conn.Query(GetLedgerEntry, new { VoucherId = VoucherIdParam }).OrderBy(abc => abc.Amount).ToList();
                 #region  Tally Message Voucher
                 clsTALLYMESSAGE TM = new clsTALLYMESSAGE();
                 TM.VOUCHER = new clsVOUCHER();

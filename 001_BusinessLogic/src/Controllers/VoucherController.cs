@@ -176,7 +176,7 @@ namespace BusinessLogic.Controllers
                     foreach (var meta in voucher.Metas)
                     {
                         meta.VoucherId = voucher.Id;
-                        if (meta.Serial == 0) meta.Serial = serial;
+                        if (meta.Serial < serial) meta.Serial = serial;
                         serial = meta.Serial + 1;
                         meta.Id = voucher.Id + "|" + meta.Serial.ToString() + (meta.GridNumber == 0 ? "" : "|" + meta.GridNumber.ToString());
                         if (meta.Dated == 0) meta.Dated = voucher.Dated;
