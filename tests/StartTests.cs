@@ -1,5 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Tests
@@ -27,6 +31,38 @@ namespace Tests
         {
             var response = server.Anonymous.GetAsync("api/City").Result;
             Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+        }
+
+        [Fact]
+        public void RibbonPlacesEveryButtonAndEachListAnswers()
+        {
+            server.Login();
+            var menu = server.Json(server.Send(HttpMethod.Get, "api/Export/MenuList"));
+            var tabs = menu["menuTabs"].Where(o => (int)o["Status"] == 1).Select(o => (string)o["Id"]).ToList();
+            var groups = menu["menuGroups"].Where(o => (int)o["Status"] == 1 && tabs.Contains((string)o["UiMenuTabId"])).Select(o => (string)o["Id"]).ToList();
+            Assert.All(menu["menuButtons"], o => Assert.Contains((string)o["UiMenuGroupId"], groups));
+            foreach (var button in menu["menuButtons"].Where(o => (string)o["Nature"] == "Transaction" || (string)o["Nature"] == "Master"))
+            {
+                string table = (string)button["TableName"], where = (string)button["WhereClause"];
+                var query = new List<string>();
+                void Add(string key, string value) { if (!string.IsNullOrWhiteSpace(value)) query.Add(key + "=" + value); }
+                Add("select", (string)button["SelectClause"]);
+                if ((string)button["Nature"] == "Transaction")
+                {
+                    // As VVoucherList asks for one day's vouchers of the mode's series.
+                    Add("where", string.IsNullOrWhiteSpace(where) ? "" : where.Replace("Mode", "A") + "and Vouchers.VoucherDate ge 20220401 and Vouchers.VoucherDate le 20220401 and VoucherSeries.A eq 1 ");
+                    Add("orderby", (string)button["OrderByClause"]);
+                }
+                else if (table == "Branches" || table == "Businesses" || table == "ControlRooms") Add("where", where);
+                else
+                {
+                    Add("orderby", (string)button["OrderByClause"]);
+                    Add("where", string.IsNullOrWhiteSpace(where) && !string.IsNullOrWhiteSpace((string)button["SearchClause"]) ? "1=1" : where);
+                }
+                string route = table == "VoucherSeries" ? table : Regex.Replace(Regex.Replace(table, "ies$", "y"), "(?<=ch|ss)es$|s$", "");
+                var response = server.Send(HttpMethod.Get, "api/" + route + "?" + string.Join(" &", query));
+                Assert.True(response.StatusCode == HttpStatusCode.OK, button["Id"] + ": " + server.Text(response));
+            }
         }
     }
 }

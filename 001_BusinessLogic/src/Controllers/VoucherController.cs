@@ -99,6 +99,13 @@ namespace BusinessLogic.Controllers
                         Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
+                // The menu's clauses name the voucher's own columns bare and its series, group and party by the
+                // client's navigation names; every row carries the names the lists display.
+                Func<string, string> joined = clause => clause.Replace("VoucherSeriesNav.VoucherGroupNav.", "VoucherGroups.").
+                        Replace("VoucherSeriesNav.", "VoucherSeries.").Replace("LedgerIndexNav.LedgerNav.", "Ledgers.");
+                select = System.Text.RegularExpressions.Regex.Replace(joined(select), @"(?<=^|,)\s*(\w+)\s*(?=,|$)", "Vouchers.$1")
+                        + ",VoucherSeries.Name as VoucherSeriesName,VoucherGroups.Name as VoucherGroupsName,Ledgers.Name as BillToName";
+                where = joined(where);
                 var vouchers = dbcon.Query("Select " + select + " from ((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id where " + where + " order by " + orderby).ToList();
                 return Request.CreateResponse(HttpStatusCode.OK, vouchers);
             }

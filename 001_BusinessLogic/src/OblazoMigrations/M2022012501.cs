@@ -275,11 +275,161 @@ namespace BusinessLogic.OblazoMigrations
                     }
                     Insert(db, "ControlRooms", "Feature,PossibleValues,SelectedValue", new Models.ControlRoom
                     { Feature = "Stock Valuation Method", PossibleValues = "AverageRate|LastPurchaseRate", SelectedValue = "AverageRate" });
+                    Menu(db);
                 }
             }
             catch (Exception ex)
             {
                 throw new Exception("Migration Error " + this.GetType().Name + " : " + ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The ribbon: its tabs and groups, and a button for each screen the client opens from it, under the ids that
+        /// the later steps update and move (they add the report groups' tabs and more buttons themselves). Each row
+        /// is a text of fields split at '|', in the order its list names.
+        /// </summary>
+        private static void Menu(IDbConnection db)
+        {
+            // Id|Name|Alias
+            string[] tabs = { "MHO1|tabMaster|Master", "MHO2|tabVoucher|Voucher", "MHO3|tabReport|Report", "MHO4|tabUtility|Utility",
+                "MHO5|tabAdministrator|Administrator", "MHO6|tabBackup|Backup" };
+            // Id|Name|Alias|Tab
+            string[] groups = { "MHO1|grpLedger|Ledger|MHO1", "MHO2|grpItem|Item|MHO1", "MHO3|grpVoucher|Voucher|MHO2", "MHO4|grpReport|Report|MHO3",
+                "MHO7|grpFinancialAccounting|Financial Accounting|MHO3", "MHO8|grpGST|GST|MHO3", "MHO9|grpRegister|Register|MHO3",
+                "MHO10|grpSauda|Sauda|MHO3", "MHO11|grpStock|Stock|MHO3", "MHO5|grpUtility|Utility|MHO4",
+                "MHO12|grpAdministrator|Administrator|MHO5", "MHO6|grpBackup|Backup|MHO6" };
+            // Masters, listed by VMasterList: Id|Name|Alias|Group|TableName|DisplayClause|SearchClause|WhereClause|OrderByClause|PageName
+            string ledgers = "|Ledgers|Name,Alias,LedgerGroupsName as Group,CitiesName as City,GSTIN|Name,Alias|";
+            string[] masters =
+            {
+                "MHO1|btnLedger|Ledger|MHO1" + ledgers + "Status eq 1|Ledgers.Name|Pag_Ledger",
+                "MHO6|btnCustomer|Customer|MHO1" + ledgers + "Ledgers.GroupId eq 'MHO20' and Status eq 1|Ledgers.Name|Pag_Ledger",
+                "MHO7|btnSupplier|Supplier|MHO1" + ledgers + "Ledgers.GroupId eq 'MHO23' and Status eq 1|Ledgers.Name|Pag_Ledger",
+                "MHO5|btnTransporter|Transporter|MHO1" + ledgers + "Ledgers.GroupId eq 'MHO25' and Status eq 1|Ledgers.Name|Pag_Transporter",
+                "MHO9|btnMill|Mill|MHO1" + ledgers + "Ledgers.GroupId eq 'MHO30' and Status eq 1|Ledgers.Name|Pag_Ledger",
+                "MHO2|btnLedgerGroup|Ledger Group|MHO1|LedgerGroups|Name,Alias|Name,Alias|Status eq 1|Name|Pag_LedgerGroup",
+                "MHO64|btnLedgerClub|Ledger Club|MHO1|LedgerClubs|Name|Name|Status eq 1|Name|Pag_LedgerClub",
+                "MHO3|btnCity|City|MHO1|Cities|Name,Alias|Name,Alias|Status eq 1|Name|Pag_City",
+                "MHO4|btnState|State|MHO1|States|Name,GSTCode as GST Code|Name|Status eq 1|Name|Pag_State",
+                "MHO17|btnCharges|Charges|MHO1|Sundries|Name,Alias|Name,Alias|Status eq 1|Name|Pag_Charges",
+                "MHO89|btnChargeSet|Charge Set|MHO1|ChargeSets|Name,Alias|Name,Alias|Status eq 1|Name|Pag_ChargeSet",
+                "MHO116|btnTDSHead|TDS Head|MHO1|TDSHeads|Name,Section,Percentage|Name|Status eq 1|TDSHeads.Name|Pag_TDSHead",
+                "MHO10|btnItem|Item|MHO2|Items|Name,Alias,HSNCode as HSN,Variant|Name,Alias|Status eq 1|Items.Name|Pag_ItemPaint",
+                "MHO11|btnSugarGrades|Sugar Grades|MHO2|Items|Name,Alias,HSNCode as HSN|Name,Alias|Status eq 1|Items.Name|Pag_SugarGrades",
+                "MHO12|btnItemGroup|Item Group|MHO2|ItemGroups|Name|Name|Status eq 1|Name|Pag_ItemGroup",
+                "MHO13|btnItemGroup2|Item Group 2|MHO2|ItemGroup2|Name|Name|Status eq 1|Name|Pag_ItemGroup2",
+                "MHO14|btnItemGroup3|Item Group 3|MHO2|ItemGroup3|Name|Name|Status eq 1|Name|Pag_ItemGroup3",
+                "MHO15|btnItemGroup4|Item Group 4|MHO2|ItemGroup4|Name|Name|Status eq 1|Name|Pag_ItemGroup4",
+                "MHO65|btnItemClub|Item Club|MHO2|ItemClubs|Name|Name|Status eq 1|Name|Pag_ItemClub",
+                "MHO53|btnTaxCategory|Tax Category|MHO2|TaxCategories|Name,Alias|Name,Alias|Status eq 1|Name|Pag_TaxCategory",
+                "MHO61|btnPartyRate|Party Rate|MHO2|Discounts|LedgersName as Ledger,ItemsName as Item,Rate|LedgersName,ItemsName|Status eq 1|rec.LedgersName|Pag_Discount",
+                "MHO104|btnProduction|Production|MHO2|Productions|ItemsName as Item|ItemsName|Status eq 1|rec.ItemsName|Pag_Production",
+                "MHO16|btnContainer|Container|MHO2|Containers|Name|Name|Status eq 1|Name|Pag_Container",
+                "MHO49|btnDepartment|Department|MHO2|Departments|Name|Name|Status eq 1|Name|Pag_Department",
+                "MHO90|btnBusiness|Business|MHO12|Businesses|Name,StartDate,EndDate|Name||||Pag_Business",
+                "MHO51|btnControlRoom|Control Room|MHO12|ControlRooms|Feature,PossibleValues,SelectedValue|Feature||||Pag_ControlRoom",
+                "MHO52|btnSeries|Voucher Series|MHO12|VoucherSeries|Name,VoucherGroupsName as Group|Name|VoucherSeries.Status eq 1||Pag_Series",
+            };
+            // Vouchers, listed by VVoucherList, each of the voucher group its alias names and entered on the page the
+            // reports open for that group: Id|Name|Alias|PageName[|WhereClause]
+            string[] vouchers =
+            {
+                "MHO19|btnSale|Sale|Pag_InvoiceM21", "MHO18|btnPurchase|Purchase|Pag_InvoiceM21", "MHO23|btnCreditNote|Credit Note|Pag_InvoiceM21",
+                "MHO22|btnDebitNote|Debit Note|Pag_InvoiceM21", "MHO21|btnReceipt|Receipt|Pag_ReceiptPaymentM21", "MHO20|btnPayment|Payment|Pag_ReceiptPaymentM21",
+                "MHO24|btnContra|Contra|Pag_Contra", "MHO25|btnJournalVoucher|Journal Voucher|Pag_JournalVoucherM21",
+                "MHO67|btnCreditNoteSimple|Credit Note|Pag_DNoteCNote", "MHO66|btnDebitNoteSimple|Debit Note|Pag_DNoteCNote",
+                "MHO27|btnOpeningStock|Opening Stock|Pag_InvoiceM21", "MHO72|btnRCM|RCM|Pag_InvoiceM21",
+                "MHO56|btnGSTInward|GST Inward|Pag_GSTInwardOutward", "MHO57|btnGSTOutward|GST Outward|Pag_GSTInwardOutward",
+                "MHO76|btnSauda|Sauda|Pag_CrissCrossCaldeZa", "MHO30|btnSaudaDispatch|Sauda|Pag_CrissCrossCaldeZaDispatch",
+                "MHO29|btnSupply|Supply|Pag_SupplyVoucher", "MHO62|btnSupplyCrissCross|Supply|Pag_CrissCross3",
+                "MHO31|btnSupplySugarDifference|Supply|Pag_SugarDifference", "MHO28|btnSalePaper|Sale|Pag_InvoicePaper", "MHO71|btnSaleBar|Sale|Pag_Bar",
+                "MHO109|btnCoverNote|Cover Note|Pag_CoverNote",
+                "MHO84|btnCardRecharge|Card Recharge|Pag_CardRecharge|VoucherSeries.Id eq 'MHO8' and VoucherSeries.Status eq 1 ",
+            };
+            // Reports, shown by VOblazoReport under their alias: Id|Name|Alias. The later steps move most of them to
+            // the groups of their own tabs.
+            string[] reports =
+            {
+                "MHO126|btnReportLedger|Report Ledger", "MHO34|btnCustomerBillwise|Report Customer Billwise", "MHO103|btnCustomerItemWise|Report Customer ItemWise",
+                "MHO58|btnSupplierBillwise|Report Supplier Billwise", "MHO118|btnSupplierItemWise|Report Supplier ItemWise",
+                "MHO80|btnTotalCommission|Total Commission Report", "MHO105|btnInterestCalculation|Interest Calculation",
+                "MHO74|btnCrissCrossLedger|Criss Cross Ledger", "MHO106|btnGroupOutstanding|Group Outstanding", "MHO88|btnOutstanding|Outstanding",
+                "MHO97|btnGSTRegister|GST Register", "MHO98|btnTCSSaleRegister| TCS Sale Register", "MHO117|btnTCSPurchaseRegister| TCS Purchase Register",
+                "MHO129|btnSaleReport|Sale Report", "MHO100|btnPurchaseReport|Purchase Report", "MHO87|btnDetailedCommission|Detailed Commission Report",
+                "MHO102|btnMovedAccount|Moved A/c Summary", "MHO96|btnDayBook|DayBook", "MHO107|btnCashierReport|Cashier Report",
+                "MHO119|btnCashSaleByMobile|Cash Sale By Mobile", "MHO113|btnDispatchReport|Dispatch Report",
+                "MHO101|btnBrandSaudaPending|Brand Sauda Pending", "MHO95|btnPartySaudaPending|Party Sauda Pending",
+                "MHO45|btnPurchasePendingDispatch|Purchase Pending Dispatch", "MHO46|btnSalePendingDispatch|Sale Pending Dispatch", "MHO81|btnStock|Stock",
+                "MHO78|btnCrissCrossOutstanding|Criss Cross Outstanding", "MHO79|btnPaymentCollectorOutstanding|Payment Collector Outstanding",
+                "MHO94|btnSalesManDetails|Sales Man Details", "MHO123|btnParchaNakal|Parcha Nakal", "MHO63|btnDOReport|DO Report",
+                "MHO35|btnOpeningTrial|OpeningTrial", "MHO42|btnStandardTrial|StandardTrial", "MHO85|btnProfitLoss|Profit/Loss",
+                "MHO86|btnBalanceSheet|Balance Sheet", "MHO40|btnGroupLedger|Group Ledger", "MHO39|btnItemLedger|ItemLedger",
+                "MHO33|btnReceiptSummary|Receipt Summary", "MHO32|btnDetailReceipt|Detail Receipt", "MHO70|btnUserWiseCollection|User-Wise Collection",
+                "MHO69|btnDeptWiseCollection|Dept-Wise Collection", "MHO36|btnOPDReport|OPD Report", "MHO38|btnSummarizedOPDReport|Summarized OPD Report",
+                "MHO41|btnIPDReport|IPD Report", "MHO75|btnMelvaVio|MelvaVio", "MHO55|btnKantaReport|Kanta Report",
+            };
+            // Utilities: the backups by their alias, the others' pages built without arguments: Id|Name|Alias|Group|PageName
+            string[] utilities =
+            {
+                "MHO47|btnContinuousPrinting|Continuous Printing|MHO5|Pag_ContinuousPrinting", "MHO91|btnPaymentReminder|Payment Reminder|MHO5|Pag_PaymentReminder",
+                "MHO68|btnEnvelope|Envelope|MHO5|Pag_Envelope", "MHO54|btnTally|Tally|MHO5|Pag_TallyConnection",
+                "MHO125|btnTallyImport|Tally Import|MHO5|Pag_TallyConnection", "MHO108|btnChangePassword|Change Password|MHO12|Pag_ChangePassword",
+                "MHO73|btnBackup|Backup|MHO6|", "MHO83|btnEmailBackup|Email Backup|MHO6|", "MHO82|btnCloudBackup|Cloud Backup|MHO6|",
+            };
+            int index = 0;
+            foreach (var row in tabs)
+            {
+                var f = row.Split('|');
+                Insert(db, "UIMenuTabs", "Id,Name,Alias,DisplayIndex,NumId,Branch_Id,Status", new Models.UIMenuTab
+                { Id = f[0], Name = f[1], Alias = f[2], DisplayIndex = ++index, NumId = int.Parse(f[0].Substring(3)), Branch_Id = "MHO" });
+            }
+            foreach (var row in groups)
+            {
+                var f = row.Split('|');
+                Insert(db, "UIMenuGroups", "Id,Name,Alias,UiMenuTabId,DisplayIndex,NumId,Branch_Id,Status", new Models.UIMenuGroup
+                { Id = f[0], Name = f[1], Alias = f[2], UiMenuTabId = f[3], DisplayIndex = ++index, NumId = int.Parse(f[0].Substring(3)), Branch_Id = "MHO" });
+            }
+            var buttons = new System.Collections.Generic.List<Models.MenuButton>();
+            foreach (var row in masters)
+            {
+                var f = row.Split('|');
+                buttons.Add(new Models.MenuButton
+                {
+                    Id = f[0], Name = f[1], Alias = f[2], UiMenuGroupId = f[3], Nature = "Master", TableName = f[4], DisplayClause = f[5], SearchClause = f[6],
+                    WhereClause = f[7], OrderByClause = f[8], PageName = f[9]
+                });
+            }
+            foreach (var row in vouchers)
+            {
+                var f = row.Split('|');
+                buttons.Add(new Models.MenuButton
+                {
+                    Id = f[0], Name = f[1], Alias = f[2], UiMenuGroupId = "MHO3", Nature = "Transaction", TableName = "Vouchers",
+                    DisplayClause = "VoucherGroupsName as Type, VoucherDateV as Date,  FormatedNumber as Invoice Number,VoucherSeriesName as Name,BillToName as Bill To,Amount",
+                    SearchClause = "FormatedNumber", WhereClause = f.Length > 4 ? f[4] : "VoucherGroups.Name eq '" + f[2] + "' and VoucherSeries.Status eq 1 ",
+                    OrderByClause = "VoucherDate,Number", PageName = f[3]
+                });
+            }
+            foreach (var row in reports)
+            {
+                var f = row.Split('|');
+                buttons.Add(new Models.MenuButton
+                { Id = f[0], Name = f[1], Alias = f[2], Size = "S", Image = "report.png", UiMenuGroupId = "MHO4", Nature = "Report", TableName = "AccountsBooks", PageName = "Pag_ReportLedger" });
+            }
+            foreach (var row in utilities)
+            {
+                var f = row.Split('|');
+                buttons.Add(new Models.MenuButton { Id = f[0], Name = f[1], Alias = f[2], UiMenuGroupId = f[3], Nature = "Utility", TableName = "AccountsBooks", PageName = f[4] });
+            }
+            foreach (var button in buttons)
+            {
+                button.Size = button.Size ?? "L";
+                button.DisplayIndex = ++index * 10;
+                button.NumId = int.Parse(button.Id.Substring(3));
+                button.Branch_Id = "MHO";
+                Insert(db, "MenuButtons", "Id,Name,Alias,Size,Image,TableName,UiMenuGroupId,Nature,SelectClause,DisplayClause,SearchClause,WhereClause,"
+                    + "OrderByClause,PageName,Setting,DisplayIndex,NumId,Branch_Id,Status", button);
             }
         }
 
