@@ -17,7 +17,7 @@ namespace BusinessLogic.Controllers
         public HttpResponseMessage Get()
         {
             var clientID = Request.Headers.GetValues("ClientId").FirstOrDefault();
-            var url = "CustCode\\" + clientID + ".txt";
+            var url = Path.Combine("CustCode", clientID + ".txt");
 
             if (File.Exists(@url))
             {

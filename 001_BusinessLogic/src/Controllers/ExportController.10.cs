@@ -29,8 +29,7 @@ namespace BusinessLogic.Controllers
             string nFinancialYear = Utility.ToDate(fromDate).ToString("yyyy") + "-" + Utility.ToDate(toDate).ToString("yy");
             myMonth = Utility.ToDate(fromDate).Month;
             myYear = Utility.ToDate(fromDate).Year;
-            // This fixed value, not nFinancialYear, is what gets written to the sheet.
-            financialYear = "2021-22";
+            financialYear = nFinancialYear;
 
             string[] para = financialYear.Split(new Char[] { '-' });
             Month = DateTime.DaysInMonth(myYear, myMonth);
@@ -108,7 +107,7 @@ namespace BusinessLogic.Controllers
 
             // The template is resolved against the process working directory, not the application
             // path.
-            string excelLocation = Directory.GetCurrentDirectory() + @"\eFile\GSTR3BM.xlsm";
+            string excelLocation = Path.Combine(Directory.GetCurrentDirectory(), "eFile", "GSTR3BM.xlsm");
 
 
 
@@ -319,23 +318,23 @@ namespace BusinessLogic.Controllers
 
                 // This is a relative path, so it also depends on the current directory, the same
                 // one used by SaveAs below.
-                if (!Directory.Exists(@"Temp\GSTR3B")) { Directory.CreateDirectory(@"Temp\GSTR3B"); }
+                if (!Directory.Exists(Path.Combine("Temp", "GSTR3B"))) { Directory.CreateDirectory(Path.Combine("Temp", "GSTR3B")); }
 
-                workbook.SaveAs(Directory.GetCurrentDirectory() + @"\Temp\GSTR3B\GSTR3BM.xlsm");
+                workbook.SaveAs(Path.Combine(Directory.GetCurrentDirectory(), "Temp", "GSTR3B", "GSTR3BM.xlsm"));
 
             }
 
             path = Directory.GetCurrentDirectory() + @"\Temp\GSTR3B\GSTR3BM.xlsm";
-            zipLocation = Directory.GetCurrentDirectory() + @"\Temp\GSTR3B.zip";
+            zipLocation = Path.Combine(Directory.GetCurrentDirectory(), "Temp", "GSTR3B.zip");
             // Zips the whole folder, so any leftover file in Temp\GSTR3B also ends up in the
             // archive. CreateFromDirectory throws if GSTR3B.zip already exists.
-            ZipFile.CreateFromDirectory(Directory.GetCurrentDirectory() + @"\Temp\GSTR3B", zipLocation);
+            ZipFile.CreateFromDirectory(Path.Combine(Directory.GetCurrentDirectory(), "Temp", "GSTR3B"), zipLocation);
             excel = File.ReadAllBytes(zipLocation);
             // Both the zip and the folder are removed only after the bytes are read. An exception
             // before this point leaves them behind, and the next call then fails at
             // CreateFromDirectory.
             File.Delete(zipLocation);
-            Directory.Delete(Directory.GetCurrentDirectory() + @"\Temp\GSTR3B", true);
+            Directory.Delete(Path.Combine(Directory.GetCurrentDirectory(), "Temp", "GSTR3B"), true);
 
             return excel;
         }

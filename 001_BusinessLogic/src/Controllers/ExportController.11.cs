@@ -57,7 +57,7 @@ namespace BusinessLogic.Controllers
                 rec.Sgst = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Sgst : rec.Sgst;
                 rec.Igst = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Igst : rec.Igst;
             }
-            string NewPath22 = Directory.GetCurrentDirectory() + "\\eFile\\GSTR9.xlsm";
+            string NewPath22 = Path.Combine(Directory.GetCurrentDirectory(), "eFile", "GSTR9.xlsm");
             using (var wb = new XLWorkbook(NewPath22))
             {
                 // The worksheet lookups return null if the template lacks a sheet with this exact
@@ -416,24 +416,24 @@ namespace BusinessLogic.Controllers
 
                 // This relative path resolves against the current directory, so it is the same
                 // folder that SaveAs writes into below.
-                if (!Directory.Exists("Temp\\GSTR9"))
+                if (!Directory.Exists(Path.Combine("Temp", "GSTR9")))
                 {
-                    Directory.CreateDirectory("Temp\\GSTR9");
+                    Directory.CreateDirectory(Path.Combine("Temp", "GSTR9"));
                 }
-                wb.SaveAs(Directory.GetCurrentDirectory() + "\\Temp\\GSTR9\\GSTR9.xlsm");
+                wb.SaveAs(Path.Combine(Directory.GetCurrentDirectory(), "Temp", "GSTR9", "GSTR9.xlsm"));
             }
             String startPath = Directory.GetCurrentDirectory() + "\\Temp\\GSTR9\\GSTR9.xlsm";
-            String zipFilePath = Directory.GetCurrentDirectory() + "\\Temp\\GSTR9.zip";
+            String zipFilePath = Path.Combine(Directory.GetCurrentDirectory(), "Temp", "GSTR9.zip");
             // Only the folder's contents go into the archive, which is why the zip is written
             // beside the folder rather than inside it. CreateFromDirectory throws if the zip file
             // already exists, so the file must not be left over from an earlier call.
-            System.IO.Compression.ZipFile.CreateFromDirectory(Directory.GetCurrentDirectory() + "\\Temp\\GSTR9", zipFilePath);
+            System.IO.Compression.ZipFile.CreateFromDirectory(Path.Combine(Directory.GetCurrentDirectory(), "Temp", "GSTR9"), zipFilePath);
             // The bytes are read into memory before anything is deleted. The zip and the folder
             // are then both removed, so the next call starts from an empty Temp. Two calls running
             // at the same moment share these paths.
             byte[] bytes = File.ReadAllBytes(zipFilePath);
             File.Delete(zipFilePath);
-            Directory.Delete(Directory.GetCurrentDirectory() + "\\Temp\\GSTR9", true);
+            Directory.Delete(Path.Combine(Directory.GetCurrentDirectory(), "Temp", "GSTR9"), true);
             return bytes;
         }
     }

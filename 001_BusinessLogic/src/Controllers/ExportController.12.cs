@@ -61,7 +61,7 @@ namespace BusinessLogic.Controllers
 
             // The path is resolved against the current directory, not the application base.
             // Hosting that changes the working directory makes the template unfindable.
-            string curDir = System.IO.Directory.GetCurrentDirectory() + "\\eFile\\GSTR9.xlsm";
+            string curDir = Path.Combine(System.IO.Directory.GetCurrentDirectory(), "eFile", "GSTR9.xlsm");
 
             using (XLWorkbook wb = new XLWorkbook(curDir))
             {

@@ -36,7 +36,7 @@ namespace BusinessLogic.Controllers
             // Where Excel runs through COM, every object taken from it must be released at the
             // end. Otherwise the Excel process stays alive after the request.
             Excel.Application excelApp = new Excel.Application();
-            string path = Directory.GetCurrentDirectory() + "\\eFile\\GSTR1.xlsx";
+            string path = Path.Combine(Directory.GetCurrentDirectory(), "eFile", "GSTR1.xlsx");
             // The template is only opened here and is later saved under Temp, so the file in eFile
             // is never changed.
             Excel.Workbook workbook = excelApp.Workbooks.Open(path);
@@ -388,13 +388,13 @@ namespace BusinessLogic.Controllers
 
             // The relative path Temp\GSTR1 resolves under the current directory, which is the same
             // folder the save and zip calls build from GetCurrentDirectory.
-            if (!System.IO.Directory.Exists("Temp\\GSTR1"))
+            if (!System.IO.Directory.Exists(Path.Combine("Temp", "GSTR1")))
             {
-                System.IO.Directory.CreateDirectory("Temp\\GSTR1");
+                System.IO.Directory.CreateDirectory(Path.Combine("Temp", "GSTR1"));
             }
             // The workbook is saved as .xlsx into the Temp folder, which is the folder that gets
             // zipped.
-            workbook.SaveAs($"{ System.IO.Directory.GetCurrentDirectory()}\\Temp\\GSTR1\\GSTR1.xlsx", Excel.XlFileFormat.xlOpenXMLWorkbook, System.Reflection.Missing.Value, System.Reflection.Missing.Value, false, false, Excel.XlSaveAsAccessMode.xlNoChange, Excel.XlSaveConflictResolution.xlUserResolution, true,
+            workbook.SaveAs(Path.Combine(System.IO.Directory.GetCurrentDirectory(), "Temp", "GSTR1", "GSTR1.xlsx"), Excel.XlFileFormat.xlOpenXMLWorkbook, System.Reflection.Missing.Value, System.Reflection.Missing.Value, false, false, Excel.XlSaveAsAccessMode.xlNoChange, Excel.XlSaveConflictResolution.xlUserResolution, true,
 System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
             // Excel is quit before the COM objects are released so that the process can end. Only
             // the last worksheet is still referenced here.
@@ -420,16 +420,16 @@ System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflect
             // released one by one.
             GC.Collect();
 
-            string path2 = $"{        System.IO.Directory.GetCurrentDirectory()}\\Temp\\GSTR1.zip";
+            string path2 = Path.Combine(System.IO.Directory.GetCurrentDirectory(), "Temp", "GSTR1.zip");
             // CreateFromDirectory zips everything in Temp\GSTR1, so the folder must hold only this
             // workbook. It also throws if the zip file already exists.
-            System.IO.Compression.ZipFile.CreateFromDirectory($"{ System.IO.Directory.GetCurrentDirectory()}\\Temp\\GSTR1", path2);
+            System.IO.Compression.ZipFile.CreateFromDirectory(Path.Combine(System.IO.Directory.GetCurrentDirectory(), "Temp", "GSTR1"), path2);
             var data = File.ReadAllBytes(path2);
             // The zip and the folder are deleted after reading. This lets the next call recreate
             // both, so CreateFromDirectory does not fail on an existing file and no old workbook
             // is zipped along with the new one.
             File.Delete(path2);
-            System.IO.Directory.Delete($"{ System.IO.Directory.GetCurrentDirectory()}\\Temp\\GSTR1", true);
+            System.IO.Directory.Delete(Path.Combine(System.IO.Directory.GetCurrentDirectory(), "Temp", "GSTR1"), true);
             return data;
         }
 

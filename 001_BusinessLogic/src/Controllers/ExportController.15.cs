@@ -35,7 +35,7 @@ namespace BusinessLogic.Controllers
 
             // Both the template path and the later Temp paths depend on the process's current
             // directory, so they must all resolve against the same folder.
-            String source_path = System.IO.Directory.GetCurrentDirectory() + "\\eFile\\GSTR1.xlsx";
+            String source_path = Path.Combine(System.IO.Directory.GetCurrentDirectory(), "eFile", "GSTR1.xlsx");
             Microsoft.Office.Interop.Excel.Workbook workbook = excl.Workbooks.Open(source_path);
             string workbookName = workbook.Name;
             // The sheet names used here and below must match the template's tab names exactly, or

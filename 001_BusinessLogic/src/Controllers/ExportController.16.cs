@@ -32,7 +32,7 @@ namespace BusinessLogic.Controllers
             xlApp = new Microsoft.Office.Interop.Excel.Application();
             // The template is read from eFile under the process's current directory. The sheet
             // names used below must exist in it.
-            string filePath = Directory.GetCurrentDirectory() + "\\eFile\\GSTR1.xlsx";
+            string filePath = Path.Combine(Directory.GetCurrentDirectory(), "eFile", "GSTR1.xlsx");
             Microsoft.Office.Interop.Excel._Workbook xlWorkbook = xlApp.Workbooks.Open(filePath);
             string filename = xlWorkbook.Name;
             Microsoft.Office.Interop.Excel.Worksheet xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["b2b"];
