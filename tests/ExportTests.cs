@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using ClosedXML.Excel;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -42,6 +47,93 @@ namespace Tests
             string text = PrintTests.Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
             Assert.Contains("RF-" + suffix, text);
             Assert.Contains("Mehta Agencies " + suffix, text);
+        }
+
+        [Fact]
+        public void GSTR1WorkbookHoldsThePartysInvoiceAndItsTax()
+        {
+            var (gstin, hsn) = SaveSaleAndPurchase();
+            using (var book = Workbook("GSTR1"))
+            {
+                var b2b = book.Worksheet("b2b").RowsUsed().Single(r => r.Cell(1).GetString() == gstin);
+                Assert.Equal(1000m, Amount(b2b.Cell(12)));
+                var tax = book.Worksheet("hsn").RowsUsed().Single(r => r.Cell(1).GetString() == hsn);
+                Assert.Equal(1000m, Amount(tax.Cell(7)));
+                Assert.Equal(90m, Amount(tax.Cell(9)));
+            }
+        }
+
+        [Fact]
+        public void GSTR3BWorkbookHoldsOutwardSuppliesItcAndTheFirmsYear()
+        {
+            var cells = new[] { "C11", "E11", "D26" };
+            decimal[] before;
+            using (var book = Workbook("GSTR3BExcel"))
+                before = cells.Select(c => Amount(book.Worksheet("GSTR-3B").Cell(c))).ToArray();
+            SaveSaleAndPurchase();
+            using (var book = Workbook("GSTR3BExcel"))
+            {
+                var sheet = book.Worksheet("GSTR-3B");
+                Assert.Equal("2022-23", sheet.Cell("G5").GetString());
+                Assert.Equal(new[] { 1000m, 90m, 45m }, cells.Select((c, i) => Amount(sheet.Cell(c)) - before[i]));
+            }
+        }
+
+        [Fact]
+        public void GSTR9WorkbookHoldsTheYearsSuppliesAndPurchasesByHsn()
+        {
+            string hsn = SaveSaleAndPurchase().hsn;
+            using (var book = Workbook("GSTR9"))
+            {
+                var outward = book.Worksheet("17 HSN Outward").RowsUsed().Single(r => r.Cell(2).GetString() == hsn);
+                Assert.Equal(new[] { 1000m, 90m }, new[] { Amount(outward.Cell(6)), Amount(outward.Cell(10)) });
+                var inward = book.Worksheet("18 HSN Inward").RowsUsed().Single(r => r.Cell(2).GetString() == hsn);
+                Assert.Equal(new[] { 500m, 45m }, new[] { Amount(inward.Cell(6)), Amount(inward.Cell(10)) });
+            }
+        }
+
+        /// <summary>The export's zip, as the server sends it for the firm's year, opened on the workbook it holds.</summary>
+        private XLWorkbook Workbook(string id)
+        {
+            var response = server.Send(HttpMethod.Get, "api/Export/" + id, null, new Dictionary<string, string>
+            {
+                { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "A" },
+            });
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            var zip = new ZipArchive(new MemoryStream(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));
+            var workbook = new MemoryStream();
+            using (var entry = zip.Entries.Single().Open()) entry.CopyTo(workbook);
+            return new XLWorkbook(workbook);
+        }
+
+        private static decimal Amount(IXLCell cell)
+        {
+            return cell.GetString() == "" ? 0m : decimal.Parse(cell.GetString(), NumberStyles.Number, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A sale of 1000 at 18% to a registered party and a purchase of 500 on a purchase series, on an HSN of their own.</summary>
+        private (string gstin, string hsn) SaveSaleAndPurchase()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string hsn = new Random().Next(100000, 999999).ToString(), gstin = "27AAAPK" + hsn.Substring(0, 4) + "C1Z5";
+            string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
+            string group = Post("LedgerGroup", new { Name = "GST Parties " + suffix, Under = server.PrimaryGroup() });
+            string party = Post("Ledger", new { Name = "Kiran Traders " + suffix, GroupId = group, GSTIN = gstin, RegStatus = "Regular Registration", State_Id = "MHO1" });
+            string supplier = Post("Ledger", new { Name = "Patel Suppliers " + suffix, GroupId = group, RegStatus = "Regular Registration", State_Id = "MHO1" });
+            string ledger = Post("Ledger", new { Name = "Sales 18% " + suffix, GroupId = group });
+            string tax = Post("TaxCategory", new { Name = "GST 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
+            string item = Post("Item", new { Name = "Wheat " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
+            server.Execute("Insert into VoucherGroups(Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status) "
+                + "Select 'EXPG1','Purchase','Purchase','MHO','MHO1',902,1,1,1 where not exists (Select 1 from VoucherGroups where Id = 'EXPG1')");
+            string series = Post("VoucherSeries", new { Name = "Purchase " + suffix, VoucherGroupId = "EXPG1", Style = 2, A = 1, AB = 1 });
+            foreach (var (seriesId, ledgerId, taxable) in new[] { ("MHO1", party, 1000m), (series, supplier, 500m) })
+                server.Post("api/Voucher", new
+                {
+                    VoucherSeriesId = seriesId, VoucherDate = 20220415, Ledger_Id = ledgerId, Amount = taxable * 1.18m, Footers = new object[0], Adjustments = new object[0],
+                    Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 10m, StockQuantity = 10m, Amount = taxable, TaxableAmount = taxable,
+                        GST = 18m, CPer = 9m, CAmt = taxable * 0.09m, SPer = 9m, SAmt = taxable * 0.09m, HSNCode = hsn, UOM = "KGS" } },
+                });
+            return (gstin, hsn);
         }
     }
 }
