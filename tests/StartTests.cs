@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -63,6 +65,18 @@ namespace Tests
                 var response = server.Send(HttpMethod.Get, "api/" + route + "?" + string.Join(" &", query));
                 Assert.True(response.StatusCode == HttpStatusCode.OK, button["Id"] + ": " + server.Text(response));
             }
+        }
+
+        [Fact]
+        public void ClientInfoAnswersTheFirmsOfTheClientsFile()
+        {
+            Directory.CreateDirectory("CustCode");
+            File.WriteAllText(Path.Combine("CustCode", "C001.txt"), JsonConvert.SerializeObject(new[] { new { BusinessName = "Demo Traders", server.DbKey, server.Url } }));
+            var request = new HttpRequestMessage(HttpMethod.Get, "api/ClientInfo");
+            request.Headers.Add("ClientId", "C001");
+            var firms = server.Json(server.Anonymous.SendAsync(request).Result);
+            Assert.Equal("Demo Traders", (string)firms[0]["value"]);
+            Assert.Equal(server.DbKey, (string)firms[0]["key"]);
         }
     }
 }
