@@ -28,7 +28,7 @@ namespace Tests
 
             var group = Save(HttpMethod.Post, "api/ledgergroup/", new { Name = "Field Debtors", Under = server.PrimaryGroup() });
             Assert.Equal("A", (string)group["Nature"]);
-            Assert.Equal(server.PrimaryGroup() + ";" + group["Id"] + ";", (string)group["HierarchyId"]);
+            Assert.Equal("MHO2;MHO20;" + group["Id"] + ";", (string)group["HierarchyId"]);
             Assert.Equal("Field Debtors", (string)server.Json(server.Send(HttpMethod.Get, "api/LedgerGroup/" + group["Id"]))["Name"]);
             var ledger = Save(HttpMethod.Post, "api/ledger/", new { Name = "Kiran Agencies", GroupId = (string)group["Id"], BalanceA = 500m });
             string id = (string)ledger["Id"];
@@ -49,10 +49,20 @@ namespace Tests
         }
 
         [Fact]
+        public void NewFirmListsItsPrimaryLedgerGroups()
+        {
+            var groups = server.Json(server.Send(HttpMethod.Get, "api/LedgerGroup"));
+            Assert.All(Enumerable.Range(1, 33), n => Assert.Contains(groups, o => (string)o["Id"] == "MHO" + n));
+            Assert.Equal("SUNDRY DEBTORS", (string)groups.Single(o => (string)o["Id"] == "MHO20")["Name"]);
+            Assert.Equal("SUNDRY CREDITORS", (string)groups.Single(o => (string)o["Id"] == "MHO23")["Name"]);
+        }
+
+        [Fact]
         public void ItemIsSavedWithItsGroupsAndClub()
         {
             var brand = Save(HttpMethod.Post, "api/itemgroup2/", new { Name = "Sunrise Brand" });
             var club = Save(HttpMethod.Post, "api/itemClub/", new { Name = "Rice Club" });
+            Assert.Contains(server.Json(server.Send(HttpMethod.Get, "api/Club")), o => (string)o["Name"] == "Rice Club");
             var item = Save(HttpMethod.Post, "api/item/", new { Name = "Basmati Rice", ItemGroup2 = (string)brand["Id"], ItemClubId = (string)club["Id"], SaleRate = 80m });
             string id = (string)item["Id"];
             Assert.Equal(id, (string)item["ItemCode"]);
@@ -87,6 +97,16 @@ namespace Tests
 
             Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/ControlRoom/" + id).StatusCode);
             Assert.Empty(server.Json(server.Send(HttpMethod.Get, "api/ControlRoom?where=Feature eq 'Test Switch'")));
+        }
+
+        [Fact]
+        public void RemarkNameSettingNamesTheRemarkColumn()
+        {
+            var remark = Save(HttpMethod.Post, "api/MetaSetting/", new { Name = "Remark", DisplayName = "Remark", PropertyName = "Remark" });
+            var setting = (JObject)server.Json(server.Send(HttpMethod.Get, "api/ControlRoom?where=Feature eq 'Remark1 Name'")).Single();
+            setting["SelectedValue"] = "Lot No";
+            Save(HttpMethod.Put, "api/ControlRoom/" + setting["Id"], setting);
+            Assert.Equal("Lot No", (string)server.Json(server.Send(HttpMethod.Get, "api/MetaSetting/" + remark["Id"]))["DisplayName"]);
         }
 
         [Fact]

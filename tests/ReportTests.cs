@@ -40,13 +40,25 @@ namespace Tests
         [Fact]
         public void CashLedgerGivesTheStatementOfTheCashLedgers()
         {
-            string cash = Ledger("Cash", Group("CASH-IN-HAND"), balanceA: 500);
+            string cash = Ledger("Cash", "MHO16", balanceA: 500);
 
             var rows = Get("api/Report/CashLedger", new Dictionary<string, string> { { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "Business" } });
 
             var opening = rows.Single(o => (string)o["LedgerId"] == cash);
             Assert.Equal("Opening Balance", (string)opening["FormatedNumber"]);
             Assert.Equal(500m, (decimal)opening["Amount"]);
+        }
+
+        [Fact]
+        public void LedgerBalanceOfDebtorsAndCreditorsListsThePartiesOnly()
+        {
+            string party = Ledger("Debtor", "MHO20");
+            string cash = Ledger("Till", "MHO16");
+
+            var rows = Get("api/Report/LedgerBalance", new Dictionary<string, string> { { "GroupId", "MHO20,MHO23" }, { "ToDate", "20230331" }, { "IncludeChild", "1" }, { "Mode", "Business" } });
+
+            Assert.Contains(rows, o => (string)o["Id"] == party);
+            Assert.DoesNotContain(rows, o => (string)o["Id"] == cash);
         }
 
         [Fact]

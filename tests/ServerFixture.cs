@@ -117,14 +117,8 @@ namespace Tests
             if (!response.IsSuccessStatusCode) throw new InvalidOperationException(query + ": " + Text(response));
         }
 
-        /// <summary>The primary group that other ledger groups hang under, as every firm has it; the base data has none.</summary>
-        public string PrimaryGroup()
-        {
-            Execute("Insert into LedgerGroups(Id,Name,Alias,Nature,Under,Branch_Id,EnteredBy,NumId,HierarchyId,Status,IsSystem,DisplayIndex) "
-                + "Select 'IMPG1','Sundry Debtors','Sundry Debtors','A',null,'MHO','MHO1',900,'IMPG1;',1,1,1 "
-                + "where not exists (Select 1 from LedgerGroups where Id = 'IMPG1')");
-            return "IMPG1";
-        }
+        /// <summary>The group of a new firm that the tests' ledger groups hang under: Sundry Debtors.</summary>
+        public string PrimaryGroup() => "MHO20";
 
         public string Text(HttpResponseMessage response) => response.Content.ReadAsStringAsync().Result;
 

@@ -91,10 +91,6 @@ namespace Tests
                 VoucherSeriesId = "MHO1", VoucherDate = 20220415, Ledger_Id = made["Party"], Amount = 300m,
                 Metas = new[] { new { Serial = 1, ItemId = made["Item"], Quantity = 3m, StockQuantity = 3m, Rate = 100m, Amount = 300m, TaxableAmount = 300m, Ledger_Id = made["Sales"] } },
             });
-            server.Execute("Insert into VoucherGroups(Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status) "
-                + "Select 'SLPG1','Purchase Order','Purchase Order','MHO','MHO1',902,0,0,1 where not exists (Select 1 from VoucherGroups where Id = 'SLPG1')");
-            server.Execute("Insert into VoucherSeries(Id,Status,Name,VoucherGroupId,Branch_Id,EnteredBy,NumId,Style,MinimumWidth,DisplayIndex,A,B,AB) "
-                + "Select 'MHO10',1,'Purchase Order','SLPG1','MHO','MHO1',10,2,3,0,1,0,1 where not exists (Select 1 from VoucherSeries where Id = 'MHO10')");
             made["Order"] = Post("Voucher", new
             {
                 VoucherSeriesId = "MHO10", VoucherDate = 20220416, Ledger_Id = made["Party"], Other3 = "SLIP-PO-1", Other4 = "7",

@@ -76,6 +76,25 @@ namespace Tests
         }
 
         [Fact]
+        public void PurchaseInThePurchaseSeriesIsFoundByItsBillAndGivesItsRate()
+        {
+            var saved = server.Send(HttpMethod.Post, "api/Voucher", new
+            {
+                VoucherSeriesId = "MHO2", VoucherDate = 20220418, Ledger_Id = ids["Party"], ReferenceNumber = "PB-31", Amount = 400m,
+                Metas = new[] { new { Serial = 1, ItemId = ids["Rice"], Quantity = 5m, StockQuantity = 5m, Rate = 80m, Amount = 400m, TaxableAmount = 400m } },
+            });
+            Assert.True(saved.IsSuccessStatusCode, server.Text(saved));
+
+            var bill = new Dictionary<string, string> { { "BillTo", ids["Party"] }, { "InvoiceNo", "PB-31" } };
+            Assert.Equal(HttpStatusCode.Conflict, server.Send(HttpMethod.Get, "api/ReWrite/SamePurchaseReffNo", null, bill).StatusCode);
+            bill["InvoiceNo"] = "PB-32";
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Get, "api/ReWrite/SamePurchaseReffNo", null, bill).StatusCode);
+            var rate = server.Json(server.Send(HttpMethod.Get, "api/ReWrite/ItemLastPurRate", null, new Dictionary<string, string> { { "ItemId", ids["Rice"] }, { "Mode", "Business" } }));
+            Assert.Equal(80m, decimal.Parse((string)rate["StockLastPurRate"]));
+            server.Send(HttpMethod.Delete, "api/Voucher/" + (string)server.Json(saved)["Id"]);
+        }
+
+        [Fact]
         public void VoucherWithoutItsSeriesIsRefused()
         {
             var response = server.Send(HttpMethod.Post, "api/Voucher", new { VoucherSeriesId = "NOSUCH", VoucherDate = 20220415, Ledger_Id = ids["Party"] });
@@ -154,10 +173,7 @@ namespace Tests
             made["Wheat"] = Post("Item", new { Name = "Wheat V", TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
             made["Rice"] = Post("Item", new { Name = "Rice V", TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
             made["Freight"] = Post("Sundry", new { Name = "Freight V", Ledger_Id = made["Freight"], Nature = "Add" });
-            string receiptGroup = "VCHG1";
-            server.Execute("Insert into VoucherGroups(Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status) "
-                + "Select 'VCHG1','Receipt','Receipt','MHO','MHO1',901,1,0,1 where not exists (Select 1 from VoucherGroups where Id = 'VCHG1')");
-            made["ReceiptSeries"] = Post("VoucherSeries", new { Name = "Receipt V", VoucherGroupId = receiptGroup, Style = 2, A = 1, AB = 1 });
+            made["ReceiptSeries"] = Post("VoucherSeries", new { Name = "Receipt V", VoucherGroupId = "MHO5", Style = 2, A = 1, AB = 1 });
             return made;
         }
     }

@@ -8,8 +8,9 @@ namespace BusinessLogic.OblazoMigrations
     /// <summary>
     /// Runs before M2022012601 on a database that has no OblazoMigrations table yet. On an empty
     /// database it creates the base tables, as the classes in Models map to them, and the rows the
-    /// later steps and the login need: the business, branch MHO, its admin user and the first
-    /// voucher group and series. Columns and tables that later steps add are left to them.
+    /// later steps, the login and the code need: the business, branch MHO, its admin user, the
+    /// ledger groups, voucher groups, series and settings the code names. Columns and tables that
+    /// later steps add are left to them.
     /// </summary>
     class M2022012501
     {
@@ -74,8 +75,9 @@ namespace BusinessLogic.OblazoMigrations
                 + "Taxable money NOT NULL,CGST money NOT NULL,SGST money NOT NULL,IGST money NOT NULL,CESS money NOT NULL,"
                 + "InvTyp nvarchar(max),InvRev nvarchar(max),InvITCavl nvarchar(max),InvRsn nvarchar(max),VoucherId nvarchar(max),"
                 + "Remark nvarchar(max))",
-            "Create Table ItemClubs(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255),Branch_Id nvarchar(128),"
-                + "EnteredBy nvarchar(128),NumId int NOT NULL,Status int NOT NULL)",
+            "Create Table ItemClubs(Id nvarchar(128) NOT NULL PRIMARY KEY,Name nvarchar(255),Alias nvarchar(255),"
+                + "FormulaQty nvarchar(max),FormulaValue nvarchar(max),Branch_Id nvarchar(128),EnteredBy nvarchar(128),"
+                + "NumId int NOT NULL,Status int NOT NULL)",
             "Create Table ItemGroup2(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(100) NOT NULL,"
                 + "Branch_Id nvarchar(50) NOT NULL,EnteredBy nvarchar(50) NOT NULL,NumId int NOT NULL,Status int NOT NULL)",
             "Create Table ItemGroup3(Id nvarchar(50) NOT NULL PRIMARY KEY,Name nvarchar(100) NOT NULL,"
@@ -230,6 +232,59 @@ namespace BusinessLogic.OblazoMigrations
                 + "OrderId nvarchar(255),OrderId2 nvarchar(255),IsDirect int NOT NULL,TDS money NOT NULL,UploadFile nvarchar(255))"
         };
 
+        /// <summary>
+        /// The primary ledger groups by number: name, nature and the number of the group they sit under (0 for none).
+        /// The code names MHO2, 13, 15, 16, 17, 20, 23, 25 and 30, the Tally export the names, M2022031501 the rest.
+        /// </summary>
+        static readonly (int Id, string Name, string Nature, int Under)[] LedgerGroups =
+        {
+            (1, "CAPITAL ACCOUNT", "L", 0), (2, "CURRENT ASSETS", "A", 0), (3, "CURRENT LIABILITIES", "L", 0),
+            (4, "INVESTMENTS", "A", 0), (5, "LOAN (LIABILITIES)", "L", 0), (6, "FIXED ASSETS", "A", 0),
+            (7, "INCOME (DIRECT)", "I", 0), (8, "INCOME (INDIRECT)", "I", 0), (9, "EXPENDITURE ACCOUNT (DIRECT)", "E", 0),
+            (10, "EXPENDITURE ACCOUNT (INDIRECT )", "E", 0), (11, "SALES ACCOUNTS", "I", 0), (12, "PURCHASE ACCOUNTS", "E", 0),
+            (13, "STOCK-IN-HAND", "A", 2), (14, "SUSPENSE ACCOUNT (TEMPORARY A/C)", "L", 0), (15, "BANK ACCOUNTS", "A", 2),
+            (16, "CASH-IN-HAND", "A", 2), (17, "GODOWN", "A", 2), (18, "UNSECURE LOANS", "L", 5), (19, "SECURE LOANS", "L", 5),
+            (20, "SUNDRY DEBTORS", "A", 2), (21, "BANK OD A/C", "L", 5), (22, "PROVISIONS", "L", 3), (23, "SUNDRY CREDITORS", "L", 3),
+            (24, "RESERVES & SURPLUS", "L", 1), (25, "TRANSPORT", "L", 23), (26, "DUTIES & TAXES", "L", 3),
+            (27, "SECURITY & DEPOSITS (ASSETS)", "A", 2), (28, "LOAN & ADVANCES (ASSESTS)", "A", 2), (29, "AGENT", "L", 23),
+            (30, "MILL", "L", 23), (31, "BROKER", "L", 29), (32, "CUSTOMER", "A", 20), (33, "Salesman", "L", 23),
+        };
+
+        /// <summary>
+        /// The voucher groups the code names, by number, each with its books, and the number, print format and rate of
+        /// its series. Job Work Issue and Received follow them (M2022041901).
+        /// </summary>
+        static readonly (int Id, string Name, int AccountsBook, int InventoryBook, int Series, string PrintFormat, string Rate)[] VoucherGroups =
+        {
+            (1, "Sale", 1, -1, 1, "CreateTaxInvoicePaper", "SaleRate"), (2, "Purchase", -1, 1, 2, "CreateTaxInvoicePaper", "PurchaseRate"),
+            (3, "Credit Note", -1, 1, 3, "CreateTaxInvoicePaper", "SaleRate"), (4, "Debit Note", 1, -1, 4, "CreateTaxInvoicePaper", "PurchaseRate"),
+            (5, "Receipt", 1, 0, 5, "Contra", "SaleRate"), (6, "Payment", -1, 0, 6, "Contra", "SaleRate"),
+            (7, "Contra", -1, 0, 7, "Contra", "SaleRate"), (8, "Journal Voucher", 2, 0, 8, "Contra", "SaleRate"),
+            (9, "GST Outward", 3, 0, 9, "CreateTaxInvoicePaper", "SaleRate"), (10, "Sale Advice", 0, 0, 10, "CreateTaxInvoicePaper", "PurchaseRate"),
+            (11, "GST Inward", -3, 0, 11, "CreateTaxInvoicePaper", "PurchaseRate"), (12, "RCM", -3, 0, 12, "CreateTaxInvoicePaper", "PurchaseRate"),
+            (13, "D.Note", 1, 0, 13, "Contra", "SaleRate"), (14, "Opening Stock", 0, 1, 14, "CreateTaxInvoicePaper", "PurchaseRate"),
+            (15, "C.Note", -1, 0, 15, "Contra", "SaleRate"), (17, "Supply", 0, 0, 17, "CreateTaxInvoicePaper", "SaleRate"),
+            (21, "Sauda", 0, 0, 22, "CreateTaxInvoicePaper", "SaleRate"),
+        };
+
+        /// <summary>
+        /// More settings the code reads by name that no later step adds: feature, possible values, selected value.
+        /// </summary>
+        static readonly (string Feature, string PossibleValues, string SelectedValue)[] Features =
+        {
+            ("MultiGodown Required", "Yes|No", "No"),
+            ("Remark1 Name", "", ""), ("Remark2 Name", "", ""), ("Remark3 Name", "", ""),
+            ("Rebate1 Name", "", ""), ("Rebate2 Name", "", ""), ("Rebate3 Name", "", ""),
+            ("ItemGroup1 Name", "", ""), ("ItemGroup2 Name", "", ""), ("ItemGroup3 Name", "", ""), ("ItemGroup4 Name", "", ""),
+            ("Action On Rate Change", "No|Update with Item Master|Update with Ledger Master", "No"), ("Auto Backup", "Yes|No|Ask", "No"),
+            ("All Sale With Zero GST", "Yes|No", "No"), ("Copy and Paste Item Grid Required", "Yes|No", "No"),
+            ("Voucher Paste Required", "Yes|No", "No"), ("Default Nature of Final Accounts", "Summarized|Detailed", "Summarized"),
+            ("EInvoice Required", "Yes|No", "No"), ("Ledger and Stock Balance Required In Combo", "Yes|No", "No"),
+            ("Mode Of Payment Required", "Yes|No", "No"), ("RoundOff TCS Amount", "Yes|No", "No"), ("TCS Value", "", "0"),
+            ("Upload File With Sale Voucher", "Yes|No", "No"), ("Name On DSC", "", ""), ("Name of Packing Slip", "", ""),
+            ("Print Format for Packing Slip", "", ""),
+        };
+
         public void Execute(string connStr)
         {
             try
@@ -260,15 +315,36 @@ namespace BusinessLogic.OblazoMigrations
                         + "OtherVoucher,BulkUpdate,AdministrativeTool,Backup,Export,AccountReport,StockReport,GSTReport,CustomerHistory,"
                         + "SupplierHistory,AgentReport,OutstandingReport,OtherReport,RateChange,Charges,PartyRate,OTPRequiredOnSundry,DiscountChange",
                         new Models.UserInfo { Id = "MHO1", Name = "admin", Password = "admin", RoleId = "MHO1", Branch_Id = "MHO", NumId = 1 });
-                    Insert(db, "VoucherGroups", "Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status", new Models.VoucherGroup
-                    { Id = "MHO1", Name = "Sale", Alias = "Sale", Branch_Id = "MHO", EnteredBy = "MHO1", NumId = 1, AccountsBook = 1, InventoryBook = -1 });
-                    Insert(db, "VoucherSeries", "Id,Status,Name,Alias,VoucherGroupId,Branch_Id,EnteredBy,NumId,PrintFormat,PrintCopy,Style,Prefix,Postfix,"
-                        + "MinimumWidth,AllowExampted,TaxNature,CashCreditNature,RateApplicable,DisplayIndex,A,B,AB", new Models.VoucherSeries
+                    var paths = new System.Collections.Generic.Dictionary<int, string>();
+                    foreach (var group in LedgerGroups)
                     {
-                        Id = "MHO1", Name = "Sale", Alias = "Sale", VoucherGroupId = "MHO1", Branch_Id = "MHO", EnteredBy = "MHO1", NumId = 1,
-                        PrintFormat = "CreateTaxInvoicePaper", PrintCopy = "", Style = 2, Prefix = "", Postfix = "", MinimumWidth = 3, AllowExampted = "Allowed",
-                        TaxNature = "Default Including Tax", CashCreditNature = "Credit", RateApplicable = "SaleRate", A = 1, AB = 1
-                    });
+                        paths[group.Id] = (group.Under == 0 ? "" : paths[group.Under]) + "MHO" + group.Id + ";";
+                        Insert(db, "LedgerGroups", "Id,Name,Alias,Nature,Under,Branch_Id,EnteredBy,NumId,HierarchyId,Status,IsSystem,DisplayIndex", new Models.LedgerGroup
+                        {
+                            Id = "MHO" + group.Id, Name = group.Name, Alias = group.Name, Nature = group.Nature, Under = group.Under == 0 ? null : "MHO" + group.Under,
+                            Branch_Id = "MHO", EnteredBy = "MHO1", NumId = group.Id, HierarchyId = paths[group.Id], IsSystem = true
+                        });
+                    }
+                    foreach (var group in VoucherGroups)
+                    {
+                        Insert(db, "VoucherGroups", "Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status", new Models.VoucherGroup
+                        {
+                            Id = "MHO" + group.Id, Name = group.Name, Alias = group.Name, Branch_Id = "MHO", EnteredBy = "MHO1", NumId = group.Id,
+                            AccountsBook = group.AccountsBook, InventoryBook = group.InventoryBook
+                        });
+                        Insert(db, "VoucherSeries", "Id,Status,Name,Alias,VoucherGroupId,Branch_Id,EnteredBy,NumId,PrintFormat,PrintCopy,Style,Prefix,Postfix,"
+                            + "MinimumWidth,AllowExampted,TaxNature,CashCreditNature,RateApplicable,DisplayIndex,A,B,AB", new Models.VoucherSeries
+                        {
+                            Id = "MHO" + group.Series, Name = group.Name, Alias = group.Name, VoucherGroupId = "MHO" + group.Id, Branch_Id = "MHO", EnteredBy = "MHO1",
+                            NumId = group.Series, PrintFormat = group.PrintFormat, PrintCopy = "", Style = 2, Prefix = "", Postfix = "", MinimumWidth = 3,
+                            AllowExampted = "Allowed", TaxNature = "Default Including Tax", CashCreditNature = "Credit", RateApplicable = group.Rate, A = 1, AB = 1
+                        });
+                    }
+                    foreach (var feature in Features)
+                    {
+                        Insert(db, "ControlRooms", "Feature,PossibleValues,SelectedValue", new Models.ControlRoom
+                        { Feature = feature.Feature, PossibleValues = feature.PossibleValues, SelectedValue = feature.SelectedValue });
+                    }
                     foreach (var feature in new[] { "Manual ShipTo Required", "Auto Round Off", "Weight Required" })
                     {
                         Insert(db, "ControlRooms", "Feature,PossibleValues,SelectedValue", new Models.ControlRoom { Feature = feature, PossibleValues = "Yes|No", SelectedValue = "No" });
