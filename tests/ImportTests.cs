@@ -73,8 +73,8 @@ namespace Tests
                 VoucherDate = 20220420,
                 Ledger_Id = (string)party["Id"],
                 Narration = "Jowar on credit",
-                Amount = 300m,
-                Metas = new[] { new { ItemId = (string)item["Id"], Quantity = 10m, Rate = 30m, Amount = 300m, TaxableAmount = 300m } },
+                Amount = 300.50m,
+                Metas = new[] { new { ItemId = (string)item["Id"], Quantity = 10m, Rate = 30.05m, Amount = 300.50m, TaxableAmount = 300.50m } },
             };
             var saved = server.Send(HttpMethod.Post, "api/Voucher", sale, new Dictionary<string, string> { { "Number", "701" } });
             Assert.True(saved.StatusCode == HttpStatusCode.OK, server.Text(saved));
@@ -88,6 +88,7 @@ namespace Tests
             Assert.Contains("<NARRATION>Jowar on credit</NARRATION>", voucher);
             Assert.Contains("<PARTYLEDGERNAME>Chitra Foods</PARTYLEDGERNAME>", voucher);
             Assert.Contains("<LEDGERNAME>Grain Sales</LEDGERNAME>", voucher);
+            Assert.Contains("<AMOUNT>300.5000</AMOUNT>", voucher);
         }
 
         /// <summary>Imports a one-sheet workbook as the client's Import page does and expects it taken.</summary>

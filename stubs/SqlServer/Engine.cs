@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Microsoft.Data.Sqlite;
 
@@ -72,20 +73,27 @@ namespace SqlServer
             }
         }
 
+        Dictionary<string, string> columnTypes;
         HashSet<string> bits;
+
+        /// <summary>The declared type of each table's columns, under "table.column".</summary>
+        Dictionary<string, string> ColumnTypes()
+        {
+            if (columnTypes != null) return columnTypes;
+            columnTypes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            using (var command = connection.CreateCommand())
+            {
+                command.CommandText = "SELECT m.name || '.' || p.name, lower(p.type) FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table'";
+                using (var reader = command.ExecuteReader())
+                    while (reader.Read()) columnTypes[reader.GetString(0)] = reader.GetString(1);
+            }
+            return columnTypes;
+        }
 
         /// <summary>The names of the columns declared bit, which SQL Server compares with 'True' and 'False' as 1 and 0.</summary>
         HashSet<string> BitColumns()
         {
-            if (bits != null) return bits;
-            bits = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-            using (var command = connection.CreateCommand())
-            {
-                command.CommandText = "SELECT p.name FROM sqlite_master m, pragma_table_info(m.name) p WHERE m.type = 'table' AND lower(p.type) = 'bit'";
-                using (var reader = command.ExecuteReader())
-                    while (reader.Read()) bits.Add(reader.GetString(0));
-            }
-            return bits;
+            return bits ?? (bits = new HashSet<string>(ColumnTypes().Where(c => c.Value == "bit").Select(c => c.Key.Substring(c.Key.IndexOf('.') + 1)), StringComparer.OrdinalIgnoreCase));
         }
 
         /// <summary>Runs a batch: each statement gives its result set or count, an error ends the batch.</summary>
@@ -112,7 +120,7 @@ namespace SqlServer
                     {
                         case "sql":
                             Query(s.Sql, parameters, w, more);
-                            if (Rewriter.FirstWord(s.Sql) == "create" || Rewriter.FirstWord(s.Sql) == "alter") bits = null;
+                            if (Rewriter.FirstWord(s.Sql) == "create" || Rewriter.FirstWord(s.Sql) == "alter") { bits = null; columnTypes = null; }
                             break;
                         case "backup": Backup(Argument(s.Args[0], parameters)); w.Done(more, 0, 0); break;
                         case "filelist": FileList(Argument(s.Args[0], parameters), w); w.Done(more | 0x10, 0xC1, 2); break;
@@ -185,6 +193,11 @@ namespace SqlServer
                             if (rows.Count == 0 && declared[i] == null) declared[i] = DeclaredType(reader, i);
                         }
                         rows.Add(row);
+                    }
+                    if (Array.IndexOf(declared, null) >= 0)
+                    {
+                        string[] computed = Rewriter.ResultTypes(sql, n, (table, column) => ColumnTypes().TryGetValue(table + "." + column, out string type) ? type : null);
+                        for (int i = 0; i < n; i++) declared[i] = declared[i] ?? computed[i];
                     }
                     var columns = new List<Column>();
                     for (int i = 0; i < n; i++) columns.Add(Type(reader.GetName(i), declared[i], rows, i));

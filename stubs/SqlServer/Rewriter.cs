@@ -66,6 +66,15 @@ namespace SqlServer
             return result;
         }
 
+        /// <summary>The SQL Server type of each of a query's n result columns that SQL Server types from their
+        /// expression (null where unknown): a column has its declared type (column(table, name)), SUM and AVG of an
+        /// int column are int and of money, decimal or float that type, MIN/MAX and ISNULL their argument's,
+        /// COUNT int, arithmetic, IIF and UNION the operands' type of highest precedence.</summary>
+        public static string[] ResultTypes(string sql, int n, Func<string, string, string> column)
+        {
+            return new Rewrite(Lex(sql).Where(t => t.Kind != K.Space).ToList()).ResultTypes(n, column);
+        }
+
         static void Add(List<Tok> tokens, ICollection<string> names, ICollection<string> bits, List<Statement> result)
         {
             var sig = tokens.Where(t => t.Kind != K.Space).ToList();
@@ -354,6 +363,147 @@ namespace SqlServer
                     k = Condition(k + 1, end);
                 }
                 return k;
+            }
+
+            static readonly string[] Precedence = { "float", "real", "decimal", "numeric", "money", "smallmoney", "bigint", "int", "smallint", "tinyint", "bit" };
+            Func<string, string, string> lookup;
+            readonly Dictionary<string, string> tables = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            readonly Dictionary<string, (int, int)> derived = new Dictionary<string, (int, int)>(StringComparer.OrdinalIgnoreCase);
+            readonly HashSet<string> typing = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+            public string[] ResultTypes(int count, Func<string, string, string> column)
+            {
+                lookup = column;
+                for (int k = 0; k < n; k++)
+                {
+                    int before = k - 1;
+                    while (O(before) == "(") before--;
+                    if (W(before) != "from" && W(before) != "join") continue;
+                    bool query = O(k) == "(" && W(k + 1) == "select";
+                    if (!query && (Name(k) == "" || NotAlias.Contains(W(k)) || O(k + 1) == "(")) continue;
+                    int end = query ? Match(k) : k, alias = W(end + 1) == "as" ? end + 2 : end + 1;
+                    if (!query) tables[Name(k)] = Name(k);
+                    if (alias >= n || sig[alias].Kind != K.Quoted && (sig[alias].Kind != K.Word || NotAlias.Contains(sig[alias].Low))) continue;
+                    if (query) derived[Name(alias)] = (k + 1, end);
+                    else tables[Name(alias)] = Name(k);
+                }
+                var types = new string[count];
+                var items = Select(0, n);
+                int star = items.FindIndex(t => t.Type == "*");
+                if (star < 0 && items.Count != count) return types;
+                for (int i = 0; i < items.Count; i++)
+                    if (i != star && (star < 0 || i < star || count - items.Count + i > star))
+                        types[star < 0 || i < star ? i : count - items.Count + i] = items[i].Type == "" || items[i].Type == "*" ? null : items[i].Type;
+                return types;
+            }
+
+            /// <summary>The names and types of the select list of the query at a to b ("*" for a star), each branch of a UNION joined.</summary>
+            List<(string Name, string Type)> Select(int a, int b)
+            {
+                List<(string Name, string Type)> result = null;
+                int depth = 0;
+                for (int k = a; k < b; k++)
+                {
+                    if (O(k) == "(") depth++;
+                    else if (O(k) == ")") depth--;
+                    if (depth != 0 || W(k) != "select") continue;
+                    int from = k + 1;
+                    while (W(from) == "distinct" || W(from) == "all") from++;
+                    int end = from;
+                    for (int d = 0; end < b && (d > 0 || O(end) != ")" && W(end) != "from" && W(end) != "union" && W(end) != "except" && W(end) != "intersect"); end++)
+                        d += O(end) == "(" ? 1 : O(end) == ")" ? -1 : 0;
+                    var items = Split(from, end).Select(p => Item(p.Item1, p.Item2)).ToList();
+                    result = result == null ? items : result.Count == items.Count ? result.Select((t, i) => (t.Name, Higher(t.Type, items[i].Type))).ToList() : new List<(string, string)>();
+                    k = end - 1;
+                }
+                return result ?? new List<(string, string)>();
+            }
+
+            (string Name, string Type) Item(int a, int b)
+            {
+                string name = Name(b - 1);
+                if (b - a > 1 && (sig[b - 1].Kind == K.Word || sig[b - 1].Kind == K.Quoted) && (sig[b - 2].Kind != K.Sym || O(b - 2) == ")"))
+                    b -= W(b - 2) == "as" ? 2 : 1;
+                return (name, O(b - 1) == "*" ? "*" : Expression(a, b));
+            }
+
+            /// <summary>The type of a column of the statement's tables and derived tables, or of the one a qualifier names.</summary>
+            string Column(string qualifier, string column)
+            {
+                foreach (var t in tables)
+                    if ((qualifier == null || t.Key.Equals(qualifier, StringComparison.OrdinalIgnoreCase)) && lookup(t.Value, column) is string type) return type;
+                foreach (var d in derived)
+                    if ((qualifier == null || d.Key.Equals(qualifier, StringComparison.OrdinalIgnoreCase)) && typing.Add(d.Key))
+                    {
+                        var item = Select(d.Value.Item1, d.Value.Item2).FirstOrDefault(i => i.Name == column);
+                        typing.Remove(d.Key);
+                        if (item.Name != null) return item.Type;
+                    }
+                return null;
+            }
+
+            /// <summary>Arithmetic takes the type of highest precedence among its operands.</summary>
+            string Expression(int a, int b)
+            {
+                string type = null;
+                int start = a, depth = 0;
+                for (int k = a; k <= b; k++)
+                {
+                    if (k < b && O(k) == "(") depth++;
+                    else if (k < b && O(k) == ")") depth--;
+                    else if (k == b || depth == 0 && k > start && "+-*/%".Contains(O(k)) && O(k).Length == 1 && sig[k].Kind == K.Sym)
+                    {
+                        int first = start;
+                        while (first < k && (O(first) == "-" || O(first) == "+")) first++;
+                        string operand = Operand(first, k);
+                        if (operand == null) return null;
+                        type = type == null ? operand : Higher(type, operand);
+                        start = k + 1;
+                    }
+                }
+                return type;
+            }
+
+            string Operand(int a, int b)
+            {
+                if (a >= b) return null;
+                if (O(a) == "(" && Match(a) == b - 1) return W(a + 1) == "select" ? Select(a + 1, b - 1).FirstOrDefault().Type : Expression(a + 1, b - 1);
+                if (b - a == 1 && sig[a].Kind == K.Num) return sig[a].Low.Contains(".") || sig[a].Low.Contains("e") ? "numeric" : "int";
+                if (b - a == 1 && W(a) == "null") return "";
+                if (b - a == 1 && Name(a) != "") return Column(null, Name(a));
+                if (b - a == 3 && O(a + 1) == "." && Name(a + 2) != "") return Column(Name(a), Name(a + 2));
+                if (W(a) == "" || O(a + 1) != "(" || Match(a + 1) != b - 1) return null;
+                var args = Split(a + 2, b - 1);
+                switch (W(a))
+                {
+                    case "sum":
+                    case "avg":
+                        string type = Expression(args[0].Item1, args[0].Item2);
+                        return type == "smallint" || type == "tinyint" ? "int" : type;
+                    case "min":
+                    case "max":
+                    case "abs":
+                    case "round":
+                    case "floor":
+                    case "ceiling":
+                    case "ifnull":
+                        return Expression(args[0].Item1, args[0].Item2);
+                    case "count": return "int";
+                    case "iif": return args.Count == 3 ? Higher(Expression(args[1].Item1, args[1].Item2), Expression(args[2].Item1, args[2].Item2)) : null;
+                    case "coalesce": return args.Select(p => Expression(p.Item1, p.Item2)).Aggregate(Higher);
+                    default: return null;
+                }
+            }
+
+            /// <summary>Of two numeric types the one of higher precedence ("" for NULL gives way), else null.</summary>
+            static string Higher(string x, string y)
+            {
+                if (x == "") return y;
+                if (y == "") return x;
+                string bx = x?.Split('(')[0].Trim(), by = y?.Split('(')[0].Trim();
+                int ix = Array.IndexOf(Precedence, bx), iy = Array.IndexOf(Precedence, by);
+                if (ix < 0 || iy < 0) return null;
+                return ix <= iy ? x : y;
             }
 
             /// <summary>Column definition from its name at a to b (exclusive): text types compare
