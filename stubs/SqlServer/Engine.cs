@@ -239,8 +239,8 @@ namespace SqlServer
             }
         }
 
-        /// <summary>Chooses the SQL Server type of a result column from its declared type, else from its
-        /// values, and turns the values into that type (text in numeric columns, as SQL Server converts on write).</summary>
+        /// <summary>Chooses the SQL Server type of a result column from its declared type (a computed column's from
+        /// its expression, as SQL Server types it), else from its values, and turns the values into that type (text in numeric columns, as SQL Server converts on write).</summary>
         static Column Type(string name, string declared, List<object[]> rows, int i)
         {
             var c = new Column { Name = name, Type = Column.NVarChar };

@@ -1,7 +1,7 @@
 // Stand-in for SQL Server, which is not served here (LocalDB can't run on this machine): it speaks
 // TDS 7.4 and runs the statements on SQLite. This part turns the T-SQL of a batch into statements
 // SQLite runs (TOP, ISNULL, CONVERT, FORMAT, TRUNCATE, dbo., nvarchar(MAX), deferred-ON joins,
-// identity and case-insensitive text columns in DDL, ...).
+// identity and case-insensitive text columns in DDL, ...) and types a query's computed columns as SQL Server does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
