@@ -7,9 +7,11 @@ dotnet build "$root/GstAccounting.slnx" -v q
 cd "$root/001_BusinessLogic/src/Console4WebAPI/bin/Debug/net48"
 mkdir -p Temp
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
-for standIn in "SqlServer --port 14333" "GstApi --port 5081" "WhatsApp --port 5082 --folder WhatsApp" "Smtp --port 5025 --folder Mail"; do
+for standIn in "SqlServer --port 14333" "GstApi --port 5081" "WhatsApp --port 5082 --folder WhatsApp" "Smtp --port 5025 --folder Mail --certificate Smtp.crt"; do
   set -- $standIn
   dotnet "$root/stubs/$1/bin/Debug/net10.0/$1.dll" "${@:2}" &
 done
 sleep 3
+# Mono trusts the SMTP stand-in's certificate as a machine trusts its mail server's: in the user's trust store.
+cert-sync --quiet --user Smtp.crt
 MONO_IOMAP=all mono Console4WebAPI.exe

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Security;
 using System.Text;
 using System.Threading;
 using BusinessLogic;
@@ -19,13 +18,13 @@ namespace Tests
 {
     /// <summary>
     /// Starts the WhatsApp sender and SMTP stand-ins on the ports of the WhatsAppApiUrl and GmailSmtpPort
-    /// settings, each keeping what it is sent in a folder of its own.
+    /// settings, each keeping what it is sent in a folder of its own; the SMTP stand-in's certificate is added to
+    /// the user's trust store, as start.sh does.
     /// </summary>
     public class ServicesStandIns : IDisposable
     {
         public readonly string WhatsAppFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WhatsApp");
         public readonly string MailFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Mail");
-        public readonly string SmtpCertificate;
         private readonly Process whatsApp;
         private readonly Process smtp;
 
@@ -33,18 +32,20 @@ namespace Tests
         {
             foreach (string folder in new[] { WhatsAppFolder, MailFolder })
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
-            whatsApp = Start("WhatsApp", new Uri(ConfigurationManager.AppSettings["WhatsAppApiUrl"]).Port, WhatsAppFolder, out _);
-            smtp = Start("Smtp", int.Parse(ConfigurationManager.AppSettings["GmailSmtpPort"]), MailFolder, out string line);
-            SmtpCertificate = line.Split(' ').Last();
+            whatsApp = Start("WhatsApp", new Uri(ConfigurationManager.AppSettings["WhatsAppApiUrl"]).Port, WhatsAppFolder);
+            string certificate = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Smtp.crt");
+            smtp = Start("Smtp", int.Parse(ConfigurationManager.AppSettings["GmailSmtpPort"]), MailFolder, " --certificate \"" + certificate + "\"");
+            Process.Start("cert-sync", "--quiet --user \"" + certificate + "\"").WaitForExit();
         }
 
-        private static Process Start(string name, int port, string folder, out string listening)
+        private static Process Start(string name, int port, string folder, string more = "")
         {
             var process = Process.Start(new ProcessStartInfo("dotnet",
                 "\"" + Path.Combine(ServerFixture.Root, "stubs", name, "bin", "Debug", "net10.0", name + ".dll") + "\" --port " + port
-                + " --folder \"" + folder + "\"")
+                + " --folder \"" + folder + "\"" + more)
             { UseShellExecute = false, RedirectStandardOutput = true });
-            while ((listening = process.StandardOutput.ReadLine()) != null && !listening.Contains("listening")) { }
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null && !line.Contains("listening")) { }
             return process;
         }
 
@@ -115,7 +116,6 @@ namespace Tests
         public void SaleSavedWithMailReachesThePartyWithItsInvoice()
         {
             Assert.NotNull(server.Login());
-            InServer(TrustSmtpStandIn);
             var branch = (JObject)server.Json(server.Send(HttpMethod.Get, "api/Branch/MHO"));
             if (string.IsNullOrEmpty((string)branch["email"])) branch["email"] = "accounts@mail.test";
             branch["SmtpPassword"] = "secret";
@@ -155,21 +155,6 @@ namespace Tests
                 attachment.Content.DecodeTo(content);
                 Assert.Contains("Mail Almirah", PrintTests.Text(content.ToArray()));
             }
-        }
-
-        /// <summary>Runs a step in the server's own domain, where its statics live.</summary>
-        private void InServer(CrossAppDomainDelegate step)
-        {
-            server.ServerDomain.SetData("SmtpCertificate", standIns.SmtpCertificate);
-            server.ServerDomain.DoCallBack(step);
-        }
-
-        /// <summary>The SMTP stand-in's certificate is its own, made at its start: the server's mail sender is told to accept it.</summary>
-        private static void TrustSmtpStandIn()
-        {
-            string thumbprint = (string)AppDomain.CurrentDomain.GetData("SmtpCertificate");
-            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) =>
-                errors == SslPolicyErrors.None || certificate.GetCertHashString() == thumbprint;
         }
 
         private string Post(string path, object body) => (string)server.Post(path, body)["Id"];

@@ -1,9 +1,11 @@
 // Stand-in for the mail providers' SMTP servers (Gmail's and Yahoo's, used by
 // Utility.SendEmailGmail and SendEmailYahoo), which are not served here: a small SMTP server on
-// 127.0.0.1 with STARTTLS (a certificate for 127.0.0.1 made at start; its thumbprint is printed;
+// 127.0.0.1 with STARTTLS (a certificate for 127.0.0.1 made at start, with a subject of its own so that a
+// trust store keeps it beside those of other starts; its thumbprint is printed;
 // openssl.cnf beside it lets in the TLS 1.0 that Mono's SmtpClient speaks) and AUTH LOGIN/PLAIN.
-// Each message it accepts is kept, as sent with its attachments, as <folder>/<time>.eml.
-// Usage: Smtp --port N [--folder DIR]
+// Each message it accepts is kept, as sent with its attachments, as <folder>/<time>.eml. With --certificate
+// it writes its certificate (PEM) to FILE, for a client machine to add to its trusted certificates.
+// Usage: Smtp --port N [--folder DIR] [--certificate FILE]
 using System;
 using System.IO;
 using System.Net;
@@ -25,15 +27,17 @@ namespace Smtp
         public static int Main(string[] args)
         {
             int port = 0;
+            string certificateFile = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--port" && i + 1 < args.Length) port = int.Parse(args[++i]);
                 else if (args[i] == "--folder" && i + 1 < args.Length) folder = args[++i];
+                else if (args[i] == "--certificate" && i + 1 < args.Length) certificateFile = args[++i];
                 else port = -1;
             }
             if (port <= 0)
             {
-                Console.Error.WriteLine("usage: Smtp --port N [--folder DIR]");
+                Console.Error.WriteLine("usage: Smtp --port N [--folder DIR] [--certificate FILE]");
                 return 2;
             }
             folder = Path.GetFullPath(folder);
@@ -41,13 +45,14 @@ namespace Smtp
             setenv("OPENSSL_CONF", Path.Combine(AppContext.BaseDirectory, "openssl.cnf"), 1);
             using (var rsa = RSA.Create(2048))
             {
-                var request = new CertificateRequest("CN=127.0.0.1", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                var request = new CertificateRequest("CN=127.0.0.1, OU=" + Guid.NewGuid().ToString("N"), rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
                 var names = new SubjectAlternativeNameBuilder();
                 names.AddIpAddress(IPAddress.Loopback);
                 request.CertificateExtensions.Add(names.Build());
                 using (var made = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1)))
                     certificate = X509CertificateLoader.LoadPkcs12(made.Export(X509ContentType.Pfx), null);
             }
+            if (certificateFile != null) File.WriteAllText(certificateFile, certificate.ExportCertificatePem() + "\n");
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             Console.WriteLine("Smtp listening on 127.0.0.1:" + port + ", keeping messages in " + folder + ", certificate " + certificate.Thumbprint);
