@@ -403,9 +403,12 @@ namespace BusinessLogic.OblazoMigrations
                 "MHO104|btnProduction|Production|MHO2|Productions|ItemsName as Item|ItemsName|Status eq 1|rec.ItemsName|Pag_Production",
                 "MHO16|btnContainer|Container|MHO2|Containers|Name|Name|Status eq 1|Name|Pag_Container",
                 "MHO49|btnDepartment|Department|MHO2|Departments|Name|Name|Status eq 1|Name|Pag_Department",
-                "MHO90|btnBusiness|Business|MHO12|Businesses|Name,StartDate,EndDate|Name||||Pag_Business",
-                "MHO51|btnControlRoom|Control Room|MHO12|ControlRooms|Feature,PossibleValues,SelectedValue|Feature||||Pag_ControlRoom",
+                "MHO90|btnBusiness|Business|MHO12|Businesses|Name,StartDate,EndDate|Name|||Pag_Business",
+                "MHO51|btnControlRoom|Control Room|MHO12|ControlRooms|Feature,PossibleValues,SelectedValue|Feature|||Pag_ControlRoom",
                 "MHO52|btnSeries|Voucher Series|MHO12|VoucherSeries|Name,VoucherGroupsName as Group|Name|VoucherSeries.Status eq 1||Pag_Series",
+                "MHO111|btnMenuTab|Menu Tab|MHO12|UIMenuTabs|Name||||Pag_MenuTab", "MHO112|btnMenuGroup|Menu Group|MHO12|UIMenuGroups|Name||||Pag_MenuGroup",
+                "MHO114|btnMenuButton|Menu Button|MHO12|MenuButtons|Name,Alias||||Pag_MenuButton",
+                "MHO115|btnMetaSetting|Meta Setting|MHO12|MetaSettings|Name,DisplayName||||Pag_MetaSetting",
             };
             // Vouchers, listed by VVoucherList, each of the voucher group its alias names and entered on the page the
             // reports open for that group: Id|Name|Alias|PageName[|WhereClause]
