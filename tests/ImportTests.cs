@@ -20,7 +20,6 @@ namespace Tests
         {
             this.server = server;
             Assert.NotNull(server.Login());
-            server.PrimaryGroup();
         }
 
         [Fact]
