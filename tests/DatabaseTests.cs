@@ -62,5 +62,85 @@ namespace Tests
             var login = JObject.Parse(server.Text(server.Anonymous.SendAsync(request).Result));
             Assert.Equal(20230401, (int)login["StartDate"]);
         }
+
+        /// <summary>
+        /// A new firm has every state and union territory under its GST code, Maharashtra keeping MHO1, and each voucher
+        /// button of its menu finds a series of the group it names; the buttons that nothing serves are left out.
+        /// </summary>
+        [Fact]
+        public void NewFirmHasTheStatesAndASeriesForEachVoucherButton()
+        {
+            var states = server.Json(server.Send(HttpMethod.Get, "api/State"));
+            Assert.Equal(36, states.Select(o => (string)o["GSTCode"]).Distinct().Count());
+            Assert.Equal("27", (string)states.Single(o => (string)o["Name"] == "Maharashtra")["GSTCode"]);
+            Assert.Equal("MHO1", (string)states.Single(o => (string)o["GSTCode"] == "27")["Id"]);
+            Assert.Equal("Karnataka", (string)states.Single(o => (string)o["GSTCode"] == "29")["Name"]);
+
+            var buttons = server.Json(server.Send(HttpMethod.Get, "api/MenuButton")).ToDictionary(o => (string)o["Id"]);
+            Assert.DoesNotContain(buttons.Keys, id => new[] { "MHO36", "MHO38", "MHO41", "MHO69", "MHO70", "MHO71" }.Contains(id));
+            Assert.All(buttons.Values.Where(o => (string)o["Nature"] == "Transaction"), o => Assert.NotEmpty(Series((string)o["Id"])));
+            Assert.Equal("C.Note", Group(Series("MHO67").Single()));
+            Assert.Equal("D.Note", Group(Series("MHO66").Single()));
+            Assert.Equal("Cover Note", Group(Series("MHO109").Single()));
+        }
+
+        /// <summary>
+        /// A contra from cash to bank and a journal of a party, an expense and the bank, as their pages build them: the
+        /// contra's ledger is debited and its line credited, each journal line posts its own signed amount.
+        /// </summary>
+        [Fact]
+        public void ContraAndJournalPostBalancedBooks()
+        {
+            string cash = Ledger("Cash", "MHO16"), bank = Ledger("Bank", "MHO15"), party = Ledger("Party", "MHO20"), rent = Ledger("Rent", "MHO10");
+            Save("MHO24", new { Ledger_Id = bank, Amount = 1000m, Metas = new[] { Line(1, cash, 1000m) } });
+            Save("MHO25", new { Amount = 800m, Metas = new[] { Line(1, party, 500m), Line(2, rent, 300m), Line(3, bank, -800m) } });
+
+            Assert.Equal(new[] { -1000m, 200m, 500m, 300m }, Trial(cash, bank, party, rent));
+        }
+
+        /// <summary>The simple credit note posts in its ledger group; a cover note keeps its number and text.</summary>
+        [Fact]
+        public void SimpleCreditNoteAndCoverNoteAreSaved()
+        {
+            string party = Ledger("Note Party", "MHO20"), rent = Ledger("Note Rent", "MHO10");
+            Save("MHO67", new { Ledger_Id = party, Amount = 100m, Metas = new[] { Line(1, rent, 100m) } });
+            Assert.Equal(new[] { -100m, 100m }, Trial(party, rent));
+
+            string series = (string)Series("MHO109").Single()["Id"];
+            var number = server.Send(HttpMethod.Get, "api/Report/ReferenceNumber", null, new Dictionary<string, string> { { "SeriesId", series }, { "LedgerId", party } });
+            var cover = Save("MHO109", new { Ledger_Id = party, ReferenceNumber = (string)server.Json(number), Other10 = "Bills sent by courier" });
+            var saved = server.Json(server.Send(HttpMethod.Get, "api/Voucher/" + cover["Id"]));
+            Assert.Equal("1", (string)saved["ReferenceNumber"]);
+            Assert.Equal("Bills sent by courier", (string)saved["Other10"]);
+        }
+
+        /// <summary>The series a voucher button's page offers: those of its where clause.</summary>
+        private JToken Series(string button)
+        {
+            string where = (string)server.Json(server.Send(HttpMethod.Get, "api/MenuButton/" + button))["WhereClause"];
+            return server.Json(server.Send(HttpMethod.Get, "api/VoucherSeries?where=" + where.Replace("VoucherSeriesNav.", ""), null, new Dictionary<string, string> { { "Mode", "Business" } }));
+        }
+
+        private string Group(JToken series) => (string)server.Json(server.Send(HttpMethod.Get, "api/VoucherGroup/" + series["VoucherGroupId"]))["Name"];
+
+        /// <summary>Saves a voucher dated 10 April 2022 on the series its button's page offers.</summary>
+        private JToken Save(string button, object voucher)
+        {
+            var body = JObject.FromObject(voucher);
+            body["VoucherSeriesId"] = Series(button).First()["Id"];
+            body["VoucherDate"] = 20220410;
+            return server.Post("api/Voucher", body.ToString());
+        }
+
+        private static object Line(int serial, string ledger, decimal amount) => new { Serial = serial, Ledger_Id = ledger, Amount = amount, Dated = 20220410, ReferenceNumber = "" };
+
+        private string Ledger(string name, string group) => (string)server.Post("api/Ledger", new { Name = name + " " + Guid.NewGuid().ToString("N").Substring(0, 6), GroupId = group })["Id"];
+
+        /// <summary>The trial balance's amount of each ledger.</summary>
+        private decimal[] Trial(params string[] ledgers)
+        {
+            var rows = server.Json(server.Send(HttpMethod.Get, "api/Report/StandardTrial", null, new Dictionary<string, string> { { "ToDate", "20230331" }, { "Mode", "Business" } }));
+            return ledgers.Select(id => rows.Where(o => (string)o["LedgerId"] == id).Sum(o => (decimal)o["Amount"])).ToArray();
+        }
     }
 }

@@ -159,6 +159,14 @@ namespace Tests
             Assert.Null(server.Login("clerk", "second"));
         }
 
+        [Fact]
+        public void PartyOfAnotherStateTakesTheStateOfItsGstin()
+        {
+            var party = Save(HttpMethod.Post, "api/ledger/", new { Name = "Canara Agencies", GroupId = server.PrimaryGroup(), GSTIN = "29AAACC1206D1ZK" });
+            Assert.Equal("29", (string)server.Json(server.Send(HttpMethod.Get, "api/State/" + party["State_Id"]))["GSTCode"]);
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Ledger/" + party["Id"]).StatusCode);
+        }
+
         private JObject Save(HttpMethod method, string path, object body)
         {
             var response = server.Send(method, path, body);

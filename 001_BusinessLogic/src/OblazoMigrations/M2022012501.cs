@@ -9,7 +9,7 @@ namespace BusinessLogic.OblazoMigrations
     /// Runs before M2022012601 on a database that has no OblazoMigrations table yet. On an empty
     /// database it creates the base tables, as the classes in Models map to them, and the rows the
     /// later steps, the login and the code need: the business, branch MHO, its admin user, the
-    /// ledger groups, voucher groups, series and settings the code names. Columns and tables that
+    /// states, the ledger groups, voucher groups, series and settings the code names. Columns and tables that
     /// later steps add are left to them.
     /// </summary>
     class M2022012501
@@ -263,8 +263,23 @@ namespace BusinessLogic.OblazoMigrations
             (9, "GST Outward", 3, 0, 9, "CreateTaxInvoicePaper", "SaleRate"), (10, "Sale Advice", 0, 0, 10, "CreateTaxInvoicePaper", "PurchaseRate"),
             (11, "GST Inward", -3, 0, 11, "CreateTaxInvoicePaper", "PurchaseRate"), (12, "RCM", -3, 0, 12, "CreateTaxInvoicePaper", "PurchaseRate"),
             (13, "D.Note", 1, 0, 13, "Contra", "SaleRate"), (14, "Opening Stock", 0, 1, 14, "CreateTaxInvoicePaper", "PurchaseRate"),
-            (15, "C.Note", -1, 0, 15, "Contra", "SaleRate"), (17, "Supply", 0, 0, 17, "CreateTaxInvoicePaper", "SaleRate"),
+            (15, "C.Note", -1, 0, 15, "Contra", "SaleRate"), (16, "Cover Note", 0, 0, 16, "", "SaleRate"), (17, "Supply", 0, 0, 17, "CreateTaxInvoicePaper", "SaleRate"),
             (21, "Sauda", 0, 0, 22, "CreateTaxInvoicePaper", "SaleRate"),
+        };
+
+        /// <summary>
+        /// The other states and union territories by number, each with the GST state code that opens its GSTINs.
+        /// </summary>
+        static readonly (int Id, string Name, string GSTCode)[] States =
+        {
+            (2, "Jammu and Kashmir", "01"), (3, "Himachal Pradesh", "02"), (4, "Punjab", "03"), (5, "Chandigarh", "04"),
+            (6, "Uttarakhand", "05"), (7, "Haryana", "06"), (8, "Delhi", "07"), (9, "Rajasthan", "08"), (10, "Uttar Pradesh", "09"),
+            (11, "Bihar", "10"), (12, "Sikkim", "11"), (13, "Arunachal Pradesh", "12"), (14, "Nagaland", "13"), (15, "Manipur", "14"),
+            (16, "Mizoram", "15"), (17, "Tripura", "16"), (18, "Meghalaya", "17"), (19, "Assam", "18"), (20, "West Bengal", "19"),
+            (21, "Jharkhand", "20"), (22, "Odisha", "21"), (23, "Chhattisgarh", "22"), (24, "Madhya Pradesh", "23"), (25, "Gujarat", "24"),
+            (26, "Dadra and Nagar Haveli and Daman and Diu", "26"), (27, "Karnataka", "29"), (28, "Goa", "30"), (29, "Lakshadweep", "31"),
+            (30, "Kerala", "32"), (31, "Tamil Nadu", "33"), (32, "Puducherry", "34"), (33, "Andaman and Nicobar Islands", "35"),
+            (34, "Telangana", "36"), (35, "Andhra Pradesh", "37"), (36, "Ladakh", "38"),
         };
 
         /// <summary>
@@ -308,6 +323,11 @@ namespace BusinessLogic.OblazoMigrations
                     { Id = "MHO", Name = "Head Office", BusinessId = 1, State = "MHO1" });
                     Insert(db, "States", "Id,Name,Alias,GSTCode,Branch_Id,EnteredBy,NumId,Status", new Models.State
                     { Id = "MHO1", Name = "Maharashtra", Alias = "Maharashtra", GSTCode = "27", Branch_Id = "MHO", EnteredBy = "MHO1", NumId = 1 });
+                    foreach (var state in States)
+                    {
+                        Insert(db, "States", "Id,Name,Alias,GSTCode,Branch_Id,EnteredBy,NumId,Status", new Models.State
+                        { Id = "MHO" + state.Id, Name = state.Name, Alias = state.Name, GSTCode = state.GSTCode, Branch_Id = "MHO", EnteredBy = "MHO1", NumId = state.Id });
+                    }
                     Insert(db, "Roles", "Id,Name,NumId,Branch_Id,Status", new Models.Role
                     { Id = "MHO1", Name = "Admin", NumId = 1, Branch_Id = "MHO" });
                     Insert(db, "UserInfoes", "Id,Name,Password,RoleId,Branch_Id,NumId,Status,AllowModeChange,AllowEdit,AllowDelete,"
@@ -417,12 +437,13 @@ namespace BusinessLogic.OblazoMigrations
                 "MHO19|btnSale|Sale|Pag_InvoiceM21", "MHO18|btnPurchase|Purchase|Pag_InvoiceM21", "MHO23|btnCreditNote|Credit Note|Pag_InvoiceM21",
                 "MHO22|btnDebitNote|Debit Note|Pag_InvoiceM21", "MHO21|btnReceipt|Receipt|Pag_ReceiptPaymentM21", "MHO20|btnPayment|Payment|Pag_ReceiptPaymentM21",
                 "MHO24|btnContra|Contra|Pag_Contra", "MHO25|btnJournalVoucher|Journal Voucher|Pag_JournalVoucherM21",
-                "MHO67|btnCreditNoteSimple|Credit Note|Pag_DNoteCNote", "MHO66|btnDebitNoteSimple|Debit Note|Pag_DNoteCNote",
+                "MHO67|btnCreditNoteSimple|Credit Note|Pag_DNoteCNote|VoucherGroups.Name eq 'C.Note' and VoucherSeries.Status eq 1 ",
+                "MHO66|btnDebitNoteSimple|Debit Note|Pag_DNoteCNote|VoucherGroups.Name eq 'D.Note' and VoucherSeries.Status eq 1 ",
                 "MHO27|btnOpeningStock|Opening Stock|Pag_InvoiceM21", "MHO72|btnRCM|RCM|Pag_InvoiceM21",
                 "MHO56|btnGSTInward|GST Inward|Pag_GSTInwardOutward", "MHO57|btnGSTOutward|GST Outward|Pag_GSTInwardOutward",
                 "MHO76|btnSauda|Sauda|Pag_CrissCrossCaldeZa", "MHO30|btnSaudaDispatch|Sauda|Pag_CrissCrossCaldeZaDispatch",
                 "MHO29|btnSupply|Supply|Pag_SupplyVoucher", "MHO62|btnSupplyCrissCross|Supply|Pag_CrissCross3",
-                "MHO31|btnSupplySugarDifference|Supply|Pag_SugarDifference", "MHO28|btnSalePaper|Sale|Pag_InvoicePaper", "MHO71|btnSaleBar|Sale|Pag_Bar",
+                "MHO31|btnSupplySugarDifference|Supply|Pag_SugarDifference", "MHO28|btnSalePaper|Sale|Pag_InvoicePaper",
                 "MHO109|btnCoverNote|Cover Note|Pag_CoverNote",
                 "MHO84|btnCardRecharge|Card Recharge|Pag_CardRecharge|VoucherSeries.Id eq 'MHO8' and VoucherSeries.Status eq 1 ",
             };
@@ -444,9 +465,8 @@ namespace BusinessLogic.OblazoMigrations
                 "MHO94|btnSalesManDetails|Sales Man Details", "MHO123|btnParchaNakal|Parcha Nakal", "MHO63|btnDOReport|DO Report",
                 "MHO35|btnOpeningTrial|OpeningTrial", "MHO42|btnStandardTrial|StandardTrial", "MHO85|btnProfitLoss|Profit/Loss",
                 "MHO86|btnBalanceSheet|Balance Sheet", "MHO40|btnGroupLedger|Group Ledger", "MHO39|btnItemLedger|ItemLedger",
-                "MHO33|btnReceiptSummary|Receipt Summary", "MHO32|btnDetailReceipt|Detail Receipt", "MHO70|btnUserWiseCollection|User-Wise Collection",
-                "MHO69|btnDeptWiseCollection|Dept-Wise Collection", "MHO36|btnOPDReport|OPD Report", "MHO38|btnSummarizedOPDReport|Summarized OPD Report",
-                "MHO41|btnIPDReport|IPD Report", "MHO75|btnMelvaVio|MelvaVio", "MHO55|btnKantaReport|Kanta Report",
+                "MHO33|btnReceiptSummary|Receipt Summary", "MHO32|btnDetailReceipt|Detail Receipt",
+                "MHO75|btnMelvaVio|MelvaVio", "MHO55|btnKantaReport|Kanta Report",
             };
             // Utilities: the backups by their alias, the others' pages built without arguments: Id|Name|Alias|Group|PageName
             string[] utilities =
