@@ -32,6 +32,19 @@ namespace MeldeTix.Views
         Win_PreLoader PreLoader = new Win_PreLoader("Loading...");
         public System.DateTime MyDate = Utility.ToDate(Utility.LoginDate);
 
+        /// <summary>
+        /// The ledger groups offered for the voucher's ledger and for its lines, as LoadLedgerVM
+        /// takes them. The contra and journal pages name their own.
+        /// </summary>
+        protected virtual string LedgerGroups { get { return "MHO20,MHO23"; } }
+        protected virtual string PartyGroups { get { return "!MHO23,MHO20"; } }
+
+        /// <summary>
+        /// A journal has no voucher ledger: each line is posted to its own ledger, a debit
+        /// positive and a credit negative, and the lines must net to zero.
+        /// </summary>
+        protected virtual bool Journal { get { return false; } }
+
         //-------Constructor--------------------
         public VDNoteCNote(string id = null, Page MyParent = null, String whereClause = "", string Alias = "")
         {
@@ -106,6 +119,8 @@ namespace MeldeTix.Views
                 dprVoucherDate.Text = dt.ToString("dd-MMM-yyyy");
 
                 cmbLedger.DisplayMemberPath = "Name,!Alias,>Balance=BalanceV";                
+                lblLedger.Visibility = cmbLedger.Visibility = Journal ? Visibility.Collapsed : Visibility.Visible;
+                cmbSide.Visibility = Journal ? Visibility.Visible : Visibility.Collapsed;
                 cmbParty.DisplayMemberPath = "Name,!Alias,!Address1,!Address2,City,!GSTIN,>Balance=BalanceV";
 
                 if (string.IsNullOrWhiteSpace(id))
@@ -193,7 +208,8 @@ namespace MeldeTix.Views
                 }
                 else
                 {
-                    txtFinalAmount.Text = voucher.Metas.Sum(o => o.Amount).ToString("0.000");
+                    // A journal's amount is its debit side.
+                    txtFinalAmount.Text = voucher.Metas.Where(o => !Journal || o.Amount > 0).Sum(o => o.Amount).ToString("0.000");
                     voucher.Amount = decimal.Parse(txtFinalAmount.Text);
 
                     final = voucher.Amount;
@@ -207,8 +223,9 @@ namespace MeldeTix.Views
         }
 
         /// <summary>
-        /// The checks run in order and stop at the first failure. Only the date failure shows a
-        /// message; the other checks just move focus to the field that needs input.
+        /// The checks run in order and stop at the first failure. Only the date failure and a
+        /// journal whose lines do not net to zero show a message; the other checks just move focus
+        /// to the field that needs input.
         /// </summary>
         private bool Validate()
         {
@@ -217,7 +234,7 @@ namespace MeldeTix.Views
                 MessageBox.Show("Voucher Date cannot be greater than Login Date", "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
-            else if (string.IsNullOrWhiteSpace(voucher.Ledger_Id))
+            else if (!Journal && string.IsNullOrWhiteSpace(voucher.Ledger_Id))
             {
                 cmbLedger.Focus();
                 return false;
@@ -231,6 +248,11 @@ namespace MeldeTix.Views
             else if (string.IsNullOrWhiteSpace(voucher.Metas[0].Ledger_Id))
             {
                 cmbLedger.Focus();
+                return false;
+            }
+            else if (Journal && voucher.Metas.Sum(o => o.Amount) != 0)
+            {
+                MessageBox.Show("Debit and Credit differ by " + voucher.Metas.Sum(o => o.Amount).ToString("N2"), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
                 return false;
             }
 
@@ -407,6 +429,10 @@ namespace MeldeTix.Views
                     // decimal Math.Round rounds a midpoint to the even digit. For example, 12.345
                     // becomes 12.34 and 12.355 becomes 12.36.
                     vm.Amount = Math.Round(decimal.Parse(txtAmount.Text), 2);
+                    if (Journal && cmbSide.SelectedIndex == 1)
+                    {
+                        vm.Amount = -vm.Amount;
+                    }
 
                     // The instrument date is stored as a yyyyMMdd integer.
                     vm.Dated = int.Parse(DateTime.Parse(dprInstrumentDate.Text).ToString("yyyyMMdd"));
@@ -472,6 +498,11 @@ namespace MeldeTix.Views
                 cmbParty.Temp();
                 
                 txtAmount.Text = vmEdit.Amount.Round(2).ToString();
+                if (Journal)
+                {
+                    cmbSide.SelectedIndex = vmEdit.Amount < 0 ? 1 : 0;
+                    txtAmount.Text = Math.Abs(vmEdit.Amount).Round(2).ToString();
+                }
                 txtReferenceNumber.Text = vmEdit.ReferenceNumber.ToString();
 
                 dprInstrumentDate.Text = Utility.ToDate(vmEdit.Dated).ToString("dd-MMM-yyyy");
@@ -728,7 +759,7 @@ namespace MeldeTix.Views
         {
             try
             {
-                ledgersList = ApiHelper.LoadLedgerVM("MHO20,MHO23", "1");
+                ledgersList = ApiHelper.LoadLedgerVM(LedgerGroups, "1");
                 cmbLedger.ItemsSource = ledgersList;
             }
             catch (Exception ex)
@@ -742,7 +773,7 @@ namespace MeldeTix.Views
             try
             {
                 // Parties use a different filter string from the ledger combo.
-                customersList = ApiHelper.LoadLedgerVM("!MHO23,MHO20", "1");
+                customersList = ApiHelper.LoadLedgerVM(PartyGroups, "1");
                 cmbParty.ItemsSource = customersList;
             }
             catch (Exception ex)
@@ -806,10 +837,10 @@ namespace MeldeTix.Views
                 LoadMenu();
                 this.MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
                 dprVoucherDate.SelectAll();
-                ledgersList = ApiHelper.LoadLedgerVM("MHO20,MHO23", "1");
+                ledgersList = ApiHelper.LoadLedgerVM(LedgerGroups, "1");
                 cmbLedger.ItemsSource = ledgersList;
 
-                customersList = ApiHelper.LoadLedgerVM("!MHO23,MHO20", "1");
+                customersList = ApiHelper.LoadLedgerVM(PartyGroups, "1");
                 cmbParty.ItemsSource = customersList;
 
                 txtNarration.ItemsSource = ApiHelper.DistinctNarration();

@@ -7,6 +7,8 @@ namespace MeldeTix.Views
     // Voucher editors named by the menus and the report drill-downs. Ledger vouchers (receipt,
     // payment, contra, journal) are entered on VDNoteCNote, item vouchers on VInvoiceM21; the
     // series offered comes from the caller's where clause and the alias names the voucher group.
+    // A contra moves money between the cash and bank ledgers; a journal's lines are any ledgers,
+    // each a debit or a credit.
 
     public class VReceiptPaymentM21 : VDNoteCNote
     {
@@ -21,9 +23,13 @@ namespace MeldeTix.Views
     public class VJournalVoucherM21 : VDNoteCNote
     {
         public VJournalVoucherM21(string id, Page parent, string where, string alias) : base(id, parent, where, alias) { }
+
+        protected override string PartyGroups { get { return ""; } }
+
+        protected override bool Journal { get { return true; } }
     }
 
-    public class VJournalVoucherCaldeZa : VDNoteCNote
+    public class VJournalVoucherCaldeZa : VJournalVoucherM21
     {
         public VJournalVoucherCaldeZa(string id, Page parent, string where, string alias) : base(id, parent, where, alias) { }
     }
@@ -31,6 +37,10 @@ namespace MeldeTix.Views
     public class VContra : VDNoteCNote
     {
         public VContra(string id, Page parent, string where, string alias) : base(id, parent, where, alias) { }
+
+        protected override string LedgerGroups { get { return "MHO15,MHO16"; } }
+
+        protected override string PartyGroups { get { return "MHO15,MHO16"; } }
     }
 
     public class VSupplyVoucher : VInvoiceM21
