@@ -535,6 +535,11 @@ namespace MeldeTix.Views
                 // The menu is removed before navigating, so the list page's menu does not stay on
                 // the form page.
                 RemoveMenu();
+                // The settings forms take (id, callBack), as Edit opens them; no id means a new record.
+                if (TableName == "UIMenuTabs") { OblazoNavigator.Navigate(new VMenuTab(null, LoadData)); return; }
+                if (TableName == "UIMenuGroups") { OblazoNavigator.Navigate(new VMenuGroup(null, LoadData)); return; }
+                if (TableName == "MenuButtons") { OblazoNavigator.Navigate(new VMenuButton(null, LoadData)); return; }
+                if (TableName == "MetaSettings") { OblazoNavigator.Navigate(new VMetaSetting(0, LoadData)); return; }
                 // This page is passed to the form it opens, presumably so the form can come back
                 // to it. PageName has already been converted in the constructor, so the Replace
                 // here has no further effect.
