@@ -92,12 +92,22 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void WorkbooksWriteTheFinancialYearThatHoldsThePeriod()
+        {
+            foreach (var (fromDate, toDate) in new[] { ("20220401", "20220430"), ("20230101", "20230131") })
+                using (var book = Workbook("GSTR3BExcel", fromDate, toDate))
+                    Assert.Equal("2022-23", book.Worksheet("GSTR-3B").Cell("G5").GetString());
+            using (var book = Workbook("GSTR9"))
+                Assert.Equal("2022-23", book.Worksheet("Home").Cell("D7").GetString());
+        }
+
         /// <summary>The export's zip, as the server sends it for the firm's year, opened on the workbook it holds.</summary>
-        private XLWorkbook Workbook(string id)
+        private XLWorkbook Workbook(string id, string fromDate = "20220401", string toDate = "20230331")
         {
             var response = server.Send(HttpMethod.Get, "api/Export/" + id, null, new Dictionary<string, string>
             {
-                { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "A" },
+                { "FromDate", fromDate }, { "ToDate", toDate }, { "Mode", "A" },
             });
             Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
             var zip = new ZipArchive(new MemoryStream(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));

@@ -14,6 +14,15 @@ namespace BusinessLogic.Controllers
     public partial class ExportController : ApiController
     {
         /// <summary>
+        /// The financial year, April to March, that holds the date: "2022-23" for 20220401 and
+        /// for 20230131.
+        /// </summary>
+        private static string FinancialYear(int date)
+        {
+            int year = Utility.ToDate(date).Month < 4 ? Utility.ToDate(date).Year - 1 : Utility.ToDate(date).Year;
+            return year + "-" + ((year + 1) % 100).ToString("00");
+        }
+        /// <summary>
         /// Builds the return workbook for vouchers dated fromDate..toDate (inclusive, compared as
         /// raw ints in SQL), zips it and returns the zip bytes. Works in a shared Temp\GSTR3B
         /// folder under the current directory, so two calls running at once can clash on the same
@@ -26,7 +35,7 @@ namespace BusinessLogic.Controllers
             int myMonth = 0, myYear = 0;
             string financialYear = "", quarter = "";
             int Month = 0; string month = "";
-            string nFinancialYear = Utility.ToDate(fromDate).ToString("yyyy") + "-" + Utility.ToDate(toDate).ToString("yy");
+            string nFinancialYear = FinancialYear(fromDate);
             myMonth = Utility.ToDate(fromDate).Month;
             myYear = Utility.ToDate(fromDate).Year;
             financialYear = nFinancialYear;

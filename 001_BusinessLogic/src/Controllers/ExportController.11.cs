@@ -66,7 +66,7 @@ namespace BusinessLogic.Controllers
                 // This needs at least one branch row. The first row returned supplies the GSTIN,
                 // and an empty string is written when it has none.
                 ws.Cell(7, 2).Value = Dapper.SqlMapper.Query<Branch>(conn, @"Select * from Branches").FirstOrDefault().GstNumber ?? "";
-                ws.Cell(7, 4).Value = "2021-22";
+                ws.Cell(7, 4).Value = FinancialYear(Utility.StartDate(conn));
                 ws = wb.Worksheets.Where(o => o.Name == "4 Outward").FirstOrDefault();
                 // Every total works the same way: filter the rows, group them by Dummy, sum, and
                 // take the first group. If no row matches, the result is null and the cells keep

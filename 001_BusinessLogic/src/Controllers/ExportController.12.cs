@@ -72,10 +72,9 @@ namespace BusinessLogic.Controllers
                 // The first Branches row is taken as the filer. A missing GstNumber is written as
                 // an empty cell rather than failing.
                 wb1.Cell(7, 2).Value = conn.Query<Branch>("Select * from Branches").FirstOrDefault().GstNumber ?? "";
-                // The return period is a fixed text value, not derived from the voucher dates. The
-                // query has no date filter, so every posted voucher in the database is totalled
-                // whatever year is written here.
-                wb1.Cell(7, 4).Value = "2021-22";
+                // The return period is the firm's financial year, from its start date. The query has
+                // no date filter, so every posted voucher in the firm's database is totalled.
+                wb1.Cell(7, 4).Value = FinancialYear(Utility.StartDate(conn));
                 #endregion
 
 
