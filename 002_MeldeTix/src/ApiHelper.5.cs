@@ -449,6 +449,28 @@ namespace MeldeTix
                 throw new Exception(response.ErrorMessage);
             }
         }
+        /// <summary>
+        /// The day's sale and purchase copies, one row per voucher line, for the date AsonDate.
+        /// </summary>
+        public static List<BusinessLogic.Controllers.ModTemp> LoadReportPurchaNakal(int AsonDate, string Mode)
+        {
+            var request = new RestRequest("Report/PurchaNakal");
+            request.RequestFormat = DataFormat.Json;
+            request.AddHeader("DbKey", DbKey);
+            request.AddHeader("AsonDate", AsonDate.ToString());
+            request.AddHeader("Mode", Mode);
+
+            IRestResponse response = client.Get(request);
+            if (response.StatusCode == HttpStatusCode.OK)
+            {
+                var items = JsonConvert.DeserializeObject<List<BusinessLogic.Controllers.ModTemp>>(response.Content);
+                return items;
+            }
+            else
+            {
+                throw new Exception(response.ErrorMessage);
+            }
+        }
         public static List<ModSundryTDS> LoadReportSundryTDSReport(string LedgerId, int FromDate, int ToDate, string Mode = "Business")
         {
             var request = new RestRequest("Report/SundryTDSReport");

@@ -27,6 +27,11 @@ namespace MeldeTix
 
         public string selectedLedgerId;
         public string selectedLedgerName;
+        /// <summary>
+        /// The days of a year and the yearly rate the interest calculation takes.
+        /// </summary>
+        public decimal Days = 365;
+        public decimal Rate = 0;
 
         List<Ledger> listLedger = new List<Ledger>();
         /// <summary>
@@ -37,6 +42,10 @@ namespace MeldeTix
             try
             {
                 InitializeComponent();
+                if (Alias == "Interest Calculation")
+                {
+                    pnlInterest.Visibility = Visibility.Visible;
+                }
                 if (Alias == "Outstanding")
                 {
                     listLedger = ApiHelper.LoadLedgerVM(LegderGroupId, "1").Where(o => o.MaintainBalanceAdjustment == 1).ToList();
@@ -174,6 +183,11 @@ namespace MeldeTix
                 selectedLedgerId = cmbLedger.SelectedValue.ToString();
                 selectedLedgerName = ((Ledger)cmbLedger.SelectedItem).Name;
                 cmbLedger.Temp();
+                if (pnlInterest.Visibility == Visibility.Visible)
+                {
+                    Days = decimal.Parse(txtDays.Text);
+                    Rate = decimal.Parse(txtRate.Text);
+                }
                 // selectedLedgerName is set only on this path. Closing via Escape, Create or Alter
                 // leaves it null.
                 this.Close();

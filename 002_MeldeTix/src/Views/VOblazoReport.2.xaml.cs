@@ -66,7 +66,7 @@ namespace MeldeTix.Views
                     arguments["LedgerId"] = ShowDialog.selectedLedgerId;
                     arguments["LedgerName"] = ShowDialog.selectedLedgerName;
                 }
-                else if (Alias == "Criss Cross Ledger" || Alias == "Mutual Sale")
+                else if (Alias == "Criss Cross Ledger" || Alias == "Mutual Sale" || Alias == "Criss Cross Outstanding")
                 {
                     Win_CrissCrossPartyName ShowDialog = new Win_CrissCrossPartyName(arguments["LedgerId"], arguments["LedgerId2"], arguments["SeriesId"], "", Alias);
                     ShowDialog.ShowDialog();
@@ -75,6 +75,15 @@ namespace MeldeTix.Views
                     arguments["LedgerId2"] = ShowDialog.selectedLedgerId2;
                     arguments["LedgerName2"] = ShowDialog.selectedLedgerName2;
                     arguments["SeriesId"] = ShowDialog.selectedSeries;
+                }
+                else if (Alias == "Interest Calculation")
+                {
+                    Win_LedgerName ShowDialog = new Win_LedgerName(arguments["LedgerId"], "", Alias);
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                    arguments["Days"] = ShowDialog.Days.ToString();
+                    arguments["Rate"] = ShowDialog.Rate.ToString();
                 }
                 else
                 {

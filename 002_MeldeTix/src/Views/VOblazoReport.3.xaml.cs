@@ -50,6 +50,14 @@ namespace MeldeTix.Views
                         { "ToDate", date.ToString("yyyyMMdd") },
                         { "Style", "Summarized" }
                     };
+                    if (Alias == "MelvaVio" || Alias == "Parcha Nakal")
+                    {
+                        defaults["FromDate"] = date.ToString("yyyyMMdd");
+                    }
+                    else if (Alias == "Payment Collector Outstanding" || Alias.StartsWith("T-Format"))
+                    {
+                        defaults["FromDate"] = Utility.ToDate(Utility.StartDate).ToString("yyyyMMdd");
+                    }
                     foreach (var key in new[] { "FromDate", "ToDate", "LedgerId", "LedgerName", "ItemId", "ItemName", "Style", "Remark", "OutstandingLedgerId", "OutstandingReffNo", "VId", "VType", "LedgerId2", "LedgerName2", "SeriesId", "CommItemGroupId", "CommLedgerId", "CommBrandName" })
                     {
                         if (!arguments.ContainsKey(key))
@@ -61,6 +69,21 @@ namespace MeldeTix.Views
                     if (this.ShowDialog && (Alias.Contains("Ledger") && Alias != "ItemLedger" || Alias.StartsWith("Report Customer") || Alias.StartsWith("Report Supplier") || Alias == "Customer Brokerage" || Alias == "Mutual Sale"))
                     {
                         ChangeLedger_Click(this, new RoutedEventArgs());
+                    }
+                    else if (this.ShowDialog && (Alias == "Supplier InBill Discount" || Alias == "Interest Calculation" || Alias == "Outstanding" || Alias == "Criss Cross Outstanding" || Alias == "Payment Collector Outstanding"))
+                    {
+                        ChangeLedger_Click(this, new RoutedEventArgs());
+                    }
+                    else if (this.ShowDialog && Alias.StartsWith("T-Format"))
+                    {
+                        // The final accounts take their dates and style from the date dialog.
+                        Win_DateLedger win = new Win_DateLedger(Utility.ToDate(int.Parse(arguments["FromDate"])), Utility.ToDate(int.Parse(arguments["ToDate"])), arguments["LedgerId"], Alias);
+                        win.ShowDialog();
+                        foreach (var key in new[] { "FromDate", "ToDate", "Style" })
+                        {
+                            if (win.arguments.ContainsKey(key)) arguments[key] = win.arguments[key];
+                        }
+                        LoadData();
                     }
                     else if (this.ShowDialog && (Alias == "ItemLedger" || Alias == "Detailed Commission Report"))
                     {
@@ -143,6 +166,77 @@ namespace MeldeTix.Views
                     case "Moved A/c Summary":
                         list = ApiHelper.LoadReportMovedAccount(from, to, Utility.Mode);
                         display = Trial;
+                        break;
+                    case "MelvaVio":
+                        list = ApiHelper.LoadReportMelvaVio(from, to, Utility.Mode);
+                        display = "Type=VoucherGroupName:1,No.=FormatedNumber:1,Party=Ledgers:2,Brand=ItemGroup:2,Vehicle=VehicleNumber:1,Qty=Quantity:1,Weight:1";
+                        break;
+                    case "Kanta Report":
+                        list = ApiHelper.LoadReportKanta(from, to, Utility.Mode);
+                        display = "!Id,Slip:1,Vehicle=VehicleNo:1,Party:2,Item:2,Inv.=INV:1,GR No.=GRNo:1,Party Wt.=PartyWeight:1,Net Wt.=NetWeight:1,Receipt Wt.=ReceiptWeight:1,Deduction=DeductionWeight:1,Rate:1,Freight:1";
+                        break;
+                    case "CashBook":
+                        list = ApiHelper.LoadCashLedger(from, to, Utility.Mode);
+                        display = "!VoucherId,Cash=Name:2,Date=Dated:1,Type:1,No.=FormatedNumber:1,Particulars=Ledger:2,Narration:2,Debit=Dr:1,Credit=Cr:1";
+                        break;
+                    case "Agent Wise Outstanding":
+                        list = ApiHelper.LoadAgentWiseOutstanding(from, to);
+                        display = "!LedgerId,Agent=AgentName:2,Ledger=LedgerName:2,Date=Dated:1,Due=DueDate:1,Days:1,Pending=PendingV:1,Dr/Cr=DrCr:1,Ref=ReffNo:1,Remark:1";
+                        break;
+                    case "Cash Summary":
+                        list = ApiHelper.LoadReportCashSummary(from, to, Utility.Mode);
+                        display = "Group=LedgerGroup:2,Ledger:2,Narration:2,Debit=Dr:1,Credit=Cr:1";
+                        break;
+                    case "Supplier InBill Discount":
+                        list = ApiHelper.LoadReportSupplierInBillDiscount(ledgerId, from, to);
+                        display = "Supplier=BillTo:2,Type=Group:1,Item=ItemName:2,Literage:1,Rebate 1=Rebate1:1,Rebate 2=Rebate2:1,Rebate 3=Rebate3:1";
+                        break;
+                    case "T-Format Profit/Loss":
+                    case "T-Format Balance Sheet":
+                        // Drawn two-sided: expenses beside income, liabilities beside assets. The
+                        // summarized style totals each ledger group.
+                        bool profitLoss = Alias == "T-Format Profit/Loss";
+                        List<ModReportTrading> trading = (profitLoss ? ApiHelper.LoadReportProfitnLoss(from, to) : ApiHelper.LoadReportBalanceSheet(from, to)).OrderBy(o => o.DisplayIndex).ToList();
+                        if (arguments["Style"] != "Detailed")
+                        {
+                            trading = trading.GroupBy(o => o.LedgerGroup).Select(o => new ModReportTrading { Ledger = o.Key, Amount = o.Sum(b => b.Amount) }).ToList();
+                        }
+                        var left = trading.Where(o => profitLoss ? o.Amount > 0 : o.Amount < 0).ToList();
+                        var right = trading.Where(o => profitLoss ? o.Amount <= 0 : o.Amount >= 0).ToList();
+                        list = Enumerable.Range(0, Math.Max(left.Count, right.Count)).Select(i => new
+                        {
+                            Left = i < left.Count ? left[i].Ledger : "",
+                            LeftAmount = i < left.Count ? Math.Abs(left[i].Amount) : (decimal?)null,
+                            Right = i < right.Count ? right[i].Ledger : "",
+                            RightAmount = i < right.Count ? Math.Abs(right[i].Amount) : (decimal?)null
+                        }).ToList();
+                        display = profitLoss ? "Expenses=Left:2,Amount=LeftAmount:1,Income=Right:2,Amount=RightAmount:1" : "Liabilities=Left:2,Amount=LeftAmount:1,Assets=Right:2,Amount=RightAmount:1";
+                        break;
+                    case "Outstanding Receivable":
+                    case "Outstanding Payable":
+                        list = ApiHelper.LoadDetailOutstanding(from, to).Where(o => Alias == "Outstanding Receivable" ? o.Pending > 0 : o.Pending < 0).ToList();
+                        display = "!LedgerId,Ledger=LedgerName:2,Date=Dated:1,Due=DueDate:1,Days:1,Pending=PendingV:1,Ref=ReffNo:1,Remark:1";
+                        break;
+                    case "Interest Calculation":
+                        list = ApiHelper.LoadFirmInterest(from, to, ledgerId, to, decimal.Parse(arguments.ContainsKey("Days") ? arguments["Days"] : "365"), decimal.Parse(arguments.ContainsKey("Rate") ? arguments["Rate"] : "0"));
+                        display = "!VoucherId,Date=Dated:1,No.=FormatedNumber:1,Debit:1,Credit:1,Balance=RunningBal:1,Days:1,Interest:1";
+                        break;
+                    case "Outstanding":
+                        list = ApiHelper.LoadOutstanding(ledgerId, from, to);
+                        display = "!LedgerId,Date=Dated:1,Ref=ReffNo:1,Remark:2,Due=DueDate:1,Days:1,Opening:1,Pending=PendingV:1,Dr/Cr=DrCr:1";
+                        break;
+                    case "Criss Cross Outstanding":
+                        // The bills of the first party whose remark names the second party.
+                        list = ApiHelper.LoadCrissCrossOutstanding(ledgerId, arguments["LedgerName2"], from, to);
+                        display = "Date=Dated:1,!LedgerId,Due=DueDate:1,Ref=ReffNo:1,Remark:2,Days:1,Opening:1,Pending=PendingV:1,Dr/Cr=DrCr:1";
+                        break;
+                    case "Payment Collector Outstanding":
+                        list = ApiHelper.LoadReportPaymentCollectorOutstanding(ledgerId, from, to);
+                        display = "!LedgerId,Ledger:2,Club:1,Collector=PaymentColl:2," + (Utility.Mode == "AB" ? "Business:1,Personal:1,Mix:1" : "Debit=Dr:1,Credit=Cr:1");
+                        break;
+                    case "Parcha Nakal":
+                        list = ApiHelper.LoadReportPurchaNakal(to, Utility.Mode);
+                        display = "Type=VoucherGroup:1,No.=Number:1,Ledger=LedgerName:2,Narration:1,Particular:3,Amount:1";
                         break;
                     case "Stock":
                         list = ApiHelper.LoadReportStock("", "", "", "", "", from, to, "");
