@@ -125,5 +125,100 @@ namespace Tests
             Assert.DoesNotContain(after["Accounts"], o => o["VoucherId"].Type == JTokenType.Null);
             Assert.Contains(after["Accounts"], o => (string)o["VoucherId"] == voucher && (decimal)o["Amount"] == 200m);
         }
+
+        private static readonly object BooksLock = new object();
+        private static Dictionary<string, string> books;
+
+        /// <summary>
+        /// A sale by an agent to a party with a collector, a purchase with a rebate, a part receipt
+        /// and a weighbridge slip, posted once for the report tests below.
+        /// </summary>
+        private Dictionary<string, string> Books()
+        {
+            lock (BooksLock)
+            {
+                if (books != null) return books;
+                var made = new Dictionary<string, string>();
+                string Post(string type, object body) => (string)server.Post("api/" + type, body)["Id"];
+                foreach (var row in new[] { "Agent|MHO20", "Party|MHO20", "Supplier|MHO23", "Sales|MHO11", "Purchases|MHO12", "Cash|MHO16" })
+                {
+                    var f = row.Split('|');
+                    made[f[0]] = Post("Ledger", new { Name = "Books " + f[0], GroupId = f[1], MaintainBalanceAdjustment = 1, PaymentCollectorId = f[0] == "Party" ? made["Agent"] : null, Status = 1 });
+                }
+                string tax = Post("TaxCategory", new { Name = "Books Nil", SaleLedgerId = made["Sales"], PurLedgerId = made["Purchases"] });
+                made["Item"] = Post("Item", new { Name = "Books Item", TaxCategoryId = tax, MaintainStock = true, UOM = "KGS", ItemGroup1 = Post("ItemGroup", new { Name = "Books Brand" }) });
+                object Line(decimal quantity, string ledger) => new { Serial = 1, ItemId = made["Item"], Quantity = quantity, StockQuantity = quantity, Weight = quantity * 10, Rate = 100m, Amount = quantity * 100, TaxableAmount = quantity * 100, Ledger_Id = made[ledger], VariantValue = 1m, Rebate1 = 2m, Remark2 = "" };
+                object Bill(string reffNo, decimal amount, int isNew, string ledger, int dated) => new { ReffNo = reffNo, Amount = amount, IsNew = isNew, LedgerId = made[ledger], Dated = dated, DueDate = dated + 5, Remark = "Books " + ledger };
+                made["Sale"] = Post("Voucher", new { VoucherSeriesId = "MHO1", VoucherDate = 20220611, Dated = 20220611, Ledger_Id = made["Party"], Agent = made["Agent"], TransportVehicleNumber = "MH12BK11", Amount = 300m, Metas = new[] { Line(3, "Sales") }, Adjustments = new[] { Bill("BK-S1", 300, 1, "Party", 20220611) } });
+                Post("Voucher", new { VoucherSeriesId = "MHO2", VoucherDate = 20220610, Dated = 20220610, Ledger_Id = made["Supplier"], ReferenceNumber = "BK-P1", Amount = 500m, Metas = new[] { Line(5, "Purchases") }, Adjustments = new[] { Bill("BK-P1", -500, 1, "Supplier", 20220610) } });
+                made["Receipt"] = Post("Voucher", new { VoucherSeriesId = "MHO5", VoucherDate = 20220616, Dated = 20220616, Ledger_Id = made["Party"], Amount = 100m, Narration = "Books part", Metas = new[] { new { Ledger_Id = made["Cash"], Amount = 100m } }, Adjustments = new[] { Bill("BK-S1", -100, 0, "Party", 20220611) } });
+                server.Execute("Insert into Kantas (Id, Number, FormatedNumber, Date, Dated, GDate, TDate, GTime, TTime, NumId, Ledger_Id, ItemId, VehicleNo, PartyWeight, GrossWeight, TareWeight, NetWeight, ReceiptWeight, DeductionWeight, Rate, Freight, GrossScale, Status) "
+                    + "values ('BK1', 71, 'K-71', 20220611, 20220611, 20220611, 20220611, 0, 0, 71, '" + made["Party"] + "', '" + made["Item"] + "', 'MH12BK11', 100, 120, 20, 98, 97, 1, 50, 10, '1', 1)");
+                return books = made;
+            }
+        }
+
+        private JToken Books(string report, params string[] headers)
+        {
+            var all = new Dictionary<string, string> { { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "A" } };
+            for (int i = 0; i < headers.Length; i += 2) all[headers[i]] = headers[i + 1];
+            return Get("api/Report/" + report, all);
+        }
+
+        [Fact]
+        public void StockAndCopyReportsShowTheSaleAndThePurchase()
+        {
+            var ids = Books();
+
+            var melva = Books("MelvaVio");
+            Assert.Contains(melva, o => (string)o["Ledgers"] == "Books Party" && (string)o["VoucherGroupName"] == "Sale" && (decimal)o["Quantity"] == -3m && (string)o["VehicleNumber"] == "MH12BK11" && (string)o["ItemGroup"] == "Books Brand");
+            Assert.Contains(melva, o => (string)o["Ledgers"] == "Books Supplier" && (decimal)o["Weight"] == 50m);
+            var rebate = Books("SupplierInBillDiscount", "LedgerId", ids["Supplier"]).Single();
+            Assert.Equal(new object[] { "Books Supplier", "Books Item", 5m, 2m }, new object[] { (string)rebate["BillTo"], (string)rebate["ItemName"], (decimal)rebate["Literage"], (decimal)rebate["Rebate1"] });
+            var copy = Books("PurchaNakal", "AsonDate", "20220611");
+            Assert.Contains(copy, o => (string)o["LedgerName"] == "Books Party" && (string)o["VoucherGroup"] == "Sale" && ((string)o["Particular"]).StartsWith("Books Item") && (decimal)o["Amount"] == 300m);
+        }
+
+        [Fact]
+        public void OutstandingReportsShowTheBillsLeftToPay()
+        {
+            var ids = Books();
+
+            var all = Books("OutstandingAll");
+            Assert.Contains(all, o => (string)o["LedgerId"] == ids["Party"] && (string)o["ReffNo"] == "BK-S1" && (decimal)o["Pending"] == 200m);
+            Assert.Contains(all, o => (string)o["LedgerId"] == ids["Supplier"] && (string)o["ReffNo"] == "BK-P1" && (decimal)o["Pending"] == -500m);
+            Assert.Contains(Books("AgentWiseOutstandingAll"), o => (string)o["AgentName"] == "Books Agent" && (string)o["ReffNo"] == "BK-S1" && (decimal)o["Pending"] == 300m);
+            Assert.Equal(200m, (decimal)Books("CrissCrossOutstanding", "LedgerId", ids["Party"], "CrissCrossLedger", "Books Party", "OnlyPending", "Y").Single()["Pending"]);
+            var collected = Books("PaymentCollectorOutstanding", "LedgerId", ids["Agent"]).Single();
+            Assert.Equal(new object[] { "Books Party", "Books Agent", 200m }, new object[] { (string)collected["Ledger"], (string)collected["PaymentColl"], (decimal)collected["Amount"] });
+            // 300 for the 5 days to the receipt, then 200 for the 288 days to the year's end, at 12% a year.
+            var interest = Books("InterestCal", "LedgerId", ids["Party"], "AsonDate", "20230331", "Days", "365", "Rate", "12");
+            Assert.Equal(new[] { 0m, 0.49m, 18.94m }, interest.Select(o => (decimal)o["Interest"]).ToArray());
+            Assert.Equal(ids["Receipt"], (string)interest.Last()["VoucherId"]);
+        }
+
+        [Fact]
+        public void FinalAccountsAndCashSummaryShowTheLedgersOfTheBooks()
+        {
+            var ids = Books();
+
+            var profitLoss = Books("ProfitnLoss", "LedgerGroup", "");
+            Assert.Contains(profitLoss, o => (string)o["LedgerId"] == ids["Purchases"] && (string)o["LedgerGroup"] == "PURCHASE ACCOUNTS" && (decimal)o["Amount"] == 500m);
+            Assert.Contains(profitLoss, o => (string)o["LedgerId"] == ids["Sales"] && (decimal)o["Amount"] == -300m);
+            var balanceSheet = Books("BalanceSheet", "LedgerGroup", "");
+            Assert.Contains(balanceSheet, o => (string)o["LedgerId"] == ids["Party"] && (decimal)o["Amount"] == 200m);
+            Assert.Contains(balanceSheet, o => (string)o["LedgerId"] == ids["Supplier"] && (string)o["LedgerGroup"] == "SUNDRY CREDITORS" && (decimal)o["Amount"] == -500m);
+            Assert.Contains(Books("CashSummary"), o => (string)o["Ledger"] == "Books Cash" && (string)o["Narration"] == "Books part" && (decimal)o["Dr"] == 100m);
+        }
+
+        [Fact]
+        public void KantaReportListsTheSlipsOfItsBook()
+        {
+            var ids = Books();
+
+            var slip = Books("Kanta").Single(o => (string)o["Id"] == "BK1");
+            Assert.Equal(new object[] { "Books Party", "Books Item", 98m }, new object[] { (string)slip["Party"], (string)slip["Item"], (decimal)slip["NetWeight"] });
+            Assert.DoesNotContain(Books("Kanta", "Mode", "B"), o => (string)o["Id"] == "BK1");
+        }
     }
 }
