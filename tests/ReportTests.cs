@@ -220,5 +220,21 @@ namespace Tests
             Assert.Equal(new object[] { "Books Party", "Books Item", 98m }, new object[] { (string)slip["Party"], (string)slip["Item"], (decimal)slip["NetWeight"] });
             Assert.DoesNotContain(Books("Kanta", "Mode", "B"), o => (string)o["Id"] == "BK1");
         }
+
+        [Fact]
+        public void KantaOutstandingAndParchaNakalPrintAsPdf()
+        {
+            var ids = Books();
+
+            foreach (var (export, ledger, from) in new[] { ("Kanta", "", "20220401"), ("Outstanding", ids["Party"], "20220401"), ("PurchaNakal", "", "20220611") })
+            {
+                var response = server.Send(HttpMethod.Get, "api/Export/" + export, null, new Dictionary<string, string>
+                {
+                    { "LedgerId", ledger }, { "LedgerId2", "" }, { "RegNo", "" }, { "CrissCrossLedger", "" }, { "Mode", "A" }, { "FromDate", from }, { "ToDate", "20220611" },
+                });
+                Assert.True(response.StatusCode == HttpStatusCode.OK, export + ": " + server.Text(response));
+                Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(Newtonsoft.Json.JsonConvert.DeserializeObject<byte[]>(server.Text(response)), 0, 4));
+            }
+        }
     }
 }

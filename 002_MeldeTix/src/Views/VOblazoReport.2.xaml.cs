@@ -104,6 +104,28 @@ namespace MeldeTix.Views
             }
         }
 
+        /// <summary>
+        /// Prints the report as the server draws it and opens the file; Parcha Nakal prints the
+        /// day it shows.
+        /// </summary>
+        private void Print_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                int to = int.Parse(arguments["ToDate"]);
+                int from = Alias == "Parcha Nakal" ? to : int.Parse(arguments["FromDate"]);
+                byte[] pdf = ApiHelper.LoadExport(arguments["LedgerId"], Utility.Mode, from, to, Alias == "Kanta Report" ? "Kanta" : Alias == "Parcha Nakal" ? "PurchaNakal" : Alias);
+                System.IO.Directory.CreateDirectory("Temp");
+                string filename = "Temp\\Rep" + DateTime.Now.ToString("HHmmssffff") + ".pdf";
+                System.IO.File.WriteAllBytes(filename, pdf);
+                System.Diagnostics.Process.Start(System.IO.Path.GetFullPath(filename));
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
         private void ChangeItem_Click(object sender, RoutedEventArgs e)
         {
             try

@@ -322,6 +322,7 @@ namespace MeldeTix.Views
             AddButton(group, "Date", "btnDate", "D", Date_Click);
             AddButton(group, "Ledger", "btnLedger", "L", ChangeLedger_Click);
             AddButton(group, "Item", "btnItem", "I", ChangeItem_Click);
+            if (Alias == "Kanta Report" || Alias == "Outstanding" || Alias == "Parcha Nakal") AddButton(group, "Print", "btnPrint", "P", Print_Click);
             AddButton(group, "Close", "btnClose", "C", Close_Click);
             tab.Items.Add(group);
             Utility.MainMenu.Items.Add(tab);
