@@ -203,6 +203,11 @@ namespace MeldeTix
         {
             try
             {
+                if (e.Key == Key.Return && pnlInterest.Visibility == Visibility.Visible)
+                {
+                    txtDays.Focus();
+                    return;
+                }
                 if (e.Key == Key.Return) btnLedger.Focus();
             }
             catch (Exception ex)
