@@ -66,7 +66,7 @@ namespace MeldeTix.Views
                     arguments["LedgerId"] = ShowDialog.selectedLedgerId;
                     arguments["LedgerName"] = ShowDialog.selectedLedgerName;
                 }
-                else if (Alias == "Criss Cross Ledger" || Alias == "Mutual Sale")
+                else if (Alias == "Criss Cross Ledger" || Alias == "Mutual Sale" || Alias == "Criss Cross Outstanding")
                 {
                     Win_CrissCrossPartyName ShowDialog = new Win_CrissCrossPartyName(arguments["LedgerId"], arguments["LedgerId2"], arguments["SeriesId"], "", Alias);
                     ShowDialog.ShowDialog();
@@ -75,6 +75,15 @@ namespace MeldeTix.Views
                     arguments["LedgerId2"] = ShowDialog.selectedLedgerId2;
                     arguments["LedgerName2"] = ShowDialog.selectedLedgerName2;
                     arguments["SeriesId"] = ShowDialog.selectedSeries;
+                }
+                else if (Alias == "Interest Calculation")
+                {
+                    Win_LedgerName ShowDialog = new Win_LedgerName(arguments["LedgerId"], "", Alias);
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerId"] = ShowDialog.selectedLedgerId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerName;
+                    arguments["Days"] = ShowDialog.Days.ToString();
+                    arguments["Rate"] = ShowDialog.Rate.ToString();
                 }
                 else
                 {
@@ -88,6 +97,28 @@ namespace MeldeTix.Views
                 // One reload serves every branch. If the dialog or the reload throws, the message
                 // box shows the error and any values already written stay.
                 LoadData();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// Prints the report as the server draws it and opens the file; Parcha Nakal prints the
+        /// day it shows.
+        /// </summary>
+        private void Print_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                int to = int.Parse(arguments["ToDate"]);
+                int from = Alias == "Parcha Nakal" ? to : int.Parse(arguments["FromDate"]);
+                byte[] pdf = ApiHelper.LoadExport(arguments["LedgerId"], Utility.Mode, from, to, Alias == "Kanta Report" ? "Kanta" : Alias == "Parcha Nakal" ? "PurchaNakal" : Alias);
+                System.IO.Directory.CreateDirectory("Temp");
+                string filename = "Temp\\Rep" + DateTime.Now.ToString("HHmmssffff") + ".pdf";
+                System.IO.File.WriteAllBytes(filename, pdf);
+                System.Diagnostics.Process.Start(System.IO.Path.GetFullPath(filename));
             }
             catch (Exception ex)
             {
