@@ -92,6 +92,44 @@ namespace Tests
             Assert.Contains("<AMOUNT>300.5000</AMOUNT>", voucher);
         }
 
+        [Fact]
+        public void TallyPurchaseFileSavesItsPurchasesOnAFirmWithItsPartyLedger()
+        {
+            Execute("Insert into Ledgers(Id,GroupId,Name,CreditLimit,DueDays,IgnoreNature,BalanceA,BalanceB,Status,Branch_Id,DefaultRebate,DefaultRebat2,"
+                + "DefaultRebat3,DistanceKM,AllowPS,EnteredBy,NumId,TurnOver,IsTDS,MaintainBalanceAdjustment) "
+                + "Select 'TLYP1','MHO23','Tally Purchase Account',0,0,0,0,0,1,'MHO',0,0,0,0,0,'MHO1',901,0,0,0");
+            Execute("Insert into TaxCategories(Id,Name,Alias,IsService,GST,PurLedgerId,SaleLedgerId,Branch_Id,NumId,EnteredBy,Status) "
+                + "Select 'MHO1','GST Nil Tally','GST Nil Tally',0,0,'TLYP1','TLYP1','MHO',1,'MHO1',1 where not exists (Select 1 from TaxCategories where Id = 'MHO1')");
+            string file = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("<ENVELOPE><HEADER><TALLYREQUEST>Import Data</TALLYREQUEST></HEADER><BODY><IMPORTDATA>"
+                + "<REQUESTDESC><REPORTNAME>Vouchers</REPORTNAME></REQUESTDESC><REQUESTDATA>"
+                + "<TALLYMESSAGE><VOUCHER VCHTYPE=\"Purchase\" ACTION=\"Create\"><DATE>20220510</DATE><VOUCHERTYPENAME>Purchase</VOUCHERTYPENAME>"
+                + "<REFERENCE>TP-101</REFERENCE><ALLINVENTORYENTRIES.LIST><STOCKITEMNAME>Tally Basmati</STOCKITEMNAME><ACTUALQTY> 25 Kgs</ACTUALQTY>"
+                + "</ALLINVENTORYENTRIES.LIST></VOUCHER></TALLYMESSAGE>"
+                + "<TALLYMESSAGE><VOUCHER VCHTYPE=\"Sales\" ACTION=\"Create\"><DATE>20220511</DATE><VOUCHERTYPENAME>Sales</VOUCHERTYPENAME>"
+                + "<REFERENCE>TS-7</REFERENCE></VOUCHER></TALLYMESSAGE></REQUESTDATA></IMPORTDATA></BODY></ENVELOPE>"));
+            // As the Import From Tally page sends it: the file's Base64 text as a JSON string.
+            Func<HttpResponseMessage> send = () => server.Send(HttpMethod.Post, "api/ImportTallyConn/Purchase", "\"" + file + "\"");
+            Func<List<JToken>> purchases = () => server.Json(server.Send(HttpMethod.Get, "api/Voucher?where=Vouchers.ReferenceNumber eq 'TP-101'", null,
+                new Dictionary<string, string> { { "Mode", "A" } })).ToList();
+
+            // The purchases are saved on the party ledger MHO173; a firm without it is answered with the server's error.
+            var refused = send();
+            Assert.Equal(HttpStatusCode.InternalServerError, refused.StatusCode);
+            Assert.Empty(purchases());
+            Execute("Insert into Ledgers(Id,GroupId,Name,State_Id,CreditLimit,DueDays,IgnoreNature,BalanceA,BalanceB,Status,Branch_Id,DefaultRebate,DefaultRebat2,"
+                + "DefaultRebat3,DistanceKM,AllowPS,EnteredBy,NumId,TurnOver,IsTDS,MaintainBalanceAdjustment) "
+                + "Select 'MHO173','MHO23','Tally Suppliers','MHO1',0,0,0,0,0,1,'MHO',0,0,0,0,0,'MHO1',173,0,0,0");
+            var taken = send();
+            Assert.True(taken.StatusCode == HttpStatusCode.OK, server.Text(taken));
+            var purchase = purchases().Single();
+            Assert.Equal("Purchase", (string)purchase["VoucherGroupsName"]);
+            Assert.Equal("MHO173", (string)purchase["Ledger_Id"]);
+            Assert.Equal(20220510, (int)purchase["VoucherDate"]);
+            var line = server.Json(server.Send(HttpMethod.Get, "api/Voucher/" + purchase["Id"], null, new Dictionary<string, string> { { "Mode", "A" } }))["Metas"].Single();
+            Assert.Equal(25m, (decimal)line["Quantity"]);
+            Assert.Equal("Tally Basmati", (string)server.Json(server.Send(HttpMethod.Get, "api/Item/" + line["ItemId"]))["Name"]);
+        }
+
         /// <summary>Imports a one-sheet workbook as the client's Import page does and expects it taken.</summary>
         private string Import(string id, string[] header, params object[][] rows)
         {

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -157,6 +158,66 @@ namespace Tests
 
             Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/UserInfo/" + user["Id"]).StatusCode);
             Assert.Null(server.Login("clerk", "second"));
+        }
+
+        [Fact]
+        public void ProductionSavedAsItsPageSendsListsWithItsItem()
+        {
+            string Item(string name) => (string)Save(HttpMethod.Post, "api/item/", new { Name = name, Variant = "Loose" })["Id"];
+            string made = Item("Ladoo Box"), sugar = Item("Ladoo Sugar"), besan = Item("Ladoo Besan");
+            // As VProduction sends it: the lines carry the item's name and variant for the grid.
+            var saved = Save(HttpMethod.Post, "api/production/", new
+            {
+                ItemId = made, Status = 1,
+                ProductionMetas = new[]
+                {
+                    new { Serial = 1, ItemId = sugar, ItemNameV = "Ladoo Sugar", Variant = "Loose", Quantity = 2m, Weight = 2m },
+                    new { Serial = 2, ItemId = besan, ItemNameV = "Ladoo Besan", Variant = "Loose", Quantity = 3m, Weight = 0m },
+                },
+            });
+            string id = (string)saved["Id"];
+            Assert.Equal(new[] { sugar + ":2", besan + ":3" }, saved["ProductionMetas"].OrderBy(o => (int)o["Serial"]).Select(o => o["ItemId"] + ":" + (int)(decimal)o["Quantity"]));
+            var listed = server.Json(server.Send(HttpMethod.Get, "api/Production?orderby=rec.ItemsName &where=Status eq 1")).Single(o => (string)o["Id"] == id);
+            Assert.Equal("Ladoo Box", (string)listed["ItemsName"]);
+
+            var edited = (JObject)server.Json(server.Send(HttpMethod.Get, "api/Production/" + id));
+            edited["ProductionMetas"] = new JArray(edited["ProductionMetas"].Single(o => (string)o["ItemId"] == besan));
+            edited["ProductionMetas"][0]["Quantity"] = 5m;
+            var patched = Save(Patch, "api/production/" + id, edited);
+            Assert.Equal(besan + ":5", patched["ProductionMetas"].Select(o => o["ItemId"] + ":" + (int)(decimal)o["Quantity"]).Single());
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Production/" + id).StatusCode);
+        }
+
+        [Fact]
+        public void BranchSavedOnItsPageReachesTheLoginAndTheGstr3BWorkbook()
+        {
+            // The Branch button opens the list of Branches, whose Add and Edit open VBranch.
+            var button = server.Json(server.Send(HttpMethod.Get, "api/MenuButton?where=Id eq 'MHO50'")).Single();
+            Assert.Equal("Branches|Pag_Branch", button["TableName"] + "|" + button["PageName"]);
+            var branch = (JObject)server.Json(server.Send(HttpMethod.Get, "api/Branch/MHO"));
+            branch["GstNumber"] = "27AAAPB1234C1Z5";
+            branch["email"] = "office@branch.test";
+            branch["SmtpPassword"] = "branch-secret";
+            Save(HttpMethod.Put, "api/branch/MHO", branch);
+            var login = server.Login();
+            Assert.Equal("27AAAPB1234C1Z5", (string)login["BranchGST"]);
+            Assert.Equal("office@branch.test", (string)login["BranchEmail"]);
+            Assert.Equal("branch-secret", (string)server.Json(server.Send(HttpMethod.Get, "api/Branch/MHO"))["SmtpPassword"]);
+            var export = server.Send(HttpMethod.Get, "api/Export/GSTR3BExcel", null, new System.Collections.Generic.Dictionary<string, string> { { "FromDate", "20220401" }, { "ToDate", "20220430" }, { "Mode", "A" } });
+            using (var zip = new System.IO.Compression.ZipArchive(new System.IO.MemoryStream(Newtonsoft.Json.JsonConvert.DeserializeObject<byte[]>(server.Text(export)))))
+            using (var entry = new System.IO.MemoryStream())
+            {
+                zip.Entries.Single().Open().CopyTo(entry);
+                Assert.Equal("27AAAPB1234C1Z5", new ClosedXML.Excel.XLWorkbook(entry).Worksheet("GSTR-3B").Cell("C5").GetString());
+            }
+
+            // A new branch is saved under the Id typed on its page and opens again with its state.
+            Save(HttpMethod.Post, "api/branch/", new { Id = "PNE", Name = "Pune Depot", BusinessId = 1, State = "MHO1", GstNumber = "27AAAPB1234C2Z4", Status = 1 });
+            var added = server.Json(server.Send(HttpMethod.Get, "api/Branch/PNE"));
+            Assert.Equal("Maharashtra", (string)added["StatesName"]);
+            Assert.NotNull((DateTime?)added["GstApiTokenTime"]);
+            Assert.Contains("PNE", server.Json(server.Send(HttpMethod.Get, "api/Branch?where=Status eq 1")).Select(o => (string)o["Id"]));
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Branch/PNE").StatusCode);
         }
 
         private JObject Save(HttpMethod method, string path, object body)

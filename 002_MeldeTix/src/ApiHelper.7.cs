@@ -302,6 +302,25 @@ namespace MeldeTix
         }
 
         /// <summary>
+        /// Sends a Tally export file, Base64 text as a JSON string like Import, to be read as the
+        /// vouchers that id names; any answer but 200 throws with the server's text.
+        /// </summary>
+        public static string ImportTallyConn(string id, string file)
+        {
+            var request = new RestRequest("ImportTallyConn/" + id, Method.POST);
+            request.RequestFormat = DataFormat.Json;
+            request.AddHeader("DbKey", DbKey);
+            request.AddHeader("Content-Type", "application/json");
+            request.AddParameter("application/json", "\"" + file + "\"", ParameterType.RequestBody);
+            var response = client.Execute(request);
+            if (response.StatusCode == HttpStatusCode.OK)
+            {
+                return response.Content;
+            }
+            throw new Exception(response.Content);
+        }
+
+        /// <summary>
         /// Sends the same hand-quoted body as Import, but here any non-200 status throws, including
         /// a 406.
         /// </summary>

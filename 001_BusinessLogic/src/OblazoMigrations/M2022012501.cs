@@ -36,7 +36,7 @@ namespace BusinessLogic.OblazoMigrations
                 + "SmsPassword nvarchar(max),SmsAuthKey nvarchar(max),SmsSenderId nvarchar(max),SmsRouteId nvarchar(max),"
                 + "SmsContentType nvarchar(max),WhatsAppURL nvarchar(max),WhatsAppUserName nvarchar(max),"
                 + "WhatsAppPassword nvarchar(max),Other1 nvarchar(max),Other2 nvarchar(max),Other3 nvarchar(max),"
-                + "GstApiToken nvarchar(max),GstApiTokenTime datetime,Status int NOT NULL)",
+                + "GstApiToken nvarchar(max),GstApiTokenTime datetime NOT NULL DEFAULT '1900-01-01',Status int NOT NULL)",
             "Create Table Businesses(Id int IDENTITY(1,1) NOT NULL PRIMARY KEY,Name nvarchar(max),PAN nvarchar(max),"
                 + "TAN nvarchar(max),IEC nvarchar(max),CIN nvarchar(max),MSME nvarchar(max),StartUp nvarchar(max),"
                 + "LicenceNumber nvarchar(max),Other1 nvarchar(max),Other2 nvarchar(max),Other3 nvarchar(max),"
@@ -404,6 +404,7 @@ namespace BusinessLogic.OblazoMigrations
                 "MHO16|btnContainer|Container|MHO2|Containers|Name|Name|Status eq 1|Name|Pag_Container",
                 "MHO49|btnDepartment|Department|MHO2|Departments|Name|Name|Status eq 1|Name|Pag_Department",
                 "MHO90|btnBusiness|Business|MHO12|Businesses|Name,StartDate,EndDate|Name|||Pag_Business",
+                "MHO50|btnBranch|Branch|MHO12|Branches|Id,Name,GstNumber as GSTIN|Name|Status eq 1|Name|Pag_Branch",
                 "MHO51|btnControlRoom|Control Room|MHO12|ControlRooms|Feature,PossibleValues,SelectedValue|Feature|||Pag_ControlRoom",
                 "MHO52|btnSeries|Voucher Series|MHO12|VoucherSeries|Name,VoucherGroupsName as Group|Name|VoucherSeries.Status eq 1||Pag_Series",
                 "MHO111|btnMenuTab|Menu Tab|MHO12|UIMenuTabs|Name||||Pag_MenuTab", "MHO112|btnMenuGroup|Menu Group|MHO12|UIMenuGroups|Name||||Pag_MenuGroup",
