@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -203,6 +205,131 @@ namespace Tests
             made["ReceiptSeries"] = Post("VoucherSeries", new { Name = "Receipt V", VoucherGroupId = "MHO5", Style = 2, A = 1, AB = 1 });
             made["TransferSeries"] = "MHO14";
             return made;
+        }
+
+        /// <summary>
+        /// A sale as the invoice page saves it: 5% and 18% items, 2% off the first line, to a
+        /// bill-by-bill party under a typed number.
+        /// </summary>
+        [Fact]
+        public void InvoicePageSaleIsTaxedOnItsDiscountedLinesUnderTheTypedNumber()
+        {
+            var m = PageMasters();
+            var sale = new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220420, Ledger_Id = m["Buyer"], Amount = 2209m,
+                Metas = new[] { PageLine("Tea", 10m, 100m, 20m), PageLine("Sugar", 5m, 200m, 0m) },
+                Adjustments = new[] { new { ReffNo = "PG-41", Amount = 2209m, IsNew = 1, LedgerId = m["Buyer"], Dated = 20220420, DueDate = 20220520 } },
+            };
+            var response = server.Send(HttpMethod.Post, "api/Voucher", sale, new Dictionary<string, string> { { "Number", "41" } });
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            var saved = server.Json(response);
+            string id = (string)saved["Id"];
+            Assert.Equal(41, (int)saved["Number"]);
+            Assert.Equal(new[] { "5|KGS|" + m["GST5"], "18|BAG|" + m["GST18"] }, saved["Metas"].Select(o => (decimal)o["GST"] + "|" + o["UOM"] + "|" + o["TaxCategoryId"]));
+            Assert.Equal("PG-41", (string)saved["Adjustments"].Single()["ReffNo"]);
+
+            decimal Posted(string ledger) => server.Json(Report("Ledger", new Dictionary<string, string> { { "LedgerId", m[ledger] } })).Where(o => (string)o["VoucherId"] == id).Sum(o => (decimal)o["Amount"]);
+            Assert.Equal(new[] { -114.5m, -114.5m, -1980m, 2209m }, new[] { "Output CGST", "Output SGST", "Sales", "Buyer" }.Select(Posted));
+            Assert.Contains(server.Json(Report("Outstanding", new Dictionary<string, string> { { "LedgerId", m["Buyer"] } })), o => (string)o["ReffNo"] == "PG-41");
+
+            var gstr1 = server.Send(HttpMethod.Get, "api/Export/GSTR1Json", null, new Dictionary<string, string> { { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "A" } });
+            var b2b = JObject.Parse(System.Text.Encoding.ASCII.GetString(JsonConvert.DeserializeObject<byte[]>(server.Text(gstr1))))["b2b"].Single(o => (string)o["ctin"] == BuyerGstin);
+            var items = b2b["inv"].Single(o => (string)o["inum"] == (string)saved["FormatedNumber"])["itms"].Select(o => o["itm_det"]);
+            Assert.Equal(new[] { "5|980|24.5", "18|1000|90" }, items.Select(o => (decimal)o["rt"] + "|" + (decimal)o["txval"] + "|" + (decimal)o["camt"]));
+        }
+
+        /// <summary>
+        /// The page's lines carry what the books and the order book read: a sale picked from the
+        /// buyer's pending sauda (OrderId2) knocks off what it sells, and an RCM or GST Inward
+        /// voucher posts its lines' purchase and input tax ledgers against the supplier.
+        /// </summary>
+        [Fact]
+        public void PageLinesKnockOffTheSaudaAndPostRcmAndGstInwardBalanced()
+        {
+            var m = PageMasters();
+            string sauda = SavePage(new { VoucherSeriesId = "MHO22", VoucherDate = 20220405, Ledger_Id = m["Supplier"], LedgerId2 = m["Buyer"],
+                Metas = new[] { new { ItemId = m["Tea"], Ledger_Id = m["Buyer"], Quantity = 50m, Rate = 100m, Rate2 = 105m } } });
+            decimal Pending() => server.Json(Report("PendingSaudaDetail", new Dictionary<string, string> { { "LedgerId", m["Buyer"] } }))
+                .Where(o => (string)o["RVoucherId"] == sauda).Select(o => (decimal)o["Balance"]).First();
+            decimal before = Pending();
+            SavePage(new { VoucherSeriesId = "MHO1", VoucherDate = 20220425, Ledger_Id = m["Buyer"], OrderId2 = sauda, Amount = 2100m, Metas = new[] { PageLine("Tea", 20m, 100m, 0m) } });
+            Assert.Equal(before - 20m, Pending());
+
+            foreach (var series in new[] { "MHO12", "MHO11" })
+            {
+                string id = SavePage(new { VoucherSeriesId = series, VoucherDate = 20220428, Ledger_Id = m["Supplier"], Amount = 1050m, Metas = new[] { PageLine("Tea", 10m, 100m, 0m, true) } });
+                var posted = new[] { "Purchase", "Input CGST", "Input SGST", "Supplier" }.Select(ledger => server.Json(Report("Ledger", new Dictionary<string, string> { { "LedgerId", m[ledger] } }))
+                    .Where(o => (string)o["VoucherId"] == id).Sum(o => (decimal)o["Amount"]));
+                Assert.Equal(new[] { 1000m, 25m, 25m, -1050m }, posted);
+            }
+        }
+
+        /// <summary>After a save at a new rate, "Update with Item Master" writes it to the item's rate for the series.</summary>
+        [Fact]
+        public void RateOfTheSaleIsWrittenToTheItemUnderUpdateWithItemMaster()
+        {
+            var m = PageMasters();
+            server.Execute("Update ControlRooms set SelectedValue = 'Update with Item Master' where Feature = 'Action On Rate Change'");
+            try
+            {
+                var response = server.Send(HttpMethod.Post, "api/UpdateRate?ItemId=" + m["Sugar"] + "&LedgerId=" + m["Buyer"] + "&SeriesId=MHO1&ToUpdate=&Rate=215");
+                Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+                Assert.Equal(215m, (decimal)server.Json(server.Send(HttpMethod.Get, "api/Item/" + m["Sugar"]))["SaleRate"]);
+            }
+            finally
+            {
+                server.Execute("Update ControlRooms set SelectedValue = 'No' where Feature = 'Action On Rate Change'");
+            }
+        }
+
+        private const string BuyerGstin = "27AAAPB4141C1Z5";
+        private static Dictionary<string, string> page;
+
+        /// <summary>Ledgers, 5% and 18% tax categories with their sale, purchase and tax ledgers, their items and two parties.</summary>
+        private Dictionary<string, string> PageMasters()
+        {
+            lock (Lock)
+            {
+                if (page != null) return page;
+                var made = new Dictionary<string, string>();
+                string Post(string type, object body) => (string)server.Post("api/" + type, body)["Id"];
+                foreach (var name in new[] { "Sales", "Purchase", "Output CGST", "Output SGST", "Input CGST", "Input SGST" })
+                    made[name] = Post("Ledger", new { Name = name + " P", GroupId = server.PrimaryGroup() });
+                made["Buyer"] = Post("Ledger", new { Name = "Shah Stores", GroupId = server.PrimaryGroup(), MaintainBalanceAdjustment = 1, GSTIN = BuyerGstin, RegStatus = "Regular Registration", State_Id = "MHO1" });
+                made["Supplier"] = Post("Ledger", new { Name = "Desai Mills", GroupId = server.PrimaryGroup(), State_Id = "MHO1" });
+                foreach (var (item, gst, uom) in new[] { ("Tea", 5m, "KGS"), ("Sugar", 18m, "BAG") })
+                {
+                    made["GST" + gst] = Post("TaxCategory", new { Name = "GST " + gst + "% P", GST = gst, SaleLedgerId = made["Sales"], PurLedgerId = made["Purchase"],
+                        COutLedgerId = made["Output CGST"], SOutLedgerId = made["Output SGST"], CInLedgerId = made["Input CGST"], SInLedgerId = made["Input SGST"] });
+                    made[item] = Post("Item", new { Name = item + " P", TaxCategoryId = made["GST" + gst], SaleRate = 100m * (gst == 5m ? 1 : 2), MaintainStock = true, UOM = uom });
+                }
+                return page = made;
+            }
+        }
+
+        /// <summary>
+        /// A line as the invoice page adds it: its item's rate, unit and tax category, the
+        /// category's ledgers on the voucher's side, and a "Disc %" discount taken off its amount.
+        /// </summary>
+        private object PageLine(string item, decimal quantity, decimal rate, decimal discount, bool purchase = false)
+        {
+            decimal gst = item == "Tea" ? 5m : 18m, amount = quantity * rate, taxable = amount - discount, half = Math.Round(taxable * gst / 200, 2);
+            string side = purchase ? "Input" : "Output";
+            return new
+            {
+                ItemId = page[item], Quantity = quantity, StockQuantity = quantity, Rate = rate, Amount = amount, GridAmount = amount, TaxableAmount = taxable,
+                Rebate1 = discount * 100 / amount, Rebate1Type = "Disc %", Rebate1Amount = discount, Rebate1Nature = -1, Rebate2Nature = -1, Rebate3Nature = -1,
+                GST = gst, UOM = item == "Tea" ? "KGS" : "BAG", TaxCategoryId = page["GST" + gst], Ledger_Id = page[purchase ? "Purchase" : "Sales"],
+                CLedgerId = page[side + " CGST"], SLedgerId = page[side + " SGST"], CPer = gst / 2, SPer = gst / 2, CAmt = half, SAmt = half,
+            };
+        }
+
+        private string SavePage(object voucher)
+        {
+            var response = server.Send(HttpMethod.Post, "api/Voucher", voucher);
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            return (string)server.Json(response)["Id"];
         }
     }
 }

@@ -423,7 +423,7 @@ namespace MeldeTix
         }
         public static List<Ledger> LoadLedgerVM()
         {
-            string nav = $"ledger?select=Id,Name,CityNav.Name as City,GSTIN,Address1,Address2, StateNav.Name as State,IsTDS,Alias";
+            string nav = $"ledger?select=Id,Name,CityNav.Name as City,GSTIN,Address1,Address2, StateNav.Name as State,IsTDS,Alias,MaintainBalanceAdjustment";
             RestRequest req = new RestRequest(nav);
             req.RequestFormat = DataFormat.Json;
             req.AddHeader("DbKey", DbKey);

@@ -251,7 +251,14 @@ namespace MeldeTix.Models
 
         public string TaxCategoryV { get; set; }
 
-        public decimal GST { get; set; }
+        /// <summary>
+        /// The rate of the item's tax category, which the item list answers as TaxCategoriesGST.
+        /// </summary>
+        public decimal GST
+        {
+            get { return decimal.TryParse(TaxCategoriesGST, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out decimal gst) ? gst : 0; }
+            set { TaxCategoriesGST = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+        }
 
         
         public string BranchesName { get; set; }

@@ -26,6 +26,14 @@ namespace MeldeTix.Views
         private List<ChargeSet> chargeSets = new List<ChargeSet>();
         private decimal tcs, tds;
         private string PlaceOfSupplyStateId = "";
+        private List<TaxCategory> taxCategories = new List<TaxCategory>();
+        private Ledger shipToLedger;
+
+        /// <summary>
+        /// The groups entered on the purchase side: they take the item's purchase rate and its
+        /// category's purchase and input tax ledgers.
+        /// </summary>
+        private static readonly string[] PurchaseSide = { "Purchase", "Debit Note", "Opening Stock", "RCM", "GST Inward", "Sale Advice" };
 
         public VInvoiceM21(string id, Page parent, string where, string alias)
         {
@@ -36,6 +44,7 @@ namespace MeldeTix.Views
                 whereClause = where ?? "";
                 Alias = alias;
                 InitializeComponent();
+                cmbBillTo.SelectionChanged += cmbBillTo_SelectionChanged;
                 LoadData();
             }
             catch (Exception ex)
@@ -55,6 +64,7 @@ namespace MeldeTix.Views
             cmbVoucherType.SelectedValuePath = "Id";
             itemsList = ApiHelper.Get<Item>(new Dictionary<string, string>());
             sundriesList = ApiHelper.Get<Sundry>(new Dictionary<string, string>());
+            taxCategories = ApiHelper.Get<TaxCategory>(new Dictionary<string, string>());
             var ledgers = ApiHelper.LoadLedgerVM();
             SetList(cmbBillTo, ledgers, "Name,!Alias,City,!GSTIN,Search=%SpaceSearchingLedger", "Id");
             SetList(cmbShipTo, ledgers, "Name,!Alias,City,!GSTIN,Search=%SpaceSearchingLedger", "Id");
@@ -108,6 +118,7 @@ namespace MeldeTix.Views
             txtEwaybill.Text = voucher.EwayBill;
             txtNarration.Text = voucher.Narration;
             lblInvoiceNumber.Text = voucher.FormatedNumber;
+            lblManualNumber.Text = "";
             RefreshSundry();
             DisplayTotal();
         }
@@ -126,17 +137,48 @@ namespace MeldeTix.Views
         private void PlaceOfSupply()
         {
             voucher.Ledger_Id = cmbBillTo.SelectedValue?.ToString() ?? voucher.Ledger_Id;
+            if (!string.IsNullOrEmpty(voucher.Ledger_Id) && voucher.Ledger_Id != "-Main-" && voucher.LedgerIndexNav?.LedgerNav?.Id != voucher.Ledger_Id)
+            {
+                voucher.LedgerIndexNav = new LedgerIndex { Id = voucher.Ledger_Id, LedgerId = voucher.Ledger_Id, LedgerNav = ApiHelper.Get<Ledger>(voucher.Ledger_Id, "N", "") };
+            }
             string ledgerId = cmbShipTo.SelectedValue?.ToString() ?? voucher.Ledger_Id;
             if (string.IsNullOrEmpty(ledgerId) || ledgerId == "-Main-")
             {
                 PlaceOfSupplyStateId = Utility.StateId;
                 return;
             }
-            if (voucher.LedgerIndexNav?.LedgerNav == null || voucher.LedgerIndexNav.LedgerNav.Id != ledgerId)
+            // The bill-to party stays on the voucher for its rates and rebates; the ship-to
+            // party only names the state.
+            if (ledgerId == voucher.Ledger_Id)
             {
-                voucher.LedgerIndexNav = new LedgerIndex { Id = ledgerId, LedgerId = ledgerId, LedgerNav = ApiHelper.Get<Ledger>(ledgerId, "N", "") };
+                shipToLedger = voucher.LedgerIndexNav.LedgerNav;
             }
-            PlaceOfSupplyStateId = voucher.LedgerIndexNav.LedgerNav.State_Id;
+            else if (shipToLedger == null || shipToLedger.Id != ledgerId)
+            {
+                shipToLedger = ApiHelper.Get<Ledger>(ledgerId, "N", "");
+            }
+            PlaceOfSupplyStateId = shipToLedger.State_Id;
+        }
+
+        /// <summary>
+        /// Choosing the bill-to party sets it on the voucher and shows its turnover and balance.
+        /// </summary>
+        private void cmbBillTo_SelectionChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                voucher.Ledger_Id = cmbBillTo.SelectedValue?.ToString();
+                if (string.IsNullOrEmpty(voucher.Ledger_Id) || voucher.Ledger_Id == "-Main-")
+                {
+                    txtTurnOver.Text = txtBalance.Text = lblBalance.Text = "";
+                    return;
+                }
+                txtTurnOver.Text = ApiHelper.LoadPartyTurnover(voucher.Ledger_Id, voucher.Id ?? "").ToString("0.00");
+                var balance = ApiHelper.LedgerBal(voucher.Ledger_Id);
+                txtBalance.Text = balance?.BalanceV;
+                lblBalance.Text = "Balance: " + balance?.BalanceV;
+            }
+            catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
 
         private void DisplayTotal()
@@ -312,7 +354,7 @@ namespace MeldeTix.Views
             var item = cmbItems.SelectedItem as Item;
             if (Num(txtRate) == 0 && item != null)
             {
-                txtRate.Text = (Alias == "Purchase" || Alias == "Debit Note" ? item.PurchaseRate : item.SaleRate).ToString("0.00");
+                txtRate.Text = (PurchaseSide.Contains(Alias) ? item.PurchaseRate : item.SaleRate).ToString("0.00");
             }
             txtRate.SelectAll();
         }
@@ -374,7 +416,7 @@ namespace MeldeTix.Views
                     ItemVariantV = item.Variant,
                     HSNCode = item.HSNCode,
                     Quantity = Num(txtQuantity),
-                    StockQuantity = Num(txtQuantity),
+                    StockQuantity = Num(txtStkQty) != 0 ? Num(txtStkQty) : Num(txtQuantity),
                     Weight = Num(txtWeight),
                     StockWeight = Num(txtWeight),
                     LessWeight = Num(txtLessWeight),
@@ -399,6 +441,8 @@ namespace MeldeTix.Views
                     GodownLedger_Id = cmbGodown.SelectedValue?.ToString(),
                     GridNumber = voucher.Metas.Count + 1
                 });
+                ItemLine(voucher.Metas.Last(), item);
+                LineRebates(voucher.Metas.Last());
                 foreach (var box in new[] { txtQuantity, txtWeight, txtRate, txtMetaAmount, txtDiscount1, txtDiscount2, txtDiscount3, txtLessWeight, txtBharti, txtItemRemark, txtItemRemark2, txtItemRemark3, txtBatchNo, txtMultiWeight, txtRatePer, txtRateDis, txtBoxQty, txtStkQty, txtFreeQty, txtFreeWgt, txtMRP })
                 {
                     box.Text = "";
@@ -408,6 +452,57 @@ namespace MeldeTix.Views
                 cmbItems.txtSearch.Focus();
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
+        }
+
+        /// <summary>
+        /// Gives a line its item's tax rate, unit and tax category, and the ledgers the books post
+        /// it to: the category's sale or purchase ledger and output or input tax ledgers, on the
+        /// side of the voucher's group. A Supply or Sauda line is for the ship-to party.
+        /// </summary>
+        private void ItemLine(VoucherMeta vm, Item item)
+        {
+            vm.GST = item.GST;
+            vm.UOM = item.UOM ?? "";
+            vm.TaxCategoryId = item.TaxCategoryId;
+            var tax = taxCategories.FirstOrDefault(o => o.Id == item.TaxCategoryId);
+            if (Alias == "Supply" || Alias == "Sauda")
+            {
+                vm.Ledger_Id = cmbShipTo.SelectedValue?.ToString();
+            }
+            else if (tax != null && PurchaseSide.Contains(Alias))
+            {
+                vm.Ledger_Id = tax.PurLedgerId;
+                vm.CLedgerId = tax.CInLedgerId;
+                vm.SLedgerId = tax.SInLedgerId;
+                vm.ILedgerId = tax.IInLedgerId;
+            }
+            else if (tax != null)
+            {
+                vm.Ledger_Id = tax.SaleLedgerId;
+                vm.CLedgerId = tax.COutLedgerId;
+                vm.SLedgerId = tax.SOutLedgerId;
+                vm.ILedgerId = tax.IOutLedgerId;
+            }
+        }
+
+        /// <summary>
+        /// The discounts typed on a line, each named by the Control Room's "Rebate1 Name"…
+        /// setting. A discount whose name holds "%" is that percent of the line's amount; any
+        /// other comes off each unit of the rate, as the prints take it ((Rate - Rebate) x
+        /// Quantity). A discount always lowers the line (nature -1).
+        /// </summary>
+        private void LineRebates(VoucherMeta vm)
+        {
+            decimal basis = vm.Weight != 0 ? vm.Weight : vm.Quantity;
+            string Name(int n) => Utility.ControlRooms?.FirstOrDefault(o => o.Feature == "Rebate" + n + " Name")?.SelectedValue ?? "";
+            decimal Amount(int n, decimal value) => Extensions.Round(Name(n).Contains("%") ? vm.Amount * value / 100 : value * basis, 2);
+            vm.Rebate1Type = Name(1);
+            vm.Rebate2Type = Name(2);
+            vm.Rebate3Type = Name(3);
+            vm.Rebate1Amount = Amount(1, vm.Rebate1);
+            vm.Rebate2Amount = Amount(2, vm.Rebate2);
+            vm.Rebate3Amount = Amount(3, vm.Rebate3);
+            vm.Rebate1Nature = vm.Rebate2Nature = vm.Rebate3Nature = -1;
         }
 
         private void btnAdd_PreviewKeyDown(object sender, KeyEventArgs e)
@@ -558,6 +653,12 @@ namespace MeldeTix.Views
                     MessageBox.Show("Choose a series and add at least one item.");
                     return;
                 }
+                if (string.IsNullOrWhiteSpace(voucher.Id) && Alias == "Purchase" && !string.IsNullOrWhiteSpace(voucher.ReferenceNumber)
+                    && !ApiHelper.SamePurReffNo(voucher.Ledger_Id, voucher.ReferenceNumber))
+                {
+                    MessageBox.Show("This party's bill " + voucher.ReferenceNumber + " is already entered.");
+                    return;
+                }
                 Refresh();
                 // A party that keeps bill-wise balances gets its breakup before the save.
                 if (cmbBillTo.SelectedItem is Ledger party && party.MaintainBalanceAdjustment == 1)
@@ -568,7 +669,8 @@ namespace MeldeTix.Views
                 }
                 if (string.IsNullOrWhiteSpace(voucher.Id))
                 {
-                    ApiHelper.SaveVoucher(voucher, true);
+                    ApiHelper.SaveVoucher(voucher, true, voucher.Number == 0 ? "" : voucher.Number.ToString());
+                    FollowRates();
                     id = null;
                     LoadData();
                     txtMyDate.Focus();
@@ -576,6 +678,7 @@ namespace MeldeTix.Views
                 else
                 {
                     ApiHelper.SaveVoucher(voucher, false);
+                    FollowRates();
                     Dynamic.InvokeMemberAction(MyParent, "LoadData");
                     Close_Click(sender, e);
                 }
@@ -583,6 +686,23 @@ namespace MeldeTix.Views
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+        }
+
+        /// <summary>
+        /// After a save the lines' rates are written back as the Control Room's "Action On Rate
+        /// Change" says: to the item's rate or to the party's rate for the item.
+        /// </summary>
+        private void FollowRates()
+        {
+            string action = Utility.ControlRooms?.FirstOrDefault(o => o.Feature == "Action On Rate Change")?.SelectedValue;
+            if (string.IsNullOrEmpty(action) || action == "No")
+            {
+                return;
+            }
+            foreach (var vm in voucher.Metas.Where(o => !string.IsNullOrEmpty(o.ItemId)))
+            {
+                ApiHelper.UpdateRate(vm.ItemId, voucher.Ledger_Id, voucher.VoucherSeriesId, vm.Rate);
             }
         }
 
@@ -713,7 +833,9 @@ namespace MeldeTix.Views
                 }
                 decimal.TryParse(cells[1], out decimal qty);
                 decimal.TryParse(cells[2], out decimal rate);
-                voucher.Metas.Add(new VoucherMeta { ItemId = item.Id, ItemNameV = item.Name, Quantity = qty, StockQuantity = qty, Rate = rate, Amount = qty * rate, GridAmount = qty * rate, GridNumber = voucher.Metas.Count + 1 });
+                var vm = new VoucherMeta { ItemId = item.Id, ItemNameV = item.Name, Quantity = qty, StockQuantity = qty, Rate = rate, Amount = qty * rate, GridAmount = qty * rate, GridNumber = voucher.Metas.Count + 1 };
+                ItemLine(vm, item);
+                voucher.Metas.Add(vm);
             }
             Refresh();
         }
@@ -812,7 +934,9 @@ namespace MeldeTix.Views
             {
                 cmbItems.SelectedItem = itemsList.FirstOrDefault(o => o.Name == order.ItemName);
                 txtQuantity.Text = order.Balance.ToString("0.000");
-                voucher.OrderId = order.VoucherId;
+                // A sale knocks off the deal as OrderId2, the other groups as OrderId.
+                if (Alias == "Sale") voucher.OrderId2 = order.RVoucherId ?? order.VoucherId;
+                else voucher.OrderId = order.RVoucherId ?? order.VoucherId;
                 MyOrderPopup.IsOpen = false;
                 txtQuantity.Focus();
             }
