@@ -455,13 +455,13 @@ namespace MeldeTix.Views
         }
 
         /// <summary>
-        /// Gives a line its item's tax rate, unit and tax category, and the ledgers the books post
-        /// it to: the category's sale or purchase ledger and output or input tax ledgers, on the
-        /// side of the voucher's group. A Supply or Sauda line is for the ship-to party.
+        /// Gives a line its item's unit and tax category (RefreshSundry gives it the rate it is
+        /// taxed at), and the ledgers the books post it to: the category's sale or purchase
+        /// ledger and output or input tax ledgers, on the side of the voucher's group. A Supply
+        /// or Sauda line is for the ship-to party.
         /// </summary>
         private void ItemLine(VoucherMeta vm, Item item)
         {
-            vm.GST = item.GST;
             vm.UOM = item.UOM ?? "";
             vm.TaxCategoryId = item.TaxCategoryId;
             var tax = taxCategories.FirstOrDefault(o => o.Id == item.TaxCategoryId);

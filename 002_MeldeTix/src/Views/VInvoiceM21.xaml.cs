@@ -184,6 +184,8 @@ namespace MeldeTix.Views
                     {
                         itemGST = itemsList.Where(abc => abc.Id == vm.ItemId).FirstOrDefault().GST;
                     }
+                    // The line keeps the rate it is taxed at, which the GST returns read.
+                    vm.GST = itemGST;
                     decimal gross = 0;
                     // Prices include tax here, so GST is backed out. With 1180 at 18%, the taxable
                     // value is 1000.00.
