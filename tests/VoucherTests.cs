@@ -310,7 +310,7 @@ namespace Tests
 
         /// <summary>
         /// A line as the invoice page adds it: its item's rate, unit and tax category, the
-        /// category's ledgers on the voucher's side, and a "Disc %" discount taken off its amount.
+        /// category's ledgers on the voucher's side, and a percentage discount taken off its amount.
         /// </summary>
         private object PageLine(string item, decimal quantity, decimal rate, decimal discount, bool purchase = false)
         {
@@ -319,7 +319,7 @@ namespace Tests
             return new
             {
                 ItemId = page[item], Quantity = quantity, StockQuantity = quantity, Rate = rate, Amount = amount, GridAmount = amount, TaxableAmount = taxable,
-                Rebate1 = discount * 100 / amount, Rebate1Type = "Disc %", Rebate1Amount = discount, Rebate1Nature = -1, Rebate2Nature = -1, Rebate3Nature = -1,
+                Rebate1 = discount * 100 / amount, Rebate1Type = "Percentage", Rebate1Amount = discount, Rebate1Nature = -1, Rebate2Nature = -1, Rebate3Nature = -1,
                 GST = gst, UOM = item == "Tea" ? "KGS" : "BAG", TaxCategoryId = page["GST" + gst], Ledger_Id = page[purchase ? "Purchase" : "Sales"],
                 CLedgerId = page[side + " CGST"], SLedgerId = page[side + " SGST"], CPer = gst / 2, SPer = gst / 2, CAmt = half, SAmt = half,
             };

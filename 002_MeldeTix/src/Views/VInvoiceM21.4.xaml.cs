@@ -486,22 +486,23 @@ namespace MeldeTix.Views
         }
 
         /// <summary>
-        /// The discounts typed on a line, each named by the Control Room's "Rebate1 Name"…
-        /// setting. A discount whose name holds "%" is that percent of the line's amount; any
-        /// other comes off each unit of the rate, as the prints take it ((Rate - Rebate) x
-        /// Quantity). A discount always lowers the line (nature -1).
+        /// The discounts typed on a line, each based as the bill-to party's rebate type says
+        /// ("Percentage" or "Per Unit", the choices of DiscountBasedOn). A percentage is that
+        /// percent of the line's amount; a per-unit discount comes off each unit of the rate, as
+        /// the prints take it ((Rate - Rebate) x Quantity). A discount always lowers the line
+        /// (nature -1).
         /// </summary>
         private void LineRebates(VoucherMeta vm)
         {
             decimal basis = vm.Weight != 0 ? vm.Weight : vm.Quantity;
-            string Name(int n) => Utility.ControlRooms?.FirstOrDefault(o => o.Feature == "Rebate" + n + " Name")?.SelectedValue ?? "";
-            decimal Amount(int n, decimal value) => Extensions.Round(Name(n).Contains("%") ? vm.Amount * value / 100 : value * basis, 2);
-            vm.Rebate1Type = Name(1);
-            vm.Rebate2Type = Name(2);
-            vm.Rebate3Type = Name(3);
-            vm.Rebate1Amount = Amount(1, vm.Rebate1);
-            vm.Rebate2Amount = Amount(2, vm.Rebate2);
-            vm.Rebate3Amount = Amount(3, vm.Rebate3);
+            var party = voucher.LedgerIndexNav?.LedgerNav;
+            decimal Amount(string type, decimal value) => Extensions.Round(type == "Per Unit" ? value * basis : vm.Amount * value / 100, 2);
+            vm.Rebate1Type = party?.DefaultRebateType ?? "Percentage";
+            vm.Rebate2Type = party?.DefaultRebate2Type ?? "Percentage";
+            vm.Rebate3Type = party?.DefaultRebate3Type ?? "Percentage";
+            vm.Rebate1Amount = Amount(vm.Rebate1Type, vm.Rebate1);
+            vm.Rebate2Amount = Amount(vm.Rebate2Type, vm.Rebate2);
+            vm.Rebate3Amount = Amount(vm.Rebate3Type, vm.Rebate3);
             vm.Rebate1Nature = vm.Rebate2Nature = vm.Rebate3Nature = -1;
         }
 
