@@ -125,5 +125,99 @@ namespace Tests
             Assert.DoesNotContain(after["Accounts"], o => o["VoucherId"].Type == JTokenType.Null);
             Assert.Contains(after["Accounts"], o => (string)o["VoucherId"] == voucher && (decimal)o["Amount"] == 200m);
         }
+
+        [Fact]
+        public void StockAndItemLedgerOfEveryGodownListTheItemsMoves()
+        {
+            var ids = Trade();
+
+            var stock = Get("api/Report/Stock", Headers(new Dictionary<string, string> { { "Godown", "*" }, { "Group1", "" }, { "Group2", "" }, { "Group3", "" }, { "Group4", "" }, { "Variant", "" } })).Single(o => (string)o["Name"] == "Wheat " + suffix);
+            Assert.Equal(ids["Item"], (string)stock["ItemId"]);
+            Assert.Equal(new[] { 10m, 3m, 7m }, new[] { (decimal)stock["InwardQty"], (decimal)stock["OutwardQty"], (decimal)stock["Quantity"] });
+
+            var moves = Get("api/Report/ItemLedger", Headers(new Dictionary<string, string> { { "Godown", "*" }, { "ItemId", ids["Item"] } }));
+            Assert.Equal(new[] { 10m, -3m }, moves.Select(o => (decimal)o["Qty"]));
+            Assert.Equal(new[] { ids["Purchase"], ids["Sale"] }, moves.Select(o => (string)o["VoucherId"]));
+
+            var issue = Get("api/Report/StockIssueReport", Headers(new Dictionary<string, string>())).Single(o => (string)o["ItemName"] == "Wheat " + suffix);
+            Assert.Equal("Party " + suffix, (string)issue["Ledger"]);
+            Assert.Equal(3m, (decimal)issue["Qty"]);
+        }
+
+        [Fact]
+        public void RegistersListTheirVouchers()
+        {
+            var ids = Trade();
+            var none = new Dictionary<string, string>();
+
+            Assert.Contains(Get("api/Report/CashierReport", Headers(none)), o => (string)o["VoucherId"] == ids["Receipt"] && (string)o["DebitAcc"] == "Cash " + suffix && (decimal)o["Amount"] == 300m);
+            Assert.Equal(ids["Sale"], (string)Get("api/Report/CashSaleByMobile", new Dictionary<string, string> { { "Mode", "Business" }, { "MobileNumber", "98" + suffix } }).Single()["VoucherId"]);
+            Assert.Contains(Get("api/Report/Dispatch", Headers(none)), o => (string)o["VoucherId"] == ids["Sale"] && (string)o["ItemName"] == "Wheat " + suffix);
+            Assert.Equal(ids["TcsSale"], (string)Get("api/Report/TcsSale", Headers(none)).Single(o => (string)o["BillTo"] == "Party " + suffix)["VoucherId"]);
+            Assert.DoesNotContain(Get("api/Report/TcsPur", Headers(none)), o => (string)o["BillTo"] == "Supplier " + suffix);
+            Assert.Equal(10m, (decimal)Get("api/Report/DOReport", Headers(new Dictionary<string, string> { { "Mill", ids["Supplier"] }, { "Branch", "" } })).Single()["Quantity"]);
+            Assert.Equal("PB-" + suffix, (string)Get("api/Report/SupplierBillDue", Headers(new Dictionary<string, string> { { "LedgerId", ids["Supplier"] } })).Single()["ReferenceNumber"]);
+            Assert.Contains(Get("api/Report/DetailReceipt", Headers(none)), o => (string)o["MOP"] == "Party " + suffix && (string)o["SeriesName"] == "Receipt");
+        }
+
+        [Fact]
+        public void SaudaIsPendingOnBothSidesUntilDispatched()
+        {
+            var ids = Trade();
+            string sauda = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO22", VoucherDate = 20220413, Dated = 20220413, Ledger_Id = ids["Supplier"], LedgerId2 = ids["Party"],
+                Metas = new[] { new { Serial = 1, ItemId = ids["Item"], Quantity = 50m, Weight = 5000m, Rate = 30m, Rate2 = 31m, Ledger_Id = ids["Party"] } },
+            })["Id"];
+
+            var brand = Get("api/Report/PendingSaudaBrandWise", Headers(new Dictionary<string, string>())).Where(o => (string)o["RVoucherId"] == sauda);
+            Assert.Equal(new[] { "Purchase 50", "Sale -50" }, brand.Select(o => (string)o["Type"] + " " + (int)(decimal)o["TotalQty"]).OrderBy(o => o));
+            var sale = Get("api/Report/PurSaleFromSauda", new Dictionary<string, string> { { "SaudaVId", sauda }, { "VType", "Sale" }, { "Mode", "Business" } }).Single();
+            Assert.Equal(sauda, (string)sale["VoucherId"]);
+            var party = Get("api/Report/PendingSaudaDetail", Headers(new Dictionary<string, string> { { "LedgerId", ids["Party"] } })).Single();
+            Assert.Equal(new[] { sauda, "Supplier " + suffix }, new[] { (string)party["VoucherId"], (string)party["OppLedgerName"] });
+            Assert.Contains(Get("api/Report/OrderPS", new Dictionary<string, string> { { "Type", "S" } }), o => (string)o["RVoucherId"] == sauda && (string)o["SaleLedgerName"] == "Party " + suffix);
+        }
+
+        private Dictionary<string, string> Headers(Dictionary<string, string> headers)
+        {
+            headers["FromDate"] = "20220401";
+            headers["ToDate"] = "20230331";
+            headers["Mode"] = "Business";
+            return headers;
+        }
+
+        /// <summary>A purchase of 10 and a cash sale of 3 of one item, a receipt for the sale, and a sale with TCS of another item.</summary>
+        private Dictionary<string, string> Trade()
+        {
+            var made = new Dictionary<string, string>();
+            made["Party"] = Ledger("Party", "MHO20");
+            made["Supplier"] = Ledger("Supplier", "MHO23");
+            made["Cash"] = Ledger("Cash", "MHO16");
+            string sales = Ledger("Sales", "MHO20");
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "Trade " + suffix, SaleLedgerId = sales })["Id"];
+            made["Item"] = (string)server.Post("api/Item", new { Name = "Wheat " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" })["Id"];
+            made["Purchase"] = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO2", VoucherDate = 20220414, Dated = 20220414, Ledger_Id = made["Supplier"], ReferenceNumber = "PB-" + suffix, Amount = 800m,
+                Metas = new[] { new { Serial = 1, ItemId = made["Item"], Quantity = 10m, StockQuantity = 10m, Rate = 80m, Amount = 800m, TaxableAmount = 800m } },
+            })["Id"];
+            made["Sale"] = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220415, Dated = 20220415, Ledger_Id = made["Party"], Amount = 300m, CashMobile = "98" + suffix,
+                Metas = new[] { new { Serial = 1, ItemId = made["Item"], Quantity = 3m, StockQuantity = 3m, Rate = 100m, Amount = 300m, TaxableAmount = 300m, Ledger_Id = sales } },
+            })["Id"];
+            made["Receipt"] = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO5", VoucherDate = 20220416, Dated = 20220416, Ledger_Id = made["Party"], Amount = 300m,
+                Metas = new[] { new { Ledger_Id = made["Cash"], Amount = 300m } },
+            })["Id"];
+            made["TcsSale"] = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220417, Dated = 20220417, Ledger_Id = made["Party"], Amount = 101m,
+                Metas = new[] { new { Serial = 1, ItemId = (string)server.Post("api/Item", new { Name = "Packing " + suffix, TaxCategoryId = tax })["Id"], Quantity = 1m, Rate = 100m, Amount = 100m, TaxableAmount = 100m, TPer = 1m, TAmt = 1m, Ledger_Id = sales } },
+            })["Id"];
+            return made;
+        }
     }
 }

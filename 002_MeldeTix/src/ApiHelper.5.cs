@@ -313,6 +313,29 @@ namespace MeldeTix
             }
         }
         /// <summary>
+        /// Every receipt of the range, one row each, with its series name.
+        /// </summary>
+        public static List<ModHospitalSummary> LoadReportDetailReceipt(int FromDate, int ToDate, string Mode = "Business")
+        {
+            var request = new RestRequest("Report/DetailReceipt");
+            request.RequestFormat = DataFormat.Json;
+            request.AddHeader("DbKey", DbKey);
+            request.AddHeader("FromDate", FromDate.ToString());
+            request.AddHeader("ToDate", ToDate.ToString());
+            request.AddHeader("Mode", Mode);
+
+            IRestResponse response = client.Get(request);
+            if (response.StatusCode == HttpStatusCode.OK)
+            {
+                var items = JsonConvert.DeserializeObject<List<ModHospitalSummary>>(response.Content);
+                return items;
+            }
+            else
+            {
+                throw new Exception(response.ErrorMessage);
+            }
+        }
+        /// <summary>
         /// PurLedger, SaleLedger and Mill are sent as separate headers. No Mode header is sent for
         /// this report.
         /// </summary>

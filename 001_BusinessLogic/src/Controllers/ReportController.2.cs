@@ -279,9 +279,10 @@ namespace BusinessLogic.Controllers
                     h.Weight= (h.OpnWht + h.InwardWht) -h.OutwardWht;
                 }
 
-                // The result is ordered by item name, then variant. TaxCategory is never selected,
-                // so the null-skipping setting drops it from the output.
-                var json = JsonConvert.SerializeObject(data.Select(o => new { Godown = o.Godown, GodownId = o.GodownId,ItemGroup1 =o.ItemGroup1, ItemGroup2=o.ItemGroup2, ItemGroup3=o.ItemGroup3, ItemGroup4=o.ItemGroup4, TaxCategory=o.TaxCategory, Name = o.Name, Variant = o.Variant, OpnQty = o.OpnQty, OpnWht = o.OpnWht, InwardQty = o.InwardQty, InwardWht = o.InwardWht, TotalQty = o.TotalQty, TotalWht = o.TotalWht, OutwardQty = o.OutwardQty, OutwardWht = o.OutwardWht, Quantity = o.Quantity, Weight = o.Weight }).OrderBy(o => o.Name).ThenBy(o => o.Variant), Formatting.Indented, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
+                // The result is ordered by item name, then variant. ItemId lets a row open the
+                // item's ledger. TaxCategory is never selected, so the null-skipping setting drops
+                // it from the output.
+                var json = JsonConvert.SerializeObject(data.Select(o => new { Godown = o.Godown, GodownId = o.GodownId, ItemId = o.ItemId,ItemGroup1 =o.ItemGroup1, ItemGroup2=o.ItemGroup2, ItemGroup3=o.ItemGroup3, ItemGroup4=o.ItemGroup4, TaxCategory=o.TaxCategory, Name = o.Name, Variant = o.Variant, OpnQty = o.OpnQty, OpnWht = o.OpnWht, InwardQty = o.InwardQty, InwardWht = o.InwardWht, TotalQty = o.TotalQty, TotalWht = o.TotalWht, OutwardQty = o.OutwardQty, OutwardWht = o.OutwardWht, Quantity = o.Quantity, Weight = o.Weight }).OrderBy(o => o.Name).ThenBy(o => o.Variant), Formatting.Indented, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore });
                 var response = Request.CreateResponse(HttpStatusCode.OK);
                 response.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 return response;

@@ -49,6 +49,13 @@ namespace MeldeTix.Views
                     arguments["LedgerId"] = ShowDialog.selectedLedgerId;
                     arguments["LedgerName"] = ShowDialog.selectedLedgerName;
                 }
+                else if (Alias == "Group Ledger")
+                {
+                    Win_LedgerGroup ShowDialog = new Win_LedgerGroup(Argument("LedgerGroupId"));
+                    ShowDialog.ShowDialog();
+                    arguments["LedgerGroupId"] = ShowDialog.selectedLedgerGroupId;
+                    arguments["LedgerName"] = ShowDialog.selectedLedgerGroupName ?? "";
+                }
                 else if(Alias== "Sales Man Details")
                 {
                     // Group ids come from every ledger under "Salesman" and are joined with
@@ -92,6 +99,70 @@ namespace MeldeTix.Views
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The filters of the reports that take neither a ledger nor an item: the mill and branch
+        /// of the DO report, the mobile number of the cash sales and the item groups of the stock
+        /// summary. Then reloads.
+        /// </summary>
+        private void ChangeFilter_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (Alias == "DO Report")
+                {
+                    Win_FilterMill mill = new Win_FilterMill(Argument("Mill"));
+                    mill.ShowDialog();
+                    Win_FilterBranch branch = new Win_FilterBranch(Argument("Branch"));
+                    branch.ShowDialog();
+                    arguments["Mill"] = mill.SelectedMill;
+                    arguments["Branch"] = branch.SelectedBranch;
+                }
+                else if (Alias == "Cash Sale By Mobile")
+                {
+                    Win_MobileNumber mobile = new Win_MobileNumber();
+                    mobile.ShowDialog();
+                    arguments["MobileNumber"] = mobile.MobileNo ?? Argument("MobileNumber");
+                }
+                else if (Alias == "Stock Summary")
+                {
+                    Win_ChangeItemGroups groups = new Win_ChangeItemGroups(Alias);
+                    groups.ShowDialog();
+                    foreach (var arg in groups.arguments) arguments[arg.Key] = arg.Value;
+                }
+                LoadData();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// A filter that only some reports set; empty when not chosen.
+        /// </summary>
+        private string Argument(string key)
+        {
+            return arguments.TryGetValue(key, out string value) && value != null ? value : "";
+        }
+
+        /// <summary>
+        /// The running balance of each ledger's rows, as the ledger report computes it: the sum of
+        /// the amounts so far, shown without sign, with Dr for a debit and Cr for a credit balance.
+        /// </summary>
+        private static void RunBalance(List<Models.ModReportAccount> rows)
+        {
+            foreach (var ledger in rows.GroupBy(o => o.LedgerName))
+            {
+                decimal balance = 0;
+                foreach (var rec in ledger)
+                {
+                    balance += rec.Amount;
+                    rec.RunningBalance = Math.Abs(balance).Round(2);
+                    rec.DrCr = balance > 0 ? "Dr" : balance < 0 ? "Cr" : "";
+                }
             }
         }
 

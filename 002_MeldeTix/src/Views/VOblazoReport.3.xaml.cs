@@ -66,6 +66,14 @@ namespace MeldeTix.Views
                     {
                         ChangeItem_Click(this, new RoutedEventArgs());
                     }
+                    else if (this.ShowDialog && Alias == "Party Sauda Pending")
+                    {
+                        ChangeLedger_Click(this, new RoutedEventArgs());
+                    }
+                    else if (this.ShowDialog && (Alias == "DO Report" || Alias == "Cash Sale By Mobile" || Alias == "Stock Summary"))
+                    {
+                        ChangeFilter_Click(this, new RoutedEventArgs());
+                    }
                     else
                     {
                         LoadData();
@@ -92,9 +100,9 @@ namespace MeldeTix.Views
                 string ledgerId = arguments["LedgerId"];
                 IEnumerable list;
                 string display;
-                const string Vouchers = "!VoucherId,Date=Dated:1,Type:1,No.=FormatedNumber:1,Particulars=Ledger:2,Narration:2,Debit:1,Credit:1,Balance=RunningBalance:1";
+                const string Vouchers = "!VoucherId,Date=Dated:1,Type:1,No.=FormatedNumber:1,Particulars=Ledger:2,Narration:2,Debit=Dr:1,Credit=Cr:1,Balance=RunningBalance:1,DrCr:1";
                 const string Trial = "!LedgerId,Group=LedgerGroup:2,Ledger=LedgerName:2,Opening:1,Debit=TotalDr:1,Credit=TotalCr:1,Closing:1,Dr/Cr=ClosingDrCr:1";
-                const string Sauda = "!VoucherId,Type:1,No.=FormatedNumber:1,Date=VDate:1,Ledger=LedgerName:2,Item=ItemName:2,Qty:1,Weight:1,Balance:1";
+                const string Sauda = "!VoucherId,Type:1,No.=FormatedNumber:1,Date=VDate:1,Sauda=SaudaNo:1,Party=OppLedgerName:2,Brand=ItemGroup:2,Qty:1,Weight:1,Balance:1";
                 switch (Alias)
                 {
                     case "Report Ledger":
@@ -145,11 +153,21 @@ namespace MeldeTix.Views
                         display = Trial;
                         break;
                     case "Stock":
-                        list = ApiHelper.LoadReportStock("", "", "", "", "", from, to, "");
-                        display = "!ItemId,Group=ItemGroup1:1,Item=Name:2,Variant:1,Opening=OpnQty:1,Inward=InwardQty:1,Outward=OutwardQty:1,Closing=Quantity:1,Amount:1";
+                        list = ApiHelper.LoadReportStock("", "", "", "", "", from, to, "*");
+                        display = "!ItemId,Group=ItemGroup1:1,Item=Name:2,Variant:1,Opening=OpnQty:1,Inward=InwardQty:1,Outward=OutwardQty:1,Closing=Quantity:1";
                         break;
                     case "ItemLedger":
-                        list = ApiHelper.LoadReportItemLedgerDetail(arguments["ItemId"], from, to, Utility.Mode, "");
+                        var moves = ApiHelper.LoadReportItemLedgerDetail(arguments["ItemId"], from, to, Utility.Mode, "*");
+                        decimal closing = 0;
+                        foreach (var rec in moves)
+                        {
+                            // The opening row, with no voucher, counts only toward the closing.
+                            closing += rec.Qty;
+                            rec.InflowQty = rec.VoucherId != "" && rec.Qty > 0 ? rec.Qty : 0;
+                            rec.OutflowQty = rec.VoucherId != "" && rec.Qty < 0 ? -rec.Qty : 0;
+                            rec.ClosingQty = closing;
+                        }
+                        list = moves;
                         display = "!VoucherId,Date=Dated:1,Type=VoucherType:1,No.=FormatedNumber:1,Particular:2,Inward=InflowQty:1,Outward=OutflowQty:1,Closing=ClosingQty:1";
                         break;
                     case "Group Outstanding":
@@ -166,11 +184,66 @@ namespace MeldeTix.Views
                         break;
                     case "Brand Sauda Pending":
                         list = ApiHelper.LoadPendingSaudaBrandWise(from, to);
-                        display = Sauda;
+                        display = "!RVoucherId,Type:1,No.=FormatedNumber:1,Date=VoucherDate:1,Brand=ItemGroup:2,Purchase=PurLedgerName:2,Sale=SaleLedgerName:2,Qty=TotalQty:1,Weight=TotalWeight:1";
                         break;
                     case "Sauda Detail":
+                        list = ApiHelper.LoadPurSaleFromSauda(arguments["VType"], arguments["VId"]);
+                        display = "!VoucherId,Type:1,No.=FormatedNumber:1,Date=VoucherDate:1,Qty=TotalQty:1,Weight=TotalWeight:1";
+                        break;
+                    case "DO Report":
+                        list = ApiHelper.LoadReportPurchase(from, to, Argument("Mill"), Argument("Branch"));
+                        display = "Date:1,Mill:2,No.=FormatedNumber:1,Broker:2,Party=BillTo:2,Item=ItemName:2,Quantity:1,Rate:1,Amount:1,GST=GSTAmt:1,Total:1,Branch:1";
+                        break;
+                    case "Cashier Report":
+                        list = ApiHelper.LoadCashierReport(from, to, Utility.Mode);
+                        display = "!VoucherId,Group:1,Date:1,No.=FormatedNumber:1,Debit=DebitAcc:2,Credit=CreditAcc:2,Amount:1";
+                        break;
+                    case "Cash Sale By Mobile":
+                        list = ApiHelper.LoadReportCashSaleByMobile(Argument("MobileNumber"));
+                        display = "!VoucherId,Date=VoucherDate:1,No.=FormatedNumber:1,Customer=CustomerName:2,Item=ItemName:2,Quantity:1,Rate:1";
+                        break;
+                    case "Dispatch Report":
+                        list = ApiHelper.LoadDispatchReport(from, to);
+                        display = "!VoucherId,Date:1,Type=Group:1,Series:1,Ref=ReferenceNumber:1,Party=BillTo:2,Sale=SaleTo:2,Item=ItemName:2,Vehicle=TransportVehicleNumber:1,Quantity:1,Rate:1,Amount:1";
+                        break;
+                    case "Party Sauda Pending":
                         list = ApiHelper.LoadPendingSaudaDetail(ledgerId, from, to);
                         display = Sauda;
+                        break;
+                    case "Purchase Pending Dispatch":
+                    case "Sale Pending Dispatch":
+                        list = ApiHelper.LoadOrderVM(Alias == "Purchase Pending Dispatch" ? "P" : "S");
+                        display = "!RVoucherId,No.=FormatedNumber:1,Date=VoucherDate:1,Purchase=PurLedgerName:2,Sale=SaleLedgerName:2,Qty=TotalQty:1,Weight=TotalWeight:1,Remark:1";
+                        break;
+                    case "GST Register":
+                        // The party is the ledger chosen with F3; the other filters are left open.
+                        list = ApiHelper.LoadGSTRegister(ledgerId, from, to, "", "", "", "", "");
+                        display = "!VoucherId,Date:1,Type=Group:1,Inv No.=InvNo:1,Party=BillTo:2,GSTIN=GSTNum:1,State=StateName:1,GST:1,Taxable=TaxableAmount:1,CGST=CAmt:1,SGST=SAmt:1,IGST=IAmt:1,Amount:1";
+                        break;
+                    case " TCS Sale Register":
+                    case " TCS Purchase Register":
+                        list = ApiHelper.LoadReportSale(from, to, Alias == " TCS Sale Register" ? "TcsSale" : "TcsPur");
+                        display = "!VoucherId,Date:1,No.=FormatedNumber:1,Party=BillTo:2,PAN:1,GSTIN=GSTNum:1,Before TCS=AmountBeforeTcs:1,TCS %=TPer:1,TCS=TAmt:1";
+                        break;
+                    case "Stock Summary":
+                        list = ApiHelper.LoadReportStockSummary(Argument("ItemGroup1"), Argument("ItemGroup2"), Argument("ItemGroup3"), Argument("ItemGroup4"), Argument("ItemVariant"), from, to, "*", Utility.Mode);
+                        display = "!ItemId,Group=ItemGroup1:1,Item=Name:2,Variant:1,HSN=HSNCode:1,Quantity:1,Weight:1";
+                        break;
+                    case "Stock Issue Report":
+                        list = ApiHelper.LoadReportStockIssueReport(from, to);
+                        display = "Group=ItemGroup:1,Item=ItemName:2,Ledger Group=LedgerGroup:1,Party=Ledger:2,Qty:1,Amount=Amt:1";
+                        break;
+                    case "Group Ledger":
+                        list = ApiHelper.LoadReportLedgerGroup(Argument("LedgerGroupId"), from, to, Utility.Mode);
+                        display = "!VoucherId,Account=LedgerName:2,Date=Dated:1,Type:1,No.=FormatedNumber:1,Particulars=Ledger:2,Narration:2,Debit=Dr:1,Credit=Cr:1,Balance=RunningBalance:1,DrCr:1";
+                        break;
+                    case "Report Supplier BillDue":
+                        list = ApiHelper.LoadSupplierBillDue(ledgerId, from, to, Utility.Mode);
+                        display = "Date=VoucherDate:1,No.=FormatedNumber:1,Bill=ReferenceNumber:1,Bill Date=Dated:1,Supplier=Ledger:2,Amount:1";
+                        break;
+                    case "Detail Receipt":
+                        list = ApiHelper.LoadReportDetailReceipt(from, to, Utility.Mode);
+                        display = "Receipt_No=BillNo:1,Receipt Date=Other10:1,Series=SeriesName:1,Patient=Pat_Name:2,Reg No=RegNo:1,Payment Mode=MOP:1,Remark=Narration:1,Amount:1";
                         break;
                     default:
                         // The other reports (trading accounts, registers, hospital and collection
@@ -180,6 +253,10 @@ namespace MeldeTix.Views
                             Content = new Frame { NavigationUIVisibility = System.Windows.Navigation.NavigationUIVisibility.Hidden, Content = new VReport(Alias, null, ShowDialog) };
                         }
                         return;
+                }
+                if (list is List<ModReportAccount> rows && display.Contains("RunningBalance"))
+                {
+                    RunBalance(rows);
                 }
                 ReportDate.Text = Utility.ToDate(from).ToString("dd-MMM-yyyy") + " to " + Utility.ToDate(to).ToString("dd-MMM-yyyy") + (arguments["LedgerName"] != "" ? "  " + arguments["LedgerName"] : "");
                 DrawReport(list, display);
