@@ -50,6 +50,11 @@ namespace MeldeTix.Views
                         { "ToDate", date.ToString("yyyyMMdd") },
                         { "Style", "Summarized" }
                     };
+                    if (Alias == "Cashier Report" || Alias == "Detail Receipt")
+                    {
+                        // These open on the login date alone.
+                        defaults["FromDate"] = defaults["ToDate"];
+                    }
                     foreach (var key in new[] { "FromDate", "ToDate", "LedgerId", "LedgerName", "ItemId", "ItemName", "Style", "Remark", "OutstandingLedgerId", "OutstandingReffNo", "VId", "VType", "LedgerId2", "LedgerName2", "SeriesId", "CommItemGroupId", "CommLedgerId", "CommBrandName" })
                     {
                         if (!arguments.ContainsKey(key))
