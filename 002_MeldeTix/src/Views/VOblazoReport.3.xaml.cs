@@ -67,10 +67,6 @@ namespace MeldeTix.Views
                     {
                         ChangeLedger_Click(this, new RoutedEventArgs());
                     }
-                    else if (this.ShowDialog && (Alias == "ItemLedger" || Alias == "Detailed Commission Report"))
-                    {
-                        ChangeItem_Click(this, new RoutedEventArgs());
-                    }
                     else if (this.ShowDialog && Alias == "Party Sauda Pending")
                     {
                         ChangeLedger_Click(this, new RoutedEventArgs());
@@ -78,6 +74,10 @@ namespace MeldeTix.Views
                     else if (this.ShowDialog && (Alias == "DO Report" || Alias == "Cash Sale By Mobile" || Alias == "Stock Summary"))
                     {
                         ChangeFilter_Click(this, new RoutedEventArgs());
+                    }
+                    else if (this.ShowDialog && (Alias == "ItemLedger" || Alias == "Detailed Commission Report"))
+                    {
+                        ChangeItem_Click(this, new RoutedEventArgs());
                     }
                     else
                     {
