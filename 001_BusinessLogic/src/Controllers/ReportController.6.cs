@@ -36,14 +36,13 @@ namespace BusinessLogic.Controllers
                 // ones Credit, so each row has only one side filled.
                 string strQry = "SELECT Led.VoucherId, Led.LedgerId, Led.dated, Led.FormatedNumber, Led.Narration,  iif( Led.Amount>0,Led.Amount,0) as Debit,  iif( Led.Amount<0,-1*Led.Amount,0) as Credit, Led.SerialNo FROM( SELECT    '' as LedgerId,  " + FromDate + " as dated, 'Opening Balance' as FormatedNumber, '' as VoucherId, '' as Narration, '' as ReferenceNumber, '' as Type, '' as DebitLedgerId, '' as CreditLedgerId, '' as Ledger, sum(AccountsBooks.Amount) AS Amount, -1 as SerialNo   FROM(AccountsBooks LEFT JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id) LEFT JOIN Vouchers ON AccountsBooks.VoucherId = Vouchers.Id WHERE  AccountsBooks.Ledger_Id = @ID AND AccountsBooks.Dated < " + FromDate + " AND(AccountsBooks.VoucherId Is Null or Vouchers.Status > 0) AND AccountsBooks." + Mode + " = 1  Union all  SELECT AccountsBooks.Ledger_Id AS LedgerId, AccountsBooks.Dated, Vouchers.FormatedNumber, AccountsBooks.VoucherId,  IIf(AccountsBooks.Narration Is Null, '', AccountsBooks.Narration) AS Narration, FIRST_VALUE(AccountsBooks.ReferenceNumber) OVER (PARTITION BY AccountsBooks.VoucherId ORDER BY AccountsBooks.ReferenceNumber DESC) as ReferenceNumber, VoucherGroups.Alias AS Type, Vouchers.DebitLedgerId, Vouchers.CreditLedgerId, IIf(Sum(AccountsBooks.Amount) > 0, Vouchers.CreditLedgerId, Vouchers.DebitLedgerId) AS Ledger, Sum(AccountsBooks.Amount) AS Amount, 0 AS SerialNo  FROM(((AccountsBooks LEFT JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id) LEFT JOIN Vouchers ON AccountsBooks.VoucherId = Vouchers.Id) LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id  GROUP BY AccountsBooks.ReferenceNumber,AccountsBooks.Ledger_Id, AccountsBooks.Dated, Vouchers.FormatedNumber, AccountsBooks.VoucherId, VoucherGroups.Alias, Vouchers.DebitLedgerId, Vouchers.CreditLedgerId, AccountsBooks.Ledger_Id, AccountsBooks.A, Vouchers.Status, AccountsBooks.Narration  HAVING  AccountsBooks.Ledger_Id = @ID AND(AccountsBooks.Dated >= " + FromDate + "  And AccountsBooks.Dated <= " + ToDate + ")  AND(AccountsBooks.VoucherId Is Null or Vouchers.Status > 0) AND AccountsBooks." + Mode + " = 1 )  AS Led";
 
-                List<ModReportAccount> modAdjustmentList = cn.Query<ModReportAccount>(strQry, new { ID }).ToList();
-                // Dr and Cr accumulate across rows, so each RunningBal depends on every earlier
-                // row in list order.
+                // Sorts by date, and on equal dates puts the opening row (SerialNo -1) ahead of
+                // vouchers. Dr and Cr accumulate across rows, so each RunningBal depends on every
+                // earlier row in date order.
+                List<ModReportAccount> modAdjustmentList = cn.Query<ModReportAccount>(strQry, new { ID }).OrderBy(s => s.Dated).ThenBy(s => s.SerialNo).ToList();
                 decimal Dr = 0;
                 decimal Cr = 0;
-                // Each row's days are counted up to the next row's date, so this loop depends on
-                // the order the query returns. The sort further down only reorders the output and
-                // does not recompute Days or Interest.
+                // Each row's days are counted up to the next row's date.
                 for (int i = 0; i <= modAdjustmentList.Count-1; i++)
                 {
                     Dr +=modAdjustmentList[i].Debit;
@@ -73,9 +72,6 @@ namespace BusinessLogic.Controllers
                     // makes the decimal division throw DivideByZeroException.
                     modAdjustmentList[i].Interest = Convert.ToDecimal((BalAmt * InterestDays / Days * Rate / 100).Round(2));
                 }
-                // Sorts by date, and on equal dates puts the opening row (SerialNo -1) ahead of
-                // vouchers.
-                modAdjustmentList = modAdjustmentList.OrderBy(s => s.Dated).ThenBy(s => s.SerialNo).ToList();
                
                 // Only these fields are sent. Null fields are dropped from the JSON rather than
                 // written as null.
