@@ -436,6 +436,18 @@ namespace MeldeTix.Views
             Utility.LostFocus(sender, e);
         }
 
+        private void cmbGroup_SelectionChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                voucherSeries.VoucherGroupId = cmbGroup.SelectedValue?.ToString();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+        }
+
         private void cmbGroup_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             try

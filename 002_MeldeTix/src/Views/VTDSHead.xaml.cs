@@ -173,7 +173,7 @@ namespace MeldeTix.Views
                     {
                         {"select", "Id,PageName,Setting" }
                     });
-                    cmbLedgerTo.DisplayMemberPath = "Name,!Alias,!Address1,!Address2,City,!GSTIN,&gt;Balance=BalanceV,!Code";
+                    cmbLedgerTo.DisplayMemberPath = "Name,!Alias,!Address1,!Address2,City,!GSTIN,>Balance=BalanceV,!Code";
 
                     // A null or blank id means a new head; otherwise the existing head is fetched
                     // for editing.
