@@ -325,11 +325,6 @@ namespace Tests
             };
         }
 
-        private string SavePage(object voucher)
-        {
-            var response = server.Send(HttpMethod.Post, "api/Voucher", voucher);
-            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
-            return (string)server.Json(response)["Id"];
-        }
+        private string SavePage(object voucher) => (string)server.Post("api/Voucher", voucher)["Id"];
     }
 }

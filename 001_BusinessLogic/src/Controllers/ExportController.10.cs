@@ -19,7 +19,8 @@ namespace BusinessLogic.Controllers
         /// </summary>
         private static string FinancialYear(int date)
         {
-            int year = Utility.ToDate(date).Month < 4 ? Utility.ToDate(date).Year - 1 : Utility.ToDate(date).Year;
+            DateTime day = Utility.ToDate(date);
+            int year = day.Month < 4 ? day.Year - 1 : day.Year;
             return year + "-" + ((year + 1) % 100).ToString("00");
         }
         /// <summary>
