@@ -73,7 +73,7 @@ namespace MeldeTix.Views
                 }
             }), DispatcherPriority.Background);
         }
-        private async void LoadData()
+        public async void LoadData()
         {
             try
             {
