@@ -241,8 +241,9 @@ namespace Tests
 
         /// <summary>
         /// The page's lines carry what the books and the order book read: a sale picked from the
-        /// buyer's pending sauda (OrderId2) knocks off what it sells, and an RCM or GST Inward
-        /// voucher posts its lines' purchase and input tax ledgers against the supplier.
+        /// buyer's pending sauda (OrderId2) leaves the buyer what is still pending of its item,
+        /// and an RCM or GST Inward voucher posts its lines' purchase and input tax ledgers
+        /// against the supplier.
         /// </summary>
         [Fact]
         public void PageLinesKnockOffTheSaudaAndPostRcmAndGstInwardBalanced()
@@ -250,11 +251,11 @@ namespace Tests
             var m = PageMasters();
             string sauda = SavePage(new { VoucherSeriesId = "MHO22", VoucherDate = 20220405, Ledger_Id = m["Supplier"], LedgerId2 = m["Buyer"],
                 Metas = new[] { new { ItemId = m["Tea"], Ledger_Id = m["Buyer"], Quantity = 50m, Rate = 100m, Rate2 = 105m } } });
-            decimal Pending() => server.Json(Report("PendingSaudaDetail", new Dictionary<string, string> { { "LedgerId", m["Buyer"] } }))
-                .Where(o => (string)o["RVoucherId"] == sauda).Select(o => (decimal)o["Balance"]).First();
-            decimal before = Pending();
+            decimal Pending() => server.Json(Report("PendingSaudaItemWise", new Dictionary<string, string>()))
+                .Where(o => (string)o["RVoucherId"] == sauda && (string)o["Ledger_Id"] == m["Buyer"] && (string)o["ItemId"] == m["Tea"]).Sum(o => (decimal)o["Qty"]);
+            Assert.Equal(50m, Pending());
             SavePage(new { VoucherSeriesId = "MHO1", VoucherDate = 20220425, Ledger_Id = m["Buyer"], OrderId2 = sauda, Amount = 2100m, Metas = new[] { PageLine("Tea", 20m, 100m, 0m) } });
-            Assert.Equal(before - 20m, Pending());
+            Assert.Equal(30m, Pending());
 
             foreach (var series in new[] { "MHO12", "MHO11" })
             {

@@ -190,7 +190,7 @@ namespace MeldeTix.Views
             decimal total = taxable + cgst + sgst + igst + tcsAmt + outside;
             if (voucher.ManualRoundOff == 0)
             {
-                voucher.RoundOff = Math.Round(total, 0, MidpointRounding.AwayFromZero) - total;
+                voucher.RoundOff = Utility.ControlRooms?.FirstOrDefault(o => o.Feature == "Auto Round Off")?.SelectedValue == "Yes" ? Math.Round(total, 0, MidpointRounding.AwayFromZero) - total : 0;
             }
             voucher.Amount = total + voucher.RoundOff;
             voucher.TotalQuantity = voucher.Metas.Sum(o => o.Quantity);
@@ -442,6 +442,7 @@ namespace MeldeTix.Views
                     GridNumber = voucher.Metas.Count + 1
                 });
                 ItemLine(voucher.Metas.Last(), item);
+                PlaceOfSupply();
                 LineRebates(voucher.Metas.Last());
                 foreach (var box in new[] { txtQuantity, txtWeight, txtRate, txtMetaAmount, txtDiscount1, txtDiscount2, txtDiscount3, txtLessWeight, txtBharti, txtItemRemark, txtItemRemark2, txtItemRemark3, txtBatchNo, txtMultiWeight, txtRatePer, txtRateDis, txtBoxQty, txtStkQty, txtFreeQty, txtFreeWgt, txtMRP })
                 {
@@ -933,11 +934,15 @@ namespace MeldeTix.Views
             }
             else if (e.Key == Key.Return && MyOrderGrid.SelectedItem is VMOrder order)
             {
-                cmbItems.SelectedItem = itemsList.FirstOrDefault(o => o.Name == order.ItemName);
-                txtQuantity.Text = order.Balance.ToString("0.000");
                 // A sale knocks off the deal as OrderId2, the other groups as OrderId.
-                if (Alias == "Sale") voucher.OrderId2 = order.RVoucherId ?? order.VoucherId;
-                else voucher.OrderId = order.RVoucherId ?? order.VoucherId;
+                string deal = order.RVoucherId ?? order.VoucherId;
+                if (Alias == "Sale") voucher.OrderId2 = deal;
+                else voucher.OrderId = deal;
+                // The item this party still has pending on the deal, and how much of it.
+                var pending = ApiHelper.LoadPendingSaudaItemWise(Utility.StartDate, voucher.VoucherDate).Where(o => o.RVoucherId == deal && o.Ledger_Id == voucher.Ledger_Id)
+                    .GroupBy(o => o.ItemId).Select(g => new { ItemId = g.Key, Qty = g.Sum(o => o.Qty) }).FirstOrDefault(o => o.Qty > 0);
+                cmbItems.SelectedItem = itemsList.FirstOrDefault(o => o.Id == pending?.ItemId);
+                txtQuantity.Text = (pending?.Qty ?? 0).ToString("0.000");
                 MyOrderPopup.IsOpen = false;
                 txtQuantity.Focus();
             }
