@@ -222,11 +222,11 @@ namespace Tests
         }
 
         [Fact]
-        public void KantaOutstandingAndParchaNakalPrintAsPdf()
+        public void KantaOutstandingParchaNakalAndGroupLedgerPrintAsPdf()
         {
             var ids = Books();
 
-            foreach (var (export, ledger, from) in new[] { ("Kanta", "", "20220401"), ("Outstanding", ids["Party"], "20220401"), ("PurchaNakal", "", "20220611") })
+            foreach (var (export, ledger, from) in new[] { ("Kanta", "", "20220401"), ("Outstanding", ids["Party"], "20220401"), ("PurchaNakal", "", "20220611"), ("LedgerGroup", "MHO20", "20220401") })
             {
                 var response = server.Send(HttpMethod.Get, "api/Export/" + export, null, new Dictionary<string, string>
                 {
@@ -253,6 +253,21 @@ namespace Tests
             var issue = Get("api/Report/StockIssueReport", Headers(new Dictionary<string, string>())).Single(o => (string)o["ItemName"] == "Wheat " + suffix);
             Assert.Equal("Party " + suffix, (string)issue["Ledger"]);
             Assert.Equal(3m, (decimal)issue["Qty"]);
+        }
+
+        [Fact]
+        public void StockAndItemLedgerOfOneGodownListOnlyItsMoves()
+        {
+            string item = Trade()["Item"], godown = Ledger("Godown", "MHO17");
+            server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO2", VoucherDate = 20220418, Dated = 20220418, Ledger_Id = Ledger("Mill", "MHO23"), Amount = 400m,
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 4m, StockQuantity = 4m, Rate = 100m, Amount = 400m, TaxableAmount = 400m, GodownLedger_Id = godown } },
+            });
+
+            var stock = Get("api/Report/Stock", Headers(new Dictionary<string, string> { { "Godown", godown }, { "Group1", "" }, { "Group2", "" }, { "Group3", "" }, { "Group4", "" }, { "Variant", "" } })).Single(o => (string)o["ItemId"] == item);
+            Assert.Equal(new[] { 4m, 4m }, new[] { (decimal)stock["InwardQty"], (decimal)stock["Quantity"] });
+            Assert.Equal(new[] { 4m }, Get("api/Report/ItemLedger", Headers(new Dictionary<string, string> { { "Godown", godown }, { "ItemId", item } })).Select(o => (decimal)o["Qty"]));
         }
 
         [Fact]

@@ -113,7 +113,7 @@ namespace MeldeTix.Views
 
         /// <summary>
         /// Prints the report as the server draws it and opens the file; Parcha Nakal prints the
-        /// day it shows.
+        /// day it shows, Group Ledger the group chosen.
         /// </summary>
         private void Print_Click(object sender, RoutedEventArgs e)
         {
@@ -121,7 +121,7 @@ namespace MeldeTix.Views
             {
                 int to = int.Parse(arguments["ToDate"]);
                 int from = Alias == "Parcha Nakal" ? to : int.Parse(arguments["FromDate"]);
-                byte[] pdf = ApiHelper.LoadExport(arguments["LedgerId"], Utility.Mode, from, to, Alias == "Kanta Report" ? "Kanta" : Alias == "Parcha Nakal" ? "PurchaNakal" : Alias);
+                byte[] pdf = ApiHelper.LoadExport(Alias == "Group Ledger" ? Argument("LedgerGroupId") : arguments["LedgerId"], Utility.Mode, from, to, Alias == "Kanta Report" ? "Kanta" : Alias == "Parcha Nakal" ? "PurchaNakal" : Alias == "Group Ledger" ? "LedgerGroup" : Alias);
                 System.IO.Directory.CreateDirectory("Temp");
                 string filename = "Temp\\Rep" + DateTime.Now.ToString("HHmmssffff") + ".pdf";
                 System.IO.File.WriteAllBytes(filename, pdf);

@@ -248,11 +248,11 @@ namespace MeldeTix.Views
                         display = "Type=VoucherGroup:1,No.=Number:1,Ledger=LedgerName:2,Narration:1,Particular:3,Amount:1";
                         break;
                     case "Stock":
-                        list = ApiHelper.LoadReportStock("", "", "", "", "", from, to, "*");
+                        list = ApiHelper.LoadReportStock("", "", "", "", "", from, to, string.IsNullOrEmpty(ledgerId) ? "*" : ledgerId);
                         display = "!ItemId,Group=ItemGroup1:1,Item=Name:2,Variant:1,Opening=OpnQty:1,Inward=InwardQty:1,Outward=OutwardQty:1,Closing=Quantity:1";
                         break;
                     case "ItemLedger":
-                        var moves = ApiHelper.LoadReportItemLedgerDetail(arguments["ItemId"], from, to, Utility.Mode, "*");
+                        var moves = ApiHelper.LoadReportItemLedgerDetail(arguments["ItemId"], from, to, Utility.Mode, string.IsNullOrEmpty(ledgerId) ? "*" : ledgerId);
                         decimal closing = 0;
                         foreach (var rec in moves)
                         {
@@ -400,7 +400,7 @@ namespace MeldeTix.Views
             AddButton(group, "Date", "btnDate", "D", Date_Click);
             AddButton(group, "Ledger", "btnLedger", "L", ChangeLedger_Click);
             AddButton(group, "Item", "btnItem", "I", ChangeItem_Click);
-            if (Alias == "Kanta Report" || Alias == "Outstanding" || Alias == "Parcha Nakal") AddButton(group, "Print", "btnPrint", "P", Print_Click);
+            if (Alias == "Kanta Report" || Alias == "Outstanding" || Alias == "Parcha Nakal" || Alias == "Group Ledger") AddButton(group, "Print", "btnPrint", "P", Print_Click);
             AddButton(group, "Close", "btnClose", "C", Close_Click);
             tab.Items.Add(group);
             Utility.MainMenu.Items.Add(tab);
