@@ -142,5 +142,35 @@ namespace Tests
             var rows = server.Json(server.Send(HttpMethod.Get, "api/Report/StandardTrial", null, new Dictionary<string, string> { { "ToDate", "20230331" }, { "Mode", "Business" } }));
             return ledgers.Select(id => rows.Where(o => (string)o["LedgerId"] == id).Sum(o => (decimal)o["Amount"])).ToArray();
         }
+
+        /// <summary>
+        /// A sale with 1% TCS and a round-off, totalled as the invoice page totals it, posts them to the firm's own "TCS ON
+        /// SALE" and "Round Off" ledgers: its books balance and Parcha Nakal of its day prints.
+        /// </summary>
+        [Fact]
+        public void SaleWithTcsAndRoundOffPostsToTheFirmsTcsAndRoundOffLedgers()
+        {
+            string party = Ledger("Tcs Party", "MHO20"), sales = Ledger("Tcs Sales", "MHO11");
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "Tcs " + sales, SaleLedgerId = sales })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Tcs Item " + sales, TaxCategoryId = tax })["Id"];
+            string[] named = new[] { "TCS ON SALE", "Round Off" }
+                .Select(name => (string)server.Json(server.Send(HttpMethod.Get, "api/Ledger?where=" + Uri.EscapeDataString("Status eq 1 and Name eq '" + name + "'"))).Single()["Id"]).ToArray();
+            var before = Trial(named);
+
+            server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220702, Ledger_Id = party, Amount = 125m, RoundOff = 0.37m,
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 1m, Rate = 123.4m, Amount = 123.4m, TaxableAmount = 123.4m, TPer = 1m, TAmt = 1.23m, Ledger_Id = sales } },
+            });
+
+            var after = Trial(party, sales, named[0], named[1]);
+            Assert.Equal(new[] { 125m, -123.4m, -1.23m, -0.37m }, new[] { after[0], after[1], after[2] - before[0], after[3] - before[1] });
+            var print = server.Send(HttpMethod.Get, "api/Export/PurchaNakal", null, new Dictionary<string, string>
+            {
+                { "LedgerId", "" }, { "LedgerId2", "" }, { "RegNo", "" }, { "CrissCrossLedger", "" }, { "Mode", "A" }, { "FromDate", "20220702" }, { "ToDate", "20220702" },
+            });
+            Assert.True(print.StatusCode == HttpStatusCode.OK, server.Text(print));
+            Assert.StartsWith("%PDF", Encoding.ASCII.GetString(Newtonsoft.Json.JsonConvert.DeserializeObject<byte[]>(server.Text(print)), 0, 4));
+        }
     }
 }

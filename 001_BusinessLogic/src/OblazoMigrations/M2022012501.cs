@@ -9,8 +9,8 @@ namespace BusinessLogic.OblazoMigrations
     /// Runs before M2022012601 on a database that has no OblazoMigrations table yet. On an empty
     /// database it creates the base tables, as the classes in Models map to them, and the rows the
     /// later steps, the login and the code need: the business, branch MHO, its admin user, the
-    /// states, the ledger groups, voucher groups, series and settings the code names. Columns and tables that
-    /// later steps add are left to them.
+    /// states, the ledger groups, the ledgers the books post to by name, voucher groups, series and
+    /// settings the code names. Columns and tables that later steps add are left to them.
     /// </summary>
     class M2022012501
     {
@@ -251,6 +251,15 @@ namespace BusinessLogic.OblazoMigrations
         };
 
         /// <summary>
+        /// The ledgers the voucher books post to by name, by number, each with the number of its group: round-off under
+        /// the indirect expenses, TCS and TDS under duties and taxes.
+        /// </summary>
+        static readonly (int Id, string Name, int Group)[] Ledgers =
+        {
+            (1, "Round Off", 10), (2, "TCS ON SALE", 26), (3, "TCS ON PURCHASE", 26), (4, "TDS ON SALE", 26), (5, "TDS ON PURCHASE", 26),
+        };
+
+        /// <summary>
         /// The voucher groups the code names, by number, each with its books, and the number, print format and rate of
         /// its series. Job Work Issue and Received follow them (M2022041901).
         /// </summary>
@@ -343,6 +352,15 @@ namespace BusinessLogic.OblazoMigrations
                         {
                             Id = "MHO" + group.Id, Name = group.Name, Alias = group.Name, Nature = group.Nature, Under = group.Under == 0 ? null : "MHO" + group.Under,
                             Branch_Id = "MHO", EnteredBy = "MHO1", NumId = group.Id, HierarchyId = paths[group.Id], IsSystem = true
+                        });
+                    }
+                    foreach (var ledger in Ledgers)
+                    {
+                        Insert(db, "Ledgers", "Id,GroupId,Name,Alias,Address1,Address2,State_Id,GSTIN,RegStatus,CreditLimit,DueDays,IgnoreNature,BalanceA,BalanceB,"
+                            + "Status,Branch_Id,DefaultRebate,DefaultRebat2,DefaultRebat3,DistanceKM,AllowPS,EnteredBy,NumId,TurnOver,IsTDS,MaintainBalanceAdjustment", new Models.Ledger
+                        {
+                            Id = "MHO" + ledger.Id, GroupId = "MHO" + ledger.Group, Name = ledger.Name, Alias = ledger.Name, Address1 = "", Address2 = "", State_Id = "MHO1",
+                            GSTIN = "", RegStatus = "Unregistered", Branch_Id = "MHO", EnteredBy = "MHO1", NumId = ledger.Id
                         });
                     }
                     foreach (var group in VoucherGroups)
