@@ -63,8 +63,8 @@ namespace Tests
                 Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 2, Rate = 1000, TaxableAmount = 2000, Amount = 2000, CPer = 9, SPer = 9, CAmt = 180, SAmt = 180, TaxCategoryId = tax } }
             })["Id"];
 
-            // KP is an A4 GST invoice, GP an A5 one.
-            foreach (var layout in new[] { "KP", "GP" })
+            // KP is an A4 GST invoice, GP an A5 one, CT one that draws an image from Icons.
+            foreach (var layout in new[] { "KP", "GP", "CT" })
             {
                 var response = Print(voucher, layout);
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
@@ -75,6 +75,8 @@ namespace Tests
                 Assert.Contains("2,000.00", text);
                 Assert.Contains("2,360.00", text);
             }
+            // The delivery order DoPdfAS writes "Same" in the font its text before it set.
+            Assert.Contains("Same", Text(JsonConvert.DeserializeObject<byte[]>(server.Text(Print(voucher, "DoPdfAS")))));
         }
 
         [Fact]

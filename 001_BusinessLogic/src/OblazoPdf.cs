@@ -19,12 +19,14 @@ namespace BusinessLogic
         /// 2 right (3, justify, draws as left on a single line); rotation is in degrees.
         /// fontStyle "Bold" (any case) picks the bold face and "underline" underlines; fontName
         /// is a font file name without ".ttf" ("timesbd", "Arial"), or "" for Helvetica.
+        /// The content byte keeps that font and size for text a layout then writes on it directly.
         /// </summary>
         public static void DrawText(PdfContentByte cb, string fontStyle, string fontName, string rgb, float size, int align, string text, float x, float y, float rotation = 0)
         {
             var style = (fontStyle ?? "").ToLowerInvariant().Contains("underline") ? Font.UNDERLINE : Font.NORMAL;
             var font = new Font(GetBaseFont(fontStyle, fontName), size, style, GetColor(rgb));
             ColumnText.ShowTextAligned(cb, align, new Phrase(text ?? "", font), x, y, rotation);
+            cb.SetFontAndSize(font.BaseFont, size);
         }
 
         public static void DrawLine(PdfContentByte cb, string rgb, float width, float x1, float y1, float x2, float y2)

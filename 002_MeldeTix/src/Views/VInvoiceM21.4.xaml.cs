@@ -916,7 +916,7 @@ namespace MeldeTix.Views
 
         private void MySearch_TextChanged(object sender, TextChangedEventArgs e)
         {
-            MyOrderGrid.Items.Filter = o => o is VMOrder order && (order.ItemName ?? "").ToUpper().Contains(MySearch.Text.ToUpper());
+            MyOrderGrid.Items.Filter = o => o is VMOrder order && (order.ItemGroup ?? "").ToUpper().Contains(MySearch.Text.ToUpper());
         }
 
         /// <summary>
