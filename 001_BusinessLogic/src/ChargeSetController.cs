@@ -36,6 +36,8 @@ namespace BusinessLogic
                              .Replace(" mul ", " * ")
                              .Replace(" div ", " / ")
                              .Replace(" mod ", " % ");
+                        if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(ChargeSet)))
+                            return Request.CreateResponse(HttpStatusCode.BadRequest);
                         var ChargeSets = db.Query<ChargeSet>("Select * from ChargeSets where " + where + " order by "+ orderby).ToList();
                         if (take > 0)
                             ChargeSets = ChargeSets.Skip(skip).Take(take).ToList();
@@ -77,8 +79,10 @@ namespace BusinessLogic
                         {
                             return Request.CreateResponse(HttpStatusCode.BadRequest);
                         }
+                        db.Open();
+                        var tx = db.BeginTransaction();
                         var IdString = "DELETE FROM [Chargemetas] WHERE ChargeSetId = @id";
-                        db.Execute(IdString, new { id });
+                        db.Execute(IdString, new { id }, tx);
                         int i = 1;
                         foreach (var z in chargeSetUI.ChargeMetas)
                         {
@@ -90,7 +94,7 @@ namespace BusinessLogic
                                 z.SundryNav = null;
                             string ItemMetaString = "Insert into ChargeMetas ([Id],[Amount],[ChargeSetId],[Serial],[Status],[SundryId]) " +
                            "values(@Id, @Amount, @ChargeSetId, @Serial, @Status, @SundryId)";
-                            db.Execute(ItemMetaString, z);
+                            db.Execute(ItemMetaString, z, tx);
                         }
                         var cString = "update ChargeSets set "
                         + " Alias=@Alias, Branch_Id=@Branch_Id, EnteredBy=@EnteredBy, "
@@ -98,10 +102,12 @@ namespace BusinessLogic
                         + " where Id=@Id";
                         try
                         {
-                            db.Execute(cString, chargeSetUI);
+                            db.Execute(cString, chargeSetUI, tx);
+                            tx.Commit();
                         }
                         catch (Exception)
                         {
+                            tx.Rollback();
                             if (!ChargeSetExists(id))
                             {
                                 return Request.CreateResponse(HttpStatusCode.NotFound);

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace BusinessLogic
 {
@@ -20,6 +21,17 @@ namespace BusinessLogic
         {
             var values = ColumnValues(conn, table, row);
             return conn.Execute("Update " + table + " set " + string.Join(",", values.ParameterNames.Where(o => o != "Id").Select(o => "[" + o + "]=@" + o)) + " where Id = @Id", values);
+        }
+
+        /// <summary>Whether each where, order by or select clause holds only quoted strings, numbers, operators, the words of a filter,
+        /// aliases, the models' properties and the other names given (a name ending in "." may stand before any of them).</summary>
+        public static bool IsFilter(string[] clauses, string names, params Type[] models)
+        {
+            var words = models.SelectMany(o => o.GetProperties()).Select(o => o.Name).Concat(names.Split(','))
+                .Concat(new[] { "and", "or", "not", "is", "null", "like", "in", "between", "asc", "desc", "*" }).ToList();
+            return clauses.All(clause => Regex.Matches(clause, @"'[^']*'|\d+(\.\d+)?|(?i:as)\s+[A-Za-z_]\w*|(?<q>[A-Za-z_]\w*\.)?(\[(?<w>[A-Za-z_]\w*)]|(?<w>[A-Za-z_]\w*|\*))|[<>!]=|<>|-(?!-)|/(?!\*)|[+%=<>(),]|(?<x>\S)").Cast<Match>()
+                .All(o => !o.Groups["x"].Success && (!o.Groups["w"].Success || words.Contains(o.Groups["w"].Value, StringComparer.OrdinalIgnoreCase)
+                    && (!o.Groups["q"].Success || words.Contains(o.Groups["q"].Value, StringComparer.OrdinalIgnoreCase)))));
         }
 
         private static DynamicParameters ColumnValues(IDbConnection conn, string table, object row)
