@@ -17,6 +17,10 @@ namespace BusinessLogic.Controllers
         public HttpResponseMessage Get()
         {
             var clientID = Request.Headers.GetValues("ClientId").FirstOrDefault();
+            if (clientID != null && (clientID.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || clientID.Contains("\\")))
+            {
+                return Request.CreateResponse(HttpStatusCode.NotFound, new {message ="Invalid ClientId" });
+            }
             var url = Path.Combine("CustCode", clientID + ".txt");
 
             if (File.Exists(@url))
