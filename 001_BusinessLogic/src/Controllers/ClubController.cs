@@ -26,6 +26,10 @@ namespace BusinessLogic.Controllers
                     Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
                     Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                     Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { select, where, orderby }, "Alias,FormulaQty,FormulaValue", typeof(ItemClub)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var orders = db.Query(@"Select " + select + @" from ItemClubs where " + where + @" order by " + orderby).ToList();
                 if (take > 0)
                 {
