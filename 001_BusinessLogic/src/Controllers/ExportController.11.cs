@@ -56,6 +56,8 @@ namespace BusinessLogic.Controllers
                 rec.Cgst = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Cgst : rec.Cgst;
                 rec.Sgst = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Sgst : rec.Sgst;
                 rec.Igst = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Igst : rec.Igst;
+                rec.Cess = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Cess : rec.Cess;
+                rec.Quantity = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Quantity : rec.Quantity;
             }
             string NewPath22 = Path.Combine(Directory.GetCurrentDirectory(), "eFile", "GSTR9.xlsm");
             using (var wb = new XLWorkbook(NewPath22))
@@ -92,7 +94,7 @@ namespace BusinessLogic.Controllers
                 }
                 // This total covers registered and composition buyers together. Row 7 above covers
                 // only unregistered buyers, so the two rows never count the same line twice.
-                sheet = hfs.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = hfs.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -122,9 +124,9 @@ namespace BusinessLogic.Controllers
                     ws.Cell(13, 8).Value = Math.Round(sheet.Sgst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(13, 9).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                // Credit notes are already negative, so this row holds a negative total. The same
-                // lines are also included in rows 7 and 8 above.
-                sheet = hfs.Where(abc => abc.VoucherGroup == "Credit Note" && abc.Gst != 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                // Credit notes are already negative, so the total is negated back before writing.
+                // These lines are left out of row 8 above and are reported only here.
+                sheet = hfs.Where(abc => abc.VoucherGroup == "Credit Note" && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -134,10 +136,10 @@ namespace BusinessLogic.Controllers
                 }).FirstOrDefault();
                 if (sheet != null)
                 {
-                    ws.Cell(15, 6).Value = Math.Round(sheet.Taxable, 2, MidpointRounding.AwayFromZero).ToString("N2");
-                    ws.Cell(15, 7).Value = Math.Round(sheet.Cgst, 2, MidpointRounding.AwayFromZero).ToString("N2");
-                    ws.Cell(15, 8).Value = Math.Round(sheet.Sgst, 2, MidpointRounding.AwayFromZero).ToString("N2");
-                    ws.Cell(15, 9).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
+                    ws.Cell(15, 6).Value = Math.Round(-sheet.Taxable, 2, MidpointRounding.AwayFromZero).ToString("N2");
+                    ws.Cell(15, 7).Value = Math.Round(-sheet.Cgst, 2, MidpointRounding.AwayFromZero).ToString("N2");
+                    ws.Cell(15, 8).Value = Math.Round(-sheet.Sgst, 2, MidpointRounding.AwayFromZero).ToString("N2");
+                    ws.Cell(15, 9).Value = Math.Round(-sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
                 ws = wb.Worksheets.Where(o => o.Name == "5 Outward").FirstOrDefault();
                 // Lines with zero GST go here. Only the taxable value is written, because their
