@@ -45,11 +45,10 @@ namespace BusinessLogic.Controllers
             var states = conn.Query<Models.State>("Select * from States").ToList<Models.State>();
             foreach (var rec in list)
             {
-                // Every voucher's ledger state must match a row in States. FirstOrDefault yields
-                // null for an unmatched or null StateId, and reading Name then throws, failing the
-                // whole export.
-                rec.StateName = states.Where(o => o.Id == rec.StateId).FirstOrDefault().Name;
-                rec.StateCode = states.Where(o => o.Id == rec.StateId).FirstOrDefault().GSTCode;
+                // Each voucher's ledger state is looked up in States. An unmatched or null StateId
+                // falls back to an empty State, leaving the name and code at their defaults.
+                rec.StateName = (states.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new Models.State()).Name;
+                rec.StateCode = (states.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new Models.State()).GSTCode;
                 // Credit Note and Debit Note lines are negated here so that plain sums over mixed
                 // groups net them off. Sales 1,000 plus a credit note of 200 gives 1,000 + (-200)
                 // = 800. Every later total relies on this flip having happened exactly once.
@@ -105,7 +104,7 @@ namespace BusinessLogic.Controllers
                 }
                 // Only taxed sales to registered and composition parties go here. Zero-rate lines
                 // are left to the 5 Outward section.
-                items = list.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer"))
+                items = list.Where(abc => (abc.VoucherGroup == "Sale" || (abc.VoucherGroup == "Credit Note" && abc.RegStatus != "Regular Registration") || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer"))
                     .GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
@@ -421,12 +420,12 @@ namespace BusinessLogic.Controllers
                     n++;
                 }
                 var a1 = wb1.Cell(6, 2);
-                // The end row is Count + 4 with the start at row 6, so the range spans Count - 1
-                // rows. With 3 groups it is rows 6 to 7, two rows for a three-row array. With zero
-                // groups the end row (4) lies above the start row.
-                var a2 = wb1.Cell(hsnItems.Count + 4, 13);
+                // The end row is Count + 5 with the start at row 6, so the range spans Count
+                // rows. With zero groups nothing is written.
+                var a2 = wb1.Cell(hsnItems.Count + 5, 13);
                 var range = wb1.Range(a1, a2);
-                range.Value = data;
+                if (hsnItems.Count > 0)
+                    range.Value = data;
                 #endregion
 
                 #region 18 HSN Inward
@@ -466,7 +465,7 @@ namespace BusinessLogic.Controllers
                     n++;
                 }
                 a1 = wb1.Cell(6, 2);
-                a2 = wb1.Cell(hsnItems.Count + 4, 13);
+                a2 = wb1.Cell(hsnItems.Count + 5, 13);
                 range = wb1.Range(a1, a2);
                 range.Value = data;
                 #endregion
