@@ -83,7 +83,7 @@ HAVING(((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= 
             // Data starts at row 5, below the template's header rows. With n rows the block spans
             // rows 5 to n+4, which must equal the array's row count, and 13 columns.
             Microsoft.Office.Interop.Excel.Range c1b2b = activeSheet.Cells[5, 1];
-            Microsoft.Office.Interop.Excel.Range c2b2b = activeSheet.Cells[b2b.Count + 4, 13];
+            Microsoft.Office.Interop.Excel.Range c2b2b = activeSheet.Cells[Math.Max(b2b.Count, 1) + 4, 13];
             Microsoft.Office.Interop.Excel.Range rangeb2b = activeSheet.get_Range(c1b2b, c2b2b);
             rangeb2b.Value = arrayb2b;
             #endregion
@@ -91,11 +91,10 @@ HAVING(((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= 
             #region b2cl            
             activeSheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Worksheets["b2cl"];
             // Unregistered parties outside @State with invoice Amount > 250000. Credit notes are
-            // included here with their taxable value negated by the IIf, so they reduce the
-            // totals.
+            // left to the cdnur sheet.
             var b2cl = conn.Query<ModGstr>(@"SELECT Vouchers.FormatedNumber AS InvoiceNo, Vouchers.VoucherDate AS InvoiceDate, Vouchers.Amount AS Amount, States.GSTCode AS StateCode, States.Name AS StateName, VoucherMetas.GST AS Gst, IIf(VoucherGroups.Name='Credit Note',-1*Sum(VoucherMetas.TaxableAmount),Sum(VoucherMetas.TaxableAmount)) AS Taxable
 FROM((((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN States ON Ledgers.State_Id = States.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId
-WHERE(((Ledgers.State_Id) <> @State) AND((VoucherGroups.Name) = 'Credit Note' Or(VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Ledgers.RegStatus) = 'Unregistered'))
+WHERE(((Ledgers.State_Id) <> @State) AND((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Ledgers.RegStatus) = 'Unregistered'))
 GROUP BY Vouchers.FormatedNumber, Vouchers.VoucherDate, Vouchers.Amount, States.GSTCode, States.Name, VoucherMetas.GST,VoucherGroups.Name 
 HAVING(((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= " + toDate + ") AND((Vouchers.Amount) > 250000) AND((VoucherMetas.GST) > 0))", new { State = _Wpstate }).ToList();
 
@@ -119,23 +118,23 @@ HAVING(((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= 
             }
 
             Microsoft.Office.Interop.Excel.Range c1 = activeSheet.Cells[5, 1];
-            Microsoft.Office.Interop.Excel.Range c2 = activeSheet.Cells[b2cl.Count + 4, 10];
+            Microsoft.Office.Interop.Excel.Range c2 = activeSheet.Cells[Math.Max(b2cl.Count, 1) + 4, 10];
             Microsoft.Office.Interop.Excel.Range range = activeSheet.get_Range(c1, c2);
             range.Value = array;
             #endregion
 
             #region b2cs            
             activeSheet = (Microsoft.Office.Interop.Excel.Worksheet)workbook.Worksheets["b2cs"];
-            // Unregistered supplies summed by state and rate. A voucher lands here if Amount <
+            // Unregistered supplies summed by state and rate. A voucher lands here if Amount <=
             // 250000, or if Amount > 250000 and the party is in @State. For example, a 300000 sale
             // inside the state counts here, while the same sale to another state goes to b2cl. An
-            // Amount of exactly 250000 meets neither condition here nor the > 250000 test in b2cl.
+            // Amount of exactly 250000 counts here, since b2cl needs more than 250000.
             var b2cs = conn.Query<ModGstr>(@"Select StateCode, StateName, Gst, sum(Taxable) as Taxable from (
 SELECT States.GSTCode AS StateCode, States.Name AS StateName, VoucherMetas.GST AS Gst, IIf(VoucherGroups.Name='Credit Note',-1*Sum(VoucherMetas.TaxableAmount),Sum(VoucherMetas.TaxableAmount)) AS Taxable, Ledgers.State_Id
 FROM((((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN States ON Ledgers.State_Id = States.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId
 WHERE Vouchers.VoucherDate >= " + fromDate + @" And Vouchers.VoucherDate <= " + toDate + @" 
 AND Vouchers.Status > 0 AND VoucherSeries.A = 1 AND Ledgers.RegStatus = 'Unregistered'
-AND(Vouchers.Amount < 250000    
+AND(Vouchers.Amount <= 250000    
 or(Vouchers.Amount > 250000 And  Ledgers.State_Id = @State))
 
 GROUP BY States.GSTCode, States.Name, VoucherMetas.GST, VoucherGroups.Name, Ledgers.State_Id 
@@ -198,7 +197,7 @@ HAVING(((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= 
             }
 
             c1 = activeSheet.Cells[5, 1];
-            c2 = activeSheet.Cells[cdnr.Count + 4, 13];
+            c2 = activeSheet.Cells[Math.Max(cdnr.Count, 1) + 4, 13];
             range = activeSheet.get_Range(c1, c2);
             range.Value = array;
             #endregion
@@ -232,7 +231,7 @@ HAVING(((Vouchers.Amount) > 250000) AND((Vouchers.VoucherDate) >= " + fromDate +
             }
 
             c1 = activeSheet.Cells[5, 1];
-            c2 = activeSheet.Cells[cdnur.Count + 4, 10];
+            c2 = activeSheet.Cells[Math.Max(cdnur.Count, 1) + 4, 10];
             range = activeSheet.get_Range(c1, c2);
             range.Value = array;
             #endregion
@@ -368,7 +367,7 @@ HAVING(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward' Or(
             }
 
             c1 = activeSheet.Cells[5, 1];
-            c2 = activeSheet.Cells[hsn.Count + 4, 11];
+            c2 = activeSheet.Cells[Math.Max(hsn.Count, 1) + 4, 11];
             range = activeSheet.get_Range(c1, c2);
             range.Value = array;
             #endregion
@@ -415,7 +414,7 @@ HAVING(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward' Or(
             }
 
             c1 = activeSheet.Cells[5, 1];
-            c2 = activeSheet.Cells[docs.Count + 4, 5];
+            c2 = activeSheet.Cells[Math.Max(docs.Count, 1) + 4, 5];
             // The RCM block starts one row after the outward-supply block. With 3 outward series,
             // those occupy rows 5–7 and RCM starts at row 8.
             var limit1 = docs.Count + 5;
