@@ -60,6 +60,7 @@ namespace BusinessLogic
         public string typ { get; set; }
         public string pos { get; set; }
         public decimal txval { get; set; }
+        public decimal iamt { get; set; }
         public decimal camt { get; set; }
         public decimal samt { get; set; }
         public decimal csamt { get; set; }

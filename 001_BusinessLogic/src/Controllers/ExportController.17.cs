@@ -150,6 +150,7 @@ namespace BusinessLogic.Controllers
                 exp.txval = hsn_wise.Taxable.Round(2);
                 exp.camt = hsn_wise.Cgst.Round(2);
                 exp.samt = hsn_wise.Sgst.Round(2);
+                exp.iamt = hsn_wise.Igst.Round(2);
                 exp.csamt = 0;
             }
 
@@ -307,7 +308,7 @@ namespace BusinessLogic.Controllers
                 num++;
             }
             // Document Section
-            var table = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr() { VoucherGroup = grp.Key.VoucherGroup }).ToList();
+            var table = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr() { VoucherGroup = grp.Key.VoucherGroup }).Take(1).ToList();
             // The number ranges come only from Sale series, and each Sale series gets its own
             // entry.
             var FormatedNumber = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "Sale").GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr() { VoucherSeries = grp.Key.VoucherSeries }).ToList();
@@ -353,8 +354,8 @@ namespace BusinessLogic.Controllers
             // RCM Invoice
             table = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "RCM").GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr() { VoucherGroup = grp.Key.VoucherGroup }).ToList();
             FormatedNumber = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "RCM").GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr() { VoucherSeries = grp.Key.VoucherSeries }).ToList();
-            obj.doc_issue = new DocIssue();
-            obj.doc_issue.doc_det = new List<DocDet>();
+            obj.doc_issue = obj.doc_issue ?? new DocIssue();
+            obj.doc_issue.doc_det = obj.doc_issue.doc_det ?? new List<DocDet>();
             sno = 1;
             foreach (var group in table)
             {
