@@ -188,8 +188,8 @@ namespace BusinessLogic.Controllers
                 item.typ = "OE";
                 item.pos = hsn1.StateCode;
                 item.txval = hsn1.Taxable.Round(2);
-                // Only the CGST and SGST totals are written for these rows. Igst from the query is
-                // not copied into the entry.
+                // The CGST, SGST and IGST totals from the query are written for these rows.
+                item.iamt = hsn1.Igst.Round(2);
                 item.camt = hsn1.Cgst.Round(2);
                 item.samt = hsn1.Sgst.Round(2);
                 item.csamt = 0;
@@ -382,9 +382,9 @@ namespace BusinessLogic.Controllers
                 }
                 else
                 {
-                    // The unit is cut to its first three characters, so UOM must be at least three
-                    // characters long or Substring throws.
-                    item.uqc = hsn1.UOM.Substring(0, 3);
+                    // The unit is cut to its first three characters. Shorter or missing units are
+                    // written as they are.
+                    item.uqc = (hsn1.UOM ?? "").Length > 3 ? hsn1.UOM.Substring(0, 3) : (hsn1.UOM ?? "");
                     item.qty = hsn1.Quantity;
                 }
 
@@ -403,9 +403,9 @@ namespace BusinessLogic.Controllers
             // Each entry then iterates the series list built on the next line.
             List<ModGstr> doc_details = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr { VoucherGroup = grp.Key.VoucherGroup }).ToList();
 
-            // Only series used by 'Sale' vouchers are listed, so every document block reports Sale
-            // series.
-            List<ModGstr> vseries = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup=="Sale").GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries }).ToList();
+            // Series are listed with their voucher group, so each document block reports only the
+            // series of its own group.
+            List<ModGstr> vseries = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherSeries, t.VoucherGroup }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries, VoucherGroup = grp.Key.VoucherGroup }).ToList();
 
             gstrmain.doc_issue = new DocIssue();
             gstrmain.doc_issue.doc_det = new List<DocDet>();
@@ -424,7 +424,7 @@ namespace BusinessLogic.Controllers
                 invitem.docs = new List<Doc>();
 
                 int cntr2 = 1;
-                foreach(ModGstr docdetails in vseries)
+                foreach(ModGstr docdetails in vseries.Where(v => v.VoucherGroup == data.VoucherGroup))
                 {
                     String from,to;
                     int totnum,cancel,number ; //totnum for totalnumber
