@@ -277,7 +277,6 @@ namespace BusinessLogic.Controllers
 			PDFWriter.CloseStream = false;
 			document.Close();
 			byte[] bytes = memoryStream.ToArray();
-			File.WriteAllBytes("test.pdf", bytes);
 			return bytes;
 		}
 
