@@ -80,14 +80,15 @@ namespace BusinessLogic.Controllers
             // name alone, are listed, and they are taken in VoucherId order.
             foreach (var item in Report.Where(x => x.LedgerGroup != "SUNDRY CREDITORS" && x.LedgerGroup != "SUNDRY DEBTORS").OrderBy(x => x.VoucherId).Select(x => x.VoucherId).Distinct().ToList())
             {
-                // Tests only the voucher's first row. If that row is neither a sundry group by
+                // Tests every row of the voucher. If any row is neither a sundry group by
                 // name nor under either hierarchy marker, Bal is set to the voucher's negated
                 // total. It is printed once on that voucher's first such row. The lookup into
-                // extra throws if the row's LedgerGroupId is not found there.
-                if ((Report.Where(x => x.VoucherId == item).FirstOrDefault().LedgerGroup != "SUNDRY CREDITORS" && !extra.Where(x => x.Id == Report.Where(y => y.VoucherId == item).FirstOrDefault().LedgerGroupId).FirstOrDefault().HierarchyId.Contains("MHO23;")) && (Report.Where(x => x.VoucherId == item).FirstOrDefault().LedgerGroup != "SUNDRY DEBTORS" && !extra.Where(x => x.Id == Report.Where(y => y.VoucherId == item).FirstOrDefault().LedgerGroupId).FirstOrDefault().HierarchyId.Contains("MHO20;")))
+                // extra throws if a row's LedgerGroupId is not found there.
+                Bal = 0;
+                if (Report.Where(x => x.VoucherId == item).Any(r => r.LedgerGroup != "SUNDRY CREDITORS" && !extra.Where(x => x.Id == r.LedgerGroupId).FirstOrDefault().HierarchyId.Contains("MHO23;") && r.LedgerGroup != "SUNDRY DEBTORS" && !extra.Where(x => x.Id == r.LedgerGroupId).FirstOrDefault().HierarchyId.Contains("MHO20;")))
                 {
-                    // Bal is not reset between vouchers. If this test fails, the value left from
-                    // an earlier voucher can still print on this voucher's first matching row.
+                    // Bal is reset for each voucher, so a value left from an earlier voucher
+                    // cannot print on this voucher's rows.
                     Bal = -1 * Report.Where(x => x.VoucherId == item).Sum(x => x.TotalAmount);
 
                 }
@@ -181,7 +182,8 @@ namespace BusinessLogic.Controllers
             SNo = 1;
             foreach (var item in Report.Where(x => x.LedgerGroup != "SUNDRY CREDITORS" && x.LedgerGroup != "SUNDRY DEBTORS").OrderBy(x => x.VoucherId).Select(x => x.VoucherId).Distinct().ToList())
             {
-                if ((Report.Where(x => x.VoucherId == item).FirstOrDefault().LedgerGroup != "SUNDRY CREDITORS" && !extra.Where(x => x.Id == Report.Where(y => y.VoucherId == item).FirstOrDefault().LedgerGroupId).FirstOrDefault().HierarchyId.Contains("MHO23;")) && (Report.Where(x => x.VoucherId == item).FirstOrDefault().LedgerGroup != "SUNDRY DEBTORS" && !extra.Where(x => x.Id == Report.Where(y => y.VoucherId == item).FirstOrDefault().LedgerGroupId).FirstOrDefault().HierarchyId.Contains("MHO20;")))
+                Bal = 0;
+                if (Report.Where(x => x.VoucherId == item).Any(r => r.LedgerGroup != "SUNDRY CREDITORS" && !extra.Where(x => x.Id == r.LedgerGroupId).FirstOrDefault().HierarchyId.Contains("MHO23;") && r.LedgerGroup != "SUNDRY DEBTORS" && !extra.Where(x => x.Id == r.LedgerGroupId).FirstOrDefault().HierarchyId.Contains("MHO20;")))
                 {
                     Bal = Report.Where(x => x.VoucherId == item).Sum(x => x.TotalAmount);
 
