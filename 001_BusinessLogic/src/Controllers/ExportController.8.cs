@@ -66,6 +66,17 @@ namespace BusinessLogic.Controllers
                 var y = 778; int PageNo = 1;
                 foreach (var Item in Items)
                 {
+                    // The header and column titles take 28 points above the first row, which must
+                    // stay at or above the bottom margin of 30.
+                    if (y - 28 < 30)
+                    {
+                        PageNo++;
+                        doc.NewPage();
+                        y = 778;
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Material Report", 290, 825, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Kanta Report", 290, 810, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, Utility.ToDate(FromDate).ToString("dd-MMM-yyyy") + " To " + Utility.ToDate(ToDate).ToString("dd-MMM-yyyy"), 290, 795, 0);
+                    }
                     // The first row of the group supplies the material name; a null ItemId still
                     // forms its own group.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, Detail.Where(o => o.ItemId == Item).FirstOrDefault().Item, 20, y + 5, 0);
@@ -139,8 +150,8 @@ namespace BusinessLogic.Controllers
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Detail.Where(o => o.ItemId == Item).Sum(o => o.PartyWeight).Round(0).ToString(), 447, y, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Detail.Where(o => o.ItemId == Item).Sum(o => o.ReceiptWeight).Round(0).ToString(), 490, y, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Detail.Where(o => o.ItemId == Item).Sum(o => o.Freight).Round(0).ToString(), 585, y, 0);
-                    // A 30-point gap separates groups, but the next group header is drawn without
-                    // a page check.
+                    // A 30-point gap separates groups; the next group header starts a new page if
+                    // it would not fit.
                     y -= 30;
 
                 }
