@@ -28,8 +28,12 @@ namespace BusinessLogic.Controllers
             var states = conn.Query<Models.State>("Select * from States").ToList();
             foreach (var rec in GSTR1Recs)
             {
-                rec.StateName = states.Where(o => o.Id == rec.StateId).FirstOrDefault().Name;
-                rec.StateCode = states.Where(o => o.Id == rec.StateId).FirstOrDefault().GSTCode;
+                var state = states.Where(o => o.Id == rec.StateId).FirstOrDefault();
+                if (state != null)
+                {
+                    rec.StateName = state.Name;
+                    rec.StateCode = state.GSTCode;
+                }
                 // Credit-note amounts are negated here so that they carry the opposite sign to
                 // sales and outward supplies. The CDNR grouping negates them again, so credit
                 // notes are reported as positive amounts.
