@@ -158,7 +158,8 @@ namespace BusinessLogic.Controllers
             }
             catch (Exception ex)
             {
-                return Request.CreateResponse(HttpStatusCode.InternalServerError, ex.Message + " " + Directory.GetCurrentDirectory());
+                System.Diagnostics.Trace.TraceError(ex.ToString());
+                return Request.CreateResponse(HttpStatusCode.InternalServerError, "An error occurred while processing the request.");
             }
 
 
