@@ -491,6 +491,7 @@ namespace BusinessLogic.Controllers
                     byte[] bitmapData = Convert.FromBase64String(objRespPlGenIRNDec.QrCodeImage);
                     var imageConverter = TypeDescriptor.GetConverter(typeof(Bitmap));
                     Bitmap bitmap = (Bitmap)imageConverter.ConvertFrom(bitmapData);
+                    System.IO.Directory.CreateDirectory("QR");
                     bitmap.Save("QR\\" + objRespPlGenIRNDec.AckNo + ".png");
                     return "E-Invoice Generated";
                 }
@@ -930,7 +931,7 @@ namespace BusinessLogic.Controllers
                         {
                             itemlist.Qty = Math.Round(meta.Quantity, 3);
                         }
-                        itemlist.Unit = meta.ItemNav.UOM.Substring(0, 3);
+                        itemlist.Unit = meta.ItemNav.UOM.Length > 3 ? meta.ItemNav.UOM.Substring(0, 3) : meta.ItemNav.UOM;
                         itemlist.UnitPrice = Math.Round(meta.Rate, 2);
                     }
                     else
@@ -1258,7 +1259,8 @@ namespace BusinessLogic.Controllers
                 partyPincode = voucher.CashPincode == null ? "" : voucher.CashPincode;
                 partyGSTIN = conn.ExecuteScalar<string>("SELECT Ledgers.GSTIN FROM Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.CashPartyId WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 partyName = voucher.CashCustomerName;
-                partyPOS = int.Parse(States.Where(o => o.Id == voucher.CashState).FirstOrDefault().GSTCode);
+                State cashState = States.Where(o => o.Id == voucher.CashState).FirstOrDefault();
+                partyPOS = cashState != null ? int.Parse(cashState.GSTCode) : conn.ExecuteScalar<int>("SELECT  States.GSTCode FROM  Ledgers LEFT OUTER JOIN States ON Ledgers.State_Id = States.Id RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.CashPartyId WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 distance = conn.ExecuteScalar<int>("SELECT Ledgers.DistanceKM FROM   Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.CashPartyId WHERE(Vouchers.Id = @Id)", new { voucher.Id });
             }
             else
@@ -1359,7 +1361,7 @@ namespace BusinessLogic.Controllers
                 itemObj.fromStateCode = int.Parse(company2);
                 itemObj.dispatchFromGSTIN = conn.ExecuteScalar<string>("SELECT Ledgers.GSTIN FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 itemObj.dispatchFromTradeName = conn.ExecuteScalar<string>("SELECT Ledgers.Name FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
-                itemObj.fromAddr1 = itemObj.dispatchFromTradeName;
+                itemObj.fromAddr1 = conn.ExecuteScalar<string>("SELECT Ledgers.Address1 FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 itemObj.fromAddr2 = conn.ExecuteScalar<string>("SELECT Ledgers.Address2 FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 itemObj.fromPincode = conn.ExecuteScalar<int>("SELECT Ledgers.Pincode FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 itemObj.fromPlace = conn.ExecuteScalar<string>("SELECT Cities.Name FROM  Ledgers LEFT OUTER JOIN Cities ON Ledgers.City_Id = Cities.Id RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
@@ -1382,7 +1384,7 @@ namespace BusinessLogic.Controllers
                 itemObj.fromStateCode = int.Parse(company2);
                 itemObj.dispatchFromGSTIN = conn.ExecuteScalar<string>("SELECT Ledgers.GSTIN FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 itemObj.dispatchFromTradeName = conn.ExecuteScalar<string>("SELECT Ledgers.Name FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
-                itemObj.fromAddr1 = itemObj.dispatchFromTradeName;
+                itemObj.fromAddr1 = conn.ExecuteScalar<string>("SELECT Ledgers.Address1 FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 itemObj.fromAddr2 = conn.ExecuteScalar<string>("SELECT Ledgers.Address2 FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 itemObj.fromPincode = conn.ExecuteScalar<int>("SELECT Ledgers.Pincode FROM  Ledgers RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
                 itemObj.fromPlace = conn.ExecuteScalar<string>("SELECT Cities.Name FROM  Ledgers LEFT OUTER JOIN Cities ON Ledgers.City_Id = Cities.Id RIGHT OUTER JOIN  Vouchers ON Ledgers.Id = Vouchers.DispatchFrom WHERE(Vouchers.Id = @Id)", new { voucher.Id });
