@@ -40,6 +40,9 @@ namespace BusinessLogic.Controllers {
                      .Replace(" mul ", " * ")
                      .Replace(" div ", " / ")
                      .Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(ItemClub))) {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var itemclubs = conn.Query<ItemClub>("Select * from ItemClubs where " + where + " order by " + orderby).ToList();
                 if (take > 0) {
                     itemclubs = itemclubs.Skip(skip).Take(take).ToList();
