@@ -38,6 +38,8 @@ namespace BusinessLogic.Controllers
                   .Replace(" mod ", " % ")
                   .Replace("false", " 0 ")
                   .Replace("true", " 1 ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(LedgerGroup)))
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
                 var ledgerGroups = db.Query<LedgerGroup>("Select * from LedgerGroups where " + where + " order by " + orderby).ToList();
 
                 var jsonLedgerGroups = JsonConvert.SerializeObject(ledgerGroups);
