@@ -21,6 +21,10 @@ namespace BusinessLogic.Controllers
             using (System.Data.IDbConnection con = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 Voucher voucher = con.Query<Voucher>("Select * from Vouchers where Id=@Id", new { Id = id }).FirstOrDefault();
+                if (voucher == null)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
                 string _voucherJson = JsonConvert.SerializeObject(voucher);
                 Voucher vchr = JsonConvert.DeserializeObject<Voucher>(_voucherJson);
 
@@ -88,7 +92,7 @@ namespace BusinessLogic.Controllers
                 }
                 else if (voucher.VoucherSeriesNav.Style == 1) //by month/year
                 {
-                    val = con.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @VoucherSeriesId and Substring(VoucherDate,4,2) = @Month and Substring(VoucherDate,0,4) = @Year",
+                    val = con.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @VoucherSeriesId and Substring(VoucherDate,5,2) = @Month and Substring(VoucherDate,1,4) = @Year",
                         new { VoucherSeriesId = voucher.VoucherSeriesId, Month = voucher.VoucherDate.ToString().Substring(4, 2), Year = voucher.VoucherDate.ToString().Substring(0, 4) });
                     voucher.Number = val + 1;
                     voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') +
