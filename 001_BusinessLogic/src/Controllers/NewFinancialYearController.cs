@@ -20,6 +20,12 @@ namespace BusinessLogic.Controllers
             try
             {
                 var ClientUSID = Request.Headers.GetValues("ClientUSID").FirstOrDefault();
+
+                var lastName = list.LastOrDefault();
+                if (string.IsNullOrEmpty(lastName) || lastName == "." || lastName == ".." || lastName.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || lastName.IndexOfAny(new[] { '\\', ';' }) >= 0)
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest, "Invalid Name");
+                }
                 // The new year follows the year of the firm being carried forward, e.g. "2122" becomes "2223".
                 DateTime start;
                 using (var current = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))
