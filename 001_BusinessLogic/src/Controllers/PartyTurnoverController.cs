@@ -38,7 +38,7 @@ namespace BusinessLogic.Controllers
 								  .Replace(" mul ", " * ")
 								  .Replace(" div ", " / ")
 								  .Replace(" mod ", " % ");
-					turnover = db.ExecuteScalar<double>("SELECT Sum(Vouchers.Amount) AS amount FROM(Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id where Vouchers.Ledger_Id = @id and "+ group + " GROUP BY Vouchers.Ledger_Id, VoucherGroups.Name ", new { id });
+					turnover = db.ExecuteScalar<double>("SELECT Sum(Vouchers.Amount) AS amount FROM(Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id where Vouchers.Ledger_Id = @id and "+ group + " GROUP BY Vouchers.Ledger_Id ", new { id });
 				}
 				else
 				{
