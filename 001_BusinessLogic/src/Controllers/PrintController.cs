@@ -25,6 +25,7 @@ namespace BusinessLogic.Controllers
     {
         private List<Item> itemsList;
         private List<Ledger> customersList;
+        private static readonly object reportFileLock = new object();
 
 
         public HttpResponseMessage GetPrint(string id)
@@ -106,7 +107,10 @@ namespace BusinessLogic.Controllers
                         if (PrintName.Contains(".repx"))
                         {
                             Content = PrintInvoice.GetXtraReport(PrintName.Replace(".repx", ""), id, Request, val);
-                            File.WriteAllBytes("test.pdf", Content);
+                            lock (reportFileLock)
+                            {
+                                File.WriteAllBytes("test.pdf", Content);
+                            }
                         }
                         else
                         {
