@@ -52,6 +52,10 @@ namespace BusinessLogic.Controllers
             using (var conn = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 var obj = conn.Query<Production>("Select * from Productions where Id = @id", new { id }).FirstOrDefault();
+                if (obj == null)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
                 string json = JsonConvert.SerializeObject(obj);
                 var userDetails = JsonConvert.DeserializeObject<Production>(json);
 
