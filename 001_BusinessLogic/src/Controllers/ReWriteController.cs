@@ -8,6 +8,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web.Http;
 using System.Web.Http.Cors;
 using Newtonsoft.Json;
@@ -165,6 +166,9 @@ namespace BusinessLogic.Controllers
 					{
 						menu.DisplayClause = menu.DisplayClause.Replace("BranchV", "BranchesName");
 						menu.DisplayClause = menu.DisplayClause.Replace("EnteredByV", "UserInfoesName");
+						menu.DisplayClause = menu.DisplayClause.Replace("LedgerGroupV", "LedgerGroupsName");
+						menu.DisplayClause = menu.DisplayClause.Replace("ItemGroupV", "ItemGroupsName");
+						menu.DisplayClause = menu.DisplayClause.Replace("ItemVariantV", "ItemsVariant");
 						menu.DisplayClause = menu.DisplayClause.Replace("GroupV", "LedgerGroupsName");
 						menu.DisplayClause = menu.DisplayClause.Replace("CityV", "CitiesName");
 						menu.DisplayClause = menu.DisplayClause.Replace("StateV", "StatesName");
@@ -177,10 +181,7 @@ namespace BusinessLogic.Controllers
 						menu.DisplayClause = menu.DisplayClause.Replace("ItemGroup4V", "ItemGroup4Name");
 						menu.DisplayClause = menu.DisplayClause.Replace("GST", "TaxCategoriesGST");
 						menu.DisplayClause = menu.DisplayClause.Replace("LedgerV", "LedgersName");
-						menu.DisplayClause = menu.DisplayClause.Replace("LedgerGroupV", "LedgerGroupsName");
 						menu.DisplayClause = menu.DisplayClause.Replace("ItemV", "ItemsName");
-						menu.DisplayClause = menu.DisplayClause.Replace("ItemGroupV", "ItemGroupsName");
-						menu.DisplayClause = menu.DisplayClause.Replace("ItemVariantV", "ItemsVariant");
 						menu.DisplayClause = menu.DisplayClause.Replace("`s", "");
 						menu.DisplayClause = menu.DisplayClause.Replace("'s", "");
 						menu.DisplayClause = menu.DisplayClause.Replace("'", "\"");
@@ -244,7 +245,7 @@ namespace BusinessLogic.Controllers
 
 						menu.WhereClause = menu.WhereClause.Replace("VoucherSeriesNav.VoucherGroupNav.Name", "VoucherGroups.Name");
 						menu.WhereClause = menu.WhereClause.Replace("VoucherSeriesNav.Status", "VoucherSeries.Status");
-						menu.WhereClause = menu.WhereClause.Replace("1", "\"1\"");
+						menu.WhereClause = Regex.Replace(menu.WhereClause, @"\b1\b", "\"1\"");
 						cnn.Execute($"Update MenuButtons set WhereClause = @WhereClause where Id = @Id", new { menu.WhereClause, menu.Id });
 					}
 				}
@@ -293,7 +294,7 @@ namespace BusinessLogic.Controllers
 
 				foreach (var a in ad.Where(o => o.IsNew == 0))
 				{
-					if (ad.Count(o => o.IsNew == 1 && o.ReffNo == a.ReffNo && o.LedgerId == a.LedgerId) > 0)
+					if (ad.Count(o => o.IsNew == 1 && o.ReffNo == a.ReffNo && o.LedgerId == a.LedgerId && o.Dated == a.Dated) > 0)
 					{
 						a.Remark = ad.Where(o => o.IsNew == 1 && o.ReffNo == a.ReffNo && o.LedgerId == a.LedgerId && o.Dated == a.Dated).FirstOrDefault().Remark;
 					}
