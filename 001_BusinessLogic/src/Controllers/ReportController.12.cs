@@ -80,12 +80,13 @@ namespace BusinessLogic.Controllers
                                 $" rec.ItemName as Name," +
                                 $" Sum(rec.Stock) as Quantity" +
                                 $" FROM (SELECT Items.Name as ItemName, ItemGroups.Name as ItemGroup," +
-                                $" (StocksBooks.Quantity * Items.VariantValue) AS Stock" +
+                                $" Sum(StocksBooks.Quantity * Items.VariantValue) AS Stock" +
                                 $" FROM StocksBooks" +
                                 $" LEFT OUTER JOIN Items ON StocksBooks.ItemId = Items.Id LEFT OUTER JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id" +
                                 $" LEFT OUTER JOIN ItemGroups ON Items.ItemGroup1 = ItemGroups.Id" +
+                                $" LEFT OUTER JOIN ItemGroup2 ON Items.ItemGroup2 = ItemGroup2.Id LEFT OUTER JOIN ItemGroup3 ON Items.ItemGroup3 = ItemGroup3.Id LEFT OUTER JOIN ItemGroup4 ON Items.ItemGroup4 = ItemGroup4.Id" +
                                 $" WHERE Vouchers.Status = 1 AND Items.MaintainStock = 1 and StocksBooks.A = 1 {Restrictions}" +
-                                $" GROUP BY ItemGroups.Name, Items.Name, StocksBooks.Quantity, Items.VariantValue)" +
+                                $" GROUP BY ItemGroups.Name, Items.Name)" +
                                 $" as rec group by rec.ItemName, rec.ItemGroup",
                                 new { ItemGroup1, ItemGroup2, ItemGroup3, ItemGroup4, Variant }).ToList();
 
