@@ -66,19 +66,21 @@ namespace BusinessLogic.Controllers
                     }
                     else
                     {
-                        List<int> list = new List<int>();
+                        List<long> list = new List<long>();
                         foreach (var item in vouchers)
                         {
                             // Strips every non-digit and joins the remaining digit runs into one
                             // number, so "INV-12/3" becomes 123. The next number is then 124, not
                             // "INV-12/4". Digits from a prefix or year become part of the number.
-                            list.Add(int.Parse((new Regex("[^0-9]+")).Replace(item.ReferenceNumber, "")));
+                            long number;
+                            if (long.TryParse((new Regex("[^0-9]+")).Replace((string)item.ReferenceNumber ?? "", ""), out number))
+                                list.Add(number);
                         }
                         // The next number is the highest numeric reference plus one, not the count
                         // plus one, so gaps and deletions are never refilled. With references 1, 2
                         // and 7 the result is 8. The prefix is not returned, so the caller gets
                         // only the digit string.
-                        ReferenceNo = (list.Max(o => o) + 1).ToString();
+                        ReferenceNo = (list.Count == 0 ? 1 : list.Max(o => o) + 1).ToString();
 
                     }
                 }
@@ -92,12 +94,14 @@ namespace BusinessLogic.Controllers
                     }
                     else
                     {
-                        List<int> list = new List<int>();
+                        List<long> list = new List<long>();
                         foreach (var item in vouchers)
                         {
-                            list.Add(int.Parse((new Regex("[^0-9]+")).Replace(item.ReferenceNumber, "")));
+                            long number;
+                            if (long.TryParse((new Regex("[^0-9]+")).Replace((string)item.ReferenceNumber ?? "", ""), out number))
+                                list.Add(number);
                         }
-                        ReferenceNo = (list.Max(o => o) + 1).ToString();
+                        ReferenceNo = (list.Count == 0 ? 1 : list.Max(o => o) + 1).ToString();
                     }
                 }
 
