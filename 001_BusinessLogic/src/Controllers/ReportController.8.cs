@@ -147,8 +147,8 @@ namespace BusinessLogic.Controllers
                         }
 
                         var MyStock1 = db.Query<ModReportTrading>(
-  "SELECT   'Profit & Loss' as Nature,'STOCK-IN-HAND' as LedgerGroup , Ledgers.Name  AS Ledger ,Ledgers.Id as LedgerId,Ledgers.GroupId as GroupId, Format(-1*(ClosingA+ClosingB),'Currency')  as Amount, 'I' as LedgerGpNature,2 as DisplayIndex FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id " +
-      " WHERE (((Format(ClosingA+ClosingB,'Currency'))<>0) AND ((Ledgers.GroupId)='MHO13'))", IsolationLevel.ReadUncommitted).ToList();
+  "SELECT   'Profit & Loss' as Nature,'STOCK-IN-HAND' as LedgerGroup , Ledgers.Name  AS Ledger ,Ledgers.Id as LedgerId,Ledgers.GroupId as GroupId, -1*(CAST(ClosingA AS money)+CAST(ClosingB AS money))  as Amount, 'I' as LedgerGpNature,2 as DisplayIndex FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id " +
+      " WHERE (((CAST(ClosingA AS money)+CAST(ClosingB AS money))<>0) AND ((Ledgers.GroupId)='MHO13'))", IsolationLevel.ReadUncommitted).ToList();
                         if (MyStock1.Count != 0)
                         {
                             foreach (ModReportTrading Stock in MyStock1)
@@ -160,9 +160,12 @@ namespace BusinessLogic.Controllers
                     else if (SVMethod == "LastPurchaseRate" || SVMethod == "AverageRate")
                     {
                         decimal ClosingStockAmount = 0;
-                        // In the combined book, opening stock is valued at FromDate itself, not at
-                        // the day before as in the single-book branch.
-                        ClosingStockAmount = Utility.ClosingStock(db, FromDate, SVMethod, Mode);
+                        // In the combined book, opening stock is valued at the day before FromDate,
+                        // as in the single-book branch.
+                        DateTime GetDate = Utility.ToDate(FromDate);
+                        GetDate = GetDate.AddDays(-1);
+                        int StartDate = int.Parse(GetDate.ToString("yyyyMMdd"));
+                        ClosingStockAmount = Utility.ClosingStock(db, StartDate, SVMethod, Mode);
                         if (ClosingStockAmount != 0)
                         {
                             ModReportTrading CStock = new ModReportTrading()
@@ -520,9 +523,9 @@ namespace BusinessLogic.Controllers
                 }
 
                 List<ModReportTrading> Accounts = db.Query<ModReportTrading>(
-         "SELECT IIf(res.Nature='L' Or res.Nature='A','Balance Sheet','Profit & Loss') AS Nature, res.LedgerGroups.Name AS LedgerGroup, res.Ledgers.Name AS Ledger, Sum(res.Amount) AS Amount FROM( SELECT LedgerGroups.Nature, LedgerGroups.Name, Ledgers.Name, AccountsBooks.Amount FROM((AccountsBooks LEFT JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id) LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id) LEFT JOIN Vouchers ON AccountsBooks.VoucherId = Vouchers.Id WHERE(((LedgerGroups.Nature) = 'L' Or (LedgerGroups.Nature) = 'A') AND(AccountsBooks.VoucherId Is Null or   Vouchers.Status > 0)   AND((AccountsBooks."
+         "SELECT IIf(res.Nature='L' Or res.Nature='A','Balance Sheet','Profit & Loss') AS Nature, res.LedgerGpName AS LedgerGroup, res.LedgerName AS Ledger, Sum(res.Amount) AS Amount FROM( SELECT LedgerGroups.Nature, LedgerGroups.Name as LedgerGpName, Ledgers.Name as LedgerName, AccountsBooks.Amount FROM((AccountsBooks LEFT JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id) LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id) LEFT JOIN Vouchers ON AccountsBooks.VoucherId = Vouchers.Id WHERE(((LedgerGroups.Nature) = 'L' Or (LedgerGroups.Nature) = 'A') AND(AccountsBooks.VoucherId Is Null or   Vouchers.Status > 0)   AND((AccountsBooks."
          + Mode + ") = 1)   And(AccountsBooks.Dated) <= " + ToDate + ") ) "
-         + " AS res GROUP BY res.LedgerGroups.Name, res.Ledgers.Name, res.Nature HAVING(((Sum(res.Amount)) <> 0))", IsolationLevel.ReadUncommitted, null, true, null, null).ToList();
+         + " AS res GROUP BY res.LedgerGpName, res.LedgerName, res.Nature HAVING(((Sum(res.Amount)) <> 0))", IsolationLevel.ReadUncommitted, null, true, null, null).ToList();
 
 
                 List<ModReportAccount> DiffInOb = db.Query<ModReportAccount>(
