@@ -12,7 +12,7 @@ using System.Data.SqlClient;
 namespace BusinessLogic.Controllers
 {
     [EnableCors(origins: "*", headers: "*", methods: "*")]
-    class StatusController : ApiController
+    public class StatusController : ApiController
     {
         [HttpGet]
         public HttpResponseMessage GetStatus()
