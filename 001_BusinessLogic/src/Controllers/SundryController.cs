@@ -27,6 +27,11 @@ namespace BusinessLogic.Controllers
                                 .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ")
                                 .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(Sundry)))
+                {
+                    return this.Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
+
                 List<Sundry> data = db.Query<Sundry>("Select * from Sundries where " + where + " order by " + orderby).ToList();
 
                 if (take > 0)
