@@ -28,6 +28,10 @@ namespace BusinessLogic.Controllers
                         Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "LedgersName", typeof(TDSHead)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var orders = db.Query(@"Select rec.*,rec.LedgersName from (SELECT TDSHeads.*, (select Ledgers.Name from  Ledgers where TDSHeads.Ledger_Id = Ledgers.Id) as LedgersName FROM TDSHeads) as rec where " + where + @" order by " + orderby).ToList();
                 if (take > 0)
                 {
