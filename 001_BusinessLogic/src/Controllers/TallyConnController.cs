@@ -198,8 +198,12 @@ namespace BusinessLogic.Controllers
                     // Both sides are compared upper-cased, so the stored casing of a parent name
                     // does not matter, but each literal here must match the stored text exactly in
                     // its spacing and punctuation. Under is null for a group whose parent row is
-                    // missing, and ToUpper then throws. GetExport catches that and returns a 500.
-                    if (Dlst.Under.ToUpper() == "EXPENDITURE ACCOUNT (DIRECT)")
+                    // missing, and such a group is sent with no parent.
+                    if (Dlst.Under == null)
+                    {
+                        DataObject.GROUP.PARENT = null;
+                    }
+                    else if (Dlst.Under.ToUpper() == "EXPENDITURE ACCOUNT (DIRECT)")
                     {
                         DataObject.GROUP.PARENT = "Expenses (Direct)";
                     }
