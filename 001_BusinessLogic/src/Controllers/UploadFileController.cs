@@ -39,7 +39,7 @@ namespace BusinessLogic.Controllers
             {
                 try
                 {
-                    string ext = Request.Headers.GetValues("Extension").FirstOrDefault();
+                    string ext = Path.GetFileName(Request.Headers.GetValues("Extension").FirstOrDefault());
                     var vMaster = con.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                     var stream = new MemoryStream(Convert.FromBase64String(Base64File));
                     var bytes = stream.ToArray();
