@@ -37,6 +37,10 @@ namespace BusinessLogic.Controllers
             {
                 var Query = "Select * from Vouchers where Id=@id";
                 var aa = dbcon.Query<Voucher>(Query, new { id }).FirstOrDefault();
+                if (aa == null)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
                 var sOrder = JsonConvert.SerializeObject(aa);
                 var ds = JsonConvert.DeserializeObject<Voucher>(sOrder);
                 // Line items come back sorted by Serial, then by GridNumber within the same
