@@ -39,6 +39,11 @@ namespace BusinessLogic.Models
 
         public override void OnActionExecuted(HttpActionExecutedContext actionContext)
         {
+            if (actionContext.Response == null)
+            {
+                base.OnActionExecuted(actionContext);
+                return;
+            }
             var content = actionContext.Response.Content;
             // .Result blocks the thread until the body is read.
             byte[] bytes = content == null ? null : content.ReadAsByteArrayAsync().Result;
