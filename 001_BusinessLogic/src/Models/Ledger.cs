@@ -182,10 +182,9 @@ namespace BusinessLogic.Models
         [MaxLength(255)]
         public string WhatsappGpId { set; get; }
         /// <summary>
-        /// The attribute names the navigation "DefaultShipTorNav", while the property below is
-        /// DefaultShipToNav.
+        /// The attribute names the navigation "DefaultShipToNav", which is the property below.
         /// </summary>
-        [ForeignKey("DefaultShipTorNav")]
+        [ForeignKey("DefaultShipToNav")]
         public string DefaultShipTo { set; get; }
         public virtual Ledger DefaultShipToNav { set; get; }
         public string LegalName { set; get; }
