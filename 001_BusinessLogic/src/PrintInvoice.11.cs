@@ -232,9 +232,9 @@ namespace BusinessLogic
                     line -= 20;
                     num++;
                 }
-                // The quantity and weight totals are drawn only when the flag is still 0. That
-                // means every line has MetaIsService equal to 1.
-                if (MetaIsService==0)
+                // The quantity and weight totals are drawn only when the flag has become 1. That
+                // means at least one line has MetaIsService other than 1.
+                if (MetaIsService==1)
                 {
                     // The y expression 842 - 604 + 172 - 120 - 31 evaluates to 259, and the totals
                     // block is laid out as offsets from it. For example, 259 - 39 gives y 220 for
