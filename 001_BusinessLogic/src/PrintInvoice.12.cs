@@ -155,11 +155,12 @@ namespace BusinessLogic
                             ycount -= 24;
                         }
                     }
-                    // A page break happens once the next baseline would fall into the totals band,
-                    // which starts at 455 and is framed at 452–465. Example: starting at 715 with
-                    // only short rows, 715 - 12×22 = 451, so the 22nd row triggers the break. With
-                    // only wrapped rows, 715 - 24×11 = 451, so the 11th row triggers it.
-                    if (ycount < 455)
+                    // A page break happens once a further row, which may advance by up to 24,
+                    // could fall into the totals band, which starts at 455 and is framed at
+                    // 452–465. Example: starting at 715 with only short rows, 715 - 12×20 - 24 =
+                    // 451, so the 20th row triggers the break. With only wrapped rows,
+                    // 715 - 24×10 - 24 = 451, so the 10th row triggers it.
+                    if (ycount - 24 < 455)
                     {
                         if (image == 1)
                         {
@@ -180,8 +181,8 @@ namespace BusinessLogic
                         // From here on, drawing goes to the continuation page. Its header, frame
                         // and captions are repeated below so that each page stands alone.
                         doc.NewPage();
-                        // The first row on a continuation page starts at 727, not 715.
-                        ycount = 727;
+                        // The first row on a continuation page starts at 715, as on the first page.
+                        ycount = 715;
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "Date : " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 270, 785);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "No : " + voucher.FormatedNumber, 260, 772);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "To", 20, 772);
