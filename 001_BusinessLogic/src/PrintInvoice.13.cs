@@ -71,7 +71,7 @@ namespace BusinessLogic
                 }
                 // The x of 305 is the page centre between the 20 and 585 border lines. Centred
                 // header lines all use this x.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)14, 1, pf.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", (float)305,(float)800,0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)14, 1, (pf.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), (float)305,(float)800,0);
                 // Right-aligned against x 582, just inside the right border at 585.
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", (float)10, 2, CopyName, (float)582, (float)805,0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 0, "GSTIN : " + pf.voucher.FirstOrDefault().BranchGSTIN, (float)23,(float)805,0);
@@ -275,7 +275,7 @@ namespace BusinessLogic
                         }
                 // This header block repeats the first-page header exactly. A change to one copy
                 // has to be made in all three: first page, item page break and footer page break.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)14, 1, pf.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", (float)305,(float)800,0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)14, 1, (pf.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), (float)305,(float)800,0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", (float)10, 2, CopyName, (float)582, (float)805,0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 0, "GSTIN : " + pf.voucher.FirstOrDefault().BranchGSTIN, (float)23,(float)805,0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 0,"E-mail : " + pf.voucher.FirstOrDefault().BranchEmail, (float)23,(float)793,0);
@@ -413,7 +413,7 @@ namespace BusinessLogic
                         }
                 // This is the third copy of the header. It keeps the footer page looking like the
                 // others.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)14, 1, pf.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", (float)305,(float)800,0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)14, 1, (pf.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), (float)305,(float)800,0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", (float)10, 2, CopyName, (float)582, (float)805,0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 0, "GSTIN : " + pf.voucher.FirstOrDefault().BranchGSTIN, (float)23,(float)805,0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 0,"E-mail : " + pf.voucher.FirstOrDefault().BranchEmail, (float)23,(float)793,0);
@@ -572,8 +572,8 @@ namespace BusinessLogic
                 foreach (VoucherPrintFooter agst in pf.AGST)
                 {
                     footerheight -= 10;
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 0, agst.Name, (float)375, (float)footerheight, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 2, agst.Amount.ToString("N2"), (float)580, (float)footerheight, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 0, agst.Name, (float)375, (float)footerheight - 20, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", (float)10, 2, agst.Amount.ToString("N2"), (float)580, (float)footerheight - 20, 0);
                 }
 
                 footerheight -= 10;
