@@ -588,8 +588,8 @@ namespace BusinessLogic
                 // rule at 105 and into the amount-in-words area.
                 foreach (var details in A.AGST)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, details.Name, 375, y, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, details.Amount.ToString("N2"), 580, y, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, details.Name, 375, y - 20, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, details.Amount.ToString("N2"), 580, y - 20, 0);
                     y = y - 10;
                 }
 
