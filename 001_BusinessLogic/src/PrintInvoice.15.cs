@@ -58,7 +58,7 @@ namespace BusinessLogic
 
                 // Page header block. It is drawn the same way at line 174 and line 277, so changes
                 // here must be copied to both places to keep continuation pages identical.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, pritFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, pritFormat.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + pritFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + pritFormat.voucher.FirstOrDefault().BranchEmail, 23, 793, 0);
@@ -180,8 +180,9 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, itm.Amount.Round(2).IndianCurrency(), 580, y, 0);
 
                     // Names up to 45 characters are assumed to fit in one line of the description
-                    // column, from x 58 to 290, and use one 10-point row. Longer names are laid
-                    // out in a box from y+10 down to y-10, and the row takes 20 points. Example:
+                    // column, from x 58 to the rule at 255, and use one 10-point row. Longer names
+                    // are laid out in a box from x 58 to 253 and from y+10 down to y-10, and the
+                    // row takes 20 points. Example:
                     // with y at 505, a short item moves y to 495 and a long one moves it to 485.
                     if (itm.ItemName.Length <= 45)
                     {
@@ -191,7 +192,7 @@ namespace BusinessLogic
                     else
                     {
                         
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(itm.ItemName, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 58, y + 10, 290, y - 10, 10, Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(itm.ItemName, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 58, y + 10, 253, y - 10, 10, Element.ALIGN_TOP);
                         y -= 20;
                     }
                     i++;
@@ -240,7 +241,7 @@ namespace BusinessLogic
                         // first page.
                         y = 505;
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, pritFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, pritFormat.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + pritFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + pritFormat.voucher.FirstOrDefault().BranchEmail, 23, 793, 0);
@@ -348,7 +349,7 @@ namespace BusinessLogic
 
                     PdfDoc.NewPage();
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, pritFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, pritFormat.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + pritFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + pritFormat.voucher.FirstOrDefault().BranchEmail, 23, 793, 0);
