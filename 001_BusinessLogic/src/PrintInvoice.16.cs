@@ -130,11 +130,11 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 7f, 0, json.EwbDt??"", 245f, 700f, 0f);
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 7f, 0, json.ExtractedSignedInvoiceData.SellerDtls.Gstin, 400f, 700f, 0f);
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 7f, 0, json.EwbValidTill??"", 515f, 700f, 0f);
-                // Only the braceless next statement is guarded. It also requires an entry whose
-                // Desc contains "KM"; without one, FirstOrDefault yields null and .Desc throws.
+                // Only the braceless next statement is guarded. The first entry whose Desc contains
+                // "KM" is used; without one, the distance is left blank.
                 // The distance prefix is removed so that only the figure is left.
                 if(InfoDtls!=null)
-                OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 7f, 0, InfoDtls.Where(o => o.Desc.Contains("KM")).FirstOrDefault().Desc.Replace("Pin-Pin calc distance:", ""), 245f, 680f, 0f);
+                OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 7f, 0, InfoDtls.Where(o => o.Desc != null && o.Desc.Contains("KM")).FirstOrDefault()?.Desc.Replace("Pin-Pin calc distance:", "") ?? "", 245f, 680f, 0f);
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 7f, 0, json.ExtractedSignedInvoiceData.DocDtls.Typ + " - " + json.ExtractedSignedInvoiceData.DocDtls.No + " - " + json.ExtractedSignedInvoiceData.DocDtls.Dt, 255f, 660f, 0f);
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 7f, 0, SupplyTypeNew, 475, 660f, 0f);
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 7f, 0, "Please Refer IRN Print to view Goods Details", 50f, 470f, 0f);
