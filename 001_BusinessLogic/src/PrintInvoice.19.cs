@@ -88,7 +88,7 @@ namespace BusinessLogic
 
                 // Header Data
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper() == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, bscd.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd1) ? "" : bscd.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd2) ? "" : bscd.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BranchCity + " (U.P.) " + bscd.voucher.FirstOrDefault().BranchPincode, 103, 755, 0f);
@@ -189,7 +189,7 @@ namespace BusinessLogic
                         int l = bscd1.Remark2.Length;
                         if (l > 50)
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, bscd1.ItemName.Substring(0, 45), 65, RowStartPosition, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, bscd1.ItemName.Length > 45 ? bscd1.ItemName.Substring(0, 45) : bscd1.ItemName, 65, RowStartPosition, 0f);
                         }
                         else
                         {
@@ -220,7 +220,7 @@ namespace BusinessLogic
                     
                     // The quantity is shown to 3 decimals, followed by the first three letters of
                     // the UOM.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, bscd1.Quantity.Round(3).ToString() + " " + (string.IsNullOrEmpty(bscd1.UOM) ? "" : bscd1.UOM.Substring(0, 3)), 365, RowStartPosition, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, bscd1.Quantity.Round(3).ToString() + " " + (string.IsNullOrEmpty(bscd1.UOM) ? "" : bscd1.UOM.Substring(0, Math.Min(3, bscd1.UOM.Length))), 365, RowStartPosition, 0f);
                     
                     // Math.Round with no digits rounds to a whole number, so "N2" always shows .00
                     // here. For example, 1249.6 prints as 1,250.00.
@@ -233,7 +233,7 @@ namespace BusinessLogic
                     Value = (bscd1.TaxableAmount.Round(2) / bscd1.Quantity.Round(2));
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Value.Round(2).ToString(), 485, RowStartPosition, 0f);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, string.IsNullOrEmpty(bscd1.UOM) ? "" : bscd1.UOM.Substring(0, 3), 505, RowStartPosition, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, string.IsNullOrEmpty(bscd1.UOM) ? "" : bscd1.UOM.Substring(0, Math.Min(3, bscd1.UOM.Length)), 505, RowStartPosition, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(bscd1.TaxableAmount, 2).ToString("N2"), 575, RowStartPosition, 0f);
                     // Rows are 16 points apart, starting at 470. The 28th row on a page ends at
                     // 22, which falls below the frame floor of 25 and forces a page break.
@@ -284,7 +284,7 @@ namespace BusinessLogic
 
                         // Header Data
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper() == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, bscd.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
                         
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd1) ? "" : bscd.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd2) ? "" : bscd.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
@@ -359,8 +359,8 @@ namespace BusinessLogic
                 // The totals, HSN summary and footer use the area below y 223. When the last row
                 // has gone lower than 185, that area is already taken by items. In that case this
                 // page is closed with a total band, and a fresh page carrying only the header gets
-                // the closing blocks. In that case RowStartPosition is not reset, so the tax lines
-                // below are placed relative to the old value.
+                // the closing blocks. In that case RowStartPosition is reset to 470, so the tax lines
+                // below start at the top of the empty item area.
                 if (RowStartPosition < 185)
                 {
                     OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 60f, 503f, 60f, 210f);
@@ -377,6 +377,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 210f, 580f, 210f);
 
                     doc.NewPage();
+                    RowStartPosition = 470;
 
                     if (path == true)
                     {
@@ -402,7 +403,7 @@ namespace BusinessLogic
 
                     // Header Data
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper() == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, bscd.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd1) ? "" : bscd.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd2) ? "" : bscd.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BranchCity + " (U.P.) " + bscd.voucher.FirstOrDefault().BranchPincode, 103, 755, 0f);
@@ -657,9 +658,10 @@ namespace BusinessLogic
               
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Tax Amount (in words) : ", 42, 120, 0f);
-                // This uses the same value and conversion as the line above, so both word lines
-                // show the same figure.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + ConvertAmount(voucher.Amount).Replace("Only", "") + "", FontFactory.GetFont("Helvetica-Bold", 9f, Font.NORMAL))), 150, 112, 570, 130, 10, 4);
+                // This converts the tax total (IGST, or CGST plus SGST) in the same way as the
+                // line above.
+                decimal TaxTotal = bscd.voucher.FirstOrDefault().BGSTCode != bscd.voucher.FirstOrDefault().BranchGSTCode ? bscd.voucher.Sum(o => o.IAmt) : bscd.voucher.Sum(o => o.CAmt) + bscd.voucher.Sum(o => o.SAmt);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + ConvertAmount(TaxTotal).Replace("Only", "") + "", FontFactory.GetFont("Helvetica-Bold", 9f, Font.NORMAL))), 150, 112, 570, 130, 10, 4);
 
 
 
