@@ -238,9 +238,8 @@ namespace BusinessLogic
                                 OblazoPdf.DrawImage(write, @"Icons\printer.png", 20f, 750f, 40f, 50f);
                             }
 
-                            // The continuation page repeats the full frame and header block. It
-                            // also repeats the footer grid (lines at 195, 180, 105, 82), so that
-                            // page can end up being the last one.
+                            // The continuation page repeats the full frame and header block. The
+                            // footer grid is drawn later, once the page that ends up last is known.
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 815f, 585f, 815f);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 815f, 20f, 25f);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 25f, 585f, 25f);
@@ -250,8 +249,6 @@ namespace BusinessLogic
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 560f, 585f, 560f);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 540f, 585f, 540f);
 
-                            OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 195f, 585f, 195f);
-                            OblazoPdf.DrawLine(cb, "0,0,0", 1f, 370f, 180f, 585f, 180f);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 55f, 560f, 55f, 225f);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 190f, 740f, 190f, 657f);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 400f, 740f, 400f, 657f);
@@ -261,8 +258,6 @@ namespace BusinessLogic
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 350f, 560f, 350f, 195f);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 450f, 560f, 450f, 180f);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1f, 512f, 560f, 512f, 180f);
-                            OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 105f, 585f, 105f);
-                            OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 82f, 585f, 82f);
 
                             // The seller, invoice, bank and party text below repeats the
                             // first-page header. A change to the header must be made here and in
@@ -475,8 +470,11 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.Quantity), 3, MidpointRounding.AwayFromZero).ToString("N2"), 436, 185, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 185, 0);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Taxable Amount", 375f, 160, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 160, 0);
+                    // The footer entries go from y 170 down, 10 points each, so every entry after the
+                    // first moves the lines from Taxable Amount to Total Amount 10 points lower.
+                    int fy = 10 * Math.Max(0, find.BGST.Count() + find.AGST.Count() - 1);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Taxable Amount", 375f, 160 - fy, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 160 - fy, 0);
 
                     // tax ends up holding the gross invoice value before round-off, not just the
                     // tax. That is taxable amount plus tax amounts plus the Rebate1/Rebate2 and
@@ -489,29 +487,29 @@ namespace BusinessLogic
                         // The inter-state gross includes IAmt but not CAmt/SAmt.
                         tax = find.voucher.Sum(o => o.Rebate2Amount) + find.voucher.Sum(o => o.Rebate1Amount) + find.voucher.Sum(o => o.IAmt) + find.voucher.Sum(o => o.TAmt) + find.voucher.Sum(o => o.TaxableAmount);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "IGST", 375f, 150f, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 150f, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "IGST", 375f, 150 - fy, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 150 - fy, 0);
                     }
                     else
                     {
                         // The intra-state gross includes CAmt and SAmt but not IAmt.
                         tax = find.voucher.Sum(o => o.Rebate2Amount) + find.voucher.Sum(o => o.SAmt) + find.voucher.Sum(o => o.CAmt) + find.voucher.Sum(o => o.TAmt) + find.voucher.Sum(o => o.TaxableAmount) + find.voucher.Sum(o => o.Rebate1Amount);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "CGST", 375f, 150f, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 150f, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "SGST", 375f, 140f, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 140f, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "CGST", 375f, 150 - fy, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 150 - fy, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "SGST", 375f, 140 - fy, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 140 - fy, 0);
                     }
 
                     // Round-off is the whole-rupee value minus the 2-place value. For example,
                     // 1234.56 -> 1235 - 1234.56 = 0.44, and 1234.40 -> 1234 - 1234.40 = -0.40.
                     var round = Math.Round(tax, MidpointRounding.AwayFromZero) - Math.Round(tax, 2, MidpointRounding.AwayFromZero);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Round Off", 375f, 130f, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(round, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 130f, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Round Off", 375f, 130 - fy, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(round, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 130 - fy, 0);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Total Amount", 375f, 120f, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Total Amount", 375f, 120 - fy, 0);
                     // The printed total is the voucher header's Amount, not the gross computed
                     // above.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(col.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 120f, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(col.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 120 - fy, 0);
 
                     // The HSN table header is one string whose spacing lines the words up over the
                     // dividers at x 80, 115, 190, 240 and 304.
@@ -555,7 +553,7 @@ namespace BusinessLogic
                     {
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, grp.Name, 375f, gvalue, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, grp.Amount.ToString("N2"), 580f, gvalue, 0);
-
+                        gvalue -= 10;
                     }
 
                     // The amount in words sits between the 105 and 82 lines and uses the same
