@@ -519,9 +519,9 @@ namespace BusinessLogic
                     hy = hy - 10;
                 }
 
-                // Additional GST entries are placed from 140 upward in steps of 12, in Serial
+                // Additional GST entries are placed from 156 downward in steps of 12, in Serial
                 // order, with their amounts right-aligned at 580.
-                int gy = 140;
+                int gy = 156;
                 foreach (var f in p.AGST.OrderBy(o => o.Serial))
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, f.Name, 410, gy, 0);
@@ -529,13 +529,13 @@ namespace BusinessLogic
                     // grouping, unlike the "N2" totals around them.
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, f.Amount.ToString("0.00"), 580, gy, 0);
 
-                    gy = gy + 12;
+                    gy = gy - 12;
                 }
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 410, 143, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 410, Math.Min(143, gy), 0);
                 // The grand total comes from the voucher header amount, not from the item rows. It
                 // is rounded away from zero like the line figures.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(v.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 143, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(v.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, Math.Min(143, gy), 0);
 
                 // The amount in words is produced from the same voucher amount as the printed
                 // total, so the two always refer to one value.
