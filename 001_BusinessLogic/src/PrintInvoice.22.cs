@@ -40,9 +40,9 @@ namespace BusinessLogic
                 System.Drawing.Image imgs5 = code128BarcodeDraw.Draw("jane doe", 50);
                 OblazoPdf.DrawImage(writer, imgs5, ImageFormat.Png, 20, 450, 100, 15);
                 CodeQrBarcodeDraw codeQrBarcodeDraw = BarcodeDrawFactory.CodeQr;
-                // The amount is formatted with the current thread culture, not hi-IN, so a comma
-                // decimal separator would reach the UPI link.
-                System.Drawing.Image imgs7 = codeQrBarcodeDraw.Draw("upi://pay?pa=merchant@examplebank&pn=OblazoSoftware&tr=REF0000000001&am=" + Voucher.Amount.ToString() + "&cu=INR", 50);
+                // The amount is formatted with hi-IN, so the UPI link always gets a dot decimal
+                // separator.
+                System.Drawing.Image imgs7 = codeQrBarcodeDraw.Draw("upi://pay?pa=merchant@examplebank&pn=OblazoSoftware&tr=REF0000000001&am=" + Voucher.Amount.ToString(_cultures) + "&cu=INR", 50);
                 OblazoPdf.DrawImage(writer, imgs7, ImageFormat.Png, 20, 100, 100, 100);
                 // Keeps the MemoryStream open after Close so ToArray can still read the finished
                 // PDF.
