@@ -84,7 +84,7 @@ namespace BusinessLogic
 
                 OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 480f, 798f, 480f, 768f);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, voucherR.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 315, 807, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, voucherR.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 315, 807, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 2, CopyName, 575, 807, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15f, 3, voucherR.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 3, (!string.IsNullOrEmpty(voucherR.voucher.FirstOrDefault().BranchAdd1) ? voucherR.voucher.FirstOrDefault().BranchAdd1.ToUpper() : "") + " " + (!string.IsNullOrEmpty(voucherR.voucher.FirstOrDefault().BranchAdd2) ? voucherR.voucher.FirstOrDefault().BranchAdd2.ToUpper() : ""), 103, 768, 0);
