@@ -293,9 +293,9 @@ namespace BusinessLogic
                 }
 
                 // The totals, tax, bank and signature block needs the space above y 205 + Total
-                // plus the rows over it. If the last row has already passed below 220, the footer
-                // moves to a fresh page that shows only the header.
-                if (Tempsum < 220)
+                // plus the rows over it. If the last row has already passed below 220 + Total, the
+                // footer moves to a fresh page that shows only the header.
+                if (Tempsum < 220 + 10 * (VoucherData.BGST.Count() + VoucherData.AGST.Count()))
                 {
                     OblazoPdf.DrawLine(cb, "0,0,0", 1f, 55f, 545f, 55f, 25f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 1f, 304f, 695f, 304f, 25f);
