@@ -73,9 +73,9 @@ namespace BusinessLogic
                     // The name is wrapped into a 70-point column (x 5 to 75) so that long names
                     // stay clear of the right-aligned weight at x 140.
                     OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(val.ItemName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.Black))), 5, height - 8, 75, height + 8, 8, 0);
-                    // The weight is rounded to one decimal and then formatted with "{0:C}" under
-                    // hi-IN, so it prints in that culture's currency format.
-                    OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, String.Format(culture, "{0:C}", val.Weight.Round(1)), 140, height, 0);
+                    // The weight is rounded to one decimal and then formatted as a number under
+                    // hi-IN, with two decimals and no currency sign.
+                    OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, String.Format(culture, "{0:N}", val.Weight.Round(1)), 140, height, 0);
                     OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, height - 10, 140, height - 10);
 
                     height = height - 20;
@@ -154,7 +154,6 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContent, "bold", "", "0,0,0", 10, PdfContentByte.ALIGN_LEFT, val.EnteredBy + " [" + val.VoucherDate.ToString() + "]", 130, height - 40, 0);
                         var barcode = Zen.Barcode.BarcodeDrawFactory.Code128WithChecksum;
                         var barcodeImage = barcode.Draw(val.BatchNo ?? "", 1);
-                        barcodeImage.Save("test.png");
 
 
                         // The batch number is drawn as text in the IDAUTOMA font, wrapped in
@@ -306,9 +305,9 @@ namespace BusinessLogic
                 foreach (var val in voucher.voucher)
                 {
                     OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(val.ItemName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.Black))), 5, height - 8, 75, height + 8,8,0);
-                    // The quantity is formatted with "{0:C}" under hi-IN, so it prints in that
-                    // culture's currency format.
-                    OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, String.Format(culture, "{0:C}", val.Quantity), 140, height, 0);
+                    // The quantity is formatted as a number under hi-IN, with two decimals and no
+                    // currency sign.
+                    OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, String.Format(culture, "{0:N}", val.Quantity), 140, height, 0);
                     OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, height - 10, 140, height - 10);
 
                     height = height - 20;
