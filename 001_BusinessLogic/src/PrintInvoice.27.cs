@@ -71,9 +71,8 @@ namespace BusinessLogic
                 OblazoPdf.DrawImage(writer, QrCode, ImageFormat.Png, 495F, 573F, 80F, 80F);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Scan & Pay", 535, 563, 0);
 
-                // The series title is centred at x = 305. Calling ToUpper on a null VoucherSeries
-                // throws before the fallback to "" can apply.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, vPrint.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                // The series title is centred at x = 305. A null VoucherSeries prints as "".
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, vPrint.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + vPrint.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
@@ -267,7 +266,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawImage(writer, QrCode, ImageFormat.Png, 495F, 573F, 80F, 80F);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Scan & Pay", 535, 563, 0);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, vPrint.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, vPrint.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + vPrint.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
@@ -409,7 +408,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawImage(writer, QrCode, ImageFormat.Png, 495F, 573F, 80F, 80F);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Scan & Pay", 535, 563, 0);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, vPrint.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, vPrint.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + vPrint.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
