@@ -90,9 +90,9 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                     OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                     OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                    // VoucherSeries is upper-cased before the null fallback, so the fallback only
-                    // applies to the result of ToUpper.
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                    // A null VoucherSeries falls back to an empty string before it is
+                    // upper-cased.
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                     OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, 810, 518, 0);
                 }
                 else if (CopyName == "Duplicate for Transporter")
@@ -102,7 +102,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, 810, 518, 0);
                 }
                 else if (CopyName == "Triplicate for Supplier")
@@ -112,7 +112,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                     OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                     OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                     OblazoPdf.DrawText(cb, "", "", "255,255,0", 8, 2, CopyName, 810, 518, 0);
                 }
                 else
@@ -122,7 +122,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, 810, 518, 0);
                 }
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", 23, 506, 0);
@@ -145,9 +145,9 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.Narration ?? "", 240, 480, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420, 506, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.TransportVehicleNumber ?? "", 490, 506, 0);
-                // The label and its value are both right-aligned at 810, so they start from the
-                // same right edge.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810, 506, 0);
+                // The label is left-aligned at 640 and the value is right-aligned at 810, so the
+                // value sits to the right of the label.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "E-Way Bill No.  :", 640, 506, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, v.EwayBill ?? "", 810, 506, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "IRN :", 420, 493, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.Irn ?? "", 490, 493, 0);
@@ -364,7 +364,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                             OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                             OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                             OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, 810, 518, 0);
                         }
                         else if (CopyName == "Duplicate for Transporter")
@@ -374,7 +374,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, 810, 518, 0);
                         }
                         else if (CopyName == "Triplicate for Supplier")
@@ -384,7 +384,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                             OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                             OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                             OblazoPdf.DrawText(cb, "", "", "255,255,0", 8, 2, CopyName, 810, 518, 0);
                         }
                         else
@@ -394,7 +394,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, 810, 518, 0);
                         }
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", 23, 506, 0);
@@ -415,7 +415,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.Narration ?? "", 240, 480, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420, 506, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.TransportVehicleNumber ?? "", 490, 506, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810, 506, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "E-Way Bill No.  :", 640, 506, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, v.EwayBill ?? "", 810, 506, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "IRN :", 420, 493, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.Irn ?? "", 490, 493, 0);
@@ -539,7 +539,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                         OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                         OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                         OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, 810, 518, 0);
                     }
                     else if (CopyName == "Duplicate for Transporter")
@@ -549,7 +549,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, 810, 518, 0);
                     }
                     else if (CopyName == "Triplicate for Supplier")
@@ -559,7 +559,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                         OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                         OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                         OblazoPdf.DrawText(cb, "", "", "255,255,0", 8, 2, CopyName, 810, 518, 0);
                     }
                     else
@@ -569,7 +569,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, ps.voucher.FirstOrDefault().BranchAdd1 + " " + ps.voucher.FirstOrDefault().BranchCity, 420, 555, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, "Phone No : " + ps.voucher.FirstOrDefault().BranchNum + "," + ps.voucher.FirstOrDefault().BranchOther1, 420, 542, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN : " + ps.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, ps.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, (ps.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, 810, 518, 0);
                     }
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", 23, 506, 0);
@@ -590,7 +590,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.Narration ?? "", 240, 480, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420, 506, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.TransportVehicleNumber ?? "", 490, 506, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810, 506, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "E-Way Bill No.  :", 640, 506, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, v.EwayBill ?? "", 810, 506, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "IRN :", 420, 493, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, v.Irn ?? "", 490, 493, 0);
