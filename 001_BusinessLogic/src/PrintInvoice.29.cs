@@ -124,9 +124,9 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, ": " + oPrintFormat.voucher.FirstOrDefault().BranchGSTCode, 280, 467, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Challan No.  :", 420, 506, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, (oVoucher.Other4 ?? ""), 490, 506, 0.0f);
-                // The label and the E-Way Bill value are both right-aligned at 810, so a non-empty
-                // value is drawn over the label.
-                OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 2, "E-Way Bill No.  :", 810, 506, 0.0f);
+                // The label is left-aligned at 640 and the E-Way Bill value is right-aligned at
+                // 810, so the value sits to the right of the label.
+                OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "E-Way Bill No.  :", 640, 506, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, (oVoucher.EwayBill ?? ""), 810, 506, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Vehicle No.  :", 420, 493, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, (oVoucher.TransportVehicleNumber ?? ""), 490, 493, 0.0f);
@@ -352,7 +352,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, ": " + oPrintFormat.voucher.FirstOrDefault().BranchGSTCode, 280, 467, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Challan No.  :", 420, 506, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, (oVoucher.Other4 ?? ""), 490, 506, 0.0f);
-                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 2, "E-Way Bill No.  :", 810, 506, 0.0f);
+                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "E-Way Bill No.  :", 640, 506, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, (oVoucher.EwayBill ?? ""), 810, 506, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Vehicle No.  :", 420, 493, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, (oVoucher.TransportVehicleNumber ?? ""), 490, 493, 0.0f);
@@ -511,7 +511,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, ": " + oPrintFormat.voucher.FirstOrDefault().BranchGSTCode, 280, 467, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Challan No.  :", 420, 506, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, (oVoucher.Other4 ?? ""), 490, 506, 0.0f);
-                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 2, "E-Way Bill No.  :", 810, 506, 0.0f);
+                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "E-Way Bill No.  :", 640, 506, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, (oVoucher.EwayBill ?? ""), 810, 506, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Vehicle No.  :", 420, 493, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, (oVoucher.TransportVehicleNumber ?? ""), 490, 493, 0.0f);
