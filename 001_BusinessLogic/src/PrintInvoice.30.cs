@@ -101,7 +101,7 @@ namespace BusinessLogic
         // line.
         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, printInvoice.voucher.FirstOrDefault().BranchGSTIN ?? "", 380, 530, 0);
 
-        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, printInvoice.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, (printInvoice.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
 
         // Only the first page colours the copy name by its exact text: red, blue or yellow, and
         // black for any other text. Continuation pages at 292 and 459 always print it in black.
@@ -334,7 +334,7 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", 380, 530, 0);
         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, printInvoice.voucher.FirstOrDefault().BranchGSTIN ?? "", 380, 530, 0);
 
-        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, printInvoice.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, (printInvoice.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, 810, 518, 0);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", 23, 506, 0);
@@ -508,7 +508,7 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", 380, 530, 0);
         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, printInvoice.voucher.FirstOrDefault().BranchGSTIN ?? "", 380, 530, 0);
 
-        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, printInvoice.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0);
+        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, (printInvoice.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, 810, 518, 0);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", 23, 506, 0);
