@@ -103,9 +103,8 @@ namespace BusinessLogic
                 if (!string.IsNullOrWhiteSpace(Model.CashCustomerName))
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595, 0);
-                    // The cash customer name is placed at y 560, below the party block and level
-                    // with the item-table header.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Model.CashCustomerName ?? "", 298, 560, 0);
+                    // The cash customer name is placed at y 645, in the shipped-to name slot.
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Model.CashCustomerName ?? "", 298, 645, 0);
                     // The cash address takes its city from the first item row, not from Model.
                     Address2 = Model.CashAddress1 + ", " + Model.CashAddress2 + ", " + Data.voucher.FirstOrDefault().CashCity;
                     OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Address2, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_LEFT);
@@ -265,7 +264,7 @@ namespace BusinessLogic
                         if (!string.IsNullOrWhiteSpace(Model.CashCustomerName))
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Model.CashCustomerName ?? "", 298, 560, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Model.CashCustomerName ?? "", 298, 645, 0);
                             Address2 = Model.CashAddress1 + ", " + Model.CashAddress2 + ", " + Data.voucher.FirstOrDefault().CashCity;
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Address2, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_LEFT);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Model.CashMobile ?? "", 365, 605, 0);
@@ -368,7 +367,7 @@ namespace BusinessLogic
                     if (!string.IsNullOrWhiteSpace(Model.CashCustomerName))
                     {
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Model.CashCustomerName ?? "", 298, 560, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Model.CashCustomerName ?? "", 298, 645, 0);
                         Address2 = Model.CashAddress1 + ", " + Model.CashAddress2 + ", " + Data.voucher.FirstOrDefault().CashCity;
                         OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Address2, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_LEFT);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Model.CashMobile ?? "", 365, 605, 0);
