@@ -92,11 +92,11 @@ namespace BusinessLogic
 
                 // The voucher series is centred above the border at y=810. The copy name is
                 // printed on the right just over the border.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, (mf.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? ""), 315, 810, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, (mf.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 315, 810, 0);
                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 585, 803, 0);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 3, mf.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 784, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchAdd1.ToUpper() ?? ""), 103, 771, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchAdd1 ?? "").ToUpper(), 103, 771, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BranchCity, 103, 760, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "GSTIN- ", 103, 749, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchGSTIN ?? ""), 143, 749, 0);
@@ -280,11 +280,11 @@ namespace BusinessLogic
                         OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, float.Parse((0.5).ToString()));
 
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, (mf.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? ""), 315, 810, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, (mf.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 315, 810, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 585, 803, 0);
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 3, mf.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 784, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchAdd1.ToUpper() ?? ""), 103, 771, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchAdd1 ?? "").ToUpper(), 103, 771, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BranchCity, 103, 760, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "GSTIN- ", 103, 749, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchGSTIN ?? ""), 143, 749, 0);
@@ -360,9 +360,9 @@ namespace BusinessLogic
 
 
                 // The footer needs the space from y=223 down to the bottom border. If the last
-                // item row has gone below 185, the footer moves to a fresh page with its own
-                // header. This keeps the totals from overlapping item rows.
-                if (linecount < 185)
+                // item row has gone below 226 (linecount below 210), the footer moves to a fresh
+                // page with its own header. This keeps the totals from overlapping item rows.
+                if (linecount < 210)
                 {
                     OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 55, 575, 55, 25);
                     OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 260, 575, 260, 25);
@@ -401,11 +401,11 @@ namespace BusinessLogic
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, float.Parse((0.5).ToString()));
 
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, (mf.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? ""), 315, 810, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, (mf.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 315, 810, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 585, 803, 0);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 3, mf.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 784, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchAdd1.ToUpper() ?? ""), 103, 771, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchAdd1 ?? "").ToUpper(), 103, 771, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BranchCity, 103, 760, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "GSTIN- ", 103, 749, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (mf.voucher.FirstOrDefault().BranchGSTIN ?? ""), 143, 749, 0);
