@@ -269,14 +269,25 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BranchState ?? "", 50, 455);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BranchGSTCode ?? "", 190, 455);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Detail :", 215, 491);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Account :", 215, 479);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IFSC :", 215, 467);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Bank Name :", 215, 455);
+                        if (GetPrintFormatData.voucher.FirstOrDefault().VoucherSeries == "Debit Note")
+                        {
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Reff No. :", 215, 479);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Dated :", 215, 467);
 
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 270, 479);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1IFSC ?? "", 270, 467);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1Name + ", " + GetPrintFormatData.voucher.FirstOrDefault().Bank1Branch, 270, 455);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().VRef ?? "", 270, 479);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, Utility.ToDate(GetPrintFormatData.voucher.FirstOrDefault().VDated).ToString("dd-MMM-yyyy") ?? "", 270, 467);
+                        }
+                        else
+                        {
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Detail :", 215, 491);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Account :", 215, 479);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IFSC :", 215, 467);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Bank Name :", 215, 455);
+
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 270, 479);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1IFSC ?? "", 270, 467);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1Name + ", " + GetPrintFormatData.voucher.FirstOrDefault().Bank1Branch, 270, 455);
+                        }
 
                         OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 450, 15, 450, float.Parse(0.5.ToString()));
 
@@ -391,14 +402,25 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BranchState ?? "", 50, 455);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().BranchGSTCode ?? "", 190, 455);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Detail :", 215, 491);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Account :", 215, 479);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IFSC :", 215, 467);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Bank Name :", 215, 455);
+                    if (GetPrintFormatData.voucher.FirstOrDefault().VoucherSeries == "Debit Note")
+                    {
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Reff No. :", 215, 479);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Dated :", 215, 467);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 270, 479);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1IFSC ?? "", 270, 467);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1Name + ", " + GetPrintFormatData.voucher.FirstOrDefault().Bank1Branch, 270, 455);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().VRef ?? "", 270, 479);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, Utility.ToDate(GetPrintFormatData.voucher.FirstOrDefault().VDated).ToString("dd-MMM-yyyy") ?? "", 270, 467);
+                    }
+                    else
+                    {
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Detail :", 215, 491);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Account :", 215, 479);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IFSC :", 215, 467);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Bank Name :", 215, 455);
+
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 270, 479);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1IFSC ?? "", 270, 467);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1Name + ", " + GetPrintFormatData.voucher.FirstOrDefault().Bank1Branch, 270, 455);
+                    }
 
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 450, 15, 450, float.Parse(0.5.ToString()));
 
