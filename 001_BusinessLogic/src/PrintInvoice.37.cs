@@ -188,13 +188,26 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Mobile", 23, 626, 0);
                         OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "GSTIN", 23, 613, 0);
                         OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "State", 23, 599, 0);
-                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BillTo ?? "", 90, 678, 0);
-                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BAddress1 ?? "", 90, 665, 0);
-                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BCity ?? "", 90, 652, 0);
-                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BPincode ?? "", 90, 639, 0);
-                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BMobile ?? "", 90, 626, 0);
-                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BGSTIN ?? "", 90, 613, 0);
-                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BState ?? x.voucher.FirstOrDefault().BGSTCode ?? "", 90, 599, 0);
+                        if (!string.IsNullOrEmpty(voucher.CashCustomerName))
+                        {
+                            OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", 90, 678, 0);
+                            OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, voucher.CashAddress1 ?? "", 90, 665, 0);
+                            OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().CashCity ?? "", 90, 652, 0);
+                            OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, voucher.CashPincode ?? "", 90, 639, 0);
+                            OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", 90, 626, 0);
+                            OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().CashCustGSTIN ?? "", 90, 613, 0);
+                            OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().CashPartyState + "  (" + x.voucher.FirstOrDefault().CashPartyStateGSTCode + ")", 90, 599, 0);
+                        }
+                        else
+                        {
+                            OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BillTo ?? "", 90, 678, 0);
+                            OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BAddress1 ?? "", 90, 665, 0);
+                            OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BCity ?? "", 90, 652, 0);
+                            OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BPincode ?? "", 90, 639, 0);
+                            OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BMobile ?? "", 90, 626, 0);
+                            OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BGSTIN ?? "", 90, 613, 0);
+                            OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BState ?? x.voucher.FirstOrDefault().BGSTCode ?? "", 90, 599, 0);
+                        }
                         OblazoPdf.DrawText(content, "Bold", "", "0,0,0", 10, 1, CopyName, 487, 690, 0);
                         OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Reverse Charge ", 390, 675, 0);
                         OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "No", 485, 675, 0);
@@ -266,13 +279,26 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Mobile", 23, 626, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "GSTIN", 23, 613, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "State", 23, 599, 0);
-                    OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BillTo ?? "", 90, 678, 0);
-                    OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BAddress1 ?? "", 90, 665, 0);
-                    OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BCity ?? "", 90, 652, 0);
-                    OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BPincode ?? "", 90, 639, 0);
-                    OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BMobile ?? "", 90, 626, 0);
-                    OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BGSTIN ?? "", 90, 613, 0);
-                    OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BState ?? x.voucher.FirstOrDefault().BGSTCode ?? "", 90, 599, 0);
+                    if (!string.IsNullOrEmpty(voucher.CashCustomerName))
+                    {
+                        OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", 90, 678, 0);
+                        OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, voucher.CashAddress1 ?? "", 90, 665, 0);
+                        OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().CashCity ?? "", 90, 652, 0);
+                        OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, voucher.CashPincode ?? "", 90, 639, 0);
+                        OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", 90, 626, 0);
+                        OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().CashCustGSTIN ?? "", 90, 613, 0);
+                        OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().CashPartyState + "  (" + x.voucher.FirstOrDefault().CashPartyStateGSTCode + ")", 90, 599, 0);
+                    }
+                    else
+                    {
+                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BillTo ?? "", 90, 678, 0);
+                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BAddress1 ?? "", 90, 665, 0);
+                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BCity ?? "", 90, 652, 0);
+                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BPincode ?? "", 90, 639, 0);
+                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BMobile ?? "", 90, 626, 0);
+                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BGSTIN ?? "", 90, 613, 0);
+                        OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, x.voucher.FirstOrDefault().BState ?? x.voucher.FirstOrDefault().BGSTCode ?? "", 90, 599, 0);
+                    }
                     OblazoPdf.DrawText(content, "Bold", "", "0,0,0", 10, 1, CopyName, 487, 690, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Reverse Charge ", 390, 675, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "No", 485, 675, 0);
