@@ -434,12 +434,14 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20, 205, 400, 205);
 
                 // Summary rows start at 193, just under the 205 rule, and step down 10pt. Only
-                // five rows (193 to 153) fit before the 140 rule, and more HSN codes would overlap
-                // the amount in words.
+                // five rows (193 to 153) fit before the 140 rule, so further HSN codes are not
+                // printed in the summary.
                 int hsnY = 193;
 
                 foreach (var hsn in printData.hsnSummary)
                 {
+                    if (hsnY < 153)
+                        break;
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, hsn.HSNCode, 37, hsnY);
                     // The amounts are right-aligned at each column's right edge, a few points left
                     // of the next divider.
