@@ -353,11 +353,12 @@ namespace BusinessLogic
                     // The serial number runs on across pages and is never reset on a page break.
                     SNo++;
                 }
-                // The totals block needs the area from y=220 downward. If the last row ended
-                // lower, the totals go on a fresh page that has the header but no rows. With a
-                // 12pt step, up to 17 rows on the last page leave `height` at 226 and keep the
-                // totals on that page; an 18th row drops it to 214 and forces the extra page.
-                if (height < 220)
+                // The totals block needs the area from y=220, plus 10pt per extra tax line,
+                // downward. If the last row ended lower, the totals go on a fresh page that has
+                // the header but no rows. With no extra taxes and a 12pt step, up to 17 rows on
+                // the last page leave `height` at 226 and keep the totals on that page; an 18th
+                // row drops it to 214 and forces the extra page.
+                if (height < 220 + 10 * (print.BGST.Count() + print.AGST.Count()))
                 {
                     // Same column dividers as a full page. They run to y=25 because the totals are
                     // moved to the next page.
