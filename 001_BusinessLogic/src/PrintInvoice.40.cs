@@ -53,7 +53,7 @@ namespace BusinessLogic
 
                 // The logo and signature are drawn only if their image files exist at these
                 // relative paths. The check is made once, and the result is reused for the logo on
-                // every new page. The signature appears on the first page only.
+                // every new page. The signature appears on the last page only, above the signatory.
                 int fileexist = File.Exists(@"Icons\banaraslogo.png")?1:0;
                 int fileexistsign = File.Exists(@"Icons\rs-sign.jpeg") ? 1 : 0;
 
@@ -61,10 +61,7 @@ namespace BusinessLogic
                 {
                     OblazoPdf.DrawImage(writer, @"Icons\banaraslogo.png", 38, 735, 80, 80);
                 }
-                if(fileexistsign == 1)
-                {
-                    OblazoPdf.DrawImage(writer, @"Icons\rs-sign.jpeg", 480, 65, 80, 25);
-                }
+
 
                  
                
@@ -246,7 +243,7 @@ namespace BusinessLogic
                     // The page is full once the next line would fall below y 30. Before the page
                     // break, the column lines and frame are closed down to y 38 on the current
                     // page. The header, addresses and column band are then redrawn on the new
-                    // page, and top restarts at 542.
+                    // page, and top restarts at 480.
                     if (top < 30)
                     {
 
@@ -275,10 +272,9 @@ namespace BusinessLogic
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 500, 575, 500);
 
                         doc.NewPage();
-                        // After a page break, items continue from 542. This is above the column
-                        // header band at 500–515, so lines on a continuation page start over the
-                        // redrawn address block.
-                        top = 542;
+                        // After a page break, items continue from 480, just under the column
+                        // header band at 500–515, as on the first page.
+                        top = 480;
 
                         if (fileexist == 1)
                         {
@@ -401,10 +397,10 @@ namespace BusinessLogic
 
                 }
                 // The footer needs the area from y 250 down to 38. If the last item line has gone
-                // below 190, the current page is closed with its frame and a fresh page is started
+                // below 250, the current page is closed with its frame and a fresh page is started
                 // carrying only the header. The totals are then drawn on that new page. Without
                 // this check, the totals would print over the items.
-                if (top < 190)
+                if (top < compressint90)
                 {
                     //lines dat buttom data
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 65, 500, 65, compressint90 - 212);
@@ -661,6 +657,10 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Terms and Condition:", 45, compressint90 - 142, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", 570, compressint90 - 142, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + printFormat.voucher.FirstOrDefault().BusinessName, 570, compressint90 - 157, 0);
+                if(fileexistsign == 1)
+                {
+                    OblazoPdf.DrawImage(writer, @"Icons\rs-sign.jpeg", 480, compressint90 - 185, 80, 25);
+                }
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "Authorised Signatory", 570, compressint90 - 202, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Oblazo Software", 35, compressint90 - 222, 0);
                 
