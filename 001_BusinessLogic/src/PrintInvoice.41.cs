@@ -343,10 +343,10 @@ namespace BusinessLogic
                 }
 
                 // After the last item, the summary block occupies the area from y = 250 down to
-                // 38. If the last row finished below 190, the summary is moved to a fresh page
+                // 38. If the last row finished below 250, the summary is moved to a fresh page
                 // that carries only the header and an empty table heading. This extra page has its
                 // own copy of the header code.
-                if (qty1 < 190)
+                if (qty1 < y)
                 {
                     // Closes the page that holds the last items, drawing the full-height dividers,
                     // before the summary moves to the new page.
