@@ -36,7 +36,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 34, 0, "M.N", 20, 550, 0);
                 // The series is taken from the first voucher line; every line is expected to carry
                 // the same heading fields.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, format.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, format.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 575, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "No   :" + voucher.FormatedNumber, 400, 560, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Date :" + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 400, 545, 0);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, CopyName, 400, 575, 0);
@@ -118,7 +118,7 @@ namespace BusinessLogic
                         // This heading block is repeated from the first page. Any layout change
                         // has to be made in all three copies.
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 34, 0, "M.N", 20, 550, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, format.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, format.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 575, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "No   :" + voucher.FormatedNumber, 400, 560, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Date :" + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 400, 545, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, CopyName, 400, 575, 0);
@@ -174,7 +174,7 @@ namespace BusinessLogic
                     page++;
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 34, 0, "M.N", 20, 550, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, format.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, format.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 575, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "No   :" + voucher.FormatedNumber, 400, 560, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Date :" + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 400, 545, 0);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, CopyName, 400, 575, 0);
