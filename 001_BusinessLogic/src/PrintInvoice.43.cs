@@ -86,7 +86,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1IFSC ?? "", 369, 702, 0);
                 OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2IFSC ?? "", 487, 702, 0);
 
-                OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 11, 1, Voucher.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 795, 0);
+                OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 11, 1, Voucher.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 795, 0);
                 // These labels use alignment 2 and the values below use alignment 0, both at x
                 // 485, so each label and its value meet at that point.
                 OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "GSTIN : ", 485, 800, 0);
@@ -101,7 +101,7 @@ namespace BusinessLogic
 
                 // FORMAT COPY TEXT
                 OblazoPdf.DrawText(cb, "bold", "Arialbd", "0,0,0", 8, 2, CopyName, 582, 752, 0);
-                OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 20, 0, Voucher.voucher.FirstOrDefault().BusinessName.ToUpper() ?? "", 23, 790, 0);
+                OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 20, 0, Voucher.voucher.FirstOrDefault().BusinessName?.ToUpper() ?? "", 23, 790, 0);
                 OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 11, 0, Voucher.voucher.FirstOrDefault().BranchAdd1 ?? "", 23, 775, 0);
                 OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 11, 0, Voucher.voucher.FirstOrDefault().BranchCity, 23, 760, 0);
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Reverse Charge : ", 23, 740, 0);
