@@ -149,7 +149,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, Values.voucher.FirstOrDefault().VoucherSeries ?? "", 200, (float)570.0, 0);
                 // CopyName is printed right-aligned at the top so each copy of the slip carries
                 // its own label.
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 2, CopyName, 450, (float)570.0, 0);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 2, CopyName, 405, (float)570.0, 0);
                 // Address parts are joined without a space between the second line and the city.
                 string BillToAddress = (Values.voucher.FirstOrDefault().BAddress1 + " " + Values.voucher.FirstOrDefault().BAddress2 + Values.voucher.FirstOrDefault().BCity);
 
