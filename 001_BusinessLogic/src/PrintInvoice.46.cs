@@ -109,11 +109,11 @@ namespace BusinessLogic
 
                 // Ordering by M1Alias brings rows of the same bill-to party together so their
                 // items print under one header.
-                foreach (var meta in PrintData.voucher.OrderBy(o => o.M1Alias))
+                foreach (var meta in PrintData.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // Grouping relies on consecutive rows sharing the same MLedgerId/MLedgerId2
-                    // pair; rows are ordered by M1Alias only, so a pair split by another pair's
-                    // rows under the same alias prints its header block twice.
+                    // pair; rows are ordered by M1Alias and then by the ledger pair, so each
+                    // pair's rows are consecutive.
                     if (AccName != meta.MLedgerId || AccName2 != meta.MLedgerId2)
                     {
 
