@@ -98,10 +98,10 @@ namespace BusinessLogic
                 string addTxt;
                 string addKey = "";
                 string addKey2 = "";
-                // Rows are sorted by M1Alias so each bill-to party's rows sit together; a block is
+                // Rows are sorted by M1Alias and then by ledger pair so each pair's rows sit together; a block is
                 // drawn only when the (MLedgerId, MLedgerId2) pair differs from the previous row,
                 // so repeated rows of one pair add no extra header.
-                foreach (VoucherPrint meta in pf.voucher.OrderBy(o => o.M1Alias))
+                foreach (VoucherPrint meta in pf.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     if (addKey != meta.MLedgerId || addKey2 != meta.MLedgerId2)
                     {
