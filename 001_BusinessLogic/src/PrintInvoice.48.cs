@@ -9,6 +9,7 @@ using System.IO;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using System.Globalization;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using Rectangle = iTextSharp.text.Rectangle;
@@ -92,6 +93,7 @@ namespace BusinessLogic
                 decimal sum_weight = 0;
                 string ba1 = "";
                 string ba2 = "";
+                var printed = new HashSet<System.Tuple<string, string>>();
                 // The second OrderBy sets the main order, so rows run by Serial. Because LINQ
                 // sorting is stable, M1Alias only breaks ties between rows with equal Serial.
                 // Swapping or merging the two calls changes which rows sit next to each other, and
@@ -101,8 +103,8 @@ namespace BusinessLogic
                     // A party block is drawn only when the bill-to/ship-to ledger pair differs
                     // from the row before. Later rows with the same pair draw nothing, because the
                     // block below has already printed every row that matches the pair. If the same
-                    // pair appears again after a different pair, it gets a second block.
-                    if (ba1 != meta.MLedgerId || ba2 != meta.MLedgerId2)
+                    // pair appears again after a different pair, it gets no second block.
+                    if ((ba1 != meta.MLedgerId || ba2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.M1Alias, meta.M2Alias)))
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, TEXT_ALIGN.LEFT, "Bill To:", 10, y + 5);
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, TEXT_ALIGN.LEFT, "Ship To:", 170, y + 5);
