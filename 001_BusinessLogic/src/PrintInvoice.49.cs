@@ -1,6 +1,7 @@
 using Dapper;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Drawing;
@@ -102,6 +103,7 @@ namespace BusinessLogic
                 decimal wg = 0;
 
                 string M1 = "", M2 = "";
+                var printed = new HashSet<System.Tuple<string, string>>();
                 // The second OrderBy replaces the first as the primary key. LINQ's OrderBy is
                 // stable, so rows end up ordered by Serial, and rows with equal Serial keep
                 // M1Alias order.
@@ -110,7 +112,7 @@ namespace BusinessLogic
                     // M1 and M2 hold the previous row's ledger pair. A party block is drawn only
                     // when the pair changes, so consecutive rows for the same bill-to and ship-to
                     // produce one block.
-                    if (M1 != meta.MLedgerId || M2 != meta.MLedgerId2)
+                    if ((M1 != meta.MLedgerId || M2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.M1Alias, meta.M2Alias)))
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, 0, "Bill To:", 10, y + 5, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, 0, "Ship To:", 170, y + 5, 0);
@@ -182,9 +184,12 @@ namespace BusinessLogic
                         // Each block reserves 91 points below its last line before the next block
                         // starts.
                         y = y - 91;
-                        // A break happens when one more 91-point block would end under 30. For
-                        // example, y at 150 drops to 59, and 59 − 91 < 30 starts a new page.
-                        if (y - 91 < 30)
+                        // A break happens when the next block, 91 points plus 15 per sale line,
+                        // would end under 30. For example, y at 150 drops to 59, and 59 − 91 < 30
+                        // starts a new page.
+                        var next = PF.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial).FirstOrDefault(o => !printed.Contains(System.Tuple.Create(o.M1Alias, o.M2Alias)));
+                        int nextLines = next == null ? 0 : PF.voucher.Count(o => o.M1Alias == next.M1Alias && o.M2Alias == next.M2Alias);
+                        if (y - 91 - 15 * nextLines < 30)
                         {
                             // A new page does not repeat anything by itself. The whole header,
                             // address panel and column headings are redrawn here so every page
@@ -299,6 +304,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "RATE", 485, 600, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Per Quintal", 485, 588, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "AMOUNT", 555, 600, 0);
+                    y = 560;
                 }
                 // The footer sits at fixed positions near the bottom of whichever page is current,
                 // so it appears only once, on the last page.
