@@ -401,9 +401,9 @@ namespace BusinessLogic
                 }
                 // The footer block (totals, tax summary, bank details, terms) occupies from 225
                 // plus the footer-entry allowance down to the frame. When the last row has gone
-                // below 220, the footer is moved to a fresh page that carries only the header and
-                // no item rows.
-                if (yaxis < 220)
+                // below 220 plus that allowance, the footer is moved to a fresh page that carries
+                // only the header and no item rows.
+                if (yaxis < 220 + 10 * (Print.BGST.Count() + Print.AGST.Count()))
                 {
                     // These dividers close off the item columns of the page being left, down to
                     // the frame bottom. The footer page gets its own shorter dividers further on.
