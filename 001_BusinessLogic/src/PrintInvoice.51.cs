@@ -92,10 +92,10 @@ namespace BusinessLogic
                 Decimal TotalQty = 0; Decimal TamtTotal = 0;
                 string A = ""; string B = ""; string C = "";
                 // Rows are grouped by bill-to/ship-to ledger pair. A block is drawn only when the
-                // pair differs from the previous row's, so rows of one pair that are not adjacent
-                // after ordering by M1Alias would draw a second block. B and C start empty, so the
+                // pair differs from the previous row's, and ordering by M1Alias and then by the
+                // ledger pair keeps rows of one pair adjacent. B and C start empty, so the
                 // first row always opens a block.
-                foreach (var i in VoucherFormat.voucher.OrderBy(o => o.M1Alias))
+                foreach (var i in VoucherFormat.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     if (B != i.MLedgerId || C != i.MLedgerId2)
                     {
