@@ -97,11 +97,11 @@ namespace BusinessLogic
 
                 // Position starts at 560, just under the column headings. It only goes down, one
                 // block after another.
-                foreach (var meta in PF.voucher.OrderBy(o => o.M1Alias))
+                foreach (var meta in PF.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.M2Alias))
                 {
                     // A party block is drawn only when the bill-to or ship-to ledger id differs
                     // from the previous row's. That check only compares adjacent rows, so it
-                    // relies on the M1Alias ordering keeping each pair's rows together. A pair
+                    // relies on the M1Alias and M2Alias ordering keeping each pair's rows together. A pair
                     // that reappears after a different pair is drawn again, and its items are
                     // listed twice.
                     if (prevled1 != meta.MLedgerId || prevled2 != meta.MLedgerId2)
