@@ -112,12 +112,11 @@ namespace BusinessLogic
                 string Alias = "";
                 string Alias2 = "";
 
-                foreach (var meta in print.voucher.OrderBy(o => o.M1Alias))
+                foreach (var meta in print.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
-                    // Rows are sorted by bill-to alias, so each distinct bill-to/ship-to ledger
-                    // pair prints one block. The block prints when the pair differs from the one
-                    // just drawn. A pair that appears again after a different pair has been drawn
-                    // prints a second time.
+                    // Rows are sorted by bill-to alias and then by ledger ids, so each distinct
+                    // bill-to/ship-to ledger pair prints one block. The block prints when the pair
+                    // differs from the one just drawn.
                     if (Alias != meta.MLedgerId || Alias2 != meta.MLedgerId2)
                     {
                         string tds = "";
@@ -161,10 +160,9 @@ namespace BusinessLogic
 
 
                         int i = 0;
-                        // The pair's item rows are matched by bill-to and ship-to alias, not by
-                        // ledger id. Two ledgers that share an alias therefore have their rows
-                        // merged into one block.
-                        foreach (var E in print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias))
+                        // The pair's item rows are matched by bill-to and ship-to ledger id, so
+                        // ledgers that share an alias keep their rows in separate blocks.
+                        foreach (var E in print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2))
                         {
                             // Weight and rate are shown rounded to whole numbers. The amount
                             // column uses the unrounded product.
@@ -184,12 +182,12 @@ namespace BusinessLogic
                         }
                         // The remark, penalty rate and sums all use the first row of the current
                         // pair. That row always exists because meta itself belongs to the pair.
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "REMARK : Status Under Sec. 194(Q) - " + tds + (!string.IsNullOrWhiteSpace(print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).FirstOrDefault().Remark) ? " ( " + print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).FirstOrDefault().Remark + " )" : ""), 50, MY - 62, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Penalty (" + print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).FirstOrDefault().Rebate2.Round(0).ToString() + ")", 760, MY - 10, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "REMARK : Status Under Sec. 194(Q) - " + tds + (!string.IsNullOrWhiteSpace(print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark) ? " ( " + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark + " )" : ""), 50, MY - 62, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Penalty (" + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Rebate2.Round(0).ToString() + ")", 760, MY - 10, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Insurance", 750, MY - 20, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Total", 750, MY - 50, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount)), 814, MY - 10, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)), 814, MY - 20, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, MY - 10, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, MY - 20, 0);
 
                         // When the bill-to party is TDS-flagged, a TDS line takes row -30 and GST
                         // moves to -40. Otherwise GST sits at -30 and TCS at -40, so exactly one
@@ -197,7 +195,7 @@ namespace BusinessLogic
                         if (meta.M1IsTDS == 1)
                         {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "TDS", 750, MY - 30, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TDSAmt)), 814, MY - 30, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TDSAmt)), 814, MY - 30, 0);
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "GST", 750, MY - 40, 0);
 
@@ -206,11 +204,11 @@ namespace BusinessLogic
                             // first voucher row, so every block uses the same choice.
                             if (print.voucher.FirstOrDefault().BranchGSTCode != print.voucher.FirstOrDefault().BGSTCode)
                             {
-                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt)), 814, MY - 40, 0);
+                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, MY - 40, 0);
                             }
                             else
                             {
-                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.CAmt) + print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.SAmt)), 814, MY - 40, 0);
+                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt) + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, MY - 40, 0);
                             }
                         }
                         else
@@ -218,15 +216,15 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "GST", 750, MY - 30, 0);
                             if (print.voucher.FirstOrDefault().BranchGSTCode != print.voucher.FirstOrDefault().BGSTCode)
                             {
-                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt)), 814, MY - 30, 0);
+                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, MY - 30, 0);
                             }
                             else
                             {
-                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.CAmt) + print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.SAmt)), 814, MY - 30, 0);
+                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt) + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, MY - 30, 0);
                             }
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "TCS", 750, MY - 40, 0);
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt)), 814, MY - 40, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 814, MY - 40, 0);
                         }
 
                         // Block total = quantity*rate + penalty + insurance + TCS + SGST + CGST +
@@ -234,8 +232,8 @@ namespace BusinessLogic
                         // shown, so the total relies on the unused ones being zero. Example: 100
                         // qtl at 3500 = 350000, plus 1000 penalty, 500 insurance and 17500 IGST,
                         // minus 350 TDS, gives 368650.
-                        totalamount += print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => (o.Quantity * o.Rate) + o.Rebate2Amount + o.Rebate1Amount + o.TAmt + o.SAmt + o.CAmt + o.IAmt - o.TDSAmt);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => (o.Quantity * o.Rate) + o.Rebate2Amount + o.Rebate1Amount + o.TAmt + o.SAmt + o.CAmt + o.IAmt - o.TDSAmt)), 814, MY - 50, 0);
+                        totalamount += print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => (o.Quantity * o.Rate) + o.Rebate2Amount + o.Rebate1Amount + o.TAmt + o.SAmt + o.CAmt + o.IAmt - o.TDSAmt);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => (o.Quantity * o.Rate) + o.Rebate2Amount + o.Rebate1Amount + o.TAmt + o.SAmt + o.CAmt + o.IAmt - o.TDSAmt)), 814, MY - 50, 0);
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, MY - 52, 825, MY - 52);
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, MY - 66, 825, MY - 66);
 
