@@ -116,11 +116,12 @@ namespace BusinessLogic
                 string ML = "";
                 string ML2 = "";
                 string ML3 = "";
-                // Rows are sorted by M1Alias so rows for one bill-to party come together. The if
+                // Rows are sorted by M1Alias, then M2Alias, so rows for one bill-to and ship-to
+                // party pair come together. The if
                 // below draws a party block only when the MLedgerId/MLedgerId2 pair differs from
                 // the previous row's pair. Rows with the same pair that are not adjacent after
                 // sorting would be drawn again.
-                foreach (var meta in prop.voucher.OrderBy(o => o.M1Alias))
+                foreach (var meta in prop.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.M2Alias))
                 {
                     // A new block starts whenever either the bill-to or the ship-to ledger
                     // changes.
