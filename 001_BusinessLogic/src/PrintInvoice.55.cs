@@ -110,9 +110,9 @@ namespace BusinessLogic
 
                 // Rows are visited in M1Alias order so that rows sharing a bill-to alias sit
                 // together. m1 and m2 hold the ledger pair of the last block drawn, which lets
-                // only the first row of each pair open a block. A pair that shows up again later
-                // with another bill-to alias between them opens a second block.
-                foreach (var vl in meta.voucher.OrderBy(o => o.M1Alias))
+                // only the first row of each pair open a block. Ordering next by the ledger ids
+                // keeps all rows of one pair next to each other.
+                foreach (var vl in meta.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // The block is keyed on the ledger ids, but the rows inside it and its sums
                     // are matched on the aliases. Two ledgers with the same alias pair would be
