@@ -125,11 +125,11 @@ namespace BusinessLogic
                 string a = "";
                 string b = "";
 
-                foreach (var meta in voucher.OrderBy(o => o.M1Alias))
+                foreach (var meta in voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.M2Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // A party block is drawn only when the bill-to/ship-to ledger pair differs
-                    // from the previous row. Ordering by M1Alias keeps rows of the same bill-to
-                    // party together, so a repeated pair prints once.
+                    // from the previous row. Ordering by M1Alias and then M2Alias keeps rows of
+                    // the same pair together, so a repeated pair prints once.
                     if (a != meta.MLedgerId || b != meta.MLedgerId2)
                     {
                         // M1IsTDS equal to 1 marks the bill-to party with "Yes" under 194(Q). Any
