@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -98,13 +99,15 @@ namespace BusinessLogic
 				var Name = "";
 				var TempLedger = "";
 				var TempLedger2 = "";
+				var DoneLedgers = new HashSet<Tuple<string, string>>();
 
 				// Rows are sorted by bill-to alias, and a block is drawn only when the (MLedgerId,
-				// MLedgerId2) pair differs from the previous row's pair. Rows with the same pair
+				// MLedgerId2) pair differs from the previous row's pair and has not been drawn
+				// before. Rows with the same pair
 				// that sort next to each other are handled once, by the inner loop below.
 				foreach (var meta in printformat.voucher.OrderBy(o => o.M1Alias))
 				{
-					if (TempLedger != meta.MLedgerId || TempLedger2 != meta.MLedgerId2)
+					if ((TempLedger != meta.MLedgerId || TempLedger2 != meta.MLedgerId2) && DoneLedgers.Add(Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
 					{
 						// This is the 194(Q) status shown in the remark, set from the first row of
 						// the block.
