@@ -48,7 +48,7 @@ namespace BusinessLogic
 
                     // The series is taken from the first item line, so the voucher needs at least
                     // one line.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, voucherItem.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, (voucherItem.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 210, 575, 0);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, voucher.FormatedNumber ?? "", 400, 576, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 565, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554, 0);
@@ -158,7 +158,7 @@ namespace BusinessLogic
                             {
                                 OblazoPdf.DrawImage(pdfWriter, "Icons\\logo1.png", 42, 750, 50, 45);
                             }
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, voucherItem.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, (voucherItem.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 210, 575, 0);
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, voucher.FormatedNumber ?? "", 400, 576, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 565, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554, 0);
@@ -221,7 +221,7 @@ namespace BusinessLogic
                         {
                             OblazoPdf.DrawImage(pdfWriter, "Icons\\logo1.png", 42, 750, 50, 45);
                         }
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, voucherItem.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, (voucherItem.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 210, 575, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, voucher.FormatedNumber ?? "", 400, 576, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 565, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554, 0);
