@@ -226,7 +226,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + v.TransportVehicleNumber, 390, 705);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + pf.voucher.FirstOrDefault().TransporterName, 390, 693);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + v.Other3, 390, 681);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + v.Other4, 390, 669);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + v.EwayBill, 390, 669);
 
                         OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9f, 0, "Name", 25, 630);
                         OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9f, 0, "Address", 25, 615);
@@ -313,7 +313,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + v.TransportVehicleNumber, 390, 705);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + pf.voucher.FirstOrDefault().TransporterName, 390, 693);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + v.Other3, 390, 681);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + v.Other4, 390, 669);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, ": " + v.EwayBill, 390, 669);
 
                     OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9f, 0, "Name", 25, 630);
                     OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9f, 0, "Address", 25, 615);
@@ -449,12 +449,12 @@ namespace BusinessLogic
                 else
                 {
                     // Round-off is off: the unrounded grand total is shown larger and lower, with
-                    // the words at y=150 instead of 168.
+                    // the words at the same y=168.
                     OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 12f, 2, String.Format(IndiaCulture, "{0:C}", TaxableAmtTotal), 575, 178);
                     // The amount passes through a string round-trip under the current culture
                     // before ConvertAmount gets it.
                     string amtWord = ConvertAmount(decimal.Parse(TaxableAmtTotal.ToString()));
-                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10f, 0, "Rs. " + amtWord, 40, 150);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10f, 0, "Rs. " + amtWord, 40, 168);
                 }
                 // The HSN headings are one string spaced out with blanks to line up over the ruled
                 // columns. If the column rules at 90, 180 and 240 change, this spacing must change
