@@ -191,7 +191,18 @@ namespace BusinessLogic
                                 OblazoPdf.DrawText(under, "", "", "0,0,0", 8, 3, "Pck.Slip No.: " + oVocher.ReferenceNumber, 420f, 735, 0);
                                 OblazoPdf.DrawText(under, "", "", "0,0,0", 8, 3, "Pck.Slip Dt.: " + oVocher.VoucherDate.ToString(), 420f, 720, 0);
                                 OblazoPdf.DrawText(under, "", "", "0,0,0", 8, 3, "Truck No.: " + oVocher.TransportVehicleNumber, 420f, 705, 0);
-                                OblazoPdf.DrawText(under, "", "", "0,0,0", 8, 3, "Invoice No.: 2020-21/" + oVocher.ReferenceNumber, 420f, 690, 0);
+                                if (oPrintFormat.voucher.FirstOrDefault().Prefix == "WHITE")
+                                {
+                                    OblazoPdf.DrawText(under, "", "", "0,0,0", 8, 3, "Invoice No.: W2020-21/" + oVocher.ReferenceNumber, 420f, 690, 0);
+                                }
+                                if (oPrintFormat.voucher.FirstOrDefault().Prefix == "KRAFT")
+                                {
+                                    OblazoPdf.DrawText(under, "", "", "0,0,0", 8, 3, "Invoice No.: 2020-21/" + oVocher.ReferenceNumber, 420f, 690, 0);
+                                }
+                                if (oPrintFormat.voucher.FirstOrDefault().Prefix == "STEEL")
+                                {
+                                    OblazoPdf.DrawText(under, "", "", "0,0,0", 8, 3, "Invoice No.: S2020-21/" + oVocher.ReferenceNumber, 420f, 690, 0);
+                                }
                                 OblazoPdf.DrawText(under, "", "", "0,0,0", 8, 3, "Please Find below the details of reels sent to you.", 35f, 665f, 0);
                                 OblazoPdf.DrawText(under, "Bold", "", "0,0,0", 9, 1, "S.No.", 50f, 650, 0);
                                 OblazoPdf.DrawText(under, "Bold", "", "0,0,0", 9, 1, "GSM", 100f, 650, 0);
