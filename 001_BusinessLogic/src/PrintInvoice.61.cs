@@ -215,12 +215,17 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10, 0, "Amount", 520, 420, 0);
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10, 0, "Oblazo Software", 35, 30, 0);
                 // Item rows start at y 400 and move down 15 points per short name or 30 per
-                // wrapped name. No page break is made, so the rows must stay above the totals line
-                // at y 275. That leaves about eight short rows.
+                // wrapped name. A row that would reach the totals line at y 275 starts a new page
+                // at y 400, and the totals follow on that last page.
                 int line = 400;
                 int sn = 1;
                 foreach (var item in vouchers.voucher)
                 {
+                    if (line - ((item.ItemName ?? "").Length > 25 ? 30 : 15) < 275)
+                    {
+                        doc.NewPage();
+                        line = 400;
+                    }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, sn.ToString(), 37, line, 0);//SN
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.HSNCode ?? "", 250, line, 0);//HSN
                     // Quantities are right-aligned at x 355 with three decimals, for example 2.5
