@@ -133,10 +133,9 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.EwayBill ?? "", 430, 675);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BillTo ?? "", 23, 645);
-                // The ?? binds before +, so when BAddress1 is present only it is shown. When
-                // BAddress1 is null, the text is ", " followed by BAddress2. The text wraps inside
+                // Both address lines are shown, joined by ", ". The text wraps inside
                 // the box from x 23 to 304 and y 610 to 645.
-                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk(data.voucher.FirstOrDefault().BAddress1 ?? ", " + data.voucher.FirstOrDefault().BAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 23, 610, 304, 645, 10, Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((data.voucher.FirstOrDefault().BAddress1 ?? "") + ", " + data.voucher.FirstOrDefault().BAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 23, 610, 304, 645, 10, Element.ALIGN_TOP);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BMobile ?? "", 80, 605);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BGSTIN ?? "", 75, 592);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BState ?? "", 75, 580);
@@ -147,11 +146,10 @@ namespace BusinessLogic
                 if (!string.IsNullOrWhiteSpace(result.CashCustomerName))
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595);
-                    // Drawn at y=560, which is below the 575 rule and inside the item header band,
-                    // not in the consignee block.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.CashCustomerName??"", 298, 560);
+                    // Drawn at y=645, at the top of the consignee block.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.CashCustomerName??"", 298, 645);
 
-                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk(result.CashAddress1 ?? ", " + result.CashAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_TOP);
+                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((result.CashAddress1 ?? "") + ", " + result.CashAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.CashMobile ?? "", 365, 605);
                 }
                 else
@@ -160,7 +158,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 298, 592);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().ShipTo ?? "", 298, 645);
 
-                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk(data.voucher.FirstOrDefault().SAddress1 ?? ", " + data.voucher.FirstOrDefault().SAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_TOP);
+                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((data.voucher.FirstOrDefault().SAddress1 ?? "") + ", " + data.voucher.FirstOrDefault().SAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SMobile ?? "", 365, 605);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SGSTIN ?? "", 360, 592);
                 }
