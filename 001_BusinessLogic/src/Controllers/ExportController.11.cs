@@ -44,10 +44,10 @@ namespace BusinessLogic.Controllers
             var states = Dapper.SqlMapper.Query<State>(conn, @"Select * from States").ToList();
             foreach (var rec in hfs)
             {
-                // Each row's StateId must exist in States. If it doesn't, FirstOrDefault returns
-                // null and reading Name throws, which stops the whole export.
-                rec.StateName = states.Where(o => o.Id == rec.StateId).FirstOrDefault().Name;
-                rec.StateCode = states.Where(o => o.Id == rec.StateId).FirstOrDefault().GSTCode;
+                // An unmatched or null StateId falls back to an empty State, leaving the name and
+                // code at their defaults.
+                rec.StateName = (states.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new State()).Name;
+                rec.StateCode = (states.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new State()).GSTCode;
                 // Debit and credit notes are negated here, before any totals, so that every later
                 // Sum nets them against sales and purchases. For example, a sale with 1000 taxable
                 // and a credit note with 200 taxable give 800. This loop has to run before any
