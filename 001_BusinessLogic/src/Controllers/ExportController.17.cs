@@ -36,10 +36,10 @@ namespace BusinessLogic.Controllers
             var states = conn.Query<State>($"Select * from States").ToList();
             foreach (var rec in data)
             {
-                // Every ledger's State_Id must match a row in States. Otherwise FirstOrDefault
-                // returns null and reading Name throws.
-                rec.StateName = states.Where(o => o.Id == rec.StateId).FirstOrDefault().Name;
-                rec.StateCode = states.Where(o => o.Id == rec.StateId).FirstOrDefault().GSTCode;
+                // An unmatched or null State_Id falls back to an empty State, leaving the name
+                // and code at their defaults.
+                rec.StateName = (states.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new State()).Name;
+                rec.StateCode = (states.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new State()).GSTCode;
                 // Credit-note rows are negated here so the document section sees signed amounts.
                 // Sale and GST Outward rows keep their sign.
                 rec.Taxable = rec.VoucherGroup == "Sale" || rec.VoucherGroup == "GST Outward" ? rec.Taxable : -1 * rec.Taxable;
