@@ -32,10 +32,10 @@ namespace BusinessLogic.Controllers
             List<State> States = conn.Query<State>("Select * from States").ToList();
             foreach (ModGstr rec in Invoices)
             {
-                // FirstOrDefault().Name throws if a ledger's State_Id has no matching States row,
-                // including a voucher without a ledger.
-                rec.StateName = States.Where(o => o.Id == rec.StateId).FirstOrDefault().Name;
-                rec.StateCode = States.Where(o => o.Id == rec.StateId).FirstOrDefault().GSTCode;
+                // A ledger's State_Id with no matching States row, or a voucher without a ledger,
+                // falls back to an empty State, leaving the name and code at their defaults.
+                rec.StateName = (States.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new State()).Name;
+                rec.StateCode = (States.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new State()).GSTCode;
                 // Credit-note rows are negated so the document counts and any later totals treat
                 // them as reductions. Sale and GST Outward rows keep their sign.
                 rec.Taxable = (rec.VoucherGroup == "Sale" || rec.VoucherGroup == "GST Outward") ? rec.Taxable : (-1 * rec.Taxable);
