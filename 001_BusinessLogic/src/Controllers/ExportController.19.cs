@@ -41,10 +41,10 @@ namespace BusinessLogic.Controllers
 
             foreach (var rec in VReports)
             {
-                // Each ledger's State_Id must match a row in States. If it doesn't, FirstOrDefault
-                // returns null and reading Name throws, which aborts the whole export.
-                rec.StateName = States.Where(o => o.Id == rec.StateId).FirstOrDefault().Name;
-                rec.StateCode = States.Where(o => o.Id == rec.StateId).FirstOrDefault().GSTCode;
+                // An unmatched or null State_Id falls back to an empty State, leaving the name
+                // and code at their defaults.
+                rec.StateName = (States.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new BusinessLogic.Models.State()).Name;
+                rec.StateCode = (States.Where(o => o.Id == rec.StateId).FirstOrDefault() ?? new BusinessLogic.Models.State()).GSTCode;
                 // Credit notes are negated here so that any later sum over VReports nets them
                 // against sales. Only 'Sale' and 'GST Outward' keep their sign, and every other
                 // group read by the query is flipped.
