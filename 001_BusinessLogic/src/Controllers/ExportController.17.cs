@@ -309,9 +309,9 @@ namespace BusinessLogic.Controllers
             }
             // Document Section
             var table = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr() { VoucherGroup = grp.Key.VoucherGroup }).Take(1).ToList();
-            // The number ranges come only from Sale series, and each Sale series gets its own
-            // entry.
-            var FormatedNumber = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "Sale").GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr() { VoucherSeries = grp.Key.VoucherSeries }).ToList();
+            // The number ranges come from Sale and GST Outward series, and each series gets its
+            // own entry.
+            var FormatedNumber = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr() { VoucherSeries = grp.Key.VoucherSeries }).ToList();
             obj.doc_issue = new DocIssue();
             obj.doc_issue.doc_det = new List<DocDet>();
             int sno = 1;
