@@ -293,9 +293,9 @@ namespace BusinessLogic.Controllers
                 }
                 else
                 {
-                // The unit code is the first three characters of UOM. A shorter UOM makes
-                // Substring throw.
-                exp.uqc = hsn_wise.UOM.Substring(0, 3);
+                // The unit code is the first three characters of UOM. Shorter or missing units
+                // are written as they are.
+                exp.uqc = (hsn_wise.UOM ?? "").Length > 3 ? hsn_wise.UOM.Substring(0, 3) : (hsn_wise.UOM ?? "");
                 exp.qty = hsn_wise.Quantity;
                 }
                 exp.rt = (int)hsn_wise.Gst;
