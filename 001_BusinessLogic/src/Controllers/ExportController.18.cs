@@ -306,8 +306,8 @@ namespace BusinessLogic.Controllers
                 datum.hsn_sc = hsndet.HSNCode;
                 datum.desc = string.Format("{0} GST {1} PERCENT", hsndet.HSNCode,hsndet.Gst);
                 // Codes starting "99" are treated as services: no unit and zero quantity.
-                // Substring(0, 2) throws for a one-character code, and Substring(0, 3) below needs
-                // a UOM of at least three characters.
+                // Substring(0, 2) throws for a one-character code. A unit shorter than three
+                // characters, or none, is written as it is.
                 if(hsndet.HSNCode.Substring(0,2)== "99")
                 {
                     datum.uqc = "NA";
@@ -315,7 +315,7 @@ namespace BusinessLogic.Controllers
                 }
                 else
                 {
-                    datum.uqc = hsndet.UOM.Substring(0, 3);
+                    datum.uqc = (hsndet.UOM ?? "").Length > 3 ? hsndet.UOM.Substring(0, 3) : (hsndet.UOM ?? "");
                     datum.qty = hsndet.Quantity;
                 }
                 datum.rt =(int) hsndet.Gst;
