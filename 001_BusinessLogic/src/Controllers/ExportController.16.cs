@@ -103,12 +103,12 @@ namespace BusinessLogic.Controllers
             excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["b2cs"];
-            // This query covers all remaining unregistered supplies: amounts below 250000, or
+            // This query covers all remaining unregistered supplies: amounts up to 250000, or
             // above 250000 within the branch state. The inner query negates credit notes per
             // group. The outer query nets them out per state and rate.
             list = conn.Query<ModGstr>("Select StateCode, StateName, Gst, sum(Taxable) as Taxable from (SELECT States.GSTCode AS StateCode, States.Name AS StateName, VoucherMetas.GST AS Gst, IIf(VoucherGroups.Name='Credit Note',-1*Sum(VoucherMetas.TaxableAmount),Sum(VoucherMetas.TaxableAmount)) AS Taxable, Ledgers.State_Id FROM((((Vouchers " +
                 "LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN States ON Ledgers.State_Id = States.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId WHERE Vouchers.VoucherDate >= " +
-                " " + fromDate.ToString() + " " + "And " + "Vouchers.VoucherDate <= " + toDate.ToString() + " " + " AND Vouchers.Status > 0 AND VoucherSeries.A = 1 AND Ledgers.RegStatus = 'Unregistered' AND(Vouchers.Amount < 250000 " +
+                " " + fromDate.ToString() + " " + "And " + "Vouchers.VoucherDate <= " + toDate.ToString() + " " + " AND Vouchers.Status > 0 AND VoucherSeries.A = 1 AND Ledgers.RegStatus = 'Unregistered' AND(Vouchers.Amount <= 250000 " +
                 "   or(Vouchers.Amount > 250000 And " + " Ledgers.State_Id = @state)) GROUP BY States.GSTCode, States.Name, VoucherMetas.GST, VoucherGroups.Name, Ledgers.State_Id HAVING(((VoucherMetas.GST) > 0) AND((VoucherGroups.Name) = 'Credit Note' Or(VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward'))) as a group by StateCode, StateName, Gst ", new { state }, transaction: null, buffered: true, commandTimeout: null, commandType: null).ToList();
             arr = new object[list.Count, 7];
             ind = 0;
