@@ -163,7 +163,7 @@ namespace BusinessLogic.Controllers
 "IIf(VoucherGroups.Name = 'Credit Note', -1 * Sum(VoucherMetas.Iamt), Sum(VoucherMetas.Iamt)) AS Igst,Ledgers.State_Id as StateId " +
 "FROM((((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN States ON Ledgers.State_Id = States.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId " +
 
-" WHERE Vouchers.VoucherDate >= " + fromDate + " And Vouchers.VoucherDate <= " + toDate + "  AND Vouchers.Status > 0 AND VoucherSeries.A = 1 AND Ledgers.RegStatus = 'Unregistered' AND(Vouchers.Amount < 250000    or(Vouchers.Amount > 250000 And  Ledgers.State_Id = '" + comp.State + "')) " +
+" WHERE Vouchers.VoucherDate >= " + fromDate + " And Vouchers.VoucherDate <= " + toDate + "  AND Vouchers.Status > 0 AND VoucherSeries.A = 1 AND Ledgers.RegStatus = 'Unregistered' AND(Vouchers.Amount <= 250000    or(Vouchers.Amount > 250000 And  Ledgers.State_Id = '" + comp.State + "')) " +
 
 " GROUP BY States.GSTCode, States.Name, VoucherMetas.GST, VoucherGroups.Name, Ledgers.State_Id  HAVING(((VoucherMetas.GST) > 0) AND((VoucherGroups.Name) = 'Credit Note' Or(VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward')) ) as a group by StateCode, StateName, Gst,StateId ", System.Data.IsolationLevel.ReadUncommitted, null, true, null).ToList();
            
