@@ -77,10 +77,10 @@ namespace BusinessLogic.Controllers
             xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["b2cl"];
             // This query covers interstate supplies: parties whose State_Id differs from the
             // branch state. It takes unregistered parties with invoice amount above 250000 only.
-            // Credit notes are negated with IIf, so they reduce the taxable value.
+            // Credit notes are left to the cdnur sheet.
             list = conn.Query<ModGstr>("SELECT Vouchers.FormatedNumber AS InvoiceNo, Vouchers.VoucherDate AS InvoiceDate, Vouchers.Amount AS Amount, States.GSTCode AS StateCode, States.Name AS StateName, VoucherMetas.GST AS Gst, IIf(VoucherGroups.Name='Credit Note',-1*Sum(VoucherMetas.TaxableAmount),Sum(VoucherMetas.TaxableAmount)) AS Taxable FROM((((Vouchers " +
                 "LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN States ON Ledgers.State_Id = States.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId WHERE(((Ledgers.State_Id) <> @state) " +
-                "AND((VoucherGroups.Name) = 'Credit Note' Or(VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Ledgers.RegStatus) = 'Unregistered')) GROUP BY Vouchers.FormatedNumber, Vouchers.VoucherDate, Vouchers.Amount, States.GSTCode, States.Name, VoucherMetas.GST,VoucherGroups.Name " +
+                "AND((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Ledgers.RegStatus) = 'Unregistered')) GROUP BY Vouchers.FormatedNumber, Vouchers.VoucherDate, Vouchers.Amount, States.GSTCode, States.Name, VoucherMetas.GST,VoucherGroups.Name " +
                 " HAVING(((Vouchers.VoucherDate) >= " + fromDate.ToString() + " And(Vouchers.VoucherDate) <= " + toDate.ToString() + ") AND((Vouchers.Amount) > 250000) AND((VoucherMetas.GST) > 0))", new { state }, transaction: null, buffered: true, commandTimeout: null, commandType: null).ToList();
             arr = new object[list.Count, 10];
             ind = 0;
