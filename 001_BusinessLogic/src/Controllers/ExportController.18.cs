@@ -154,7 +154,7 @@ namespace BusinessLogic.Controllers
                 _b2c.typ = "OE";
                 _b2c.pos = B2c.StateCode;
                 _b2c.txval = B2c.Taxable.Round(2);
-                // Igst is summed but not mapped to any b2cs field. Only camt and samt are emitted.
+                _b2c.iamt = (B2c.Igst).Round(2);
                 _b2c.camt = (B2c.Cgst).Round(2);
                 _b2c.samt = (B2c.Sgst).Round(2);
                 _b2c.csamt = 0;
