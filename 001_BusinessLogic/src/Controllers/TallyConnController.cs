@@ -124,9 +124,10 @@ namespace BusinessLogic.Controllers
             }
             catch (System.Exception ex)
             {
-                // Every failure, including bad headers and query errors, ends up here. The reply
-                // carries the exception message and the process working directory.
-                return Request.CreateResponse(HttpStatusCode.InternalServerError, ex.Message + " " + System.IO.Directory.GetCurrentDirectory());
+                // Every failure, including bad headers and query errors, ends up here. The details
+                // are logged on the server and the reply carries a plain message.
+                System.Diagnostics.Trace.TraceError(ex.ToString());
+                return Request.CreateResponse(HttpStatusCode.InternalServerError, "An error occurred while processing the request.");
             }
         }
 
