@@ -75,8 +75,8 @@ namespace BusinessLogic.Controllers
             }
             Excel.Range range1 = worksheet.Cells[5, 1] as Excel.Range;
             // The last row is Count + 4 because data starts at row 5. For 3 results the block is
-            // A5:M7, and its size must match vs exactly.
-            Excel.Range range2 = worksheet.Cells[(res.Count + 4), 13] as Excel.Range;
+            // A5:M7, and its size must match vs exactly. With no results the block stays on row 5.
+            Excel.Range range2 = worksheet.Cells[(Math.Max(res.Count, 1) + 4), 13] as Excel.Range;
 
             Excel.Range range3 =  worksheet.get_Range(range1, range2);
             // The whole array is written to the range in one COM call instead of one call per
@@ -108,7 +108,7 @@ namespace BusinessLogic.Controllers
             }
 
             range1 = worksheet.Cells[5, 1] as Excel.Range;
-            range2 = worksheet.Cells[(res1.Count + 4), 10] as Excel.Range;
+            range2 = worksheet.Cells[(Math.Max(res1.Count, 1) + 4), 10] as Excel.Range;
 
             range3 = worksheet.get_Range(range1, range2);
             range3.Value = vs;
@@ -140,7 +140,7 @@ namespace BusinessLogic.Controllers
             }
 
             range1 = worksheet.Cells[5, 1] as Excel.Range;
-            range2 = worksheet.Cells[(res2.Count + 4), 7] as Excel.Range;
+            range2 = worksheet.Cells[(Math.Max(res2.Count, 1) + 4), 7] as Excel.Range;
 
             range3 = worksheet.get_Range(range1, range2);
             range3.Value = vs;
@@ -173,7 +173,7 @@ namespace BusinessLogic.Controllers
             }
 
             range1 = worksheet.Cells[5, 1] as Excel.Range;
-            range2 = worksheet.Cells[(res3.Count + 4), 13] as Excel.Range;
+            range2 = worksheet.Cells[(Math.Max(res3.Count, 1) + 4), 13] as Excel.Range;
 
             range3 = worksheet.get_Range(range1, range2);
             range3.Value = vs;
@@ -203,7 +203,7 @@ namespace BusinessLogic.Controllers
             }
 
             range1 = worksheet.Cells[5, 1] as Excel.Range;
-            range2 = worksheet.Cells[(res4.Count + 4), 10] as Excel.Range;
+            range2 = worksheet.Cells[(Math.Max(res4.Count, 1) + 4), 10] as Excel.Range;
 
             range3 = worksheet.get_Range(range1, range2);
             range3.Value = vs;
@@ -314,7 +314,7 @@ namespace BusinessLogic.Controllers
                 it++;
             }
             range1 = worksheet.Cells[5, 1] as Excel.Range;
-            range2 = worksheet.Cells[(res9.Count + 4), 11] as Excel.Range;
+            range2 = worksheet.Cells[(Math.Max(res9.Count, 1) + 4), 11] as Excel.Range;
             range3 = worksheet.get_Range(range1, range2);
             range3.Value = vs;
             #endregion
@@ -353,7 +353,7 @@ namespace BusinessLogic.Controllers
                 it++;
             }
             range1 = worksheet.Cells[5, 1] as Excel.Range;
-            range2 = worksheet.Cells[(grps.Count + 4), 5] as Excel.Range;
+            range2 = worksheet.Cells[(Math.Max(grps.Count, 1) + 4), 5] as Excel.Range;
             range3 = worksheet.get_Range(range1, range2);
             range3.Value = vs;
             // This is the second docs block, for RCM series, labelled as inward supply from
@@ -381,7 +381,7 @@ namespace BusinessLogic.Controllers
                 it++;
             }
             range1 = worksheet.Cells[5, 1] as Excel.Range;
-            range2 = worksheet.Cells[(grps.Count + 4), 5] as Excel.Range;
+            range2 = worksheet.Cells[(Math.Max(grps.Count, 1) + 4), 5] as Excel.Range;
             range3 = worksheet.get_Range(range1, range2);
             range3.Value = vs;
             #endregion
