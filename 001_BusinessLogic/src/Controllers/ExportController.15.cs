@@ -159,7 +159,7 @@ as a group by StateCode, StateName, Gst ", new { State = _Wpstate }).ToList();
             }
 
             c1 = activeSheet.Cells[5, 1];
-            c2 = activeSheet.Cells[b2cs.Count + 4, 7];
+            c2 = activeSheet.Cells[Math.Max(b2cs.Count, 1) + 4, 7];
             range = activeSheet.get_Range(c1, c2);
             range.Value = array;
             #endregion
