@@ -71,7 +71,7 @@ namespace BusinessLogic.Controllers
             // Data starts at row 5, below the template headers, and ends at row count + 4. For
             // example, 3 rows fill rows 5 to 7.
             Microsoft.Office.Interop.Excel.Range firstCell = xlWorksheet.Cells[5, 1];
-            Microsoft.Office.Interop.Excel.Range lastCell = xlWorksheet.Cells[(int)list.Count + 4, 13];
+            Microsoft.Office.Interop.Excel.Range lastCell = xlWorksheet.Cells[Math.Max(list.Count, 1) + 4, 13];
             Microsoft.Office.Interop.Excel.Range excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["b2cl"];
@@ -99,7 +99,7 @@ namespace BusinessLogic.Controllers
                 ind = ind + 1;
             }
             firstCell = xlWorksheet.Cells[5, 1];
-            lastCell = xlWorksheet.Cells[(int)list.Count + 4, 10];
+            lastCell = xlWorksheet.Cells[Math.Max(list.Count, 1) + 4, 10];
             excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["b2cs"];
@@ -125,7 +125,7 @@ namespace BusinessLogic.Controllers
                 ind = ind + 1;
             }
             firstCell = xlWorksheet.Cells[5, 1];
-            lastCell = xlWorksheet.Cells[(int)list.Count + 4, 7];
+            lastCell = xlWorksheet.Cells[Math.Max(list.Count, 1) + 4, 7];
             excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["cdnr"];
@@ -160,7 +160,7 @@ namespace BusinessLogic.Controllers
                 ind = ind + 1;
             }
             firstCell = xlWorksheet.Cells[5, 1];
-            lastCell = xlWorksheet.Cells[(int)list.Count + 4, 13];
+            lastCell = xlWorksheet.Cells[Math.Max(list.Count, 1) + 4, 13];
             excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["cdnur"];
@@ -190,7 +190,7 @@ namespace BusinessLogic.Controllers
                 ind = ind + 1;
             }
             firstCell = xlWorksheet.Cells[5, 1];
-            lastCell = xlWorksheet.Cells[(int)list.Count + 4, 10];
+            lastCell = xlWorksheet.Cells[Math.Max(list.Count, 1) + 4, 10];
             excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["exemp"];
@@ -299,7 +299,7 @@ namespace BusinessLogic.Controllers
                 ind = ind + 1;
             }
             firstCell = xlWorksheet.Cells[5, 1];
-            lastCell = xlWorksheet.Cells[(int)list.Count + 4, 11];
+            lastCell = xlWorksheet.Cells[Math.Max(list.Count, 1) + 4, 11];
             excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             xlWorksheet = (Microsoft.Office.Interop.Excel.Worksheet)xlWorkbook.Worksheets["docs"];
@@ -339,7 +339,7 @@ namespace BusinessLogic.Controllers
                 ind = ind + 1;
             }
             firstCell = xlWorksheet.Cells[5, 1];
-            lastCell = xlWorksheet.Cells[(int)series.Count + 4, 5];
+            lastCell = xlWorksheet.Cells[Math.Max(series.Count, 1) + 4, 5];
             excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             // The same docs layout again for RCM series. It is written from row 5, the same start
@@ -368,7 +368,7 @@ namespace BusinessLogic.Controllers
                 ind = ind + 1;
             }
             firstCell = xlWorksheet.Cells[5, 1];
-            lastCell = xlWorksheet.Cells[(int)series.Count + 4, 5];
+            lastCell = xlWorksheet.Cells[Math.Max(series.Count, 1) + 4, 5];
             excelRange = xlWorksheet.Range[firstCell, lastCell];
             excelRange.Value = arr;
             // This relative path resolves against the current directory, the same base used for
