@@ -467,7 +467,8 @@ namespace BusinessLogic.Controllers
                 a1 = wb1.Cell(6, 2);
                 a2 = wb1.Cell(hsnItems.Count + 5, 13);
                 range = wb1.Range(a1, a2);
-                range.Value = data;
+                if (hsnItems.Count > 0)
+                    range.Value = data;
                 #endregion
 
                 // The relative path here and the absolute paths below both resolve against the
