@@ -56,6 +56,8 @@ namespace BusinessLogic.Controllers
                 rec.Cgst = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Cgst : rec.Cgst;
                 rec.Sgst = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Sgst : rec.Sgst;
                 rec.Igst = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Igst : rec.Igst;
+                rec.Cess = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Cess : rec.Cess;
+                rec.Quantity = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Quantity : rec.Quantity;
             }
 
             // The path is resolved against the current directory, not the application base.
