@@ -102,6 +102,59 @@ namespace Tests
                 Assert.Equal("2022-23", book.Worksheet("Home").Cell("D7").GetString());
         }
 
+        [Fact]
+        public void GSTR1JsonReportsAnInterStateSaleOfTwoAndAHalfLakhToAnUnregisteredBuyer()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
+            string group = Post("LedgerGroup", new { Name = "Retail Buyers " + suffix, Under = server.PrimaryGroup() });
+            string buyer = Post("Ledger", new { Name = "Desai Stores " + suffix, GroupId = group, RegStatus = "Unregistered", State_Id = "MHO25" });
+            string ledger = Post("Ledger", new { Name = "Sales IGST " + suffix, GroupId = group });
+            string tax = Post("TaxCategory", new { Name = "IGST 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
+            string item = Post("Item", new { Name = "Rice " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KG" });
+            var sale = server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20230210, Ledger_Id = buyer, Amount = 250000m, Footers = new object[0], Adjustments = new object[0],
+                Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 100m, StockQuantity = 100m, Amount = 211864.41m, TaxableAmount = 211864.41m,
+                    GST = 18m, IPer = 18m, IAmt = 38135.59m, HSNCode = "1006" + suffix.Substring(0, 2), UOM = "KG" } },
+            });
+
+            var response = server.Send(HttpMethod.Get, "api/Export/GSTR1Json", null, new Dictionary<string, string>
+            {
+                { "FromDate", "20230201" }, { "ToDate", "20230228" }, { "Mode", "A" },
+            });
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            var json = Newtonsoft.Json.Linq.JObject.Parse(System.Text.Encoding.ASCII.GetString(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));
+            var b2cs = json["b2cs"].Single(o => (string)o["pos"] == "24" && (int)o["rt"] == 18);
+            Assert.Equal("INTER", (string)b2cs["sply_ty"]);
+            Assert.Equal(new[] { 211864.41m, 38135.59m }, new[] { (decimal)b2cs["txval"], (decimal)b2cs["iamt"] });
+            Assert.Contains(json["doc_issue"]["doc_det"].SelectMany(o => o["docs"]), o => (string)o["to"] == (string)sale["FormatedNumber"]);
+        }
+
+        [Fact]
+        public void GSTR9HsnOutwardQuantityIsNetOfCreditNotes()
+        {
+            string hsn = SaveSaleAndPurchase().hsn;
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
+            string group = Post("LedgerGroup", new { Name = "Return Parties " + suffix, Under = server.PrimaryGroup() });
+            string party = Post("Ledger", new { Name = "Joshi Mart " + suffix, GroupId = group, GSTIN = "27AAAPJ" + hsn.Substring(0, 4) + "C1Z5", RegStatus = "Regular Registration", State_Id = "MHO1" });
+            string ledger = Post("Ledger", new { Name = "Sales Return " + suffix, GroupId = group });
+            string tax = Post("TaxCategory", new { Name = "GST Return 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
+            string item = Post("Item", new { Name = "Wheat Return " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
+            server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO3", VoucherDate = 20220420, Ledger_Id = party, Amount = 472m, Footers = new object[0], Adjustments = new object[0],
+                Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 4m, StockQuantity = 4m, Amount = 400m, TaxableAmount = 400m,
+                    GST = 18m, CPer = 9m, CAmt = 36m, SPer = 9m, SAmt = 36m, HSNCode = hsn, UOM = "KGS" } },
+            });
+            using (var book = Workbook("GSTR9"))
+            {
+                var outward = book.Worksheet("17 HSN Outward").RowsUsed().Single(r => r.Cell(2).GetString() == hsn);
+                Assert.Equal(new[] { 6m, 600m }, new[] { Amount(outward.Cell(5)), Amount(outward.Cell(6)) });
+            }
+        }
+
         /// <summary>The export's zip, as the server sends it for the firm's year, opened on the workbook it holds.</summary>
         private XLWorkbook Workbook(string id, string fromDate = "20220401", string toDate = "20230331")
         {
