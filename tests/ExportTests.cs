@@ -155,6 +155,22 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void TallyGroupExportKeepsAGroupWhoseParentWasDeleted()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string parent = (string)server.Post("api/LedgerGroup", new { Name = "Wholesale " + suffix, Under = server.PrimaryGroup() })["Id"];
+            server.Post("api/LedgerGroup", new { Name = "Wholesale Pune " + suffix, Under = parent });
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/LedgerGroup/" + parent).StatusCode);
+
+            var response = server.Send(HttpMethod.Get, "api/TallyConn/LedgerGroup", null, new Dictionary<string, string>
+            {
+                { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "A" },
+            });
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            Assert.Contains("Wholesale Pune " + suffix, JsonConvert.DeserializeObject<string>(server.Text(response)));
+        }
+
         /// <summary>The export's zip, as the server sends it for the firm's year, opened on the workbook it holds.</summary>
         private XLWorkbook Workbook(string id, string fromDate = "20220401", string toDate = "20230331")
         {
