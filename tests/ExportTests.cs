@@ -64,6 +64,32 @@ namespace Tests
         }
 
         [Fact]
+        public void GSTR1WorkbookSortsUnregisteredInterStateSalesAndNotesByAmount()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
+            string group = Post("LedgerGroup", new { Name = "Walk-in Buyers " + suffix, Under = server.PrimaryGroup() });
+            string buyer = Post("Ledger", new { Name = "Patil Kirana " + suffix, GroupId = group, RegStatus = "Unregistered", State_Id = "MHO25" });
+            string ledger = Post("Ledger", new { Name = "Sales Gujarat " + suffix, GroupId = group });
+            string tax = Post("TaxCategory", new { Name = "IGST Gujarat 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
+            string item = Post("Item", new { Name = "Jaggery " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
+            foreach (var (seriesId, date, amount, taxable) in new[] { ("MHO1", 20230116, 354000m, 300000m), ("MHO1", 20230118, 250000m, 211864.41m), ("MHO3", 20230120, 295000m, 250000m) })
+                server.Post("api/Voucher", new
+                {
+                    VoucherSeriesId = seriesId, VoucherDate = date, Ledger_Id = buyer, Amount = amount, Footers = new object[0], Adjustments = new object[0],
+                    Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 10m, StockQuantity = 10m, Amount = taxable, TaxableAmount = taxable,
+                        GST = 18m, IPer = 18m, IAmt = amount - taxable, HSNCode = "1701", UOM = "KGS" } },
+                });
+
+            using (var book = Workbook("GSTR1", "20230101", "20230131"))
+            {
+                Assert.Equal(new[] { 354000m }, book.Worksheet("b2cl").RowsUsed().Where(r => r.Cell(4).GetString() == "24-Gujarat").Select(r => Amount(r.Cell(3))));
+                Assert.Equal(new[] { 295000m }, book.Worksheet("cdnur").RowsUsed().Where(r => r.Cell(5).GetString() == "24-Gujarat").Select(r => Amount(r.Cell(6))));
+                Assert.Equal(new[] { 211864.41m }, book.Worksheet("b2cs").RowsUsed().Where(r => r.Cell(2).GetString() == "24-Gujarat").Select(r => Amount(r.Cell(5))));
+            }
+        }
+
+        [Fact]
         public void GSTR3BWorkbookHoldsOutwardSuppliesItcAndTheFirmsYear()
         {
             var cells = new[] { "C11", "E11", "D26" };
