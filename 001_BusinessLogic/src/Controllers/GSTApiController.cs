@@ -573,6 +573,7 @@ namespace BusinessLogic.Controllers
                     byte[] bitmapData = Convert.FromBase64String(objRespPlGenIRNDec.QrCodeImage);
                     var imageConverter = TypeDescriptor.GetConverter(typeof(Bitmap));
                     Bitmap bitmap = (Bitmap)imageConverter.ConvertFrom(bitmapData);
+                    System.IO.Directory.CreateDirectory("QR");
                     bitmap.Save("QR\\" + objRespPlGenIRNDec.AckNo + ".png");
                     return "E-Invoice Generated";
                 }
@@ -629,6 +630,7 @@ namespace BusinessLogic.Controllers
                 byte[] bitmapData = Convert.FromBase64String(objRespPlGenIRNDec.QrCodeImage);
                 var imageConverter = TypeDescriptor.GetConverter(typeof(Bitmap));
                 Bitmap bitmap = (Bitmap)imageConverter.ConvertFrom(bitmapData);
+                System.IO.Directory.CreateDirectory("QR");
                 bitmap.Save(System.IO.Directory.GetCurrentDirectory() + "\\QR\\" + objRespPlGenIRNDec.AckNo + ".png");
 
                 return objIRestResponse.Content;
@@ -1142,7 +1144,7 @@ namespace BusinessLogic.Controllers
                         {
                             itemlist.Qty = Math.Round(meta.Quantity, 3);
                         }
-                        itemlist.Unit = meta.ItemNav.UOM.Substring(0, 3);
+                        itemlist.Unit = meta.ItemNav.UOM.Length > 3 ? meta.ItemNav.UOM.Substring(0, 3) : meta.ItemNav.UOM;
                         itemlist.UnitPrice = Math.Round(meta.Rate, 2);
                     }
                     else
@@ -1417,7 +1419,7 @@ namespace BusinessLogic.Controllers
                 ewayItem.productDesc = meta.ItemNav.Name;
                 ewayItem.hsnCode = meta.HSNCode == null ? "" : meta.HSNCode;
                 ewayItem.quantity = (meta.Quantity * meta.VariantValue).Round(2);
-                ewayItem.qtyUnit = meta.ItemNav.UOM.Substring(0, 3);
+                ewayItem.qtyUnit = meta.ItemNav.UOM.Length > 3 ? meta.ItemNav.UOM.Substring(0, 3) : meta.ItemNav.UOM;
                 ewayItem.taxableAmount = meta.TaxableAmount.Round(2);
                 ewayItem.cgstRate = meta.CPer.Round(2);
                 ewayItem.igstRate = meta.IPer.Round(2);
