@@ -376,8 +376,8 @@ namespace BusinessLogic.Controllers
                     if (SVMethod == "Manual")
                     {
                         var MyStock = db.Query<ModReportTrading>(
-         "SELECT Ledgers.GroupId,  'Balance Sheet' as Nature,'STOCK-IN-HAND' as LedgerGroup, Ledgers.Id as LedgerId , Ledgers.Name  AS Ledger,'A' as LedgerGpNature ,Format (ClosingA+ClosingB,'Currency')  as Amount,LedgerGroups.Nature,LedgerGroups.DisplayIndex FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id " +
-         " WHERE (((Format(ClosingA+ClosingB,'Currency'))<>0) AND ((Ledgers.GroupId)='MHO13'))", IsolationLevel.ReadUncommitted).ToList();
+         "SELECT Ledgers.GroupId,  'Balance Sheet' as Nature,'STOCK-IN-HAND' as LedgerGroup, Ledgers.Id as LedgerId , Ledgers.Name  AS Ledger,'A' as LedgerGpNature ,CAST(ClosingA AS money)+CAST(ClosingB AS money)  as Amount,LedgerGroups.Nature,LedgerGroups.DisplayIndex FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id " +
+         " WHERE (((CAST(ClosingA AS money)+CAST(ClosingB AS money))<>0) AND ((Ledgers.GroupId)='MHO13'))", IsolationLevel.ReadUncommitted).ToList();
                         if (MyStock.Count != 0)
                         {
                             foreach (ModReportTrading Stock in MyStock)
@@ -594,8 +594,8 @@ namespace BusinessLogic.Controllers
                     if (SVMethod == "Manual")
                     {
                         var MyStock = db.Query<ModReportTrading>(
-         "SELECT   'Balance Sheet' as Nature,'STOCK-IN-HAND' as LedgerGroup , Ledgers.Name  AS Ledger ,Format (ClosingA+ClosingB,'Currency')  as Amount FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id " +
-         " WHERE (((Format(ClosingA+ClosingB,'Currency'))<>0) AND ((Ledgers.GroupId)='MHO13'))", IsolationLevel.ReadUncommitted).ToList();
+         "SELECT   'Balance Sheet' as Nature,'STOCK-IN-HAND' as LedgerGroup , Ledgers.Name  AS Ledger ,CAST(ClosingA AS money)+CAST(ClosingB AS money)  as Amount FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id " +
+         " WHERE (((CAST(ClosingA AS money)+CAST(ClosingB AS money))<>0) AND ((Ledgers.GroupId)='MHO13'))", IsolationLevel.ReadUncommitted).ToList();
                         if (MyStock.Count != 0)
                         {
                             foreach (ModReportTrading Stock in MyStock)
