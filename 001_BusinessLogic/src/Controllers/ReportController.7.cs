@@ -250,7 +250,7 @@ namespace BusinessLogic.Controllers
                         }
                         // Closing stock in combined mode is the negated sum of ClosingA and
                         // ClosingB.
-                        var stockledger1 = db.Query<ModReportTrading>("SELECT   'Profit & Loss' as Nature,'STOCK-IN-HAND' as LedgerGroup , Ledgers.Name  AS Ledger ,Ledgers.Id as LedgerId,Ledgers.GroupId as GroupId, Format(-1*(ClosingA+ClosingB),'Currency')  as Amount FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id  WHERE (((Format(ClosingA+ClosingB,'Currency'))<>0) AND ((Ledgers.GroupId)='MHO13'))"
+                        var stockledger1 = db.Query<ModReportTrading>("SELECT   'Profit & Loss' as Nature,'STOCK-IN-HAND' as LedgerGroup , Ledgers.Name  AS Ledger ,Ledgers.Id as LedgerId,Ledgers.GroupId as GroupId, -1*(CAST(ClosingA AS money)+CAST(ClosingB AS money))  as Amount FROM Ledgers LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id  WHERE (((CAST(ClosingA AS money)+CAST(ClosingB AS money))<>0) AND ((Ledgers.GroupId)='MHO13'))"
                            , IsolationLevel.ReadUncommitted, null, true, null, System.Data.CommandType.Text
                            ).ToList();
                         if (stockledger1.Count != 0)
