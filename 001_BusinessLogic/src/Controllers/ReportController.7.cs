@@ -264,9 +264,10 @@ namespace BusinessLogic.Controllers
                     else if (StockMethod == "LastPurchaseRate" || StockMethod == "AverageRate")
                     {
                         decimal OpeningStockValue = 0;
-                        // In combined mode, opening stock is valued as of FromDate itself, not the
-                        // day before as in the single-mode branch.
-                        OpeningStockValue = Utility.ClosingStock(db, FromDate, StockMethod, Mode);
+                        // In combined mode too, opening stock is valued at the end of the day before
+                        // FromDate.
+                        int BackDate = int.Parse(Utility.ToDate(FromDate).AddDays(-1).ToString("yyyyMMdd"));
+                        OpeningStockValue = Utility.ClosingStock(db, BackDate, StockMethod, Mode);
                         if (OpeningStockValue != 0)
                         {
                             ModReportTrading modOpening = new ModReportTrading()
