@@ -24,6 +24,10 @@ namespace BusinessLogic.Controllers
             {
                 Voucher voucher = (db.Query<Voucher>("Select * from Vouchers where Id = @id", new { id }).
                     FirstOrDefault());
+                if (voucher == null)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
                 voucher.Status=voucher.Status != 0 ? 0 : 1;
                 db.Execute("Update vouchers set Status=@Status where Id = @Id", voucher);
 
