@@ -305,6 +305,67 @@ namespace Tests
             Assert.Contains(Get("api/Report/OrderPS", new Dictionary<string, string> { { "Type", "S" } }), o => (string)o["RVoucherId"] == sauda && (string)o["SaleLedgerName"] == "Party " + suffix);
         }
 
+        [Fact]
+        public void StockSummaryCountsEachEntryOfTheSameQuantity()
+        {
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "Maize " + suffix, PurLedgerId = Ledger("Maize Purchase", "MHO12") })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Maize " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" })["Id"];
+            string supplier = Ledger("Farm", "MHO23");
+            foreach (var day in new[] { 20220420, 20220421 })
+                server.Post("api/Voucher", new
+                {
+                    VoucherSeriesId = "MHO2", VoucherDate = day, Dated = day, Ledger_Id = supplier, ReferenceNumber = "MZ" + day, Amount = 400m,
+                    Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 4m, StockQuantity = 4m, Rate = 100m, Amount = 400m, TaxableAmount = 400m } },
+                });
+
+            var stock = Get("api/Report/BarStockSummary", Headers(new Dictionary<string, string> { { "Godown", "*" } })).Single(o => (string)o["Name"] == "Maize " + suffix);
+            Assert.Equal(8m, (decimal)stock["Quantity"]);
+        }
+
+        [Fact]
+        public void CashSummaryLeavesOutACancelledVoucher()
+        {
+            string party = Ledger("Payer", "MHO20"), cash = Ledger("Drawer", "MHO16");
+            string Receipt(string narration) => (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO5", VoucherDate = 20220425, Dated = 20220425, Ledger_Id = party, Amount = 150m, Narration = narration + " " + suffix,
+                Metas = new[] { new { Ledger_Id = cash, Amount = 150m } },
+            })["Id"];
+            Receipt("Kept");
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Put, "api/CancelVoucher/" + Receipt("Void")).StatusCode);
+
+            var summary = Get("api/Report/CashSummary", Headers(new Dictionary<string, string>()));
+            Assert.Contains(summary, o => (string)o["Narration"] == "Kept " + suffix);
+            Assert.DoesNotContain(summary, o => (string)o["Narration"] == "Void " + suffix);
+        }
+
+        [Fact]
+        public void NextReferenceNumberPassesOverVouchersWithoutOne()
+        {
+            string party = Ledger("Referrer", "MHO20"), cash = Ledger("Box", "MHO16");
+            foreach (var reference in new[] { null, "R-7" })
+                server.Post("api/Voucher", new { VoucherSeriesId = "MHO5", VoucherDate = 20220426, Dated = 20220426, Ledger_Id = party, ReferenceNumber = reference, Amount = 50m, Metas = new[] { new { Ledger_Id = cash, Amount = 50m } } });
+
+            Assert.Equal("8", (string)Get("api/Report/ReferenceNumber", new Dictionary<string, string> { { "SeriesId", "MHO5" }, { "LedgerId", party } }));
+        }
+
+        [Fact]
+        public void CombinedFinalAccountsTakeTheManualClosingStockOfBothBooks()
+        {
+            string stock = (string)server.Post("api/Ledger", new { Name = "Stock " + suffix, GroupId = "MHO13", ClosingA = "500", ClosingB = "300", Status = 1 })["Id"];
+            server.Execute("Update ControlRooms set SelectedValue = 'Manual' where Feature = 'Stock Valuation Method'");
+            try
+            {
+                var mix = new Dictionary<string, string> { { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "Mix" }, { "LedgerGroup", "" } };
+                Assert.Equal(-800m, (decimal)Get("api/Report/ProfitnLoss", mix).Single(o => (string)o["LedgerId"] == stock)["Amount"]);
+                Assert.Equal(800m, (decimal)Get("api/Report/BalanceSheet", mix).Single(o => (string)o["LedgerId"] == stock)["Amount"]);
+            }
+            finally
+            {
+                server.Execute("Update ControlRooms set SelectedValue = 'AverageRate' where Feature = 'Stock Valuation Method'");
+            }
+        }
+
         private Dictionary<string, string> Headers(Dictionary<string, string> headers)
         {
             headers["FromDate"] = "20220401";
