@@ -214,7 +214,6 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(pdfContent, "bold", "", "0,0,0", 8, 1, "PRODUCT NAME : " + val.ItemName, 86, height - 17, 0);
                             var barcode = Zen.Barcode.BarcodeDrawFactory.Code128WithChecksum;
                             var barcodeImage = barcode.Draw(val.ItemCode ?? "", 1);
-                            barcodeImage.Save("test.png");
 
 
                             OblazoPdf.DrawText(pdfContent, "bold", "IDAUTOMA", "0,0,0", 12, 1, "*" + val.ItemCode + "*", 86, height - 70, 0);
@@ -228,7 +227,6 @@ namespace BusinessLogic
 
                             var barcode = Zen.Barcode.BarcodeDrawFactory.Code128WithChecksum;
                             var barcodeImage = barcode.Draw(val.ItemCode ?? "", 1);
-                            barcodeImage.Save("test.png");
                             OblazoPdf.DrawText(pdfContent, "bold", "IDAUTOMA", "0,0,0", 12, 1, "*" + val.ItemCode + "*", 86, height - 70, 0);
                         }
                         line = line + 1;
