@@ -77,7 +77,7 @@ namespace BusinessLogic
 
                     // Alignment argument 1 centres text on x 305, roughly the page middle. 0
                     // aligns left and 2 aligns right on the given x.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, find.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305f, 802f, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, find.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305f, 802f, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, "A Complete Printer, Photostate Service Provider, Large Scale Photostat Printouts", 305f, 790f, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, CopyName, 582f, 805f, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "GSTIN : " + find.voucher.FirstOrDefault().BranchGSTIN, 23f, 805f, 0);
@@ -262,7 +262,7 @@ namespace BusinessLogic
                             // The seller, invoice, bank and party text below repeats the
                             // first-page header. A change to the header must be made here and in
                             // the other two copies.
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, find.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305f, 802f, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, find.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305f, 802f, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, "A Complete Printer, Photostate Service Provider, Large Scale Photostat Printouts", 305f, 790f, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, CopyName, 582f, 805f, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "GSTIN : " + find.voucher.FirstOrDefault().BranchGSTIN, 23f, 805f, 0);
@@ -370,7 +370,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawLine(cb, "0,0,0", 1f, 512f, 560f, 512f, 210f);
                         OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 90f, 585f, 90f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, find.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305f, 802f, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, find.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305f, 802f, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, "A Complete Printer, Photostate Service Provider, Large Scale Photostat Printouts", 305f, 790f, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, CopyName, 582f, 805f, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "GSTIN : " + find.voucher.FirstOrDefault().BranchGSTIN, 23f, 805f, 0);
