@@ -66,7 +66,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Voucher.AcknowledgementNumber ?? "", 70, 640, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Voucher.AcknowledgementDate ?? "", 370, 640, 0);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, data.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 795, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, data.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 795, 0);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 25, 3, data.voucher.FirstOrDefault().BusinessName, 23, 760, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchAdd1 + ",", 23, 745, 0);
@@ -228,7 +228,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Voucher.AcknowledgementNumber ?? "", 70, 640, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Voucher.AcknowledgementDate ?? "", 370, 640, 0);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, data.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 795, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, data.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 795, 0);
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 25, 3, data.voucher.FirstOrDefault().BusinessName, 23, 760, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchAdd1 + ",", 23, 745, 0);
@@ -354,7 +354,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Voucher.AcknowledgementNumber ?? "", 70, 640, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Voucher.AcknowledgementDate ?? "", 370, 640, 0);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, data.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 795, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, data.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 795, 0);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 25, 3, data.voucher.FirstOrDefault().BusinessName, 23, 760, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchAdd1 + ",", 23, 745, 0);
