@@ -40,7 +40,7 @@ namespace BusinessLogic {
                     document.Open();
                     PdfContentByte cb = writer.DirectContent;
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, p.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, p.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 575, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, Utility.ToDate(v.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 555, 0);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Voucher No. :", 17, 555, 0);
@@ -231,7 +231,7 @@ namespace BusinessLogic {
                             // Each new page repeats the voucher header, taking the series, date
                             // and number from the first line row instead of from the voucher
                             // record.
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, p.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, p.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 575, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, Utility.ToDate(p.voucher.FirstOrDefault().VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 555, 0);
 
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Voucher No. :", 17, 555, 0);
@@ -344,7 +344,7 @@ namespace BusinessLogic {
                         }
                         k++;
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, p.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 575, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, p.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 575, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, Utility.ToDate(p.voucher.FirstOrDefault().VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 555, 0);
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Voucher No. :", 17, 555, 0);
