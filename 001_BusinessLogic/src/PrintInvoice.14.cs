@@ -48,7 +48,7 @@ namespace BusinessLogic
 
                 iTextSharp.text.pdf.PdfContentByte cb = writer.DirectContent;
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, A.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, A.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
 
@@ -259,7 +259,7 @@ namespace BusinessLogic
                         // change to the header layout must be made here, in the first-page block
                         // and in the block that runs before the totals page, or the pages will
                         // disagree.
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, A.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, A.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
 
@@ -410,7 +410,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 585, 815, 585, 22);
                     doc.NewPage();
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, A.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, A.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
 
