@@ -48,7 +48,7 @@ namespace BusinessLogic
                 // Buyer and series details come from the first row of the print set. An empty set
                 // makes FirstOrDefault return null and this line throws. ToUpper runs before the
                 // ?? fallback, so a null VoucherSeries also throws here instead of printing blank.
-                OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 1, voucherPrint.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 555);
+                OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 1, voucherPrint.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 555);
                 OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 11, 2, voucher.FormatedNumber ?? "", 400, 556);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400, 545);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554);
@@ -150,7 +150,7 @@ namespace BusinessLogic
                         {
                             OblazoPdf.DrawImage(writer, "Icons\\jaishreeram.png", 160, 572, 80f, 30f);
                         }
-                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 1, voucherPrint.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 555);
+                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 1, voucherPrint.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 555);
                         OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 11, 2, voucher.FormatedNumber ?? "", 400, 556);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400, 545);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554);
@@ -205,7 +205,7 @@ namespace BusinessLogic
                     {
                         OblazoPdf.DrawImage(writer, "Icons\\jaishreeram.png", 160, 572, 80f, 30f);
                     }
-                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 1, voucherPrint.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210, 555);
+                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 1, voucherPrint.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210, 555);
                     OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 11, 2, voucher.FormatedNumber ?? "", 400, 556);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400, 545);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554);
