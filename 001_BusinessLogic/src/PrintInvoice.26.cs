@@ -66,7 +66,7 @@ namespace BusinessLogic
                 // The ?? here and in the e-mail, tel. and "For" lines apply to the result of
                 // ToUpper() or of the whole concatenation, never to the field alone. A null
                 // VoucherSeries therefore throws.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, VM.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, VM.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + VM.voucher.FirstOrDefault().BranchEmail ?? "", 23, 805, 0);
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, VM.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
@@ -241,7 +241,7 @@ namespace BusinessLogic
                         }
                         OblazoPdf.DrawImage(writer, imagIe, System.Drawing.Imaging.ImageFormat.Png, 495, 573, 80, 80);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Scan & Pay", 535, 563f, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, VM.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, VM.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + VM.voucher.FirstOrDefault().BranchEmail ?? "", 23, 805, 0);
                         OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, VM.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
@@ -358,7 +358,7 @@ namespace BusinessLogic
                     }
                     OblazoPdf.DrawImage(writer, imagIe, System.Drawing.Imaging.ImageFormat.Png, 495, 573, 80, 80);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Scan & Pay", 535, 563f, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, VM.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305, 800, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, VM.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 800, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, 582, 805, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + VM.voucher.FirstOrDefault().BranchEmail ?? "", 23, 805, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, VM.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
