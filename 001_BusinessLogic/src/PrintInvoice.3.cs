@@ -360,11 +360,12 @@ namespace BusinessLogic
                     sno++;
                 }
 
-                // The totals footer needs the space from about y 225 upward. With rows starting at
-                // 406 and dropping 12 points each, up to 15 rows on the last page leave yAxis at
-                // 226 and the footer fits. A 16th row brings it to 214, so the footer moves to a
-                // fresh page with the header repeated and no item rows.
-                if(yAxis < 220)
+                // The totals footer needs the space from about y 225 plus 10 per footer entry
+                // upward. With rows starting at 406 and dropping 12 points each and no entries, up
+                // to 15 rows on the last page leave yAxis at 226 and the footer fits. A 16th row
+                // brings it to 214, so the footer moves to a fresh page with the header repeated
+                // and no item rows.
+                if(yAxis < 220 + 10 * (voucherPrint.BGST.Count() + voucherPrint.AGST.Count()))
                 {
 
                     // These close off the item columns of the page just filled, down to the bottom
