@@ -80,6 +80,37 @@ namespace Tests
         }
 
         [Fact]
+        public void SaleOfASeriesWithoutAliasPrintsWithEachLayout()
+        {
+            // A series saved again (PUT) with no Alias keeps a null Alias.
+            string series = (string)server.Post("api/VoucherSeries", new { Name = "Counter " + suffix, VoucherGroupId = "MHO1", Style = 2, A = 1, AB = 1 })["Id"];
+            var saved = server.Json(server.Send(HttpMethod.Get, "api/VoucherSeries/" + series));
+            saved["Alias"] = null;
+            Assert.True(server.Send(HttpMethod.Put, "api/VoucherSeries/" + series, saved.ToString()).IsSuccessStatusCode);
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Buyers " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string party = (string)server.Post("api/Ledger", new { Name = "Verma Stores " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 12 " + suffix, GST = 12, SaleLedgerId = party })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Tiles " + suffix, TaxCategoryId = tax, HSNCode = "69072100", UOM = "KG" })["Id"];
+            string voucher = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = series, VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 1120,
+                // A two-letter unit, and a Remark2 of over 50 characters beside a short item name.
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 4, Rate = 250, TaxableAmount = 1000, Amount = 1000, CPer = 6, SPer = 6, CAmt = 60, SAmt = 60, TaxCategoryId = tax,
+                    Remark2 = "Glazed floor tiles, 600 x 600 mm, packed four to a box" } }
+            })["Id"];
+
+            foreach (var layout in new[] { "AM", "AE", "SSE_A4", "DaldelorMarblesA4", "IxroraEnt", "SolmedorTC", "CPSEstimate", "LT", "GALNELINEstimate", "GALNELINSaleOrder" })
+            {
+                var body = server.Text(Print(voucher, layout));
+                Assert.True(!body.Contains("Message"), layout + ": " + body);
+                var text = Text(JsonConvert.DeserializeObject<byte[]>(body));
+                Assert.Contains("1,000.00", text);
+                // The tax in words is the GST total, 120, not the invoice amount.
+                if (layout == "DaldelorMarblesA4") Assert.Contains("\nOne Hundred And Twenty .", text);
+            }
+        }
+
+        [Fact]
         public void MissingVoucherGivesTheMessageTheClientReads()
         {
             var body = server.Text(Print("NO" + suffix, ""));
