@@ -110,6 +110,41 @@ namespace Tests
             }
         }
 
+        /// <summary>Each text of a page with the x and y its Tm places it at.</summary>
+        internal static List<(float X, float Y, string Text)> Placed(byte[] pdf, int page)
+        {
+            return Regex.Matches(Encoding.GetEncoding(1252).GetString(new PdfReader(pdf).GetPageContent(page)), @"1 0 0 1 (\S+) (\S+) Tm[^(]*\(((?:\\.|[^\\)])*)\)\s*Tj").Cast<Match>()
+                .Select(m => (float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), m.Groups[3].Value)).ToList();
+        }
+
+        [Fact]
+        public void FooterChargesPrintOnLinesOfTheirOwn()
+        {
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Dealers " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string party = (string)server.Post("api/Ledger", new { Name = "Gupta Agencies " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 18 " + suffix, GST = 18, SaleLedgerId = party })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Chair " + suffix, TaxCategoryId = tax, HSNCode = "94017100", UOM = "NOS" })["Id"];
+            // Freight is charged before GST, packing after it.
+            string freight = (string)server.Post("api/Sundry", new { Name = "Freight " + suffix, Type = 1, EffectSalePurchaseLedger = 1, Status = 1 })["Id"];
+            string packing = (string)server.Post("api/Sundry", new { Name = "Packing " + suffix, Type = 1, EffectSalePurchaseLedger = 0, Status = 1 })["Id"];
+            string voucher = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 2430,
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 2, Rate = 1000, TaxableAmount = 2000, Amount = 2000, CPer = 9, SPer = 9, CAmt = 180, SAmt = 180, TaxCategoryId = tax } },
+                Footers = new[] { new { Serial = 1, Sundry_Id = freight, Name = "Freight", Amount = 50 }, new { Serial = 2, Sundry_Id = packing, Name = "Packing", Amount = 20 } }
+            })["Id"];
+
+            // The labels of the totals column (x 375 or 410) must not share a line.
+            foreach (var layout in new[] { "IxroraEnt", "AM", "LT", "SyraRoOld" })
+            {
+                var ys = Placed(JsonConvert.DeserializeObject<byte[]>(server.Text(Print(voucher, layout))), 1)
+                    .Where(t => (t.X == 375 || t.X == 410) && t.Y < 215).Select(t => t.Y).OrderBy(y => y).ToList();
+                Assert.NotEmpty(ys);
+                for (int i = 1; i < ys.Count; i++)
+                    Assert.True(ys[i] - ys[i - 1] >= 9, layout + ": " + string.Join(", ", ys));
+            }
+        }
+
         [Fact]
         public void MissingVoucherGivesTheMessageTheClientReads()
         {
