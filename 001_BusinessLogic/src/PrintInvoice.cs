@@ -139,8 +139,8 @@ namespace BusinessLogic
                     OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Det.ItemName + (string.IsNullOrEmpty(Det.HSNCode) ? "" : "(" + Det.HSNCode + ")"), FontFactory.GetFont("Helvetica-Bold", 8, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 5, tpos - 10, 140f, tpos + 10, 8, PdfContentByte.ALIGN_CENTER);
                     tpos -= 15;
                     // The line reads as quantity, the item's Variant, then @ and the rate, e.g.
-                    // "₹2.00 kg@₹50.00".
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, PdfContentByte.ALIGN_CENTER, string.Format(culture11, "{0:C}", Det.Quantity) + " " + Det.Variant + "@" + string.Format(culture11, "{0:C}", Det.Rate), 70, tpos, 0);
+                    // "2.00 kg@₹50.00".
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, PdfContentByte.ALIGN_CENTER, string.Format(culture11, "{0:N}", Det.Quantity) + " " + Det.Variant + "@" + string.Format(culture11, "{0:C}", Det.Rate), 70, tpos, 0);
                     tpos -= 10;
                     // The amount shown is Quantity × Rate, not the stored Amount or TaxableAmount
                     // columns, so rebates on the line are not reflected here.
