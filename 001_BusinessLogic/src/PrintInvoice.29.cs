@@ -76,9 +76,8 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                    // ToUpper runs before the null fallback, so a null VoucherSeries throws here.
-                    // The ?? that follows never applies.
-                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? ""), 420, 518, 0.0f);
+                    // A null VoucherSeries prints as "".
+                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 8f, 2, CopyName, 810, 518, 0.0f);
                 }
                 else if (CopyName == "Duplicate for Transporter")
@@ -88,7 +87,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,255", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? ""), 420, 518, 0.0f);
+                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,255", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 8f, 2, CopyName, 810, 518, 0.0f);
                 }
                 else if (CopyName == "Triplicate for Supplier")
@@ -98,7 +97,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,255,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? ""), 420, 518, 0.0f);
+                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,255,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 8f, 2, CopyName, 810, 518, 0.0f);
                 }
                 else
@@ -108,7 +107,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? ""), 420, 518, 0.0f);
+                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 8f, 2, CopyName, 810, 518, 0.0f);
                 }
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Reverse Charge", 23, 506, 0.0f);
@@ -307,7 +306,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                            OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,0,0", 8f, 1, oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0.0f);
+                            OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 8f, 2, CopyName, 810, 518, 0.0f);
                         }
                         else if (CopyName == "Duplicate for Transporter")
@@ -317,7 +316,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                            OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,255", 8f, 1, oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0.0f);
+                            OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,255", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 8f, 2, CopyName, 810, 518, 0.0f);
                         }
                         else if (CopyName == "Triplicate for Supplier")
@@ -327,7 +326,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                            OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,255,0", 8f, 1, oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0.0f);
+                            OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,255,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 8f, 2, CopyName, 810, 518, 0.0f);
                         }
                         else
@@ -337,7 +336,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                            OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0.0f);
+                            OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 8f, 2, CopyName, 810, 518, 0.0f);
                         }
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Reverse Charge", 23, 506, 0.0f);
@@ -466,7 +465,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,0,0", 8f, 1, oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0.0f);
+                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "255,0,0", 8f, 2, CopyName, 810, 518, 0.0f);
                     }
                     else if (CopyName == "Duplicate for Transporter")
@@ -476,7 +475,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,255", 8f, 1, oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 420, 518, 0.0f);
+                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,255", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,255", 8f, 2, CopyName, 810, 518, 0.0f);
                     }
                     else if (CopyName == "Triplicate for Supplier")
@@ -486,7 +485,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,255,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? ""), 420, 518, 0.0f);
+                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "255,255,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "255,255,0", 8f, 2, CopyName, 810, 518, 0.0f);
                     }
                     else
@@ -496,7 +495,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, oPrintFormat.voucher.FirstOrDefault().BranchAdd1 + " " + oPrintFormat.voucher.FirstOrDefault().BranchCity, 420, 555, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, "Phone No : " + oPrintFormat.voucher.FirstOrDefault().BranchNum + "," + oPrintFormat.voucher.FirstOrDefault().BranchOther1, 420, 542, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, "GSTIN : " + oPrintFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 518, 0.0f);
-                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "") ?? "", 420, 518, 0.0f);
+                        OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, (oPrintFormat.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 420, 518, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 8f, 2, CopyName, 810, 518, 0.0f);
                     }
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Reverse Charge", 23, 506, 0.0f);
