@@ -139,7 +139,7 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", 420, 506, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", 490, 506, 0);
 
-        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810, 506, 0);
+        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "E-Way Bill No.  :", 640, 506, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", 810, 506, 0);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420, 493, 0);
@@ -354,7 +354,7 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", 420, 506, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", 490, 506, 0);
 
-        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810, 506, 0);
+        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "E-Way Bill No.  :", 640, 506, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", 810, 506, 0);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420, 493, 0);
@@ -528,7 +528,7 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", 420, 506, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", 490, 506, 0);
 
-        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810, 506, 0);
+        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "E-Way Bill No.  :", 640, 506, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", 810, 506, 0);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420, 493, 0);
