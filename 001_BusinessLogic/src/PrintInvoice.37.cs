@@ -426,11 +426,14 @@ namespace BusinessLogic
                 // point below the 204 line used on the right.
                 OblazoPdf.DrawLine(content, "0,0,0", 1, 20, 205, 400, 205);
 
-                // Summary rows start at 193 and step 10 each, so about five HSN rows fit above
-                // 140. Each row draws its own half-point underline 2 points below its baseline.
+                // Summary rows start at 193 and step 10 each, so five HSN rows fit above 140 and
+                // further HSN codes are not printed. Each row draws its own half-point underline 2
+                // points below its baseline.
                 y = 193;
                 foreach (var item in x.hsnSummary)
                 {
+                    if (y < 153)
+                        break;
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 9, 0, item.HSNCode, 37, y, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 9, 2, String.Format(provider, "{0:C}", item.TaxableAmount), 145, y, 0);
                     // The GST rate is also formatted with "{0:C}", so it prints with the currency
