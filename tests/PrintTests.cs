@@ -17,6 +17,7 @@ namespace Tests
     {
         private readonly ServerFixture server;
         private readonly string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+        private int sales;
 
         public PrintTests(ServerFixture server)
         {
@@ -77,6 +78,75 @@ namespace Tests
             }
             // The delivery order DoPdfAS writes "Same" in the font its text before it set.
             Assert.Contains("Same", Text(JsonConvert.DeserializeObject<byte[]>(server.Text(Print(voucher, "DoPdfAS")))));
+        }
+
+        /// <summary>Each text the pages show with its page and baseline y.</summary>
+        private static List<Tuple<int, float, string>> Lines(byte[] pdf)
+        {
+            var reader = new PdfReader(pdf);
+            var lines = new List<Tuple<int, float, string>>();
+            for (int page = 1; page <= reader.NumberOfPages; page++)
+                foreach (Match m in Regex.Matches(Encoding.GetEncoding(1252).GetString(reader.GetPageContent(page)), @"([-\d.]+) Tm[^()]*\(((?:\\.|[^\\)])*)\)\s*Tj"))
+                    lines.Add(Tuple.Create(page, float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), m.Groups[2].Value));
+            return lines;
+        }
+
+        /// <summary>A sale of one item in as many rows as asked, in the given series.</summary>
+        private string Sale(int rows, string series = "MHO1", string cashCustomer = null)
+        {
+            string name = suffix + ++sales;
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Debtors " + name, Under = "Primary", Nature = "A" })["Id"];
+            string party = (string)server.Post("api/Ledger", new { Name = "Sharma Traders " + name, GroupId = group, GSTIN = "27ABCDE1234F1Z5", Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 18 " + name, GST = 18, SaleLedgerId = party })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Almirah " + name, TaxCategoryId = tax, HSNCode = "94032010", UOM = "NOS" })["Id"];
+            return (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = series, VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 118 * rows,
+                CashCustomerName = cashCustomer,
+                Metas = Enumerable.Range(1, rows).Select(i => new { Serial = i, ItemId = item, Quantity = 1, Rate = 100, TaxableAmount = 100, Amount = 100, CPer = 9, SPer = 9, CAmt = 9, SAmt = 9, TaxCategoryId = tax }).ToArray()
+            })["Id"];
+        }
+
+        private List<Tuple<int, float, string>> PrintLines(string id, string layout)
+        {
+            var response = Print(id, layout);
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            return Lines(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
+        }
+
+        [Fact]
+        public void VoucherWhoseSeriesIsGonePrints()
+        {
+            string series = (string)server.Post("api/VoucherSeries", new { Name = "Bills " + suffix, VoucherGroupId = "MHO1", Style = 2, Status = 1, MinimumWidth = 3 })["Id"];
+            string voucher = Sale(1, series);
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/VoucherSeries/" + series).StatusCode);
+            foreach (var layout in new[] { "GALNELIN", "Belvedex", "BelvedexForBackup20220331", "Belvedex2", "MivivioTelecom", "KPEstimate", "KP" })
+                Assert.Contains(PrintLines(voucher, layout), l => l.Item3.StartsWith("Almirah " + suffix));
+        }
+
+        [Fact]
+        public void LaterPagesRepeatTheFirstPagesHeader()
+        {
+            var cash = PrintLines(Sale(40, "MHO1", "Ramesh Kumar"), "LanvotraTraders");
+            Assert.Contains(cash, l => l.Item1 == 2 && l.Item3 == "Ramesh Kumar");
+            var debitNote = PrintLines(Sale(40, "MHO4"), "GP");
+            Assert.Contains(debitNote, l => l.Item1 == 2 && l.Item3 == "Reff No. :");
+            Assert.DoesNotContain(debitNote, l => l.Item3 == "Bank Detail :");
+            // Rows on a later page start under the column heading band at 500-515.
+            var rs = PrintLines(Sale(40), "RS");
+            Assert.All(rs.Where(l => l.Item1 == 2 && l.Item3.StartsWith("Almirah")), l => Assert.True(l.Item2 < 500, l.Item2 + ""));
+        }
+
+        [Fact]
+        public void TotalsDoNotOverprintTheLastItemRows()
+        {
+            string voucher = Sale(22);
+            foreach (var layout in new[] { "MivivioTelecom", "RS", "RSOld" })
+            {
+                var lines = PrintLines(voucher, layout);
+                var total = lines.Single(l => l.Item3 == "Total");
+                Assert.All(lines.Where(l => l.Item1 == total.Item1 && l.Item3.StartsWith("Almirah")), l => Assert.True(l.Item2 > total.Item2 + 13, layout + " " + l.Item2));
+            }
         }
 
         [Fact]
