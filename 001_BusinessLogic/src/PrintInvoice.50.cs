@@ -122,10 +122,10 @@ namespace BusinessLogic
                 TotalWeight = 0;
                 string PayingAgentId = "", billto = "";
 
-                // Rows are visited in M1Alias order, so rows of one bill-to party sit next to each
-                // other. A new group block starts only when the pair of ledger ids (MLedgerId,
-                // MLedgerId2) differs from the previous row's pair.
-                foreach (var item in meta.voucher.OrderBy(o => o.M1Alias))
+                // Rows are visited in M1Alias order and then by ledger pair, so rows of one pair
+                // sit next to each other. A new group block starts only when the pair of ledger ids
+                // (MLedgerId, MLedgerId2) differs from the previous row's pair.
+                foreach (var item in meta.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
 
                     // Both trackers start as "", so the first row always opens a block. Later rows
