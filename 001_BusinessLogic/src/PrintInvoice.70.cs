@@ -75,9 +75,8 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20, 90f, 585f, 90f);
 
                 // The integer after the font size is used as the alignment: 0 for left, 1 for
-                // centre on x, 2 for right ending at x. The `?? ""` here has no effect, because
-                // `ToUpper()` already throws when `VoucherSeries` is null.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, printFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305f, 790f, 0f);
+                // centre on x, 2 for right ending at x.
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, printFormat.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305f, 790f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, CopyName, 582f, 805f, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "GSTIN : " + printFormat.voucher.FirstOrDefault().BranchGSTIN, 23f, 805f, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18f, 1, printFormat.voucher.FirstOrDefault().BusinessName ?? "", 305f, 770f, 0f);

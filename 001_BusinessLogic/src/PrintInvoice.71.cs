@@ -68,7 +68,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 470f, 560, 470f, 210);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 520f, 560, 520f, 210);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 90f, 585f, 90);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, voucher.voucher.FirstOrDefault()?.VoucherSeries.ToUpper() ?? "", 305, 790);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, voucher.voucher.FirstOrDefault()?.VoucherSeries?.ToUpper() ?? "", 305, 790);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, CopyName, (585 - 3), 805);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + voucher.voucher.FirstOrDefault()?.BranchGSTIN, 23, 805);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, voucher.voucher.FirstOrDefault()?.BusinessName ?? "", 305, 770);

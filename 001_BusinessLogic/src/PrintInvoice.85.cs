@@ -54,7 +54,7 @@ namespace BusinessLogic
 
                 // Series and billing details are read from the first line row, so the voucher is
                 // expected to have at least one line.
-                OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 1, data.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210f, 575.000f, 0);
+                OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 1, data.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210f, 575.000f, 0);
                 OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 11, 2, vdata.FormatedNumber ?? "", 400.000f, 576f, 0);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400.000f, 565f, 0);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.TransportVehicleNumber ?? "", 400.000f, 554f, 0);
@@ -179,7 +179,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawImage(writer, "Icons\\VallaraPaintsEstimate.png", 42, 750, 50, 45);
                         }
 
-                        OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 1, data.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210f, 575.000f, 0);
+                        OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 1, data.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210f, 575.000f, 0);
                         OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 11, 2, vdata.FormatedNumber ?? "", 400.000f, 576f, 0);
                         OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400.000f, 565f, 0);
                         OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.TransportVehicleNumber ?? "", 400.000f, 554f, 0);
@@ -252,7 +252,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawImage(writer, "Icons\\VallaraPaintsEstimate.png", 42, 750, 50, 45);
                     }
 
-                    OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 1, data.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 210f, 575.000f, 0);
+                    OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 1, data.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 210f, 575.000f, 0);
                     OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 11, 2, vdata.FormatedNumber ?? "", 400.000f, 576f, 0);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400.000f, 565f, 0);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.TransportVehicleNumber ?? "", 400.000f, 554f, 0);

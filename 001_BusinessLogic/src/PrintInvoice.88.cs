@@ -83,8 +83,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 1, PF.voucher.FirstOrDefault().BranchCity, 305, 768, 0f);
                 
                 OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 2, "GSTIN : " + PF.voucher.FirstOrDefault().BranchGSTIN, 584, 800, 0f);
-                // ToUpper throws when VoucherSeries is null. The ?? after it never takes effect.
-                OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 1, PF.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 235, 747, 0f);
+                OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 1, PF.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 235, 747, 0f);
 
 
 
@@ -290,7 +289,7 @@ namespace BusinessLogic
                         // The continuation header repeats the first page's header exactly. Any
                         // change to the first page header must be made here and in the block after
                         // the loop as well.
-                        OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 1, PF.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 235, 747, 0f);
+                        OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 1, PF.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 235, 747, 0f);
                         OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 2, CopyName, 584, 820, 0f);
 
                         OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 1, "Dispatch From", 442, 750, 0f);
@@ -426,7 +425,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 1, PF.voucher.FirstOrDefault().BranchCity, 305, 768, 0f);
 
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 2, "GSTIN : " + PF.voucher.FirstOrDefault().BranchGSTIN, 584, 800, 0f);
-                    OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 1, PF.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 235, 747, 0f);
+                    OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 1, PF.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 235, 747, 0f);
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 2, CopyName, 584, 820, 0f);
 
                     OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 1, "Dispatch From", 442, 750, 0f);

@@ -75,9 +75,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().BranchAdd1 ?? "", 305f, 780f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().BranchCity, 305f, 768f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, "GSTIN : "+ VoucherDetails.voucher.FirstOrDefault().BranchGSTIN, 584f, 800f, 0f);
-                // ToUpper runs before the ?? fallback, so a null VoucherSeries throws rather than
-                // printing empty.
-                OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 235f, 747f, 0f);
+                OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 235f, 747f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, CopyName, 584f, 820f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, "Dispatch From", 442f, 750f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, "Reverse Charge", 23f, 723f, 0f);
@@ -240,7 +238,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().BranchAdd1 ?? "", 305f, 780f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().BranchCity, 305f, 768f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, "GSTIN : " + VoucherDetails.voucher.FirstOrDefault().BranchGSTIN, 584f, 800f, 0f);
-                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 235f, 747f, 0f);
+                    OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 235f, 747f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, CopyName, 584f, 820f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, "Dispatch From", 442f, 750f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, "Reverse Charge", 23f, 723f, 0f);
@@ -370,7 +368,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().BranchAdd1 ?? "", 305f, 780f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().BranchCity, 305f, 768f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, "GSTIN : " + VoucherDetails.voucher.FirstOrDefault().BranchGSTIN, 584f, 800f, 0f);
-                OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 235f, 747f, 0f);
+                OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, VoucherDetails.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 235f, 747f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, CopyName, 584f, 820f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, "Dispatch From", 442f, 750f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, "Reverse Charge", 23f, 723f, 0f);

@@ -66,7 +66,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, $"{printFormat.voucher.FirstOrDefault().BranchAdd1} {printFormat.voucher.FirstOrDefault().BranchAdd2}", 30f, 780f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, printFormat.voucher.FirstOrDefault().BranchCity, 30f, 768f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, "GSTIN : " + printFormat.voucher.FirstOrDefault().BranchGSTIN, 30f, 756f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11f, 1, printFormat.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", 305f, 736f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11f, 1, printFormat.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305f, 736f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, CopyName, 584f, 736f, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Reverse Charge", 23f, 718f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, ": No", 105f, 718f, 0f);

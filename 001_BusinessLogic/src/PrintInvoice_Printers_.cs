@@ -101,7 +101,7 @@ namespace BusinessLogic
 
                     // This text sits at y 518, inside the shaded strip from 515 to 528. The series
                     // name is centred and the copy name is right-aligned in the same strip.
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                     OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                 }
@@ -117,7 +117,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                     OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                 }
@@ -133,7 +133,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                     OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                     OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                 }
@@ -149,7 +149,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                 }
@@ -390,7 +390,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                             OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                         }
@@ -406,7 +406,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                             OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                         }
@@ -422,7 +422,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                             OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                             OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                         }
@@ -438,7 +438,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                         }
@@ -598,7 +598,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                         OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                     }
@@ -614,7 +614,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                         OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                     }
@@ -630,7 +630,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                         OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                         OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                     }
@@ -646,7 +646,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
 
                     }
