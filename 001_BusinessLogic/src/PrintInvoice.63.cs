@@ -122,11 +122,10 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.EwayBill ?? "", 430, 675);
 
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BillTo ?? "", 23, 645);
-                // The ?? operator binds tighter than +. The result is BAddress1 alone when it is
-                // set, and ", " + BAddress2 only when BAddress1 is null. The column box runs from
+                // Both address lines are shown, joined by ", ". The column box runs from
                 // y=610 to y=645 with 10pt leading, so about three lines fit. Longer text is cut
                 // off and not carried over.
-                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((p.voucher.FirstOrDefault().BAddress1 ?? ", " + p.voucher.FirstOrDefault().BAddress2)
+                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((p.voucher.FirstOrDefault().BAddress1 ?? "") + ", " + p.voucher.FirstOrDefault().BAddress2)
                              , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 23f, 610f, 304f, 645f, 10f, 4);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BMobile ?? "", 80, 605);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BGSTIN ?? "", 75, 592);
@@ -140,12 +139,9 @@ namespace BusinessLogic
                     // This label sits at y=595, while v.CashMobile is drawn at y=605, so the label
                     // and value appear on different lines.
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595);
-                    // The name goes at y=560, which is inside the item header band (555 to 575),
-                    // not in the consignee box.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 298, 560);
-                    // Same precedence rule as the billing address: CashAddress2 appears only when
-                    // CashAddress1 is null.
-                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((v.CashAddress1 ?? ", " + v.CashAddress2)
+                    // The name goes at y=645, at the top of the consignee box.
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 298, 645);
+                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((v.CashAddress1 ?? "") + ", " + v.CashAddress2)
                                          , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 298f, 610f, 575f, 645f, 10f, 4);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.CashMobile ?? "", 365, 605);
                 }
@@ -154,7 +150,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 605);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 298, 592);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 298, 645);
-                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((p.voucher.FirstOrDefault().SAddress1 ?? ", " + p.voucher.FirstOrDefault().SAddress2)
+                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((p.voucher.FirstOrDefault().SAddress1 ?? "") + ", " + p.voucher.FirstOrDefault().SAddress2)
                                          , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 298f, 610f, 575f, 645f, 10f, 4);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().SMobile ?? "", 365, 605);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().SGSTIN ?? "", 360, 592);
@@ -314,7 +310,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.EwayBill ?? "", 430, 675);
 
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BillTo ?? "", 23, 645);
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((p.voucher.FirstOrDefault().BAddress1 ?? ", " + p.voucher.FirstOrDefault().BAddress2)
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((p.voucher.FirstOrDefault().BAddress1 ?? "") + ", " + p.voucher.FirstOrDefault().BAddress2)
                                      , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 23f, 610f, 304f, 645f, 10f, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BMobile ?? "", 80, 605);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BGSTIN ?? "", 75, 592);
@@ -324,8 +320,8 @@ namespace BusinessLogic
                         if (!String.IsNullOrWhiteSpace(v.CashCustomerName))
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 298, 560);
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((v.CashAddress1 ?? ", " + v.CashAddress2)
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 298, 645);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((v.CashAddress1 ?? "") + ", " + v.CashAddress2)
                                                  , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 298f, 610f, 575f, 645f, 10f, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.CashMobile ?? "", 365, 605);
                         }
@@ -334,7 +330,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 605);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 298, 592);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 298, 645);
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((p.voucher.FirstOrDefault().SAddress1 ?? ", " + p.voucher.FirstOrDefault().SAddress2)
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((p.voucher.FirstOrDefault().SAddress1 ?? "") + ", " + p.voucher.FirstOrDefault().SAddress2)
                                                  , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 298f, 610f, 575f, 645f, 10f, 4);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().SMobile ?? "", 365, 605);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().SGSTIN ?? "", 360, 592);
@@ -438,7 +434,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.EwayBill ?? "", 430, 675);
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BillTo ?? "", 23, 645);
-                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((p.voucher.FirstOrDefault().BAddress1 ?? ", " + p.voucher.FirstOrDefault().BAddress2)
+                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((p.voucher.FirstOrDefault().BAddress1 ?? "") + ", " + p.voucher.FirstOrDefault().BAddress2)
                                  , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 23f, 610f, 304f, 645f, 10f, 4);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BMobile ?? "", 80, 605);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BGSTIN ?? "", 75, 592);
@@ -448,8 +444,8 @@ namespace BusinessLogic
                     if (!String.IsNullOrWhiteSpace(v.CashCustomerName))
                     {
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 298, 560);
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((v.CashAddress1 ?? ", " + v.CashAddress2)
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 298, 645);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((v.CashAddress1 ?? "") + ", " + v.CashAddress2)
                                              , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 298f, 610f, 575f, 645f, 10f, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.CashMobile ?? "", 365, 605);
                     }
@@ -458,7 +454,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 605);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 298, 592);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().ShipTo ?? "", 298, 645);
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk((p.voucher.FirstOrDefault().SAddress1 ?? ", " + p.voucher.FirstOrDefault().SAddress2)
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(((p.voucher.FirstOrDefault().SAddress1 ?? "") + ", " + p.voucher.FirstOrDefault().SAddress2)
                                              , iTextSharp.text.FontFactory.GetFont("Helvetica", 10, 0))), 298f, 610f, 575f, 645f, 10f, 4);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().SMobile ?? "", 365, 605);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().SGSTIN ?? "", 360, 592);
