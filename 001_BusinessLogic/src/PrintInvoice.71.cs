@@ -117,7 +117,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 23, 575);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault()?.BGSTIN ?? "", 75, 575);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 23, 565);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault()?.BState ?? " (" + voucher.voucher.FirstOrDefault()?.BGSTCode + ")", 75, 565);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault()?.BState + " (" + voucher.voucher.FirstOrDefault()?.BGSTCode + ")", 75, 565);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Ship To : ", 308, 645);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.voucher.FirstOrDefault()?.ShipTo ?? "", 308, 635);
