@@ -195,10 +195,11 @@ namespace BusinessLogic
                         // becomes 530 and then 439. Since 439 - 91 = 348 is not below 30, the next
                         // block stays on this page.
                         y = y - 91;
-                        // This test only looks ahead by a fixed 91 points. It does not count the
-                        // item rows of the next block, so a party with many rows can still run
-                        // below 30.
-                        if ((y - 91) < 30)
+                        // This test looks ahead by 91 points plus 15 for each item row of the
+                        // next block.
+                        var next = vo.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial).FirstOrDefault(o => !printed.Contains(System.Tuple.Create(o.M1Alias, o.M2Alias)));
+                        int nextLines = next == null ? 0 : vo.voucher.Count(o => o.M1Alias == next.M1Alias && o.M2Alias == next.M2Alias);
+                        if ((y - 91 - 15 * nextLines) < 30)
                         {
                             // After NewPage the same cb draws on the new page. The whole header is
                             // redrawn by hand because nothing repeats it automatically, so any
@@ -259,8 +260,8 @@ namespace BusinessLogic
 
                 // The footer owns the band from the rule at 130 down to 65, and the total weight
                 // prints at y + 10. Below 150, that total would reach into the remarks, so the
-                // footer moves to a fresh page with the full header. There, y stays low, so the
-                // total weight line prints near the footer area and not under the headings.
+                // footer moves to a fresh page with the full header, and the total weight line
+                // prints under the headings.
                 if (y < 150)
                 {
                     document.NewPage();
@@ -306,6 +307,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, TEXT_ALIGN.CENTER, "RATE", 485, 600);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, TEXT_ALIGN.CENTER, "Per Quintal", 485, 588);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, TEXT_ALIGN.CENTER, "AMOUNT", 555, 600);
+                    y = 560;
                 }
 
                 // The signature image, the remarks and the circles are placed at fixed heights on
