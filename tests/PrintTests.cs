@@ -216,6 +216,32 @@ namespace Tests
         }
 
         [Fact]
+        public void DeliveryOrderDrawsARecurringPartyPairOnce()
+        {
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Buyers " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string buyer = (string)server.Post("api/Ledger", new { Name = "Gupta Sugar " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"];
+            string first = (string)server.Post("api/Ledger", new { Name = "Verma Stores " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"];
+            string second = (string)server.Post("api/Ledger", new { Name = "Joshi Mart " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"];
+            string sales = (string)server.Post("api/Ledger", new { Name = "Sugar Sales " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 5 " + suffix, GST = 5, SaleLedgerId = sales })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "M30 " + suffix, TaxCategoryId = tax })["Id"];
+            // Lines in serial order go to the first consignee, the second, then the first again.
+            string voucher = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, ReferenceNumber = "7", Ledger_Id = buyer, LedgerId2 = buyer, Amount = 21000,
+                Metas = new[] { first, second, first }.Select((shipTo, i) => new { Serial = i + 1, ItemId = item, Ledger_Id = buyer, LedgerId2 = shipTo, Quantity = 1 + i, Remark = "Lot " + (i + 1), Rate = 3500, Amount = 3500 * (1 + i), TaxableAmount = 3500 * (1 + i), TaxCategoryId = tax }).ToArray()
+            })["Id"];
+
+            foreach (var layout in new[] { "DoPdfAS", "DoPdfAS2", "DoPdf1", "DoPdf2", "DoPdf4", "DoPdf5", "DoPdf6", "DoPdf7", "DoPdf8", "DoPdf9", "DoPdf10" })
+            {
+                var response = Print(voucher, layout);
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                var text = Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
+                Assert.True(Regex.Matches(text, "Verma Stores " + suffix).Count == 1, layout);
+            }
+        }
+
+        [Fact]
         public void MissingVoucherGivesTheMessageTheClientReads()
         {
             var body = server.Text(Print("NO" + suffix, ""));
