@@ -242,6 +242,28 @@ namespace Tests
         }
 
         [Fact]
+        public void InvoiceShowsBothAddressLinesOfTheBuyer()
+        {
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Retail " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string party = (string)server.Post("api/Ledger", new { Name = "Rao Motors " + suffix, GroupId = group, Address1 = "12 MG Road", Address2 = "Near Bus Stand", State_Id = "MHO1", Status = 1 })["Id"];
+            string sales = (string)server.Post("api/Ledger", new { Name = "Parts Sales " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 28 " + suffix, GST = 28, SaleLedgerId = sales })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Brake Pad " + suffix, TaxCategoryId = tax })["Id"];
+            string voucher = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 1280,
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 1, Rate = 1000, TaxableAmount = 1000, Amount = 1000, CPer = 14, SPer = 14, CAmt = 140, SAmt = 140, TaxCategoryId = tax } }
+            })["Id"];
+
+            foreach (var layout in new[] { "DrasatroAuto", "DrasatroAutoWithSummary" })
+            {
+                var response = Print(voucher, layout);
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                Assert.Contains("12 MG Road, Near Bus Stand", Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));
+            }
+        }
+
+        [Fact]
         public void MissingVoucherGivesTheMessageTheClientReads()
         {
             var body = server.Text(Print("NO" + suffix, ""));
