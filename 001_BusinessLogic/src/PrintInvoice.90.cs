@@ -168,11 +168,16 @@ namespace BusinessLogic
                 int si = 1;
                 // Rows are ordered by Serial. Each row starts 40 points below the previous one at
                 // 540, 500, 460 and so on, and uses four text lines 10 points apart: name, IMEI,
-                // Remark2 and Remark3. No page break is ever added, so every row is placed by
-                // coordinate alone. The eighth row starts at 260 and its last line sits at 230,
-                // above the totals band at 189–210.
+                // Remark2 and Remark3. The eighth row starts at 260 and its last line sits at 230,
+                // above the totals band at 189–210. A row that would reach that band starts a new
+                // page at 540, and the totals follow on that last page.
                 foreach (var item in printFormat.voucher.OrderBy(o => o.Serial))
                 {
+                    if (lineStart - 30 < 210)
+                    {
+                        doc.NewPage();
+                        lineStart = 540;
+                    }
                     // Numbers are right-aligned 2 points inside the next divider: serial at 38
                     // before 42, quantity at 358 before 360, and so on.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, si.ToString(), 38f, lineStart, 0f);
