@@ -242,6 +242,33 @@ namespace Tests
         }
 
         [Fact]
+        public void DeliveryOrderMovesALongPartyBlockToANewPage()
+        {
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Mills " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string buyer = (string)server.Post("api/Ledger", new { Name = "Bansal Foods " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"];
+            var shipTo = new[] { "Depot A", "Depot B", "Depot C", "Depot D" }.Select(name => (string)server.Post("api/Ledger", new { Name = name + " " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"]).ToArray();
+            string sales = (string)server.Post("api/Ledger", new { Name = "Mill Sales " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 5 M " + suffix, GST = 5, SaleLedgerId = sales })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "S30 " + suffix, TaxCategoryId = tax })["Id"];
+            // Three one-line blocks leave the fourth block, of twenty lines, to start at y 242, where it would run below the page.
+            var lines = new[] { 0, 1, 2 }.Concat(Enumerable.Repeat(3, 20)).ToArray();
+            string voucher = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, ReferenceNumber = "8", Ledger_Id = buyer, LedgerId2 = buyer, Amount = 80500,
+                Metas = lines.Select((depot, i) => new { Serial = i + 1, ItemId = item, Ledger_Id = buyer, LedgerId2 = shipTo[depot], Quantity = 1, Remark = "Lot " + (i + 1), Rate = 3500, Amount = 3500, TaxableAmount = 3500, TaxCategoryId = tax }).ToArray()
+            })["Id"];
+
+            foreach (var layout in new[] { "DoPdf1", "DoPdf2" })
+            {
+                var response = Print(voucher, layout);
+                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+                var reader = new PdfReader(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
+                for (int page = 1; page <= reader.NumberOfPages; page++)
+                    Assert.DoesNotMatch(@"1 0 0 1 \S+ -\S+ Tm", Encoding.GetEncoding(1252).GetString(reader.GetPageContent(page)));
+            }
+        }
+
+        [Fact]
         public void InvoiceShowsBothAddressLinesOfTheBuyer()
         {
             string group = (string)server.Post("api/LedgerGroup", new { Name = "Retail " + suffix, Under = "Primary", Nature = "A" })["Id"];
