@@ -166,9 +166,9 @@ namespace BusinessLogic
                             Add1 = Add1 + " " + meta.M2City;
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Add1, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.Black))), 185, top - 40, 345, top - 20, 10, 4);
                         }
-                        // Item rows are matched by alias pair, not ledger ids, so two ledgers
-                        // sharing both aliases are listed and summed together under one header.
-                        foreach (var meta1 in PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias))
+                        // Item rows are matched by ledger pair, so two ledgers sharing both
+                        // aliases keep their rows under their own headers.
+                        foreach (var meta1 in PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2))
                         {
 
                             // Quantity is shown in quintals, rounded to two places; the amount
@@ -190,16 +190,16 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "TCS:", 517, top - 35, 0);
                         // Penalty is the sum of Rebate2Amount and insurance the sum of
                         // Rebate1Amount for the party's rows.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, String.Format(ci, "{0:C}", PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount)), 580, top - 5, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, String.Format(ci, "{0:C}", PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)), 580, top - 15, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, String.Format(ci, "{0:C}", PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 580, top - 5, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, String.Format(ci, "{0:C}", PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 580, top - 15, 0);
                         // GST is the combined IGST, SGST and CGST amounts of the party's rows.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, String.Format(ci, "{0:C}", PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt + o.SAmt + o.CAmt)), 580, top - 25, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, String.Format(ci, "{0:C}", PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt)), 580, top - 35, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, String.Format(ci, "{0:C}", PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt + o.SAmt + o.CAmt)), 580, top - 25, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, String.Format(ci, "{0:C}", PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 580, top - 35, 0);
                         // Party total is items plus penalty, insurance, GST and TCS, all added;
                         // for example 100 quintal at 3,500 with penalty 0, insurance 500, GST
                         // 17,500 and TCS 0 gives 3,68,000.
-                        decimal TotalAmt = PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Quantity * o.Rate) + PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)
-                            + PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt + o.SAmt + o.CAmt) + PrintData.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt);
+                        decimal TotalAmt = PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)
+                            + PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt + o.SAmt + o.CAmt) + PrintData.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt);
                         OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11, 2, String.Format(ci, "{0:C}", TotalAmt), 580, top - 60, 0);
                         OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, top - 68, 600, top - 68);
                         // Each party block uses 15 points per item row plus 91 for the header,

@@ -142,17 +142,17 @@ namespace BusinessLogic
                             addTxt = meta.M2Address1 + " " + meta.M2Address2 + " " + meta.M2City;
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(addTxt, FontFactory.GetFont("Helvetica", 10f, Font.NORMAL, BaseColor.Black))), 185, y - 40, 345, y - 20, 10, 4);
                         }
-                        // All rows of this party are printed here, matched by M1Alias and M2Alias
-                        // rather than by ledger ids. The outer loop then skips those rows because
+                        // All rows of this party are printed here, matched by ledger ids. The
+                        // outer loop then skips those rows because
                         // their ledger pair is unchanged. Each item line moves y down 15 points.
-                        foreach (VoucherPrint meta2 in pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias))
+                        foreach (VoucherPrint meta2 in pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2))
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, meta2.Quantity.Round(2).ToString(), 380, y + 5, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, meta2.ItemName, 440, y + 5, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", meta2.Rate.Round(2)), 517, y + 5, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", (meta2.Quantity * meta2.Rate).Round(2)), 580, y + 5, 0);
-                            // totalQty grows only here, so it counts rows matched by alias under
-                            // each new ledger pair. It is printed as Total Weight after the loop.
+                            // totalQty grows only here, so it counts the rows of each ledger pair
+                            // once. It is printed as Total Weight after the loop.
                             totalQty = totalQty + meta2.Quantity;
                             y = y - 15;
                         }
@@ -160,15 +160,15 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "Insurance:", 517, y - 15, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "GST:", 517, y - 25, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "TCS:", 517, y - 35, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount)), 580, y - 5, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)), 580, y - 15, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt + o.SAmt + o.CAmt)), 580, y - 25, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt)), 580, y - 35, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 580, y - 5, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 580, y - 15, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt + o.SAmt + o.CAmt)), 580, y - 25, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(cIN, "{0:C}", pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 580, y - 35, 0);
                         // The party total is item value (Quantity * Rate) plus penalty
                         // (Rebate2Amount), insurance (Rebate1Amount), GST (IAmt + SAmt + CAmt) and
                         // TCS (TAmt). For example, 100 quintal at 3,500 with 500 penalty, 200
                         // insurance, 17,500 GST and 50 TCS gives 3,68,250.
-                        decimal totalAmt = pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Quantity * o.Rate) + pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount) + pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt + o.SAmt + o.CAmt) + pf.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt);
+                        decimal totalAmt = pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt + o.SAmt + o.CAmt) + pf.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt);
                         OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11, 2, string.Format(cIN, "{0:C}", totalAmt), 580, y - 60, 0);
                         OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, y - 68, 600, y - 68);
                         // Each party block takes 91 points below its last item line: four charge

@@ -104,7 +104,7 @@ namespace BusinessLogic
                     // from the row before. Later rows with the same pair draw nothing, because the
                     // block below has already printed every row that matches the pair. If the same
                     // pair appears again after a different pair, it gets no second block.
-                    if ((ba1 != meta.MLedgerId || ba2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.M1Alias, meta.M2Alias)))
+                    if ((ba1 != meta.MLedgerId || ba2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, TEXT_ALIGN.LEFT, "Bill To:", 10, y + 5);
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, TEXT_ALIGN.LEFT, "Ship To:", 170, y + 5);
@@ -144,10 +144,9 @@ namespace BusinessLogic
                             addr = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(addr, FontFactory.GetFont("Helvetica", 10, iTextSharp.text.Font.NORMAL, new BaseColor(Color.DarkBlue)))), 170, y - 40, 328, y - 20, 10, Element.ALIGN_TOP);
                         }
-                        // Rows are matched by alias, not by ledger id, but the block is triggered
-                        // by ledger id at the header check. These two keys must stay in step, or a
-                        // block will list rows from other ledgers or miss its own.
-                        var sales = vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias);
+                        // Rows are matched by ledger id, the same key that triggers the block at
+                        // the header check.
+                        var sales = vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2);
                         foreach (var x in sales)
                         {
                             // The item line prints at y + 5, and y falls 15 per row. The bill-to
@@ -171,20 +170,20 @@ namespace BusinessLogic
                         // The label above reads Penalty, but this figure is Rebate2Amount. The
                         // Insurance line takes Rebate1Amount, GST takes IAmt and TCS takes TAmt,
                         // each summed over the rows of this party pair.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.Rebate2Amount).Sum()), 580, y - 5);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.Rebate1Amount).Sum()), 580, y - 15);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.IAmt).Sum()), 580, y - 25);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.TAmt).Sum()), 580, y - 35);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate2Amount).Sum()), 580, y - 5);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate1Amount).Sum()), 580, y - 15);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.IAmt).Sum()), 580, y - 25);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.TAmt).Sum()), 580, y - 35);
 
                         // The party total is goods plus penalty, insurance, GST and TCS. All five
                         // are added, so any rebate meant to lower the total must already be stored
                         // as a negative amount. Example: 10 quintal at 3500 gives 35000. Adding 0
                         // penalty, 100 insurance, 1750 GST and 35 TCS gives 36885.
-                        decimal amt = vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.Quantity * o.Rate).Sum() +
-                            vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.Rebate2Amount).Sum() +
-                            vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.Rebate1Amount).Sum() +
-                            vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.IAmt).Sum() +
-                            vo.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Select(o => o.TAmt).Sum();
+                        decimal amt = vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Quantity * o.Rate).Sum() +
+                            vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate2Amount).Sum() +
+                            vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate1Amount).Sum() +
+                            vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.IAmt).Sum() +
+                            vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.TAmt).Sum();
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", amt), 580, y - 60);
                         // This rule closes the block, and its offset of 68 sits within the
                         // 91-point step that follows.
@@ -197,8 +196,8 @@ namespace BusinessLogic
                         y = y - 91;
                         // This test looks ahead by 91 points plus 15 for each item row of the
                         // next block.
-                        var next = vo.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial).FirstOrDefault(o => !printed.Contains(System.Tuple.Create(o.M1Alias, o.M2Alias)));
-                        int nextLines = next == null ? 0 : vo.voucher.Count(o => o.M1Alias == next.M1Alias && o.M2Alias == next.M2Alias);
+                        var next = vo.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial).FirstOrDefault(o => !printed.Contains(System.Tuple.Create(o.MLedgerId, o.MLedgerId2)));
+                        int nextLines = next == null ? 0 : vo.voucher.Count(o => o.MLedgerId == next.MLedgerId && o.MLedgerId2 == next.MLedgerId2);
                         if ((y - 91 - 15 * nextLines) < 30)
                         {
                             // After NewPage the same cb draws on the new page. The whole header is

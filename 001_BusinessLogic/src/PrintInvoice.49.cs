@@ -112,7 +112,7 @@ namespace BusinessLogic
                     // M1 and M2 hold the previous row's ledger pair. A party block is drawn only
                     // when the pair changes, so consecutive rows for the same bill-to and ship-to
                     // produce one block.
-                    if ((M1 != meta.MLedgerId || M2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.M1Alias, meta.M2Alias)))
+                    if ((M1 != meta.MLedgerId || M2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, 0, "Bill To:", 10, y + 5, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, 0, "Ship To:", 170, y + 5, 0);
@@ -146,9 +146,9 @@ namespace BusinessLogic
                             OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(Address, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL, new BaseColor(Color.DarkBlue)))), 170, y - 40, 328, y - 20, 10, Element.ALIGN_TOP);
 
                         }
-                        // Lines are selected by alias pair rather than ledger id. Every line with
-                        // these two aliases prints here, wherever it sits in the sorted sequence.
-                        foreach (var item in PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias))
+                        // Lines are selected by ledger pair. Every line of this pair prints here,
+                        // wherever it sits in the sorted sequence.
+                        foreach (var item in PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2))
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, item.Quantity.Round(2).ToString(), 340, y + 5, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, item.ItemName, 408, y + 5, 0);
@@ -168,15 +168,15 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "GST:", 515, y - 25, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "TCS:", 515, y - 35, 0);
 
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(ci, "{0:C}", PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount)), 580, y - 5, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(ci, "{0:C}", PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)), 580, y - 15, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(ci, "{0:C}", PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt)), 580, y - 25, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(ci, "{0:C}", PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt)), 580, y - 35, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(ci, "{0:C}", PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 580, y - 5, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(ci, "{0:C}", PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 580, y - 15, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(ci, "{0:C}", PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 580, y - 25, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(ci, "{0:C}", PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 580, y - 35, 0);
 
                         // The block total is the sum of quantity times rate, plus penalty,
-                        // insurance, GST and TCS for this alias pair. For example, 100 × 3500 + 0
+                        // insurance, GST and TCS for this ledger pair. For example, 100 × 3500 + 0
                         // + 500 + 17525 + 368 gives 368393.
-                        decimal Total = PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Quantity * o.Rate) + PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount) + PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt) + PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt);
+                        decimal Total = PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 10, 2, string.Format(ci, "{0:C}", Total), 580, y - 60, 0);
 
                         // This separator closes the block, 68 points below the last line.
@@ -187,8 +187,8 @@ namespace BusinessLogic
                         // A break happens when the next block, 91 points plus 15 per sale line,
                         // would end under 30. For example, y at 150 drops to 59, and 59 − 91 < 30
                         // starts a new page.
-                        var next = PF.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial).FirstOrDefault(o => !printed.Contains(System.Tuple.Create(o.M1Alias, o.M2Alias)));
-                        int nextLines = next == null ? 0 : PF.voucher.Count(o => o.M1Alias == next.M1Alias && o.M2Alias == next.M2Alias);
+                        var next = PF.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial).FirstOrDefault(o => !printed.Contains(System.Tuple.Create(o.MLedgerId, o.MLedgerId2)));
+                        int nextLines = next == null ? 0 : PF.voucher.Count(o => o.MLedgerId == next.MLedgerId && o.MLedgerId2 == next.MLedgerId2);
                         if (y - 91 - 15 * nextLines < 30)
                         {
                             // A new page does not repeat anything by itself. The whole header,

@@ -189,12 +189,9 @@ namespace BusinessLogic
                         }
 
 
-                        // This loop groups by alias, not by ledger id. Every row whose M1Alias and
-                        // M2Alias match is printed here, wherever it sits in the sort order. If
-                        // the same alias pair comes back later with different ledger ids, its
-                        // block and lines are printed a second time, and its quantities are added
-                        // to TotalWeight again.
-                        foreach (var item2 in meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias))
+                        // This loop groups by ledger pair. Every row whose MLedgerId and
+                        // MLedgerId2 match is printed here, wherever it sits in the sort order.
+                        foreach (var item2 in meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2))
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, Extensions.Round(item2.Quantity, 2).ToString(), 370, HeaderY + 5, 0); //qty
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, item2.ItemName, 472, HeaderY + 5, 0);
@@ -217,20 +214,20 @@ namespace BusinessLogic
                         // Note the pairing. Penalty shows Rebate2Amount, Insurance shows
                         // Rebate1Amount, GST shows IAmt and TCS shows TAmt. Keep these labels and
                         // fields together if the order changes.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.Rebate2Amount)), 580, HeaderY - 5, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.Rebate1Amount)), 580, HeaderY - 15, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.IAmt)), 580, HeaderY - 25, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.TAmt)), 580, HeaderY - 35, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.Rebate2Amount)), 580, HeaderY - 5, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.Rebate1Amount)), 580, HeaderY - 15, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.IAmt)), 580, HeaderY - 25, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.TAmt)), 580, HeaderY - 35, 0);
 
 
                         // The group total is the goods value plus the four charge sums shown above
                         // it. For example, 100 quintal at 3500 gives 350000. Adding penalty 0,
                         // insurance 200, GST 17500 and TCS 350 gives 368050.
-                        var totl = (meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.Quantity * o.Rate))
-                            + (meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.Rebate2Amount))
-                            + (meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.Rebate1Amount))
-                            + (meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.IAmt))
-                            + (meta.voucher.Where(o => o.M1Alias == item.M1Alias && o.M2Alias == item.M2Alias).Sum(o => o.TAmt));
+                        var totl = (meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.Quantity * o.Rate))
+                            + (meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.Rebate2Amount))
+                            + (meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.Rebate1Amount))
+                            + (meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.IAmt))
+                            + (meta.voucher.Where(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2).Sum(o => o.TAmt));
 
                         OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11, (int)PdfContentByte.ALIGN_RIGHT, string.Format(hindi, "{0:C}", totl), 580, HeaderY - 60, 0);
 

@@ -129,10 +129,9 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M2State.Replace("UnClassified", ""), 275f, y - 40);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M2GSTIN ?? "", 275f, y - 50);
                         }
-                        // Items inside a block are selected by alias pair, not ledger id, so two
-                        // ledgers sharing both aliases would have their items merged into each
-                        // block. Each item moves y down 10 points.
-                        foreach (var K in VoucherFormat.voucher.Where(o=>o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias))
+                        // Items inside a block are selected by ledger pair. Each item moves y down
+                        // 10 points.
+                        foreach (var K in VoucherFormat.voucher.Where(o=>o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2))
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, K.Quantity.Round(2).ToString(), 505, y);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, K.ItemName, 565, y);
@@ -154,30 +153,30 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "GST", 750, y - 30);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "TCS", 750, y - 40);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Total", 750, y - 50);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.Rebate2Amount)), 814, y - 10);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.Rebate1Amount)), 814, y - 20);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, y - 10);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, y - 20);
                         // The branch and the first voucher row's B GST code decide, for every
                         // block, whether IGST or CGST plus SGST is printed. The first row stands
                         // for the whole voucher.
                         if (VoucherFormat.voucher.FirstOrDefault().BranchGSTCode != VoucherFormat.voucher.FirstOrDefault().BGSTCode)
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.IAmt)), 814, y - 30);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.IAmt)), 814, y - 30);
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.CAmt + o.SAmt)), 814, y - 30);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.CAmt + o.SAmt)), 814, y - 30);
                         }
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.TAmt)), 814, y - 40);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.TAmt)), 814, y - 40);
                         // The party total is item value plus penalty, insurance, TCS and all three
                         // GST parts. IGST, SGST and CGST are all added whichever GST figure is
                         // displayed above, so the total matches the GST line only when the unused
                         // parts are zero. Example: 100 qtl at 3,500 with 500 penalty, 200
                         // insurance, 17,500 IGST and 0 TCS gives 3,68,200.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.Quantity * o.Rate) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.Rebate2Amount) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.Rebate1Amount) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.TAmt) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.IAmt) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.SAmt) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.CAmt)), 814, y - 50);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Quantity * o.Rate) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate2Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate1Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.TAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.IAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.SAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.CAmt)), 814, y - 50);
                         // The grand total repeats the formula above. Both lines have to change
                         // together or the footer total will stop matching the sum of the party
                         // totals.
-                        TamtTotal += VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.Quantity * o.Rate) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.Rebate2Amount) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.Rebate1Amount) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.TAmt) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o =>  o.IAmt) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.SAmt) + VoucherFormat.voucher.Where(o => o.M1Alias == i.M1Alias && o.M2Alias == i.M2Alias).Sum(o => o.CAmt);
+                        TamtTotal += VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Quantity * o.Rate) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate2Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate1Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.TAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o =>  o.IAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.SAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.CAmt);
                         // z is never reset to 0. After one item with a remark, every later block
                         // also reserves the extra 10 points for a remark line.
                         if (z == 1)

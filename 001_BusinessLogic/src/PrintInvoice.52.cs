@@ -97,13 +97,12 @@ namespace BusinessLogic
 
                 // Position starts at 560, just under the column headings. It only goes down, one
                 // block after another.
-                foreach (var meta in PF.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.M2Alias))
+                foreach (var meta in PF.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // A party block is drawn only when the bill-to or ship-to ledger id differs
                     // from the previous row's. That check only compares adjacent rows, so it
-                    // relies on the M1Alias and M2Alias ordering keeping each pair's rows together. A pair
-                    // that reappears after a different pair is drawn again, and its items are
-                    // listed twice.
+                    // relies on the ordering by M1Alias and then by ledger pair keeping each
+                    // pair's rows together.
                     if (prevled1 != meta.MLedgerId || prevled2 != meta.MLedgerId2)
                     {
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11f, 0, "Bill To:", 20f, position + 5, 0f);
@@ -151,10 +150,10 @@ namespace BusinessLogic
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, FontFactory.GetFont("Helvetica", 10, Font.NORMAL, BaseColor.Black))), 185, position - 40, 345, position - 20, 10, 4);
                         }
 
-                        // All rows with this bill-to and ship-to alias pair are drawn here, not
+                        // All rows with this bill-to and ship-to ledger pair are drawn here, not
                         // only the current row. That is why later rows of the same pair are
                         // skipped by the ledger check.
-                        foreach (var item1 in PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias))
+                        foreach (var item1 in PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2))
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, item1.Quantity.Round(2).ToString(), 380f, position + 5, 0f);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, item1.ItemName, 440f, position + 5, 0f);
@@ -169,14 +168,14 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, "Insurance:", 517, position - 15, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, "GST:", 517, position - 25, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, "TCS:", 517, position - 35, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(cul, "{0:C}", PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount)), 580, position - 5, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(cul, "{0:C}", PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)), 580, position - 15, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(cul, "{0:C}", PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt)), 580, position - 25, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(cul, "{0:C}", PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt)), 580, position - 35, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(cul, "{0:C}", PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 580, position - 5, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(cul, "{0:C}", PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 580, position - 15, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(cul, "{0:C}", PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 580, position - 25, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(cul, "{0:C}", PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 580, position - 35, 0f);
                         // The block total is the sum over this pair of quantity times rate, plus
                         // penalty, insurance, GST and TCS. For example, 10 quintals at 3,500 plus
                         // charges of 0, 50, 1,750 and 35 gives 36,835.
-                        var amount = PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Quantity * o.Rate) + PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount) + PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt) + PF.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt);
+                        var amount = PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + PF.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt);
                         OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11f, 2, String.Format(cul, "{0:C}", amount), 580, position - 60, 0f);
                         OblazoPdf.DrawLine(cb, "128,128,128", 3f, 0f, position - 68, 600f, position - 68);
                         // Each block takes 15 points per item line plus 91 points for the charges

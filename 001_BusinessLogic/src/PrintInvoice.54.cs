@@ -116,12 +116,10 @@ namespace BusinessLogic
                 string ML = "";
                 string ML2 = "";
                 string ML3 = "";
-                // Rows are sorted by M1Alias, then M2Alias, so rows for one bill-to and ship-to
-                // party pair come together. The if
-                // below draws a party block only when the MLedgerId/MLedgerId2 pair differs from
-                // the previous row's pair. Rows with the same pair that are not adjacent after
-                // sorting would be drawn again.
-                foreach (var meta in prop.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.M2Alias))
+                // Rows are sorted by M1Alias, then by ledger pair, so rows for one bill-to and
+                // ship-to party pair come together. The if below draws a party block only when
+                // the MLedgerId/MLedgerId2 pair differs from the previous row's pair.
+                foreach (var meta in prop.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // A new block starts whenever either the bill-to or the ship-to ledger
                     // changes.
@@ -160,10 +158,10 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_JUSTIFIED, meta.M2GSTIN ?? "", 275, start - 50, (float)(0));
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_JUSTIFIED, meta.M2PAN ?? "", 275, start - 60, (float)(0));
                         }
-                        // Every row whose aliases match the current block is printed here, one
+                        // Every row whose ledgers match the current block is printed here, one
                         // line per item, moving down 10 points each time. The outer loop still
                         // visits these rows, but the pair check stops it from printing them twice.
-                        foreach (var vp in prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias))
+                        foreach (var vp in prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2))
                         {
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_RIGHT, (vp.Quantity).Round(2).ToString(), 505, start, (float)(0));
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_CENTER, vp.ItemName, 580, start, (float)(0));
@@ -183,30 +181,30 @@ namespace BusinessLogic
                         // The penalty rate comes from the first matching row only. The amounts
                         // below are sums over all matching rows, so rows in one block are expected
                         // to share one Rebate2 rate.
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "Penalty (" + ((prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias)).FirstOrDefault().Rebate2).Round(2).ToString() + ")", 760, start - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "Penalty (" + ((prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2)).FirstOrDefault().Rebate2).Round(2).ToString() + ")", 760, start - 10, (float)(0));
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "Insurance", 750, start - 10 - 10, (float)(0));
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "GST", 750, start - 10 - 10 - 10, (float)(0));
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "TCS", 750, start - 10 - 10 - 10 - 10, (float)(0));
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "Total", 750, start - 10 - 10 - 10 - 10 - 10, (float)(0));
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount)), 814, start - 10, (float)(0));
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)), 814, start - 10 - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, start - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, start - 10 - 10, (float)(0));
                         // The tax line shows IAmt when the branch GST code differs from BGSTCode,
                         // and CAmt + SAmt when they match. Both codes come from the first voucher
                         // row, so every block on the page uses the same rule.
                         if ((prop.voucher.FirstOrDefault().BranchGSTCode) != (prop.voucher.FirstOrDefault().BGSTCode))
-                            OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.IAmt)), 814, start - 10 - 10 - 10, (float)(0));
+                            OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, start - 10 - 10 - 10, (float)(0));
                         else
-                            OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.CAmt)+ prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.SAmt)), 814, start - 10 - 10 - 10, (float)(0));
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.TAmt)), 814, start - 10 - 10 - 10 - 10, (float)(0));
+                            OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)+ prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, start - 10 - 10 - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 814, start - 10 - 10 - 10 - 10, (float)(0));
                         // Block total = sum of Quantity*Rate + Rebate2Amount + Rebate1Amount +
                         // TAmt + IAmt + SAmt + CAmt. It adds all three tax columns, whichever one
                         // was printed above. For example, 100 Qtl at 3500 with penalty -500,
                         // insurance 200, IAmt 17500 and TCS 100 gives 367300, as long as CAmt and
                         // SAmt are zero.
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.Quantity * o.Rate) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.TAmt) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.IAmt) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.SAmt) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.CAmt)), 814, start - 10 - 10 - 10 - 10 - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)), 814, start - 10 - 10 - 10 - 10 - 10, (float)(0));
                         // This must match the block total printed just above, because the grand
                         // total at the bottom is the running sum of these values.
-                        TotalAmount1 = TotalAmount1 + (prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.Quantity * o.Rate) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.TAmt) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.IAmt) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.SAmt) + prop.voucher.Where(o1 => o1.M1Alias == meta.M1Alias && o1.M2Alias == meta.M2Alias).Sum(o => o.CAmt));
+                        TotalAmount1 = TotalAmount1 + (prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt));
 
 
                         // Moves start below the five summary lines and draws the separator. A

@@ -114,9 +114,7 @@ namespace BusinessLogic
                 // keeps all rows of one pair next to each other.
                 foreach (var vl in meta.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
-                    // The block is keyed on the ledger ids, but the rows inside it and its sums
-                    // are matched on the aliases. Two ledgers with the same alias pair would be
-                    // drawn and totalled together, and their amounts would be counted twice.
+                    // The block, the rows inside it and its sums are all keyed on the ledger ids.
                     if (m1 != vl.MLedgerId || m2 != vl.MLedgerId2)
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.LEFT, result.Other3 ?? "", 32, curr);
@@ -146,10 +144,10 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.JUSTIFIED, vl.M2GSTIN ?? "", 275, curr - 50);
                         }
 
-                        // Every row of the alias pair prints its own weight, grade, rate and
+                        // Every row of the ledger pair prints its own weight, grade, rate and
                         // amount, and curr drops 10 after each one. With three rows the penalty
                         // label lands 40 points below the block's first line rather than 10.
-                        foreach (var src in meta.voucher.Where(x => x.M1Alias == vl.M1Alias && x.M2Alias == vl.M2Alias))
+                        foreach (var src in meta.voucher.Where(x => x.MLedgerId == vl.MLedgerId && x.MLedgerId2 == vl.MLedgerId2))
                         {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, src.Quantity.Round(2).ToString(), 505, curr);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.CENTER, src.ItemName, 565, curr);
@@ -176,33 +174,33 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, "TCS", 750, curr - 40);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, "Total", 750, curr - 50);
 
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.Rebate2Amount)), 814, curr - 10);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.Rebate1Amount)), 814, curr - 20);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, curr - 10);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, curr - 20);
                         // IGST is shown when the branch GST code differs from BGSTCode, and CGST
                         // plus SGST when they match. The choice uses the first row of the voucher,
                         // so one rule applies to every party on the order.
                         if (meta.voucher.FirstOrDefault().BranchGSTCode != meta.voucher.FirstOrDefault().BGSTCode)
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.IAmt)), 814, curr - 30);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.IAmt)), 814, curr - 30);
                         else
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.CAmt) + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.SAmt)), 814, curr - 30);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.CAmt) + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.SAmt)), 814, curr - 30);
 
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.TAmt)), 814, curr - 40);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.TAmt)), 814, curr - 40);
                         // The party total adds the goods amount, penalty, insurance, TCS and all
                         // three tax parts, whichever tax line was displayed. If IAmt and CAmt/SAmt
                         // were both nonzero, the total would be larger than the lines printed
                         // above it.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", (meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.Quantity * o.Rate) + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.Rebate2Amount) + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.Rebate1Amount) + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.TAmt) + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.IAmt) + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.SAmt) + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.CAmt))), 814, curr - 50);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", (meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.Quantity * o.Rate) + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.Rebate2Amount) + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.Rebate1Amount) + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.TAmt) + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.IAmt) + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.SAmt) + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.CAmt))), 814, curr - 50);
                         
                         // This repeats the party total from the line above so the grand total
                         // matches the sum of the printed block totals. If either sum changes,
                         // change both.
-                        tamt += meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.Quantity * o.Rate)
-                              + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.Rebate2Amount)
-                              + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.Rebate1Amount)
-                              + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.TAmt) 
-                              + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.IAmt) 
-                              + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.SAmt) 
-                              + meta.voucher.Where(o => o.M1Alias == vl.M1Alias && o.M2Alias == vl.M2Alias).Sum(o => o.CAmt);
+                        tamt += meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.Quantity * o.Rate)
+                              + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.Rebate2Amount)
+                              + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.Rebate1Amount)
+                              + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.TAmt) 
+                              + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.IAmt) 
+                              + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.SAmt) 
+                              + meta.voucher.Where(o => o.MLedgerId == vl.MLedgerId && o.MLedgerId2 == vl.MLedgerId2).Sum(o => o.CAmt);
                         // A remark adds a line at curr - 60, so the separator drops 10 points and
                         // the next block begins 76 below instead of 66. Nothing checks curr
                         // against the total band at y=100, so a long order runs over it.

@@ -128,8 +128,8 @@ namespace BusinessLogic
                 foreach (var meta in voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.M2Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // A party block is drawn only when the bill-to/ship-to ledger pair differs
-                    // from the previous row. Ordering by M1Alias and then M2Alias keeps rows of
-                    // the same pair together, so a repeated pair prints once.
+                    // from the previous row. Ordering by M1Alias, M2Alias and then the ledger
+                    // ids keeps rows of the same pair together, so a repeated pair prints once.
                     if (a != meta.MLedgerId || b != meta.MLedgerId2)
                     {
                         // M1IsTDS equal to 1 marks the bill-to party with "Yes" under 194(Q). Any
@@ -173,10 +173,10 @@ namespace BusinessLogic
                             text = meta.M2Address1 + ", " + meta.M2Address2;
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(text.Replace("UnClassified", ""), FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 172, pageRow - 30, 325, pageRow - 10, 10f, Element.ALIGN_TOP);
                         }
-                        // This draws every item line for the current alias pair. Each line moves
+                        // This draws every item line for the current ledger pair. Each line moves
                         // pageRow down 17 points, so the penalty and tax block below starts under
                         // the last item.
-                        foreach (var meta1 in voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias))
+                        foreach (var meta1 in voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2))
                         {
                             // Weight is shown rounded to whole quintals. The line amount at 154
                             // uses the unrounded quantity and rate.
@@ -192,30 +192,30 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 2, "Penalty:", 452f, pageRow - 5, 0f);
                         // The penalty rate in brackets comes from the first row of the pair only.
                         // The amount beside it sums all rows.
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 3, "(" + voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).FirstOrDefault().Rebate2.Round(2).ToString() + ")", 452f, pageRow - 5, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 3, "(" + voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Rebate2.Round(2).ToString() + ")", 452f, pageRow - 5, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 2, "Ins.:", 452f, pageRow - 15, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 2, "GST:", 452f, pageRow - 25, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 2, "TCS:", 452f, pageRow - 35, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount)), 515, pageRow - 5, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)), 515, pageRow - 15, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 515, pageRow - 5, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 515, pageRow - 15, 0f);
                         // The GST line shows IAmt when the branch GST code differs from the
                         // bill-to GST code of the first voucher row. Otherwise it shows CAmt +
                         // SAmt. The comparison uses the first row for every party block.
                         if (voucher.FirstOrDefault().BranchGSTCode != voucher.FirstOrDefault().BGSTCode)
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt)), 515, pageRow - 25, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 515, pageRow - 25, 0f);
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.CAmt) + voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.SAmt)), 515, pageRow - 25, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt) + voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 515, pageRow - 25, 0f);
                         }
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt)), 515, pageRow - 35, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 515, pageRow - 35, 0f);
                         // This is the party total: the sum of Quantity × Rate plus Rebate2Amount
                         // (penalty), Rebate1Amount (insurance), TAmt (TCS), IAmt, SAmt and CAmt
                         // over the pair's rows. For example, 100 × 3500 + 0 + 200 + 350 + 17500 +
                         // 0 + 0 gives 368050. All three GST parts are added whatever GST line is
                         // shown above.
-                        decimal Amt = voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Quantity * o.Rate) + voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount) + voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt) + voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt) + voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.SAmt) + voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.CAmt);
+                        decimal Amt = voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 2, String.Format(hindi, "{0:C}", Amt), 515, pageRow - 50, 0f);
                         // This separator closes the party block 55 points below the last item row.
                         OblazoPdf.DrawLine(cb, "0,0,0", 1f, 15f, pageRow - 55, 585f, pageRow - 55);

@@ -146,9 +146,9 @@ namespace BusinessLogic
 						int i = 0;
 
 						
-						// This matches rows on the alias pair rather than the ledger ids, so every
-						// item line for this buyer and consignee is listed under the one block.
-						foreach (var S in printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias))
+						// This matches rows on the ledger ids, so every item line for this buyer
+						// and consignee is listed under the one block.
+						foreach (var S in printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2))
 						{
 							// Quantity and rate are shown rounded, but the totals use the
 							// unrounded values.
@@ -166,34 +166,34 @@ namespace BusinessLogic
 
 						// The remark is taken from the first row of the group. It sits at top-62,
 						// inside the strip between the lines at top-52 and top-66.
-						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "REMARK : Status Under Sec. 194(Q) - " + Mod + (!string.IsNullOrWhiteSpace(printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).FirstOrDefault().Remark) ? " ( " + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).FirstOrDefault().Remark + " )" : ""), 50, top - 62, 0f);
+						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "REMARK : Status Under Sec. 194(Q) - " + Mod + (!string.IsNullOrWhiteSpace(printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark) ? " ( " + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark + " )" : ""), 50, top - 62, 0f);
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Penalty", 750, top - 10, 0f);
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Insurance", 750, top - 20, 0f);
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "GST", 750, top - 30, 0f);
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "TCS", 750, top - 40, 0f);
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Total", 750, top - 50, 0f);
 
-						OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount)), 814, top - 10, 0f);
-						OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount)), 814, top - 20, 0f);
+						OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, top - 10, 0f);
+						OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, top - 20, 0f);
 						// When the branch GST code differs from the buyer's, the supply is
 						// interstate and the IGST sum is shown. Otherwise CGST and SGST are added
 						// together.
 						if (printformat.voucher.FirstOrDefault().BranchGSTCode != printformat.voucher.FirstOrDefault().BGSTCode)
 						{
-							OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt)), 814, top - 30, 0f);
+							OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, top - 30, 0f);
 						}
 						else
                         {
-							OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.CAmt)+ printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.SAmt)), 814, top - 30, 0f);
+							OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)+ printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, top - 30, 0f);
 						}
-						OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt)), 814, top - 40, 0f);
+						OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 814, top - 40, 0f);
 						// The block total is value + penalty + insurance + TCS + IGST + SGST +
 						// CGST. For example, 100 qtl at 3500 with 700 penalty gives 350700 before
 						// taxes.
-						OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Quantity*o.Rate) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt)+ printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt)+ printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.SAmt)+ printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.CAmt)), 814, top - 50, 0f);
+						OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity*o.Rate) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)+ printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)+ printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)+ printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)), 814, top - 50, 0f);
 						// This must stay the same sum as the printed block total, or the footer
 						// grand total will not match the blocks.
-						amount += printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Quantity * o.Rate) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate2Amount) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.Rebate1Amount) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.TAmt) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.IAmt) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.SAmt) + printformat.voucher.Where(o => o.M1Alias == meta.M1Alias && o.M2Alias == meta.M2Alias).Sum(o => o.CAmt);
+						amount += printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt);
 
 						OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, top - 52, 820, top - 52);
 						OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, top - 66, 820, top - 66);
