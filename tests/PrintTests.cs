@@ -222,14 +222,16 @@ namespace Tests
             string buyer = (string)server.Post("api/Ledger", new { Name = "Gupta Sugar " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"];
             string first = (string)server.Post("api/Ledger", new { Name = "Verma Stores " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"];
             string second = (string)server.Post("api/Ledger", new { Name = "Joshi Mart " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"];
+            string twin = (string)server.Post("api/Ledger", new { Name = "Joshi Mart Annex " + suffix, Alias = "Joshi Mart " + suffix, GroupId = group, State_Id = "MHO1", Status = 1 })["Id"];
             string sales = (string)server.Post("api/Ledger", new { Name = "Sugar Sales " + suffix, GroupId = group, Status = 1 })["Id"];
             string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 5 " + suffix, GST = 5, SaleLedgerId = sales })["Id"];
             string item = (string)server.Post("api/Item", new { Name = "M30 " + suffix, TaxCategoryId = tax })["Id"];
-            // Lines in serial order go to the first consignee, the second, then the first again.
+            string other = (string)server.Post("api/Item", new { Name = "S30 " + suffix, TaxCategoryId = tax })["Id"];
+            // Lines in serial order go to the first consignee, the second, the first again, then one that shares the second's alias.
             string voucher = (string)server.Post("api/Voucher", new
             {
-                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, ReferenceNumber = "7", Ledger_Id = buyer, LedgerId2 = buyer, Amount = 21000,
-                Metas = new[] { first, second, first }.Select((shipTo, i) => new { Serial = i + 1, ItemId = item, Ledger_Id = buyer, LedgerId2 = shipTo, Quantity = 1 + i, Remark = "Lot " + (i + 1), Rate = 3500, Amount = 3500 * (1 + i), TaxableAmount = 3500 * (1 + i), TaxCategoryId = tax }).ToArray()
+                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, ReferenceNumber = "7", Ledger_Id = buyer, LedgerId2 = buyer, Amount = 35000,
+                Metas = new[] { first, second, first, twin }.Select((shipTo, i) => new { Serial = i + 1, ItemId = shipTo == twin ? other : item, Ledger_Id = buyer, LedgerId2 = shipTo, Quantity = 1 + i, Remark = "Lot " + (i + 1), Rate = 3500, Amount = 3500 * (1 + i), TaxableAmount = 3500 * (1 + i), TaxCategoryId = tax }).ToArray()
             })["Id"];
 
             foreach (var layout in new[] { "DoPdfAS", "DoPdfAS2", "DoPdf1", "DoPdf2", "DoPdf4", "DoPdf5", "DoPdf6", "DoPdf7", "DoPdf8", "DoPdf9", "DoPdf10" })
@@ -238,6 +240,7 @@ namespace Tests
                 Assert.Equal(HttpStatusCode.OK, response.StatusCode);
                 var text = Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
                 Assert.True(Regex.Matches(text, "Verma Stores " + suffix).Count == 1, layout);
+                Assert.True(Regex.Matches(text, "S30 " + suffix).Count == 1, layout);
             }
         }
 
