@@ -31,7 +31,8 @@ namespace BusinessLogic.Controllers {
                 }
             }
             catch (Exception x) {
-                return Request.CreateResponse(HttpStatusCode.InternalServerError, x.Message + " " + Directory.GetCurrentDirectory());
+                System.Diagnostics.Trace.TraceError(x.ToString());
+                return Request.CreateResponse(HttpStatusCode.InternalServerError, "An error occurred while processing the request.");
             }
         }
 
