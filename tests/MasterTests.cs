@@ -101,6 +101,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ChargeSetKeepsItsChargesWhenItsUpdateFails()
+        {
+            string sundry = (string)Save(HttpMethod.Post, "api/Sundry/", new { Name = "Loading Charge" })["Id"];
+            string id = (string)Save(HttpMethod.Post, "api/chargeset/", new { Name = "Loading Set", ChargeMetas = new[] { new { SundryId = sundry, Amount = 25m } } })["Id"];
+            Assert.NotEqual(HttpStatusCode.OK, server.Send(HttpMethod.Put, "api/chargeset/" + id, new { Id = id, Name = "Loading Set", ChargeMetas = (object)null }).StatusCode);
+            Assert.Equal(sundry, (string)server.Json(server.Send(HttpMethod.Get, "api/ChargeSet/" + id))["ChargeMetas"].Single()["SundryId"]);
+
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/ChargeSet/" + id).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Sundry/" + sundry).StatusCode);
+        }
+
+        [Fact]
         public void ControlRoomSettingIsSavedByItsNumber()
         {
             var setting = Save(HttpMethod.Post, "api/ControlRoom/", new { Feature = "Test Switch", PossibleValues = "Yes|No", SelectedValue = "No" });
