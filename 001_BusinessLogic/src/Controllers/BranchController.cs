@@ -24,7 +24,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
                 List<Branch> BranchList = Enumerable.ToList(db.Query<Branch>("Select * from Branches where " + where + " order by " + orderby));
                 var BranchjsonData = Newtonsoft.Json.JsonConvert.SerializeObject(BranchList, new Newtonsoft.Json.JsonSerializerSettings()
