@@ -23,7 +23,7 @@ namespace BusinessLogic.Controllers
             {
                 where = where.Replace(" eq ", " = ").Replace(" ne ", " != ").
                         Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
-                        Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
+                        Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
                 var orders = db.Query(@"Select " + select + @" from Companies where " + where + @" order by " + orderby).ToList();
