@@ -25,7 +25,7 @@ namespace BusinessLogic.Controllers
       using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
       {
         where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
-                 .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ")
+                 .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ")
                  .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
         var queryString = "select rec.*, rec.ItemGroupsName,rec.ItemsVariant,rec.ItemsName,rec.LedgerGroupsName,rec.LedgersName,rec.BranchesName from (SELECT Discounts.*,(select  ItemGroups.Name from ItemGroups where Discounts.ItemGroupId = ItemGroups.Id) AS ItemGroupsName,(select Items.Variant from Items where Discounts.ItemId = Items.Id) AS ItemsVariant, (select Items.Name from Items where Discounts.ItemId = Items.Id) AS ItemsName, (select LedgerGroups.Name from LedgerGroups where Discounts.LedgerGroupId = LedgerGroups.Id) AS LedgerGroupsName, (select Ledgers.Name from Ledgers where Discounts.LedgerId = Ledgers.Id ) AS LedgersName,(select  Branches.Name from Branches where Discounts.Branch_Id = Branches.Id ) AS BranchesName from Discounts) as rec  where " + where + " order by " + orderby + "; ";
