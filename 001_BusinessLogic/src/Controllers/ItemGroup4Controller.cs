@@ -25,7 +25,7 @@ namespace BusinessLogic.Controllers
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
-                 , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ")
+                 , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ")
                  .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var resultList = db.Query<ItemGroup2>("Select * from ItemGroup4 where " + where + " order by " + orderby).ToList();
                 if (take > 0) { resultList = resultList.Skip(skip).Take(take).ToList(); }
