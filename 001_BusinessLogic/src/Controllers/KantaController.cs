@@ -27,7 +27,7 @@ namespace BusinessLogic.Controllers
             {
                 select = "new(" + select + ")";
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
-                 , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ")
+                 , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ")
                  .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var resultList = db.Query<dynamic>("select rec.*, rec.LedgersName, rec.BranchesName, rec.UserInfoesName from (SELECT Kantas.*," +
                     "  (select Ledgers.Name from Ledgers where Kantas.Ledger_Id = Ledgers.Id) as LedgersName," +
