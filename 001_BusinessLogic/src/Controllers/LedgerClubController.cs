@@ -26,7 +26,7 @@ namespace BusinessLogic.Controllers
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
-                 , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ")
+                 , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ")
                  .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var resultList = db.Query<LedgerClub>("Select * from LedgerClubs where " + where + " order by " + orderby).ToList();
                 if (take > 0) { resultList = resultList.Skip(skip).Take(take).ToList(); }
