@@ -29,7 +29,7 @@ namespace BusinessLogic.Controllers
                 where = where.Replace(" ge ", " >= ");
                 where = where.Replace(" lt ", " < ");
                 where = where.Replace(" le ", " <= ");
-                where = where.Replace(" not ", " ! ");
+                where = where.Replace(" not ", " NOT ");
                 where = where.Replace(" add ", " + ");
                 where = where.Replace(" sub ", " - ");
                 where = where.Replace(" mul ", " * ");
