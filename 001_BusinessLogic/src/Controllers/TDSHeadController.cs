@@ -25,7 +25,7 @@ namespace BusinessLogic.Controllers
                 select = "new(" + select + ")";
                 where = where.Replace('\"', '\'').Replace(" eq ", " = ").Replace(" ne ", " != ").
                         Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
-                        Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
+                        Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
                 if (!Utility.IsFilter(new[] { where, orderby }, "LedgersName", typeof(TDSHead)))
