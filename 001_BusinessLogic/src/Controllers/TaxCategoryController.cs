@@ -24,7 +24,7 @@ namespace BusinessLogic.Controllers
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").
                         Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
-                        Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
+                        Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
                 var orders = db.Query<TaxCategory>(@"Select * from TaxCategories where "+where+@" order by "+orderby).ToList();
