@@ -23,7 +23,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var UIMenuTabs = connection.Query<UIMenuTab>("Select " + select + " from UIMenuTabs where " + where + " order by " + orderby).ToList();
                 var serializedResponse = JsonConvert.SerializeObject(UIMenuTabs, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Serialize });
                 var response = Request.CreateResponse(HttpStatusCode.OK);
