@@ -21,7 +21,7 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ")
+                where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ")
                 .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
                 var models = db.Query<dynamic>("SELECT VoucherMetas.*, Vouchers.Other3 as VouchersOther3, Vouchers.VoucherSeriesId as VouchersVoucherSeriesId, Items.Name as ItemsName FROM(VoucherMetas LEFT JOIN Vouchers ON VoucherMetas.VoucherId = Vouchers.Id) LEFT JOIN Items ON VoucherMetas.ItemId = Items.Id  where " + where + " order by " + orderby).ToList();
                 if (take > 0)
