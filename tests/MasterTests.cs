@@ -113,6 +113,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ItemGroupsAreListedLeavingOutTheNamedOne()
+        {
+            string[] ids = { (string)Save(HttpMethod.Post, "api/itemgroup/", new { Name = "Pulses" })["Id"], (string)Save(HttpMethod.Post, "api/itemgroup/", new { Name = "Grains" })["Id"] };
+            var response = server.Send(HttpMethod.Get, "api/ItemGroup?where=Status eq 1 and not Name eq 'Pulses'");
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            Assert.Equal(new[] { ids[1] }, server.Json(response).Select(o => (string)o["Id"]).Where(ids.Contains));
+            foreach (var id in ids) Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/ItemGroup/" + id).StatusCode);
+        }
+
+        [Fact]
         public void ControlRoomSettingIsSavedByItsNumber()
         {
             var setting = Save(HttpMethod.Post, "api/ControlRoom/", new { Feature = "Test Switch", PossibleValues = "Yes|No", SelectedValue = "No" });
