@@ -26,6 +26,10 @@ namespace BusinessLogic.Controllers
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(Branch)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 List<Branch> BranchList = Enumerable.ToList(db.Query<Branch>("Select * from Branches where " + where + " order by " + orderby));
                 var BranchjsonData = Newtonsoft.Json.JsonConvert.SerializeObject(BranchList, new Newtonsoft.Json.JsonSerializerSettings()
                 {
