@@ -39,6 +39,10 @@ namespace BusinessLogic.Controllers
                     .Replace(" mul ", " * ")
                     .Replace(" div ", " / ")
                     .Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(Business)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var business = (db.Query<Business>("Select * from Businesses where " + where + " order by " + orderby).ToList());
 
                 var data = JsonConvert.SerializeObject(business);
