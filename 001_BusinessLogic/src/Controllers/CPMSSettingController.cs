@@ -25,6 +25,10 @@ namespace BusinessLogic.Controllers
                         Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { select, where, orderby }, "Id,Name,DiscountLedgerId,SalesGodownId,CreditBillManyDebit,Status"))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var orders = db.Query(@"Select " + select + @" from CPMSSetting where " + where + @" order by " + orderby).ToList();
                 if (take > 0)
                 {
