@@ -38,6 +38,10 @@ namespace BusinessLogic.Controllers
                     .Replace(" mul ", " * ")
                     .Replace(" div ", " / ")
                     .Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(City)))
+                {
+                    return BadRequest();
+                }
                 var cities = (db.Query<City>("Select * from Cities where " + where + " order by " + orderby).
                     ToList());
                 if (take>0)
