@@ -26,6 +26,10 @@ namespace BusinessLogic.Controllers
                         Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { select, where, orderby }, "", typeof(Company)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var orders = db.Query(@"Select " + select + @" from Companies where " + where + @" order by " + orderby).ToList();
                 if (take > 0)
                 {
