@@ -38,6 +38,10 @@ namespace BusinessLogic.Controllers
                     .Replace(" mul ", " * ")
                     .Replace(" div ", " / ")
                     .Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { select, where, orderby }, "", typeof(Container)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var container=(db.Query<Container>("Select "+ select +" from Containers where "+ where +" order by "+orderby).ToList());
                 if (take > 0)
                 {
