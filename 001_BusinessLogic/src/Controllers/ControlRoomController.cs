@@ -27,6 +27,10 @@ namespace BusinessLogic.Controllers
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(ControlRoom)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 List<ControlRoom> objControlRoom = db.Query<ControlRoom>("Select * from ControlRooms where " + where + " order by " + orderby).ToList();
 
                 var JSONString = JsonConvert.SerializeObject(objControlRoom, new JsonSerializerSettings
