@@ -28,6 +28,10 @@ namespace BusinessLogic.Controllers
                  .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ")
                  .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
+        if (!Utility.IsFilter(new[] { where, orderby }, "ItemGroupsName,ItemGroup2Name,ItemGroup3Name,ItemGroup4Name,ItemsName,TaxCategoriesName,BranchesName,UserInfoesName,ItemClubsName", typeof(CopyRate)))
+        {
+          return Request.CreateResponse(HttpStatusCode.BadRequest);
+        }
         var queryStringJoin = @"Select rec.*, rec.ItemGroupsName, rec.ItemGroup2Name,rec.ItemGroup3Name,rec.ItemGroup4Name,rec.ItemsName,rec.TaxCategoriesName,rec.BranchesName,rec.UserInfoesName,rec.ItemClubsName  from (SELECT CopyRates.*, (select ItemGroups.Name from ItemGroups where CopyRates.ItemGroup1 = ItemGroups.Id ) ItemGroupsName, (select ItemGroup2.Name from ItemGroup2 where CopyRates.ItemGroup2 = ItemGroup2.Id) AS ItemGroup2Name, (select ItemGroup3.Name from ItemGroup3 where CopyRates.ItemGroup3 = ItemGroup3.Id)  AS ItemGroup3Name,(select ItemGroup4.Name from ItemGroup4 where CopyRates.ItemGroup4 = ItemGroup4.Id) AS ItemGroup4Name,(select Items.Name from Items where CopyRates.ItemId = Items.Id)  AS ItemsName,(select TaxCategories.Name from TaxCategories where CopyRates.TaxCategoryId = TaxCategories.Id )AS TaxCategoriesName, (select Branches.Name from Branches where CopyRates.Branch_Id = Branches.Id)  AS BranchesName,(select UserInfoes.Name from UserInfoes where CopyRates.EnteredBy = UserInfoes.Id) AS UserInfoesName,(select ItemClubs.Name from ItemClubs where CopyRates.ItemClubId = ItemClubs.Id) AS ItemClubsName from CopyRates) as rec where " + where + " order by " + orderby + " ";
         List<dynamic> copyRates = db.Query<dynamic>(queryStringJoin).ToList();
 
