@@ -28,6 +28,10 @@ namespace BusinessLogic.Controllers
                  .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ")
                  .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ") ;
 
+        if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(Department)))
+        {
+          return Request.CreateResponse(HttpStatusCode.BadRequest);
+        }
         var queryString = @"Select * from Departments where " + where + " order by "+ orderby + "";
         List<Department> departments = db.Query<Department>(queryString).ToList();
 
