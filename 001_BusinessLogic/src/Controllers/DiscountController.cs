@@ -28,6 +28,10 @@ namespace BusinessLogic.Controllers
                  .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ")
                  .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
+        if (!Utility.IsFilter(new[] { where, orderby }, "rec.,ItemGroupsName,ItemsVariant,ItemsName,LedgerGroupsName,LedgersName,BranchesName", typeof(Discount)))
+        {
+          return Request.CreateResponse(HttpStatusCode.BadRequest);
+        }
         var queryString = "select rec.*, rec.ItemGroupsName,rec.ItemsVariant,rec.ItemsName,rec.LedgerGroupsName,rec.LedgersName,rec.BranchesName from (SELECT Discounts.*,(select  ItemGroups.Name from ItemGroups where Discounts.ItemGroupId = ItemGroups.Id) AS ItemGroupsName,(select Items.Variant from Items where Discounts.ItemId = Items.Id) AS ItemsVariant, (select Items.Name from Items where Discounts.ItemId = Items.Id) AS ItemsName, (select LedgerGroups.Name from LedgerGroups where Discounts.LedgerGroupId = LedgerGroups.Id) AS LedgerGroupsName, (select Ledgers.Name from Ledgers where Discounts.LedgerId = Ledgers.Id ) AS LedgersName,(select  Branches.Name from Branches where Discounts.Branch_Id = Branches.Id ) AS BranchesName from Discounts) as rec  where " + where + " order by " + orderby + "; ";
         List<dynamic> discounts = db.Query<dynamic>(queryString).ToList();
 
