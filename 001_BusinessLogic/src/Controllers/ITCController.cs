@@ -38,6 +38,9 @@ namespace BusinessLogic.Controllers {
                      .Replace(" mul ", " * ")
                      .Replace(" div ", " / ")
                      .Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(ITC))) {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var itcs = conn.Query<ITC>("Select * from ITCs where " + where + " order by " + orderby).ToList();
                 if (take > 0) {
                     itcs = itcs.Skip(skip).Take(take).ToList();
