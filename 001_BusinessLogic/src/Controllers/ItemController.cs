@@ -33,6 +33,10 @@ namespace BusinessLogic.Controllers
                         Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "Items.", typeof(Item)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var orders = db.Query(@"SELECT Items.*,(select Branches.Name from Branches where Items.Branch_Id = Branches.Id) AS BranchesName,(select  UserInfoes.Name from UserInfoes where Items.EnteredBy = UserInfoes.Id) AS UserInfoesName, (select ItemGroups.Name from ItemGroups where Items.ItemGroup1 = ItemGroups.Id) AS ItemGroupsName, (select ItemGroup2.Name from ItemGroup2 where Items.ItemGroup2 = ItemGroup2.Id)  AS ItemGroup2Name, (select ItemGroup3.Name from ItemGroup3 where Items.ItemGroup3 = ItemGroup3.Id)  AS ItemGroup3Name, (select ItemGroup4.Name from ItemGroup4 where  Items.ItemGroup4 = ItemGroup4.Id) AS ItemGroup4Name, (select Containers.Name  from Containers where Items.ContainerId = Containers.Id) AS ContainersName, (select Ledgers.Name from Ledgers where  Items.GodownLedgerId = Ledgers.Id) AS GodownName, (select Departments.Name  from Departments where Items.DepartmentId = Departments.Id) AS DepartmentsName,(select  TaxCategories.Name from TaxCategories where Items.TaxCategoryId = TaxCategories.Id) AS TaxCategoriesName,(select TaxCategories.GST from TaxCategories where Items.TaxCategoryId = TaxCategories.Id) AS TaxCategoriesGST, (select ItemClubs.Name from ItemClubs where  Items.ItemClubId = ItemClubs.Id ) AS ItemClubsName from Items where " + where + @" order by " + orderby).ToList();
                 if (take > 0)
                 {
