@@ -36,6 +36,10 @@ namespace BusinessLogic.Controllers
                   .Replace(" mul ", " * ")
                   .Replace(" div ", " / ")
                   .Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(ItemGroup)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var itemgroups = db.Query<ItemGroup>("Select * from ItemGroups where " + where + " order by " + orderby).ToList();
 
                 if (take > 0)
