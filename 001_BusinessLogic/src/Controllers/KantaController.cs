@@ -29,6 +29,10 @@ namespace BusinessLogic.Controllers
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
                  , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ")
                  .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "LedgersName,BranchesName,UserInfoesName", typeof(Kanta)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var resultList = db.Query<dynamic>("select rec.*, rec.LedgersName, rec.BranchesName, rec.UserInfoesName from (SELECT Kantas.*," +
                     "  (select Ledgers.Name from Ledgers where Kantas.Ledger_Id = Ledgers.Id) as LedgersName," +
                     "  (select Branches.Name from Branches where Kantas.Branch_Id = Branches.Id) as BranchesName," +
