@@ -28,6 +28,10 @@ namespace BusinessLogic.Controllers
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge "
                  , " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ")
                  .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(LedgerClub)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var resultList = db.Query<LedgerClub>("Select * from LedgerClubs where " + where + " order by " + orderby).ToList();
                 if (take > 0) { resultList = resultList.Skip(skip).Take(take).ToList(); }
                 string json = JsonConvert.SerializeObject(resultList);
