@@ -42,6 +42,10 @@ namespace BusinessLogic.Controllers
                    .Replace(" div ", " / ")
                    .Replace(" mod ", " % ");
                     where = Regex.Replace(where, @"\b(LedgerGroups|States|Cities|Branches|UserInfoes|LedgerClubs)\.", "$1");
+                    if (!Utility.IsFilter(new[] { where, orderby }, "LedgerGroupsName,StatesName,CitiesName,TransporterName,SalesManName,PaymentCollectorName,BranchesName,UserInfoesName,LedgerClubsName,SisterConcernName,LedgerGroupsHierarchyId", typeof(Ledger)))
+                    {
+                        return BadRequest();
+                    }
                     var ledgers = db.Query<dynamic>("select rec.*,rec.LedgerGroupsName,rec.StatesName,rec.CitiesName,rec.TransporterName,rec.SalesManName,rec.PaymentCollectorName,rec.BranchesName,rec.UserInfoesName,rec.LedgerClubsName,rec.SisterConcernName,rec.LedgerGroupsHierarchyId" +
                         " from (SELECT Ledgers.*, (select LedgerGroups.Name from LedgerGroups where Ledgers.GroupId = LedgerGroups.Id) LedgerGroupsName,(select  States.Name from States where Ledgers.State_Id = States.Id)  StatesName,(select Cities.Name from Cities where Ledgers.City_Id = Cities.Id) CitiesName, (select Ledgers_1.Name from Ledgers Ledgers_1 where Ledgers.TransporterId = Ledgers_1.Id) TransporterName,(select  Ledgers_2.Name from Ledgers Ledgers_2 where Ledgers.SalesManId = Ledgers_2.Id) SalesManName,(select  Ledgers_3.Name  from Ledgers Ledgers_3 where Ledgers.PaymentCollectorId = Ledgers_3.Id) PaymentCollectorName,(select  Branches.Name from Branches where Ledgers.Branch_Id = Branches.Id) BranchesName, (select UserInfoes.Name from UserInfoes where Ledgers.EnteredBy = UserInfoes.Id) UserInfoesName, (select LedgerClubs.Name from LedgerClubs where Ledgers.LedgerClubId = LedgerClubs.Id) LedgerClubsName, (select Ledgers_4.Name from  Ledgers Ledgers_4 where Ledgers.SisterConcernLedgerId = Ledgers_4.Id) SisterConcernName,(select LedgerGroups.HierarchyId from LedgerGroups where Ledgers.GroupId = LedgerGroups.Id) LedgerGroupsHierarchyId from Ledgers) as rec where " + where + " order by " + orderby + " ;").ToList();
 
