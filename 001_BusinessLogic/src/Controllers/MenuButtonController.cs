@@ -27,6 +27,10 @@ namespace BusinessLogic.Controllers
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { select, where, orderby }, "", typeof(MenuButton)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var retValue = db.Query<MenuButton>("Select " + select + " from MenuButtons where " + where + " order by " + orderby).ToList();
                 var jsonString = JsonConvert.SerializeObject(retValue, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
                 var response = Request.CreateResponse(HttpStatusCode.OK);
