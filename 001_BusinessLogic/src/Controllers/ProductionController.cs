@@ -28,6 +28,10 @@ namespace BusinessLogic.Controllers
                   .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ")
                   .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
+                if (!Utility.IsFilter(new[] { where, orderby }, "rec.,ItemsName,ItemsVariant", typeof(Production)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var orderlist = conn.Query<object>($"select rec.*, rec.ItemsName, rec.ItemsVariant " +
                     $" from (SELECT Productions.*, (select Items.Name from Items where Productions.ItemId = Items.Id) as ItemsName, (select Items.Variant from Items where Productions.ItemId = Items.Id) " +
                     $"as ItemsVariant FROM Productions ) as rec where {where} order by {orderby}").ToList();
