@@ -36,6 +36,10 @@ namespace BusinessLogic.Controllers
                 where = where.Replace(" div ", " / ");
                 where = where.Replace(" mod ", " % ");
 
+                if (!Utility.IsFilter(new[] { select, where, orderby }, "", typeof(Role)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 List<Role> roles = conn.Query<Role>($"Select {select} from Roles where {where} order by {orderby}").ToList();
                 if (take > 0)
                 {
