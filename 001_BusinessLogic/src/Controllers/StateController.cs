@@ -23,6 +23,10 @@ namespace BusinessLogic.Controllers
             using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(State)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var states = connection.Query<State>("Select * from States where " + where + " order by " + orderby).ToList();
                 if (take > 0)
                 {
