@@ -27,6 +27,10 @@ namespace BusinessLogic.Controllers
                         Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(TaxCategory)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var orders = db.Query<TaxCategory>(@"Select * from TaxCategories where "+where+@" order by "+orderby).ToList();
                 if(take > 0)
                 {
