@@ -24,6 +24,10 @@ namespace BusinessLogic.Controllers
             using (IDbConnection connection = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { select, where, orderby }, "", typeof(UIMenuTab)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var UIMenuTabs = connection.Query<UIMenuTab>("Select " + select + " from UIMenuTabs where " + where + " order by " + orderby).ToList();
                 var serializedResponse = JsonConvert.SerializeObject(UIMenuTabs, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Serialize });
                 var response = Request.CreateResponse(HttpStatusCode.OK);
