@@ -35,6 +35,10 @@ namespace BusinessLogic.Controllers
                                 .Replace(" mul ", " * ")
                                 .Replace(" div ", " / ")
                                 .Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(UserInfo)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 List<UserInfo> masters = con.Query<UserInfo>("Select * from Userinfoes where " + where + " order by " + orderby).ToList();
                 if (take > 0)
                 {
