@@ -110,6 +110,10 @@ namespace BusinessLogic.Controllers
                 select = System.Text.RegularExpressions.Regex.Replace(joined(select), @"(?<=^|,)\s*(\w+)\s*(?=,|$)", "Vouchers.$1")
                         + ",VoucherSeries.Name as VoucherSeriesName,VoucherGroups.Name as VoucherGroupsName,Ledgers.Name as BillToName";
                 where = joined(where);
+                if (!Utility.IsFilter(new[] { select, where, orderby }, "Vouchers.,VoucherSeries.,VoucherGroups.,Ledgers.", typeof(Voucher), typeof(VoucherSeries), typeof(VoucherGroup), typeof(Ledger)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var vouchers = dbcon.Query("Select " + select + " from ((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id where " + where + " order by " + orderby).ToList();
                 return Request.CreateResponse(HttpStatusCode.OK, vouchers);
             }
