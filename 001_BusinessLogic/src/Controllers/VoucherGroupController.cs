@@ -24,6 +24,10 @@ namespace BusinessLogic.Controllers
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ")
                 .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(VoucherGroup)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var models = db.Query<VoucherGroup>("Select * from VoucherGroups where " + where + " order by " + orderby).ToList();
                 if (take > 0)
                     models = models.Skip(skip).Take(take).ToList();
