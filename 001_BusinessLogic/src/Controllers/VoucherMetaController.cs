@@ -23,6 +23,10 @@ namespace BusinessLogic.Controllers
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ")
                 .Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
+                if (!Utility.IsFilter(new[] { where, orderby }, "", typeof(VoucherMeta)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var models = db.Query<dynamic>("SELECT VoucherMetas.*, Vouchers.Other3 as VouchersOther3, Vouchers.VoucherSeriesId as VouchersVoucherSeriesId, Items.Name as ItemsName FROM(VoucherMetas LEFT JOIN Vouchers ON VoucherMetas.VoucherId = Vouchers.Id) LEFT JOIN Items ON VoucherMetas.ItemId = Items.Id  where " + where + " order by " + orderby).ToList();
                 if (take > 0)
                     models = models.Skip(skip).Take(take).ToList();
