@@ -32,6 +32,10 @@ namespace BusinessLogic.Controllers
                     if (codeType == "A" || codeType == "B" || codeType == "AB")
                         where = where + " and " + codeType + " = 1";
                 }
+                if (!Utility.IsFilter(new[] { where, orderby }, "VoucherSeries.,VoucherGroups.", typeof(VoucherSeries), typeof(VoucherGroup)))
+                {
+                    return Request.CreateResponse(HttpStatusCode.BadRequest);
+                }
                 var models = db.Query<VoucherSeries>("SELECT VoucherSeries.*, VoucherGroups.Name as VoucherGroupsName, Departments.Name as DepartmentsName  FROM(VoucherSeries LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Departments ON VoucherSeries.DepartmentId = Departments.Id where " + where + " order by " + orderby).ToList();
                 if (take > 0)
                     models = models.Skip(skip).Take(take).ToList();
