@@ -32,7 +32,7 @@ namespace BusinessLogic.Controllers
 								  .Replace(" ge ", " >= ")
 								  .Replace(" lt ", " < ")
 								  .Replace(" le ", " <= ")
-								  .Replace(" not ", " ! ")
+								  .Replace(" not ", " NOT ")
 								  .Replace(" add ", " + ")
 								  .Replace(" sub ", " - ")
 								  .Replace(" mul ", " * ")
