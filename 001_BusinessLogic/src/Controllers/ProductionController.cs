@@ -25,7 +25,7 @@ namespace BusinessLogic.Controllers
             {
 
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
-                  .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ")
+                  .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ")
                   .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
                 if (!Utility.IsFilter(new[] { where, orderby }, "rec.,ItemsName,ItemsVariant", typeof(Production)))
