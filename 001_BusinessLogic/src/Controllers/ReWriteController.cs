@@ -197,7 +197,7 @@ namespace BusinessLogic.Controllers
 						menu.WhereClause = menu.WhereClause.Replace(" ge ", " >= ");
 						menu.WhereClause = menu.WhereClause.Replace(" lt ", " < ");
 						menu.WhereClause = menu.WhereClause.Replace(" le ", " <= ");
-						menu.WhereClause = menu.WhereClause.Replace(" not ", " ! ");
+						menu.WhereClause = menu.WhereClause.Replace(" not ", " NOT ");
 						menu.WhereClause = menu.WhereClause.Replace(" add ", " + ");
 						menu.WhereClause = menu.WhereClause.Replace(" sub ", " - ");
 						menu.WhereClause = menu.WhereClause.Replace(" mul ", " * ");
@@ -236,7 +236,7 @@ namespace BusinessLogic.Controllers
 						menu.WhereClause = menu.WhereClause.Replace(" ge ", " >= ");
 						menu.WhereClause = menu.WhereClause.Replace(" lt ", " < ");
 						menu.WhereClause = menu.WhereClause.Replace(" le ", " <= ");
-						menu.WhereClause = menu.WhereClause.Replace(" not ", " ! ");
+						menu.WhereClause = menu.WhereClause.Replace(" not ", " NOT ");
 						menu.WhereClause = menu.WhereClause.Replace(" add ", " + ");
 						menu.WhereClause = menu.WhereClause.Replace(" sub ", " - ");
 						menu.WhereClause = menu.WhereClause.Replace(" mul ", " * ");
