@@ -100,7 +100,7 @@ namespace BusinessLogic.Controllers
             {
                 where = where.Replace("\"", "'").Replace(" eq ", " = ").Replace(" ne ", " != ").
                         Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").
-                        Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").
+                        Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").
                         Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").
                         Replace(" mod ", " % ");
                 // The menu's clauses name the voucher's own columns bare and its series, group and party by the
