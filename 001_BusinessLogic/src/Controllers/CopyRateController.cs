@@ -24,7 +24,7 @@ namespace BusinessLogic.Controllers
     {
       using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
       {
-        where = where.Replace("\'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
+        where = where.Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ")
                  .Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " NOT ").Replace(" add ", " + ").Replace(" sub ", " - ")
                  .Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
 
