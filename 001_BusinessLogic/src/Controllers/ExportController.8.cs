@@ -64,18 +64,23 @@ namespace BusinessLogic.Controllers
                 // result. An empty result gives a page with only the title lines.
                 var Items = Detail.Select(o => o.ItemId).Distinct().ToList();
                 var y = 778; int PageNo = 1;
+                // A new page starts at 778 under the title lines.
+                void NewPage()
+                {
+                    PageNo++;
+                    doc.NewPage();
+                    y = 778;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Material Report", 290, 825, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Kanta Report", 290, 810, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, Utility.ToDate(FromDate).ToString("dd-MMM-yyyy") + " To " + Utility.ToDate(ToDate).ToString("dd-MMM-yyyy"), 290, 795, 0);
+                }
                 foreach (var Item in Items)
                 {
                     // The header and column titles take 28 points above the first row, which must
                     // stay at or above the bottom margin of 30.
                     if (y - 28 < 30)
                     {
-                        PageNo++;
-                        doc.NewPage();
-                        y = 778;
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Material Report", 290, 825, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Kanta Report", 290, 810, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, Utility.ToDate(FromDate).ToString("dd-MMM-yyyy") + " To " + Utility.ToDate(ToDate).ToString("dd-MMM-yyyy"), 290, 795, 0);
+                        NewPage();
                     }
                     // The first row of the group supplies the material name; a null ItemId still
                     // forms its own group.
@@ -129,12 +134,7 @@ namespace BusinessLogic.Controllers
                         // against the bottom margin.
                         if (y < 30)
                         {
-                            PageNo++;
-                            doc.NewPage();
-                            y = 778;
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Material Report", 290, 825, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Kanta Report", 290, 810, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, Utility.ToDate(FromDate).ToString("dd-MMM-yyyy") + " To " + Utility.ToDate(ToDate).ToString("dd-MMM-yyyy"), 290, 795, 0);
+                            NewPage();
                         }
                         No++;
                     }
