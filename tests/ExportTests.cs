@@ -66,13 +66,7 @@ namespace Tests
         [Fact]
         public void GSTR1WorkbookSortsUnregisteredInterStateSalesAndNotesByAmount()
         {
-            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
-            string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
-            string group = Post("LedgerGroup", new { Name = "Walk-in Buyers " + suffix, Under = server.PrimaryGroup() });
-            string buyer = Post("Ledger", new { Name = "Patil Kirana " + suffix, GroupId = group, RegStatus = "Unregistered", State_Id = "MHO25" });
-            string ledger = Post("Ledger", new { Name = "Sales Gujarat " + suffix, GroupId = group });
-            string tax = Post("TaxCategory", new { Name = "IGST Gujarat 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
-            string item = Post("Item", new { Name = "Jaggery " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
+            var (_, buyer, ledger, item) = PartyAndItem(null, "Unregistered", "MHO25", "KGS");
             foreach (var (seriesId, date, amount, taxable) in new[] { ("MHO1", 20230116, 354000m, 300000m), ("MHO1", 20230118, 250000m, 211864.41m), ("MHO3", 20230120, 295000m, 250000m) })
                 server.Post("api/Voucher", new
                 {
@@ -131,18 +125,13 @@ namespace Tests
         [Fact]
         public void GSTR1JsonReportsAnInterStateSaleOfTwoAndAHalfLakhToAnUnregisteredBuyer()
         {
-            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
-            string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
-            string group = Post("LedgerGroup", new { Name = "Retail Buyers " + suffix, Under = server.PrimaryGroup() });
-            string buyer = Post("Ledger", new { Name = "Desai Stores " + suffix, GroupId = group, RegStatus = "Unregistered", State_Id = "MHO25" });
-            string ledger = Post("Ledger", new { Name = "Sales IGST " + suffix, GroupId = group });
-            string tax = Post("TaxCategory", new { Name = "IGST 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
-            string item = Post("Item", new { Name = "Rice " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KG" });
+            var (_, buyer, ledger, item) = PartyAndItem(null, "Unregistered", "MHO25", "KG");
+            string hsn = new Random().Next(100000, 999999).ToString();
             var sale = server.Post("api/Voucher", new
             {
                 VoucherSeriesId = "MHO1", VoucherDate = 20230210, Ledger_Id = buyer, Amount = 250000m, Footers = new object[0], Adjustments = new object[0],
                 Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 100m, StockQuantity = 100m, Amount = 211864.41m, TaxableAmount = 211864.41m,
-                    GST = 18m, IPer = 18m, IAmt = 38135.59m, HSNCode = "1006" + suffix.Substring(0, 2), UOM = "KG" } },
+                    GST = 18m, IPer = 18m, IAmt = 38135.59m, HSNCode = hsn, UOM = "KG" } },
             });
 
             var response = server.Send(HttpMethod.Get, "api/Export/GSTR1Json", null, new Dictionary<string, string>
@@ -161,13 +150,7 @@ namespace Tests
         public void GSTR9HsnOutwardQuantityIsNetOfCreditNotes()
         {
             string hsn = SaveSaleAndPurchase().hsn;
-            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
-            string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
-            string group = Post("LedgerGroup", new { Name = "Return Parties " + suffix, Under = server.PrimaryGroup() });
-            string party = Post("Ledger", new { Name = "Joshi Mart " + suffix, GroupId = group, GSTIN = "27AAAPJ" + hsn.Substring(0, 4) + "C1Z5", RegStatus = "Regular Registration", State_Id = "MHO1" });
-            string ledger = Post("Ledger", new { Name = "Sales Return " + suffix, GroupId = group });
-            string tax = Post("TaxCategory", new { Name = "GST Return 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
-            string item = Post("Item", new { Name = "Wheat Return " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
+            var (_, party, ledger, item) = PartyAndItem("27AAAPJ" + hsn.Substring(0, 4) + "C1Z5", "Regular Registration", "MHO1", "KGS");
             server.Post("api/Voucher", new
             {
                 VoucherSeriesId = "MHO3", VoucherDate = 20220420, Ledger_Id = party, Amount = 472m, Footers = new object[0], Adjustments = new object[0],
@@ -216,18 +199,27 @@ namespace Tests
             return cell.GetString() == "" ? 0m : decimal.Parse(cell.GetString(), NumberStyles.Number, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>A party (GSTIN, registration, state) and an 18% item whose tax category posts to a sales ledger, in a ledger group of their own.</summary>
+        private (string group, string party, string ledger, string item) PartyAndItem(string gstin, string regStatus, string stateId, string uom)
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
+            string group = Post("LedgerGroup", new { Name = "GST Parties " + suffix, Under = server.PrimaryGroup() });
+            string party = Post("Ledger", new { Name = "Kiran Traders " + suffix, GroupId = group, GSTIN = gstin, RegStatus = regStatus, State_Id = stateId });
+            string ledger = Post("Ledger", new { Name = "Sales 18% " + suffix, GroupId = group });
+            string tax = Post("TaxCategory", new { Name = "GST 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
+            string item = Post("Item", new { Name = "Wheat " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = uom });
+            return (group, party, ledger, item);
+        }
+
         /// <summary>A sale of 1000 at 18% to a registered party and a purchase of 500 on a purchase series, on an HSN of their own.</summary>
         private (string gstin, string hsn) SaveSaleAndPurchase()
         {
-            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
             string hsn = new Random().Next(100000, 999999).ToString(), gstin = "27AAAPK" + hsn.Substring(0, 4) + "C1Z5";
+            var (group, party, ledger, item) = PartyAndItem(gstin, "Regular Registration", "MHO1", "KGS");
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
             string Post(string path, object body) => (string)server.Post("api/" + path, body)["Id"];
-            string group = Post("LedgerGroup", new { Name = "GST Parties " + suffix, Under = server.PrimaryGroup() });
-            string party = Post("Ledger", new { Name = "Kiran Traders " + suffix, GroupId = group, GSTIN = gstin, RegStatus = "Regular Registration", State_Id = "MHO1" });
             string supplier = Post("Ledger", new { Name = "Patel Suppliers " + suffix, GroupId = group, RegStatus = "Regular Registration", State_Id = "MHO1" });
-            string ledger = Post("Ledger", new { Name = "Sales 18% " + suffix, GroupId = group });
-            string tax = Post("TaxCategory", new { Name = "GST 18% " + suffix, GST = 18m, SaleLedgerId = ledger, PurLedgerId = ledger, COutLedgerId = ledger, SOutLedgerId = ledger, CInLedgerId = ledger, SInLedgerId = ledger });
-            string item = Post("Item", new { Name = "Wheat " + suffix, TaxCategoryId = tax, MaintainStock = true, UOM = "KGS" });
             server.Execute("Insert into VoucherGroups(Id,Name,Alias,Branch_Id,EnteredBy,NumId,AccountsBook,InventoryBook,Status) "
                 + "Select 'EXPG1','Purchase','Purchase','MHO','MHO1',902,1,1,1 where not exists (Select 1 from VoucherGroups where Id = 'EXPG1')");
             string series = Post("VoucherSeries", new { Name = "Purchase " + suffix, VoucherGroupId = "EXPG1", Style = 2, A = 1, AB = 1 });
