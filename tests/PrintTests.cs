@@ -67,9 +67,7 @@ namespace Tests
             // KP is an A4 GST invoice, GP an A5 one, CT one that draws an image from Icons.
             foreach (var layout in new[] { "KP", "GP", "CT" })
             {
-                var response = Print(voucher, layout);
-                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                var text = Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
+                var text = Text(Pdf(voucher, layout));
                 Assert.Contains("Sharma Traders " + suffix, text);
                 Assert.Contains("Almirah " + suffix, text);
                 Assert.Contains("94032010", text);
@@ -77,18 +75,15 @@ namespace Tests
                 Assert.Contains("2,360.00", text);
             }
             // The delivery order DoPdfAS writes "Same" in the font its text before it set.
-            Assert.Contains("Same", Text(JsonConvert.DeserializeObject<byte[]>(server.Text(Print(voucher, "DoPdfAS")))));
+            Assert.Contains("Same", Text(Pdf(voucher, "DoPdfAS")));
         }
 
-        /// <summary>Each text the pages show with its page and baseline y.</summary>
-        private static List<Tuple<int, float, string>> Lines(byte[] pdf)
+        /// <summary>Each text the pages show with its page and the x and y its Tm places it at.</summary>
+        private static List<(int Page, float X, float Y, string Text)> Placed(byte[] pdf)
         {
             var reader = new PdfReader(pdf);
-            var lines = new List<Tuple<int, float, string>>();
-            for (int page = 1; page <= reader.NumberOfPages; page++)
-                foreach (Match m in Regex.Matches(Encoding.GetEncoding(1252).GetString(reader.GetPageContent(page)), @"([-\d.]+) Tm[^()]*\(((?:\\.|[^\\)])*)\)\s*Tj"))
-                    lines.Add(Tuple.Create(page, float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), m.Groups[2].Value));
-            return lines;
+            return Enumerable.Range(1, reader.NumberOfPages).SelectMany(page => Regex.Matches(Encoding.GetEncoding(1252).GetString(reader.GetPageContent(page)), @"([-\d.]+) ([-\d.]+) Tm[^()]*\(((?:\\.|[^\\)])*)\)\s*Tj").Cast<Match>()
+                .Select(m => (page, float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), m.Groups[3].Value))).ToList();
         }
 
         /// <summary>A sale of one item in as many rows as asked, in the given series.</summary>
@@ -107,11 +102,12 @@ namespace Tests
             })["Id"];
         }
 
-        private List<Tuple<int, float, string>> PrintLines(string id, string layout)
+        /// <summary>The PDF a layout prints; a print that fails answers a Message instead.</summary>
+        private byte[] Pdf(string id, string layout)
         {
-            var response = Print(id, layout);
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            return Lines(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
+            var body = server.Text(Print(id, layout));
+            Assert.True(!body.Contains("Message"), layout + ": " + body);
+            return JsonConvert.DeserializeObject<byte[]>(body);
         }
 
         [Fact]
@@ -121,20 +117,20 @@ namespace Tests
             string voucher = Sale(1, series);
             Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/VoucherSeries/" + series).StatusCode);
             foreach (var layout in new[] { "GALNELIN", "Belvedex", "BelvedexForBackup20220331", "Belvedex2", "MivivioTelecom", "KPEstimate", "KP" })
-                Assert.Contains(PrintLines(voucher, layout), l => l.Item3.StartsWith("Almirah " + suffix));
+                Assert.Contains(Placed(Pdf(voucher, layout)), l => l.Text.StartsWith("Almirah " + suffix));
         }
 
         [Fact]
         public void LaterPagesRepeatTheFirstPagesHeader()
         {
-            var cash = PrintLines(Sale(40, "MHO1", "Ramesh Kumar"), "LanvotraTraders");
-            Assert.Contains(cash, l => l.Item1 == 2 && l.Item3 == "Ramesh Kumar");
-            var debitNote = PrintLines(Sale(40, "MHO4"), "GP");
-            Assert.Contains(debitNote, l => l.Item1 == 2 && l.Item3 == "Reff No. :");
-            Assert.DoesNotContain(debitNote, l => l.Item3 == "Bank Detail :");
+            var cash = Placed(Pdf(Sale(40, "MHO1", "Ramesh Kumar"), "LanvotraTraders"));
+            Assert.Contains(cash, l => l.Page == 2 && l.Text == "Ramesh Kumar");
+            var debitNote = Placed(Pdf(Sale(40, "MHO4"), "GP"));
+            Assert.Contains(debitNote, l => l.Page == 2 && l.Text == "Reff No. :");
+            Assert.DoesNotContain(debitNote, l => l.Text == "Bank Detail :");
             // Rows on a later page start under the column heading band at 500-515.
-            var rs = PrintLines(Sale(40), "RS");
-            Assert.All(rs.Where(l => l.Item1 == 2 && l.Item3.StartsWith("Almirah")), l => Assert.True(l.Item2 < 500, l.Item2 + ""));
+            var rs = Placed(Pdf(Sale(40), "RS"));
+            Assert.All(rs.Where(l => l.Page == 2 && l.Text.StartsWith("Almirah")), l => Assert.True(l.Y < 500, l.Y + ""));
         }
 
         [Fact]
@@ -143,9 +139,9 @@ namespace Tests
             string voucher = Sale(22);
             foreach (var layout in new[] { "MivivioTelecom", "RS", "RSOld" })
             {
-                var lines = PrintLines(voucher, layout);
-                var total = lines.Single(l => l.Item3 == "Total");
-                Assert.All(lines.Where(l => l.Item1 == total.Item1 && l.Item3.StartsWith("Almirah")), l => Assert.True(l.Item2 > total.Item2 + 13, layout + " " + l.Item2));
+                var lines = Placed(Pdf(voucher, layout));
+                var total = lines.Single(l => l.Text == "Total");
+                Assert.All(lines.Where(l => l.Page == total.Page && l.Text.StartsWith("Almirah")), l => Assert.True(l.Y > total.Y + 13, layout + " " + l.Y));
             }
         }
 
@@ -171,20 +167,11 @@ namespace Tests
 
             foreach (var layout in new[] { "AM", "AE", "SSE_A4", "DaldelorMarblesA4", "IxroraEnt", "SolmedorTC", "CPSEstimate", "LT", "GALNELINEstimate", "GALNELINSaleOrder" })
             {
-                var body = server.Text(Print(voucher, layout));
-                Assert.True(!body.Contains("Message"), layout + ": " + body);
-                var text = Text(JsonConvert.DeserializeObject<byte[]>(body));
+                var text = Text(Pdf(voucher, layout));
                 Assert.Contains("1,000.00", text);
                 // The tax in words is the GST total, 120, not the invoice amount.
                 if (layout == "DaldelorMarblesA4") Assert.Contains("\nOne Hundred And Twenty .", text);
             }
-        }
-
-        /// <summary>Each text of a page with the x and y its Tm places it at.</summary>
-        internal static List<(float X, float Y, string Text)> Placed(byte[] pdf, int page)
-        {
-            return Regex.Matches(Encoding.GetEncoding(1252).GetString(new PdfReader(pdf).GetPageContent(page)), @"1 0 0 1 (\S+) (\S+) Tm[^(]*\(((?:\\.|[^\\)])*)\)\s*Tj").Cast<Match>()
-                .Select(m => (float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), m.Groups[3].Value)).ToList();
         }
 
         [Fact]
@@ -207,8 +194,8 @@ namespace Tests
             // The labels of the totals column (x 375 or 410) must not share a line.
             foreach (var layout in new[] { "IxroraEnt", "AM", "LT", "SyraRoOld" })
             {
-                var ys = Placed(JsonConvert.DeserializeObject<byte[]>(server.Text(Print(voucher, layout))), 1)
-                    .Where(t => (t.X == 375 || t.X == 410) && t.Y < 215).Select(t => t.Y).OrderBy(y => y).ToList();
+                var ys = Placed(Pdf(voucher, layout))
+                    .Where(t => t.Page == 1 && (t.X == 375 || t.X == 410) && t.Y < 215).Select(t => t.Y).OrderBy(y => y).ToList();
                 Assert.NotEmpty(ys);
                 for (int i = 1; i < ys.Count; i++)
                     Assert.True(ys[i] - ys[i - 1] >= 9, layout + ": " + string.Join(", ", ys));
@@ -236,9 +223,7 @@ namespace Tests
 
             foreach (var layout in new[] { "DoPdfAS", "DoPdfAS2", "DoPdf1", "DoPdf2", "DoPdf4", "DoPdf5", "DoPdf6", "DoPdf7", "DoPdf8", "DoPdf9", "DoPdf10" })
             {
-                var response = Print(voucher, layout);
-                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                var text = Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
+                var text = Text(Pdf(voucher, layout));
                 Assert.True(Regex.Matches(text, "Verma Stores " + suffix).Count == 1, layout);
                 Assert.True(Regex.Matches(text, "S30 " + suffix).Count == 1, layout);
             }
@@ -263,11 +248,7 @@ namespace Tests
 
             foreach (var layout in new[] { "DoPdf1", "DoPdf2" })
             {
-                var response = Print(voucher, layout);
-                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                var reader = new PdfReader(JsonConvert.DeserializeObject<byte[]>(server.Text(response)));
-                for (int page = 1; page <= reader.NumberOfPages; page++)
-                    Assert.DoesNotMatch(@"1 0 0 1 \S+ -\S+ Tm", Encoding.GetEncoding(1252).GetString(reader.GetPageContent(page)));
+                Assert.DoesNotContain(Placed(Pdf(voucher, layout)), t => t.Y < 0);
             }
         }
 
@@ -287,9 +268,7 @@ namespace Tests
 
             foreach (var layout in new[] { "DrasatroAuto", "DrasatroAutoWithSummary" })
             {
-                var response = Print(voucher, layout);
-                Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-                Assert.Contains("12 MG Road, Near Bus Stand", Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));
+                Assert.Contains("12 MG Road, Near Bus Stand", Text(Pdf(voucher, layout)));
             }
         }
 
