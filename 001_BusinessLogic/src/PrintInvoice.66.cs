@@ -299,9 +299,10 @@ namespace BusinessLogic
                     j++;
                 }
                 // The footer needs the space from about 225 plus the tax-line offset down to 25.
-                // If the last row baseline has fallen below 220, the items would collide with the
-                // totals, so the footer is pushed onto a fresh page that carries only the header.
-                if (i < 220)
+                // If the last row baseline has fallen below 220 plus that offset, the items would
+                // collide with the totals, so the footer is pushed onto a fresh page that carries
+                // only the header.
+                if (i < 220 + (pf.BGST.Count() + pf.AGST.Count()) * 10)
                 {
                     // These dividers close off the table on the page being left. They run to 25
                     // because no footer is drawn on this page.
