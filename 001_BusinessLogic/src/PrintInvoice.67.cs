@@ -319,11 +319,11 @@ namespace BusinessLogic
                     counter++;
                 }
                 // The footer needs the area from 225 (plus the extra footer lines) down to the
-                // bottom frame. When the last item row sits below 220 the footer would overlap the
-                // items, so the table is closed on this page and the footer goes on a new page
-                // that carries only the header. If the loop has just broken on the last item,
-                // height is back at 430 and no extra page is made.
-                if (height < 220)
+                // bottom frame. When the last item row sits below 220 plus the extra footer lines
+                // the footer would overlap the items, so the table is closed on this page and the
+                // footer goes on a new page that carries only the header. If the loop has just
+                // broken on the last item, height is back at 430 and no extra page is made.
+                if (height < 220 + 10 * (printFormat.BGST.Count() + printFormat.AGST.Count()))
                 {
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 55, 470, 55, 25);
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 247, 470, 247, 25);
