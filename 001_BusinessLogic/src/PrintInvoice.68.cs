@@ -318,10 +318,11 @@ namespace BusinessLogic
                     Sno = Sno + 1;
                 }
 
-                // The totals block needs the area from about y 225 down. If the rows have already
-                // gone below 220, the totals move to a fresh page that has the header but no item
-                // rows. Items with Heights at 220 or above share the page with the totals.
-                if (Heights < 220)
+                // The totals block needs the area from about y 225 down, raised by 10 for each
+                // extra tax line. If the rows have already gone below 220 plus that lift, the
+                // totals move to a fresh page that has the header but no item rows. Items with
+                // Heights at or above that mark share the page with the totals.
+                if (Heights < 220 + 10 * (voucher.BGST.Count() + voucher.AGST.Count()))
                 {
                     // These are full height column rules for the page being closed. The last page
                     // gets shorter rules, drawn further down, that stop at the totals block.
@@ -484,9 +485,7 @@ namespace BusinessLogic
                     apdd = apdd - 10;
                 }
 
-                // Taxable Amount at 190 and the tax lines from 180 down are fixed. With many BGST
-                // or AGST entries the raised block can meet the rows above, because apdd has no
-                // limit.
+                // Taxable Amount at 190 and the tax lines from 180 down are fixed.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, 190, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(voucher.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 190, 0);
 
