@@ -180,10 +180,15 @@ namespace BusinessLogic
                 int val1 = 430;
                 int i = 1;
                 // Item rows start at y=430 and step down 20 points each. Rows 1 to 10 land between
-                // 430 and 250, above the 235 rule. The 11th row sits at 230, next to the totals
-                // row at 220. No further page is ever added.
+                // 430 and 250, above the 235 rule. After every 10 rows a new page is started and
+                // rows continue from y=430 on it.
                 foreach (VoucherPrint t in VoucherDetails.voucher)
                 {
+                    if (val1 < 250)
+                    {
+                        doc.NewPage();
+                        val1 = 430;
+                    }
                     // The serial number is the 1-based position in the detail list, not an
                     // identifier from the data.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", (int)10, 1, i.ToString(), 40, val1, 0);
