@@ -189,8 +189,11 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.Quantity), 3, MidpointRounding.AwayFromZero).ToString("N3"), 416f, 215f, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 215f, 0f);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Taxable Amount", 375f, 190f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 190f, 0f);
+                // The first BGST or AGST entry takes the free line at y 200; Taxable Amount and the
+                // lines under it move down 10 for each entry after it.
+                var Dy = -10 * Math.Max(0, printFormat.BGST.Count() + printFormat.AGST.Count() - 1);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Taxable Amount", 375f, 190f + Dy, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 190f + Dy, 0f);
 
                 decimal RoundOff=0;
                 // A buyer state code that differs from the seller's counts as an interstate sale,
@@ -202,30 +205,30 @@ namespace BusinessLogic
                     // amounts, the tax, TCS and the taxable amount. Only its fractional part is
                     // used, at line 182.
                     RoundOff = printFormat.voucher.Sum(o => o.Rebate2Amount) + printFormat.voucher.Sum(o => o.Rebate1Amount) + printFormat.voucher.Sum(o => o.IAmt) + printFormat.voucher.Sum(o => o.TAmt) + printFormat.voucher.Sum(o => o.TaxableAmount);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "IGST", 375f, 180f, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 180f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "IGST", 375f, 180f + Dy, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 180f + Dy, 0f);
                 }
                 else
                 {
                     RoundOff = printFormat.voucher.Sum(o => o.Rebate2Amount) + printFormat.voucher.Sum(o => o.SAmt) + printFormat.voucher.Sum(o => o.CAmt) + printFormat.voucher.Sum(o => o.TAmt) + printFormat.voucher.Sum(o => o.TaxableAmount) + printFormat.voucher.Sum(o => o.Rebate1Amount);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "CGST", 375f, 180f, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 180f, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "SGST", 375f, 170f, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 170f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "CGST", 375f, 180f + Dy, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 180f + Dy, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "SGST", 375f, 170f + Dy, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 170f + Dy, 0f);
                 }
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "TCS", 375f, 160f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.TAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 160f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "TCS", 375f, 160f + Dy, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(printFormat.voucher.Sum(o => o.TAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 160f + Dy, 0f);
 
                 // This finds the rupee adjustment to the nearest whole rupee. For example, a sum
                 // of 1234.56 gives 1235 - 1234.56 = 0.44, and 1234.49 gives -0.49. Exact .50
                 // rounds away from zero, so 1234.50 gives +0.50.
                 decimal RoundValue = Math.Round(RoundOff, MidpointRounding.AwayFromZero) - Math.Round(RoundOff, 2, MidpointRounding.AwayFromZero);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Round Off", 375f, 150f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(RoundValue, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 150f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Total Amount", 375f, 140f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Round Off", 375f, 150f + Dy, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(RoundValue, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 150f + Dy, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Total Amount", 375f, 140f + Dy, 0f);
                 // The printed total is the stored `voucher.Amount`, not the sum shown above it.
                 // Both must agree for the invoice to add up.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 140f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 140f + Dy, 0f);
                 // The spaces in this header line up by eye with the summary columns at 80, 115,
                 // 190 and 240, and with the right-aligned values at 110-355. Changing the font or
                 // the columns means spacing it again.
@@ -262,13 +265,13 @@ namespace BusinessLogic
                 List<VoucherPrintFooter> vpfs = new List<VoucherPrintFooter>();
                 vpfs.AddRange(printFormat.BGST);
                 vpfs.AddRange(printFormat.AGST);
-                // `HgY` never changes inside the loop, so every entry is drawn at y 200 on top of
-                // the others.
+                // `HgY` starts at y 200 and moves down one 10-point line for each entry.
                 var HgY = 200;
                 foreach (VoucherPrintFooter d in vpfs)
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, d.Name, 375f, HgY, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, d.Amount.ToString("N2"), 580f, HgY, 0f);
+                    HgY = HgY - 10;
                 }
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Amount In Words : ", 30f, 115f, 0f);
