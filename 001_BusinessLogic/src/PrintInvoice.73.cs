@@ -123,11 +123,16 @@ namespace BusinessLogic
                 PrintFormat printFormat = GetVoucher(id, _db);
                 CultureInfo india = new CultureInfo("hi-IN");
 
-                Document document = new Document(new Rectangle(150, 600), 0, 0, 0, 0);
+                // Both copies take 50 points per item; the page grows past 600 when they would run off the bottom.
+                int itemCount = printFormat.voucher.Count();
+                float len = Math.Max(600, 600 + (50 * itemCount) - 340);
+                Document document = new Document(new Rectangle(150, len), 0, 0, 0, 0);
                 MemoryStream memoryStream = new MemoryStream();
                 PdfWriter writer = PdfWriter.GetInstance(document, memoryStream);
                 document.Open();
                 PdfContentByte canvas = writer.DirectContent;
+                // The layout below is written for a 600-point page, so it is shifted up to stay top-aligned.
+                canvas.ConcatCtm(1, 0, 0, 1, 0, len - 600);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 0, "Date", 10, 580);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 0, Utility.ToDate(invoice.VoucherDate).ToString("dd-MMM-yyyy"), 80, 580);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().M1Name ?? "", 10, 560);
