@@ -160,7 +160,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, data.HSNCode ?? "", 242, y);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, data.Variant ?? "", 313, y);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, data.Quantity.ToString(), 333, y);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(data.Rate).ToString("N2"), 372, y);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(data.Rate, 2).ToString("N2"), 372, y);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(data.Amount, 2).ToString("N2"), 425, y);
 
