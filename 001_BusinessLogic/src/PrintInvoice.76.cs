@@ -113,7 +113,7 @@ namespace BusinessLogic
                 // 725, so a long address takes up to two lines before BAddress2 at y 695.
                 OblazoPdf.DrawColumnText(cb, p1122, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BAddress2 ?? "", 308, 695, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().SPincode, 308, 685, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().BPincode, 308, 685, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BMobile ?? "", 370, 675, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BGSTIN ?? "", 360, 663, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BState ?? "", 360, 650, 0);
@@ -247,7 +247,7 @@ namespace BusinessLogic
                         Phrase p112 = new Phrase(new Chunk(print.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
                         OblazoPdf.DrawColumnText(cb, p112, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BAddress2 ?? "", 308, 695, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().SPincode, 308, 685, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().BPincode, 308, 685, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BMobile ?? "", 370, 675, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BGSTIN ?? "", 360, 663, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BState ?? "", 360, 650, 0);
@@ -343,7 +343,7 @@ namespace BusinessLogic
                     Phrase p11 = new Phrase(new Chunk(print.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
                     OblazoPdf.DrawColumnText(cb, p11, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BAddress2 ?? "", 308, 695, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().SPincode, 308, 685, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().BPincode, 308, 685, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BMobile ?? "", 370, 675, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BGSTIN ?? "", 360, 663, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BState ?? "", 360, 650, 0);
