@@ -94,10 +94,16 @@ namespace BusinessLogic
                 int line = 1;
                 decimal NetAmt = 0;
                 // Each row sits 15 points below the one before, starting at 420. The ninth row
-                // would land at 300 and the tenth at 285, which is the y of the totals line. There
-                // is no page break, so the rows and totals share this one page.
+                // would land at 300 and the tenth at 285, which is the y of the totals line. Rows
+                // that would reach that line continue on a new page from 420, and the totals
+                // print on the last page.
                 foreach (var item in _VoucherNew.voucher)
                 {
+                    if (Y_Axis <= 285)
+                    {
+                        document.NewPage();
+                        Y_Axis = 420;
+                    }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, line.ToString(), 0, Y_Axis, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, item.ItemName, 40, Y_Axis, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, item.HSNCode ?? "", 245, Y_Axis, 0);
