@@ -71,12 +71,19 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "GSTIN     " + PrintFormats.voucher.FirstOrDefault().SGSTIN + " , PAN     " + PrintFormats.voucher.FirstOrDefault().SPAN + "", 320, 490);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "State     " + PrintFormats.voucher.FirstOrDefault().SState + "-" + PrintFormats.voucher.FirstOrDefault().SGSTCode + "", 320, 475);
 
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 2, "" + PrintFormats.voucher.FirstOrDefault().BranchName + "", 590, 765);
+
                 // Item rows start at y 410 and step down 15 points each. Six rows reach y 335. A
-                // seventh would land at 320, below the totals line at 325.
+                // seventh row starts a new page at y 410, so rows stay above the totals line at 325.
                 int startY = 410;
                 int sno = 1;
                 foreach (var u in PrintFormats.voucher)
                 {
+                    if (startY < 335)
+                    {
+                        document.NewPage();
+                        startY = 410;
+                    }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, sno.ToString(), 0, startY);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "" + u.ItemName + "", 40, startY);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "" + u.HSNCode + "", 249, startY);
@@ -135,7 +142,6 @@ namespace BusinessLogic
                 // The amount in words is built from the same TotalAmount as the Net Amount figure,
                 // so the two stay equal.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "Rs. " + ConvertAmount(TotalAmount) + "", 157, 100);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 2, "" + PrintFormats.voucher.FirstOrDefault().BranchName + "", 590, 765);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "IRN        : " + Vouchers.Irn + "", 30, 157);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, "Ack. No. : " + Vouchers.AcknowledgementNumber + "", 30, 145);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, "Ack. Dt. : " + Vouchers.AcknowledgementDate + "", 160, 145);
