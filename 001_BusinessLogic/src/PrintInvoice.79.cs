@@ -77,12 +77,24 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "GSTIN     " + rootObjs.voucher.FirstOrDefault().SGSTIN + " , PAN     " + rootObjs.voucher.FirstOrDefault().SPAN, 320, 510);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "State     " + rootObjs.voucher.FirstOrDefault().SState + "-" + rootObjs.voucher.FirstOrDefault().SGSTCode, 320, 495);
 
+                //Branch Name
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 2, rootObjs.voucher.FirstOrDefault().BranchName ?? "", 585, 760);
+
                 // Item rows start at y=440 and step down 15 points each; the totals sit at y=370,
-                // so only about five rows fit before they overlap the totals.
+                // so five rows fit above them and further rows continue on a new page from y=440.
                 int lineno = 440;
                 int srno = 1;
                 foreach (var line in rootObjs.voucher)
                 {
+                    if (lineno < 380)
+                    {
+                        doc.NewPage();
+                        if (File.Exists("Icons\\Fendetor.jpg"))
+                        {
+                            OblazoPdf.DrawImage(writer, "Icons\\Fendetor.jpg", 0, 0, 600, 845);
+                        }
+                        lineno = 440;
+                    }
                     //Item Particular...
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, srno.ToString(), 20, lineno);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, line.ItemName, 45, lineno);
@@ -174,9 +186,6 @@ namespace BusinessLogic
 
                 //Net Amount Rs.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "Rs. " + ConvertAmount(taxable), 157, 153);
-
-                //Branch Name
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 2, rootObjs.voucher.FirstOrDefault().BranchName ?? "", 585, 760);
 
                 //Irn No separait line
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "IRN        : " + cdata.Irn, 30, 207);
