@@ -439,10 +439,10 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.Amount).ToString("0.00"), 405, printCopyBGST);
                     printCopyBGST += 9;
                 }
-                // This layout with all three rebate rows applies only when all three rebate totals
-                // are non-zero. Any other mix falls to the first single-rebate branch that
+                // This layout with all three rebate rows applies when both the Rebate1 and Rebate2
+                // totals are non-zero. Any other mix falls to the first single-rebate branch that
                 // matches, in the order Rebate1, Rebate2, Rebate3.
-                if (dtVoucher.voucher.Sum(o => o.Rebate1Amount) != 0 && dtVoucher.voucher.Sum(o => o.Rebate2Amount) != 0 && dtVoucher.voucher.Sum(o => o.Rebate3Amount) != 0)
+                if (dtVoucher.voucher.Sum(o => o.Rebate1Amount) != 0 && dtVoucher.voucher.Sum(o => o.Rebate2Amount) != 0)
                 {
                     // The total quantity is rounded to 1 decimal place, while each line shows 3.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => o.Quantity).Round(1).ToString(), 270, printCopyBGST + 30);
