@@ -39,16 +39,6 @@ namespace BusinessLogic
 
                 PdfContentByte cb = writer.DirectContent;
 
-                // The QR image path is relative, so it resolves against the process working
-                // directory. When the file is missing, the image is skipped but the "Scan & Pay"
-                // caption is still drawn.
-                var showQR = System.IO.File.Exists("Icons/QRLorbenex.png") ? 1 : 0;
-                if (showQR == 1)
-                {
-                    OblazoPdf.DrawImage(writer, "Icons/QRLorbenex.png", 243, 200, 65, 65);
-                }
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 1, "Scan & Pay", 270, 191, 0);
-
                 //Header
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 16, 2, voucher.voucher.FirstOrDefault().BusinessName, 580, 805, 0);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, "Regd. Office: " +
@@ -153,14 +143,23 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, "Taxable", 550, 539, 0);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, "Value", 550, 528, 0);
 
-                // Item rows start at y 508 and move down the page. No check is made against the
-                // footer area, so a long item list can overlap the tax block, which begins near y
-                // 230.
+                // Item rows start at y 508 and move down the page. When a row could reach the
+                // totals band above the tax block, which begins near y 230, a new page is started
+                // and rows continue from y 508.
                 int HEIGHT = 508;
                 int SerialNo = 1;
                 int FHEIGHT;
+                int ITEMLIMIT = 300 + 15 * (voucher.AGST.Count() + voucher.BGST.Count());
                 foreach (var p in voucher.voucher.OrderBy(o => o.Serial))
                 {
+                    // The row takes 16, 27, 28 or 39 points as below; its last line sits 13 points
+                    // above where the next row starts.
+                    int rowHeight = string.IsNullOrEmpty(p.Remark2) ? (p.ItemName.Length < 38 ? 16 : 27) + (string.IsNullOrWhiteSpace(p.Remark) ? 0 : 12) : p.Remark2.Length < 38 ? 16 : 27;
+                    if (HEIGHT - rowHeight + 13 < ITEMLIMIT)
+                    {
+                        doc.NewPage();
+                        HEIGHT = 508;
+                    }
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, SerialNo.ToString(), 20, HEIGHT, 0);
 
@@ -230,6 +229,16 @@ namespace BusinessLogic
                     SerialNo++;
                 }
 
+
+                // The QR image path is relative, so it resolves against the process working
+                // directory. When the file is missing, the image is skipped but the "Scan & Pay"
+                // caption is still drawn.
+                var showQR = System.IO.File.Exists("Icons/QRLorbenex.png") ? 1 : 0;
+                if (showQR == 1)
+                {
+                    OblazoPdf.DrawImage(writer, "Icons/QRLorbenex.png", 243, 200, 65, 65);
+                }
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 1, "Scan & Pay", 270, 191, 0);
 
                 // taxes
                 FHEIGHT = 230;
