@@ -11,8 +11,9 @@ namespace BusinessLogic
     public static partial class PrintInvoice
     {
         /// <summary>
-        /// Renders the stored voucher with this id as a one-page A4 tax invoice and returns the PDF
-        /// bytes. CopyName is printed as-is in the title band. The layout uses absolute coordinates
+        /// Renders the stored voucher with this id as an A4 tax invoice and returns the PDF
+        /// bytes. Item rows that would reach the totals band continue on a new page from y 508.
+        /// CopyName is printed as-is in the title band. The layout uses absolute coordinates
         /// in points, with the origin at the bottom-left of the page, so a larger y is higher up.
         /// </summary>
         public static byte[] Faspiold(string id, HttpRequestMessage Request, string CopyName)
@@ -33,18 +34,6 @@ namespace BusinessLogic
                 iTextSharp.text.pdf.PdfWriter writer = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, memoryStream);
                 doc.Open();
                 iTextSharp.text.pdf.PdfContentByte cb = writer.DirectContent;
-
-                // The relative path is resolved against the process working directory. When the
-                // file is absent the QR image is skipped, but the "Scan & Pay" caption is still
-                // drawn.
-                int QRNumber = System.IO.File.Exists("Icons/QRLorbenex.png") ? 1 : 0;
-
-                if (QRNumber == 1)
-                {
-                    OblazoPdf.DrawImage(writer, "Icons/QRLorbenex.png", 243f, 150f, 65f, 65f);
-                }
-
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 1, "Scan & Pay", 270, 141, 0);
 
                 // Header, buyer and bank fields are read from the first print row. The layout
                 // therefore assumes every row carries the same voucher-level values and that at
@@ -114,9 +103,19 @@ namespace BusinessLogic
                 // A short name uses 16 points, or 28 with a remark. A wrapped name uses 27, or 39
                 // with a remark.
                 int h = 508;
+                // Rows stay above the top of the quantity band, which rises 15 points per charge.
+                int itemBottom = 70 + 170 + 15 * (voucherprint.AGST.Count() + voucherprint.BGST.Count());
                 int Serial = 1;
                 foreach (VoucherPrint dtDataRow in voucherprint.voucher.OrderBy(o => o.Serial))
                 {
+                    // The row takes 16, 27, 28 or 39 points as below; its last line sits 13 points
+                    // above where the next row starts.
+                    int rowHeight = string.IsNullOrEmpty(dtDataRow.Remark2) ? (dtDataRow.ItemName.Length < 38 ? 16 : 27) + (string.IsNullOrWhiteSpace(dtDataRow.Remark) ? 0 : 12) : dtDataRow.Remark2.Length < 38 ? 16 : 27;
+                    if (h - rowHeight + 13 < itemBottom)
+                    {
+                        doc.NewPage();
+                        h = 508;
+                    }
                     // The printed S.No. is a running count in display order, not the stored Serial
                     // value, so gaps in Serial never show.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Serial.ToString(), 20, h, 0);
@@ -186,6 +185,18 @@ namespace BusinessLogic
                     Serial++;
                 }
                 #endregion
+                // The relative path is resolved against the process working directory. When the
+                // file is absent the QR image is skipped, but the "Scan & Pay" caption is still
+                // drawn.
+                int QRNumber = System.IO.File.Exists("Icons/QRLorbenex.png") ? 1 : 0;
+
+                if (QRNumber == 1)
+                {
+                    OblazoPdf.DrawImage(writer, "Icons/QRLorbenex.png", 243f, 150f, 65f, 65f);
+                }
+
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 1, "Scan & Pay", 270, 141, 0);
+
                 // Charge rows are stacked upward from y 170, 15 points apart, and g ends just
                 // above the last one. Because they are drawn in descending Serial order, the
                 // lowest Serial lands on top. For example, two charges go at 170 and 185 and leave
