@@ -321,9 +321,10 @@ namespace BusinessLogic {
                     }
 
                     // The tax, round-off and net-total block takes the space from 105 up to about
-                    // 145. If the last row ended below 142 it would overlap that block, so the
-                    // totals move to a fresh page that carries only headers.
-                    if (i < 142) {
+                    // 145, plus 10 points for each tax row and the Q.D. row. If the last row ended
+                    // below the top of that block it would overlap it, so the totals move to a
+                    // fresh page that carries only headers.
+                    if (i < 142 + 10 * (p.BGST.Count() + p.AGST.Count() + (p.voucher.Sum(o => o.Rebate2Amount) != 0 ? 1 : 0))) {
                         OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 27, 455, 27, 35);
                         OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 167, 455, 167, 35);
                         OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 200, 540, 200, 35);
@@ -485,6 +486,13 @@ namespace BusinessLogic {
                     } else {
                         l = 131;
                         foreach (var w in p.BGST.OrderByDescending(o => o.Serial).ToList()) {
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 6f, 0, w.Name, 272, l, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, w.Amount.ToString("0.00"), 403, l, 0);
+                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, l - 3, 405, l - 3);
+                            l = l + 10;
+                        }
+
+                        foreach (var w in p.AGST.OrderByDescending(o => o.Serial).ToList()) {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6f, 0, w.Name, 272, l, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, w.Amount.ToString("0.00"), 403, l, 0);
                             OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, l - 3, 405, l - 3);
