@@ -64,9 +64,9 @@ namespace BusinessLogic
         public static void FitledgerGroup(IDbConnection conn, List<LedgerGroup> ledgerGroup1)
         {
             var BranchId = ledgerGroup1.FirstOrDefault().Branch_Id;
-            // Only null falls back to the first branch; an empty or blank Branch_Id is kept and
-            // used for the NumId lookup.
-            if (BranchId==null)
+            // A null, empty or blank Branch_Id falls back to the first branch before the NumId
+            // lookup.
+            if (string.IsNullOrWhiteSpace(BranchId))
             {
                 BranchId = conn.ExecuteScalar<string>("Select Top 1 Id from Branches");
             }
@@ -117,7 +117,7 @@ namespace BusinessLogic
         public static void FitDiscount(IDbConnection conn, List<Discount> rebates)
         {
             var BranchId = rebates.FirstOrDefault().Branch_Id;
-            if (BranchId == null)
+            if (string.IsNullOrWhiteSpace(BranchId))
             {
                 BranchId = conn.ExecuteScalar<string>("Select top 1 Id from Branches");
             }
@@ -291,7 +291,7 @@ namespace BusinessLogic
 
         public static void SendSms(string message, string mobile,string ApiUrl)
         {
-            ApiUrl = ApiUrl.Replace("{@message}", message).Replace("{@mobile}", mobile);
+            ApiUrl = ApiUrl.Replace("{@message}", Uri.EscapeDataString(message)).Replace("{@mobile}", mobile);
             var client = new RestClient(ApiUrl);
 
             var request = new RestRequest(Method.GET);
@@ -408,9 +408,9 @@ namespace BusinessLogic
                 SmtpServer.Port = int.Parse(System.Configuration.ConfigurationManager.AppSettings["GmailSmtpPort"] ?? "587");
                 SmtpServer.Credentials = new NetworkCredential(FromEmailId, Password);
                 SmtpServer.EnableSsl = true;
-                // The send is started but not awaited, so a failure during delivery does not reach
-                // the catch below, and the method returns before the mail is sent.
-                SmtpServer.SendMailAsync(msg);
+                // The send completes before the method returns, so a failure during delivery
+                // reaches the catch below.
+                SmtpServer.Send(msg);
             }
             catch (Exception e)
             {
