@@ -125,7 +125,11 @@ namespace BusinessLogic
             smtp.Port = int.Parse(System.Configuration.ConfigurationManager.AppSettings["YahooSmtpPort"] ?? "587");
             smtp.Credentials = new System.Net.NetworkCredential(FromEmailId, Password);
             smtp.EnableSsl = true;
-            smtp.SendMailAsync(msg);
+            using (msg)
+            using (smtp)
+            {
+                smtp.Send(msg);
+            }
         }
 
         public static decimal ClosingStock(IDbConnection conn, int OnDate, string Valuation="", string Mode="Business")
