@@ -164,7 +164,7 @@ namespace BusinessLogic
             {
                 foreach (var vm in voucher.Metas)
                 {
-                    if (!string.IsNullOrEmpty(vm.Ledger_Id))
+                    if (!string.IsNullOrEmpty(voucher.Ledger_Id))
                     {
                         orders.Add(
                             new Order()
