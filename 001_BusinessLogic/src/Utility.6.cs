@@ -24,7 +24,7 @@ namespace BusinessLogic
                 { LastMigration = db.ExecuteScalar<long>("Select Upto from OblazoMigrations"); }
             }
             catch (Exception) { }
-            List<Type> PendingMigrations = Tables.OrderBy(o => o.Name).Where(o => long.Parse(o.Name.Replace("M", "")) > LastMigration).ToList();
+            List<Type> PendingMigrations = Tables.OrderBy(o => long.Parse(o.Name.Replace("M", ""))).Where(o => long.Parse(o.Name.Replace("M", "")) > LastMigration).ToList();
             foreach (var Table in PendingMigrations)
             {
                 //Execute
