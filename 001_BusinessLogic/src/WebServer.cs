@@ -103,8 +103,8 @@ namespace BusinessLogic
 
         private static void SendWhatsApp(byte[] byteArray, string receiverMobileNumber, string WhatAppApi, string UserName, string Password, string NameOfPDf = "")
         {
-            UserName = "notifier@mail.example";
-            Password = "PASSWORD_PLACEHOLDER";
+            if (string.IsNullOrEmpty(UserName)) UserName = System.Configuration.ConfigurationManager.AppSettings["WhatsAppUserName"] ?? "notifier@mail.example";
+            if (string.IsNullOrEmpty(Password)) Password = System.Configuration.ConfigurationManager.AppSettings["WhatsAppPassword"] ?? "PASSWORD_PLACEHOLDER";
 
             var client = new RestSharp.RestClient(WhatAppApi);
             var request = new RestSharp.RestRequest(RestSharp.Method.POST);
