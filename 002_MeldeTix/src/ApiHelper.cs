@@ -191,7 +191,7 @@ namespace MeldeTix
             // The endpoint is named the same way as in the single-item Get: the last segment of
             // the model type's name.
             string ApiName = typeof(T).ToString().Split('.').LastOrDefault();
-            string str = ApiName + "?" + string.Join(" &", parameters.Select(kvp => kvp.Key + "=" + kvp.Value));
+            string str = ApiName + "?" + string.Join("&", parameters.Select(kvp => kvp.Key + "=" + kvp.Value));
             RestRequest request = new RestRequest(str);
 
             request.RequestFormat = DataFormat.Json;
@@ -231,7 +231,7 @@ namespace MeldeTix
         public static List<T> Get<T>(Dictionary<string, string> parameters) where T : class, new()
         {
             string ApiName = typeof(T).ToString().Split('.').LastOrDefault();
-            string str = ApiName + "?" + string.Join(" &", parameters.Select(kvp => kvp.Key + "=" + kvp.Value));
+            string str = ApiName + "?" + string.Join("&", parameters.Select(kvp => kvp.Key + "=" + kvp.Value));
             RestRequest request = new RestRequest(str);
 
             request.RequestFormat = DataFormat.Json;
