@@ -65,10 +65,11 @@ namespace MeldeTix.Models
         public bool IgnoreNature { get; set; }
 
         /// <summary>
-        /// Signed balance: a negative value is carried as type -1 by BalanceATypeV, zero or
-        /// positive as type 1.
+        /// Signed balance: a negative value is carried as type -1 by BalanceATypeV, positive as
+        /// type 1, and zero as the sign last set (1 by default).
         /// </summary>
         decimal balanceA = 0;
+        int balanceASign = 1;
         public decimal BalanceA { get { return balanceA; } set { balanceA = value; } }
         public decimal BalanceB { get; set; }
         public string RegStatus { get; set; }
@@ -155,19 +156,21 @@ namespace MeldeTix.Models
         }
 
         /// <summary>
-        /// Sign of BalanceA: -1 when it is negative, 1 when it is zero or positive.
+        /// Sign of BalanceA: -1 when it is negative, 1 when it is positive, and the sign last set
+        /// when it is zero.
         /// </summary>
         public int BalanceATypeV
         {
             get
             {
-                return BalanceA < 0 ? -1 : 1;
+                return BalanceA < 0 ? -1 : (BalanceA == 0 ? balanceASign : 1);
             }
             set
             {
                 // Rebuilds BalanceA from the rounded magnitude, so setting the sign also drops
-                // digits past two decimals. A zero balance stays zero, so its sign cannot be set
-                // until a magnitude is present.
+                // digits past two decimals. A zero balance stays zero and keeps the chosen sign
+                // for the magnitude entered next.
+                balanceASign = value;
                 BalanceA = BalanceAV * value;
             }
         }
@@ -189,15 +192,18 @@ namespace MeldeTix.Models
             }
         }
 
+        int balanceBSign = 1;
+
         public int BalanceBTypeV
         {
             get
             {
-                return BalanceB < 0 ? -1 : 1;
+                return BalanceB < 0 ? -1 : (BalanceB == 0 ? balanceBSign : 1);
             }
             set
             {
                 // Rounds BalanceB to two places as a side effect, and a zero balance stays zero.
+                balanceBSign = value;
                 BalanceB = BalanceBV * value;
             }
         }
@@ -231,9 +237,9 @@ namespace MeldeTix.Models
             get
             {
                 string qry = "";
-                // Throws when Name is null. With consecutive spaces the empty words yield the '\0'
+                // A null Name is treated as empty. With consecutive spaces the empty words yield the '\0'
                 // character from FirstOrDefault.
-                foreach (var item in Name.Split(' '))
+                foreach (var item in (Name ?? "").Split(' '))
                 {
                     qry = qry + item.FirstOrDefault().ToString() + " ";
                 }
