@@ -198,11 +198,15 @@ namespace MeldeTix.ReportGrid
             foreach (DataRow dr in Grp.Rows)
             {
                 DataTable ds;
-                // Any blank key takes the whole Source. This includes real empty values in a named
-                // group column, which therefore get every row rather than only the matching ones.
-                if (dr[0].ToString() == "")
+                // The pseudo-group takes the whole Source. A blank key in a named group column
+                // takes only the rows holding that same null or empty value.
+                if (GroupData.ColumnName == "")
                 {
                     ds = Source.Copy();
+                }
+                else if (dr[0].ToString() == "")
+                {
+                    ds = Source.Rows.Cast<DataRow>().Where(r => r[GroupData.ColumnName].Equals(dr[0])).CopyToDataTable();
                 }
                 else
                 {
@@ -217,7 +221,7 @@ namespace MeldeTix.ReportGrid
                     lno++;
                     // The heading goes in column 1. Date keys are reformatted to match the detail
                     // rows.
-                    if (DataSource.Columns[GroupData.ColumnName].DataType == typeof(DateTime))
+                    if (GroupData.ColumnName != "" && dr[0].ToString() != "" && DataSource.Columns[GroupData.ColumnName].DataType == typeof(DateTime))
                     {
                         ws.Cell(lno, 1).Value = DateTime.Parse(dr[0].ToString()).ToString("dd-MMM-yyyy");
                         ws.Cell(lno, 1).Style.Alignment.SetHorizontal(XLAlignmentHorizontalValues.Left);
