@@ -96,8 +96,8 @@ namespace MeldeTix.ReportGrid
 
             DrawGroup(0, DataSource, result);
 
-            // The footer grid is rebuilt only when some column defines a Footer. Otherwise the old
-            // one is left as it was.
+            // The footer grid is rebuilt only when some column defines a Footer. Otherwise it is
+            // cleared.
             if (DisplayColumns.Where(abc => abc.Footer.Length > 0).Count() > 0)
             {
                 DataTable resultfooter = new DataTable();
@@ -173,6 +173,11 @@ namespace MeldeTix.ReportGrid
                 }
                 OblazoGridFooter.ItemsSource = resultfooter.AsDataView();
             }
+            else
+            {
+                OblazoGridFooter.Columns.Clear();
+                OblazoGridFooter.ItemsSource = null;
+            }
 
             OblazoGrid.ItemsSource = result.AsDataView();
         }
@@ -197,9 +202,13 @@ namespace MeldeTix.ReportGrid
             foreach (DataRow dr in Grp.Rows)
             {
                 DataTable ds;
-                if (dr[0].ToString() == "")
+                if (GroupData.ColumnName == "")
                 {
                     ds = Source.Copy();
+                }
+                else if (dr.IsNull(0))
+                {
+                    ds = Source.Select(GroupData.ColumnName + " IS NULL").CopyToDataTable();
                 }
                 else
                 {
