@@ -119,19 +119,19 @@ namespace MeldeTix.ReportGrid
                     for (int j = 0; j < lstDC.Count; j++)
                     {
                         string val = "";
-                        // A DBNull cell is not null, so it becomes "". The DateTime or decimal
-                        // parse below then throws on that empty string.
+                        // A DBNull cell is not null, so it becomes "". An empty value is
+                        // written as plain text instead of being parsed.
                         if (DataSource.Rows[i][lstDC[j]] != null)
                         {
                             val = DataSource.Rows[i][lstDC[j]].ToString();
                         }
                         PdfPCell cell;
 
-                        if (DataSource.Columns[lstDC[j]].DataType == typeof(DateTime))
+                        if (DataSource.Columns[lstDC[j]].DataType == typeof(DateTime) && val != "")
                         {
                             cell = new PdfPCell(new Phrase((DateTime.Parse(val).ToString("dd-MMM-yy")), new Font() { Size = 9f }));
                         }
-                        else if (DataSource.Columns[lstDC[j]].DataType == typeof(decimal))
+                        else if (DataSource.Columns[lstDC[j]].DataType == typeof(decimal) && val != "")
                         {
                             cell = new PdfPCell(new Phrase((decimal.Parse(val).IndianCurrencyWithoutSymbol()), new Font() { Size = 9f }));
                             cell.HorizontalAlignment = Element.ALIGN_RIGHT;
@@ -277,9 +277,13 @@ namespace MeldeTix.ReportGrid
             {
                 DataTable tmp;
 
-                if (dr[0].ToString() == "")
+                if (Group.ColumnName == "")
                 {
                     tmp = Source.Copy();
+                }
+                else if (dr[0].ToString() == "")
+                {
+                    tmp = Source.Rows.Cast<DataRow>().Where(r => r[Group.ColumnName].Equals(dr[0])).CopyToDataTable();
                 }
                 else
                 {
