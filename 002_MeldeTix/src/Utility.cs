@@ -120,7 +120,7 @@ namespace MeldeTix
             {
                 // The grid goes to CSV through the clipboard. Every cell is selected and copied as
                 // tab-separated text, and tabs become commas. A cell value that contains a comma
-                // or tab therefore shifts the columns. The user's clipboard content is
+                // or quote is wrapped in quotes. The user's clipboard content is
                 // overwritten.
                 dg.SelectionMode = DataGridSelectionMode.Extended;
                 dg.SelectAllCells();
@@ -136,7 +136,7 @@ namespace MeldeTix
                 if (save.ShowDialog() == true)
                 {
                     string result = (string)Clipboard.GetText();
-                    File.WriteAllText(save.FileName, result.Replace('\t', ','), Encoding.UTF8);
+                    File.WriteAllText(save.FileName, string.Join("\r\n", result.Split(new[] { "\r\n" }, StringSplitOptions.None).Select(l => string.Join(",", l.Split('\t').Select(c => c.Contains(",") || c.Contains("\"") ? "\"" + c.Replace("\"", "\"\"") + "\"" : c)))), Encoding.UTF8);
                     System.Diagnostics.Process.Start(save.FileName);
                 }
                 // The grid is always left in Single selection mode afterwards, whatever mode it
@@ -265,8 +265,9 @@ namespace MeldeTix
                     serialPortMattler.DataBits = 8;
                     serialPortMattler.StopBits = StopBits.One;
                     serialPortMattler.Parity = Parity.None;
-                    // The handler is added again on every call to GetReading, so repeated calls
-                    // deliver each data event to OnDataReceivedMattler more than once.
+                    // The handler is removed before it is added, so repeated calls to GetReading
+                    // deliver each data event to OnDataReceivedMattler only once.
+                    serialPortMattler.DataReceived -= new SerialDataReceivedEventHandler(OnDataReceivedMattler);
                     serialPortMattler.DataReceived += new SerialDataReceivedEventHandler(OnDataReceivedMattler);
                     if (!serialPortMattler.IsOpen)
                     {
@@ -304,12 +305,12 @@ namespace MeldeTix
                         break;
                     }
                 }
+                displayMattler = arr[arr.Length - 1];
             }
             else
             {
-                // A chunk with no carriage return replaces the buffer instead of appending to it,
-                // so only a chunk that ends a frame builds up text.
-                displayMattler = read;
+                // A chunk with no carriage return is appended to the buffer until a frame ends.
+                displayMattler += read;
             }
 
         }
@@ -432,7 +433,7 @@ namespace MeldeTix
         {
             try
             {
-                if (e.Key == Key.OemPeriod)
+                if (e.Key == Key.OemPeriod || e.Key == Key.Decimal)
                 {
                     return;
                 }
@@ -1081,10 +1082,8 @@ namespace MeldeTix
 
             if (myPar.ExtractedSignedInvoiceData.ShipDtls != null)
             {
-                // Unlike seller and buyer, the ship-to state code is used without zero-padding, so
-                // a code below 10 may not match a state. FirstOrDefault then returns null and
-                // .Name throws.
-                sty.Add("where", "GSTCode eq '" + myPar.ExtractedSignedInvoiceData.ShipDtls.Stcd + "'");
+                // Like seller and buyer, the ship-to state code is zero-padded to two digits.
+                sty.Add("where", "GSTCode eq '" + myPar.ExtractedSignedInvoiceData.ShipDtls.Stcd.ToString().PadLeft(2, '0') + "'");
                 var asy = ApiHelper.Get<State>(sty);
                 sName = asy.FirstOrDefault().Name;
                 OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, "::Ship To::", 320, 545, 0);
