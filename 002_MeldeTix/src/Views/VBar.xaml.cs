@@ -45,12 +45,12 @@ namespace MeldeTix.Views
                             // GrossTotal holds the signed amounts of the footers before this one,
                             // so footer order changes the result for "Running Amount" percentages.
                             decimal RunningAmount = GrossTotal;
-                            RunningAmount = RunningAmount + voucher.Metas.Sum(o => o.Amount) + voucher.Metas.Sum(o => o.Rebate1Amount * o.Rebate1Nature) + voucher.Metas.Sum(o => o.Rebate2Amount * o.Rebate2Nature) - voucher.Metas.Sum(o => o.Rebate3Amount * o.Rebate3Nature);
+                            RunningAmount = RunningAmount + voucher.Metas.Sum(o => o.Amount) + voucher.Metas.Sum(o => o.Rebate1Amount * o.Rebate1Nature) + voucher.Metas.Sum(o => o.Rebate2Amount * o.Rebate2Nature) + voucher.Metas.Sum(o => o.Rebate3Amount * o.Rebate3Nature);
                             TotalAmount = Value * RunningAmount / 100;
                         }
                         else
                         {
-                            decimal RunningAmount = voucher.Metas.Sum(o => o.Amount) + voucher.Metas.Sum(o => o.Rebate1Amount * o.Rebate1Nature) + voucher.Metas.Sum(o => o.Rebate2Amount * o.Rebate2Nature) - voucher.Metas.Sum(o => o.Rebate3Amount * o.Rebate3Nature);
+                            decimal RunningAmount = voucher.Metas.Sum(o => o.Amount) + voucher.Metas.Sum(o => o.Rebate1Amount * o.Rebate1Nature) + voucher.Metas.Sum(o => o.Rebate2Amount * o.Rebate2Nature) + voucher.Metas.Sum(o => o.Rebate3Amount * o.Rebate3Nature);
                             TotalAmount = Value * RunningAmount / 100;
                         }
                     }
@@ -156,6 +156,8 @@ namespace MeldeTix.Views
                     // halved into state and central parts, so 18 becomes 9 and 9.
                     if (voucher.Ledger_Id == null || voucher.Ledger_Id == "" || voucher.Ledger_Id == "-Main-")
                     {
+                        vm.IPer = 0;
+                        vm.IAmt = 0;
                         vm.SPer = abc / 2;
                         vm.CPer = abc / 2;
                         vm.SAmt = (vm.TaxableAmount * vm.SPer / 100).Round(2);
