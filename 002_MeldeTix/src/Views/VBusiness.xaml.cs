@@ -251,7 +251,8 @@ namespace MeldeTix.Views
                         // The focused box has not lost focus yet, so its binding is pushed to the
                         // source here. Otherwise the last edit would be missing from the save.
                         BindingExpression be = txtbox.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty);
-                        be.UpdateSource();
+                        if (be != null)
+                            be.UpdateSource();
                         e.Handled = true;
                     }
                     Save_Click(sender, null);
