@@ -224,6 +224,7 @@ namespace MeldeTix.Views
                         btnRefund.Visibility = System.Windows.Visibility.Hidden;
 
                         txtBalance.Text = "0.00";
+                        txtAmount.Text = "";
                         txtCardNumber.Text = "";
                         txtCard.Focus();
                     }
@@ -605,8 +606,8 @@ namespace MeldeTix.Views
                             // lookup.
                             balance = result.Sum(o => o.Amount);
                             txtBalance.Text = balance.IndianCurrency();
-                            // Refund is offered only when the balance is not negative.
-                            if (balance >= 0)
+                            // Refund is offered only when the balance is not negative and a deposit was taken.
+                            if (balance >= 0 && txtSecurity.Text == "0.00")
                             {
                                 btnRefund.Visibility = System.Windows.Visibility.Visible;
                             }
