@@ -142,12 +142,13 @@ namespace MeldeTix.Views
                 {
                     param.Add("where", "Vouchers.VoucherDate ge " + FromDate.ToString("yyyyMMdd") + " and Vouchers.VoucherDate le " + ToDate.ToString("yyyyMMdd") + " and Vouchers.VoucherSeriesId eq '" + safeSeriesId + "'");
                 }
-                // The print set is replaced by the full query result, so every listed voucher is
-                // printed unless it is unchecked.
-                SelectedDOs = ApiHelper.Get<Voucher>(param);
+                // The print set starts empty after each load, so only checked vouchers are
+                // printed.
+                DOs = ApiHelper.Get<Voucher>(param);
+                SelectedDOs = new List<Voucher>();
                 // This is the same date-then-number order that GeneratePdf uses, so the merged PDF
                 // follows the grid's row order.
-                MyDataGrid.ItemsSource = SelectedDOs.OrderBy(o => o.VoucherDate).ThenBy(o => o.Number);
+                MyDataGrid.ItemsSource = DOs.OrderBy(o => o.VoucherDate).ThenBy(o => o.Number);
                 if (lblError.Text == "No Record Selected")
                     lblError.Text = "";
             }
@@ -164,7 +165,7 @@ namespace MeldeTix.Views
             {
                 if (lblError.Text == "No DO Selected")
                     lblError.Text = "";
-                Voucher Voucher = (Voucher)MyDataGrid.SelectedItem;
+                Voucher Voucher = (Voucher)((FrameworkElement)sender).DataContext;
                 // List.Add does not look for an existing entry. A voucher that is added twice is
                 // printed twice.
                 SelectedDOs.Add(Voucher);
@@ -180,7 +181,7 @@ namespace MeldeTix.Views
 
             try
             {
-                Voucher Voucher = (Voucher)MyDataGrid.SelectedItem;
+                Voucher Voucher = (Voucher)((FrameworkElement)sender).DataContext;
                 // Only the first matching entry is removed.
                 SelectedDOs.Remove(Voucher);
             }
