@@ -28,6 +28,7 @@ namespace MeldeTix.Views
         string ID = "";
         DateTime dt = Utility.ToDate(Utility.LoginDate);
         string Setting = "";
+        private bool voucherDateValid = true;
         List<MenuButton> menuList;
         Win_PreLoader PreLoader = new Win_PreLoader("Loading...");
         public System.DateTime MyDate = Utility.ToDate(Utility.LoginDate);
@@ -292,6 +293,11 @@ namespace MeldeTix.Views
                 // Both dates are normalized and VoucherDate is written even when the date boxes
                 // never had focus.
                 dprVoucherDate_LostFocus(sender, e);
+                if (!voucherDateValid)
+                {
+                    dprVoucherDate.Focus();
+                    return;
+                }
                 dprInstrumentDate_LostFocus(sender, e);
                 
                 try
@@ -744,9 +750,11 @@ namespace MeldeTix.Views
 
                 // VoucherDate is kept as a yyyyMMdd integer built from the normalized text.
                 voucher.VoucherDate = int.Parse(DateTime.Parse(dprVoucherDate.Text).ToString("yyyyMMdd"));
+                voucherDateValid = true;
             }
             catch (Exception ex)
             {
+                voucherDateValid = false;
                 MessageBox.Show(ex.Message);
             }
         }
