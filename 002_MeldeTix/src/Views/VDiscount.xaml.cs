@@ -249,7 +249,7 @@ namespace MeldeTix.Views
                 var id = cmbItemGroup1.SelectedValue.ToString();
                 //for data reload when comeback 
                 cmbItemGroup1.SelectedValue = null; cmbItemGroup1.Temp();
-                VItemGroup v = new VItemGroup("", id);
+                VItemGroup v = new VItemGroup(Setting, id);
                 RemoveMenu();
                 OblazoNavigator.Navigate(v);
             }
