@@ -204,6 +204,8 @@ namespace MeldeTix.Views
                     if (voucher.Ledger_Id == null || voucher.Ledger_Id == "" || voucher.Ledger_Id == "-Main-")
                     {
                         // Each half carries half the rate, so 18 splits into 9 and 9.
+                        vm.IPer = 0;
+                        vm.IAmt = 0;
                         vm.SPer = itemGST / 2;
                         vm.CPer = itemGST / 2;
                         vm.SAmt = Extensions.Round(vm.TaxableAmount * vm.SPer / 100, 2);
