@@ -206,13 +206,18 @@ namespace MeldeTix.Views
                         RemoveMenu();
                         OblazoNavigator.GoBack();
                     }
+                    else
+                    {
+                        RemoveMenu();
+                        LoadMenu();
+                    }
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
                     RemoveMenu();
-                    // Rebuilds the menu with Save enabled so the user can retry. If validation
-                    // fails instead, this branch does not run and Save stays disabled.
+                    // Rebuilds the menu with Save enabled so the user can retry. A failed
+                    // validation rebuilds it the same way in the else branch above.
                     LoadMenu();
                 }
             }
