@@ -110,13 +110,13 @@ namespace MeldeTix.Views
         }
          
         /// <summary>
-        /// Relies on the clicked row being the grid's SelectedItem at the moment the box is ticked.
+        /// Takes the ledger from the ticked checkbox's own row, whichever row the grid has selected.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
             try
             {
-                Ledger select = (Ledger)MyDataGrid.SelectedItem;
+                Ledger select = (Ledger)((FrameworkElement)sender).DataContext;
                 SelectedLedger.Add(select);
             }
             catch (Exception ex)
@@ -130,7 +130,7 @@ namespace MeldeTix.Views
 
             try
             {
-                Ledger select = (Ledger)MyDataGrid.SelectedItem;
+                Ledger select = (Ledger)((FrameworkElement)sender).DataContext;
                 // List.Remove drops only the first matching entry.
                 SelectedLedger.Remove(select);
             }
