@@ -254,7 +254,7 @@ namespace MeldeTix.Views
 
                     // The parent is called late-bound by member name. It must expose a LoadData
                     // member, or the call fails at runtime and lands in the catch below.
-                    Dynamitey.Dynamic.InvokeMemberAction(MyParent, "LoadData");
+                    if (MyParent != null) Dynamitey.Dynamic.InvokeMemberAction(MyParent, "LoadData");
                     
                     RemoveMenu();
 
