@@ -151,8 +151,8 @@ namespace MeldeTix.Views {
             }
             txtSearch.Focus();
             txtSearch.SelectAll();
-            // Only the Delete column is hidden here; the Delete key in the grid still reaches
-            // DeleteBtn_Click through DataList_PreviewKeyDown.
+            // The Delete column is hidden here; DataList_PreviewKeyDown checks the same permission
+            // before the Delete key reaches DeleteBtn_Click.
             if (user.AllowDelete == 0) {
                 btnDelete.Visibility = Visibility.Collapsed;
             }
@@ -1061,6 +1061,7 @@ namespace MeldeTix.Views {
             var Worker = new BackgroundWorker();
             Worker.DoWork += PrintWorker_DoWork;
             Worker.RunWorkerCompleted += PrintWorker_RunWorkerCompleted;
+            PreLoader = new Win_PreLoader("Loading...");
             Worker.RunWorkerAsync();
             PreLoader.ShowDialog();
         }
@@ -1104,9 +1105,9 @@ namespace MeldeTix.Views {
                 if (e.Key == Key.Return) {
                     EditBtn_Click(sender, e);
                 }
-                // The Delete key runs the same confirmation and delete as the button, even when
-                // the Delete column is hidden.
-                if (e.Key == Key.Delete) {
+                // The Delete key runs the same confirmation and delete as the button, only for
+                // users allowed to delete.
+                if (e.Key == Key.Delete && user.AllowDelete != 0) {
                     DeleteBtn_Click(sender, e);
                 }
             } catch (Exception ex) {
