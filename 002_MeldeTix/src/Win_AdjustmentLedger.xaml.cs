@@ -160,6 +160,10 @@ namespace MeldeTix
                     try
                     {
                         var Completed = ledger1.Adjustments.Remove(adjustment);
+                        if (adjustment == adjustmentEdit)
+                        {
+                            adjustmentEdit = null;
+                        }
                         int i = 1;
                         // Every adjustment in the ledger is renumbered from 1 in collection order,
                         // not only the rows that are shown.
@@ -191,6 +195,7 @@ namespace MeldeTix
                             cmbDrCr.SelectedValue = -1;
                             cmbDrCr.Temp();
                         }
+                        txtAmount.Text = "";
                         txtAmount.SelectedText = Math.Abs(OnAccBalance).ToString();
                         dprDated.SelectAll();
                         dprDated.Focus();
