@@ -30,6 +30,7 @@ namespace MeldeTix
                 InitializeComponent();
 
                 voucher1 = voucher;
+                serial = voucher1.Adjustments.Select(o => (int)o.Serial).DefaultIfEmpty(0).Max() + 1;
 
                 Dictionary<int, string> Item = new Dictionary<int, string>();
 
@@ -236,9 +237,11 @@ namespace MeldeTix
                     if (adjustmentEdit == null)
                     {
                         item = new Adjustment();
-                        // A new pair takes the next serial, and both rows share it. Numbering
-                        // starts at 1 for every dialog, whatever rows already exist.
-                        item.Serial = serial = this.serial++;
+                        // A new pair takes the next two serials, the mirror row the second, as
+                        // each row of a voucher is saved under its own serial. Numbering
+                        // continues after the highest serial of the rows already present.
+                        item.Serial = serial = this.serial;
+                        this.serial += 2;
                         item.RecordNumber = 1;
                     }
                     else
@@ -280,10 +283,10 @@ namespace MeldeTix
                         item.Remark = ((Adjustment)cmbReff.SelectedItem).Remark??"";
                     }
                     
-                    // The stored sign comes only from this negation of the typed amount, so the
-                    // first-ledger row is always the negative of what was entered. The Dr/Cr combo
-                    // is not read when saving.
-                    item.Amount = decimal.MinusOne * decimal.Parse(txtAmount.Text);
+                    // The side picked in the Dr/Cr combo gives the sign of the first-ledger row,
+                    // Dr positive and Cr negative. With no side picked the row is stored negative.
+                    decimal drCr = cmbDrCr.SelectedValue == null ? decimal.MinusOne : Convert.ToDecimal(cmbDrCr.SelectedValue);
+                    item.Amount = drCr * decimal.Parse(txtAmount.Text);
 
 
                     if (adjustmentEdit == null)
@@ -293,17 +296,17 @@ namespace MeldeTix
                     }
                     else
                     {
-                        // Clearing adjustmentEdit here means the block below always builds a fresh
-                        // mirror row. The edited visible row is updated in place, and a new
-                        // RecordNumber 2 row is added with the kept serial.
-                        adjustmentEdit = null;
+                        // The edited visible row is updated in place, and its RecordNumber 2 row
+                        // with the next serial is updated in place by the block below. If none
+                        // exists, a new one is added with that serial.
+                        adjustmentEdit = voucher1.Adjustments.Where(o => o.RecordNumber == 2 && o.Serial == serial + 1).FirstOrDefault();
                     }
 
                     item = new Adjustment();
                     if (adjustmentEdit == null)
                     {
                         item = new Adjustment();
-                        item.Serial = serial;
+                        item.Serial = serial + 1;
                         item.RecordNumber = 2;
                     }
                     else
@@ -336,9 +339,9 @@ namespace MeldeTix
                         item.Remark = ((Adjustment)cmbReff.SelectedItem).Remark ?? "";
                     }
 
-                    // The mirror row on LedgerId2 keeps the typed sign. Entering 1000 gives -1000
-                    // on Ledger_Id and +1000 here, so each pair sums to zero.
-                    item.Amount = decimal.Parse(txtAmount.Text);
+                    // The mirror row on LedgerId2 takes the opposite sign. Entering 1000 as Cr gives
+                    // -1000 on Ledger_Id and +1000 here, so each pair sums to zero.
+                    item.Amount = decimal.MinusOne * drCr * decimal.Parse(txtAmount.Text);
 
                     if (adjustmentEdit == null)
                     {
@@ -397,9 +400,7 @@ namespace MeldeTix
         {
             try
             {
-                // Removes the first RecordNumber 2 row, so that saving the edit, which always adds
-                // a new mirror row, does not grow the list.
-                voucher1.Adjustments.Remove(voucher1.Adjustments.Where(o => o.RecordNumber == 2).FirstOrDefault());
+                // The pair's RecordNumber 2 row is kept; saving the edit updates it in place.
               
                 adjustmentEdit = (Adjustment)MyDataGrid.SelectedItem;
                
@@ -463,16 +464,24 @@ namespace MeldeTix
                     try
                     {
                        bool ressss= voucher1.Adjustments.Remove(MyRow);
-                        // MyRow is already gone, so this removes the first remaining row with the
-                        // same ReffNo, which the paired RecordNumber 2 row also carries.
-                        voucher1.Adjustments.Remove(voucher1.Adjustments.Where(o => o.ReffNo == MyRow.ReffNo).FirstOrDefault());
+                        // MyRow is already gone, so this removes its paired RecordNumber 2 row,
+                        // which carries the next serial.
+                        voucher1.Adjustments.Remove(voucher1.Adjustments.Where(o => o.RecordNumber == 2 && o.Serial == MyRow.Serial + 1).FirstOrDefault());
                         int ggg = 1;
-                        // Serials are renumbered consecutively from 1 across every remaining row,
-                        // mirror rows included. The field serial is not reset.
-                        foreach (Adjustment item in voucher1.Adjustments)
+                        // Serials are renumbered consecutively from 1 per remaining pair, each
+                        // mirror row keeping the serial after its row's. The field serial
+                        // continues after the last one.
+                        var pairs = voucher1.Adjustments.Where(o => o.RecordNumber == 1).Select(o => new { Row = o, Mirror = voucher1.Adjustments.Where(m => m.RecordNumber == 2 && m.Serial == o.Serial + 1).FirstOrDefault() }).ToList();
+                        foreach (var pair in pairs)
                         {
-                            item.Serial = ggg++;
+                            pair.Row.Serial = ggg++;
+                            if (pair.Mirror != null)
+                            {
+                                pair.Mirror.Serial = ggg;
+                            }
+                            ggg++;
                         }
+                        this.serial = ggg;
                         ICollectionView mmm2 = this.MyDataGrid.Items;
                         mmm2.Refresh();
                         MyDataGrid.ItemsSource = voucher1.Adjustments.Where(o => o.RecordNumber == 1);
