@@ -239,7 +239,7 @@ namespace MeldeTix
                 // chosen reference. For example, 400 on account against a reference balance of
                 // -250 suggests 250.
                 txtAmount.SelectedText = Math.Min(Math.Abs(OnAccBalance), Math.Abs(activeReffBalance)).ToString();
-                txtDueDate.SelectedText = Utility.ToDate(((Adjustment)cmbReff.SelectedItem).DueDate).ToString("dd-MMM-yyyy");
+                txtDueDate.Text = Utility.ToDate(((Adjustment)cmbReff.SelectedItem).DueDate).ToString("dd-MMM-yyyy");
                 txtDate.Text = Utility.ToDate(((Adjustment)cmbReff.SelectedItem).Dated).ToString("dd-MMM-yyyy");
                 // Dr/Cr is set opposite to the reference's own sign, so the new row reduces that
                 // open balance rather than adding to it.
@@ -466,7 +466,7 @@ namespace MeldeTix
 
         private bool Validate()
         {
-            if (txtReff.Text == null)
+            if (Convert.ToString(cmbMethod.SelectedValue) == "1" && string.IsNullOrWhiteSpace(txtReff.Text))
             {
                 txtReff.Background=Brushes.LightCyan; 
                 txtReff.Focus();
