@@ -95,13 +95,15 @@ namespace MeldeTix
 
         public void changefirm()
         {
+            // Saved so a rejected or failed login can put back the previous key, URL, address and firm.
+            string dbkey = ApiHelper.DbKey;
+            string httpUrl = ApiHelper.Url;
+            Uri baseUrl = ApiHelper.client.BaseUrl;
+            var prevFirm = Utility.firm;
             try
             {
-                // Saved so a rejected login can put back the previous key and URL.
-                string dbkey = ApiHelper.DbKey;
                 ApiHelper.DbKey = lsbChangeFirm.SelectedValue.ToString();
 
-                string httpUrl = ApiHelper.Url;
                 // The server is stopped on every switch and started again only when the chosen
                 // firm's Url contains "localhost".
                 OblazoApiHelper.StopServer();
@@ -121,14 +123,21 @@ namespace MeldeTix
                         { "username", Utility.LUserName},
                         {"password", Utility.LPassword }
                     });
-                // An empty Authorization means the login was refused; DbKey and Url are put back
-                // and the window stays open for another choice.
+                // An empty Authorization means the login was refused; DbKey, Url, address, firm and
+                // server are put back and the window stays open for another choice.
                 if (string.IsNullOrEmpty(rlLogin.Authorization))
                 {
                     lblError.Text = "You are not a registered user.";
                     lsbChangeFirm.Focus();
                     ApiHelper.DbKey = dbkey;
                     ApiHelper.Url = httpUrl;
+                    ApiHelper.client.BaseUrl = baseUrl;
+                    Utility.firm = prevFirm;
+                    OblazoApiHelper.StopServer();
+                    if (!string.IsNullOrEmpty(httpUrl) && httpUrl.Contains("localhost"))
+                    {
+                        OblazoApiHelper.StartServer(httpUrl);
+                    }
                     return;
                 }
                 // Url and LName change only after a successful login.
@@ -165,6 +174,15 @@ namespace MeldeTix
             }
             catch (Exception ex)
             {
+                ApiHelper.DbKey = dbkey;
+                ApiHelper.Url = httpUrl;
+                ApiHelper.client.BaseUrl = baseUrl;
+                Utility.firm = prevFirm;
+                OblazoApiHelper.StopServer();
+                if (!string.IsNullOrEmpty(httpUrl) && httpUrl.Contains("localhost"))
+                {
+                    OblazoApiHelper.StartServer(httpUrl);
+                }
                 MessageBox.Show(ex.Message);
             }
         }
