@@ -66,9 +66,9 @@ namespace MeldeTix
 
                 itemList = ApiHelper.Get<Item>(new Dictionary<string, string>() { });
                 // Grouping by Variant lists each distinct variant once. Key and value are the same
-                // text, so SelectedValue is the variant itself. A null Variant on any item would
-                // make ToDictionary throw into the catch below.
-                cmbVariant.ItemsSource = itemList.GroupBy(x => x.Variant).ToDictionary(g => g.Key, g => g.Key);
+                // text, so SelectedValue is the variant itself. Items with no Variant are not
+                // listed.
+                cmbVariant.ItemsSource = itemList.Where(x => x.Variant != null).GroupBy(x => x.Variant).ToDictionary(g => g.Key, g => g.Key);
 
                 departments = ApiHelper.Get<Department>(new Dictionary<string, string>() { });
                 cmbDepartment.ItemsSource = departments;
