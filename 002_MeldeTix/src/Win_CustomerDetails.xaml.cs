@@ -214,7 +214,7 @@ namespace MeldeTix
                 stateName = ledgers.Where(o => o.Id == cmbLedger.SelectedValue.ToString()).FirstOrDefault().State;
                 // The ledger holds the state by name, so it is mapped to an Id through the loaded
                 // list. The first state with that exact name wins.
-                if (!string.IsNullOrWhiteSpace(stateName))
+                if (!string.IsNullOrWhiteSpace(stateName) && states.Any(o => o.Name == stateName))
                 {
                     cmbState.SelectedValue = states.Where(o => o.Name == stateName).FirstOrDefault().Id;
                     cmbState.Temp();
