@@ -159,6 +159,8 @@ namespace MeldeTix
                     selectedLedgerName = ((Ledger)cmbLedger.SelectedItem).Name;
                     cmbLedger.Temp();
                 }
+                FromDate = Utility.ToDate(txtFromDate.Text);
+                ToDate = Utility.ToDate(txtToDate.Text);
                 arguments = new Dictionary<string, string>() { { "LedgerId", selectedLedgerId }, { "FromDate", FromDate.ToString("yyyyMMdd") }, { "ToDate", ToDate.ToString("yyyyMMdd") }, { "LedgerName", selectedLedgerName }, { "Style", Style } };
                 Close();
                 e.Handled = true;
