@@ -173,8 +173,19 @@ namespace MeldeTix
         {
             if (e.Key == Key.Return)
             {
-                // To Date is stored without a range check. Focus goes straight to OK because this
+                // To Date is stored only when it does not precede From Date; otherwise both boxes
+                // revert to the last accepted dates. Focus goes straight to OK because this
                 // window has no style combo.
+                if (Utility.ToDate(txtToDate.Text) < Utility.ToDate(txtFromDate.Text))
+                {
+                    txtFromDate.Text = FromDate.ToString("dd-MMM-yyyy");
+                    txtToDate.Text = ToDate.ToString("dd-MMM-yyyy");
+                    txtToDate.SelectAll();
+                    lblError.Text = "From Date must be smaller than the TO Date";
+                    e.Handled = true;
+                    return;
+                }
+                lblError.Text = "";
                 ToDate = Utility.ToDate(txtToDate.Text);
                 txtToDate.Text = ToDate.ToString("dd-MMM-yyyy");
                 btnOK.Focus();
