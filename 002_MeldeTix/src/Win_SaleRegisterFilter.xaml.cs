@@ -90,7 +90,7 @@ namespace MeldeTix
                 itemList = ApiHelper.Get<Item>(new Dictionary<string, string>());
                 // One entry per distinct Variant, keyed and valued by the variant text, so
                 // SelectedValue is the variant string itself.
-                cmbVariant.ItemsSource = itemList.GroupBy(x=>x.Variant).ToDictionary(g => g.Key, g => g.Key);
+                cmbVariant.ItemsSource = itemList.Where(x => x.Variant != null).GroupBy(x=>x.Variant).ToDictionary(g => g.Key, g => g.Key);
                 cmbItem.ItemsSource = itemList;
 
                 // Hidden keeps the row's space in the grid. The Enter chain checks Visibility and
