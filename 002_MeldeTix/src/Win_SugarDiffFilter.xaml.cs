@@ -164,6 +164,8 @@ namespace MeldeTix
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
             // A ledger id is null for any combo that was never selected.
+            this.FromDate = Utility.ToDate(this.txtFromDate.Text);
+            this.ToDate = Utility.ToDate(this.txtToDate.Text);
             arguments = new Dictionary<string, string>() {
                 { "SugarPurLedgerId", this.selectedPurLedgerId },
                 { "SugarSaleLedgerId", this.selectedSaleLedgerId },
