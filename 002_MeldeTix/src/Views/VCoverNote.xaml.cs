@@ -39,6 +39,7 @@ namespace MeldeTix.Views
         public DateTime MyDate = Utility.ToDate(Utility.LoginDate);
         DateTime dt = Utility.ToDate(Utility.LoginDate);
         string Setting = "";
+        private bool voucherDateValid = true;
 
         public VCoverNote(string id = null, Page MyParent=null,string whereClause = "",String Alias="")
         {
@@ -166,6 +167,11 @@ namespace MeldeTix.Views
                 // Called directly so VoucherDate is set even when the date box never lost focus,
                 // for example on a Ctrl+S save.
                 dprVoucherDate_LostFocus(sender, e);
+                if (!voucherDateValid)
+                {
+                    dprVoucherDate.Focus();
+                    return;
+                }
                 TextRange textRange = new TextRange(txtRemark.Document.ContentStart, txtRemark.Document.ContentEnd);
                 string str = textRange.Text;
                 voucher.Other10 = str;
@@ -318,9 +324,11 @@ namespace MeldeTix.Views
                 // compares. An empty or unparsable box throws here, which leaves VoucherDate
                 // unchanged and shows the message.
                 voucher.VoucherDate = int.Parse(DateTime.Parse(dprVoucherDate.Text).ToString("yyyyMMdd"));
+                voucherDateValid = true;
             }
             catch (Exception ex)
             {
+                voucherDateValid = false;
                 MessageBox.Show(ex.Message);
             }
         }
