@@ -633,6 +633,12 @@ namespace MeldeTix.Views
             try
             {
                 txtMyDate_LostFocus(sender, e);
+                if (!DateTime.TryParse(txtMyDate.Text, out _))
+                {
+                    MessageBox.Show("Enter a valid voucher date.");
+                    txtMyDate.Focus();
+                    return;
+                }
                 dprDated_LostFocus(sender, e);
                 voucher.VoucherSeriesId = cmbVoucherType.SelectedValue?.ToString() ?? voucher.VoucherSeriesId;
                 voucher.Ledger_Id = cmbBillTo.SelectedValue?.ToString();
