@@ -175,10 +175,10 @@ namespace MeldeTix.Views
                         // saves with false.
                         if (string.IsNullOrWhiteSpace(ledger.Id)) ApiHelper.SaveLedger(ledger, true);
                         else ApiHelper.SaveLedger(ledger, false);
-                        // Late-bound call to a LoadData member of the parent page. With a null
-                        // parent or no such member it throws after the save has gone through,
-                        // which lands in the catch below.
-                        Dynamic.InvokeMemberAction(MyParent, "LoadData");
+                        // Late-bound call to a LoadData member of the parent page. With no such
+                        // member it throws after the save has gone through, which lands in the
+                        // catch below.
+                        if (MyParent != null) Dynamic.InvokeMemberAction(MyParent, "LoadData");
                         RemoveMenu();
                         OblazoNavigator.GoBack();
                     }
