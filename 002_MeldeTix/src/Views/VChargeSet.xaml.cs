@@ -364,7 +364,7 @@ namespace MeldeTix.Views
                         // Pushes the box's pending text into the bound model, since Ctrl+S does
                         // not move focus and the binding would not update yet.
                         BindingExpression binding = b.GetBindingExpression(TextBox.TextProperty);
-                        binding.UpdateSource();
+                        binding?.UpdateSource();
                         e.Handled = true;
                     }
                     Save_Click(sender, new RoutedEventArgs());
