@@ -91,7 +91,7 @@ namespace MeldeTix.Views
                     {
                         // Name commits only on LostFocus, and Ctrl+S does not move focus. The
                         // binding is pushed here so the typed text is part of the save.
-                        txt.GetBindingExpression(TextBox.TextProperty).UpdateSource();
+                        txt.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
                         e.Handled = true;
                     }
                     Save_Click(sender, new RoutedEventArgs());
