@@ -298,7 +298,7 @@ namespace MeldeTix.ReportGrid
                     // no column is visible.
                     var row = TempDt.Rows.Add();
 
-                    if (dt.Columns[0].DataType == typeof(DateTime))
+                    if (dt.Columns[0].DataType == typeof(DateTime) && !dr.IsNull(0))
                     {
                         row[DisplayColumns.Where(abc => abc.IsVisible == true).FirstOrDefault().ColumnName] = DateTime.Parse(dr[0].ToString()).ToString("dd-MMM-yyyy");
                     }
