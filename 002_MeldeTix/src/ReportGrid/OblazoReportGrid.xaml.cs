@@ -220,7 +220,7 @@ namespace MeldeTix.ReportGrid
                     var drr = TempDt.Rows.Add();
                     // The group heading goes in the first visible column, so it never ends up in a
                     // collapsed one.
-                    if (Grp.Columns[0].DataType == typeof(DateTime))
+                    if (Grp.Columns[0].DataType == typeof(DateTime) && !dr.IsNull(0))
                     {
                         drr[DisplayColumns.Where(abc => abc.IsVisible).FirstOrDefault().ColumnName] = DateTime.Parse(dr[0].ToString()).ToString("dd-MMM-yyyy");
                     }
