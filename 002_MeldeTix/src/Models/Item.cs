@@ -216,7 +216,7 @@ namespace MeldeTix.Models
         /// <summary>
         /// Builds the first letter of each word, each followed by a space: "Red Brick Tile" gives
         /// "R B T ". Consecutive spaces leave empty words, whose FirstOrDefault is the char '\0'. A
-        /// null Name throws.
+        /// null Name is treated as empty.
         /// </summary>
         public string SpaceSearchingItem
         {
@@ -225,7 +225,7 @@ namespace MeldeTix.Models
 
                 string a1 = "";
 
-                string[] words = Name.Split(' ');
+                string[] words = (Name ?? "").Split(' ');
                 foreach (string word in words)
                 {
                     {
