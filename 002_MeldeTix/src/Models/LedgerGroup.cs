@@ -37,13 +37,13 @@ namespace MeldeTix.Models
 
         /// <summary>
         /// Initials of each word in Name followed by a space, e.g. "Sundry Debtors" gives "S D ".
-        /// Throws when Name is null.
+        /// A null Name is treated as empty.
         /// </summary>
         public string SpaceSearchingLedgerGroup {
             get
             {
                 string qry = "";
-                foreach (var item in Name.Split(' '))
+                foreach (var item in (Name ?? "").Split(' '))
                 {
                     qry = qry + item.FirstOrDefault().ToString() + " ";
                 }
