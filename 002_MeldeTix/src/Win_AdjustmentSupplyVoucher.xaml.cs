@@ -515,7 +515,7 @@ namespace MeldeTix
         }
         private bool Validate()
         {
-            if (txtReff.Text==null)
+            if (Convert.ToString(cmbMethod.SelectedValue) == "1" && string.IsNullOrWhiteSpace(txtReff.Text))
             {
                 txtReff.Background = System.Windows.Media.Brushes.LightCyan;
                 txtReff.Focus();
