@@ -232,7 +232,7 @@ namespace MeldeTix
                 voucher.CashMobile = txtMobile.Text;
                 cityName = ledgers.Where(o => o.Id == cmbLedger.SelectedValue.ToString()).FirstOrDefault().City;
                 // City is resolved by name to Id the same way as state.
-                if (!string.IsNullOrWhiteSpace(cityName))
+                if (!string.IsNullOrWhiteSpace(cityName) && cities.Any(o => o.Name == cityName))
                 {
                     cmbCity.SelectedValue = cities.Where(o => o.Name == cityName).FirstOrDefault().Id;
                     cmbCity.Temp();
