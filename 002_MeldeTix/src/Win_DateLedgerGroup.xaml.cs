@@ -207,6 +207,14 @@ namespace MeldeTix
                 selectedLedgerGroupId = cmbLedgerGroup.SelectedValue.ToString();
                 selectedLedgerGroupName = ((MeldeTix.Models.LedgerGroup)cmbLedgerGroup.SelectedItem).Name;
                 cmbLedgerGroup.Temp();
+                if (Utility.ToDate(txtToDate.Text) < Utility.ToDate(txtFromDate.Text))
+                {
+                    txtFromDate.Text = FromDate.ToString("dd-MMM-yyyy");
+                    txtToDate.Text = ToDate.ToString("dd-MMM-yyyy");
+                    throw new Exception("From Date must be smaller than the TO Date");
+                }
+                FromDate = Utility.ToDate(txtFromDate.Text);
+                ToDate = Utility.ToDate(txtToDate.Text);
                 arguments = new Dictionary<string, string>() { { "LedgerGroupId", selectedLedgerGroupId }, { "FromDate", FromDate.ToString("yyyyMMdd") }, { "ToDate", ToDate.ToString("yyyyMMdd") }, { "LedgerGroupName", selectedLedgerGroupName }, { "Style", Style } };
                 Close();
                 e.Handled = true;
