@@ -366,6 +366,14 @@ namespace MeldeTix
                 {
                     DateType = "SupplierDate";
                 }
+                if (txtToDate.Text.ToDate() < txtFromDate.Text.ToDate())
+                {
+                    txtFromDate.Text = FromDate.ToString("dd-MMM-yyyy");
+                    txtToDate.Text = ToDate.ToString("dd-MMM-yyyy");
+                    throw new Exception("From Date must be smaller than the TO Date");
+                }
+                FromDate = txtFromDate.Text.ToDate();
+                ToDate = txtToDate.Text.ToDate();
 
                 arguments = new Dictionary<string, string>
                                  {
@@ -480,8 +488,8 @@ namespace MeldeTix
         }
 
         /// <summary>
-        /// Here ToDate is accepted without comparing it to FromDate. The order is checked only on
-        /// Enter in From Date.
+        /// Here ToDate is accepted without comparing it to FromDate. The order is checked on Enter
+        /// in From Date and on OK.
         /// </summary>
         private void txtToDate_PreviewKeyDown(object sender, KeyEventArgs e)
         {
