@@ -159,6 +159,12 @@ namespace MeldeTix
                     selectedLedgerName = ((Ledger)cmbLedger.SelectedItem).Name;
                     cmbLedger.Temp();
                 }
+                if (Utility.ToDate(txtToDate.Text) < Utility.ToDate(txtFromDate.Text))
+                {
+                    txtFromDate.Text = FromDate.ToString("dd-MMM-yyyy");
+                    txtToDate.Text = ToDate.ToString("dd-MMM-yyyy");
+                    throw new Exception("From Date must be smaller than the TO Date");
+                }
                 FromDate = Utility.ToDate(txtFromDate.Text);
                 ToDate = Utility.ToDate(txtToDate.Text);
                 arguments = new Dictionary<string, string>() { { "LedgerId", selectedLedgerId }, { "FromDate", FromDate.ToString("yyyyMMdd") }, { "ToDate", ToDate.ToString("yyyyMMdd") }, { "LedgerName", selectedLedgerName }, { "Style", Style } };
