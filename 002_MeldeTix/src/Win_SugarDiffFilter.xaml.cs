@@ -92,7 +92,7 @@ namespace MeldeTix
             if (e.Key == Key.Return)
             {
                 // Only the To Date is reparsed here. The order check runs from the From Date field
-                // alone.
+                // and from OK.
                 ToDate = Utility.ToDate(this.txtToDate.Text);
                 this.txtToDate.Text = this.ToDate.ToString("dd-MMM-yyyy");
                 this.cmbPurLedger.txtSearch.Focus();
@@ -163,6 +163,13 @@ namespace MeldeTix
 
         private void Ok_Click(object sender, RoutedEventArgs e)
         {
+            if (Utility.ToDate(this.txtToDate.Text) < Utility.ToDate(this.txtFromDate.Text))
+            {
+                this.txtFromDate.Text = this.FromDate.ToString("dd-MMM-yyyy");
+                this.txtToDate.Text = this.ToDate.ToString("dd-MMM-yyyy");
+                MessageBox.Show("From Date must be smaller than the TO Date");
+                return;
+            }
             // A ledger id is null for any combo that was never selected.
             this.FromDate = Utility.ToDate(this.txtFromDate.Text);
             this.ToDate = Utility.ToDate(this.txtToDate.Text);
