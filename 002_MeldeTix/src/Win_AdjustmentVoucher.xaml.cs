@@ -426,6 +426,10 @@ namespace MeldeTix
                         // After removal the remaining rows are renumbered 1..n, so the S.No column
                         // has no gaps.
                         var Removed = voucher1.Adjustments.Remove(row);
+                        if (row == adjustmentEdit)
+                        {
+                            adjustmentEdit = null;
+                        }
                         int i = 1;
                         foreach (Adjustment ad in voucher1.Adjustments)
                         {
