@@ -464,6 +464,10 @@ namespace MeldeTix
                     try
                     {
                        bool ressss= voucher1.Adjustments.Remove(MyRow);
+                        if (MyRow == adjustmentEdit)
+                        {
+                            adjustmentEdit = null;
+                        }
                         // MyRow is already gone, so this removes its paired RecordNumber 2 row,
                         // which carries the next serial.
                         voucher1.Adjustments.Remove(voucher1.Adjustments.Where(o => o.RecordNumber == 2 && o.Serial == MyRow.Serial + 1).FirstOrDefault());
