@@ -222,9 +222,7 @@ namespace BusinessLogic
                     // the UOM.
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, bscd1.Quantity.Round(3).ToString() + " " + (string.IsNullOrEmpty(bscd1.UOM) ? "" : bscd1.UOM.Substring(0, Math.Min(3, bscd1.UOM.Length))), 365, RowStartPosition, 0f);
                     
-                    // Math.Round with no digits rounds to a whole number, so "N2" always shows .00
-                    // here. For example, 1249.6 prints as 1,250.00.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(bscd1.Rate).ToString("N2"), 427, RowStartPosition, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(bscd1.Rate, 2).ToString("N2"), 427, RowStartPosition, 0f);
 
                     decimal Value = 0;
                     // This is the pre-tax unit rate, taxable amount divided by quantity, both
