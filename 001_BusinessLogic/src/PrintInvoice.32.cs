@@ -214,9 +214,8 @@ namespace BusinessLogic
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, item.Quantity.Round(2).ToString(), 375, linecount, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, ((item.UOM.Length > 3) ? item.UOM.Substring(0,3) : item.UOM), 465, linecount, 0);
-                    // The rate and discount are rounded to whole units before N2 formatting. A
-                    // rate of 12.6 prints as "13.00", while the amount keeps two decimals.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(item.Rate).ToString("N2"), 430, linecount, 0);
+                    // The discount is rounded to whole units before N2 formatting.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(item.Rate, 2).ToString("N2"), 430, linecount, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round( item.Rebate1).ToString("N2"), 500, linecount, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, Math.Round(item.Amount,2).ToString("N2"), 575, linecount, 0);
 
