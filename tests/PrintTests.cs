@@ -87,7 +87,7 @@ namespace Tests
         }
 
         /// <summary>A sale of one item in as many rows as asked, in the given series.</summary>
-        private string Sale(int rows, string series = "MHO1", string cashCustomer = null)
+        private string Sale(int rows, string series = "MHO1", string cashCustomer = null, object[] footers = null)
         {
             string name = suffix + ++sales;
             string group = (string)server.Post("api/LedgerGroup", new { Name = "Debtors " + name, Under = "Primary", Nature = "A" })["Id"];
@@ -97,7 +97,7 @@ namespace Tests
             return (string)server.Post("api/Voucher", new
             {
                 VoucherSeriesId = series, VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 118 * rows,
-                CashCustomerName = cashCustomer,
+                CashCustomerName = cashCustomer, Footers = footers ?? new object[0],
                 Metas = Enumerable.Range(1, rows).Select(i => new { Serial = i, ItemId = item, Quantity = 1, Rate = 100, TaxableAmount = 100, Amount = 100, CPer = 9, SPer = 9, CAmt = 9, SAmt = 9, TaxCategoryId = tax }).ToArray()
             })["Id"];
         }
@@ -279,6 +279,32 @@ namespace Tests
             Assert.Contains("Message", body);
             dynamic json = JsonConvert.DeserializeObject(body);
             Assert.Equal("Format Name Required", (string)json.Message);
+        }
+
+        [Fact]
+        public void FooterChargesMoveTheTotalsOffTheLastItemRows()
+        {
+            string freight = (string)server.Post("api/Sundry", new { Name = "Freight " + suffix, Type = 1, EffectSalePurchaseLedger = 1, Status = 1 })["Id"];
+            string packing = (string)server.Post("api/Sundry", new { Name = "Packing " + suffix, Type = 1, EffectSalePurchaseLedger = 0, Status = 1 })["Id"];
+            var footers = new object[] { new { Serial = 1, Sundry_Id = freight, Name = "Freight", Amount = 50 }, new { Serial = 2, Sundry_Id = packing, Name = "Packing", Amount = 20 } };
+            // Two charges lift the totals row to 20 and its rule to 35 above the first charge; the last row lands just under that rule.
+            foreach (var (layout, rows) in new[] { ("MRTC", 17), ("STC", 17), ("MTC", 19) })
+            {
+                var lines = Placed(Pdf(Sale(rows, footers: footers), layout));
+                var charge = lines.Single(l => l.Text == "Freight");
+                Assert.All(lines.Where(l => l.Page == charge.Page && l.Text.StartsWith("Almirah")), l => Assert.True(l.Y > charge.Y + 35, layout + " " + l.Y));
+            }
+        }
+
+        [Fact]
+        public void EleventhRowGoesToANewPage()
+        {
+            // The layout prints the branch's city.
+            server.Execute("Update Branches set City = '" + (string)server.Post("api/City", new { Name = "Raipur " + suffix })["Id"] + "' where Id = 'MHO'");
+            // The totals row sits 20 and its rule 35 above Taxable Amount.
+            var lines = Placed(Pdf(Sale(11), "SytatixNorverex2"));
+            var taxable = lines.Single(l => l.Text == "Taxable Amount");
+            Assert.All(lines.Where(l => l.Page == taxable.Page && l.Text.StartsWith("Almirah")), l => Assert.True(l.Y > taxable.Y + 35, l.Y + ""));
         }
     }
 }
