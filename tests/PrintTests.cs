@@ -306,5 +306,40 @@ namespace Tests
             var taxable = lines.Single(l => l.Text == "Taxable Amount");
             Assert.All(lines.Where(l => l.Page == taxable.Page && l.Text.StartsWith("Almirah")), l => Assert.True(l.Y > taxable.Y + 35, l.Y + ""));
         }
+
+        [Fact]
+        public void LongInvoicesContinueOnANewPageAboveTheTotals()
+        {
+            string voucher = Sale(18);
+            // Each layout's totals line or band, which item rows must stay above on every page.
+            foreach (var (layout, totals) in new[] { ("CreateTaxInvoicePaper", 285), ("CreateTaxInvoicePaperK", 325), ("ECreateTaxInvoicePaperK", 370), ("Lorbenex", 303), ("Faspiold", 243) })
+            {
+                var lines = Placed(Pdf(voucher, layout));
+                var rows = lines.Where(l => l.Text.StartsWith("Almirah")).ToList();
+                Assert.Equal(18, rows.Count);
+                Assert.All(rows, l => Assert.True(l.Y > totals, layout + ": " + l.Page + " " + l.Y));
+                Assert.Equal(rows.Max(l => l.Page), lines.Single(l => l.Text == "Taxable Amt").Page);
+            }
+        }
+
+        [Fact]
+        public void BillsListEveryDeductionAndCharge()
+        {
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Stockists " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string party = (string)server.Post("api/Ledger", new { Name = "Patil Stores " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 18 P " + suffix, GST = 18, SaleLedgerId = party })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Soap " + suffix, TaxCategoryId = tax })["Id"];
+            string packing = (string)server.Post("api/Sundry", new { Name = "Packing " + suffix, Type = 1, EffectSalePurchaseLedger = 0, Status = 1 })["Id"];
+            Func<decimal, string> sale = qd => (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 138,
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 1, Rate = 100, Rebate1Amount = 5, Rebate1Nature = -1, Rebate2Amount = qd, Rebate2Nature = -1, TaxableAmount = 95 - qd, Amount = 95 - qd, TaxCategoryId = tax } },
+                Footers = new[] { new { Serial = 1, Sundry_Id = packing, Name = "Packing", Amount = 20 } }
+            })["Id"];
+            // A rebate and a Q.D. on the line, no discount: the bill lists the Q.D. as well.
+            Assert.Contains("Q.D.", Text(Pdf(sale(3), "CPS")));
+            // No Q.D.: the estimate still lists the charge after tax.
+            Assert.Contains("Packing", Text(Pdf(sale(0), "CPSEstimate")));
+        }
     }
 }
