@@ -269,7 +269,7 @@ namespace BusinessLogic
         public static void FitItem(IDbConnection db, List<Item> items)
         {
             string branch_id = items.FirstOrDefault().Branch_Id;
-            if (branch_id == null)
+            if (string.IsNullOrWhiteSpace(branch_id))
                 branch_id = db.ExecuteScalar<string>(@"Select top 1 id from Branches");
             var Max = db.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from Items where Branch_Id = @branch_id", new { branch_id });
             foreach (Item item in items)
