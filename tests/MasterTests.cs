@@ -59,6 +59,14 @@ namespace Tests
         }
 
         [Fact]
+        public void MastersSentWithABlankBranchAreNumberedInTheFirstBranch()
+        {
+            foreach (var path in new[] { "api/ledgergroup/", "api/discount/", "api/item/" })
+                for (int i = 0; i < 2; i++)
+                    Assert.StartsWith("MHO", (string)Save(HttpMethod.Post, path, new { Name = "Blank Branch " + i, Under = server.PrimaryGroup(), Rate = 1m, Branch_Id = "" })["Id"]);
+        }
+
+        [Fact]
         public void ItemIsSavedWithItsGroupsAndClub()
         {
             var brand = Save(HttpMethod.Post, "api/itemgroup2/", new { Name = "Sunrise Brand" });

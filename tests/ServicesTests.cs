@@ -25,16 +25,19 @@ namespace Tests
     {
         public readonly string WhatsAppFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WhatsApp");
         public readonly string MailFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Mail");
+        public readonly string SmsFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sms");
         private readonly Process whatsApp;
         private readonly Process smtp;
+        private readonly Process sms;
 
         public ServicesStandIns()
         {
-            foreach (string folder in new[] { WhatsAppFolder, MailFolder })
+            foreach (string folder in new[] { WhatsAppFolder, MailFolder, SmsFolder })
                 if (Directory.Exists(folder)) Directory.Delete(folder, true);
             whatsApp = Start("WhatsApp", new Uri(ConfigurationManager.AppSettings["WhatsAppApiUrl"]).Port, WhatsAppFolder);
             string certificate = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Smtp.crt");
             smtp = Start("Smtp", int.Parse(ConfigurationManager.AppSettings["GmailSmtpPort"]), MailFolder, " --certificate \"" + certificate + "\"");
+            sms = Start("Sms", 5083, SmsFolder);
             Process.Start("cert-sync", "--quiet --user \"" + certificate + "\"").WaitForExit();
         }
 
@@ -51,7 +54,7 @@ namespace Tests
 
         public void Dispose()
         {
-            foreach (var process in new[] { whatsApp, smtp })
+            foreach (var process in new[] { whatsApp, smtp, sms })
                 try { process.Kill(); } catch (InvalidOperationException) { }
         }
     }
@@ -155,6 +158,21 @@ namespace Tests
                 attachment.Content.DecodeTo(content);
                 Assert.Contains("Mail Almirah", PrintTests.Text(content.ToArray()));
             }
+        }
+
+        [Fact]
+        public void SaleSavedWithSmsReachesTheGatewayWithItsWholeText()
+        {
+            Assert.NotNull(server.Login());
+            var branch = (JObject)server.Json(server.Send(HttpMethod.Get, "api/Branch/MHO"));
+            branch["SmsURL"] = "http://127.0.0.1:5083/send?text={@message}&to={@mobile}";
+            Assert.True(server.Send(HttpMethod.Put, "api/Branch/MHO", branch.ToString()).IsSuccessStatusCode);
+            string party = Post("api/Ledger", new { Name = "Sms Traders", GroupId = server.PrimaryGroup(), Status = 1 });
+            var saved = server.Send(HttpMethod.Post, "api/Voucher", new { VoucherSeriesId = "MHO1", VoucherDate = 20220501, Ledger_Id = party, LedgerId2 = party },
+                new Dictionary<string, string> { { "SMS", "Yes" }, { "Content", "Bill 5 & 6 #paid 100% a+b" }, { "ReceiverMobileNumber", "9800000002" } });
+            Assert.True(saved.IsSuccessStatusCode, server.Text(saved));
+            var kept = File.ReadAllLines(Directory.GetFiles(standIns.SmsFolder).Single());
+            Assert.Equal(new[] { "text=Bill 5 & 6 #paid 100% a+b", "to=9800000002" }, kept.Skip(1).Take(2));
         }
 
         private string Post(string path, object body) => (string)server.Post(path, body)["Id"];

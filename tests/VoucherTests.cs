@@ -256,6 +256,10 @@ namespace Tests
             Assert.Equal(50m, Pending());
             SavePage(new { VoucherSeriesId = "MHO1", VoucherDate = 20220425, Ledger_Id = m["Buyer"], OrderId2 = sauda, Amount = 2100m, Metas = new[] { PageLine("Tea", 20m, 100m, 0m) } });
             Assert.Equal(30m, Pending());
+            var line = JObject.FromObject(PageLine("Tea", 10m, 100m, 0m));
+            line.Remove("Ledger_Id");
+            SavePage(new { VoucherSeriesId = "MHO1", VoucherDate = 20220426, Ledger_Id = m["Buyer"], OrderId2 = sauda, Amount = 1050m, Metas = new[] { line } });
+            Assert.Equal(20m, Pending());
 
             foreach (var series in new[] { "MHO12", "MHO11" })
             {
