@@ -109,6 +109,7 @@ namespace MeldeTix
                         {
                             worker.DoWork += Backup_DoWork1;
                             worker.RunWorkerCompleted += Backup_RunWorkerCompleted1;
+                            backupLoader = new Win_PreLoader("Generating Backup");
                             worker.RunWorkerAsync();
                             // ShowDialog blocks until Backup_RunWorkerCompleted1 closes it. So
                             // Shutdown below runs only after the backup attempt has finished.
@@ -120,6 +121,7 @@ namespace MeldeTix
                             {
                                 worker.DoWork += Backup_DoWork1;
                                 worker.RunWorkerCompleted += Backup_RunWorkerCompleted1;
+                                backupLoader = new Win_PreLoader("Generating Backup");
                                 worker.RunWorkerAsync();
                                 backupLoader.ShowDialog();
                             }
@@ -629,6 +631,7 @@ namespace MeldeTix
                         BackgroundWorker worker = new BackgroundWorker();
                         worker.DoWork += Backup_DoWork;
                         worker.RunWorkerCompleted += Backup_RunWorkerCompleted;
+                        backupLoader = new Win_PreLoader("Generating Backup");
                         worker.RunWorkerAsync();
 
                         backupLoader.ShowDialog();
@@ -638,6 +641,7 @@ namespace MeldeTix
                         BackgroundWorker worker = new BackgroundWorker();
                         worker.DoWork += EmailBackup_DoWork;
                         worker.RunWorkerCompleted += EmailBackup_RunWorkerCompleted;
+                        backupLoader = new Win_PreLoader("Generating Backup");
                         worker.RunWorkerAsync();
 
                         backupLoader.ShowDialog();
@@ -647,6 +651,7 @@ namespace MeldeTix
                         BackgroundWorker worker = new BackgroundWorker();
                         worker.DoWork += CloudBackup_DoWork;
                         worker.RunWorkerCompleted += CloudBackup_RunWorkerCompleted;
+                        backupLoader = new Win_PreLoader("Generating Backup");
                         worker.RunWorkerAsync();
 
                         backupLoader.ShowDialog();
@@ -656,6 +661,7 @@ namespace MeldeTix
                         BackgroundWorker worker = new BackgroundWorker();
                         worker.DoWork += NewFY_DoWork;
                         worker.RunWorkerCompleted += NewFY_RunWorkerCompleted;
+                        loader1 = new Win_PreLoader("Loading...");
                         worker.RunWorkerAsync();
                         loader1.ShowDialog();
                     }
