@@ -100,6 +100,18 @@ namespace MeldeTix
             string httpUrl = ApiHelper.Url;
             Uri baseUrl = ApiHelper.client.BaseUrl;
             var prevFirm = Utility.firm;
+            void Restore()
+            {
+                ApiHelper.DbKey = dbkey;
+                ApiHelper.Url = httpUrl;
+                ApiHelper.client.BaseUrl = baseUrl;
+                Utility.firm = prevFirm;
+                OblazoApiHelper.StopServer();
+                if (!string.IsNullOrEmpty(httpUrl) && httpUrl.Contains("localhost"))
+                {
+                    OblazoApiHelper.StartServer(httpUrl);
+                }
+            }
             try
             {
                 ApiHelper.DbKey = lsbChangeFirm.SelectedValue.ToString();
@@ -129,15 +141,7 @@ namespace MeldeTix
                 {
                     lblError.Text = "You are not a registered user.";
                     lsbChangeFirm.Focus();
-                    ApiHelper.DbKey = dbkey;
-                    ApiHelper.Url = httpUrl;
-                    ApiHelper.client.BaseUrl = baseUrl;
-                    Utility.firm = prevFirm;
-                    OblazoApiHelper.StopServer();
-                    if (!string.IsNullOrEmpty(httpUrl) && httpUrl.Contains("localhost"))
-                    {
-                        OblazoApiHelper.StartServer(httpUrl);
-                    }
+                    Restore();
                     return;
                 }
                 // Url and LName change only after a successful login.
@@ -174,15 +178,7 @@ namespace MeldeTix
             }
             catch (Exception ex)
             {
-                ApiHelper.DbKey = dbkey;
-                ApiHelper.Url = httpUrl;
-                ApiHelper.client.BaseUrl = baseUrl;
-                Utility.firm = prevFirm;
-                OblazoApiHelper.StopServer();
-                if (!string.IsNullOrEmpty(httpUrl) && httpUrl.Contains("localhost"))
-                {
-                    OblazoApiHelper.StartServer(httpUrl);
-                }
+                Restore();
                 MessageBox.Show(ex.Message);
             }
         }
