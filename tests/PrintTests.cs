@@ -300,7 +300,9 @@ namespace Tests
         public void EleventhRowGoesToANewPage()
         {
             // The layout prints the branch's city.
-            server.Execute("Update Branches set City = '" + (string)server.Post("api/City", new { Name = "Raipur " + suffix })["Id"] + "' where Id = 'MHO'");
+            var branch = (JObject)server.Json(server.Send(HttpMethod.Get, "api/Branch/MHO"));
+            branch["City"] = (string)server.Post("api/City", new { Name = "Raipur " + suffix })["Id"];
+            Assert.True(server.Send(HttpMethod.Put, "api/Branch/MHO", branch.ToString()).IsSuccessStatusCode);
             // The totals row sits 20 and its rule 35 above Taxable Amount.
             var lines = Placed(Pdf(Sale(11), "SytatixNorverex2"));
             var taxable = lines.Single(l => l.Text == "Taxable Amount");
