@@ -4,7 +4,7 @@
 set -e
 root=$(cd "$(dirname "$0")" && pwd)
 dotnet build "$root/GstAccounting.slnx" -v q
-cd "$root/001_BusinessLogic/src/Console4WebAPI/bin/Debug/net48"
+cd "$root/BusinessLogic/src/Console4WebAPI/bin/Debug/net48"
 mkdir -p Temp
 trap 'kill $(jobs -p) 2>/dev/null' EXIT
 for standIn in "SqlServer --port 14333" "GstApi --port 5081" "WhatsApp --port 5082 --folder WhatsApp" "Smtp --port 5025 --folder Mail --certificate Smtp.crt"; do
