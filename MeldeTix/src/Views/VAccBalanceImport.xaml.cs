@@ -270,9 +270,9 @@ namespace MeldeTix.Views
                         {
                             // Names match case-insensitively; with duplicate names the first
                             // ledger in the list wins.
-                            if (lstLedger.Where(abc => abc.Name.ToLower() == import.Ledger.ToLower()).Count() > 0)
+                            if (lstLedger.Where(o => o.Name.ToLower() == import.Ledger.ToLower()).Count() > 0)
                             {
-                                Ledger led = lstLedger.Where(abc => abc.Name.ToLower() == import.Ledger.ToLower()).FirstOrDefault();
+                                Ledger led = lstLedger.Where(o => o.Name.ToLower() == import.Ledger.ToLower()).FirstOrDefault();
                                 // Modes A and Business write BalanceA; every other mode writes
                                 // BalanceB.
                                 if (Utility.Mode == "A" || Utility.Mode == "Business")
@@ -298,7 +298,7 @@ namespace MeldeTix.Views
                         if (Error.Count() > 0)
                         {
                             var str = "";
-                            foreach (var item in Error.OrderBy(abc => abc.Key))
+                            foreach (var item in Error.OrderBy(o => o.Key))
                             {
                                 str += "Row(" + item.Key + ") " + item.Value + Environment.NewLine;
                             }

@@ -26,21 +26,21 @@ namespace MeldeTix.Views
                 foreach (var footer in voucher.Footers)
                 {
                     decimal Value = footer.Value;
-                    Models.Sundry abc = sundriesList.Where(o => o.Id == footer.Sundry_Id).FirstOrDefault();
+                    Models.Sundry sundry = sundriesList.Where(o => o.Id == footer.Sundry_Id).FirstOrDefault();
                     decimal TotalAmount = 0;
-                    if (abc.Nature == "Per Quantity")
+                    if (sundry.Nature == "Per Quantity")
                     {
                         decimal Quantity = voucher.Metas.Sum(o => o.Quantity);
                         TotalAmount = Value * Quantity;
                     }
-                    else if (abc.Nature == "Per Weight")
+                    else if (sundry.Nature == "Per Weight")
                     {
                         decimal Weight = voucher.Metas.Sum(o => o.LessWeight);
                         TotalAmount = Value * Weight;
                     }
-                    else if (abc.Nature == "Percentage")
+                    else if (sundry.Nature == "Percentage")
                     {
-                        if (abc.On == "Running Amount")
+                        if (sundry.On == "Running Amount")
                         {
                             // GrossTotal holds the signed amounts of the footers before this one,
                             // so footer order changes the result for "Running Amount" percentages.
@@ -59,15 +59,15 @@ namespace MeldeTix.Views
                         TotalAmount = Value;
                     }
 
-                    if (abc.RoundOff == "Automatic")
+                    if (sundry.RoundOff == "Automatic")
                     {
                         TotalAmount = TotalAmount.Round(0);
                     }
-                    else if (abc.RoundOff == "Lower Limit")
+                    else if (sundry.RoundOff == "Lower Limit")
                     {
                         TotalAmount = Math.Floor(TotalAmount);
                     }
-                    else if (abc.RoundOff == "Upper Limit")
+                    else if (sundry.RoundOff == "Upper Limit")
                     {
                         TotalAmount = Math.Ceiling(TotalAmount);
                     }
@@ -78,20 +78,20 @@ namespace MeldeTix.Views
 
                     // The sign comes from Type and is applied after rounding, so Amount carries
                     // the charge or discount direction.
-                    footer.Amount = abc.Type * TotalAmount;
-                    if (!string.IsNullOrEmpty(abc.TDSHead_Id))
+                    footer.Amount = sundry.Type * TotalAmount;
+                    if (!string.IsNullOrEmpty(sundry.TDSHead_Id))
                     {
-                        abc.TDSHeadNav = ApiHelper.Get<Models.TDSHead>(abc.TDSHead_Id, "N");
+                        sundry.TDSHeadNav = ApiHelper.Get<Models.TDSHead>(sundry.TDSHead_Id, "N");
                         // At or above the limit already, only this amount is taxed. If this amount
                         // crosses the limit, the whole cumulative sum is taxed. Example: limit
                         // 30000, 1%, brought down 25000, amount 10000 gives 35000 * 1 / 100 = 350.
-                        if (footer.BroughtDown >= abc.TDSHeadNav.Limit)
+                        if (footer.BroughtDown >= sundry.TDSHeadNav.Limit)
                         {
-                            footer.TDSAmount = ((footer.Amount * abc.TDSHeadNav.Percentage) / 100).Round(0);
+                            footer.TDSAmount = ((footer.Amount * sundry.TDSHeadNav.Percentage) / 100).Round(0);
                         }
-                        else if ((footer.BroughtDown + footer.Amount) >= abc.TDSHeadNav.Limit)
+                        else if ((footer.BroughtDown + footer.Amount) >= sundry.TDSHeadNav.Limit)
                         {
-                            footer.TDSAmount = (((footer.Amount + footer.BroughtDown) * abc.TDSHeadNav.Percentage) / 100).Round(0);
+                            footer.TDSAmount = (((footer.Amount + footer.BroughtDown) * sundry.TDSHeadNav.Percentage) / 100).Round(0);
                         }
                         else
                         {
@@ -104,12 +104,12 @@ namespace MeldeTix.Views
                 }
                 // Footers with EffectSalePurchaseLedger 1 become part of each line's taxable
                 // value. Footers with 0 only feed the TCS base.
-                var tAmount = voucher.Footers.Where(o => o.SundryNav.EffectSalePurchaseLedger==1).Sum(abc => abc.Amount).Round(2);
-                var tAmount2 = voucher.Footers.Where(o => o.SundryNav.EffectSalePurchaseLedger == 0).Sum(abc => abc.Amount).Round(2);
+                var tAmount = voucher.Footers.Where(o => o.SundryNav.EffectSalePurchaseLedger==1).Sum(o => o.Amount).Round(2);
+                var tAmount2 = voucher.Footers.Where(o => o.SundryNav.EffectSalePurchaseLedger == 0).Sum(o => o.Amount).Round(2);
                 // Clearing ItemsSource first makes the grid re-read the same list instance.
                 SundryGrid.ItemsSource = null;
                 SundryGrid.ItemsSource = voucher.Footers;
-                var TaxableAmount = (voucher.Metas.Sum(abc => abc.Amount) + voucher.Metas.Sum(abc => abc.Rebate1Amount * abc.Rebate1Nature) + voucher.Metas.Sum(abc => abc.Rebate2Amount * abc.Rebate2Nature) + voucher.Metas.Sum(abc => abc.Rebate3Amount * abc.Rebate3Nature)).Round(2);
+                var TaxableAmount = (voucher.Metas.Sum(o => o.Amount) + voucher.Metas.Sum(o => o.Rebate1Amount * o.Rebate1Nature) + voucher.Metas.Sum(o => o.Rebate2Amount * o.Rebate2Nature) + voucher.Metas.Sum(o => o.Rebate3Amount * o.Rebate3Nature)).Round(2);
                 foreach (var vm in voucher.Metas)
                 {
                     // Prevents division by zero when the lines net to nothing.
@@ -129,16 +129,16 @@ namespace MeldeTix.Views
 
                     vm.TaxableAmount = (vm.Amount + vm.Rebate1Nature * vm.Rebate1Amount + vm.Rebate2Nature * vm.Rebate2Amount + vm.Rebate3Nature * vm.Rebate3Amount + vm.SundryAmount).Round(2);
 
-                    decimal abc;
+                    decimal itemGST;
                     // The setting row must exist, or FirstOrDefault returns null and the catch
                     // below takes over.
                     if (((Alias == "Sale" || Alias == "Credit Note") && Utility.ControlRooms.Where(o => o.Feature == "All Sale With Zero GST").FirstOrDefault().SelectedValue == "Yes"))
                     {
-                        abc = 0;
+                        itemGST = 0;
                     }
                     else
                     {
-                        abc = itemsList.Where(o => o.Id == vm.ItemId).FirstOrDefault().GST;
+                        itemGST = itemsList.Where(o => o.Id == vm.ItemId).FirstOrDefault().GST;
                     }
 
                     decimal origValue = 0;
@@ -148,7 +148,7 @@ namespace MeldeTix.Views
                         origValue = vm.TaxableAmount.Round(2);
                         // Backs tax out of an inclusive price: 1180 at 18% gives 1180 / 118 * 100
                         // = 1000.00.
-                        vm.TaxableAmount = (vm.TaxableAmount / (100 + abc) * 100).Round(2);
+                        vm.TaxableAmount = (vm.TaxableAmount / (100 + itemGST) * 100).Round(2);
                         vm.TaxableAmount = vm.TaxableAmount.Round(2);
                     }
 
@@ -158,8 +158,8 @@ namespace MeldeTix.Views
                     {
                         vm.IPer = 0;
                         vm.IAmt = 0;
-                        vm.SPer = abc / 2;
-                        vm.CPer = abc / 2;
+                        vm.SPer = itemGST / 2;
+                        vm.CPer = itemGST / 2;
                         vm.SAmt = (vm.TaxableAmount * vm.SPer / 100).Round(2);
                         vm.CAmt = (vm.TaxableAmount * vm.CPer / 100).Round(2);
                     }
@@ -169,8 +169,8 @@ namespace MeldeTix.Views
                         {
                             vm.IPer = 0;
                             vm.IAmt = 0;
-                            vm.SPer = abc / 2;
-                            vm.CPer = abc / 2;
+                            vm.SPer = itemGST / 2;
+                            vm.CPer = itemGST / 2;
                             vm.SAmt = (vm.TaxableAmount * vm.SPer / 100).Round(2);
                             vm.CAmt = (vm.TaxableAmount * vm.CPer / 100).Round(2);
                         }
@@ -180,7 +180,7 @@ namespace MeldeTix.Views
                             vm.CAmt = 0;
                             vm.SPer = 0;
                             vm.SAmt = 0;
-                            vm.IPer = abc;
+                            vm.IPer = itemGST;
                             vm.IAmt = (vm.TaxableAmount * vm.IPer / 100).Round(2);
                         }
                     }

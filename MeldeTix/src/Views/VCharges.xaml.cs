@@ -264,9 +264,9 @@ namespace MeldeTix.Views
                 RoundOff.Add("Upper Limit", "Upper Limit");
                 this.cmbRoundOff.ItemsSource = RoundOff;
 
-                List<Models.Ledger> drc = ApiHelper.LoadLedgerVM("", "1");
+                List<Models.Ledger> ledgers = ApiHelper.LoadLedgerVM("", "1");
                 // This placeholder entry, with an empty Id, stands for "no ledger chosen".
-                drc.Add(new Models.Ledger()
+                ledgers.Add(new Models.Ledger()
                 {
                     Id = "",
                     Name = " --Select--",
@@ -284,7 +284,7 @@ namespace MeldeTix.Views
                     Agent = "",
                     SalesManId = ""
                 });
-                this.cmbLedgerTo.ItemsSource = drc;
+                this.cmbLedgerTo.ItemsSource = ledgers;
 
                 //TDSHead
                 List<TDSHead> TDSHead = ApiHelper.Get<TDSHead>(new Dictionary<string, string>());
@@ -522,9 +522,9 @@ namespace MeldeTix.Views
             {
                 // This is the same lookup as for ledgers, but for the TDS head page.
                 Setting = this.menuList.Where(o => (o.PageName.Replace("Pag_", "V") == "VTDSHead")).FirstOrDefault().Setting ?? "";
-                VTDSHead drc = new VTDSHead(Setting);
+                VTDSHead tdsHead = new VTDSHead(Setting);
                 RemoveMenu();
-                OblazoNavigator.Navigate(drc);
+                OblazoNavigator.Navigate(tdsHead);
             }
             catch (Exception ex)
             {
@@ -538,9 +538,9 @@ namespace MeldeTix.Views
                 Setting = this.menuList.Where(o => (o.PageName.Replace("Pag_", "V") == "VTDSHead")).FirstOrDefault().Setting ?? "";
                 string id = this.cmbTDSHead.SelectedValue.ToString();
                 this.cmbTDSHead.SelectedValue = null; cmbTDSHead.Temp();
-                VTDSHead drc = new VTDSHead(Setting, id);
+                VTDSHead tdsHead = new VTDSHead(Setting, id);
                 RemoveMenu();
-                OblazoNavigator.Navigate(drc);
+                OblazoNavigator.Navigate(tdsHead);
             }
             catch (Exception ex)
             {

@@ -203,11 +203,11 @@ namespace MeldeTix.Views
                 else
                 {
                     // PrintCopy holds copy names separated by '|'.
-                    String kk = LstSeries.Where(o => o.Id == cmbSeries.SelectedValue.ToString()).FirstOrDefault().PrintCopy;
+                    String printCopy = LstSeries.Where(o => o.Id == cmbSeries.SelectedValue.ToString()).FirstOrDefault().PrintCopy;
                     List<string> CopyList = new List<string>();
-                    if (!string.IsNullOrEmpty(kk))
+                    if (!string.IsNullOrEmpty(printCopy))
                     {
-                        CopyList = kk.Split('|').ToList();
+                        CopyList = printCopy.Split('|').ToList();
                         // The chooser appears only when there is more than one copy. Otherwise
                         // CopyName keeps whatever value it already had, which is "" until a copy
                         // has been chosen.

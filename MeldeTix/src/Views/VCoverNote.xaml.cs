@@ -32,8 +32,8 @@ namespace MeldeTix.Views
         string Alias;
         List<MenuButton> menuList;
         List<VoucherSeries> voucherSeries;
-        string w = "";
-        string a = "";
+        string originalWhere = "";
+        string originalAlias = "";
 
         string ID = "";
         public DateTime MyDate = Utility.ToDate(Utility.LoginDate);
@@ -95,8 +95,8 @@ namespace MeldeTix.Views
                 ID = id;
                 // The unstripped filter and alias are kept so the reload after a save can pass
                 // them back in their original form.
-                w = whereClause;
-                a = Alias;
+                originalWhere = whereClause;
+                originalAlias = Alias;
                 // The series query runs on VoucherSeries itself, so the navigation prefix is
                 // dropped from the filter.
                 whereClause = whereClause.Replace("VoucherSeriesNav.","");
@@ -189,7 +189,7 @@ namespace MeldeTix.Views
                             dt = v.VoucherDateV;
                             // ID is empty for a new note, so this resets the form for the next
                             // note. dt carries the saved date forward as its default.
-                            LoadData(ID, MyParent,w,a);
+                            LoadData(ID, MyParent,originalWhere,originalAlias);
                             LoadMenu();
                         }
                         else

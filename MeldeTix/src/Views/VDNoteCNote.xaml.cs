@@ -24,7 +24,7 @@ namespace MeldeTix.Views
         string GReffVoucherId = "";
         decimal GBalanceAmt = 0;
         String id, whereClause, Alias;
-        string w = "", a = "";
+        string originalWhere = "", originalAlias = "";
         string ID = "";
         DateTime dt = Utility.ToDate(Utility.LoginDate);
         string Setting = "";
@@ -98,8 +98,8 @@ namespace MeldeTix.Views
 
         /// <summary>
         /// A null or blank id opens a new voucher; any other id loads that voucher for editing. The
-        /// arguments are kept in ID, w and a so that Save can reload the page with the same
-        /// arguments.
+        /// arguments are kept in ID, originalWhere and originalAlias so that Save can reload the page
+        /// with the same arguments.
         /// </summary>
         public void LoadData(string id = null, Page myParent = null, String whereClause = "", string Alias = "")
         {
@@ -108,8 +108,8 @@ namespace MeldeTix.Views
                 menuList = ApiHelper.Get<MenuButton>(new Dictionary<string, string>() { { "select", "Id,PageName,Setting" } } );
                 MyParent = myParent;
                 ID = id;
-                w = whereClause;
-                a = Alias;
+                originalWhere = whereClause;
+                originalAlias = Alias;
 
                 // The caller's condition is written against the voucher's series navigation, so
                 // the prefix is stripped before the series themselves are queried.
@@ -328,7 +328,7 @@ namespace MeldeTix.Views
 
                             // Reloading with the original arguments starts a fresh voucher after a
                             // create, because ID is blank in that case.
-                            LoadData(ID, MyParent, w, a);
+                            LoadData(ID, MyParent, originalWhere, originalAlias);
                             LoadMenu();
                             // Loaded does not fire again, so it is called here to reload the
                             // ledger lists and reset focus.

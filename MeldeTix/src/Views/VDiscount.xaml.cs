@@ -342,11 +342,11 @@ namespace MeldeTix.Views
         {
             foreach (System.Windows.Controls.Ribbon.RibbonTab rbt in Utility.MainMenu.Items)
             {
-                string abc = rbt.Header.ToString();
+                string header = rbt.Header.ToString();
                 // This removes the last tab, not the tab it found, so it relies on the Action tab
                 // being the last item. The break is required because changing Items inside the
                 // foreach would throw on the next iteration.
-                if (abc == "Action") { Utility.MainMenu.Items.RemoveAt(Utility.MainMenu.Items.Count - 1); break; }
+                if (header == "Action") { Utility.MainMenu.Items.RemoveAt(Utility.MainMenu.Items.Count - 1); break; }
             }
         }
 

@@ -29,7 +29,7 @@ namespace MeldeTix.Views
             // RunWorkerCompleted closes the splash.
             PreLoader.ShowDialog();
         }
-        List<Ledger> objTemp;
+        List<Ledger> parties;
 
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -77,10 +77,10 @@ namespace MeldeTix.Views
             {
                 MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
                 LoadMenu();
-                objTemp = ApiHelper.LoadLedgerVM("MHO20,MHO23",  "1");
+                parties = ApiHelper.LoadLedgerVM("MHO20,MHO23",  "1");
 
                 #region Load Sales Party
-                cmbParty.ItemsSource = objTemp;               
+                cmbParty.ItemsSource = parties;               
                 #endregion
             }
             catch (Exception ex)

@@ -124,10 +124,10 @@ namespace MeldeTix.Views
                 // Totals are split by EffectSalePurchaseLedger. Footers marked 1 go into each
                 // line's taxable value, and footers marked 0 go only into the TCS base. This reads
                 // SundryNav, so every footer needs it set.
-                decimal SundryRunningSeriesAmount1 = Extensions.Round(voucher.Footers.Where(o => o.SundryNav.EffectSalePurchaseLedger == 1).Sum(abc => abc.Amount), 2);
+                decimal SundryRunningSeriesAmount1 = Extensions.Round(voucher.Footers.Where(o => o.SundryNav.EffectSalePurchaseLedger == 1).Sum(o => o.Amount), 2);
 
 
-                decimal SundryRunningSeriesAmount2 = Extensions.Round(voucher.Footers.Where(o => o.SundryNav.EffectSalePurchaseLedger == 0).Sum(abc => abc.Amount), 2);
+                decimal SundryRunningSeriesAmount2 = Extensions.Round(voucher.Footers.Where(o => o.SundryNav.EffectSalePurchaseLedger == 0).Sum(o => o.Amount), 2);
 
 
                 // Clearing first makes the grid re-read the same collection.
@@ -138,21 +138,21 @@ namespace MeldeTix.Views
                 // This is the net value of all lines, used to share the footer totals in
                 // proportion. With totals of 100 and lines of 600 and 400, the shares are 60 and
                 // 40. The rounded shares need not add back to the total exactly.
-                decimal substantialSundry = Extensions.Round(voucher.Metas.Sum(abc => abc.Amount) +
-                    voucher.Metas.Sum(abc => abc.Rebate1Amount * abc.Rebate1Nature) +
-                    voucher.Metas.Sum(abc => abc.Rebate2Amount * abc.Rebate2Nature) +
-                    voucher.Metas.Sum(abc => abc.Rebate3Amount * abc.Rebate3Nature), 2);
+                decimal netLineValue = Extensions.Round(voucher.Metas.Sum(o => o.Amount) +
+                    voucher.Metas.Sum(o => o.Rebate1Amount * o.Rebate1Nature) +
+                    voucher.Metas.Sum(o => o.Rebate2Amount * o.Rebate2Nature) +
+                    voucher.Metas.Sum(o => o.Rebate3Amount * o.Rebate3Nature), 2);
                 foreach (VoucherMeta vm in voucher.Metas)
                 {
                     // A zero base would divide by zero, so every line gets no share.
-                    if (substantialSundry != 0)
+                    if (netLineValue != 0)
                     {
-                        vm.SundryAmount = Extensions.Round(SundryRunningSeriesAmount1 / substantialSundry * (vm.Amount +
+                        vm.SundryAmount = Extensions.Round(SundryRunningSeriesAmount1 / netLineValue * (vm.Amount +
                             vm.Rebate1Nature * vm.Rebate1Amount +
                             vm.Rebate2Nature * vm.Rebate2Amount +
                             vm.Rebate3Nature * vm.Rebate3Amount), 2);
 
-                        vm.Sundry2Amount = Extensions.Round(SundryRunningSeriesAmount2 / substantialSundry * (vm.Amount +
+                        vm.Sundry2Amount = Extensions.Round(SundryRunningSeriesAmount2 / netLineValue * (vm.Amount +
                             vm.Rebate1Nature * vm.Rebate1Amount +
                             vm.Rebate2Nature * vm.Rebate2Amount +
                             vm.Rebate3Nature * vm.Rebate3Amount), 2);
@@ -182,7 +182,7 @@ namespace MeldeTix.Views
                     }
                     else
                     {
-                        itemGST = itemsList.Where(abc => abc.Id == vm.ItemId).FirstOrDefault().GST;
+                        itemGST = itemsList.Where(o => o.Id == vm.ItemId).FirstOrDefault().GST;
                     }
                     // The line keeps the rate it is taxed at, which the GST returns read.
                     vm.GST = itemGST;
@@ -241,8 +241,8 @@ namespace MeldeTix.Views
                     // The taxes are not recomputed afterwards.
                     if (voucher.IncludingTax == 1)
                     {
-                        decimal dec = Extensions.Round(gross - (vm.TaxableAmount + vm.CAmt + vm.SAmt + vm.IAmt), 2);
-                        vm.TaxableAmount = vm.TaxableAmount + dec;
+                        decimal difference = Extensions.Round(gross - (vm.TaxableAmount + vm.CAmt + vm.SAmt + vm.IAmt), 2);
+                        vm.TaxableAmount = vm.TaxableAmount + difference;
                     }
 
                     if (Alias == "Job Work Issue" || Alias == "Job Work Received")

@@ -134,9 +134,9 @@ namespace MeldeTix.Views
                 else if (TableName == "UIMenuGroups")
                 {
                     parameters.Add("select", "Name,Id");
-                    List<UIMenuGroup> menuTabs = ApiHelper.Get<UIMenuGroup>(parameters);
-                    menuTabs.Sort((x, y) => x.Name.CompareTo(y.Name));
-                    ItemsSource = menuTabs;
+                    List<UIMenuGroup> menuGroups = ApiHelper.Get<UIMenuGroup>(parameters);
+                    menuGroups.Sort((x, y) => x.Name.CompareTo(y.Name));
+                    ItemsSource = menuGroups;
                     DataList.ItemsSource = ItemsSource;
 
                     var Name = new DataGridTextColumn();
@@ -150,9 +150,9 @@ namespace MeldeTix.Views
                 }
                 else if (TableName == "MenuButtons")
                 {
-                    List<MenuButton> menuTabs = ApiHelper.Get<MenuButton>(parameters);
-                    menuTabs.Sort((x, y) => x.Name.CompareTo(y.Name));
-                    ItemsSource = menuTabs;
+                    List<MenuButton> menuButtons = ApiHelper.Get<MenuButton>(parameters);
+                    menuButtons.Sort((x, y) => x.Name.CompareTo(y.Name));
+                    ItemsSource = menuButtons;
                     DataList.ItemsSource = ItemsSource;
 
                     var Name = new DataGridTextColumn();
@@ -173,10 +173,10 @@ namespace MeldeTix.Views
                 }
                 else if (TableName == "MetaSettings")
                 {
-                    var menuTabs = ApiHelper.Get<MetaSetting>(parameters);
+                    var metaSettings = ApiHelper.Get<MetaSetting>(parameters);
                     // OrderBy is deferred, so the grid enumerates the query itself. Setup records
                     // are shown in Id order, not by name.
-                    ItemsSource = menuTabs.OrderBy(o => o.Id);
+                    ItemsSource = metaSettings.OrderBy(o => o.Id);
                     DataList.ItemsSource = ItemsSource;
 
                     var Name = new DataGridTextColumn();
@@ -228,9 +228,9 @@ namespace MeldeTix.Views
                     // Only FieldName and Id are requested, so any other UIDesign property stays at
                     // its default in the grid rows.
                     parameters.Add("select", "FieldName,Id");
-                    List<UIDesign> menuTabs = ApiHelper.Get<UIDesign>(parameters);
-                    menuTabs.Sort((x, y) => x.FieldName.CompareTo(y.FieldName));
-                    ItemsSource = menuTabs;
+                    List<UIDesign> designs = ApiHelper.Get<UIDesign>(parameters);
+                    designs.Sort((x, y) => x.FieldName.CompareTo(y.FieldName));
+                    ItemsSource = designs;
                     DataList.ItemsSource = ItemsSource;
 
                     var Name = new DataGridTextColumn();

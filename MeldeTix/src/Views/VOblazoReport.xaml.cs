@@ -264,9 +264,9 @@ namespace MeldeTix.Views
                         {
                             // The group name comes from the fetched group record and goes straight
                             // into the filter text passed to the editor.
-                            VReceiptPaymentCaldeZa dgv = new VReceiptPaymentCaldeZa(id, this, "VoucherGroups.Name eq '" + voucherGroupName + "' and VoucherSeries.Status eq 1", voucherGroupName);
+                            VReceiptPaymentCaldeZa dlg = new VReceiptPaymentCaldeZa(id, this, "VoucherGroups.Name eq '" + voucherGroupName + "' and VoucherSeries.Status eq 1", voucherGroupName);
                             RemoveMenu();
-                            OblazoNavigator.Navigate(dgv);
+                            OblazoNavigator.Navigate(dlg);
                         }
                         else if (Utility.ControlRooms.Where(o => o.Feature == "Receipt/Payment Format").FirstOrDefault().SelectedValue == "BillByBill" && (voucherGroupName == "Journal Voucher") || (voucher.IsBillByBill == 1 && voucherGroupName == "Journal Voucher"))
                         {

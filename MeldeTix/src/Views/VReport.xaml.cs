@@ -516,9 +516,9 @@ namespace MeldeTix.Views
                 dataTable.TableName = typeof(T).FullName;
                 DataList.Columns.Clear();
 
-                foreach (Display fild in ToShow)
+                foreach (Display field in ToShow)
                 {
-                    PropertyInfo prop = properties.Where(abc => abc.Name == fild.FieldName).FirstOrDefault();
+                    PropertyInfo prop = properties.Where(o => o.Name == field.FieldName).FirstOrDefault();
                     // This is a substring test on the whole clause, not an exact match, so a
                     // property whose name is contained in another listed name also passes. prop is
                     // null when the clause names a field that T lacks, and prop.Name then throws
@@ -543,14 +543,14 @@ namespace MeldeTix.Views
                         }
 
                         DataGridTextColumn col = new DataGridTextColumn();
-                        col.Header = fild.HeaderText;
+                        col.Header = field.HeaderText;
                         col.Binding = new System.Windows.Data.Binding(prop.Name);
                         if (prop.PropertyType == typeof(decimal) || prop.PropertyType == typeof(decimal?))
                             col.Binding.StringFormat = "0.00";
 
-                        if (fild.DisplayOnGrid == 0)
+                        if (field.DisplayOnGrid == 0)
                             col.Visibility = Visibility.Hidden;
-                        col.Width = new DataGridLength(fild.Width, DataGridLengthUnitType.Star);
+                        col.Width = new DataGridLength(field.Width, DataGridLengthUnitType.Star);
                         DataList.Columns.Add(col);
                     }
                 }
@@ -564,7 +564,7 @@ namespace MeldeTix.Views
                         object[] data = new object[dataTable.Columns.Count];
                         for (int i = 0; i < dataTable.Columns.Count; i++)
                         {
-                            PropertyInfo prop = properties.Where(abc => abc.Name == dataTable.Columns[i].ColumnName).FirstOrDefault();
+                            PropertyInfo prop = properties.Where(o => o.Name == dataTable.Columns[i].ColumnName).FirstOrDefault();
                             if (prop.PropertyType == typeof(int) && dataTable.Columns[i].ColumnName.Contains("Date")) data[i] = Utility.ToDate((int)prop.GetValue(rec)).ToString("dd-MMM-yyyy");
                             else data[i] = prop.GetValue(rec);
                         }

@@ -289,10 +289,10 @@ namespace MeldeTix.Views
                         {                           
                             // Items match on Name and Variant ignoring case. If several items
                             // match, the first one is used.
-                            if (allitems.Count(abc => abc.Name.ToLower() == import.Name.ToLower() && abc.Variant.ToLower() == import.Variant.ToLower()) > 0)
+                            if (allitems.Count(o => o.Name.ToLower() == import.Name.ToLower() && o.Variant.ToLower() == import.Variant.ToLower()) > 0)
                             {
                                 VoucherMeta meta = new VoucherMeta();
-                                var item = allitems.Where(abc => abc.Name.ToLower() == import.Name.ToLower() && abc.Variant.ToLower() == import.Variant.ToLower()).FirstOrDefault();
+                                var item = allitems.Where(o => o.Name.ToLower() == import.Name.ToLower() && o.Variant.ToLower() == import.Variant.ToLower()).FirstOrDefault();
                                 // Sno is never reset, so serials keep rising across every voucher
                                 // saved in this run.
                                 meta.Serial = Sno++;
@@ -319,12 +319,12 @@ namespace MeldeTix.Views
 
                             }
                         }
-                        var det = voucher.Metas.Sum(o => o.GridAmount);
+                        var total = voucher.Metas.Sum(o => o.GridAmount);
                         // The total is rounded to a whole amount and the difference is kept as
                         // RoundOff. For example, 100.40 + 50.25 = 150.65 gives Amount 151 and
                         // RoundOff 0.35.
-                        voucher.Amount = Math.Round(det, MidpointRounding.AwayFromZero);
-                        voucher.RoundOff = (voucher.Amount - det).Round(2);
+                        voucher.Amount = Math.Round(total, MidpointRounding.AwayFromZero);
+                        voucher.RoundOff = (voucher.Amount - total).Round(2);
                         // A voucher is saved per godown even when some of its rows were unmatched,
                         // and it holds only the matched rows.
                         ApiHelper.SaveVoucher(voucher, true, "", "", "", "", "", "", "", "", "", "", "", "No", "N", "", "");
@@ -333,7 +333,7 @@ namespace MeldeTix.Views
                     if (errors.Count() > 0)
                     {
                         string msg = "";
-                        foreach (var item in errors.OrderBy(abc => abc.Key))
+                        foreach (var item in errors.OrderBy(o => o.Key))
                         {
                             msg = msg + "Row(" + item.Key.ToString() + ") " + item.Value + Environment.NewLine;
                         }
