@@ -242,7 +242,7 @@ namespace MeldeTix.Views
                     e.Handled = true;
                 }
                 TextBox txt = (e.Source as TextBox);
-                if ((object)txt != null)
+                if (txt != null)
                 {
                     // Runs for every key that reaches here from a TextBox, including after Save or
                     // Delete.

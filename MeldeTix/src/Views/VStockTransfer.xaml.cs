@@ -335,7 +335,7 @@ namespace MeldeTix.Views
                         string msg = "";
                         foreach (var item in errors.OrderBy(o => o.Key))
                         {
-                            msg = msg + "Row(" + item.Key.ToString() + ") " + item.Value + Environment.NewLine;
+                            msg = msg + "Row(" + item.Key + ") " + item.Value + Environment.NewLine;
                         }
                         MessageBox.Show(msg);
                     }

@@ -1084,7 +1084,7 @@ namespace MeldeTix.Views {
                         File.WriteAllBytes(f, imageBytes);
                         Process.Start(Directory.GetParent(Assembly.GetExecutingAssembly().Location)?.ToString() + "\\" + f);
                     } catch (Exception ex) {
-                        MessageBox.Show(ex.Message.ToString());
+                        MessageBox.Show(ex.Message);
                     }
                 }));
         }
