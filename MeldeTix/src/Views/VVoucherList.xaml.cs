@@ -52,7 +52,7 @@ namespace MeldeTix.Views {
 
         private UserInfo user;
 
-        private string vid;
+        private string ewayBillVoucherId;
 
         public VVoucherList(
             string tableName,
@@ -941,9 +941,9 @@ namespace MeldeTix.Views {
                 btnCreate.LargeImageSource = new BitmapImage(new Uri("pack://application:,,,/Icons/excelimport.png"));
                 group.Items.Add(btnCreate);
             }
-            // flag is set by DataList_SelectionChanged when the selected row has an IRN but no
-            // e-way bill, so this button applies to that row only.
-            if (flag) {
+            // ewayBillPending is set by DataList_SelectionChanged when the selected row has an IRN
+            // but no e-way bill, so this button applies to that row only.
+            if (ewayBillPending) {
                 btnCreate = new RibbonButton();
                 btnCreate.Label = "Enter EwayBill Number";
                 btnCreate.Name = "btnEnterEwayBillNumber";
@@ -958,13 +958,13 @@ namespace MeldeTix.Views {
             // Selects the Action tab, which is always the last tab after it is added.
             Utility.MainMenu.SelectedIndex = Utility.MainMenu.Items.Count - 1;
         }
-        bool flag = false;
+        bool ewayBillPending = false;
 
         private void EnterEwayBillNumber_Click(object sender, RoutedEventArgs e) {
             try {
-                // vid holds the Id of the last row that showed this button; it is not cleared when
-                // a later row clears flag.
-                Win_EwayBillNumber WFM = new Win_EwayBillNumber(vid);
+                // ewayBillVoucherId holds the Id of the last row that showed this button; it is
+                // not cleared when a later row clears ewayBillPending.
+                Win_EwayBillNumber WFM = new Win_EwayBillNumber(ewayBillVoucherId);
                 WFM.ShowDialog();
             } catch (Exception ex) {
                 MessageBox.Show(ex.Message);
@@ -1115,8 +1115,8 @@ namespace MeldeTix.Views {
             }
         }
         /// <summary>
-        /// Every selection change rebuilds the ribbon. A null selection leaves the menu and flag
-        /// unchanged.
+        /// Every selection change rebuilds the ribbon. A null selection leaves the menu and
+        /// ewayBillPending unchanged.
         /// </summary>
         private void DataList_SelectionChanged(object sender, SelectionChangedEventArgs e) {
             try {
@@ -1124,11 +1124,11 @@ namespace MeldeTix.Views {
                 if (data != null) {
                     var Irn = data.Irn;
                     if (!string.IsNullOrEmpty(Irn) && string.IsNullOrEmpty(data.EwayBill)) {
-                        flag = true;
-                        vid = data.Id;
+                        ewayBillPending = true;
+                        ewayBillVoucherId = data.Id;
                         LoadMenu();
                     } else {
-                        flag = false;
+                        ewayBillPending = false;
                         LoadMenu();
                     }
                 }
