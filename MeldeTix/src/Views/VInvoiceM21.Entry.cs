@@ -885,12 +885,12 @@ namespace MeldeTix.Views
 
         private void AboutCloseBtn_Click(object sender, RoutedEventArgs e)
         {
-            AboutPannel.Visibility = Visibility.Collapsed;
+            AboutPanel.Visibility = Visibility.Collapsed;
         }
 
         private void OrderCloseBtn_Click(object sender, RoutedEventArgs e)
         {
-            OrderPannel.Visibility = Visibility.Collapsed;
+            OrderPanel.Visibility = Visibility.Collapsed;
         }
 
         private void MyPopup_PreviewKeyDown(object sender, KeyEventArgs e)

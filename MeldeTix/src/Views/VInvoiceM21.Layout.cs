@@ -94,11 +94,11 @@ namespace MeldeTix.Views
         internal TextBox txtBroughtDown;
         internal TextBox txtAmount;
         internal Button btnAddSundry;
-        internal Border AboutPannel;
+        internal Border AboutPanel;
         internal TextBlock txtItemName;
         internal TextBlock txtItemHSN;
         internal DataGrid MyBillsDetailGrid;
-        internal Border OrderPannel;
+        internal Border OrderPanel;
         internal DataGrid MyOrderDetailGrid;
         internal DataGrid SundryGrid;
         internal Popup MyPopup;
@@ -115,7 +115,7 @@ namespace MeldeTix.Views
         /// Builds the whole visual tree in code. The order in which children are added sets both
         /// layout and default tab order, so moving an element in an AddChildren call changes where
         /// Tab goes next. The root DockPanel fills its last child, so MainGrid must stay last to
-        /// take the space left under the docked header. AboutPannel and OrderPannel start collapsed
+        /// take the space left under the docked header. AboutPanel and OrderPanel start collapsed
         /// and share MainGrid's single cell with the form, so when shown they draw over it rather
         /// than beside it.
         /// </summary>
@@ -268,14 +268,14 @@ namespace MeldeTix.Views
             btnAddSundry = new Button();
             btnAddSundry.Click += Click_AddSundry;
 
-            AboutPannel = new Border { Visibility = Visibility.Collapsed };
+            AboutPanel = new Border { Visibility = Visibility.Collapsed };
             var aboutCloseButton = new Button();
             aboutCloseButton.Click += AboutCloseBtn_Click;
             txtItemName = new TextBlock();
             txtItemHSN = new TextBlock();
             MyBillsDetailGrid = new DataGrid();
 
-            OrderPannel = new Border { Visibility = Visibility.Collapsed };
+            OrderPanel = new Border { Visibility = Visibility.Collapsed };
             var orderCloseButton = new Button();
             orderCloseButton.Click += OrderCloseBtn_Click;
             MyOrderDetailGrid = new DataGrid();
@@ -330,15 +330,15 @@ namespace MeldeTix.Views
 
             var aboutContent = new StackPanel();
             AddChildren(aboutContent, aboutCloseButton, txtItemName, txtItemHSN, MyBillsDetailGrid);
-            AboutPannel.Child = aboutContent;
+            AboutPanel.Child = aboutContent;
 
             var orderDetailContent = new StackPanel();
             AddChildren(orderDetailContent, orderCloseButton, MyOrderDetailGrid);
-            OrderPannel.Child = orderDetailContent;
+            OrderPanel.Child = orderDetailContent;
 
             var form = new StackPanel();
             AddChildren(form, voucherPanel, itemPanel, MyDataGrid, totalsPanel, transportPanel, sundryPanel, SundryGrid);
-            AddChildren(MainGrid, form, AboutPannel, OrderPannel);
+            AddChildren(MainGrid, form, AboutPanel, OrderPanel);
 
             var orderContent = new StackPanel();
             AddChildren(orderContent, txtLedgerName, MySearch, MyOrderGrid);
