@@ -55,25 +55,25 @@ namespace BusinessLogic
                 // The three shaded bands are the copy-title strip (515-528), the "Details of
                 // Receiver / Consignee" strip (450-463) and the item table header (320-345). All
                 // later text y-values are placed to sit inside these bands.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
 
                 // Rows start at y 310 and step down 10, so the 15th row sits at y 170. Up to 15
                 // lines, the totals band at 155-170 fits on the first page under the last row.
                 // With more lines the band is drawn later, on whichever page the totals land.
                 if (model.voucher.Count() <= 15)
                 {
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, 0.5f);
 
                 }
 
                 // These four lines form the outer frame: x 20 to 820, y 25 to 580. The column
                 // rules and the bottom section all stop at y 25 to meet it.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
 
                 // The copy name chooses the header colour only: red for the recipient's original,
                 // blue for the transporter's duplicate, yellow for the supplier's triplicate, and
@@ -259,12 +259,12 @@ namespace BusinessLogic
 
                 // This rule at x 410 separates billed-to from shipped-to, between the top of the
                 // table header (345) and the copy strip (515).
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 345);
 
 
                 // This short horizontal rule at y 332 splits the CGST, SGST and IGST headers into
                 // a "%" and an "Amt" sub-row. Only those three columns have the split.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 332, 750, 332);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 332, 750, 332);
 
 
                 // Column headings sit at y 335, with second-line captions at 325, all inside the
@@ -344,21 +344,21 @@ namespace BusinessLogic
                         // bottom at 25. On the final page they stop at 155 above the totals band
                         // instead. The rules at 580, 645 and 710 start at 332 because they only
                         // split the tax sub-columns.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 42, 345, 42, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 218, 345, 218, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 268, 345, 268, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 290, 345, 290, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 355, 345, 355, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 413, 345, 413, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 475, 345, 475, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 500, 345, 500, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 345, 560, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 332, 580, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 623, 345, 620, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 645, 332, 645, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 685, 345, 685, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 710, 332, 710, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 750, 345, 750, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 218, 345, 218, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 268, 345, 268, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 290, 345, 290, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 345, 355, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 413, 345, 413, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 475, 345, 475, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 500, 345, 500, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 345, 560, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 332, 580, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 623, 345, 620, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 645, 332, 645, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 345, 685, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 710, 332, 710, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 25);
 
                         // After NewPage the content byte belongs to the new page. y is reset to
                         // 310 right after, and the whole header, party block and table heading are
@@ -368,14 +368,14 @@ namespace BusinessLogic
                         y = 310;
                         // Continuation pages get the same three bands but never the totals band.
                         // That band is drawn only once, on the page where the totals land.
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, 0.5f);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, 0.5f);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
 
                         if (CopyName == "Original for Recipient")
                         {
@@ -516,10 +516,10 @@ namespace BusinessLogic
 
                         }
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 345);
 
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 332, 750, 332);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 332, 750, 332);
 
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", float.Parse("22"), float.Parse("335"), float.Parse("0"));
@@ -554,36 +554,36 @@ namespace BusinessLogic
                 {
                     // These column rules close off the page that ran out of room for totals. They
                     // extend to the frame bottom at 25.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 42, 345, 42, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 218, 345, 218, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 268, 345, 268, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 290, 345, 290, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 355, 345, 355, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 413, 345, 413, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 475, 345, 475, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 500, 345, 500, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 345, 560, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 332, 580, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 623, 345, 620, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 645, 332, 645, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 685, 345, 685, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 710, 332, 710, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 750, 345, 750, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 218, 345, 218, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 268, 345, 268, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 290, 345, 290, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 345, 355, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 413, 345, 413, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 475, 345, 475, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 500, 345, 500, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 345, 560, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 332, 580, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 623, 345, 620, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 645, 332, 645, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 345, 685, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 710, 332, 710, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 25);
 
                     document.NewPage();
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, 0.5f);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, 0.5f);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
                     // This overflow page is the only place the totals band is drawn when there are
                     // more than 15 lines in total, since the band at the top of the method depends
                     // on the full line count.
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, 0.5f);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
 
                     if (CopyName == "Original for Recipient")
                     {
@@ -724,10 +724,10 @@ namespace BusinessLogic
 
                     }
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 345);
 
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 560, 332, 750, 332);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 332, 750, 332);
 
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", float.Parse("22"), float.Parse("335"), float.Parse("0"));
@@ -753,21 +753,21 @@ namespace BusinessLogic
 
                 // On the page that carries the totals, the column rules stop at y 155, the bottom
                 // of the totals band. The summary block below 155 has its own layout.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("42"), int.Parse("345"), int.Parse("42"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("218"), int.Parse("345"), int.Parse("218"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("268"), int.Parse("345"), int.Parse("268"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("290"), int.Parse("345"), int.Parse("290"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("355"), int.Parse("345"), int.Parse("355"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("413"), int.Parse("345"), int.Parse("413"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("475"), int.Parse("345"), int.Parse("475"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("500"), int.Parse("345"), int.Parse("500"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("560"), int.Parse("345"), int.Parse("560"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("580"), int.Parse("332"), int.Parse("580"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("623"), int.Parse("345"), int.Parse("623"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("645"), int.Parse("332"), int.Parse("645"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("685"), int.Parse("345"), int.Parse("685"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("710"), int.Parse("332"), int.Parse("710"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("750"), int.Parse("345"), int.Parse("750"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("42"), int.Parse("345"), int.Parse("42"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("218"), int.Parse("345"), int.Parse("218"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("268"), int.Parse("345"), int.Parse("268"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("290"), int.Parse("345"), int.Parse("290"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("355"), int.Parse("345"), int.Parse("355"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("413"), int.Parse("345"), int.Parse("413"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("475"), int.Parse("345"), int.Parse("475"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("500"), int.Parse("345"), int.Parse("500"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("560"), int.Parse("345"), int.Parse("560"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("580"), int.Parse("332"), int.Parse("580"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("623"), int.Parse("345"), int.Parse("623"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("645"), int.Parse("332"), int.Parse("645"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("685"), int.Parse("345"), int.Parse("685"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("710"), int.Parse("332"), int.Parse("710"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("750"), int.Parse("345"), int.Parse("750"), int.Parse("155"));
 
 
                 // The totals row sits at y 158 inside the 155-170 band, under the same
@@ -837,9 +837,9 @@ namespace BusinessLogic
                 // left part only, up to x 595. The rule at x 595 separates the summary figures on
                 // the right. The rule at x 470 starts at 125 and separates bank details and terms
                 // from the customer signature area.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("20"), int.Parse("125"), int.Parse("595"), int.Parse("125"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("595"), int.Parse("155"), int.Parse("595"), int.Parse("25"));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("470"), int.Parse("125"), int.Parse("470"), int.Parse("25"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("20"), int.Parse("125"), int.Parse("595"), int.Parse("125"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("595"), int.Parse("155"), int.Parse("595"), int.Parse("25"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("470"), int.Parse("125"), int.Parse("470"), int.Parse("25"));
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Details", float.Parse("28"), float.Parse("115"), float.Parse("0"));
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Name :", float.Parse("28"), float.Parse("105"), float.Parse("0"));
@@ -854,13 +854,13 @@ namespace BusinessLogic
                 // This divider at y 80 runs only across the left part, x 20-470, and separates
                 // bank details from the terms. The matching divider at 720 covers x 595-820 for
                 // the signatory block.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("20"), int.Parse("80"), int.Parse("470"), int.Parse("80"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("20"), int.Parse("80"), int.Parse("470"), int.Parse("80"));
 
                 // Customer Signature is centred at x 530, in the space between the rules at 470
                 // and 595.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Customer Signature", float.Parse("530"), float.Parse("30"), float.Parse("0"));
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), int.Parse("595"), int.Parse("80"), int.Parse("820"), int.Parse("80"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("595"), int.Parse("80"), int.Parse("820"), int.Parse("80"));
 
                 // The certification, the "For <business>" line and Authorised Signatory are
                 // right-aligned on x 815, inside the frame edge at 820.

@@ -56,18 +56,18 @@ namespace BusinessLogic
             }
             // These four rules form the outer frame, running from 40 to 580 across and from 25 to
             // 818 up. Text positions in the header assume this frame.
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 818, 580, 818);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 25, 580, 25);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 818, 40, 25);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 818, 580, 25);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 752, 465, 752);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 665, 580, 665);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 643, 580, 643);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 818, 580, 818);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 25, 580, 25);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 818, 40, 25);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 818, 580, 25);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 752, 465, 752);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 665, 580, 665);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 643, 580, 643);
 
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 818, 298, 665);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 465, 767, 465, 665);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 708, 465, 708);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 767, 580, 767);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 818, 298, 665);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 465, 767, 465, 665);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 708, 465, 708);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 767, 580, 767);
 
             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, model.voucher.FirstOrDefault().VoucherSeries ?? "", 305, 823);
             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 3, model.voucher.FirstOrDefault().BusinessName.ToUpper(), 42, 805);
@@ -186,16 +186,16 @@ namespace BusinessLogic
                     // before NewPage. They run down to the frame bottom at 25 because totals never
                     // appear on a continuation page. The rule at 490 starts at 643 so the "Rebate
                     // Per" heading can span both rebate sub-columns above that line.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 52, 665, 52, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 240, 665, 240, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 275, 665, 275, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 315, 665, 315, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 335, 665, 335, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 375, 665, 375, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 430, 665, 430, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 465, 665, 465, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 490, 643, 490, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 525, 665, 525, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 52, 665, 52, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 665, 240, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 275, 665, 275, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 665, 315, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 335, 665, 335, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 375, 665, 375, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430, 665, 430, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 465, 665, 465, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 490, 643, 490, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 525, 665, 525, 25);
 
                     // cb is the writer's direct content, so everything drawn after NewPage lands
                     // on the new page. The full header is therefore drawn again below, and it must
@@ -207,18 +207,18 @@ namespace BusinessLogic
                     {
                         OblazoPdf.DrawImage(writer, "Icons\\CyrazoQR.png", 473, 668, 100, 100);
                     }
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 818, 580, 818);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 25, 580, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 818, 40, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 818, 580, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 752, 465, 752);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 665, 580, 665);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 643, 580, 643);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 818, 580, 818);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 25, 580, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 818, 40, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 818, 580, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 752, 465, 752);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 665, 580, 665);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 643, 580, 643);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 818, 298, 665);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 465, 767, 465, 665);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 708, 465, 708);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 767, 580, 767);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 818, 298, 665);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 465, 767, 465, 665);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 708, 465, 708);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 767, 580, 767);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, model.voucher.FirstOrDefault().VoucherSeries ?? "", 305, 823);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 3, model.voucher.FirstOrDefault().BusinessName.ToUpper(), 42, 805);
@@ -295,34 +295,34 @@ namespace BusinessLogic
             // broken onto a fresh page, y is 630 and no extra page is added.
             if (y < 185)
             {
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 52, 665, 52, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 240, 665, 240, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 275, 665, 275, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 315, 665, 315, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 335, 665, 335, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 375, 665, 375, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 430, 665, 430, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 465, 665, 465, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 490, 643, 490, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 525, 665, 525, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 52, 665, 52, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 665, 240, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 275, 665, 275, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 665, 315, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 335, 665, 335, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 375, 665, 375, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430, 665, 430, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 465, 665, 465, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 490, 643, 490, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 525, 665, 525, 25);
 
                 document.NewPage();
                 if (IsCyrazoQR == 1)
                 {
                     OblazoPdf.DrawImage(writer, "Icons\\CyrazoQR.png", 473, 668, 100, 100);
                 }
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 818, 580, 818);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 25, 580, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 818, 40, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 818, 580, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 752, 465, 752);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 665, 580, 665);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 643, 580, 643);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 818, 580, 818);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 25, 580, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 818, 40, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 818, 580, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 752, 465, 752);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 665, 580, 665);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 643, 580, 643);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 818, 298, 665);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 465, 767, 465, 665);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 708, 465, 708);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 767, 580, 767);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 818, 298, 665);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 465, 767, 465, 665);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 708, 465, 708);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 767, 580, 767);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, model.voucher.FirstOrDefault().VoucherSeries ?? "", 305, 823);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 3, model.voucher.FirstOrDefault().BusinessName.ToUpper(), 42, 805);
@@ -392,19 +392,19 @@ namespace BusinessLogic
             }
             // On the last page the item columns stop at the totals rule at 180. The rule at 490
             // stops at 193, so the rebate total is written across both rebate sub-columns.
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 52, 665, 52, 180);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 240, 665, 240, 180);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 275, 665, 275, 180);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 315, 665, 315, 180);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 335, 665, 335, 180);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 375, 665, 375, 180);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 430, 665, 430, 180);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 465, 665, 465, 180);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 490, 643, 490, 193);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 525, 665, 525, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 52, 665, 52, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 665, 240, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 275, 665, 275, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 665, 315, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 335, 665, 335, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 375, 665, 375, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430, 665, 430, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 465, 665, 465, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 490, 643, 490, 193);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 525, 665, 525, 180);
             // The totals row lies between the rules at 193 and 180, and its text baseline is 183.
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 193, 580, 193);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 180, 580, 180);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 193, 580, 193);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 180, 580, 180);
             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Total", 60, 183);
             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, model.voucher.Sum(o => o.Quantity).ToString(), 333, 183);
             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, Math.Round(model.voucher.Sum(o => o.Amount), 2).ToString("N2"), 425, 183);
@@ -473,24 +473,24 @@ namespace BusinessLogic
             // drawn below it.
             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "HSN Code  GST%  Taxable Amt.             CGST          SGST             IGST        Gr.Amt.", 42, 146);
 
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 169, 408, 169);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 156, 408, 156);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 143, 408, 143);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 133, 408, 133);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 123, 408, 123);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 169, 408, 169);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 156, 408, 156);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 143, 408, 143);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 133, 408, 133);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 123, 408, 123);
 
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 113, 408, 113);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 103, 408, 103);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 93, 408, 93);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 88, 156, 88, 93);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 122, 156, 122, 93);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 182, 156, 182, 93);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 242, 156, 242, 93);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 294, 156, 294, 93);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 351, 156, 351, 93);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 113, 408, 113);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 103, 408, 103);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 93, 408, 93);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 88, 156, 88, 93);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 122, 156, 122, 93);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 182, 156, 182, 93);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 242, 156, 242, 93);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 294, 156, 294, 93);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 351, 156, 351, 93);
 
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 40, 72, 580, 72);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 408, 180, 408, 25);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 72, 580, 72);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 408, 180, 408, 25);
             // Summary rows start at 135 and step down 10 points. The ruled grid from 143 to 93 has
             // room for five rows, at 135, 125, 115, 105 and 95.
             int Y = 135;

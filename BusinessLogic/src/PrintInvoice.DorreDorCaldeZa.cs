@@ -43,19 +43,19 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 1, printFormat.voucher.FirstOrDefault().BranchAdd2 ?? "", 70, 545);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 0, "PAN :", 30, 535);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().BusinessPAN ?? "", 55, 535);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, 530, 140, 530);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, 530, 140, 530);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 0, "Bill No.", 5, 520);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 0, invoice.FormatedNumber ?? "", 5, 510);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 2, "Date", 140, 520);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 2, Utility.ToDate(invoice.VoucherDate).ToString("dd-MMM-yyyy"), 140, 510);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, 507, 140, 507);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, 507, 140, 507);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 1, "Details of Receiver", 70, 498);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 1, printFormat.voucher.FirstOrDefault().BillTo ?? "", 70, 489);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 1, printFormat.voucher.FirstOrDefault().BContactPerson ?? "", 70, 479);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 1, printFormat.voucher.FirstOrDefault().BMobile ?? "", 70, 469);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, 465, 140, 465);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, 465, 140, 465);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 1, "Description of Goods", 70, 455);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, 450, 140, 450);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, 450, 140, 450);
 
                 // Rows start at y = 440 and step down 20 points each. For example, 3 items end at
                 // gap = 380, where the tax or amount lines begin.
@@ -67,7 +67,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawColumnText(canvas, new Phrase(new Chunk(o.ItemName ?? "", FontFactory.GetFont("Helvetica-Bold", 8f, Font.NORMAL, BaseColor.Black))), 5, gap - 10, 75, gap + 10, 8, 0);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 0, string.Format(india, "{0:C}", o.Quantity), 80, gap);
                     OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, string.Format(india, "{0:C}", o.Quantity * o.Rate), 140, gap);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 10, 140, gap - 10);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 10, 140, gap - 10);
                     gap = gap - 20;
                     sum = sum + ((o.Rate) * (o.Quantity));
                 }
@@ -92,7 +92,7 @@ namespace BusinessLogic
                 // The invoice amount is the stored voucher total, not one recomputed from the rows
                 // drawn above.
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, string.Format(india, "{0:C}", invoice.Amount), 140, gap);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 5, 140, gap - 5);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 5, 140, gap - 5);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Authorised Signatory", 140, gap - 40);
                 // The card balance is left off for receivers in group MHO16 and shown for every
                 // other group, including a null group id.
@@ -136,12 +136,12 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 0, "Date", 10, 580);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 0, Utility.ToDate(invoice.VoucherDate).ToString("dd-MMM-yyyy"), 80, 580);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().M1Name ?? "", 10, 560);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, 550, 140, 550);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, 550, 140, 550);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Qty", 25, 540);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Bharti", 60, 540);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Rate", 95, 540);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Amount", 140, 540);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, 530, 140, 530);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, 530, 140, 530);
 
                 // Each item takes 25 points: the name on one line, the figures 10 points lower,
                 // and a rule 15 points below the name.
@@ -153,7 +153,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 7, 2, string.Format(india, "{0:C}", o.TransportWeight), 60, gap - 10);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 7, 2, string.Format(india, "{0:C}", o.Rate2), 95, gap - 10);
                     OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 7, 2, string.Format(india, "{0:C}", o.Quantity * o.Rate2), 140, gap - 10);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 15, 140, gap - 15);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 15, 140, gap - 15);
                     gap = gap - 25;
                     // Here Gross Total and Net Total are the same recomputed sum of Quantity times
                     // Rate2, since no taxes are applied.
@@ -165,20 +165,20 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 0, "Net Total", 5, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 2, string.Format(india, "{0:C}", sum), 140, gap);
                 gap = gap - 5;
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap, 140, gap);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap, 140, gap);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().BillTo ?? "", 5, gap - 10);
                 // The 50-point gap separates the two copies of the slip.
                 gap = gap - 50;
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 0, "Date", 10, gap);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 0, Utility.ToDate(invoice.VoucherDate).ToString("dd-MMM-yyyy"), 80, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().BillTo ?? "", 10, gap - 20);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 30, 140, gap - 30);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 30, 140, gap - 30);
                 gap = gap - 40;
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Qty", 25, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Bharti", 60, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Rate", 95, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Amount", 140, gap);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 10, 140, gap - 10);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 10, 140, gap - 10);
                 // sum is reset so that the lower copy totals its own rate and not the upper
                 // copy's.
                 gap = gap - 20; sum = 0;
@@ -189,7 +189,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 7, 2, string.Format(india, "{0:C}", o.TransportWeight), 60, gap - 10);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 7, 2, string.Format(india, "{0:C}", o.Rate), 95, gap - 10);
                     OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 7, 2, string.Format(india, "{0:C}", o.Quantity * o.Rate), 140, gap - 10);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 15, 140, gap - 15);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 15, 140, gap - 15);
                     gap = gap - 25;
                     sum = sum + ((o.Rate) * (o.Quantity));
                 }
@@ -199,7 +199,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 0, "Net Total", 5, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 2, string.Format(india, "{0:C}", sum), 140, gap);
                 gap = gap - 5;
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap, 140, gap);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap, 140, gap);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 0, printFormat.voucher.FirstOrDefault().M1Name ?? "", 5, gap - 10);
 
                 // This keeps the stream readable after Close, as in the invoice.
@@ -246,13 +246,13 @@ namespace BusinessLogic
                 // The receiver name gets a 20-point-high column box so that it can wrap to a
                 // second line within the page width.
                 OblazoPdf.DrawColumnText(canvas, new Phrase(new Chunk(printFormat.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont("Helvetica-Bold", 8, Font.NORMAL, BaseColor.Black))), 10, gap, 140, gap + 20, 8, 0);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 5, 140, gap - 5);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 5, 140, gap - 5);
                 gap = gap - 15;
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Qty", 25, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Bharti", 60, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Rate", 95, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 2, "Amount", 140, gap);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 5, 140, gap - 5);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 5, 140, gap - 5);
                 decimal sum = 0;
                 gap = gap - 15;
                 foreach (VoucherPrint o in printFormat.voucher)
@@ -264,7 +264,7 @@ namespace BusinessLogic
                     // Row amounts use the stored GridAmount, not Quantity times Rate, so any
                     // row-level adjustment already stored is kept.
                     OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 7, 2, string.Format(india, "{0:C}", o.GridAmount), 140, gap - 10);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 15, 140, gap - 15);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 15, 140, gap - 15);
                     gap = gap - 25;
                     sum = sum + o.GridAmount;
                 }
@@ -293,7 +293,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 2, string.Format(india, "{0:C}", printFormat.voucher.Sum(o => o.TAmt)), 140, gap);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 0, "Net Total", 5, gap - 20);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 2, string.Format(india, "{0:C}", invoice.Amount), 140, gap - 20);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse((0.5).ToString()), 5, gap - 25, 140, gap - 25);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 5, gap - 25, 140, gap - 25);
                 // This keeps the stream open after the document closes so that ToArray returns the
                 // full PDF.
                 writer.CloseStream = false;

@@ -45,20 +45,20 @@ namespace BusinessLogic
                 // Grey bands mark the title row, the billed and shipped heading row, the item
                 // table header, and the item totals row. They are drawn before the text so the
                 // text appears on top of them.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20f, 730f, 585f, 730f, 585f, 750f, 20f, 750f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20f, 664f, 585f, 664f, 585f, 679f, 20f, 679f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20f, 551f, 585f, 551f, 585f, 570f, 20f, 570f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20f, 189f, 585f, 189f, 585f, 210f, 20f, 210f, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20f, 730f, 585f, 730f, 585f, 750f, 20f, 750f, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20f, 664f, 585f, 664f, 585f, 679f, 20f, 679f, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20f, 551f, 585f, 551f, 585f, 570f, 20f, 570f, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20f, 189f, 585f, 189f, 585f, 210f, 20f, 210f, 0.5f);
 
                 // Page frame from x 20 to 585 and y 25 to 815. All other lines and bands stay
                 // inside these bounds.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, 815f, 585f, 815f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, 815f, 20f, 25f); //left
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, 25f, 585f, 25f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585f, 815f, 585f, 25f); //right
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, 815f, 585f, 815f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, 815f, 20f, 25f); //left
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, 25f, 585f, 25f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585f, 815f, 585f, 25f); //right
                 // Splits the invoice detail and party area into a left half for seller and billed
                 // party details and a right half for transport and shipped party details.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 305f, 730f, 305f, 570f); //middle
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305f, 730f, 305f, 570f); //middle
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, "Mobile No : " + printFormat.voucher.FirstOrDefault().BranchNum, 584f, 800f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, "Email : " + printFormat.voucher.FirstOrDefault().BranchEmail, 584f, 788f, 0f);
@@ -141,14 +141,14 @@ namespace BusinessLogic
                 // Item table column dividers. The text in each row is anchored just left or just
                 // right of these x positions, so moving a divider means moving the matching
                 // DrawText x values as well.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 42f, 570f, 42f, 189f); // sno
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 240f, 570f, 240f, 189f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285f, 570f, 285f, 189f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 330f, 570f, 330f, 189f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360f, 570f, 360f, 189f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405f, 570f, 405f, 189f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 465f, 570f, 465f, 189f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 525f, 570f, 525f, 189f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42f, 570f, 42f, 189f); // sno
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240f, 570f, 240f, 189f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285f, 570f, 285f, 189f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 330f, 570f, 330f, 189f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 570f, 360f, 189f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405f, 570f, 405f, 189f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 465f, 570f, 465f, 189f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 525f, 570f, 525f, 189f);
 
                 // Header labels use alignment 1 to centre on a column midpoint, for example HSN at
                 // 263 between 240 and 285. Alignment 2 right-aligns to a column edge.
@@ -240,13 +240,13 @@ namespace BusinessLogic
                 // HSN summary column dividers run from the top of the summary box at 189 down to
                 // 93. They stop at x 370, which leaves the right side free for the tax totals
                 // block.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 70f, 189f, 70f, 93f); //hsn
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 105f, 189f, 105f, 93f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 165f, 189f, 165f, 93f); // Tax Amt
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 212f, 189f, 212f, 93f); // CGST
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 259f, 189f, 259f, 93f); // SGST
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 306f, 189f, 306f, 93f); // IGST
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 189f, 370f, 93f); // Total
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70f, 189f, 70f, 93f); //hsn
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105f, 189f, 105f, 93f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165f, 189f, 165f, 93f); // Tax Amt
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212f, 189f, 212f, 93f); // CGST
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259f, 189f, 259f, 93f); // SGST
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306f, 189f, 306f, 93f); // IGST
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 189f, 370f, 93f); // Total
 
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9f, 0, "HSN Code", 22f, 179f, 0f);
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9f, 0, "GST%", 72f, 179f, 0f);
@@ -256,7 +256,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9f, 2, "IGST", 303f, 179f, 0f);
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9f, 2, "Amount", 367f, 179f, 0f);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, 175f, 370f, 175f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, 175f, 370f, 175f);
                 //start
                 int lineStart2 = 165;
                 // HSN summary rows start at 165 and step down 10 points each, with a rule drawn 2
@@ -272,15 +272,15 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.SGST), 256f, lineStart2, 0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.IGST), 303f, lineStart2, 0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.Amount), 367f, lineStart2, 0f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, (float)(lineStart2 - 2), 370f, (float)(lineStart2 - 2));
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, (float)(lineStart2 - 2), 370f, (float)(lineStart2 - 2));
                     lineStart2 -= 10;
                 }
                 //end
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, 93f, 585f, 93f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, 93f, 585f, 93f);
                 // The amount in words uses the same invoice.Amount as the printed total, so the
                 // two always agree.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, "Total Invoice Amount :  In Words : Rs. " + ConvertAmount(invoice.Amount), 28f, 83f, 0f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, 80f, 585f, 80f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, 80f, 585f, 80f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, "Certified that the particulars given above are true and correct", 580f, 70f, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, "For " + printFormat.voucher.FirstOrDefault().BusinessName, 580f, 60f, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 2, "Authorised Signatory", 580f, 30f, 0f);

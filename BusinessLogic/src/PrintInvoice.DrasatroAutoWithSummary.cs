@@ -224,13 +224,13 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.TaxableAmount) + data.voucher.Sum(o => o.CAmt) + data.voucher.Sum(o => o.SAmt) + data.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 250);
                 // Thin 0.5-point separators for the HSN summary grid, which occupies x 20 to 370
                 // and y 244 to 150.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 70, 244, 70, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 105, 244, 105, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 165, 244, 165, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 212, 244, 212, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 259, 244, 259, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 306, 244, 306, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370, 244, 370, 150);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70, 244, 70, 150);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105, 244, 105, 150);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 244, 165, 150);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212, 244, 212, 150);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259, 244, 259, 150);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306, 244, 306, 150);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370, 244, 370, 150);
                 // Font names here are "BOLD" instead of "Bold". How the style string is matched
                 // depends on OblazoPdf.DrawText.
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 0, "HSN Code", 22, 235);
@@ -240,7 +240,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "SGST", 256, 235);
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "IGST", 303, 235);
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "Amount", 367, 235);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 232, 370, 232);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 232, 370, 232);
 
                 // HSN rows start at 222 and step 10 points. Only about seven rows fit above the
                 // rule at 150.
@@ -255,7 +255,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(hindi, "{0:C}", item.SGST), 256, y);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(hindi, "{0:C}", item.IGST), 303, y);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(hindi, "{0:C}", item.Amount), 367, y);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, y - 2, 370, y - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, y - 2, 370, y - 2);
                     y = y - 10;
                 }
 

@@ -36,7 +36,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, CopyName, 404, 534, 0);
 
 
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 505, 405, 505, 405, 522, 15, 522, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 505, 405, 505, 405, 522, 15, 522, 0.5f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Details of Party", 210, 510, 0);
 
 
@@ -60,20 +60,20 @@ namespace BusinessLogic
 
                 // This tall box shades the Amount column from the header strip down to the totals
                 // band.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 116, 405, 116, 405, 430, 345, 430, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 445, 405, 445, 405, 430, 15, 430, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 116, 405, 116, 405, 430, 345, 430, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 445, 405, 445, 405, 430, 15, 430, 0.5f);
 
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 96, 405, 96, 405, 116, 15, 116, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 96, 405, 96, 405, 116, 15, 116, 0.5f);
 
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40, 445, 40, 96);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 205, 445, 205, 96);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 345, 445, 345, 96);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 445, 40, 96);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 205, 445, 205, 96);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 445, 345, 96);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 445, 300, 96);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 445, 300, 96);
                 // This divider continues down to y 62, past the table bottom at 96, so it also
                 // separates the Total Amount line from the amount in words.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 250, 445, 250, 62);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 250, 445, 250, 62);
 
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "S.No.", 20, 435, 0);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Description", 50, 435, 0);
@@ -128,7 +128,7 @@ namespace BusinessLogic
                 // left of the divider at x 250.
                 OblazoPdf.DrawColumnText(cb, new Phrase(cDE2), 17, 62, 230, 82, 9, Element.ALIGN_TOP);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 62, 405, 62);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 62, 405, 62);
 
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7, 2, "Authorised Signatory", 403, 28, 0);
 
@@ -138,11 +138,11 @@ namespace BusinessLogic
                 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 0, "2. E&OE.", 18, 28, 0);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 585, 405, 585);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 405, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 585, 405, 585);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 15, 585);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405, 25, 405, 585);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 585);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 585);
 
                 // With CloseStream off, doc.Close finishes the PDF without closing memoryStream,
                 // so the finished bytes can still be read from it below.
@@ -184,27 +184,27 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, PrnData.voucher.FirstOrDefault().BranchAdd1 + " " + PrnData.voucher.FirstOrDefault().BranchAdd2, 110, 935, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "GSTIN :", 60, 925, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, PrnData.voucher.FirstOrDefault().BranchGSTIN ?? "", 90, 925, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, 920, 220, 920);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 0, 920, 220, 920);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", 0, 910, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, oData.FormatedNumber ?? "", 0, 900, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Invoice Date", 220, 910, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Utility.ToDate(oData.VoucherDate).ToString("dd-MMM-yyyy"), 220, 900, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, 895, 220, 895);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 0, 895, 220, 895);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Bill To", 0, 885, 0);
                 Chunk cDeAddress = new Chunk(PrnData.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.Black));
                 // The Bill To text wraps between x 30 and 220, from y 895 down to 875, sitting
                 // beside the label.
                 OblazoPdf.DrawColumnText(cb, new Phrase(cDeAddress), 30, 875, 220, 895, 10, Element.ALIGN_LEFT);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, 865, 220, 865);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 0, 865, 220, 865);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "S.No.", 0, 855, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Item Name", 30, 855, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Qty.", 150, 855, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Rate", 190, 855, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Amt.", 220, 855, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, 850, 220, 850);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 0, 850, 220, 850);
 
                 int YAxisDetails = 840;
                 int Srno = 1;
@@ -251,13 +251,13 @@ namespace BusinessLogic
                     YAxisDetails = 980;
                 }
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, YAxisDetails, 220, YAxisDetails);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 0, YAxisDetails, 220, YAxisDetails);
                 // Every footer element is placed relative to YAxisDetails, so it follows the last
                 // row wherever that row ended, including on a new page.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "TOTAL", 20, YAxisDetails - 10, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, PrnData.voucher.Sum(o => o.Quantity).ToString("N2"), 160, YAxisDetails - 10, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, PrnData.voucher.Sum(o => o.Amount).ToString("N2"), 220, YAxisDetails - 10, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, YAxisDetails - 15, 220, YAxisDetails - 15);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 0, YAxisDetails - 15, 220, YAxisDetails - 15);
                 // The cursor moves to the rule under the totals, and each tax line below lowers it
                 // by a further 10.
                 YAxisDetails = YAxisDetails - 15;
@@ -280,7 +280,7 @@ namespace BusinessLogic
                     }
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Inv. Amount", 0, YAxisDetails - 10, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, string.Format(cultureInfo, "{0:C}", oData.Amount), 220, YAxisDetails - 10, 0);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, YAxisDetails - 15, 220, YAxisDetails - 15);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 0, YAxisDetails - 15, 220, YAxisDetails - 15);
                     // The signature caption sits 85 points below the last line, leaving room to
                     // sign. Together with the white line at 160, the footer needs that much space
                     // below the cursor.
@@ -288,16 +288,16 @@ namespace BusinessLogic
 
                     // This line is drawn in white, so it adds nothing visible and only puts
                     // content 160 points below the last total line.
-                    OblazoPdf.DrawLine(cb, "255,255,255", float.Parse(0.5.ToString()), 0, YAxisDetails - 160, 220, YAxisDetails - 160);
+                    OblazoPdf.DrawLine(cb, "255,255,255", 0.5f, 0, YAxisDetails - 160, 220, YAxisDetails - 160);
                 }
                 else
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Inv. Amount", 0, YAxisDetails - 10, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, string.Format(cultureInfo, "{0:C}", oData.Amount), 220, YAxisDetails - 10, 0);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 0, YAxisDetails - 15, 220, YAxisDetails - 15);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 0, YAxisDetails - 15, 220, YAxisDetails - 15);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Authorised Signatory", 220, YAxisDetails - 85, 0);
 
-                    OblazoPdf.DrawLine(cb, "255,255,255", float.Parse(0.5.ToString()), 0, YAxisDetails - 160, 220, YAxisDetails - 160);
+                    OblazoPdf.DrawLine(cb, "255,255,255", 0.5f, 0, YAxisDetails - 160, 220, YAxisDetails - 160);
                 }
 
 

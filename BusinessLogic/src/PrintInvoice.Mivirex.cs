@@ -55,66 +55,66 @@ namespace BusinessLogic
                     // The line width comes from formatting 0.50 to a string and parsing it back
                     // under the same culture, so it stays 0.5 whatever the thread culture's
                     // decimal separator is.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 832, 590, 832);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 25, 590, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 832, 5, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 590, 832,590,25);//Right Line
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 832, 590, 832);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 25, 590, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 832, 5, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 590, 832,590,25);//Right Line
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 770, 590, 770);//Bottom line
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 759, 590, 759);//Serial No line
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 717, 590, 717);//HSN
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 770, 590, 770);//Bottom line
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 759, 590, 759);//Serial No line
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 717, 590, 717);//HSN
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 680, 590, 680);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 680, 590, 680);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 658, 590, 658);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 658, 590, 658);
 
 
                     // Vertical divider splitting the seller block from the contact block, spanning
                     // only the top band (832 down to 770).
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 298, 832, 298, 770);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 298, 759, 298, 717);//Serial No
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 193, 590, 193);//Subtotal Line
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 180, 590, 180);//Total Line
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 832, 298, 770);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 759, 298, 717);//Serial No
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 193, 590, 193);//Subtotal Line
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 180, 590, 180);//Total Line
                     // Item table column dividers run from the header top at 680 to the total line
                     // at 180; the text x positions in the item loop are tuned to sit between these
                     // lines, so moving one means moving both.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 50, 680, 50, 180);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 50, 680, 50, 180);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 260, 680, 260, 180);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 300, 680, 300, 180);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 322, 680, 322, 180);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 362, 680, 362, 180);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 260, 680, 260, 180);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 680, 300, 180);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 322, 680, 322, 180);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 362, 680, 362, 180);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 420, 680, 420, 180);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 465, 680, 465, 180);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 420, 680, 420, 180);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 465, 680, 465, 180);
                     // The rebate divider stops at 193 instead of 180 so the totals row below the
                     // subtotal line keeps the rebate amount and gross value cells joined.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 495, 658, 495, 193);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 530, 680, 530, 180);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 495, 658, 495, 193);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 530, 680, 530, 180);
 
                     // x = 775 is beyond the 595 point page width, so this line is drawn outside
                     // the visible area.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 775, 735, 775, 210);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 775, 735, 775, 210);
 
 
 
                     ////-----------------------------Starting HSN Levels---------------------------------------///
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 169, 435, 169);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 169, 435, 169);
                     // Horizontal rules of the tax summary grid, 13 then 10 points apart; they must
                     // match the 10 point row step used in the summary loop below.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 156, 435, 156);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 143, 435, 143);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 133, 435, 133);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 123, 435, 123);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 113, 435, 113);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 103, 435, 103);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 93, 435, 93);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 5, 72, 590, 72);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 156, 435, 156);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 143, 435, 143);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 133, 435, 133);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 123, 435, 123);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 113, 435, 113);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 103, 435, 103);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 93, 435, 93);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, 72, 590, 72);
 
                     // Divides the lower band into the tax summary on the left and the totals
                     // column starting at x = 436.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 436, 180, 436, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 436, 180, 436, 25);
 
 
                     // The alignment argument differs per call (1, 2, 3 or 0); in this file, 2 is
@@ -287,11 +287,11 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, "In Words : Rs. " + ConvertAmount(vou.Amount).Replace("Only",""), 10, 159, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, "HSN Code      Taxable Amount                  CGST                  SGST                  IGST            Gr.Amount", 10, 146, 0);
                 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 60, 156, 60, 93);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 150, 156, 150, 93);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 220, 156, 220, 93);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 290, 156, 290, 93);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.50).ToString()), 360, 156, 360, 93);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 60, 156, 60, 93);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 150, 156, 150, 93);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 220, 156, 220, 93);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 290, 156, 290, 93);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360, 156, 360, 93);
 
                     // Summary rows start at 135, just under the column heading at 146, and step 10
                     // points; the drawn grid stops at 93, so more than five product codes run past

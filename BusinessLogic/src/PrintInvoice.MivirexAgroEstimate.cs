@@ -53,7 +53,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 565, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554, 0);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, CopyName, 400, 540, 0);
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200, 523, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "G.P. : " + voucher.Narration, 400, 508, 0);
                     string billtoaddress = "";
@@ -80,14 +80,14 @@ namespace BusinessLogic
                     // repeated after every page break so that continuation pages shade alike.
                     if (voucherItem.voucher.Count() > 27)
                     {
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                     }
                     else
                     {
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                     }
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458, 0);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Description", 50, 458, 0);
@@ -128,16 +128,16 @@ namespace BusinessLogic
                             // finished, because the number of rows is not known until then. Direct
                             // content belongs to the current page, so this has to happen before
                             // doc.NewPage().
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 45, 470, 45, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 470, 230, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 265, 470, 265, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 470, 310, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 345, 470, 345, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 45, 470, 45, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 470, 230, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 470, 265, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 470, 310, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 470, 345, 35);
 
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 590, 405, 590);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 35, 405, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 35, 15, 590);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405, 35, 405, 590);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 590, 405, 590);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 405, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 15, 590);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 35, 405, 590);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Page " + pageno.ToString(), 405, 13, 0);
 
                             // After the break the whole header, party block and column titles are
@@ -146,11 +146,11 @@ namespace BusinessLogic
                             doc.NewPage();
                             if (voucherItem.voucher.Count() > 27)
                             {
-                                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse(0.5.ToString()));
+                                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                             }
                             else
                             {
-                                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse(0.5.ToString()));
+                                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                             }
                             y = 440;
                             pageno++;
@@ -163,7 +163,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 565, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554, 0);
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, CopyName, 400, 540, 0);
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse(0.5.ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200, 523, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "From,", 17, 510, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address :", 17, 498, 0);
@@ -177,7 +177,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucherItem.voucher.FirstOrDefault().BState ?? "", 55, 474, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucherItem.voucher.FirstOrDefault().BGSTCode ?? "", 185, 474, 0);
 
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse(0.5.ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
 
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458, 0);
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Description", 50, 458, 0);
@@ -195,26 +195,26 @@ namespace BusinessLogic
                     // full header and no rows.
                     if (y < 142)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 45, 470, 45, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 470, 230, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 265, 470, 265, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 470, 310, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 345, 470, 345, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 45, 470, 45, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 470, 230, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 470, 265, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 470, 310, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 470, 345, 35);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 590, 405, 590);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 35, 405, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 35, 15, 590);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405, 35, 405, 590);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 590, 405, 590);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 405, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 15, 590);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 35, 405, 590);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Page " + pageno.ToString(), 405, 13, 0);
 
                         doc.NewPage();
                         if (voucherItem.voucher.Count() > 27)
                         {
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse(0.5.ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                         }
                         else
                         {
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse(0.5.ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                         }
                         pageno++;
                         if (logoPresent == 1)
@@ -226,7 +226,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 565, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, CopyName, 400, 540, 0);
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200, 523, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "From,", 17, 510, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address :", 17, 498, 0);
@@ -239,7 +239,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucherItem.voucher.FirstOrDefault().BMobile ?? "", 65, 486, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucherItem.voucher.FirstOrDefault().BState ?? "", 55, 474, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucherItem.voucher.FirstOrDefault().BGSTCode ?? "", 185, 474, 0);
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
 
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Description", 50, 458, 0);
@@ -254,7 +254,7 @@ namespace BusinessLogic
                     int x = 103;
 
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, x, 405, x, 405, x + 15, 15, x + 15, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, x, 405, x, 405, x + 15, 15, x + 15, 0.5f);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, voucherItem.voucher.Sum(o => o.Quantity).Round(2).IndianCurrency(), 260, x + 4, 0);
                     // Uses the same formula as the row amounts but rounds only the final sum. Row
                     // values are each rounded before display, so this total is not built from the
@@ -266,29 +266,29 @@ namespace BusinessLogic
                     // from zero. For example, 12.345 becomes 12.35 rather than the banker's 12.34.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(voucherItem.voucher.Sum(o => o.Rebate2Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 403, 92, 0);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 45, 470, 45, x);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 470, 230, x);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 45, 470, 45, x);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 470, 230, x);
                     // The Qty divider at 265 runs down to 67, unlike the others that stop at x.
                     // This frames the left edge of the C.D./Round Off/Net Total box, and the 332
                     // divider splits its labels from its values.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 265, 470, 265, 67);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 470, 310, x);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 345, 470, 345, x);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 332, x, 332, 67);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 470, 265, 67);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 470, 310, x);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 470, 345, x);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 332, x, 332, 67);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 265, 90, 405, 90);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 90, 405, 90);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "Round Off", 272, 82, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.RoundOff.Round(2).ToString(), 403, 82, 0);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 265, 80, 405, 80);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 80, 405, 80);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Net Total", 272, 71, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, voucher.Amount.IndianCurrency(), 403, 71, 0);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Total Invoice Amount", 137, 93, 0);
                     // The net amount in words wraps inside the box from 18 to 260 across and 93
                     // down to 63, left of the totals box, with 10pt leading.
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk("Rs. " + ConvertAmount(voucher.Amount), FontFactory.GetFont("Helvetica-Bold", 9.0f, iTextSharp.text.Font.NORMAL))), 18, 93, 260, 63, float.Parse(10.ToString()), 4);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new iTextSharp.text.Chunk("Rs. " + ConvertAmount(voucher.Amount), FontFactory.GetFont("Helvetica-Bold", 9.0f, iTextSharp.text.Font.NORMAL))), 18, 93, 260, 63, 10f, 4);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 67, 405, 67);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 67, 405, 67);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "1. Interest will be charged @ 18% per annum if payment is not made within 4 Days.", 18, 55, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "2. E&OE", 18, 40, 0);
@@ -296,12 +296,12 @@ namespace BusinessLogic
                     // pageno already counts every break taken, including a break forced only by
                     // the totals, so this is the final page number.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Page " + pageno.ToString(), 405, 13, 0);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 590, 405, 590);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 590, 405, 590);
                     // On the last page the frame closes at 25 rather than 35, so that the terms
                     // and the signatory line sit inside it.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 405, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 15, 590);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405, 25, 405, 590);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 590);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 590);
 
                     // Stops doc.Close() from closing memoryStream, so its contents can be read
                     // into the returned array.

@@ -53,18 +53,18 @@ namespace BusinessLogic
             {
                 OblazoPdf.DrawImage(writer, "Icons\\logoZALVORA.png", 40f, 740f, 100f, 70f);
             }
-            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 671f, 585f, 671f, 585f, 684f, 20f, 684f, float.Parse(0.5.ToString()));
-            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 567f, 585f, 567f, 585f, 580f, 20f, 580f, float.Parse(0.5.ToString()));
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 815f, 585f, 815f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 815f, 20f, 25f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 25f, 585f, 25f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 585f, 815f, 585f, 25f);
-            OblazoPdf.DrawRectangle(pdfContentByte,"211,211,211", "0,0,0", 305f, 760f, 585f, 760f, 585f, 747f, 305f, 747f, float.Parse(0.5.ToString()));
-            OblazoPdf.DrawRectangle(pdfContentByte,"255,255,255", "0,0,0", 158f, 760f, 305f, 760f, 305f, 740f, 158f, 740f, float.Parse(0.5.ToString()));
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 158f, 760f, 305f, 760f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 740f, 305f, 740f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 158f, 815f, 158f, 740f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 305f, 760f, 305f, 580f);
+            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 671f, 585f, 671f, 585f, 684f, 20f, 684f, 0.5f);
+            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 567f, 585f, 567f, 585f, 580f, 20f, 580f, 0.5f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 815f, 585f, 815f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 815f, 20f, 25f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 25f, 585f, 25f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 585f, 815f, 585f, 25f);
+            OblazoPdf.DrawRectangle(pdfContentByte,"211,211,211", "0,0,0", 305f, 760f, 585f, 760f, 585f, 747f, 305f, 747f, 0.5f);
+            OblazoPdf.DrawRectangle(pdfContentByte,"255,255,255", "0,0,0", 158f, 760f, 305f, 760f, 305f, 740f, 158f, 740f, 0.5f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 158f, 760f, 305f, 760f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 740f, 305f, 740f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 158f, 815f, 158f, 740f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 305f, 760f, 305f, 580f);
             // Right-aligned text is anchored at x = 584, so the branch contact lines grow leftward
             // from the right border.
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, "Mobile No : " + VoucherDetails.voucher.FirstOrDefault().BranchNum, 584f, 788f, 0f);
@@ -151,15 +151,15 @@ namespace BusinessLogic
             }
             // These vertical lines split the item columns; each x must stay between the header
             // text positions drawn below it.
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 42f, 580f, 42f, 244f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 240f, 580f, 240f, 244f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 285f, 580f, 285f, 244f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 330f, 580f, 330f, 244f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 370f, 580f, 370f, 244f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 420f, 580f, 420f, 244f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 455f, 580f, 455f, 244f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 490f, 580f, 490f, 244f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 525f, 580f, 525f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 42f, 580f, 42f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 240f, 580f, 240f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 285f, 580f, 285f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 330f, 580f, 330f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 370f, 580f, 370f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 420f, 580f, 420f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 455f, 580f, 455f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 490f, 580f, 490f, 244f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 525f, 580f, 525f, 244f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "S.N.", 22f, 570f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Description", 45f, 570f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, "HSN ", 263f, 570f, 0f);
@@ -203,35 +203,35 @@ namespace BusinessLogic
                     // These lines close the item-column grid down to 244 on the page that is about
                     // to end. They have to be drawn before NewPage, because the content byte then
                     // writes to the next page.
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 42f, 580f, 42f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 240f, 580f, 240f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 285f, 580f, 285f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 330f, 580f, 330f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 370f, 580f, 370f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 420f, 580f, 420f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 455f, 580f, 455f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 490f, 580f, 490f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 525f, 580f, 525f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 42f, 580f, 42f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 240f, 580f, 240f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 285f, 580f, 285f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 330f, 580f, 330f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 370f, 580f, 370f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 420f, 580f, 420f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 455f, 580f, 455f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 490f, 580f, 490f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 525f, 580f, 525f, 244f);
                     // After NewPage every fixed element has to be drawn again, since nothing
                     // carries over from the earlier page. The block below repeats the first-page
                     // header so continuation pages look the same.
                     document.NewPage();
                     rowY = 555;
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 671f, 585f, 671f, 585f, 684f, 20f, 684f, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 567f, 585f, 567f, 585f, 580f, 20f, 580f, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 671f, 585f, 671f, 585f, 684f, 20f, 684f, 0.5f);
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 567f, 585f, 567f, 585f, 580f, 20f, 580f, 0.5f);
                     // Continuation pages also get the grey band at 244–258 where the quantity and
                     // amount totals sit on the last page.
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 244f, 585f, 244f, 585f, 258f, 20f, 258f, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 815f, 585f, 815f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 815f, 20f, 25f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 25f, 585f, 25f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 585f, 815f, 585f, 25f);
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 305f, 760f, 585f, 760f, 585f, 747f, 305f, 747f, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawRectangle(pdfContentByte, "255,255,255", "0,0,0", 158f, 760f, 305f, 760f, 305f, 740f, 158f, 740f, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 158f, 760f, 305f, 760f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 740f, 305f, 740f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 158f, 815f, 158f, 740f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 305f, 760f, 305f, 580f);
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 244f, 585f, 244f, 585f, 258f, 20f, 258f, 0.5f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 815f, 585f, 815f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 815f, 20f, 25f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 25f, 585f, 25f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 585f, 815f, 585f, 25f);
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 305f, 760f, 585f, 760f, 585f, 747f, 305f, 747f, 0.5f);
+                    OblazoPdf.DrawRectangle(pdfContentByte, "255,255,255", "0,0,0", 158f, 760f, 305f, 760f, 305f, 740f, 158f, 740f, 0.5f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 158f, 760f, 305f, 760f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 740f, 305f, 740f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 158f, 815f, 158f, 740f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 305f, 760f, 305f, 580f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, "Mobile No : " + VoucherDetails.voucher.FirstOrDefault().BranchNum, 584f, 788f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, "Email : " + VoucherDetails.voucher.FirstOrDefault().BranchEmail, 584f, 776f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 18f, 1, VoucherDetails.voucher.FirstOrDefault().BusinessName ?? "", 305f, 795f, 0f);
@@ -302,15 +302,15 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, VoucherDetails.voucher.FirstOrDefault().SGSTIN ?? "", 365f, 595f, 0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, VoucherDetails.voucher.FirstOrDefault().SState + " (" + VoucherDetails.voucher.FirstOrDefault().SGSTCode + ")", 365f, 585f, 0f);
                     }
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 42f, 580f, 42f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 240f, 580f, 240f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 285f, 580f, 285f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 330f, 580f, 330f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 370f, 580f, 370f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 420f, 580f, 420f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 455f, 580f, 455f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 490f, 580f, 490f, 244f);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 525f, 580f, 525f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 42f, 580f, 42f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 240f, 580f, 240f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 285f, 580f, 285f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 330f, 580f, 330f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 370f, 580f, 370f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 420f, 580f, 420f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 455f, 580f, 455f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 490f, 580f, 490f, 244f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 525f, 580f, 525f, 244f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "S.N.", 22f, 570f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Description", 45f, 570f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, "HSN ", 263f, 570f, 0f);
@@ -331,15 +331,15 @@ namespace BusinessLogic
             {
                 // On a page that holds only items the column lines run down to the bottom border
                 // at 25, because no totals band cuts them off.
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 42f, 580f, 42f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 240f, 580f, 240f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 285f, 580f, 285f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 330f, 580f, 330f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 370f, 580f, 370f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 420f, 580f, 420f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 455f, 580f, 455f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 490f, 580f, 490f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 525f, 580f, 525f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 42f, 580f, 42f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 240f, 580f, 240f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 285f, 580f, 285f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 330f, 580f, 330f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 370f, 580f, 370f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 420f, 580f, 420f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 455f, 580f, 455f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 490f, 580f, 490f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 525f, 580f, 525f, 25f);
                 // The totals and footer drawn after this block land on the new page. That page has
                 // a header and empty item columns but no item rows.
                 document.NewPage();
@@ -349,19 +349,19 @@ namespace BusinessLogic
                 {
                     OblazoPdf.DrawImage(writer, "Icons\\logoZALVORA.png", 40f, 740f, 100f, 70f);
                 }
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 671f, 585f, 671f, 585f, 684f, 20f, 684f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 567f, 585f, 567f, 585f, 580f, 20f, 580f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 244f, 585f, 244f, 585f, 258f, 20f, 258f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 815f, 585f, 815f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 815f, 20f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 25f, 585f, 25f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 585f, 815f, 585f, 25f);
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 305f, 760f, 585f, 760f, 585f, 747f, 305f, 747f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(pdfContentByte, "255,255,255", "0,0,0", 158f, 760f, 305f, 760f, 305f, 740f, 158f, 740f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 158f, 760f, 305f, 760f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 740f, 305f, 740f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 158f, 815f, 158f, 740f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 305f, 760f, 305f, 580f);
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 671f, 585f, 671f, 585f, 684f, 20f, 684f, 0.5f);
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 567f, 585f, 567f, 585f, 580f, 20f, 580f, 0.5f);
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 244f, 585f, 244f, 585f, 258f, 20f, 258f, 0.5f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 815f, 585f, 815f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 815f, 20f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 25f, 585f, 25f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 585f, 815f, 585f, 25f);
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 305f, 760f, 585f, 760f, 585f, 747f, 305f, 747f, 0.5f);
+                OblazoPdf.DrawRectangle(pdfContentByte, "255,255,255", "0,0,0", 158f, 760f, 305f, 760f, 305f, 740f, 158f, 740f, 0.5f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 158f, 760f, 305f, 760f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 740f, 305f, 740f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 158f, 815f, 158f, 740f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 305f, 760f, 305f, 580f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, "Mobile No : " + VoucherDetails.voucher.FirstOrDefault().BranchNum, 584f, 788f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 2, "Email : " + VoucherDetails.voucher.FirstOrDefault().BranchEmail, 584f, 776f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 18f, 1, VoucherDetails.voucher.FirstOrDefault().BusinessName ?? "", 305f, 795f, 0f);
@@ -429,15 +429,15 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, VoucherDetails.voucher.FirstOrDefault().SGSTIN ?? "", 365f, 595f, 0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, VoucherDetails.voucher.FirstOrDefault().SState + " (" + VoucherDetails.voucher.FirstOrDefault().SGSTCode + ")", 365f, 585f, 0f);
                 }
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 42f, 580f, 42f, 244f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 240f, 580f, 240f, 244f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 285f, 580f, 285f, 244f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 330f, 580f, 330f, 244f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 370f, 580f, 370f, 244f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 420f, 580f, 420f, 244f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 455f, 580f, 455f, 244f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 490f, 580f, 490f, 244f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 525f, 580f, 525f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 42f, 580f, 42f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 240f, 580f, 240f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 285f, 580f, 285f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 330f, 580f, 330f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 370f, 580f, 370f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 420f, 580f, 420f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 455f, 580f, 455f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 490f, 580f, 490f, 244f);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 525f, 580f, 525f, 244f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "S.N.", 22f, 570f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Description", 45f, 570f, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 1, "HSN ", 263f, 570f, 0f);
@@ -451,7 +451,7 @@ namespace BusinessLogic
             }
             // From here on the drawing goes onto whichever page is current, either the page the
             // rows ended on or the page added above.
-            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 244f, 585f, 244f, 585f, 258f, 20f, 258f, float.Parse(0.5.ToString()));
+            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 244f, 585f, 244f, 585f, 258f, 20f, 258f, 0.5f);
             // The quantity total adds every line, whatever unit is shown in the UOM column.
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 2, VoucherDetails.voucher.Sum((VoucherPrint o) => o.Quantity).Round(2).IndianCurrency(), 367f, 247f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 2, VoucherDetails.voucher.Sum((VoucherPrint o) => o.TaxableAmount).Round(2).IndianCurrency(), 580f, 247f, 0f);
@@ -494,13 +494,13 @@ namespace BusinessLogic
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 2, Math.Round(voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 145f, 0f);
             // These lines split the HSN summary columns and stop at 138, the top of the
             // amount-in-words line.
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 70f, 244f, 70f, 138f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 105f, 244f, 105f, 138f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 165f, 244f, 165f, 138f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 212f, 244f, 212f, 138f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 259f, 244f, 259f, 138f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 306f, 244f, 306f, 138f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 370f, 244f, 370f, 138f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 70f, 244f, 70f, 138f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 105f, 244f, 105f, 138f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 165f, 244f, 165f, 138f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 212f, 244f, 212f, 138f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 259f, 244f, 259f, 138f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 306f, 244f, 306f, 138f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 370f, 244f, 370f, 138f);
             OblazoPdf.DrawText(pdfContentByte, "BOLD", "", "0,0,0", 9f, 0, "HSN Code", 22f, 235f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "BOLD", "", "0,0,0", 9f, 0, "GST%", 72f, 235f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "BOLD", "", "0,0,0", 9f, 2, "Taxable Amt.", 162f, 235f, 0f);
@@ -508,7 +508,7 @@ namespace BusinessLogic
             OblazoPdf.DrawText(pdfContentByte, "BOLD", "", "0,0,0", 9f, 2, "SGST", 256f, 235f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "BOLD", "", "0,0,0", 9f, 2, "IGST", 303f, 235f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "BOLD", "", "0,0,0", 9f, 2, "Amount", 367f, 235f, 0f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 232f, 370f, 232f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 232f, 370f, 232f);
             // HSN rows start at 222 and step down 10 points each, with a totals row after the last
             // one. Each row must stay above the line at 138, so about nine HSN rows fit before
             // they overwrite the words line.
@@ -526,7 +526,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, string.Format(currencyFormat, "{0:C}", item2.IGST), 303f, (float)hsnRowY, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, string.Format(currencyFormat, "{0:C}", item2.Amount), 367f, (float)hsnRowY, 0f);
                 // Each HSN row gets a rule two points under its baseline.
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, (float)(hsnRowY - 2), 370f, (float)(hsnRowY - 2));
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, (float)(hsnRowY - 2), 370f, (float)(hsnRowY - 2));
                 hsnRowY -= 10;
             }
             // The totals row leaves the HSN code and GST% cells blank.
@@ -539,13 +539,13 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, string.Format(INRupee, "{0:C}", VoucherDetails.hsnSummary.Sum((VoucherPrintHSNSummary o) => o.SGST)), 256f, (float)hsnRowY, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, string.Format(INRupee, "{0:C}", VoucherDetails.hsnSummary.Sum((VoucherPrintHSNSummary o) => o.IGST)), 303f, (float)hsnRowY, 0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, string.Format(INRupee, "{0:C}", VoucherDetails.hsnSummary.Sum((VoucherPrintHSNSummary o) => o.Amount)), 367f, (float)hsnRowY, 0f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, (float)(hsnRowY - 2), 370f, (float)(hsnRowY - 2));
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, (float)(hsnRowY - 2), 370f, (float)(hsnRowY - 2));
             hsnRowY -= 10;
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 138f, 585f, 138f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 138f, 585f, 138f);
             // The amount in words uses the stored voucher.Amount, which keeps it matching the
             // Total Amount figure rather than grandTotal.
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Total Invoice Amount (In Words): Rs. " +ConvertAmount(voucher.Amount), 28f, 128f, 0f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 125f, 585f, 125f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 125f, 585f, 125f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Bank Details", 28f, 115f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Bank Name :", 28f, 105f, 0f);
             // Only the first bank account on the branch is printed.
@@ -554,14 +554,14 @@ namespace BusinessLogic
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, VoucherDetails.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 90f, 95f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "IFSC :", 28f, 85f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, VoucherDetails.voucher.FirstOrDefault().Bank1IFSC ?? "", 90f, 85f, 0f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 305f, 125f, 305f, 80f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 305f, 125f, 305f, 80f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Transport", 308f, 115f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, ": " + VoucherDetails.voucher.FirstOrDefault().TransporterName, 380f, 115f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Vehicle No", 308f, 105f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, ": " + voucher.TransportVehicleNumber, 380f, 105f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Eway Bill No", 308f, 95f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, ": " + voucher.EwayBill, 380f, 95f, 0f);
-            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20f, 80f, 585f, 80f);
+            OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20f, 80f, 585f, 80f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 2, "For " + VoucherDetails.voucher.FirstOrDefault().BusinessName, 580f, 60f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 2, "Authorised Signatory", 580f, 30f, 0f);
             OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Terms and Condition:", 35f, 70f, 0f);

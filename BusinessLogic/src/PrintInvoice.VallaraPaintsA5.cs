@@ -67,7 +67,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, voucher.TransportVehicleNumber ?? "", 290, 479);
                 // Grey header band for the two party blocks, from y 440 to 450. Its top edge lines
                 // up with the outer frame drawn near the end.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 440f, 405f, 440f, 405f, 450f, 15f, 450f, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 440f, 405f, 440f, 405f, 450f, 15f, 450f, 0.5f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Details of Receiver | Billed to", 45, 442);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Details of Consignee | Shipped to", 240, 442);
 
@@ -108,19 +108,19 @@ namespace BusinessLogic
 
                 // The grey box at x 355-405 shades the whole taxable-value column, from the header
                 // at 365 down to the totals band at 160.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355f, 160f, 405f, 160f, 405f, 365f, 355f, 365f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 350f, 405f, 350f, 405f, 365f, 15f, 365f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 160f, 405f, 160f, 405f, 175f, 15f, 175f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 27f, 365f, 27f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 167f, 365f, 167f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 187f, 365f, 187f, 160f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355f, 160f, 405f, 160f, 405f, 365f, 355f, 365f, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 350f, 405f, 350f, 405f, 365f, 15f, 365f, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 160f, 405f, 160f, 405f, 175f, 15f, 175f, 0.5f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27f, 365f, 27f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 167f, 365f, 167f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 187f, 365f, 187f, 160f);
                 // This divider runs from 450 instead of 365. It also separates the bill-to and
                 // ship-to blocks above the item table.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 210f, 450f, 210f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 240f, 365f, 240f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 280f, 365f, 280f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 325f, 365f, 325f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 355f, 365f, 355f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210f, 450f, 210f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240f, 365f, 240f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 280f, 365f, 280f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 325f, 365f, 325f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355f, 365f, 355f, 160f);
 
                 // The S.No. heading is rotated 90 degrees to fit the 12-point column between x 15
                 // and 27.
@@ -177,14 +177,14 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6, 2, "Amount", 266f, 150);
                 // Underline for the tax-summary headings. It stops at x 270, where the grand-total
                 // area begins.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 144f, 270f, 144f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 38f, 95f, 38f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 60f, 95f, 60f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 105f, 95f, 105f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 145f, 95f, 145f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 185f, 95f, 185f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 225f, 95f, 225f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 270f, 95f, 270f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 144f, 270f, 144f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 38f, 95f, 38f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 60f, 95f, 60f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105f, 95f, 105f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 145f, 95f, 145f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 185f, 95f, 185f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 225f, 95f, 225f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270f, 95f, 270f, 160f);
 
                 // Summary rows step down 7 points from y 137. The block ends at the line at 95, so
                 // only about six codes fit before they run into the amount-in-words row.
@@ -209,8 +209,8 @@ namespace BusinessLogic
                 // The amount in words uses the same two-decimal rounding as the figure printed
                 // above it, so the two agree.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "In Words:-Rs. " + ConvertAmount(voucher.Amount.Round(2)), 86f, 86f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 95f, 405f, 95f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 83f, 405f, 83f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 95f, 405f, 95f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 83f, 405f, 83f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, "Certified that the particulars given above true and correct", 403f, 75f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "For " + printFormat.voucher.FirstOrDefault().BusinessName, 403f, 65f);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7, 2, "Authorised Signatory", 403f, 29f);
@@ -224,10 +224,10 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 0, "Due Date.", 18f, 29f);
                 // Outer frame from y 25 to 450 and x 15 to 405, which are the document margins. It
                 // is drawn last and lies over the earlier borders.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 450f, 405f, 450f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 25f, 405f, 25f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 25f, 15f, 450f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405f, 25f, 405f, 450f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 450f, 405f, 450f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 25f, 405f, 25f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 25f, 15f, 450f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405f, 25f, 405f, 450f);
 
                 // Close() would otherwise close the MemoryStream as well. Keeping it open lets
                 // ToArray() read the finished bytes after the document is closed.

@@ -59,7 +59,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400.000f, 565f, 0);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.TransportVehicleNumber ?? "", 400.000f, 554f, 0);
                 OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 11, 2, CopyName, 400.000f, 540f, 0);
-                OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse(.5.ToString()));
+                OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200.000f, 523f, 0);
                 var city = "";
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 0, "To,", 17, 510, 0);
@@ -88,13 +88,13 @@ namespace BusinessLogic
                 // stops at 90, just under the totals strip at 103.
                 if (data.voucher.Count > 27)
                 {
-                    OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse(.5.ToString()));
+                    OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                 }
                 else
                 {
-                    OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse(.5.ToString()));
+                    OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                 }
-                OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse(.5.ToString()));
+                OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
                 OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458, 0);
                 OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 0, "Description", 50, 458, 0);
                 OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 1, "UOM", 210, 458, 0);
@@ -145,17 +145,17 @@ namespace BusinessLogic
                     // then moves on to the new page.
                     if (Height < 40)
                     {
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 45, 470, 45, 35);
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 190, 470, 190, 35);
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 230, 470, 230, 35);
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 265, 470, 265, 35);
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 310, 470, 310, 35);
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 345, 470, 345, 35);
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 590, 405, 590);
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 35, 405, 35);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 45, 470, 45, 35);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 190, 470, 190, 35);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 230, 470, 230, 35);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 265, 470, 265, 35);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 310, 470, 310, 35);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 345, 470, 345, 35);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 590, 405, 590);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 35, 405, 35);
 
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 35, 15, 590);
-                        OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 405, 35, 405, 590);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 35, 15, 590);
+                        OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 405, 35, 405, 590);
 
                         OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 2, "Page " + pageNumber, 405, 13, 0);
                         document.NewPage();
@@ -164,11 +164,11 @@ namespace BusinessLogic
                         // so every page of one estimate gets the same height.
                         if (data.voucher.Count > 27)
                         {
-                            OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse(.5.ToString()));
+                            OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                         }
                         else
                         {
-                            OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse(.5.ToString()));
+                            OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                         }
                         Height = 440;
                         pageNumber++;
@@ -185,7 +185,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.TransportVehicleNumber ?? "", 400.000f, 554f, 0);
                         OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 11, 2, CopyName, 400.000f, 540f, 0);
 
-                        OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse(.5.ToString()));
+                        OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                         OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200.000f, 523f, 0);
 
                         OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 0, "To,", 17, 510, 0);
@@ -206,7 +206,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 0, vdata.CashMobile ?? data.voucher.FirstOrDefault().BMobile ?? "", 65, 486, 0);
                         }
 
-                        OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse(.5.ToString()));
+                        OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
                         OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458, 0);
                         OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 0, "Description", 50, 458, 0);
                         OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 1, "UOM", 210, 458, 0);
@@ -223,28 +223,28 @@ namespace BusinessLogic
                 // the footer on the same page.
                 if (Height < (142))
                 {
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 45, 470, 45, 35);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 190, 470, 190, 35);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 230, 470, 230, 35);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 265, 470, 265, 35);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 310, 470, 310, 35);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 345, 470, 345, 35);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 590, 405, 590);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 35, 405, 35);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 45, 470, 45, 35);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 190, 470, 190, 35);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 230, 470, 230, 35);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 265, 470, 265, 35);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 310, 470, 310, 35);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 345, 470, 345, 35);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 590, 405, 590);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 35, 405, 35);
 
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 35, 15, 590);
-                    OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 405, 35, 405, 590);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 35, 15, 590);
+                    OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 405, 35, 405, 590);
 
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 2, "Page " + pageNumber, 405, 13, 0);
                     document.NewPage();
 
                     if (data.voucher.Count > 27)
                     {
-                        OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse(.5.ToString()));
+                        OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                     }
                     else
                     {
-                        OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse(.5.ToString()));
+                        OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                     }
                     pageNumber++;
                     if (IconExit == true)
@@ -258,7 +258,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, vdata.TransportVehicleNumber ?? "", 400.000f, 554f, 0);
                     OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 11, 2, CopyName, 400.000f, 540f, 0);
 
-                    OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse(.5.ToString()));
+                    OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                     OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200.000f, 523f, 0);
 
                     OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10, 0, "To,", 17, 510, 0);
@@ -279,7 +279,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 0, vdata.CashMobile ?? data.voucher.FirstOrDefault().BMobile ?? "", 65, 486, 0);
                     }
 
-                    OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse(.5.ToString()));
+                    OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
                     OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458, 0);
                     OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 0, "Description", 50, 458, 0);
                     OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 1, "UOM", 210, 458, 0);
@@ -290,7 +290,7 @@ namespace BusinessLogic
                 }
                 #region Footer
                 var FooterHeight = 103;
-                OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, FooterHeight, 405, FooterHeight, 405, FooterHeight + 15, 15, FooterHeight + 15, float.Parse(.5.ToString()));
+                OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 15, FooterHeight, 405, FooterHeight, 405, FooterHeight + 15, 15, FooterHeight + 15, 0.5f);
                 OblazoPdf.DrawText(canvas, "bold", "", "0,0,0", 9, 2, data.voucher.Sum(o => o.Quantity).Round(2).IndianCurrency(), 260, FooterHeight + 4, 0);
                 // Footer total uses the same per-line formula as the Amount column, so it equals
                 // the sum of the printed amounts before each is rounded.
@@ -299,22 +299,22 @@ namespace BusinessLogic
                 // Cash discount total is taken from the stored Rebate2Amount values, not from
                 // recomputed lines. AwayFromZero makes halves such as 12.345 round to 12.35.
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 9, 2, Math.Round(data.voucher.Sum(o => o.Rebate2Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 403, 92, 0);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 45, 470, 45, FooterHeight);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 190, 470, 190, FooterHeight);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 230, 470, 230, FooterHeight);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 45, 470, 45, FooterHeight);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 190, 470, 190, FooterHeight);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 230, 470, 230, FooterHeight);
                 // The Qty separator goes down to 67 to close the left side of the totals box. The
                 // other item column lines stop at the totals strip.
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 265, 470, 265, 67);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 310, 470, 310, FooterHeight);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 345, 470, 345, FooterHeight);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 265, 470, 265, 67);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 310, 470, 310, FooterHeight);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 345, 470, 345, FooterHeight);
                 // This divider separates the C.D., Round Off and Net Total labels from their
                 // values.
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 332, FooterHeight, 332, 67);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 265, 90, 405, 90);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 332, FooterHeight, 332, 67);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 265, 90, 405, 90);
 
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 0, "Round Off", 272, 82, 0);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 9, 2, vdata.RoundOff.Round(2).ToString(), 403, 82, 0);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 265, 80, 405, 80);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 265, 80, 405, 80);
 
                 OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 8, 0, "Net Total", 272, 71, 0);
                 // Net total and the amount in words both come from the voucher record, not from
@@ -325,7 +325,7 @@ namespace BusinessLogic
                 // 10-point leading, so long amounts wrap onto a second line.
                 OblazoPdf.DrawColumnText(canvas, new Phrase(new Chunk("Rs. " + ConvertAmount(vdata.Amount), FontFactory.GetFont("Helvetica-Bold", 9, iTextSharp.text.Font.NORMAL))), 18, 93, 260, 63, 10, Element.ALIGN_TOP);
 
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 67, 405, 67);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 67, 405, 67);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 9, 0, "1. Interest will be charged @ 18% per annum if payment is not made after due date.", 18, 55, 0);
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 9, 0, "2. E&OE", 18, 40, 0);
 
@@ -335,13 +335,13 @@ namespace BusinessLogic
                 // NewPage.
                 OblazoPdf.DrawText(canvas, "", "", "0,0,0", 8, 2, "Page " + pageNumber, 405, 13, 0);
 
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 590, 405, 590);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 590, 405, 590);
                 // The final page's outer frame closes at 25, lower than the 35 used on continued
                 // pages, to fit the signatory text at 28.
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 25, 405, 25);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 25, 405, 25);
 
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 15, 25, 15, 590);
-                OblazoPdf.DrawLine(canvas, "0,0,0", float.Parse(.5.ToString()), 405, 25, 405, 590);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 15, 25, 15, 590);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 0.5f, 405, 25, 405, 590);
                 #endregion
 
 

@@ -109,7 +109,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, PdfContentByte.ALIGN_CENTER, (Frmt.voucher.FirstOrDefault().BranchAdd2 ?? ""), 70, 555f, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, PdfContentByte.ALIGN_CENTER, "GSTIN :" + Frmt.voucher.FirstOrDefault().BranchGSTIN, 70, 545f, 0);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 5f, 530f, 140f, 530f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, 530f, 140f, 530f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_LEFT, "Bill No.", 5, 520f, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, objV.FormatedNumber ?? "", 5, 510f, 0);
@@ -117,15 +117,15 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_RIGHT, "Date", 140, 520f, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, Utility.ToDate(objV.VoucherDate).ToString("dd-MMM-yyyy"), 140, 510f, 0);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 5f, 507f, 140f, 507f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, 507f, 140f, 507f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, "Details of Receiver", 70f, 498f, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, (Frmt.voucher.FirstOrDefault().BillTo ?? ""), 70f, 489f, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 5f, 465f, 140f, 465f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, 465f, 140f, 465f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, "Description of Goods", 70f, 455f, 0);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 5f, 450f, 140f, 450f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, 450f, 140f, 450f);
                 // tpos is the running y position for the item block and everything after it. Each
                 // item uses 45 points (15 + 10 + 20), so three items move it from 440 to 305.
                 // Nothing starts a new page, so a long item list or many footers push tpos below 0
@@ -147,7 +147,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", Det.Quantity * Det.Rate), 140, tpos, 0);
                     // The separator is drawn 10 points below the amount, before tpos drops by 20,
                     // so it sits between items.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 5f, tpos - 10f, 140f, tpos - 10f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, tpos - 10f, 140f, tpos - 10f);
                     tpos -= 20;
                     // The "Taxable Amt." total is the sum of Quantity × Rate across lines, e.g. 2
                     // × 50 plus 1 × 30 gives 130, independent of VoucherMetas.TaxableAmount.
@@ -193,13 +193,13 @@ namespace BusinessLogic
                 }
                 // The divider is drawn at the current tpos before the decrement, so it sits just
                 // below the last footer or tax line.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 5, tpos, 140f, tpos);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5, tpos, 140f, tpos);
                 tpos -= 10;
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, "Inv. Amount", 5, tpos, 0);
                 // The invoice amount comes from the stored voucher total, so it is not recomputed
                 // from the lines and footers printed above.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", objV.Amount), 140, tpos, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 5f, tpos - 5f, 140f, tpos - 5f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, tpos - 5f, 140f, tpos - 5f);
                 // The signature label is placed 50 points below the total, leaving space for a
                 // manual signature.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, "Authorised Signatory", 140f, tpos - 50, 0);
