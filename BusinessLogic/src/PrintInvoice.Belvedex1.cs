@@ -83,177 +83,177 @@ namespace BusinessLogic
                 {
                     // Mobile, phone and email are right-aligned against x 810 (alignment 2), so
                     // longer values grow leftward and stay inside the frame.
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
                     // Alignment 1 centres on x 420, which is roughly the middle of the 20-820
                     // frame. The business name, address and city stack under it at 564, 555 and
                     // 542.
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
                     // The label and the GSTIN value share the same anchor x 380 and y 530 but use
                     // different alignment codes, so the pair meets at that point.
-                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                    OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
 
                     // This text sits at y 518, inside the shaded strip from 515 to 528. The series
                     // name is centred and the copy name is right-aligned in the same strip.
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, 810f, 518f, 0f);
 
                 }
                 else if (CopyName == "Duplicate for Transporter")
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, 810f, 518f, 0f);
 
                 }
                 else if (CopyName == "Triplicate for Supplier")
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                    OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, 810f, 518f, 0f);
 
                 }
                 else
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, 810f, 518f, 0f);
 
                 }
 
                 // The left column of invoice facts uses labels at x 23 and values at x 105, one
                 // row every 13 points from 506 down to 467. State and State Code share the last
                 // row, which is why their x positions differ.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", float.Parse("23"), float.Parse("506"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", float.Parse("105"), float.Parse("506"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", float.Parse("23"), float.Parse("493"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, float.Parse("105"), float.Parse("493"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", float.Parse("23"), float.Parse("480"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", 23f, 506f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", 105f, 506f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", 23f, 493f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, 105f, 493f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", 23f, 480f, 0f);
                 // The voucher date goes through Utility.ToDate and prints as, for example,
                 // "05-Mar-2024". Its month abbreviation follows the server's current culture.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), float.Parse("105"), float.Parse("480"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", float.Parse("23"), float.Parse("467"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, float.Parse("85"), float.Parse("467"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", float.Parse("220"), float.Parse("467"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, float.Parse("280"), float.Parse("467"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 105f, 480f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", 23f, 467f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, 85f, 467f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", 220f, 467f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, 280f, 467f, 0f);
 
                 // The right column of transport facts uses labels at x 420 and values at x 490.
                 // The E-Way Bill label and its number are both right-aligned on x 810, so the
                 // number is drawn over the label's position.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", float.Parse("420"), float.Parse("506"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", float.Parse("490"), float.Parse("506"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", float.Parse("810"), float.Parse("506"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", float.Parse("810"), float.Parse("506"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", float.Parse("420"), float.Parse("493"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", float.Parse("490"), float.Parse("493"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", float.Parse("420"), float.Parse("480"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", float.Parse("490"), float.Parse("480"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", float.Parse("420"), float.Parse("467"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", 420f, 506f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", 490f, 506f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810f, 506f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", 810f, 506f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420f, 493f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", 490f, 493f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", 420f, 480f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", 490f, 480f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", 420f, 467f, 0f);
                 // The Narration field is what appears as Place of Supply.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", float.Parse("500"), float.Parse("467"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", 500f, 467f, 0f);
 
 
 
                 // "Billed to" is centred at x 163 over the left half and "Shipped to" at x 625
                 // over the right half. The vertical rule at x 410 divides the two halves.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", float.Parse("163"), float.Parse("454"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", 163f, 454f, 0f);
                 // Labels sit at fixed rows: 441 name, 428 address, 376 mobile, 363 GSTIN, 350
                 // state. Rows 415 to 389 are left for the wrapping address and the city/pincode
                 // line.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("23"), float.Parse("441"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", float.Parse("23"), float.Parse("428"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("23"), float.Parse("376"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("23"), float.Parse("363"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("23"), float.Parse("350"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", float.Parse("625"), float.Parse("454"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("420"), float.Parse("441"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", float.Parse("420"), float.Parse("428"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("420"), float.Parse("376"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("420"), float.Parse("363"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("420"), float.Parse("350"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", 23f, 441f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", 23f, 428f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 23f, 376f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 23f, 363f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 23f, 350f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", 625f, 454f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", 420f, 441f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", 420f, 428f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 420f, 376f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 420f, 363f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 420f, 350f, 0f);
 
 
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", float.Parse("80"), float.Parse("441"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", 80f, 441f, 0f);
                 // Address line 1 is drawn as column text so it can wrap inside x 80-304 and y
                 // 415-441 with 10-point leading. That leaves room for about two lines before
                 // Address2 at y 402. A null address becomes ", " so the chunk is never empty.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("80"), float.Parse("415"), float.Parse("304"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 80f, 415f, 304f, 441f, 10f, Element.ALIGN_TOP);
 
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", float.Parse("80"), float.Parse("402"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", 80f, 402f, 0f);
                 // City and pincode are joined with " - ". If either is null, the string
                 // concatenation prints it as empty, for example "Pune - ".
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, float.Parse("80"), float.Parse("389"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", float.Parse("80"), float.Parse("376"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", float.Parse("80"), float.Parse("363"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, 80f, 389f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", 80f, 376f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", 80f, 363f, 0f);
                 // This prints the state name with its GST state code in brackets, for example
                 // "Maharashtra (27)". A null state name becomes an empty string before the
                 // bracket.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", float.Parse("80"), float.Parse("350"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", 80f, 350f, 0f);
 
                 // When the voucher carries a cash customer name, the consignee block shows the
                 // cash fields from the voucher row instead of the ship-to party from the lines.
                 // City and GSTIN still come from the first line.
                 if (!string.IsNullOrEmpty(voucher.CashCustomerName))
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", 475f, 441f, 0f);
                     // The consignee address wraps in the wider box x 475-810 with the same
                     // 26-point height as the billed-to address.
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 475f, 415f, 810f, 441f, 10f, Element.ALIGN_TOP);
 
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", 475f, 402f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, 475f, 389f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", 475f, 376f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", 475f, 363f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", 475f, 350f, 0f);
 
                 }
                 else
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", 475f, 441f, 0f);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 475f, 415f, 810f, 441f, 10f, Element.ALIGN_TOP);
 
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", 475f, 402f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, 475f, 389f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", 475f, 376f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", 475f, 363f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", 475f, 350f, 0f);
 
                 }
 
@@ -270,25 +270,25 @@ namespace BusinessLogic
                 // Column headings sit at y 335, with second-line captions at 325, all inside the
                 // 320-345 band. Their x positions match the right-aligned value anchors used for
                 // each row.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", float.Parse("22"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", float.Parse("60"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", float.Parse("245"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", float.Parse("244"), float.Parse("325"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", float.Parse("280"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", float.Parse("335"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", float.Parse("382"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("433"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", float.Parse("477"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", float.Parse("488"), float.Parse("325"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", float.Parse("517"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("517"), float.Parse("325"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", float.Parse("580"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("570"), float.Parse("325"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", float.Parse("640"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("635"), float.Parse("325"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", float.Parse("710"), float.Parse("335"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", float.Parse("700"), float.Parse("325"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", float.Parse("810"), float.Parse("335"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", 245f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", 244f, 325f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", 280f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", 335f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", 382f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", 433f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", 477f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", 488f, 325f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", 517f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", 517f, 325f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", 580f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", 570f, 325f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", 640f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", 635f, 325f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", 710f, 335f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", 700f, 325f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", 810f, 335f, 0f);
 
 
                 // y is the baseline of the next item row. x is the serial number, and it is not
@@ -298,37 +298,37 @@ namespace BusinessLogic
 
                 foreach (VoucherPrint i in model.voucher)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, x.ToString(), float.Parse("40"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, x.ToString(), 40f, float.Parse(y.ToString()), 0f);
 
                     // A non-empty Remark2 replaces the item name as the description. The item name
                     // is shown only when Remark2 is empty.
                     if(!string.IsNullOrEmpty(i.Remark2))
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, i.Remark2, float.Parse("45"), float.Parse(y.ToString()), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, i.Remark2, 45f, float.Parse(y.ToString()), 0f);
                     else
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, i.ItemName, float.Parse("45"), float.Parse(y.ToString()), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, i.ItemName, 45f, float.Parse(y.ToString()), 0f);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, i.HSNCode ?? "", float.Parse("245"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, i.Variant ?? "", float.Parse("280"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, i.HSNCode ?? "", 245f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, i.Variant ?? "", 280f, float.Parse(y.ToString()), 0f);
                     // Numeric cells are right-aligned on the x just left of each column rule, for
                     // example Qty at 353 before the rule at 355. Each value is rounded to two
                     // decimals before formatting.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Quantity).Round(2).IndianCurrency(), float.Parse("353"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Quantity).Round(2).IndianCurrency(), 353f, float.Parse(y.ToString()), 0f);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Rate).Round(2).IndianCurrency(), float.Parse("410"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Amount).Round(2).IndianCurrency(), float.Parse("473"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Rebate2).Round(2).IndianCurrency(), float.Parse("498"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.TaxableAmount).Round(2).IndianCurrency(), float.Parse("557"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Rate).Round(2).IndianCurrency(), 410f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Amount).Round(2).IndianCurrency(), 473f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.Rebate2).Round(2).IndianCurrency(), 498f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (i.TaxableAmount).Round(2).IndianCurrency(), 557f, float.Parse(y.ToString()), 0f);
                     // Tax percentages use plain ToString, not IndianCurrency, so a rate like 9
                     // prints as "9" or "9.00" depending on the decimal value's own scale.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.CPer).Round(2).ToString(), float.Parse("578"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.CAmt).Round(2).IndianCurrency(), float.Parse("620"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.SPer).Round(2).ToString(), float.Parse("644"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.SAmt).Round(2).IndianCurrency(), float.Parse("684"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.IPer).Round(2).ToString(), float.Parse("708"), float.Parse(y.ToString()), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.IAmt).Round(2).IndianCurrency(), float.Parse("748"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.CPer).Round(2).ToString(), 578f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.CAmt).Round(2).IndianCurrency(), 620f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.SPer).Round(2).ToString(), 644f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.SAmt).Round(2).IndianCurrency(), 684f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.IPer).Round(2).ToString(), 708f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (i.IAmt).Round(2).IndianCurrency(), 748f, float.Parse(y.ToString()), 0f);
                     // The line total is taxable amount plus CGST, SGST and IGST, without rounding
                     // first. For example, 1000 + 90 + 90 + 0 gives 1180.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, ((i.TaxableAmount + i.CAmt + i.SAmt + i.IAmt).IndianCurrency()), float.Parse("810"), float.Parse(y.ToString()), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, ((i.TaxableAmount + i.CAmt + i.SAmt + i.IAmt).IndianCurrency()), 810f, float.Parse(y.ToString()), 0f);
 
                     // Each row takes 10 points. The first page holds rows at 310, 300, ... 30,
                     // which is 29 rows, before the check below starts a page.
@@ -379,140 +379,140 @@ namespace BusinessLogic
 
                         if (CopyName == "Original for Recipient")
                         {
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                            OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, 810f, 518f, 0f);
 
                         }
                         else if (CopyName == "Duplicate for Transporter")
                         {
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                            OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, 810f, 518f, 0f);
 
                         }
                         else if (CopyName == "Triplicate for Supplier")
                         {
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                            OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, 810f, 518f, 0f);
 
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, 810f, 518f, 0f);
 
                         }
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", float.Parse("23"), float.Parse("506"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", float.Parse("105"), float.Parse("506"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", float.Parse("23"), float.Parse("493"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, float.Parse("105"), float.Parse("493"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", float.Parse("23"), float.Parse("480"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), float.Parse("105"), float.Parse("480"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", float.Parse("23"), float.Parse("467"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, float.Parse("85"), float.Parse("467"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", float.Parse("220"), float.Parse("467"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, float.Parse("280"), float.Parse("467"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", 23f, 506f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", 105f, 506f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", 23f, 493f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, 105f, 493f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", 23f, 480f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 105f, 480f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", 23f, 467f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, 85f, 467f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", 220f, 467f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, 280f, 467f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", float.Parse("420"), float.Parse("506"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", float.Parse("490"), float.Parse("506"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", float.Parse("810"), float.Parse("506"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", float.Parse("810"), float.Parse("506"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", float.Parse("420"), float.Parse("493"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", float.Parse("490"), float.Parse("493"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", float.Parse("420"), float.Parse("480"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", float.Parse("490"), float.Parse("480"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", float.Parse("420"), float.Parse("467"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", float.Parse("500"), float.Parse("467"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", 420f, 506f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", 490f, 506f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810f, 506f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", 810f, 506f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420f, 493f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", 490f, 493f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", 420f, 480f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", 490f, 480f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", 420f, 467f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", 500f, 467f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", float.Parse("163"), float.Parse("454"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("23"), float.Parse("441"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", float.Parse("23"), float.Parse("428"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("23"), float.Parse("376"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("23"), float.Parse("363"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("23"), float.Parse("350"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", float.Parse("625"), float.Parse("454"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("420"), float.Parse("441"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", float.Parse("420"), float.Parse("428"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("420"), float.Parse("376"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("420"), float.Parse("363"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("420"), float.Parse("350"), float.Parse("0"));
-
-
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", float.Parse("80"), float.Parse("441"), float.Parse("0"));
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("80"), float.Parse("415"), float.Parse("304"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", 163f, 454f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", 23f, 441f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", 23f, 428f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 23f, 376f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 23f, 363f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 23f, 350f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", 625f, 454f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", 420f, 441f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", 420f, 428f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 420f, 376f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 420f, 363f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 420f, 350f, 0f);
 
 
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", float.Parse("80"), float.Parse("402"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, float.Parse("80"), float.Parse("389"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", float.Parse("80"), float.Parse("376"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", float.Parse("80"), float.Parse("363"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", float.Parse("80"), float.Parse("350"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", 80f, 441f, 0f);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 80f, 415f, 304f, 441f, 10f, Element.ALIGN_TOP);
+
+
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", 80f, 402f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, 80f, 389f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", 80f, 376f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", 80f, 363f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", 80f, 350f, 0f);
 
                         if (!string.IsNullOrEmpty(voucher.CashCustomerName))
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", 475f, 441f, 0f);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 475f, 415f, 810f, 441f, 10f, Element.ALIGN_TOP);
 
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", 475f, 402f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, 475f, 389f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", 475f, 376f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", 475f, 363f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", 475f, 350f, 0f);
 
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", 475f, 441f, 0f);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 475f, 415f, 810f, 441f, 10f, Element.ALIGN_TOP);
 
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", 475f, 402f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, 475f, 389f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", 475f, 376f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", 475f, 363f, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", 475f, 350f, 0f);
 
                         }
 
@@ -522,25 +522,25 @@ namespace BusinessLogic
                         OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 332, 750, 332);
 
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", float.Parse("22"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", float.Parse("60"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", float.Parse("245"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", float.Parse("244"), float.Parse("325"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", float.Parse("280"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", float.Parse("335"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", float.Parse("382"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("433"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", float.Parse("475"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", float.Parse("488"), float.Parse("325"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", float.Parse("517"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("517"), float.Parse("325"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", float.Parse("580"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("570"), float.Parse("325"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", float.Parse("640"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("635"), float.Parse("325"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", float.Parse("710"), float.Parse("335"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", float.Parse("700"), float.Parse("325"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", float.Parse("810"), float.Parse("335"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", 245f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", 244f, 325f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", 280f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", 335f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", 382f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", 433f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", 475f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", 488f, 325f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", 517f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", 517f, 325f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", 580f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", 570f, 325f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", 640f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", 635f, 325f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", 710f, 335f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", 700f, 325f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", 810f, 335f, 0f);
 
 
                     }
@@ -587,140 +587,140 @@ namespace BusinessLogic
 
                     if (CopyName == "Original for Recipient")
                     {
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                        OblazoPdf.DrawText(cb, "bold", "", "255,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "255,0,0", 8, 2, CopyName, 810f, 518f, 0f);
 
                     }
                     else if (CopyName == "Duplicate for Transporter")
                     {
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,255", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,255", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,255", 8, 2, CopyName, 810f, 518f, 0f);
 
                     }
                     else if (CopyName == "Triplicate for Supplier")
                     {
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "255,255,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                        OblazoPdf.DrawText(cb, "bold", "", "255,255,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "255,255,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "255, 255, 0", 8, 2, CopyName, 810f, 518f, 0f);
 
                     }
                     else
                     {
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, float.Parse("810"), float.Parse("561"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, float.Parse("810"), float.Parse("548"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, float.Parse("810"), float.Parse("535"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + model.voucher.FirstOrDefault().BranchNum, 810f, 561f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + model.voucher.FirstOrDefault().BranchOther1, 810f, 548f, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Email : " + model.voucher.FirstOrDefault().BranchEmail, 810f, 535f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", float.Parse("420"), float.Parse("564"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", float.Parse("420"), float.Parse("555"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, float.Parse("420"), float.Parse("542"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", float.Parse("380"), float.Parse("530"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", float.Parse("380"), float.Parse("530"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, 1, model.voucher.FirstOrDefault().BusinessName ?? "", 420f, 564f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchAdd1 ?? "", 420f, 555f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, model.voucher.FirstOrDefault().BranchCity, 420f, 542f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : ", 380f, 530f, 0f);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, model.voucher.FirstOrDefault().BranchGSTIN ?? "", 380f, 530f, 0f);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", float.Parse("420"), float.Parse("518"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, float.Parse("810"), float.Parse("518"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, model.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 420f, 518f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, CopyName, 810f, 518f, 0f);
 
                     }
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", float.Parse("23"), float.Parse("506"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", float.Parse("105"), float.Parse("506"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", float.Parse("23"), float.Parse("493"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, float.Parse("105"), float.Parse("493"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", float.Parse("23"), float.Parse("480"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), float.Parse("105"), float.Parse("480"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", float.Parse("23"), float.Parse("467"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, float.Parse("85"), float.Parse("467"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", float.Parse("220"), float.Parse("467"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, float.Parse("280"), float.Parse("467"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Reverse Charge", 23f, 506f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": No", 105f, 506f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice No.", 23f, 493f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + voucher.FormatedNumber, 105f, 493f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Invoice Date", 23f, 480f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 105f, 480f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State", 23f, 467f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchState, 85f, 467f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "State Code", 220f, 467f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ": " + model.voucher.FirstOrDefault().BranchGSTCode, 280f, 467f, 0f);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", float.Parse("420"), float.Parse("506"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", float.Parse("490"), float.Parse("506"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", float.Parse("810"), float.Parse("506"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", float.Parse("810"), float.Parse("506"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", float.Parse("420"), float.Parse("493"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", float.Parse("490"), float.Parse("493"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", float.Parse("420"), float.Parse("480"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", float.Parse("490"), float.Parse("480"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", float.Parse("420"), float.Parse("467"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", float.Parse("500"), float.Parse("467"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Challan No.  :", 420f, 506f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other4 ?? "", 490f, 506f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "E-Way Bill No.  :", 810f, 506f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, voucher.EwayBill ?? "", 810f, 506f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Vehicle No.  :", 420f, 493f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.TransportVehicleNumber ?? "", 490f, 493f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "P.O. No.  :", 420f, 480f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Other3 ?? "", 490f, 480f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Place of Supply  :", 420f, 467f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucher.Narration ?? "", 500f, 467f, 0f);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", float.Parse("163"), float.Parse("454"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("23"), float.Parse("441"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", float.Parse("23"), float.Parse("428"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("23"), float.Parse("376"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("23"), float.Parse("363"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("23"), float.Parse("350"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", float.Parse("625"), float.Parse("454"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", float.Parse("420"), float.Parse("441"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", float.Parse("420"), float.Parse("428"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", float.Parse("420"), float.Parse("376"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", float.Parse("420"), float.Parse("363"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", float.Parse("420"), float.Parse("350"), float.Parse("0"));
-
-
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", float.Parse("80"), float.Parse("441"), float.Parse("0"));
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("80"), float.Parse("415"), float.Parse("304"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Receiver | Billed to", 163f, 454f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", 23f, 441f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address : ", 23f, 428f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 23f, 376f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 23f, 363f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 23f, 350f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Details of Consignee | Shipped to", 625f, 454f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Name : ", 420f, 441f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Address: ", 420f, 428f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 420f, 376f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 420f, 363f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 420f, 350f, 0f);
 
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", float.Parse("80"), float.Parse("402"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, float.Parse("80"), float.Parse("389"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", float.Parse("80"), float.Parse("376"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", float.Parse("80"), float.Parse("363"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", float.Parse("80"), float.Parse("350"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BillTo ?? "", 80f, 441f, 0f);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 80f, 415f, 304f, 441f, 10f, Element.ALIGN_TOP);
+
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BAddress2 ?? "", 80f, 402f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BCity + " - " + model.voucher.FirstOrDefault().BPincode, 80f, 389f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BMobile ?? "", 80f, 376f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().BGSTIN ?? "", 80f, 363f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, (model.voucher.FirstOrDefault().BState ?? "") + " (" + model.voucher.FirstOrDefault().BGSTCode + ")", 80f, 350f, 0f);
 
                     if (!string.IsNullOrEmpty(voucher.CashCustomerName))
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashCustomerName ?? "", 475f, 441f, 0f);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 475f, 415f, 810f, 441f, 10f, Element.ALIGN_TOP);
 
 
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashAddress2 ?? "", 475f, 402f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCity + " -  " + voucher.CashPincode, 475f, 389f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashMobile ?? "", 475f, 376f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().CashCustGSTIN ?? "", 475f, 363f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.CashState ?? "", 475f, 350f, 0f);
 
                     }
                     else
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", float.Parse("475"), float.Parse("441"), float.Parse("0"));
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), float.Parse("475"), float.Parse("415"), float.Parse("810"), float.Parse("441"), float.Parse("10"), Element.ALIGN_TOP);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().ShipTo ?? "", 475f, 441f, 0f);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(model.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 475f, 415f, 810f, 441f, 10f, Element.ALIGN_TOP);
 
 
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", float.Parse("475"), float.Parse("402"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, float.Parse("475"), float.Parse("389"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", float.Parse("475"), float.Parse("376"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", float.Parse("475"), float.Parse("363"), float.Parse("0"));
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", float.Parse("475"), float.Parse("350"), float.Parse("0"));
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SAddress2 ?? "", 475f, 402f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SCity + " - " + model.voucher.FirstOrDefault().SPincode, 475f, 389f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SMobile ?? "", 475f, 376f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SGSTIN ?? "", 475f, 363f, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, model.voucher.FirstOrDefault().SState + " (" + model.voucher.FirstOrDefault().SGSTCode + ")", 475f, 350f, 0f);
 
                     }
 
@@ -730,64 +730,64 @@ namespace BusinessLogic
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 332, 750, 332);
 
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", float.Parse("22"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", float.Parse("60"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", float.Parse("245"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", float.Parse("244"), float.Parse("325"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", float.Parse("280"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", float.Parse("335"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", float.Parse("382"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("433"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", float.Parse("475"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", float.Parse("488"), float.Parse("325"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", float.Parse("517"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", float.Parse("517"), float.Parse("325"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", float.Parse("580"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("570"), float.Parse("325"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", float.Parse("640"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", float.Parse("635"), float.Parse("325"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", float.Parse("710"), float.Parse("335"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", float.Parse("700"), float.Parse("325"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", float.Parse("810"), float.Parse("335"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", 245f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Code ", 244f, 325f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "UOM", 280f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", 335f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Rate", 382f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", 433f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Disc.", 475f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%", 488f, 325f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Taxable", 517f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Amount", 517f, 325f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "CGST", 580f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", 570f, 325f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "SGST", 640f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%       Amt", 635f, 325f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "IGST", 710f, 335f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", 700f, 325f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", 810f, 335f, 0f);
                 }
 
                 // On the page that carries the totals, the column rules stop at y 155, the bottom
                 // of the totals band. The summary block below 155 has its own layout.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("42"), int.Parse("345"), int.Parse("42"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("218"), int.Parse("345"), int.Parse("218"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("268"), int.Parse("345"), int.Parse("268"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("290"), int.Parse("345"), int.Parse("290"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("355"), int.Parse("345"), int.Parse("355"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("413"), int.Parse("345"), int.Parse("413"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("475"), int.Parse("345"), int.Parse("475"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("500"), int.Parse("345"), int.Parse("500"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("560"), int.Parse("345"), int.Parse("560"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("580"), int.Parse("332"), int.Parse("580"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("623"), int.Parse("345"), int.Parse("623"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("645"), int.Parse("332"), int.Parse("645"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("685"), int.Parse("345"), int.Parse("685"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("710"), int.Parse("332"), int.Parse("710"), int.Parse("155"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("750"), int.Parse("345"), int.Parse("750"), int.Parse("155"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 218, 345, 218, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 268, 345, 268, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 290, 345, 290, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 345, 355, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 413, 345, 413, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 475, 345, 475, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 500, 345, 500, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 345, 560, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 332, 580, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 623, 345, 623, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 645, 332, 645, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 345, 685, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 710, 332, 710, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 155);
 
 
                 // The totals row sits at y 158 inside the 155-170 band, under the same
                 // right-aligned anchors as the item rows. Rate, discount and percentage columns
                 // are not summed.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.Quantity)).Round(2).IndianCurrency(), float.Parse("353"), float.Parse("158"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.Amount)).Round(2).IndianCurrency(), float.Parse("473"), float.Parse("158"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.TaxableAmount)).Round(2).IndianCurrency(), float.Parse("557"), float.Parse("158"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.CAmt)).Round(2).IndianCurrency(), float.Parse("620"), float.Parse("158"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.SAmt)).Round(2).IndianCurrency(), float.Parse("682"), float.Parse("158"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.IAmt)).Round(2).IndianCurrency(), float.Parse("748"), float.Parse("158"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.Quantity)).Round(2).IndianCurrency(), 353f, 158f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.Amount)).Round(2).IndianCurrency(), 473f, 158f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.TaxableAmount)).Round(2).IndianCurrency(), 557f, 158f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.CAmt)).Round(2).IndianCurrency(), 620f, 158f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.SAmt)).Round(2).IndianCurrency(), 682f, 158f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (model.voucher.Sum(o => o.IAmt)).Round(2).IndianCurrency(), 748f, 158f, 0f);
                 // The grand total repeats the per-line formula over all lines without rounding.
                 // For example, lines of 1180 and 590 print 1770.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.TaxableAmount + o.CAmt + o.SAmt + o.IAmt)).IndianCurrency(), float.Parse("810"), float.Parse("158"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (model.voucher.Sum(o => o.TaxableAmount + o.CAmt + o.SAmt + o.IAmt)).IndianCurrency(), 810f, 158f, 0f);
 
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amt.", float.Parse("605"), float.Parse("140"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amt.", 605f, 140f, 0f);
                 // AwayFromZero rounds a half cent up in size. For example, 1234.565 becomes
                 // 1234.57, where the default banker's rounding would give 1234.56.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.TaxableAmount))), 2, MidpointRounding.AwayFromZero).ToString("N2"), float.Parse("815"), float.Parse("140"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.TaxableAmount))), 2, MidpointRounding.AwayFromZero).ToString("N2"), 815f, 140f, 0f);
 
                 // Total is the gross the round-off is measured from. It adds both Rebate amounts
                 // and TAmt to the taxable value and whichever GST applies.
@@ -803,17 +803,17 @@ namespace BusinessLogic
                     // IGST takes the 130 row. The CGST and SGST branch uses rows 130 and 120, so
                     // the Round Off line at 110 and the Total Amount line at 100 stay fixed either
                     // way.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", float.Parse("605"), float.Parse("130"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.IAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), float.Parse("815"), float.Parse("130"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 605f, 130f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.IAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), 815f, 130f, 0f);
                 }
 
                 else
                 {
                     Total = (model.voucher.Sum(o => o.Rebate2Amount) + model.voucher.Sum(o => o.SAmt) + model.voucher.Sum(o => o.CAmt) + model.voucher.Sum(o => o.TAmt) + model.voucher.Sum(o => o.TaxableAmount) + model.voucher.Sum(o => o.Rebate1Amount));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", float.Parse("605"), float.Parse("130"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.CAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), float.Parse("815"), float.Parse("130"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", float.Parse("605"), float.Parse("120"), float.Parse("0"));
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.SAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), float.Parse("815"), float.Parse("120"), float.Parse("0"));
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 605f, 130f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.CAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), 815f, 130f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 605f, 120f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(((model.voucher.Sum(o => o.SAmt))), 2, MidpointRounding.AwayFromZero).ToString("N2"), 815f, 120f, 0f);
                 }
 
                 // Round off is the gap between the total rounded to whole rupees and the total
@@ -822,68 +822,68 @@ namespace BusinessLogic
                 // positive or negative and is at most 0.50 in size.
                 decimal RoundOff = Math.Round(Total, MidpointRounding.AwayFromZero) - Math.Round(Total, 2, MidpointRounding.AwayFromZero);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", float.Parse("605"), float.Parse("110"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, (Math.Round(((RoundOff)), 2, MidpointRounding.AwayFromZero)).ToString("N2"), float.Parse("815"), float.Parse("110"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", float.Parse("605"), float.Parse("100"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 605f, 110f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, (Math.Round(((RoundOff)), 2, MidpointRounding.AwayFromZero)).ToString("N2"), 815f, 110f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 605f, 100f, 0f);
                 // Total Amount and the amount in words both print the voucher's stored Amount, not
                 // the Total computed above.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, (Math.Round(((voucher.Amount)), 2, MidpointRounding.AwayFromZero)).ToString("N2"), float.Parse("815"), float.Parse("100"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, (Math.Round(((voucher.Amount)), 2, MidpointRounding.AwayFromZero)).ToString("N2"), 815f, 100f, 0f);
 
                 // ConvertAmount turns the stored voucher amount into words. The sentence starts at
                 // x 28 on the 128 row, above the bank section's divider at 125.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Total Invoice Amount :  In Words : Rs. " + ConvertAmount(voucher.Amount), float.Parse("28"), float.Parse("128"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Total Invoice Amount :  In Words : Rs. " + ConvertAmount(voucher.Amount), 28f, 128f, 0f);
 
                 // These rules split the bottom area into three parts. The rule at y 125 spans the
                 // left part only, up to x 595. The rule at x 595 separates the summary figures on
                 // the right. The rule at x 470 starts at 125 and separates bank details and terms
                 // from the customer signature area.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("20"), int.Parse("125"), int.Parse("595"), int.Parse("125"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("595"), int.Parse("155"), int.Parse("595"), int.Parse("25"));
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("470"), int.Parse("125"), int.Parse("470"), int.Parse("25"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 125, 595, 125);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 595, 155, 595, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 470, 125, 470, 25);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Details", float.Parse("28"), float.Parse("115"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Name :", float.Parse("28"), float.Parse("105"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Details", 28f, 115f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Name :", 28f, 105f, 0f);
                 // Bank name and branch are joined with a space. A null on either side prints as
                 // empty.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, model.voucher.FirstOrDefault().Bank1Name + " " + model.voucher.FirstOrDefault().Bank1Branch, float.Parse("90"), float.Parse("105"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Account No. :", float.Parse("28"), float.Parse("95"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, (model.voucher.FirstOrDefault().Bank1AccountNumber ?? ""), float.Parse("90"), float.Parse("95"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "IFSC :", float.Parse("28"), float.Parse("85"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, (model.voucher.FirstOrDefault().Bank1IFSC ?? ""), float.Parse("90"), float.Parse("85"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, model.voucher.FirstOrDefault().Bank1Name + " " + model.voucher.FirstOrDefault().Bank1Branch, 90f, 105f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Account No. :", 28f, 95f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, (model.voucher.FirstOrDefault().Bank1AccountNumber ?? ""), 90f, 95f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "IFSC :", 28f, 85f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, (model.voucher.FirstOrDefault().Bank1IFSC ?? ""), 90f, 85f, 0f);
 
                 // This divider at y 80 runs only across the left part, x 20-470, and separates
                 // bank details from the terms. The matching divider at 720 covers x 595-820 for
                 // the signatory block.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("20"), int.Parse("80"), int.Parse("470"), int.Parse("80"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 80, 470, 80);
 
                 // Customer Signature is centred at x 530, in the space between the rules at 470
                 // and 595.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Customer Signature", float.Parse("530"), float.Parse("30"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Customer Signature", 530f, 30f, 0f);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, int.Parse("595"), int.Parse("80"), int.Parse("820"), int.Parse("80"));
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 595, 80, 820, 80);
 
                 // The certification, the "For <business>" line and Authorised Signatory are
                 // right-aligned on x 815, inside the frame edge at 820.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", float.Parse("815"), float.Parse("70"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + model.voucher.FirstOrDefault().BusinessName, float.Parse("815"), float.Parse("60"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Authorised Signatory", float.Parse("815"), float.Parse("30"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", 815f, 70f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + model.voucher.FirstOrDefault().BusinessName, 815f, 60f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Authorised Signatory", 815f, 30f, 0f);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Terms and Condition:", float.Parse("35"), float.Parse("70"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Terms and Condition:", 35f, 70f, 0f);
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("1. Goods once sold can not be taken back or exchange."), float.Parse("28"), float.Parse("60"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("2. No Guarantee No Claim."), float.Parse("28"), float.Parse("50"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("1. Goods once sold can not be taken back or exchange."), 28f, 60f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("2. No Guarantee No Claim."), 28f, 50f, 0f);
                 // The jurisdiction clause uses the branch city from the first line. A null city
                 // prints as "subject to  Jurisdiction only."
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("3. All disputes subject to " + model.voucher.FirstOrDefault().BranchCity + " Jurisdiction only."), float.Parse("28"), float.Parse("40"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("4. Interest will be charged @ 18% per annum if payment is not made at the time of Due Date."), float.Parse("28"), float.Parse("30"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("3. All disputes subject to " + model.voucher.FirstOrDefault().BranchCity + " Jurisdiction only."), 28f, 40f, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ("4. Interest will be charged @ 18% per annum if payment is not made at the time of Due Date."), 28f, 30f, 0f);
 
                 // The footer at y 15 is below the frame bottom at 25, outside the bordered area.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Oblazo Software", float.Parse("25"), float.Parse("15"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Oblazo Software", 25f, 15f, 0f);
                 // Print date and time come from the server clock when the PDF is built, not from
                 // the voucher. "HH:mm tt" shows 24-hour time with an AM/PM marker, for example
                 // "14:05 PM".
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Date : " + DateTime.Now.ToString("dd-MMM-yyyy"), float.Parse("200"), float.Parse("15"), float.Parse("0"));
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Time : " + DateTime.Now.ToString("HH:mm tt"), float.Parse("500"), float.Parse("15"), float.Parse("0"));
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Date : " + DateTime.Now.ToString("dd-MMM-yyyy"), 200f, 15f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Time : " + DateTime.Now.ToString("HH:mm tt"), 500f, 15f, 0f);
                 // CloseStream must be set before Close. Otherwise Close would close the memory
                 // stream along with the document.
                 writer.CloseStream = false;
