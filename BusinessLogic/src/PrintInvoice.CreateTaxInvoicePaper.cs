@@ -42,8 +42,8 @@ namespace BusinessLogic
 
                     // This is a relative path, so it resolves against the process working
                     // directory rather than the application folder.
-                    bool blnrtn = System.IO.File.Exists("Icons\\" + "Fendetor.jpg");
-                    if (blnrtn == true)
+                    bool logoExists = System.IO.File.Exists("Icons\\" + "Fendetor.jpg");
+                    if (logoExists == true)
                     {
                         OblazoPdf.DrawImage(writer, "Icons\\" + "Fendetor.jpg", 0, 10, 600, 820);
 
@@ -51,8 +51,8 @@ namespace BusinessLogic
                 }
                 // The QR image file is named after the acknowledgement number. When no such file
                 // exists, the page is produced without a QR code.
-                bool blnrtn1 = System.IO.File.Exists("QR\\" + _VoucherNew.voucher.FirstOrDefault().AcknowledgementNumber + ".png");
-                if (blnrtn1 == true)
+                bool qrExists = System.IO.File.Exists("QR\\" + _VoucherNew.voucher.FirstOrDefault().AcknowledgementNumber + ".png");
+                if (qrExists == true)
                 {
                     OblazoPdf.DrawImage(writer, "QR\\" + _VoucherNew.voucher.FirstOrDefault().AcknowledgementNumber + ".png", 265, 125, 180, 180);
 

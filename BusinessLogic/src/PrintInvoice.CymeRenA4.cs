@@ -115,8 +115,8 @@ namespace BusinessLogic
 
                     // The two address parts are joined with no separator between them. The column
                     // text wraps the result inside 308–575 between y 700 and 735.
-                    string axd = PF.voucher.FirstOrDefault().DispatchFromAddress1 + PF.voucher.FirstOrDefault().DispatchFromAddress2;
-                    OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(axd + ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 308, 735, 575, 700, 10, PdfContentByte.ALIGN_LEFT);
+                    string dispatchFromAddress = PF.voucher.FirstOrDefault().DispatchFromAddress1 + PF.voucher.FirstOrDefault().DispatchFromAddress2;
+                    OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(dispatchFromAddress + ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 308, 735, 575, 700, 10, PdfContentByte.ALIGN_LEFT);
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 0, PF.voucher.FirstOrDefault().DispatchFromCity + " " + PF.voucher.FirstOrDefault().DispatchFromPincode,
                     308, 700, 0f);
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 0, "GSTIN : " + PF.voucher.FirstOrDefault().DispatchFromGSTIN, 308, 687, 0f);
@@ -215,18 +215,18 @@ namespace BusinessLogic
 
                     // Remark2, when non-empty, replaces the item name as the description. If both
                     // are null, the Length check throws.
-                    string axadd = String.IsNullOrEmpty(item.Remark2) ? item.ItemName : item.Remark2;
+                    string description = String.IsNullOrEmpty(item.Remark2) ? item.ItemName : item.Remark2;
                     // Descriptions under 20 characters take a single 10-point line. Longer ones go
                     // into a 20-point box between x 45 and 180, roughly two lines, and anything
                     // past that is cut off by the box.
-                    if(axadd.Length < 20)
+                    if(description.Length < 20)
                     {
-                        OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 0, axadd, 45, y, 0f);
+                        OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 0, description, 45, y, 0f);
                         y = y - 10;
                     }
                     else
                     {
-                        OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(axadd ?? "",
+                        OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(description ?? "",
                        FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 45, y - 10, 180, y + 10, 10, PdfContentByte.ALIGN_LEFT);
                         // y must drop by the same height the box used, or the next row overlaps
                         // it.
@@ -308,8 +308,8 @@ namespace BusinessLogic
                         {
                             OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 0, PF.voucher.FirstOrDefault().DispatchFrom, 308, 735, 0f);
 
-                            string axd = PF.voucher.FirstOrDefault().DispatchFromAddress1 + PF.voucher.FirstOrDefault().DispatchFromAddress2;
-                            OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(axd + ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 308, 735, 575, 700, 10, PdfContentByte.ALIGN_LEFT);
+                            string dispatchFromAddress = PF.voucher.FirstOrDefault().DispatchFromAddress1 + PF.voucher.FirstOrDefault().DispatchFromAddress2;
+                            OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(dispatchFromAddress + ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 308, 735, 575, 700, 10, PdfContentByte.ALIGN_LEFT);
                             OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 0, PF.voucher.FirstOrDefault().DispatchFromCity + " " + PF.voucher.FirstOrDefault().DispatchFromPincode,
                             308, 700, 0f);
                             OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 0, "GSTIN : " + PF.voucher.FirstOrDefault().DispatchFromGSTIN, 308, 687, 0f);
@@ -444,8 +444,8 @@ namespace BusinessLogic
                     {
                         OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 0, PF.voucher.FirstOrDefault().DispatchFrom, 308, 735, 0f);
 
-                        string axd = PF.voucher.FirstOrDefault().DispatchFromAddress1 + PF.voucher.FirstOrDefault().DispatchFromAddress2;
-                        OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(axd + ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 308, 735, 575, 700, 10, PdfContentByte.ALIGN_LEFT);
+                        string dispatchFromAddress = PF.voucher.FirstOrDefault().DispatchFromAddress1 + PF.voucher.FirstOrDefault().DispatchFromAddress2;
+                        OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(dispatchFromAddress + ", ", FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 308, 735, 575, 700, 10, PdfContentByte.ALIGN_LEFT);
                         OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 0, PF.voucher.FirstOrDefault().DispatchFromCity + " " + PF.voucher.FirstOrDefault().DispatchFromPincode,
                         308, 700, 0f);
                         OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 10, 0, "GSTIN : " + PF.voucher.FirstOrDefault().DispatchFromGSTIN, 308, 687, 0f);
@@ -577,12 +577,12 @@ namespace BusinessLogic
                 // rupee, away from zero at the midpoint. For tamt 1234.56 it is 1235 − 1234.56 =
                 // 0.44; for 1234.49 it is 1234 − 1234.49 = −0.49; for 1234.50 it is 1235 − 1234.50
                 // = 0.50. It always lies between −0.50 and 0.50.
-                decimal ttt = Math.Round(tamt, MidpointRounding.AwayFromZero) - Math.Round(tamt, 2, MidpointRounding.AwayFromZero);
+                decimal roundOff = Math.Round(tamt, MidpointRounding.AwayFromZero) - Math.Round(tamt, 2, MidpointRounding.AwayFromZero);
 
 
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 0, "Round Off", 385, 160, 0f);
-                // ttt already has at most two decimals, so rounding it again leaves it unchanged.
-                OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 2, Math.Round(ttt, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 160, 0f);
+                // roundOff already has at most two decimals, so rounding it again leaves it unchanged.
+                OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 2, Math.Round(roundOff, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 160, 0f);
 
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 10, 0, "Total Amount", 385, 145, 0f);
                 // The total shown is the stored voucher amount. It is not recomputed from taxable

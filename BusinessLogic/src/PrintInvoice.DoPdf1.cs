@@ -91,8 +91,8 @@ namespace BusinessLogic
 
                 int y = 560;
                 decimal sum_weight = 0;
-                string ba1 = "";
-                string ba2 = "";
+                string previousLedgerId = "";
+                string previousLedgerId2 = "";
                 var printed = new HashSet<System.Tuple<string, string>>();
                 // The second OrderBy sets the main order, so rows run by Serial. Because LINQ
                 // sorting is stable, M1Alias only breaks ties between rows with equal Serial.
@@ -104,7 +104,7 @@ namespace BusinessLogic
                     // from the row before. Later rows with the same pair draw nothing, because the
                     // block below has already printed every row that matches the pair. If the same
                     // pair appears again after a different pair, it gets no second block.
-                    if ((ba1 != meta.MLedgerId || ba2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
+                    if ((previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, TEXT_ALIGN.LEFT, "Bill To:", 10, y + 5);
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, TEXT_ALIGN.LEFT, "Ship To:", 170, y + 5);
@@ -253,8 +253,8 @@ namespace BusinessLogic
                     }
                     // These are updated for every row, not only when a block is drawn, so the
                     // comparison at the header check is always against the row just before.
-                    ba1 = meta.MLedgerId;
-                    ba2 = meta.MLedgerId2;
+                    previousLedgerId = meta.MLedgerId;
+                    previousLedgerId2 = meta.MLedgerId2;
                 }
 
                 // The footer owns the band from the rule at 130 down to 65, and the total weight

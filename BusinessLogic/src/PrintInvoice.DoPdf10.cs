@@ -21,7 +21,7 @@ namespace BusinessLogic
 		{
 			using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
 			{
-				var vg = db.Query<Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+				var voucher = db.Query<Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
 				Models.PrintFormat printformat = GetVoucher(id, db);
 				CultureInfo India = new CultureInfo("hi-IN");
 				Document doc = new Document(PageSize.A4.Rotate());
@@ -71,9 +71,9 @@ namespace BusinessLogic
 
 				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 10, 0, "Truck No.", 570, 456, 0f);
 
-				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, vg.ReferenceNumber.ToString(), 60, 468, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, vg.VoucherDate.ToDate().ToString("dd-MMM-yyyy"), 170, 468, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, vg.TransportVehicleNumber ?? "", 630, 456, 0f);
+				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.ReferenceNumber.ToString(), 60, 468, 0f);
+				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy"), 170, 468, 0f);
+				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.TransportVehicleNumber ?? "", 630, 456, 0f);
 
 				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 12, 2, "For " + printformat.voucher.FirstOrDefault().BusinessName, 820, 45, 0f);
 
@@ -111,15 +111,15 @@ namespace BusinessLogic
 					{
 						// This is the 194(Q) status shown in the remark, set from the first row of
 						// the block.
-						string Mod = "";
-						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, vg.Other3 ?? "", 32, top, 0f);
+						string tdsStatus = "";
+						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, voucher.Other3 ?? "", 32, top, 0f);
 						if (meta.M1IsTDS == 1)
 						{
-							Mod = "Yes";
+							tdsStatus = "Yes";
 						}
 						else
 						{
-							Mod = "No";
+							tdsStatus = "No";
 						}
 						OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias, FontFactory.GetFont(FontFactory.HELVETICA, 9, Font.NORMAL, BaseColor.Black))), 95, top - 10, 265, top + 10, 10, 4);
 						Name = meta.M1Address1 + " " + meta.M1Address2 + meta.M1City + " " + meta.M1Pincode;
@@ -166,7 +166,7 @@ namespace BusinessLogic
 
 						// The remark is taken from the first row of the group. It sits at top-62,
 						// inside the strip between the lines at top-52 and top-66.
-						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "REMARK : Status Under Sec. 194(Q) - " + Mod + (!string.IsNullOrWhiteSpace(printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark) ? " ( " + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark + " )" : ""), 50, top - 62, 0f);
+						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "REMARK : Status Under Sec. 194(Q) - " + tdsStatus + (!string.IsNullOrWhiteSpace(printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark) ? " ( " + printformat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark + " )" : ""), 50, top - 62, 0f);
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Penalty", 750, top - 10, 0f);
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Insurance", 750, top - 20, 0f);
 						OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "GST", 750, top - 30, 0f);
@@ -228,7 +228,7 @@ namespace BusinessLogic
 				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, bags.Round(0).ToString(), 490, 70, 0f);
 				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, string.Format(India, "{0:C}", amount), 814, 70, 0f);
 				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Total", 435, 70, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vg.Other4 ?? "", 35, 45, 0f);
+				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, voucher.Other4 ?? "", 35, 45, 0f);
 				var advice = new StringBuilder();
 				// The number in words is built from the quantity, not the amount. "Only" is
 				// removed because the sentence goes on with "Quintal".
@@ -244,7 +244,7 @@ namespace BusinessLogic
 
 				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 0, "All Disputes Subject to " + printformat.voucher.FirstOrDefault().BranchCity + " Jurisdiction only", 35, 50, 0f);
 				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 0, "Transport to be arranged by buyer.", 35, 40, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, "Lifting Upto: " + vg.Other6, 35, 25, 0f);
+				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, "Lifting Upto: " + voucher.Other6, 35, 25, 0f);
 				#endregion
 
 				// With CloseStream false, closing the document writes the PDF trailer but leaves

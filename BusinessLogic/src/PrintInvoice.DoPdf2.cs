@@ -100,7 +100,7 @@ namespace BusinessLogic
                 // y is the baseline of the current sale line. It starts at 560, below the column
                 // header rule at 583, and only moves down until a page break resets it.
                 int y = 560;
-                decimal wg = 0;
+                decimal totalWeight = 0;
 
                 string M1 = "", M2 = "";
                 var printed = new HashSet<System.Tuple<string, string>>();
@@ -154,9 +154,9 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, item.ItemName, 408, y + 5, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, string.Format(ci, "{0:C}", item.Rate), 515, y + 5, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, string.Format(ci, "{0:C}", item.Quantity * item.Rate), 580, y + 5, 0);
-                            // wg accumulates the quantity of every printed line and becomes the
+                            // totalWeight accumulates the quantity of every printed line and becomes the
                             // Total Weight at the foot.
-                            wg += item.Quantity;
+                            totalWeight += item.Quantity;
                             // Each sale line takes 15 points. The penalty-to-TCS labels that
                             // follow are placed relative to the y left after the last line.
                             y -= 15;
@@ -327,7 +327,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb,"Bold","", "0,0,0", 10, 1, "OBLAZO SOFTWARE", 295, 65, 0);
                 // Total weight and the UTR and amount lines print at the final y. They are
                 // relative to where the last block ended, not fixed positions.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, wg.Round(2).ToString(), 340, y + 10, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, totalWeight.Round(2).ToString(), 340, y + 10, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Total Weight : ", 275, y + 10, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "UTR - " + vouch.Other4, 10, y + 10, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "Amount - " + vouch.Other7 + "     " + vouch.Other5, 10, y - 5, 0);

@@ -278,11 +278,11 @@ namespace BusinessLogic
                 StringBuilder my = new StringBuilder();
                 // The total weight is spelled out with the amount-to-words helper, and "Only" is
                 // removed so the sentence can continue with "Quintal Sugar".
-                string q1 = ConvertAmount(totalwt).Replace("Only", "");
+                string weightInWords = ConvertAmount(totalwt).Replace("Only", "");
                 // The leading breaks and non-breaking spaces push the HTML paragraph down and to
                 // the right into the blank area under the header. HTMLWorker flows it from the top
                 // margin, independent of the absolute coordinates used elsewhere.
-                my.Append("<br/><br/><br/><br/><br/><br/><p style=font-size:11px;color:brown;>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;Please arrange to deliver at factory gate <b style=font-size:12px;color:black>" + q1 + "</b>Quintal Sugar Dry & Fresh under advice to us as Under:</p>");
+                my.Append("<br/><br/><br/><br/><br/><br/><p style=font-size:11px;color:brown;>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;Please arrange to deliver at factory gate <b style=font-size:12px;color:black>" + weightInWords + "</b>Quintal Sugar Dry & Fresh under advice to us as Under:</p>");
                 StringReader strr1 = new StringReader(my.ToString());
 
                 HtmlWorker htmlparser1 = new HtmlWorker(pdfDoc);

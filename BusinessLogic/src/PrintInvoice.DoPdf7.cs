@@ -111,11 +111,11 @@ namespace BusinessLogic
                 int w = 0;
                 decimal TotalAmount1 = 0;
                 decimal TotalQty = 0;
-                // ML holds the address text being drawn. ML2 and ML3 hold the ledger pair of the
+                // ledgerAddress holds the address text being drawn. previousLedgerId and previousLedgerId2 hold the ledger pair of the
                 // last block drawn, and start empty so the first row always opens a block.
-                string ML = "";
-                string ML2 = "";
-                string ML3 = "";
+                string ledgerAddress = "";
+                string previousLedgerId = "";
+                string previousLedgerId2 = "";
                 // Rows are sorted by M1Alias, then by ledger pair, so rows for one bill-to and
                 // ship-to party pair come together. The if below draws a party block only when
                 // the MLedgerId/MLedgerId2 pair differs from the previous row's pair.
@@ -123,7 +123,7 @@ namespace BusinessLogic
                 {
                     // A new block starts whenever either the bill-to or the ship-to ledger
                     // changes.
-                    if (ML2 != meta.MLedgerId || ML3 != meta.MLedgerId2)
+                    if (previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2)
                     {
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_LEFT, v.Other3 ?? "", 32, start, (float)(0));
                         if (meta.M1IsTDS == 1)
@@ -135,8 +135,8 @@ namespace BusinessLogic
                             OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 95, start - 10, 265, start + 10, 10, (int)Element.ALIGN_TOP);
                         }
 
-                        ML = meta.M1Address1 + " " + meta.M1Address2 + meta.M1City;
-                        OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(ML, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 95, start - 10 - 20, 265, start - 10, 10, (int)Element.ALIGN_TOP);
+                        ledgerAddress = meta.M1Address1 + " " + meta.M1Address2 + meta.M1City;
+                        OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(ledgerAddress, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 95, start - 10 - 20, 265, start - 10, 10, (int)Element.ALIGN_TOP);
                         // The "UnClassified" state placeholder is removed from the printed text.
                         // M1State must not be null here, because Replace is called on it directly.
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_JUSTIFIED, meta.M1State.Replace("UnClassified", ""), 95, start - 40, (float)(0));
@@ -152,8 +152,8 @@ namespace BusinessLogic
                         else
                         {
                             OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(meta.M2Alias, FontFactory.GetFont("Helvetica-Bold", 10, Font.NORMAL, BaseColor.Black))), 275, start - 10, 445, start + 10, 10, (int)Element.ALIGN_TOP);
-                            ML = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;
-                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(ML, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 275, start - 10 - 20, 445, start - 10, 10, (int)Element.ALIGN_TOP);
+                            ledgerAddress = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;
+                            OblazoPdf.DrawColumnText(cb1, new Phrase(new Chunk(ledgerAddress, FontFactory.GetFont("Helvetica", 9, Font.NORMAL, BaseColor.Black))), 275, start - 10 - 20, 445, start - 10, 10, (int)Element.ALIGN_TOP);
                             OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_JUSTIFIED, meta.M2State.Replace("UnClassified", ""), 275, start - 40, (float)(0));
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_JUSTIFIED, meta.M2GSTIN ?? "", 275, start - 50, (float)(0));
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_JUSTIFIED, meta.M2PAN ?? "", 275, start - 60, (float)(0));
@@ -222,8 +222,8 @@ namespace BusinessLogic
                         }
 
 
-                        ML2 = meta.MLedgerId;
-                        ML3 = meta.MLedgerId2;
+                        previousLedgerId = meta.MLedgerId;
+                        previousLedgerId2 = meta.MLedgerId2;
 
                     }
 
@@ -237,11 +237,11 @@ namespace BusinessLogic
                 StringBuilder sb = new StringBuilder();
                 // The total quantity is written in words using the amount converter, with "Only"
                 // removed so the text reads as a quantity of quintals.
-                string s1 = ConvertAmount(TotalQty).Replace("Only", "");
+                string quantityInWords = ConvertAmount(TotalQty).Replace("Only", "");
                 // HTMLWorker places this paragraph in the document flow, not at fixed coordinates.
                 // The leading line breaks push it down to sit under the header, so changing font
                 // sizes or breaks moves it relative to the drawn lines.
-                sb.Append("<br/><br/><br/><br/><br/><br/><p style=font-size:11px;color:rgb(0,97,131);>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;Please arrange to deliver at factory gate <b style=font-size:12px;color:black>" + (s1) + "</b>Quintal Sugar Dry & Fresh under advice to us as Under:</p>");
+                sb.Append("<br/><br/><br/><br/><br/><br/><p style=font-size:11px;color:rgb(0,97,131);>&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;&nbsp;Please arrange to deliver at factory gate <b style=font-size:12px;color:black>" + (quantityInWords) + "</b>Quintal Sugar Dry & Fresh under advice to us as Under:</p>");
                 StringReader sr1 = new StringReader(sb.ToString());
                 HtmlWorker hw = new HtmlWorker(document);
                 hw.Parse(sr1);

@@ -100,7 +100,7 @@ namespace BusinessLogic
                 // The first party block begins just under the header band at 395, and each block
                 // moves curr downward.
                 int curr = 385;
-                int lcurr = 0;
+                int remarkPrinted = 0;
                 Decimal tqty = 0;
                 Decimal tamt = 0;
                 string address = "";
@@ -152,12 +152,12 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, src.Quantity.Round(2).ToString(), 505, curr);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.CENTER, src.ItemName, 565, curr);
                             // Remark is trimmed with no null check, so every row must carry a
-                            // non-null Remark. Once any remark has printed, lcurr stays at 1 for
+                            // non-null Remark. Once any remark has printed, remarkPrinted stays at 1 for
                             // all later blocks, because nothing resets it.
                             if (src.Remark.Trim() != "")
                             {
                                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.LEFT, src.Remark, 95, curr - 60);
-                                lcurr = 1;
+                                remarkPrinted = 1;
                             }
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.RIGHT, string.Format(cul, "{0:C}", src.Rate), 665, curr);
                             // The line amount is Quantity × Rate and is not rounded. For example,
@@ -204,7 +204,7 @@ namespace BusinessLogic
                         // A remark adds a line at curr - 60, so the separator drops 10 points and
                         // the next block begins 76 below instead of 66. Nothing checks curr
                         // against the total band at y=100, so a long order runs over it.
-                        if (lcurr == 1)
+                        if (remarkPrinted == 1)
                         {
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, curr - 66, 815, curr - 66);
                             curr = curr - 76;

@@ -31,7 +31,7 @@ namespace BusinessLogic
                 PrintFormat printFormat = GetVoucher(id, Connection);
                 // The hi-IN culture groups digits in the Indian style with the rupee sign. For
                 // example, 1234567.5 with "{0:C}" prints ₹12,34,567.50.
-                CultureInfo elGRCulture = new CultureInfo("hi-IN");
+                CultureInfo india = new CultureInfo("hi-IN");
 
                 // The margins do not affect placement, because all content is drawn at absolute
                 // coordinates on the direct content layer. Coordinates are in points from the
@@ -266,12 +266,12 @@ namespace BusinessLogic
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, item.HSNCode, 23f, lineStart2, 0f);
                     // The GST percentage is also formatted as currency, so 18 prints as ₹18.00.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.GSTPer), 102f, lineStart2, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.TaxableAmount), 162f, lineStart2, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.CGST), 209f, lineStart2, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.SGST), 256f, lineStart2, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.IGST), 303f, lineStart2, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(elGRCulture, "{0:C}", item.Amount), 367f, lineStart2, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(india, "{0:C}", item.GSTPer), 102f, lineStart2, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(india, "{0:C}", item.TaxableAmount), 162f, lineStart2, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(india, "{0:C}", item.CGST), 209f, lineStart2, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(india, "{0:C}", item.SGST), 256f, lineStart2, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(india, "{0:C}", item.IGST), 303f, lineStart2, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(india, "{0:C}", item.Amount), 367f, lineStart2, 0f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, (float)(lineStart2 - 2), 370f, (float)(lineStart2 - 2));
                     lineStart2 -= 10;
                 }

@@ -108,10 +108,10 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BranchGSTCode, 245, 680, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BillTo ?? "", 308, 725, 0);
-                Phrase p1122 = new Phrase(new Chunk(print.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
+                Phrase billToAddress = new Phrase(new Chunk(print.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
                 // The first buyer address line wraps inside a box from x 308 to 575 and y 705 to
                 // 725, so a long address takes up to two lines before BAddress2 at y 695.
-                OblazoPdf.DrawColumnText(cb, p1122, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, billToAddress, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BAddress2 ?? "", 308, 695, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().BPincode, 308, 685, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BMobile ?? "", 370, 675, 0);
@@ -244,8 +244,8 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BranchGSTCode, 245, 680, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BillTo ?? "", 308, 725, 0);
-                        Phrase p112 = new Phrase(new Chunk(print.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
-                        OblazoPdf.DrawColumnText(cb, p112, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
+                        Phrase pageBillToAddress = new Phrase(new Chunk(print.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
+                        OblazoPdf.DrawColumnText(cb, pageBillToAddress, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BAddress2 ?? "", 308, 695, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().BPincode, 308, 685, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BMobile ?? "", 370, 675, 0);
@@ -340,8 +340,8 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BranchGSTCode, 245, 680, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BillTo ?? "", 308, 725, 0);
-                    Phrase p11 = new Phrase(new Chunk(print.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
-                    OblazoPdf.DrawColumnText(cb, p11, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
+                    Phrase pageBillToAddress = new Phrase(new Chunk(print.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
+                    OblazoPdf.DrawColumnText(cb, pageBillToAddress, 308, 705, 575, 725, 10, Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BAddress2 ?? "", 308, 695, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BCity + " - " + print.voucher.FirstOrDefault().BPincode, 308, 685, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, print.voucher.FirstOrDefault().BMobile ?? "", 370, 675, 0);
@@ -460,10 +460,10 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Account Number : ", 30, 160, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank IFSC : ", 30, 150, 0);
 
-                Phrase p11222 = new Phrase(new Chunk(voucher.Other4 ?? "", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
+                Phrase narrationText = new Phrase(new Chunk(voucher.Other4 ?? "", FontFactory.GetFont("Helvetica", 10, Font.NORMAL)));
                 // Other4 wraps beside the Narration label, inside a box from x 90 to 385 and y 195
                 // to 230.
-                OblazoPdf.DrawColumnText(cb, p11222, 90, 195, 385, 230, 10, Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, narrationText, 90, 195, 385, 230, 10, Element.ALIGN_TOP);
 
                 // Other3 prints at the P.O. No. line, y 195. This is the same bottom edge as the
                 // narration box above, so long narration text can run close to it.

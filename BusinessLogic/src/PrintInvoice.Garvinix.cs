@@ -435,16 +435,16 @@ namespace BusinessLogic
                 // gives 1234 - 1234.49 = -0.49. Midpoints go away from zero, so 1234.50 gives
                 // +0.50. It is computed every time but only printed or added when the round-off
                 // feature is "Yes".
-                decimal Dif = (Math.Round(TaxableAmtTotal, MidpointRounding.AwayFromZero) - (Math.Round(TaxableAmtTotal, 2, MidpointRounding.AwayFromZero)));
+                decimal roundOff = (Math.Round(TaxableAmtTotal, MidpointRounding.AwayFromZero) - (Math.Round(TaxableAmtTotal, 2, MidpointRounding.AwayFromZero)));
                 if (Round_Off.SelectedValue == "Yes")
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, "Round Off", 362, 210);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(IndiaCulture, "{0:C}", Dif), 575, 210);
-                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10f, 2, String.Format(IndiaCulture, "{0:C}", TaxableAmtTotal + Dif), 575, 193);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(IndiaCulture, "{0:C}", roundOff), 575, 210);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10f, 2, String.Format(IndiaCulture, "{0:C}", TaxableAmtTotal + roundOff), 575, 193);
 
                     // Round-off applies: the in-words line and the boxed total both use
-                    // TaxableAmtTotal + Dif, so they agree with the rounded figure.
-                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10f, 0, "Rs. " + ConvertAmount(TaxableAmtTotal + Dif), 40, 168);
+                    // TaxableAmtTotal + roundOff, so they agree with the rounded figure.
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10f, 0, "Rs. " + ConvertAmount(TaxableAmtTotal + roundOff), 40, 168);
                 }
                 else
                 {

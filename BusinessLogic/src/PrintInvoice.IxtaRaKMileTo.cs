@@ -122,11 +122,11 @@ namespace BusinessLogic
 
                 // The amount is rounded to 2 places before it is turned into words, so paise
                 // beyond two digits never appear in the text.
-                Chunk cDE2 = new Chunk("In Words:-Rs. " + ConvertAmount(Extensions.Round(oData.Amount, 2)), FontFactory.GetFont(FontFactory.HELVETICA, 8, Font.NORMAL, BaseColor.Black));
+                Chunk amountInWords = new Chunk("In Words:-Rs. " + ConvertAmount(Extensions.Round(oData.Amount, 2)), FontFactory.GetFont(FontFactory.HELVETICA, 8, Font.NORMAL, BaseColor.Black));
 
                 // The words wrap inside the box from x 17 to 230 and y 62 to 82, which keeps them
                 // left of the divider at x 250.
-                OblazoPdf.DrawColumnText(cb, new Phrase(cDE2), 17, 62, 230, 82, 9, Element.ALIGN_TOP);
+                OblazoPdf.DrawColumnText(cb, new Phrase(amountInWords), 17, 62, 230, 82, 9, Element.ALIGN_TOP);
 
                 OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 62, 405, 62);
 

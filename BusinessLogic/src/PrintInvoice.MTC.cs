@@ -443,26 +443,26 @@ namespace BusinessLogic
                 AllTaxes.AddRange(voucher.BGST);
                 AllTaxes.AddRange(voucher.AGST);
 
-                // apdd lifts the totals block by 10 points for each extra tax line. With 2 lines,
-                // apdd is 20, so the totals divider sits at 245 instead of 225.
-                int apdd = 0;
-                apdd = 10 * AllTaxes.Count();
-                // Column rules on the last page stop at the totals divider (225 + apdd) or at the
-                // amount summary line (200 + apdd). The rule at x 370 runs to 135 so that it
+                // totalsLift lifts the totals block by 10 points for each extra tax line. With 2 lines,
+                // totalsLift is 20, so the totals divider sits at 245 instead of 225.
+                int totalsLift = 0;
+                totalsLift = 10 * AllTaxes.Count();
+                // Column rules on the last page stop at the totals divider (225 + totalsLift) or at the
+                // amount summary line (200 + totalsLift). The rule at x 370 runs to 135 so that it
                 // splits the summary from the bank block.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 55, 500, 55, 225 + apdd);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 247, 500, 247, 225 + apdd);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 304, 665, 304, 225 + apdd);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 55, 500, 55, 225 + totalsLift);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 247, 500, 247, 225 + totalsLift);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 304, 665, 304, 225 + totalsLift);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, 500, 370, 135);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 420, 500, 420, 200 + apdd);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 470, 500, 470, 200 + apdd);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 520, 500, 520, 200 + apdd);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 420, 500, 420, 200 + totalsLift);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 470, 500, 470, 200 + totalsLift);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 520, 500, 520, 200 + totalsLift);
 
-                // The line at 225 + apdd sits above the totals row and spans the full width. The
-                // line at 200 + apdd is under the totals and covers only the amount side. The
+                // The line at 225 + totalsLift sits above the totals row and spans the full width. The
+                // line at 200 + totalsLift is under the totals and covers only the amount side. The
                 // lines at 135 and 105 enclose the amount-in-words strip.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 225 + apdd, 585, 225 + apdd);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, 200 + apdd, 585, 200 + apdd);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 225 + totalsLift, 585, 225 + totalsLift);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, 200 + totalsLift, 585, 200 + totalsLift);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 180, 370, 180);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 135, 585, 135);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 105, 585, 105);
@@ -471,18 +471,18 @@ namespace BusinessLogic
 
                 // The Qty, Weight and Amount totals are printed as sums of the rows, rounded like
                 // the row values.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, voucher.voucher.Sum(o => o.Quantity).Round(0).ToString(), 410, 210 + apdd, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, Math.Round(voucher.voucher.Sum(o => o.Weight), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 450, 210 + apdd, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(voucher.voucher.Sum(o => o.Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 210 + apdd, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, voucher.voucher.Sum(o => o.Quantity).Round(0).ToString(), 410, 210 + totalsLift, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, Math.Round(voucher.voucher.Sum(o => o.Weight), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 450, 210 + totalsLift, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(voucher.voucher.Sum(o => o.Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 210 + totalsLift, 0);
 
                 // Each extra tax line is printed 10 points below the previous one. It starts at
-                // 190 + apdd, and apdd falls to 0 after the last line, so the final line lands at
+                // 190 + totalsLift, and totalsLift falls to 0 after the last line, so the final line lands at
                 // 200 and the Taxable Amount line fits at 190.
                 foreach (var item in AllTaxes)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, item.Name, 375, 190 + apdd, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, item.Amount.IndianCurrency(), 580, 190 + apdd, 0);
-                    apdd = apdd - 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, item.Name, 375, 190 + totalsLift, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, item.Amount.IndianCurrency(), 580, 190 + totalsLift, 0);
+                    totalsLift = totalsLift - 10;
                 }
 
                 // Taxable Amount at 190 and the tax lines from 180 down are fixed.

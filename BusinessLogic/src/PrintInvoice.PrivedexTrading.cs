@@ -230,32 +230,32 @@ namespace BusinessLogic
 
 
                     //**************Print Items******//
-                    float jkl = 430;
+                    float rowY = 430;
                     int x = 1;
                     int page = 1;
                     foreach (var o in Datas.voucher)
                     {
                         // x is the running serial number. It keeps counting across pages and is
                         // not reset.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, x.ToString(), 40, jkl, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, o.ItemName, 58, jkl, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, o.HSNCode ?? "", 276, jkl, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, o.Variant ?? "", 320, jkl, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, x.ToString(), 40, rowY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, o.ItemName, 58, rowY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, o.HSNCode ?? "", 276, rowY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, o.Variant ?? "", 320, rowY, 0);
                         // Quantity is shown with no decimals, while weight, rate and amount are
                         // rounded half away from zero to 2 places, so 2.345 shows as 2.35 rather
                         // than banker's 2.34.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Extensions.Round(o.Quantity, 0).ToString(), 390, jkl, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Math.Round(o.Weight, 2, MidpointRounding.AwayFromZero).ToString("N2"), 450, jkl, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(o.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, jkl, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(o.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, jkl, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Extensions.Round(o.Quantity, 0).ToString(), 390, rowY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Math.Round(o.Weight, 2, MidpointRounding.AwayFromZero).ToString("N2"), 450, rowY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(o.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, rowY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(o.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, rowY, 0);
                         // Step one row down. Starting at 430 and breaking at 30 gives 34 rows per
                         // full page: 430 - 12 × 34 = 22, and 22 ≤ 30.
-                        jkl = jkl - 12;
+                        rowY = rowY - 12;
                         // The page is full. The column dividers are drawn through to the bottom
                         // frame, the page number is stamped, and a new page gets a fresh copy of
                         // the whole header. The dividers must be drawn before NewPage because
                         // drawing targets the current page.
-                        if (jkl <= 30)
+                        if (rowY <= 30)
                         {
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 55, 470, 55, 25); // 1st)
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 247, 470, 247, 25); // 2nd)
@@ -273,7 +273,7 @@ namespace BusinessLogic
                             // header is drawn again below it.
                             doc.NewPage();
                             // Reset the row baseline for the new page.
-                            jkl = 430;
+                            rowY = 430;
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 20, 25);
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 25, 585, 25);
@@ -421,7 +421,7 @@ namespace BusinessLogic
                     // page is closed and the totals go on a new page with its own header and an
                     // empty grid. For example, 18 rows end at 430 - 216 = 214, which moves the
                     // totals onto their own page.
-                    if (jkl < 220)
+                    if (rowY < 220)
                     {
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 55, 470, 55, 25); // 1st)
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 247, 470, 247, 25); // 2nd)
@@ -432,7 +432,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 520, 470, 520, 25); // 7th)
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Page : " + page.ToString() ?? "", 580, 18, 0);
                         page = page + 1;
-                        // jkl is not reset here because no more item rows are drawn after this
+                        // rowY is not reset here because no more item rows are drawn after this
                         // point.
                         doc.NewPage();
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);

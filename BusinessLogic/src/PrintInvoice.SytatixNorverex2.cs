@@ -177,30 +177,30 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Rate", 495, 453, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Amount", 553, 453, 0);
 
-                int val1 = 430;
+                int rowY = 430;
                 int i = 1;
                 // Item rows start at y=430 and step down 20 points each. Rows 1 to 10 land between
                 // 430 and 250, above the 235 rule. After every 10 rows a new page is started and
                 // rows continue from y=430 on it.
                 foreach (VoucherPrint t in VoucherDetails.voucher)
                 {
-                    if (val1 < 250)
+                    if (rowY < 250)
                     {
                         doc.NewPage();
-                        val1 = 430;
+                        rowY = 430;
                     }
                     // The serial number is the 1-based position in the detail list, not an
                     // identifier from the data.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, i.ToString(), 40, val1, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, t.ItemName, 58, val1, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, t.HSNCode ?? "", 340, val1, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, t.Variant ?? "", 390, val1, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, i.ToString(), 40, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, t.ItemName, 58, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, t.HSNCode ?? "", 340, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, t.Variant ?? "", 390, rowY, 0);
                     // Quantities show three decimals and money shows two. AwayFromZero makes 2.345
                     // print as 2.35, where the default banker's rounding would give 2.34.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(t.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), 462, val1, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(t.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, val1, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(t.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, val1, 0);
-                    val1 = val1 - 20;
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(t.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), 462, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(t.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(t.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, rowY, 0);
+                    rowY = rowY - 20;
                     i++;
                 }
 

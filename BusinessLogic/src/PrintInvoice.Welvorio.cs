@@ -141,19 +141,19 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Amount", (553), 545);
                 // Item rows start at y = 525 and move down 10 points each. The item area ends at
                 // the rule at y = 235, so about 29 rows fit above the HSN summary.
-                int hot = (525);
+                int rowY = (525);
                 foreach (VoucherPrint Items in voucher.voucher)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Sno.ToString(), (40), hot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Items.ItemName, 58, hot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Items.HSNCode ?? "", 340, hot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Items.Variant ?? "", (415), hot);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Sno.ToString(), (40), rowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Items.ItemName, 58, rowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Items.HSNCode ?? "", 340, rowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Items.Variant ?? "", (415), rowY);
                     // Quantity is shown to 3 decimals and money to 2 decimals. Midpoints round
                     // away from zero so the printed values match commercial rounding.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Items.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), (462), hot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Items.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), (515), hot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Items.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), (580), hot);
-                    hot = hot - 10;
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Items.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), (462), rowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Items.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), (515), rowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Items.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), (580), rowY);
+                    rowY = rowY - 10;
                     Sno++;
                 }
 
@@ -222,19 +222,19 @@ namespace BusinessLogic
                 // HSN summary rows start at y = 210 and move down 15 points, which matches the
                 // ruled lines at 205, 190, 175 and 160. About five rows fit before the box closes
                 // at y = 145.
-                int aot = (210);
+                int hsnRowY = (210);
                 foreach (VoucherPrintHSNSummary HN in voucher.hsnSummary)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, HN.HSNCode, 23, aot);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, HN.HSNCode, 23, hsnRowY);
                     // Every summary column, the GST percentage included, is formatted as currency
                     // in the hi-IN culture. That culture supplies the rupee symbol and Indian
                     // digit grouping, for example 1,23,456.00.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.GSTPer), 110, aot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.TaxableAmount), 180, aot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.CGST), 235, aot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.SGST), 295, aot);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.IGST), 355, aot);
-                    aot = aot - 15;
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.GSTPer), 110, hsnRowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.TaxableAmount), 180, hsnRowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.CGST), 235, hsnRowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.SGST), 295, hsnRowY);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, string.Format(hindi, "{0:C}", HN.IGST), 355, hsnRowY);
+                    hsnRowY = hsnRowY - 15;
                 }
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Amount In Words : ", 30, 120);
                 // The amount in words is built from the stored voucher amount, the same value

@@ -33,15 +33,15 @@ namespace BusinessLogic
                 var print = GetVoucher(id, _con);
                 // This culture object is not used anywhere below.
                 System.Globalization.CultureInfo e = new System.Globalization.CultureInfo("hi-IN");
-                Document doc0 = new Document(PageSize.A4, 15f, 15f, 15f, 15f);
+                Document doc = new Document(PageSize.A4, 15f, 15f, 15f, 15f);
                 MemoryStream Mem = new MemoryStream();
-                PdfWriter writer = PdfWriter.GetInstance(doc0, Mem);
-                doc0.Open();
+                PdfWriter writer = PdfWriter.GetInstance(doc, Mem);
+                doc.Open();
                 PdfContentByte b = writer.DirectContent;
                 // The QR image is looked up by acknowledgement number in a QR folder relative to
                 // the working directory; if no such file exists the QR box is left empty.
-                int iTextExampleImage1 = File.Exists("QR\\" + voucher.AcknowledgementNumber + ".png") == true ? 1 : 0;
-                if (iTextExampleImage1 == 1)
+                int qrExists = File.Exists("QR\\" + voucher.AcknowledgementNumber + ".png") == true ? 1 : 0;
+                if (qrExists == 1)
                 {
                     OblazoPdf.DrawImage(
                                         writer,
@@ -185,24 +185,24 @@ namespace BusinessLogic
                 // Item rows start at y 430 and step down 20 points each; the table body ends at
                 // the line at y 235, so roughly ten rows fit before text runs into the totals
                 // area. There is no page break.
-                int hh = 430;
+                int rowY = 430;
                 int num = 1;
                 foreach (VoucherPrint p in print.voucher)
                 {
-                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 1, num.ToString(), 40f, hh, 0f);
+                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 1, num.ToString(), 40f, rowY, 0f);
                     // ItemName has no null fallback, unlike the other cells.
-                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 0, p.ItemName, 58f, hh, 0f);
-                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 1, p.HSNCode ?? "", 340f, hh, 0f);
-                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 0, p.Variant ?? "", 390f, hh, 0f);
+                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 0, p.ItemName, 58f, rowY, 0f);
+                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 1, p.HSNCode ?? "", 340f, rowY, 0f);
+                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 0, p.Variant ?? "", 390f, rowY, 0f);
                     // Quantity and rate are left blank for service lines; the amount is always
                     // printed.
                     if (p.MetaIsService != 1)
                     {
-                        OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 2, Math.Round(p.Quantity, 3, MidpointRounding.AwayFromZero).ToString(), 462f, hh, 0f);
-                        OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 2, Math.Round(p.Rate, 2, MidpointRounding.AwayFromZero).IndianCurrency(), 515f, hh, 0f);
+                        OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 2, Math.Round(p.Quantity, 3, MidpointRounding.AwayFromZero).ToString(), 462f, rowY, 0f);
+                        OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 2, Math.Round(p.Rate, 2, MidpointRounding.AwayFromZero).IndianCurrency(), 515f, rowY, 0f);
                     }
-                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 2, Math.Round(p.TaxableAmount, 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580f, hh, 0f);
-                    hh -= 20;
+                    OblazoPdf.DrawText(b, "", "", "0,0,0", 10f, 2, Math.Round(p.TaxableAmount, 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580f, rowY, 0f);
+                    rowY -= 20;
                     num++;
                 }
                 OblazoPdf.DrawText(b, "Bold", "", "0,0,0", 9f, 1, "Narr:", 40f, 270f, 0f);
@@ -288,7 +288,7 @@ namespace BusinessLogic
                 // Keeps the MemoryStream open after the document closes so its bytes can still be
                 // read by ToArray.
                 writer.CloseStream = false;
-                doc0.Close();
+                doc.Close();
                 // Read the buffer only after Close, which writes the rest of the PDF to the
                 // stream.
                 byte[] output = Mem.ToArray();

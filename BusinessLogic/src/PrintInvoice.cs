@@ -92,7 +92,7 @@ namespace BusinessLogic
                 // The hi-IN culture makes "{0:C}" print the rupee sign with Indian digit grouping,
                 // e.g. 123456.5 prints as ₹1,23,456.50. The same format is applied to quantities,
                 // so 2 prints as ₹2.00.
-                CultureInfo culture11 = new CultureInfo("hi-IN");
+                CultureInfo india = new CultureInfo("hi-IN");
                 // PDF coordinates start at the bottom-left corner, so the layout begins near y =
                 // 600 and moves down by lowering y. The x positions 5 and 140 are the left and
                 // right margins of the 150-point width, and 70 is roughly the centre.
@@ -140,11 +140,11 @@ namespace BusinessLogic
                     tpos -= 15;
                     // The line reads as quantity, the item's Variant, then @ and the rate, e.g.
                     // "2.00 kg@₹50.00".
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, PdfContentByte.ALIGN_CENTER, string.Format(culture11, "{0:N}", Det.Quantity) + " " + Det.Variant + "@" + string.Format(culture11, "{0:C}", Det.Rate), 70, tpos, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, PdfContentByte.ALIGN_CENTER, string.Format(india, "{0:N}", Det.Quantity) + " " + Det.Variant + "@" + string.Format(india, "{0:C}", Det.Rate), 70, tpos, 0);
                     tpos -= 10;
                     // The amount shown is Quantity × Rate, not the stored Amount or TaxableAmount
                     // columns, so rebates on the line are not reflected here.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", Det.Quantity * Det.Rate), 140, tpos, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(india, "{0:C}", Det.Quantity * Det.Rate), 140, tpos, 0);
                     // The separator is drawn 10 points below the amount, before tpos drops by 20,
                     // so it sits between items.
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, tpos - 10f, 140f, tpos - 10f);
@@ -154,14 +154,14 @@ namespace BusinessLogic
                     sumtaxable += (Det.Rate * Det.Quantity);
                 }
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, "Taxable Amt.", 5, tpos, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", sumtaxable), 140, tpos, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(india, "{0:C}", sumtaxable), 140, tpos, 0);
                 tpos -= 10;
                 // These footers are drawn in Serial order. Each takes 15 points, unlike the 10
                 // points used by the GST lines.
                 foreach (VoucherPrintFooter Taxdet in Frmt.BGST.OrderBy(o => o.Serial))
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, Taxdet.Name, 5, tpos, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", Taxdet.Amount), 140, tpos, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(india, "{0:C}", Taxdet.Amount), 140, tpos, 0);
                     tpos -= 15;
                 }
                 // Each GST component prints only when its total over all lines is above zero. A
@@ -169,26 +169,26 @@ namespace BusinessLogic
                 if (Frmt.voucher.Sum(o => o.CAmt) > 0)
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, "CGST", 5, tpos, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", Frmt.voucher.Sum(o => o.CAmt)), 140, tpos, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(india, "{0:C}", Frmt.voucher.Sum(o => o.CAmt)), 140, tpos, 0);
                     tpos -= 10;
                 }
                 if (Frmt.voucher.Sum(o => o.SAmt) > 0)
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, "SGST", 5, tpos, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", Frmt.voucher.Sum(o => o.SAmt)), 140, tpos, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(india, "{0:C}", Frmt.voucher.Sum(o => o.SAmt)), 140, tpos, 0);
                     tpos -= 10;
                 }
                 if (Frmt.voucher.Sum(o => o.IAmt) > 0)
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, "IGST", 5, tpos, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", Frmt.voucher.Sum(o => o.IAmt)), 140, tpos, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(india, "{0:C}", Frmt.voucher.Sum(o => o.IAmt)), 140, tpos, 0);
                     tpos -= 10;
                 }
                 // Footers added after tax print here, still in Serial order.
                 foreach (VoucherPrintFooter Taxdet in Frmt.AGST.OrderBy(o => o.Serial))
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, Taxdet.Name, 5, tpos, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", Taxdet.Amount), 140, tpos, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(india, "{0:C}", Taxdet.Amount), 140, tpos, 0);
                     tpos -= 15;
                 }
                 // The divider is drawn at the current tpos before the decrement, so it sits just
@@ -198,7 +198,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, "Inv. Amount", 5, tpos, 0);
                 // The invoice amount comes from the stored voucher total, so it is not recomputed
                 // from the lines and footers printed above.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(culture11, "{0:C}", objV.Amount), 140, tpos, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, string.Format(india, "{0:C}", objV.Amount), 140, tpos, 0);
                 OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, tpos - 5f, 140f, tpos - 5f);
                 // The signature label is placed 50 points below the total, leaving space for a
                 // manual signature.
