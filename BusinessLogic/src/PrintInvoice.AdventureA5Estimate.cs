@@ -56,14 +56,14 @@ namespace BusinessLogic
                 // These lines are the frame of the first page. The outer verticals run from the
                 // totals band at 452 up to 742. The two horizontals at 452 and 465 enclose the
                 // totals row that is written at 455 after the loop.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 452, 15, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 452, 300, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 295, 455, 295, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580, 455, 580, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 452, 295, 452);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 465, 295, 465);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 452, 580, 452);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 465, 580, 465);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 452, 15, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 452, 300, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 295, 455, 295, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 455, 580, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 452, 295, 452);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 465, 295, 465);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 452, 580, 452);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 465, 580, 465);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Sr.", 17, 729);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Particulars", 70, 729);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Packing", 163, 729);
@@ -72,24 +72,24 @@ namespace BusinessLogic
                 // These are the inner column dividers of the left copy: Sr. | Particulars |
                 // Packing | Box/Bag | NOS. The right copy uses the same widths shifted to 315,
                 // 450, 495 and 535.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 30, 452, 30, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 160, 452, 160, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 452, 200, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 240, 452, 240, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 30, 452, 30, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 160, 452, 160, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 452, 200, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 452, 240, 742);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "To", 305, 765);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "No : " + voucher.FormatedNumber, 570, 775);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "Date : " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 570, 785);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vch.voucher.FirstOrDefault().BillTo ?? "", 305, 755);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vch.voucher.FirstOrDefault().BAddress1 ?? "", 305, 745);
                 // The horizontals at 727 and 742 box the column captions, which are drawn at 729.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 727, 295, 727);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 742, 295, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 727, 580, 727);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 742, 580, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315, 452, 315, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 450, 452, 450, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 495, 452, 495, 742);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 535, 452, 535, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 727, 295, 727);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 742, 295, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 727, 580, 727);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 742, 580, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 452, 315, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 450, 452, 450, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 495, 452, 495, 742);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 535, 452, 535, 742);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Sr.", 303, 729);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Particulars", 340, 729);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Packing", 458, 729);
@@ -170,14 +170,14 @@ namespace BusinessLogic
                         // These dividers extend the finished page's columns down to 440. They must
                         // be drawn before NewPage, because anything drawn after NewPage lands on
                         // the new page.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 30, 440, 30, 743);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 160, 440, 160, 743);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 440, 200, 743);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 240, 440, 240, 743);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315, 440, 315, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 450, 440, 450, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 495, 440, 495, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 535, 440, 535, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 30, 440, 30, 743);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 160, 440, 160, 743);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 440, 200, 743);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 440, 240, 743);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 440, 315, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 450, 440, 450, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 495, 440, 495, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 535, 440, 535, 742);
                         // From here on, drawing goes to the continuation page. Its header, frame
                         // and captions are repeated below so that each page stands alone.
                         doc.NewPage();
@@ -192,36 +192,36 @@ namespace BusinessLogic
                         // the right-hand outer edges still stop at 455. The totals-band
                         // horizontals are drawn on every page, even though the totals are written
                         // only once.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 440, 15, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 440, 300, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 295, 455, 295, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580, 455, 580, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 452, 295, 452);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 465, 295, 465);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 452, 580, 452);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 465, 580, 465);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 727, 295, 727);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 742, 295, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 727, 580, 727);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 742, 580, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 440, 15, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 440, 300, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 295, 455, 295, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 455, 580, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 452, 295, 452);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 465, 295, 465);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 452, 580, 452);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 465, 580, 465);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 727, 295, 727);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 742, 295, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 727, 580, 727);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 742, 580, 742);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Sr.", 17, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Particulars", 70, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Packing", 163, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Box/Bag", 200, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, "NOS", 280, 729);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 30, 440, 30, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 160, 440, 160, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 440, 200, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 240, 440, 240, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 30, 440, 30, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 160, 440, 160, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 440, 200, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 440, 240, 742);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "To", 305, 765);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "No : " + voucher.FormatedNumber, 570, 775);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "Date : " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 570, 785);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vch.voucher.FirstOrDefault().BillTo ?? "", 305, 755);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vch.voucher.FirstOrDefault().BAddress1 ?? "", 305, 745);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315, 440, 315, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 450, 440, 450, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 495, 440, 495, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 535, 440, 535, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 440, 315, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 450, 440, 450, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 495, 440, 495, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 535, 440, 535, 742);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Sr.", 303, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Particulars", 340, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Packing", 458, 729);
@@ -244,36 +244,36 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "To", 20, 772);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vch.voucher.FirstOrDefault().BillTo ?? "", 20, 759);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vch.voucher.FirstOrDefault().BAddress1 ?? "", 20, 749);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 440, 15, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 440, 300, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 295, 455, 295, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580, 455, 580, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 452, 295, 452);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 465, 295, 465);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 452, 580, 452);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 465, 580, 465);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 727, 295, 727);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 742, 295, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 727, 580, 727);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 742, 580, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 440, 15, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 440, 300, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 295, 455, 295, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 455, 580, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 452, 295, 452);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 465, 295, 465);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 452, 580, 452);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 465, 580, 465);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 727, 295, 727);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 742, 295, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 727, 580, 727);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 742, 580, 742);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Sr.", 17, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Particulars", 70, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Packing", 163, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Box/Bag", 200, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 2, "NOS", 280, 729);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 30, 440, 30, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 160, 440, 160, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 440, 200, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 240, 440, 240, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 30, 440, 30, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 160, 440, 160, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 440, 200, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 440, 240, 742);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "To", 305, 765);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "No : " + voucher.FormatedNumber, 570, 775);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "Date : " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 570, 785);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vch.voucher.FirstOrDefault().BillTo ?? "", 305, 755);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, vch.voucher.FirstOrDefault().BAddress1 ?? "", 305, 745);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315, 440, 315, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 450, 440, 450, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 495, 440, 495, 742);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 535, 440, 535, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 440, 315, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 450, 440, 450, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 495, 440, 495, 742);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 535, 440, 535, 742);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Sr.", 303, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, "Particulars", 340, 729);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "Packing", 458, 729);

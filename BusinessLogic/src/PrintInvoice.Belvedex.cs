@@ -61,25 +61,25 @@ namespace BusinessLogic
                 }
                 // The two rules at 528 and 515 enclose the GSTIN, series and copy-name line
                 // printed at 518.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 528, 820, 528);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 515, 820, 515);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 528, 820, 528);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 515, 820, 515);
                 // The grey band from 450 to 463 holds the billed-to and shipped-to headings. It
                 // stops at 685, where the QR column begins.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 685, 450, 685, 463, 20, 463, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 685, 450, 685, 463, 20, 463, 0.5f);
                 // The grey band from 320 to 345 is the item table header. Headings print at 335
                 // and 325 inside it.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
                 // The grey totals band is drawn on the first page only for 15 lines or fewer, the
                 // count whose totals can share the page with the items. Every page added later in
                 // this method draws the band unconditionally. Two-line descriptions can still push
                 // 15 or fewer rows below 160, in which case the totals move to the next page
                 // anyway.
                 if (ps.voucher.Count() <= 15)
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 820, 580);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 20, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 25, 820, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 820, 580, 820, 25);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, 0.5f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
                 // The copy type sets the heading colour: red for the original, blue for the
                 // transporter copy and yellow for the supplier copy. Any other name prints in
                 // black. Matching is exact and case-sensitive.
@@ -208,13 +208,13 @@ namespace BusinessLogic
                 // These rules split the header: 410 separates the invoice details from the
                 // e-invoice details, 360 separates buyer from consignee, and 685 with the rule at
                 // 480 boxes the QR image area.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 410, 515, 410, 463);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360, 463, 360, 345);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 480, 685, 345);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 480, 820, 480);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 463);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360, 463, 360, 345);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 480, 685, 345);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 480, 820, 480);
                 // The short rule at 332 splits the tax headings from their "% Amt" subheadings
                 // between x 560 and 750.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 560, 332, 750, 332);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 332, 750, 332);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22, 335, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60, 335, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", 245, 335, 0);
@@ -313,21 +313,21 @@ namespace BusinessLogic
                         // The item column rules are drawn down to 25 before NewPage because the
                         // closing code only draws them to 155 on the last page. Without these
                         // lines, every full page would show its items without column separators.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 42, 345, 42, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 218, 345, 218, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 268, 345, 268, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 345, 310, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360, 345, 360, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 418, 345, 418, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 475, 345, 475, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 500, 345, 500, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 560, 345, 560, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580, 332, 580, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 623, 345, 620, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 645, 332, 645, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 345, 685, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 710, 332, 710, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 750, 345, 750, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 218, 345, 218, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 268, 345, 268, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 345, 310, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360, 345, 360, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 418, 345, 418, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 475, 345, 475, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 500, 345, 500, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 345, 560, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 332, 580, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 623, 345, 620, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 645, 332, 645, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 345, 685, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 710, 332, 710, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 25);
                         // After NewPage the same DirectContent writes onto the new page, so the
                         // whole header block is redrawn here. Any change to the first-page header
                         // must be copied into this block and the one after the loop.
@@ -346,17 +346,17 @@ namespace BusinessLogic
                             OblazoPdf.DrawImage(writer, "Icons\\MSC.png", 20, 529, 60, 50);
                             OblazoPdf.DrawImage(writer, "Icons\\MSME.png", 725, 525, 85, 60);
                         }
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 528, 820, 528);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 515, 820, 515);
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 685, 450, 685, 463, 20, 463, float.Parse(0.5.ToString()));
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 528, 820, 528);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 515, 820, 515);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 685, 450, 685, 463, 20, 463, 0.5f);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
                         // On continuation pages the totals band is always drawn, even when the
                         // items on this page will cross it.
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse(0.5.ToString()));
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 820, 580);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 20, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 25, 820, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 820, 580, 820, 25);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, 0.5f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
                         if (CopyName == "Original for Recipient")
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, "Email : " + ps.voucher.FirstOrDefault().BranchEmail, 420, 533, 0);
@@ -462,11 +462,11 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, ps.voucher.FirstOrDefault().SGSTIN ?? "", 425, 363, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, ps.voucher.FirstOrDefault().SState + " (" + ps.voucher.FirstOrDefault().SGSTCode + ")", 425, 350, 0);
                         }
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 410, 515, 410, 463);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360, 463, 360, 345);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 480, 685, 345);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 480, 820, 480);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 560, 332, 750, 332);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 463);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360, 463, 360, 345);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 480, 685, 345);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 480, 820, 480);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 332, 750, 332);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22, 335, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60, 335, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", 245, 335, 0);
@@ -494,21 +494,21 @@ namespace BusinessLogic
                 // stay on the same page; with 16 rows y is 150 and a new page is added.
                 if (y < 160)
                 {
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 42, 345, 42, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 218, 345, 218, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 268, 345, 268, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 345, 310, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360, 345, 360, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 418, 345, 418, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 475, 345, 475, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 500, 345, 500, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 560, 345, 560, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580, 332, 580, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 623, 345, 620, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 645, 332, 645, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 345, 685, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 710, 332, 710, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 750, 345, 750, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 218, 345, 218, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 268, 345, 268, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 345, 310, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360, 345, 360, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 418, 345, 418, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 475, 345, 475, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 500, 345, 500, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 345, 560, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 332, 580, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 623, 345, 620, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 645, 332, 645, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 345, 685, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 710, 332, 710, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 25);
                     // The totals page repeats the full header so the closing block below has the
                     // same layout on every last page. y is not reset, but nothing after this reads
                     // y.
@@ -523,15 +523,15 @@ namespace BusinessLogic
                         OblazoPdf.DrawImage(writer, "Icons\\MSC.png", 20, 529, 60, 50);
                         OblazoPdf.DrawImage(writer, "Icons\\MSME.png", 725, 525, 85, 60);
                     }
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 528, 820, 528);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 515, 820, 515);
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 685, 450, 685, 463, 20, 463, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 820, 580);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 20, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 25, 820, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 820, 580, 820, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 528, 820, 528);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 515, 820, 515);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 685, 450, 685, 463, 20, 463, 0.5f);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, 0.5f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
                     if (CopyName == "Original for Recipient")
                     {
                         OblazoPdf.DrawText(cb, "Bold", "", "255,0,0", 8, 1, "Email : " + ps.voucher.FirstOrDefault().BranchEmail, 420, 533, 0);
@@ -637,11 +637,11 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, ps.voucher.FirstOrDefault().SGSTIN ?? "", 425, 363, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, ps.voucher.FirstOrDefault().SState + " (" + ps.voucher.FirstOrDefault().SGSTCode + ")", 425, 350, 0);
                     }
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 410, 515, 410, 463);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360, 463, 360, 345);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 480, 685, 345);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 480, 820, 480);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 560, 332, 750, 332);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 463);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360, 463, 360, 345);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 480, 685, 345);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 480, 820, 480);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 332, 750, 332);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22, 335, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60, 335, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "HSN", 245, 335, 0);
@@ -664,21 +664,21 @@ namespace BusinessLogic
                 }
                 // On the last page the column rules stop at 155, the bottom of the totals band,
                 // leaving space for the summary and bank blocks beneath.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 42, 345, 42, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 218, 345, 218, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 268, 345, 268, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 345, 310, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360, 345, 360, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 418, 345, 418, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 475, 345, 475, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 500, 345, 500, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 560, 345, 560, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580, 332, 580, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 623, 345, 623, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 645, 332, 645, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 685, 345, 685, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 710, 332, 710, 155);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 750, 345, 750, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 218, 345, 218, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 268, 345, 268, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 345, 310, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360, 345, 360, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 418, 345, 418, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 475, 345, 475, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 500, 345, 500, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 560, 345, 560, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 332, 580, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 623, 345, 623, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 645, 332, 645, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 685, 345, 685, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 710, 332, 710, 155);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 155);
                 // Each column total sums the unrounded line values and then rounds, so it can
                 // differ by a paisa from adding the printed row values.
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (ps.voucher.Sum(o => o.Quantity)).Round(2).IndianCurrency(), 358, 158, 0);
@@ -763,8 +763,8 @@ namespace BusinessLogic
 
                 // This rule and the vertical at 595 split off the lower-left area from the tax
                 // summary on the right. The vertical at 595 runs the full height to the border.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 140, 595, 140);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 595, 155, 595, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 140, 595, 140);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 595, 155, 595, 25);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "GST%", 22, 131, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Quantity", 50, 131, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Taxable Amt.", 100, 131, 0);
@@ -774,13 +774,13 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Amount", 388, 131, 0);
                 // The rate-summary grid runs from 20 to 418 across and 140 down to 80. Its inner
                 // verticals match the right-aligned x positions used for each column's values.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 130, 418, 130);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 48, 140, 48, 80);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 98, 140, 98, 80);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 178, 140, 178, 80);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 238, 140, 238, 80);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 298, 140, 298, 80);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 358, 140, 358, 80);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 130, 418, 130);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 48, 140, 48, 80);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 98, 140, 98, 80);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 178, 140, 178, 80);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 238, 140, 238, 80);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 140, 298, 80);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 358, 140, 358, 80);
                 // The rate-wise summary is grouped by category GST rate and by each line's
                 // CGST/SGST/IGST percentages. Lines with the same GST rate but a different tax
                 // split therefore appear as separate rows. The LEFT JOINs keep lines that have no
@@ -806,7 +806,7 @@ namespace BusinessLogic
                 }
                     // The rule at 418 separates the rate summary from the bank details and runs
                     // down to the border at 25.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 418, 140, 418, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 418, 140, 418, 25);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Details", 422, 115, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Name :", 422, 105, 0);
                 // The bank name and branch are joined with a space. If both are null, only the
@@ -818,7 +818,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ps.voucher.FirstOrDefault().Bank1IFSC ?? "", 484, 85, 0);
                 // The rule at 80 separates the summary and bank area above from the terms and
                 // signature block below.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 80, 820, 80);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 80, 820, 80);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Customer Signature", 500, 30, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", 815, 70, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + ps.voucher.FirstOrDefault().BusinessName, 815, 60, 0);

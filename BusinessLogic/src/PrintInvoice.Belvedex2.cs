@@ -65,26 +65,26 @@ namespace BusinessLogic
         // Shaded bands with a thin outline. The band at y 515..528 holds the series and copy name.
         // The band at 450..463 holds the receiver and consignee titles. The band at 320..345 holds
         // the two-line column header.
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, 0.5f);
 
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, 0.5f);
 
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
 
         // The totals band at y 155..170 shares the page with the item rows only when there are 15
         // lines or fewer. Rows start at y 310 and step down 10, so 15 rows end with ial at 160,
         // just above the band. With more rows the band is drawn on the page built at 432 instead.
         if (printInvoice.voucher.Count() <= 15 )
         {
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, 0.5f);
         }
 
         // Outer page border: x 20..820, y 25..580. The same four lines are redrawn after every
         // NewPage, because each page starts blank.
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + printInvoice.voucher.FirstOrDefault().BranchNum, 810, 561, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + printInvoice.voucher.FirstOrDefault().BranchOther1, 810, 548, 0);
@@ -214,12 +214,12 @@ namespace BusinessLogic
 
         // Vertical divider between the receiver and consignee blocks. It stops at the top of the
         // column header band (345).
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 345);
 
         // Short rule under the CGST/SGST/IGST group titles. It splits each group into its % and
         // Amt sub-columns. The sub-column dividers at 595, 655 and 715 start at this y (332), not
         // at 345.
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 570, 332, 750, 332);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 570, 332, 750, 332);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22, 335, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60, 335, 0);
@@ -289,39 +289,39 @@ namespace BusinessLogic
         // Column dividers for a full page run down to the bottom border (25), because no totals
         // band sits on this page. The x values must match the column text anchors used in the
         // loop.
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 42, 345, 42, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 248, 345, 248, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 248, 345, 248, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 345, 298, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 345, 298, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 338, 345, 338, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 338, 345, 338, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 380, 345, 380, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 380, 345, 380, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 433, 345, 433, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 488, 345, 488, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 518, 345, 518, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 570, 345, 570, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 595, 332, 595, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 630, 345, 630, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 655, 332, 655, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 690, 345, 690, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 715, 332, 715, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 750, 345, 750, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 433, 345, 433, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488, 345, 488, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 518, 345, 518, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 570, 345, 570, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 595, 332, 595, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 630, 345, 630, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 655, 332, 655, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 690, 345, 690, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 715, 332, 715, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 25);
 
         // NewPage clears the canvas. Everything above the item rows must be drawn again for the
         // new page.
         document.NewPage();
         ial = 310;
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, 0.5f);
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, 0.5f);
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + printInvoice.voucher.FirstOrDefault().BranchNum, 810, 561, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + printInvoice.voucher.FirstOrDefault().BranchOther1, 810, 548, 0);
@@ -423,9 +423,9 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, printInvoice.voucher.FirstOrDefault().SState  +" ("+ printInvoice.voucher.FirstOrDefault().SGSTCode+")", 475, 350, 0);
         }
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 345);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 570, 332, 750, 332);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 570, 332, 750, 332);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22, 335, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60, 335, 0);
@@ -460,42 +460,42 @@ namespace BusinessLogic
 
         // Full-height dividers for the page being closed, to match the rows that ran past the
         // totals area.
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 42, 345, 42, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 248, 345, 248, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 248, 345, 248, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 345, 298, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 345, 298, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 338, 345, 338, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 338, 345, 338, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 380, 345, 380, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 380, 345, 380, 25);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 433, 345, 433, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 488, 345, 488, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 518, 345, 518, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 570, 345, 570, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 595, 332, 595, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 630, 345, 630, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 655, 332, 655, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 690, 345, 690, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 715, 332, 715, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 750, 345, 750, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 433, 345, 433, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488, 345, 488, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 518, 345, 518, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 570, 345, 570, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 595, 332, 595, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 630, 345, 630, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 655, 332, 655, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 690, 345, 690, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 715, 332, 715, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 25);
 
         document.NewPage();
 
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, 0.5f);
 
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, 0.5f);
 
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
 
         // The totals band is always shaded here, because this new page carries no item rows.
-        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, float.Parse((0.5).ToString()));
+        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 155, 820, 155, 820, 170, 20, 170, 0.5f);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 820, 580);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 580, 20, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 820, 25);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 820, 580, 820, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 820, 580);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 580, 20, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 820, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 820, 580, 820, 25);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Mobile No : " + printInvoice.voucher.FirstOrDefault().BranchNum, 810, 561, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Phone : " + printInvoice.voucher.FirstOrDefault().BranchOther1, 810, 548, 0);
@@ -597,9 +597,9 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, printInvoice.voucher.FirstOrDefault().SState  +" ("+ printInvoice.voucher.FirstOrDefault().SGSTCode+")", 475, 350, 0);
         }
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 410, 515, 410, 345);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 410, 515, 410, 345);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 570, 332, 750, 332);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 570, 332, 750, 332);
 
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 0, "S.No.", 22, 335, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Description", 60, 335, 0);
@@ -628,26 +628,26 @@ namespace BusinessLogic
 
         // Column dividers on the final page stop at the totals band (155). This leaves room for
         // the summary, bank and signature blocks below.
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 42, 345, 42, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 345, 42, 155);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 248, 345, 248, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 248, 345, 248, 155);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 298, 345, 298, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 298, 345, 298, 155);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 338, 345, 338, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 338, 345, 338, 155);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 380, 345, 380, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 380, 345, 380, 155);
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 433, 345, 433, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 488, 345, 488, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 518, 345, 518, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 570, 345, 570, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 595, 332, 595, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 630, 345, 630, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 655, 332, 655, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 690, 345, 690, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 715, 332, 715, 155);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 750, 345, 750, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 433, 345, 433, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488, 345, 488, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 518, 345, 518, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 570, 345, 570, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 595, 332, 595, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 630, 345, 630, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 655, 332, 655, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 690, 345, 690, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 715, 332, 715, 155);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 750, 345, 750, 155);
 
         // Column totals row at y 158, inside the band at 155..170. The x anchors repeat the ones
         // used for the same columns in the item loop.
@@ -709,10 +709,10 @@ namespace BusinessLogic
         // This rule splits the amount-in-words line from the bank details. The line at x 595
         // separates the left blocks from the tax summary, and the line at x 470 sets off the
         // customer signature area.
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 125, 595, 125);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 595, 155, 595, 25); 
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 125, 595, 125);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 595, 155, 595, 25); 
 
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 470, 125, 470, 25);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 470, 125, 470, 25);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Details", 28, 115, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Bank Name :", 28, 105, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, printInvoice.voucher.FirstOrDefault().Bank1Name + " " + printInvoice.voucher.FirstOrDefault().Bank1Branch, 90, 105, 0);
@@ -721,9 +721,9 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "IFSC :", 28, 85, 0);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, printInvoice.voucher.FirstOrDefault().Bank1IFSC ?? "", 90, 85, 0);
         // Divider between the bank details and the terms below.
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 80, 470, 80);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 80, 470, 80);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, "Customer Signature", 530, 30, 0);
-        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 595, 80, 820, 80);
+        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 595, 80, 820, 80);
         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", 815, 70, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + printInvoice.voucher.FirstOrDefault().BusinessName, 815, 60, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Authorised Signatory", 815, 30, 0);

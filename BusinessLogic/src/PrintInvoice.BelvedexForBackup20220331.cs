@@ -50,23 +50,21 @@ namespace BusinessLogic
                     OblazoPdf.DrawImage(instance, "Icons\\MSC.png", 20, 529, 60, 50);
                     OblazoPdf.DrawImage(instance, "Icons\\MSME.png", 725, 525, 85, 60);
                 }
-                // Each 0.5 width is parsed from a string. Under a culture whose decimal separator
-                // is a comma, float.Parse reads "0,5" back with that same culture.
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 528, 820, 528);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 515, 820, 515);
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 450f, 820f, 450f, 820, 463, 20f, 463f, float.Parse(0.5.ToString()));
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 320f, 820f, 320f, 820, 345, 20f, 345f, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 528, 820, 528);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 515, 820, 515);
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 450f, 820f, 450f, 820, 463, 20f, 463f, 0.5f);
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 320f, 820f, 320f, 820, 345, 20f, 345f, 0.5f);
                 // With 15 or fewer lines the totals are expected to fit on the first page, so the
                 // grey totals band at 155-170 is drawn now. With more lines it is drawn only on
                 // later pages.
                 if (oPrintFormat.voucher.Count() <= 15)
                 {
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 155f, 820f, 155f, 820, 170, 20f, 170f, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 155f, 820f, 155f, 820, 170, 20f, 170f, 0.5f);
                 }
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 820, 580);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 20, 25);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 25, 820, 25);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 820, 580, 820, 25);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 580, 820, 580);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 580, 20, 25);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 25, 820, 25);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 820, 580, 820, 25);
                 // Copy names are matched exactly, including case. Any other text, such as an empty
                 // string, prints the header in black.
                 if (CopyName == "Original for Recipient")
@@ -176,8 +174,8 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, oPrintFormat.voucher.FirstOrDefault().SGSTIN ?? "", 475, 363, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, oPrintFormat.voucher.FirstOrDefault().SState + " (" + oPrintFormat.voucher.FirstOrDefault().SGSTCode + ")", 475, 350, 0.0f);
                 }
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 410, 515, 410, 345);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 560, 332, 750, 332);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 410, 515, 410, 345);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 560, 332, 750, 332);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 7f, 0, "S.No.", 22, 335, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 0, "Description", 60, 335, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, "HSN", 245, 335, 0.0f);
@@ -260,21 +258,21 @@ namespace BusinessLogic
                     // the header is drawn again before the next item.
                     if (y < 30)
                     {
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 42, 345, 42, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 218, 345, 218, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 268, 345, 268, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 310, 345, 310, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 360, 345, 360, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 418, 345, 418, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 475, 345, 475, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 500, 345, 500, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 560, 345, 560, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 580, 332, 580, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 623, 345, 623, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 645, 332, 645, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 685, 345, 685, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 710, 332, 710, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 750, 345, 750, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 42, 345, 42, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 218, 345, 218, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 268, 345, 268, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 310, 345, 310, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 360, 345, 360, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 418, 345, 418, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 475, 345, 475, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 500, 345, 500, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 560, 345, 560, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 580, 332, 580, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 623, 345, 623, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 645, 332, 645, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 685, 345, 685, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 710, 332, 710, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 750, 345, 750, 25);
                         // Everything from here down to the column titles must match the first-page
                         // header drawing exactly. A layout change made only in one of the three
                         // copies will make continuation pages differ.
@@ -286,18 +284,18 @@ namespace BusinessLogic
                             OblazoPdf.DrawImage(instance, "Icons\\MSC.png", 20, 529, 60, 50);
                             OblazoPdf.DrawImage(instance, "Icons\\MSME.png", 725, 525, 85, 60);
                         }
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 528, 820, 528);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 515, 820, 515);
-                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 450f, 820f, 450f, 820, 463, 20f, 463f, float.Parse(0.5.ToString()));
-                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 320f, 820f, 320f, 820, 345, 20f, 345f, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 528, 820, 528);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 515, 820, 515);
+                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 450f, 820f, 450f, 820, 463, 20f, 463f, 0.5f);
+                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 320f, 820f, 320f, 820, 345, 20f, 345f, 0.5f);
                         // The totals band is drawn on every continuation page, even one that only
                         // carries more items. On the first page it is drawn only when there are 15
                         // or fewer items.
-                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 155f, 820f, 155f, 820, 170, 20f, 170f, float.Parse(0.5.ToString()));
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 820, 580);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 20, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 25, 820, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 820, 580, 820, 25);
+                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 155f, 820f, 155f, 820, 170, 20f, 170f, 0.5f);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 580, 820, 580);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 580, 20, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 25, 820, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 820, 580, 820, 25);
 
                         if (CopyName == "Original for Recipient")
                         {
@@ -398,8 +396,8 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, oPrintFormat.voucher.FirstOrDefault().SGSTIN ?? "", 475, 363, 0.0f);
                             OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, oPrintFormat.voucher.FirstOrDefault().SState + " (" + oPrintFormat.voucher.FirstOrDefault().SGSTCode + ")", 475, 350, 0.0f);
                         }
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 410, 515, 410, 345);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 560, 332, 750, 332);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 410, 515, 410, 345);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 560, 332, 750, 332);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 7f, 0, "S.No.", 22, 335, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 0, "Description", 60, 335, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, "HSN", 245, 335, 0.0f);
@@ -427,36 +425,36 @@ namespace BusinessLogic
                 // totals and footer.
                 if (y < 160)
                 {
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 42, 345, 42, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 218, 345, 218, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 268, 345, 268, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 310, 345, 310, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 360, 345, 360, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 418, 345, 418, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 475, 345, 475, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 500, 345, 500, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 560, 345, 560, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 580, 332, 580, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 623, 345, 623, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 645, 332, 645, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 685, 345, 685, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 710, 332, 710, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 750, 345, 750, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 42, 345, 42, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 218, 345, 218, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 268, 345, 268, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 310, 345, 310, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 360, 345, 360, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 418, 345, 418, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 475, 345, 475, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 500, 345, 500, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 560, 345, 560, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 580, 332, 580, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 623, 345, 623, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 645, 332, 645, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 685, 345, 685, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 710, 332, 710, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 750, 345, 750, 25);
                     doc.NewPage();
                     if ((MSC == 1) && (MSME == 1))
                     {
                         OblazoPdf.DrawImage(instance, "Icons\\MSC.png", 20, 529, 60, 50);
                         OblazoPdf.DrawImage(instance, "Icons\\MSME.png", 725, 525, 85, 60);
                     }
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 528, 820, 528);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 515, 820, 515);
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 450f, 820f, 450f, 820, 463, 20f, 463f, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 320f, 820f, 320f, 820, 345, 20f, 345f, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 155f, 820f, 155f, 820, 170, 20f, 170f, float.Parse(0.5.ToString()));
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 820, 580);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 580, 20, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 25, 820, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 820, 580, 820, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 528, 820, 528);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 515, 820, 515);
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 450f, 820f, 450f, 820, 463, 20f, 463f, 0.5f);
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 320f, 820f, 320f, 820, 345, 20f, 345f, 0.5f);
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 20f, 155f, 820f, 155f, 820, 170, 20f, 170f, 0.5f);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 580, 820, 580);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 580, 20, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 25, 820, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 820, 580, 820, 25);
 
                     if (CopyName == "Original for Recipient")
                     {
@@ -557,8 +555,8 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, oPrintFormat.voucher.FirstOrDefault().SGSTIN ?? "", 475, 363, 0.0f);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10f, 0, oPrintFormat.voucher.FirstOrDefault().SState + " (" + oPrintFormat.voucher.FirstOrDefault().SGSTCode + ")", 475, 350, 0.0f);
                     }
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 410, 515, 410, 345);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 560, 332, 750, 332);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 410, 515, 410, 345);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 560, 332, 750, 332);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 7f, 0, "S.No.", 22, 335, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 0, "Description", 60, 335, 0.0f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8f, 1, "HSN", 245, 335, 0.0f);
@@ -582,21 +580,21 @@ namespace BusinessLogic
                 }
                 // These dividers stop at 155, the bottom of the totals band, so they run only on
                 // the page that carries the totals. Overflowing pages draw them down to 25.
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 42, 345, 42, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 218, 345, 218, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 268, 345, 268, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 310, 345, 310, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 360, 345, 360, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 418, 345, 418, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 475, 345, 475, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 500, 345, 500, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 560, 345, 560, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 580, 332, 580, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 623, 345, 623, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 645, 332, 645, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 685, 345, 685, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 710, 332, 710, 155);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 750, 345, 750, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 42, 345, 42, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 218, 345, 218, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 268, 345, 268, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 310, 345, 310, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 360, 345, 360, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 418, 345, 418, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 475, 345, 475, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 500, 345, 500, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 560, 345, 560, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 580, 332, 580, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 623, 345, 623, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 645, 332, 645, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 685, 345, 685, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 710, 332, 710, 155);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 750, 345, 750, 155);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, Extensions.IndianCurrency(Extensions.Round(oPrintFormat.voucher.Sum(o => o.Quantity), 2)), 358, 158, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, Extensions.IndianCurrency(Extensions.Round(oPrintFormat.voucher.Sum(o => o.Amount), 2)), 473, 158, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, Extensions.IndianCurrency(Extensions.Round(oPrintFormat.voucher.Sum(o => o.TaxableAmount), 2)), 557, 158, 0.0f);
@@ -670,8 +668,8 @@ namespace BusinessLogic
                 // The amount in words is taken from the stored voucher amount, matching the Total
                 // Amount line.
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Total Invoice Amount :  In Words : Rs. " + ConvertAmount(oVoucher.Amount), 28, 143, 0.0f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 140, 595, 140);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 595, 155, 595, 25);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 140, 595, 140);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 595, 155, 595, 25);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "GST%", 22, 131, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Quantity", 50, 131, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Taxable Amt.", 100, 131, 0.0f);
@@ -679,13 +677,13 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 1, "CGST", 268, 131, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 1, "IGST", 328, 131, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 1, "Amount", 388, 131, 0.0f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 130, 418, 130);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 48, 140, 48, 80);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 98, 140, 98, 80);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 178, 140, 178, 80);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 238, 140, 238, 80);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 298, 140, 298, 80);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 358, 140, 358, 80);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 130, 418, 130);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 48, 140, 48, 80);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 98, 140, 98, 80);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 178, 140, 178, 80);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 238, 140, 238, 80);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 298, 140, 298, 80);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 358, 140, 358, 80);
                 PrintFormat printFormat = oPrintFormat;
                 IDbConnection con2 = con;
                 // The tax-rate summary is grouped by the category GST rate and the three per-line
@@ -713,7 +711,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 2, Extensions.IndianCurrency(flower.Amount), 415, y2, 0.0f);
                     y2 -= 10;
                 }
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 418, 140, 418, 25);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 418, 140, 418, 25);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 0, "Bank Details", 422, 115, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "Bank Name :", 422, 105, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, oPrintFormat.voucher.FirstOrDefault().Bank1Name + " " + oPrintFormat.voucher.FirstOrDefault().Bank1Branch, 484, 105, 0.0f);
@@ -721,7 +719,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, oPrintFormat.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 484, 95, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 0, "IFSC :", 422, 85, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9f, 0, oPrintFormat.voucher.FirstOrDefault().Bank1IFSC ?? "", 484, 85, 0.0f);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse(0.5.ToString()), 20, 80, 820, 80);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 20, 80, 820, 80);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9f, 1, "Customer Signature", 500, 30, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 8f, 2, "Certified that the particulars given above are true and correct", 815, 70, 0.0f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10f, 2, "For " + oPrintFormat.voucher.FirstOrDefault().BusinessName, 815, 60, 0.0f);

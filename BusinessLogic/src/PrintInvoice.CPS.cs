@@ -383,18 +383,15 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6, 2, "CGST", 125, printCopyY + 6);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6, 2, "SGST", 155, printCopyY + 6);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6, 2, "Amount", 185, printCopyY + 6);
-                // 0.5.ToString() followed by float.Parse relies on the current culture using "."
-                // as the decimal separator. A culture that uses "," would parse it to a different
-                // value.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 25, printCopyY, 187, printCopyY);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, printCopyY, 187, printCopyY);
                 // The vertical rules run from Y 95, just below the first summary row, up to the
                 // heading top at printCopyY + 15.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 51, 95, 51, printCopyY + 15);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 62, 95, 62, printCopyY + 15);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 97, 95, 97, printCopyY + 15);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 127, 95, 127, printCopyY + 15);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 157, 95, 157, printCopyY + 15);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 187, 95, 187, printCopyY + 15);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 51, 95, 51, printCopyY + 15);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 62, 95, 62, printCopyY + 15);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 97, 95, 97, printCopyY + 15);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 127, 95, 127, printCopyY + 15);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 157, 95, 157, printCopyY + 15);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 187, 95, 187, printCopyY + 15);
                 // RSROATotal is set in each rebate branch below but is not drawn anywhere on the
                 // page.
                 Decimal RSROATotal = 0;
@@ -450,7 +447,7 @@ namespace BusinessLogic
                     // the item column total.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2).IndianCurrency(), 405, printCopyBGST + 30);
                     // The rule sits 3 points under the gross row and above the rebate rows.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285, printCopyBGST + 27, 405, printCopyBGST + 27);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, printCopyBGST + 27, 405, printCopyBGST + 27);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "Rebate", 285, printCopyBGST + 18);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Math.Round(dtVoucher.voucher.Sum(o => o.Rebate1Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 405, printCopyBGST + 18);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "Q.D.", 285, printCopyBGST + 9);
@@ -468,7 +465,7 @@ namespace BusinessLogic
                     // +9.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => o.Quantity).Round(1).ToString(), 270, printCopyBGST + 11);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2).IndianCurrency(), 405, printCopyBGST + 11);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285, printCopyBGST + 9, 405, printCopyBGST + 9);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, printCopyBGST + 9, 405, printCopyBGST + 9);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "Rebate", 285, printCopyBGST);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Math.Round(dtVoucher.voucher.Sum(o => o.Rebate1Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 405, printCopyBGST);
                     RSROATotal = ((dtVoucher.BGST.Sum(o => o.Amount) + dtVoucher.AGST.Sum(o => o.Amount)).Round(2) + voucher.RoundOff.Round(2) + dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2) + dtVoucher.voucher.Sum(o => (o.Rebate1Amount * o.Rebate1Nature)));
@@ -477,7 +474,7 @@ namespace BusinessLogic
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => o.Quantity).Round(1).ToString(), 270, printCopyBGST + 11);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2).IndianCurrency(), 405, printCopyBGST + 11);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285, printCopyBGST + 9, 405, printCopyBGST + 9);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, printCopyBGST + 9, 405, printCopyBGST + 9);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "Q.D.", 285, printCopyBGST);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Math.Round(dtVoucher.voucher.Sum(o => o.Rebate2Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 405, printCopyBGST);
                     RSROATotal = ((dtVoucher.BGST.Sum(o => o.Amount) + dtVoucher.AGST.Sum(o => o.Amount)).Round(2) + voucher.RoundOff.Round(2) + dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2) + dtVoucher.voucher.Sum(o => o.Rebate2Amount * o.Rebate2Nature));
@@ -486,7 +483,7 @@ namespace BusinessLogic
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => o.Quantity).Round(1).ToString(), 270, printCopyBGST + 11);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2).IndianCurrency(), 405, printCopyBGST + 11);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285, printCopyBGST + 9, 405, printCopyBGST + 9);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, printCopyBGST + 9, 405, printCopyBGST + 9);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "Discount", 285, printCopyBGST);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Math.Round(dtVoucher.voucher.Sum(o => o.Rebate3Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 405, printCopyBGST);
                     RSROATotal = ((dtVoucher.BGST.Sum(o => o.Amount) + dtVoucher.AGST.Sum(o => o.Amount)).Round(2) + voucher.RoundOff.Round(2) + dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2) + dtVoucher.voucher.Sum(o => o.Rebate2Amount * o.Rebate2Nature));
@@ -497,7 +494,7 @@ namespace BusinessLogic
                     // printCopyBGST.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => o.Quantity).Round(1).ToString(), 270, printCopyBGST + 9);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2).IndianCurrency(), 405, printCopyBGST + 9);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285, printCopyBGST, 405, printCopyBGST);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, printCopyBGST, 405, printCopyBGST);
                     RSROATotal = ((dtVoucher.BGST.Sum(o => o.Amount) + dtVoucher.AGST.Sum(o => o.Amount)).Round(2) + voucher.RoundOff.Round(2) + dtVoucher.voucher.Sum(o => ((o.Rate.Round(2) - o.Rebate3.Round(2)) * o.Quantity)).Round(2));
                 }
                 // Round Off and Net Total have fixed positions (Y 109 and 100). They do not move

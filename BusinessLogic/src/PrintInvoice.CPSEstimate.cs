@@ -46,7 +46,7 @@ namespace BusinessLogic {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Voucher No. :", 17, 555, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0,  v.FormatedNumber ?? "", 95, 555, 0);
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 530, 405, 530, 405, 540, 15, 540, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 530, 405, 530, 405, 540, 15, 540, 0.5f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Receiver | Billed to", 45, 532, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Consignee | Shipped to", 240, 532, 0);
 
@@ -126,11 +126,11 @@ namespace BusinessLogic {
                     // column runs down to the border at 35. Otherwise it stops at 130 to leave
                     // room for the totals block.
                     if (p.voucher.Count > 29) {
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 35, 405, 35, 405, 440, 355, 440, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 35, 405, 35, 405, 440, 355, 440, 0.5f);
                     } else {
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 130, 405, 130, 405, 440, 355, 440, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 130, 405, 130, 405, 440, 355, 440, 0.5f);
                     }
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 455, 15, 455, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 455, 15, 455, 0.5f);
                     // S.No. is rotated 90 degrees so that it fits the 12-point-wide first column.
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6f, 0, "S.No.", 20f, 441, 90);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Description", 30f, 444, 0);
@@ -198,19 +198,19 @@ namespace BusinessLogic {
                         // drops below 40 they would run into the bottom border at 35, so this page
                         // is closed and the headers are redrawn on a new one.
                         if (i < 40) {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 27, 455, 27, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 167, 455, 167, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 455, 27, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 167, 455, 167, 35);
                             // This divider runs up to 540 rather than 455, so it also splits the
                             // billed-to and shipped-to boxes in the header.
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 200, 540, 200, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 230, 455, 230, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, 455, 265, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 310, 455, 310, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 355, 455, 355, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 590, 405, 590);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 35, 405, 35);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 35, 15, 590);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 405, 35, 405, 590);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 540, 200, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 455, 230, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 455, 265, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 455, 310, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 455, 355, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 590, 405, 590);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 405, 35);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 15, 590);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 35, 405, 590);
                             // The page number is stamped before NewPage, because after NewPage the
                             // same content byte writes to the next page.
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, "Page " + k.ToString(), 405, 13, 0);
@@ -219,9 +219,9 @@ namespace BusinessLogic {
                             // full-height or the shortened Total column for the next page, using
                             // the same threshold of 29 as the first page.
                             if ((p.voucher.Count - j) > 29) {
-                                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 35, 405, 35, 405, 440, 355, 440, float.Parse((0.5).ToString()));
+                                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 35, 405, 35, 405, 440, 355, 440, 0.5f);
                             } else {
-                                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 130, 405, 130, 405, 440, 355, 440, float.Parse((0.5).ToString()));
+                                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 130, 405, 130, 405, 440, 355, 440, 0.5f);
                             }
 
                             // The row cursor goes back to the first row under the column header,
@@ -237,7 +237,7 @@ namespace BusinessLogic {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Voucher No. :", 17, 555, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().FormatedNumber ?? "", 95, 555, 0);
 
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 530, 405, 530, 405, 540, 15, 540, float.Parse((0.5).ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 530, 405, 530, 405, 540, 15, 540, 0.5f);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Receiver | Billed to", 45, 532, 0);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Consignee | Shipped to", 240, 532, 0);
 
@@ -306,8 +306,8 @@ namespace BusinessLogic {
                                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "", 250, 458, 0);
                                 }
 
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 130, 405, 130, 405, 440, 355, 440, float.Parse((0.5).ToString()));
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 455, 15, 455, float.Parse((0.5).ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 130, 405, 130, 405, 440, 355, 440, 0.5f);
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 455, 15, 455, 0.5f);
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6f, 0, "S.No.", 20f, 441, 90);
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Description", 30f, 444, 0);
                             OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "HSN", 183, 448, 0);
@@ -325,23 +325,23 @@ namespace BusinessLogic {
                     // below the top of that block it would overlap it, so the totals move to a
                     // fresh page that carries only headers.
                     if (i < 142 + 10 * (p.BGST.Count() + p.AGST.Count() + (p.voucher.Sum(o => o.Rebate2Amount) != 0 ? 1 : 0))) {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 27, 455, 27, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 167, 455, 167, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 200, 540, 200, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 230, 455, 230, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, 455, 265, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 310, 455, 310, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 355, 455, 355, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 590, 405, 590);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 35, 405, 35);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 35, 15, 590);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 405, 35, 405, 590);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 455, 27, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 167, 455, 167, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 540, 200, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 455, 230, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 455, 265, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 455, 310, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 455, 355, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 590, 405, 590);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 405, 35);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 15, 590);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 35, 405, 590);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, "Page " + k.ToString(), 405, 13, 0);
                         document.NewPage();
                         if ((p.voucher.Count - j) > 29) {
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 35, 405, 35, 405, 440, 355, 440, float.Parse((0.5).ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 35, 405, 35, 405, 440, 355, 440, 0.5f);
                         } else {
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 130, 405, 130, 405, 440, 355, 440, float.Parse((0.5).ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 130, 405, 130, 405, 440, 355, 440, 0.5f);
                         }
                         k++;
 
@@ -351,7 +351,7 @@ namespace BusinessLogic {
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Voucher No. :", 17, 555, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, p.voucher.FirstOrDefault().FormatedNumber ?? "", 95, 555, 0);
 
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 530, 405, 530, 405, 540, 15, 540, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 530, 405, 530, 405, 540, 15, 540, 0.5f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Receiver | Billed to", 45, 532, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Consignee | Shipped to", 240, 532, 0);
 
@@ -422,8 +422,8 @@ namespace BusinessLogic {
 
                         // On a page that holds only totals, the grey Total column stops at 145,
                         // just above the tax block.
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 145, 405, 145, 405, 440, 355, 440, float.Parse((0.5).ToString()));
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 455, 15, 455, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 145, 405, 145, 405, 440, 355, 440, 0.5f);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 455, 15, 455, 0.5f);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6f, 0, "S.No.", 20f, 441, 90);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Description", 30f, 444, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "HSN", 183, 448, 0);
@@ -446,21 +446,21 @@ namespace BusinessLogic {
                         foreach (var w in p.BGST.OrderByDescending(o => o.Serial).ToList()) {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6f, 0, w.Name, 272, l, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, w.Amount.ToString("0.00"), 403, l, 0);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, l - 3, 405, l - 3);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, l - 3, 405, l - 3);
                             l = l + 10;
                         }
 
                         foreach (var w in p.AGST.OrderByDescending(o => o.Serial).ToList()) {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6f, 0, w.Name, 272, l, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, w.Amount.ToString("0.00"), 403, l, 0);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, l - 3, 405, l - 3);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, l - 3, 405, l - 3);
                             l = l + 10;
                         }
 
                         // l now marks the top of the tax rows. The quantity and amount totals bar
                         // and the bottom ends of the column lines are placed relative to it, so
                         // they move with the number of tax rows.
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, l, 405, l, 405, l + 15, 15, l + 15, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, l, 405, l, 405, l + 15, 15, l + 15, 0.5f);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, (Extensions.Round(p.voucher.Sum(o => o.Quantity), 2)).IndianCurrency(), 260, l + 4, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, (Extensions.Round(p.voucher.Sum(o => (Extensions.Round(o.Rate, 2) - Extensions.Round(o.Rebate3, 2))  * o.Quantity), 2)).IndianCurrency(), 400, l + 4, 0);
 
@@ -469,57 +469,57 @@ namespace BusinessLogic {
 
                         decimal GST = (Extensions.Round(p.BGST.Sum(o => o.Amount), 2) + Extensions.Round(p.AGST.Sum(o => o.Amount), 2) + Extensions.Round(p.voucher.FirstOrDefault().RoundOff, 2) + Extensions.Round(p.voucher.Sum(o => (Extensions.Round(o.Rate, 2) - Extensions.Round(o.Rebate3, 2)) * o.Quantity), 2) + (p.voucher.Sum(o => o.Rebate2Amount * o.Rebate2Nature)));
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 27, 455, 27, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 167, 455, 167, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 200, 540, 200, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 230, 455, 230, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 455, 27, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 167, 455, 167, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 540, 200, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 455, 230, l);
                         // The 265 divider runs down to 105 so that it also frames the label column
                         // of the tax and round-off block.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, 455, 265, 105);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 310, 455, 310, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 355, 455, 355, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 455, 265, 105);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 455, 310, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 455, 355, l);
                         // The 332 line splits the tax block into label and amount. It is drawn
                         // from the top of the tax rows down to the net total.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 332, l, 332, 105);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 332, l, 332, 105);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, 128, 405, 128);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 128, 405, 128);
                     } else {
                         l = 131;
                         foreach (var w in p.BGST.OrderByDescending(o => o.Serial).ToList()) {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6f, 0, w.Name, 272, l, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, w.Amount.ToString("0.00"), 403, l, 0);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, l - 3, 405, l - 3);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, l - 3, 405, l - 3);
                             l = l + 10;
                         }
 
                         foreach (var w in p.AGST.OrderByDescending(o => o.Serial).ToList()) {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 6f, 0, w.Name, 272, l, 0);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, w.Amount.ToString("0.00"), 403, l, 0);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, l - 3, 405, l - 3);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, l - 3, 405, l - 3);
                             l = l + 10;
                         }
 
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, l, 405, l, 405, l + 15, 15, l + 15, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, l, 405, l, 405, l + 15, 15, l + 15, 0.5f);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, (Extensions.Round(p.voucher.Sum(o => o.Quantity), 2)).IndianCurrency(), 260, l + 4, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, (Extensions.Round(p.voucher.Sum(o => (Extensions.Round(o.Rate, 2) - Extensions.Round(o.Rebate3, 2)) * o.Quantity), 2)).IndianCurrency(), 400, l + 4, 0);
 
                         decimal GST = (Extensions.Round(p.BGST.Sum(o => o.Amount), 2) + Extensions.Round(p.AGST.Sum(o => o.Amount), 2) + Extensions.Round(p.voucher.FirstOrDefault().RoundOff, 2) + Extensions.Round(p.voucher.Sum(o => (Extensions.Round(o.Rate, 2) - Extensions.Round(o.Rebate3, 2)) * o.Quantity), 2));
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 27, 455, 27, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 167, 455, 167, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 200, 540, 200, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 230, 455, 230, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, 455, 265, 105);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 310, 455, 310, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 355, 455, 355, l);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 332, l, 332, 105);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 455, 27, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 167, 455, 167, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 540, 200, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 455, 230, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 455, 265, 105);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 455, 310, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 455, 355, l);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 332, l, 332, 105);
                     }
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 6f, 0, "Round Off", 272, 121, 0);
                     // Round-off and net total come from the voucher record. The amount in words
                     // uses the same value, so the figures and the words match.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, (v.RoundOff).Round(2).ToString(), 403, 120, 0);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 265, 118, 405, 118);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 265, 118, 405, 118);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 0, "Net Total", 272, 109, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 2, v.Amount.IndianCurrency(), 403, 109, 0);
@@ -527,8 +527,8 @@ namespace BusinessLogic {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 0, "Total Invoice Amount", 18,97,0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "In Words:-Rs. " + ConvertAmount(v.Amount), 86, 96, 0);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 105, 405, 105);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 93, 405, 93);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 105, 405, 105);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 93, 405, 93);
 
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, "Transport : ", 18, 84, 0);
@@ -550,10 +550,10 @@ namespace BusinessLogic {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "Sotware:www.vendor.example                       Generated By: " + p.voucher.FirstOrDefault().EnteredBy + "            Time: " + (p.voucher.FirstOrDefault().EntryTime > 0 ? Utility.ToTime(p.voucher.FirstOrDefault().EntryTime).ToString("HH:mm:ss") : ""), 18, 13, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 2, "Page " + k.ToString(), 405,13,0);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 590, 405, 590);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 35, 405, 35);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 15, 35, 15, 590);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 405, 35, 405, 590);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 590, 405, 590);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 405, 35);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 35, 15, 590);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 35, 405, 590);
 
                     // This keeps memoryStream open when the document is closed, so its bytes can
                     // still be copied out.

@@ -58,27 +58,27 @@ namespace BusinessLogic
                 document.Open();
                 PdfContentByte cb = writer.DirectContent;
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 575, 400, 575);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 400, 575, 400, 20);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 20, 400, 20);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 575, 20, 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 575, 400, 575);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 400, 575, 400, 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 20, 400, 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 575, 20, 20);
                 // These two rules bound the column heading band between y 430 and 450. Item rows
                 // start just below it.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 450, 400, 450);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 430, 400, 430);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 450, 400, 450);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 430, 400, 430);
 
                 // The header block between y 450 and 575 is split at x 200. The left side holds
                 // the business and buyer, and the right side is a grid of labelled fields split
                 // again at x 300.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 525, 200, 525);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 575, 200, 450);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 550, 400, 550);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 525, 200, 525);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 575, 200, 450);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 550, 400, 550);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 525, 400, 525);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 500, 400, 500);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 475, 400, 475);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 525, 400, 525);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 500, 400, 500);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 475, 400, 475);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 575, 300, 525);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 575, 300, 525);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 0, model.voucher.FirstOrDefault().BusinessName ?? "", 23, 565, 0);
 
@@ -139,32 +139,32 @@ namespace BusinessLogic
                     {
                         // On a full page the column dividers run to the frame bottom at 20,
                         // because no totals block is drawn there.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 35, 450, 35, 20);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 450, 230, 20);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 270, 450, 270, 20);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 450, 310, 20);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 350, 450, 350, 20);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 35, 450, 35, 20);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 450, 230, 20);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 450, 270, 20);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 450, 310, 20);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 350, 450, 350, 20);
 
                         // After NewPage the same cb draws onto the new page, so the frame, header
                         // and column headings must all be redrawn before more rows are added. X is
                         // reset to 420, but Y keeps counting so serial numbers continue across
                         // pages.
                         document.NewPage();
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 575, 400, 575);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 400, 575, 400, 20);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 20, 400, 20);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 575, 20, 20);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 450, 400, 450);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 430, 400, 430);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 525, 200, 525);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 575, 200, 450);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 550, 400, 550);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 575, 400, 575);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 400, 575, 400, 20);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 20, 400, 20);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 575, 20, 20);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 450, 400, 450);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 430, 400, 430);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 525, 200, 525);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 575, 200, 450);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 550, 400, 550);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 525, 400, 525);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 500, 400, 500);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 475, 400, 475);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 525, 400, 525);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 500, 400, 500);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 475, 400, 475);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 575, 300, 525);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 575, 300, 525);
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 0, model.voucher.FirstOrDefault().BusinessName ?? "", 23, 565, 0);
 
@@ -208,28 +208,28 @@ namespace BusinessLogic
                 // rows X is 108, the last row is at 116, and the totals fit.
                 if (X < 108)
                 {
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 35, 450, 35, 20);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 450, 230, 20);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 270, 450, 270, 20);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 450, 310, 20);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 350, 450, 350, 20);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 35, 450, 35, 20);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 450, 230, 20);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 450, 270, 20);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 450, 310, 20);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 350, 450, 350, 20);
 
                     document.NewPage();
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 575, 400, 575);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 400, 575, 400, 20);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 20, 400, 20);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 575, 20, 20);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 450, 400, 450);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 430, 400, 430);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 525, 200, 525);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 575, 200, 450);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 550, 400, 550);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 575, 400, 575);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 400, 575, 400, 20);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 20, 400, 20);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 575, 20, 20);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 450, 400, 450);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 430, 400, 430);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 525, 200, 525);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 575, 200, 450);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 550, 400, 550);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 525, 400, 525);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 500, 400, 500);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 475, 400, 475);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 525, 400, 525);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 500, 400, 500);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 475, 400, 475);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 300, 575, 300, 525);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 575, 300, 525);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 0, model.voucher.FirstOrDefault().BusinessName ?? "", 23, 565, 0);
 
@@ -264,20 +264,20 @@ namespace BusinessLogic
                 }
                 // On the final page the column dividers stop at 100, the top of the totals block,
                 // instead of running to the frame bottom.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 35, 450, 35, 100);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 450, 230, 100);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 270, 450, 270, 100);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310, 450, 310, 100);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 350, 450, 350, 100);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 35, 450, 35, 100);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 450, 230, 100);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 450, 270, 100);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310, 450, 310, 100);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 350, 450, 350, 100);
                 // The band between y 100 and 110 holds the Total line, with the same columns as
                 // the item rows.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 110, 400, 110);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 110, 400, 110);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 100, 400, 100);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 100, 400, 100);
                 // This box at the lower right, from x 200 to 400 and y 20 to 55, holds the
                 // signatory lines.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 55, 400, 55);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 55, 200, 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 55, 400, 55);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 55, 200, 20);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Total", 225, 102, 0);
                 // The total quantity is summed again from model.voucher, while the amount uses the

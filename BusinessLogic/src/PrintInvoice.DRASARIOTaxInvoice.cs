@@ -87,7 +87,7 @@ namespace BusinessLogic
 
                 // Shaded bar behind the "Billed to / Shipped to" headings, spanning y 480 to 495.
                 // The corners are passed in order: bottom-left, bottom-right, top-right, top-left.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 480, 405f, 480f, 405f, 495, 15, 495, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 480, 405f, 480f, 405f, 495, 15, 495, 0.5f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Receiver | Billed to", 110f, 485f, 0.0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Consignee | Shipped to", 310f, 485f, 0.0f);
@@ -144,7 +144,7 @@ namespace BusinessLogic
 
                 // Shaded header bar for the item table, spanning y 375 to 395. Column headings sit
                 // at y 381, and two-line headings use 387 and 378.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 375, 405f, 375f, 405f, 395, 15, 395, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 375, 405f, 375f, 405f, 395, 15, 395, 0.5f);
 
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 1, "S.No.", 28f, 381, 0f);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Description", 50f, 381, 0f);
@@ -203,23 +203,23 @@ namespace BusinessLogic
                         // Column separators for a full item page run from the table header top
                         // (395) down to the frame bottom (18), because no footer is drawn on this
                         // page.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 395f, 40f, 18f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 175f, 395f, 175f, 18f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 395f, 40f, 18f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 175f, 395f, 175f, 18f);
                         // The line at x 210 starts higher, at 495, so that it also splits the
                         // billed-to and shipped-to panels.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 210f, 495f, 210f, 18f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210f, 495f, 210f, 18f);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 250f, 395f, 250f, 18f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285f, 395f, 285f, 18f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315f, 395f, 315f, 18f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 250f, 395f, 250f, 18f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285f, 395f, 285f, 18f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315f, 395f, 315f, 18f);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 355f, 395f, 355f, 18f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355f, 395f, 355f, 18f);
 
                         // Outer frame: top, bottom, left, right.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 580f, 405f, 580f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 18f, 405f, 18f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 18f, 15f, 580f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405f,18f, 405f, 580f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 580f, 405f, 580f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 18f, 405f, 18f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 18f, 15f, 580f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405f,18f, 405f, 580f);
 
                         // The page number is printed before NewPage, so it lands on the page being
                         // closed.
@@ -269,7 +269,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "9 R No. " + v.Other4, 165f, 500f, 0.0f);
 
 
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 480, 405f, 480f, 405f, 495, 15, 495, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 480, 405f, 480f, 405f, 495, 15, 495, 0.5f);
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Receiver | Billed to", 110f, 485f, 0.0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Consignee | Shipped to", 310f, 485f, 0.0f);
@@ -316,7 +316,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SState, 255f, 400, 0.0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SGSTCode, 365f, 400, 0.0f);
 
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 375, 405f, 375f, 405f, 395, 15, 395, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 375, 405f, 375f, 405f, 395, 15, 395, 0.5f);
 
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 1, "S.No.", 28f, 381, 0f);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Description", 50f, 381, 0f);
@@ -341,20 +341,20 @@ namespace BusinessLogic
                 {
                     // Closes the current item page the same way a full page is closed inside the
                     // loop: grid down to 18, frame, and page number.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 395f, 40f, 18f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 175f, 395f, 175f, 18f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 210f, 495f, 210f, 18f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 395f, 40f, 18f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 175f, 395f, 175f, 18f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210f, 495f, 210f, 18f);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 250f, 395f, 250f, 18f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285f, 395f, 285f, 18f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315f, 395f, 315f, 18f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 250f, 395f, 250f, 18f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285f, 395f, 285f, 18f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315f, 395f, 315f, 18f);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 355f, 395f, 355f, 18f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355f, 395f, 355f, 18f);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 580f, 405f, 580f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 18f, 405f, 18f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 18f, 15f, 580f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405f, 18f, 405f, 580f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 580f, 405f, 580f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 18f, 405f, 18f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 18f, 15f, 580f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405f, 18f, 405f, 580f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 1, "Page No. " + PageNo.ToString(), 200, 17f, 0f);
                     pdfDoc.NewPage();
                     PageNo = PageNo + 1;
@@ -396,7 +396,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "9 R No. " + v.Other4, 165f, 500f, 0.0f);
 
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 480, 405f, 480f, 405f, 495, 15, 495, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 480, 405f, 480f, 405f, 495, 15, 495, 0.5f);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Receiver | Billed to", 110f, 485f, 0.0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Consignee | Shipped to", 310f, 485f, 0.0f);
@@ -443,7 +443,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SState, 255f, 400, 0.0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, " : " + PT.voucher.FirstOrDefault().SGSTCode, 365f, 400, 0.0f);
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 375, 405f, 375f, 405f, 395, 15, 395, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 375, 405f, 375f, 405f, 395, 15, 395, 0.5f);
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 1, "S.No.", 28f, 381, 0f);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Description", 50f, 381, 0f);
@@ -464,26 +464,26 @@ namespace BusinessLogic
                 //Box
 
 
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 160, 405f, 160f, 405f, 175, 15, 175, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15f, 160, 405f, 160f, 405f, 175, 15, 175, 0.5f);
                 // On the final page the column separators stop at 175, the top of the totals bar,
                 // instead of running to 18. Unlike the earlier pages, the footer occupies the
                 // space below.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 395f, 40f, 175f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 175f, 395f, 175f, 175f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 395f, 40f, 175f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 175f, 395f, 175f, 175f);
                 // Like the other pages, this separator starts at 495 to divide the billed-to and
                 // shipped-to panels.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 210f, 495f, 210f, 175f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210f, 495f, 210f, 175f);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 250f, 395f, 250f, 175f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 285f, 395f, 285f, 175f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315f, 395f, 315f, 175f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 250f, 395f, 250f, 175f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285f, 395f, 285f, 175f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315f, 395f, 315f, 175f);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 355f, 395f, 355f, 175f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355f, 395f, 355f, 175f);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 580f, 405f, 580f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 18f, 405f, 18f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 18f, 15f, 580f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405f, 18f, 405f, 580f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 580f, 405f, 580f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 18f, 405f, 18f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 18f, 15f, 580f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405f, 18f, 405f, 580f);
                 // The final page number sits at y 12, below the frame bottom at 18, whereas
                 // earlier pages use y 17.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7, 1, "Page No. " + PageNo.ToString(), 200, 12f, 0f);
@@ -512,15 +512,15 @@ namespace BusinessLogic
 
                 // This rule closes the tax breakdown heading row. It covers only the left part, up
                 // to x 270, because the right part holds the summary amounts.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 150f, 270f, 150f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 150f, 270f, 150f);
 
                 // The breakdown column dividers span y 110 to 160. Their bottom matches the
                 // horizontal rule at y 110 above the amount-in-words line.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 60f, 110f, 60f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 110f, 110f, 110f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 170f, 110f, 170f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 220f, 110f, 220f, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 270f, 110f, 270f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 60f, 110f, 60f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 110f, 110f, 110f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 170f, 110f, 170f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 220f, 110f, 220f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270f, 110f, 270f, 160f);
                 // Breakdown rows start at y 140 and step down 8 points: 140, 132, 124, 116. Four
                 // rows fit above the 110 rule; a fifth would land at 108.
                 int k = 140;
@@ -572,9 +572,9 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "In Words:-Rs. " + ConvertAmount(v.Amount.Round(2)), 18f, 98, 0.0f);
                 // Three horizontal rules separate the tax area (above 110), the amount-in-words
                 // strip (95 to 110), and the bank line (83 to 95).
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 110f, 405f, 110f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 95f, 405f, 95f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 83f, 405f, 83f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 110f, 405f, 110f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 95f, 405f, 95f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 83f, 405f, 83f);
 
                 //Bank
 
@@ -597,7 +597,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Terms and Conditions :", 18f, 75, 0.0f);
                 // This short underline sits 2 points under the "Terms and Conditions" heading at y
                 // 75.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 18f, 73, 100f, 73);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 18f, 73, 100f, 73);
 
                 // The jurisdiction named is the branch city from the first print-format row.
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "1. All disputes subject to " + PT.voucher.FirstOrDefault().BranchCity + " Jurisdiction Only.", 18f, 64, 0.0f);
@@ -605,7 +605,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "3. Interest will becharged @18% p.a. if payment is not made.", 18f, 46, 0.0f);
                 // This rule at y 44 closes the terms/signatory band. The strip from 18 to 44 below
                 // it is left for the optional image.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15f, 44, 405f, 44);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15f, 44, 405f, 44);
 
                 // The relative path resolves against the process's current directory, not the
                 // application folder. When the file is not found there, the strip stays blank and

@@ -62,29 +62,29 @@ namespace BusinessLogic
                 }
 
                 //Box
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 798f, 580f, 798f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 798f, 580f, 798f);
                 // The outer frame runs from x 40 to 580 and y 25 to 798. The item area below uses
                 // y=25 as its floor, which is why row overflow is tested against 25.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 25f, 580f, 25f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 798f, 40f, 25f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580f, 798f, 580f, 25f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 25f, 580f, 25f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 798f, 40f, 25f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580f, 798f, 580f, 25f);
 
                 // Lines at 503 and 480 bound the item column-title band. The first row baseline at
                 // 470 sits just under 480.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 503f, 580f, 503f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 480f, 580f, 480f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 503f, 580f, 503f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 480f, 580f, 480f);
 
                 // This is the right-hand header grid for invoice number, date and reference. Its
                 // vertical divider at x=480 splits it into two cells.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 768f, 580f, 768f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 738f, 580f, 738f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 768f, 580f, 768f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 738f, 580f, 738f);
 
                 // These lines separate the seller block, the consignee block (698 to 600) and the
                 // buyer block (600 down to 503).
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 698f, 370f, 698f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 600f, 370f, 600f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 698f, 370f, 698f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 600f, 370f, 600f);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 480f, 798f, 480f, 738f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 480f, 798f, 480f, 738f);
 
                 // Header Data
 
@@ -242,16 +242,16 @@ namespace BusinessLogic
                     // position is reset to 470 for the next item.
                     if (RowStartPosition < 25)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 60f, 503f, 60f, 25f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 225f, 503f, 225f, 25f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 278f, 503f, 278f, 25f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310f, 503f, 310f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 60f, 503f, 60f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 225f, 503f, 225f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 278f, 503f, 278f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310f, 503f, 310f, 25f);
                         // The x=369 divider starts at 798, so it also forms the left edge of the
                         // invoice-number grid at the top.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 369f, 798f, 369f, 25f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 430f, 503f, 430f, 25f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 488f, 503f, 488f, 25f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 518f, 503f, 518f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 369f, 798f, 369f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430f, 503f, 430f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488f, 503f, 488f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 518f, 503f, 518f, 25f);
 
                         // NewPage clears nothing from cb's state. Everything needed on the new
                         // page is drawn again below.
@@ -264,21 +264,21 @@ namespace BusinessLogic
                         }
 
                         //Box
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 798f, 580f, 798f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 25f, 580f, 25f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 798f, 40f, 25f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580f, 798f, 580f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 798f, 580f, 798f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 25f, 580f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 798f, 40f, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580f, 798f, 580f, 25f);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 503f, 580f, 503f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 480f, 580f, 480f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 503f, 580f, 503f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 480f, 580f, 480f);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 768f, 580f, 768f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 738f, 580f, 738f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 768f, 580f, 768f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 738f, 580f, 738f);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 698f, 370f, 698f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 600f, 370f, 600f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 698f, 370f, 698f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 600f, 370f, 600f);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 480f, 798f, 480f, 738f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 480f, 798f, 480f, 738f);
 
                         // Header Data
 
@@ -361,18 +361,18 @@ namespace BusinessLogic
                 // below start at the top of the empty item area.
                 if (RowStartPosition < 185)
                 {
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 60f, 503f, 60f, 210f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 225f, 503f, 225f, 210f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 278f, 503f, 278f, 210f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310f, 503f, 310f, 210f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 369f, 798f, 369f, 210f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 430f, 503f, 430f, 210f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 488f, 503f, 488f, 210f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 518f, 503f, 518f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 60f, 503f, 60f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 225f, 503f, 225f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 278f, 503f, 278f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310f, 503f, 310f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 369f, 798f, 369f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430f, 503f, 430f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488f, 503f, 488f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 518f, 503f, 518f, 210f);
                     // The band from 223 to 210 holds the "Total" row. It is drawn here so the
                     // closed page looks complete.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 223f, 580f, 223f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 210f, 580f, 210f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 223f, 580f, 223f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 210f, 580f, 210f);
 
                     doc.NewPage();
                     RowStartPosition = 470;
@@ -383,21 +383,21 @@ namespace BusinessLogic
                     }
 
                     //Box
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 798f, 580f, 798f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 25f, 580f, 25f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 798f, 40f, 25f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580f, 798f, 580f, 25f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 798f, 580f, 798f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 25f, 580f, 25f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 798f, 40f, 25f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580f, 798f, 580f, 25f);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 503f, 580f, 503f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 480f, 580f, 480f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 503f, 580f, 503f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 480f, 580f, 480f);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 768f, 580f, 768f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 738f, 580f, 738f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 768f, 580f, 768f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 738f, 580f, 738f);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 698f, 370f, 698f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 600f, 370f, 600f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 698f, 370f, 698f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 600f, 370f, 600f);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 480f, 798f, 480f, 738f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 480f, 798f, 480f, 738f);
 
                     // Header Data
 
@@ -510,16 +510,16 @@ namespace BusinessLogic
               
                 // These are the column dividers for the last page. They stop at 210, the bottom of
                 // the Total band, instead of the frame floor.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 60f, 503f, 60f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 225f, 503f, 225f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 278f, 503f, 278f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310f, 503f, 310f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 369f, 798f, 369f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 430f, 503f, 430f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 488f, 503f, 488f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 518f, 503f, 518f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 223f, 580f, 223f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 210f, 580f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 60f, 503f, 60f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 225f, 503f, 225f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 278f, 503f, 278f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310f, 503f, 310f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 369f, 798f, 369f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430f, 503f, 430f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488f, 503f, 488f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 518f, 503f, 518f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 223f, 580f, 223f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 210f, 580f, 210f);
 
                 // The totals band sits at a fixed y=213 on the last page, whatever number of rows
                 // precede it.
@@ -604,8 +604,8 @@ namespace BusinessLogic
                         // The vertical divider at 430 starts at 173, under the merged tax heading,
                         // while the one at 515 starts at 183 and runs the full height. This forms
                         // the two-level header.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 430f, 173f, 430f, HSNRow - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 515f, 183f, 515f, HSNRow - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430f, 173f, 430f, HSNRow - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183f, 515f, HSNRow - 2);
                     }
                     else
                         {
@@ -617,10 +617,10 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, SGSTPer.ToString(), 470, HSNRow, 0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", bscd3.SGST), 505, HSNRow, 0f);
                         
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 396f, 173f, 396f, HSNRow - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 440f, 183f, 440f, HSNRow - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 474f, 173f, 474f, HSNRow - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 515f, 183f, 515f, HSNRow - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 396f, 173f, 396f, HSNRow - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 440f, 183f, 440f, HSNRow - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 474f, 173f, 474f, HSNRow - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183f, 515f, HSNRow - 2);
                     }
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", bscd3.Amount), 570, HSNRow, 0f);
 
@@ -628,22 +628,22 @@ namespace BusinessLogic
 
                         // This line is the bottom rule under each summary row, 2 points below its
                         // baseline.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, HSNRow - 2, 580f, HSNRow - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, HSNRow - 2, 580f, HSNRow - 2);
                         
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 305f, 183f, 305f, HSNRow - 2);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360f, 183f, 360f, HSNRow - 2);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305f, 183f, 305f, HSNRow - 2);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 183f, 360f, HSNRow - 2);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, "HSN/SAC", 160, 175, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Taxable", 345, 175, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Value", 340, 163, 0f);
 
                 // The summary header is bounded by 183 and 160. The line at 173 between x 360 and
                 // 515 splits the tax headings from their Rate/Amount subtitles.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 183f, 580f, 183f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 160f, 580f, 160f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 183f, 580f, 183f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 160f, 580f, 160f);
 
 
                 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360f, 173f, 515f, 173f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 173f, 515f, 173f);
                     // Each HSN row moves down 10 points. The summary rows stop being readable once
                     // they reach the "Tax Amount (in words)" text at 120.
                     HSNRow = HSNRow - 10;
@@ -683,9 +683,9 @@ namespace BusinessLogic
 
                 // This draws the top and left edges of the signature box, which runs from x 304 to
                 // the frame and from 78 down to 25.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 304, 78, 580, 78);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 304, 78, 580, 78);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 304, 78, 304, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 304, 78, 304, 25);
 
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Declaration", 42, 70, 0f);

@@ -53,10 +53,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400, 545);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554);
                 OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 2, CopyName, 400, 572);
-                // A line width of 0.5 is turned into text and parsed back. This relies on the
-                // thread culture using '.' as the decimal sign; under a comma-decimal culture,
-                // float.Parse either throws or reads a different value.
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200, 523);
                 // The address line is built once from the first voucher row and reused on every
                 // page. Null parts become empty text through string concatenation, leaving only
@@ -78,13 +75,13 @@ namespace BusinessLogic
                 // leave room for the totals block, so the shading stops at 90.
                 if (voucherPrint.voucher.Count > 27)
                 {
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                 }
                 else
                 {
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                 }
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
                 OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458);
                 OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 0, "Description", 50, 458);
                 OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 2, "Qty", 255, 458);
@@ -117,15 +114,15 @@ namespace BusinessLogic
                     // a page holds 37 rows (440 down to 44).
                     if (top < 40)
                     {
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 45, 470, 45, 35);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 230, 470, 230, 35);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 265, 470, 265, 35);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 310, 470, 310, 35);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 345, 470, 345, 35);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 570, 405, 570);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 25, 405, 25);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 25, 15, 570);
-                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 405, 25, 405, 570);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 45, 470, 45, 35);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 230, 470, 230, 35);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 265, 470, 265, 35);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 310, 470, 310, 35);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 345, 470, 345, 35);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 570, 405, 570);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 25, 405, 25);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 25, 15, 570);
+                        OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 405, 25, 405, 570);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 8, 2, "Page " + pageno.ToString(), 405, 13);
                         document.NewPage();
                         // The shaded Amount column runs down to 35 on voucher sets above 27 lines
@@ -134,11 +131,11 @@ namespace BusinessLogic
                         // band.
                         if (voucherPrint.voucher.Count > 27)
                         {
-                            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse((0.5).ToString()));
+                            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                         }
                         else
                         {
-                            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse((0.5).ToString()));
+                            OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                         }
                         // The row cursor resets to the same first-row height as page one, because
                         // the header block is redrawn at identical positions below.
@@ -155,7 +152,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400, 545);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554);
                         OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 2, CopyName, 400, 572);
-                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200, 523);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "Name :", 17, 510);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "Address :", 17, 498);
@@ -167,7 +164,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BMobile ?? "", 65, 486);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BState ?? "", 55, 474);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BGSTCode ?? "", 185, 474);
-                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
                         OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458);
                         OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 0, "Description", 50, 458);
                         OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 2, "Qty", 255, 458);
@@ -181,24 +178,24 @@ namespace BusinessLogic
                 // item rows.
                 if (top < 142)
                 {
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 45, 470, 45, 35);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 230, 470, 230, 35);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 265, 470, 265, 35);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 310, 470, 310, 35);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 345, 470, 345, 35);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 570, 405, 570);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 25, 405, 25);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 25, 15, 570);
-                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 405, 25, 405, 570);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 45, 470, 45, 35);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 230, 470, 230, 35);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 265, 470, 265, 35);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 310, 470, 310, 35);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 345, 470, 345, 35);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 570, 405, 570);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 25, 405, 25);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 25, 15, 570);
+                    OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 405, 25, 405, 570);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 8, 2, "Page " + pageno.ToString(), 405, 13);
                     document.NewPage();
                     if (voucherPrint.voucher.Count > 27)
                     {
-                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 35, 405, 35, 405, 470, 345, 470, 0.5f);
                     }
                     else
                     {
-                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                     }
                     pageno++;
                     if (imagefileavailable == 1)
@@ -210,7 +207,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy") ?? "", 400, 545);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 2, voucher.TransportVehicleNumber ?? "", 400, 554);
                     OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 2, CopyName, 400, 572);
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 520, 405, 520, 405, 535, 15, 535, 0.5f);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9, 1, "Details of Party", 200, 523);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "Name :", 17, 510);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "Address :", 17, 498);
@@ -222,7 +219,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BMobile ?? "", 65, 486);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BState ?? "", 55, 474);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BGSTCode ?? "", 185, 474);
-                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, 455, 405, 455, 405, 470, 15, 470, 0.5f);
                     OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 458);
                     OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 0, "Description", 50, 458);
                     OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 2, "Qty", 255, 458);
@@ -236,24 +233,24 @@ namespace BusinessLogic
                 // 470 stop at this band, except the one at 265, which runs on to 67 to frame the
                 // Round Off and Net Total cells.
                 int above = 103;
-                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, above, 405, above, 405, above + 15, 15, above + 15, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(pdfContentByte, "211,211,211", "0,0,0", 15, above, 405, above, 405, above + 15, 15, above + 15, 0.5f);
                 OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 2, Extensions.Round(voucherPrint.voucher.Sum(o => o.Quantity), 2).IndianCurrency(), 260, above + 4);
                 // This must stay the same expression as the per-row Amount so that the column
                 // total matches the printed rows. The Net Total further down is the voucher's own
                 // Amount, not this sum.
                 OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 9, 2, Extensions.Round(voucherPrint.voucher.Sum(o => o.Amount + o.Rebate2Amount * o.Rebate2Nature), 2).IndianCurrency(), 400, above + 4);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 45, 470, 45, above);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 230, 470, 230, above);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 265, 470, 265, 67);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 310, 470, 310, above);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 345, 470, 345, above);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 332, above, 332, 67);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 265, 90, 405, 90);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 45, 470, 45, above);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 230, 470, 230, above);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 265, 470, 265, 67);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 310, 470, 310, above);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 345, 470, 345, above);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 332, above, 332, 67);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 265, 90, 405, 90);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 8, 0, "Round Off", 272, 82);
                 // Round Off and Net Total come from the stored voucher, not from the row sum. The
                 // two sums in this block are not checked against each other.
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9, 2, Extensions.Round(voucher.RoundOff, 2).ToString(), 403, 82);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 265, 80, 405, 80);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 265, 80, 405, 80);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8, 0, "Net Total", 272, 71);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 9, 2, voucher.Amount.IndianCurrency(), 403, 71);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 8, 1, "Total Invoice Amount", 137, 93);
@@ -261,7 +258,7 @@ namespace BusinessLogic
                 // figures can run onto a second line.
                 OblazoPdf.DrawColumnText(pdfContentByte, new Phrase(new Chunk("Rs. " + (ConvertAmount(voucher.Amount)),
                 FontFactory.GetFont("Helvetica-Bold", 9, Font.NORMAL))), 18, 93, 260, 63, 10, 4);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 67, 405, 67);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 67, 405, 67);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9, 0, "1. Interest will be charged @ 18% per annum if payment is not made within 4 Days.", 18, 55);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9, 0, "2. E&OE", 18, 43);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 9, 0, "3. NO RETURN, NO EXCHANGE.", 18, 31);
@@ -269,10 +266,10 @@ namespace BusinessLogic
                 // The last page gets its number here. Earlier pages were numbered before each
                 // break, so pageno already counts every page.
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 8, 2, "Page " + pageno.ToString(), 405, 13);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 570, 405, 570);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 25, 405, 25);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 15, 25, 15, 570);
-                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", float.Parse((0.5).ToString()), 405, 25, 405, 570);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 570, 405, 570);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 25, 405, 25);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 15, 25, 15, 570);
+                OblazoPdf.DrawLine(pdfContentByte, "0,0,0", 0.5f, 405, 25, 405, 570);
                 // The MemoryStream must stay open after the document closes, because ToArray reads
                 // it below. Without this line, Close would also close ms.
                 writer.CloseStream = false;

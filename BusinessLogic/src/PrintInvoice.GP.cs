@@ -100,7 +100,7 @@ namespace BusinessLogic
                 }
 
                 // This is the shaded band that carries the Billed to and Shipped to captions.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 450, 15, 450, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 450, 15, 450, 0.5f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Details of Receiver | Billed to", 45, 442);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Details of Consignee | Shipped to", 240, 442);
@@ -154,15 +154,15 @@ namespace BusinessLogic
                 if (StarCount > 8)
                 {
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 25, 405, 25, 405, 365, 355, 365, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 25, 405, 25, 405, 365, 355, 365, 0.5f);
                 }
                 else
                 {
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160, 405, 160, 405, 365, 355, 365, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160, 405, 160, 405, 365, 355, 365, 0.5f);
                 }
 
                 //Second Rectangle
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350, 405, 350, 405, 365, 15, 365, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350, 405, 350, 405, 365, 15, 365, 0.5f);
 
                 // The trailing 90 rotates the S.No. caption to fit the 12-point-wide first column.
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6, 0, "S.No.", 20, 351, 90);
@@ -216,20 +216,20 @@ namespace BusinessLogic
                     // outer frame for this page are drawn down to y 25.
                     if (y < 30)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 27, 365, 27, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 365, 27, 25);
                         // The 210 rule runs up to 502 because it also divides the header block
                         // from the bank details.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 210, 502, 210, 25); //1St Bracket
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 247, 365, 247, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 283, 365, 283, 25); //2Nd Bracket
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 312, 365, 312, 25); //3Rd Bracket
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 355, 365, 355, 25); //4Th Bracket
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210, 502, 210, 25); //1St Bracket
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 247, 365, 247, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 283, 365, 283, 25); //2Nd Bracket
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 312, 365, 312, 25); //3Rd Bracket
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 365, 355, 25); //4Th Bracket
 
                         // The outer frame is drawn here because this page is about to be left.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 502, 405, 502);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 405, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 15, 502);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405, 25, 405, 502);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 502, 405, 502);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 502);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 502);
 
 
                         // NewPage leaves cb pointing at the new page, so everything drawn after
@@ -289,7 +289,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1Name + ", " + GetPrintFormatData.voucher.FirstOrDefault().Bank1Branch, 270, 455);
                         }
 
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 450, 15, 450, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 450, 15, 450, 0.5f);
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Details of Receiver | Billed to", 45, 442);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Details of Consignee | Shipped to", 240, 442);
@@ -333,15 +333,15 @@ namespace BusinessLogic
                         if (StarCount > 8)
                         {
 
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 25, 405, 25, 405, 365, 355, 365, float.Parse(0.5.ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 25, 405, 25, 405, 365, 355, 365, 0.5f);
                         }
                         else
                         {
-                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160, 405, 160, 405, 365, 355, 365, float.Parse(0.5.ToString()));
+                            OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160, 405, 160, 405, 365, 355, 365, 0.5f);
                         }
 
                         //Second Rectangle
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350, 405, 350, 405, 365, 15, 365, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350, 405, 350, 405, 365, 15, 365, 0.5f);
 
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6, 0, "S.No.", 20, 351, 90);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7, 0, "Description", 30, 354);
@@ -361,17 +361,17 @@ namespace BusinessLogic
                 // the new page.
                 if (y < 180)
                 {
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 27, 365, 27, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 210, 502, 210, 25); //1St Bracket
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 247, 365, 247, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 283, 365, 283, 25); //2Nd Bracket
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 312, 365, 312, 25); //3Rd Bracket
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 355, 365, 355, 25); //4Th Bracket
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 365, 27, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210, 502, 210, 25); //1St Bracket
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 247, 365, 247, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 283, 365, 283, 25); //2Nd Bracket
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 312, 365, 312, 25); //3Rd Bracket
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 365, 355, 25); //4Th Bracket
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 502, 405, 502);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 405, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 15, 502);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405, 25, 405, 502);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 502, 405, 502);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 502);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 502);
 
 
                     doc.NewPage();
@@ -422,7 +422,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, GetPrintFormatData.voucher.FirstOrDefault().Bank1Name + ", " + GetPrintFormatData.voucher.FirstOrDefault().Bank1Branch, 270, 455);
                     }
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 450, 15, 450, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440, 405, 440, 405, 450, 15, 450, 0.5f);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Details of Receiver | Billed to", 45, 442);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Details of Consignee | Shipped to", 240, 442);
@@ -464,10 +464,10 @@ namespace BusinessLogic
 
                     // On a page added only for the totals, no items follow, so the shading always
                     // stops at the totals row.
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160, 405, 160, 405, 365, 355, 365, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160, 405, 160, 405, 365, 355, 365, 0.5f);
 
                     //Second Rectangle
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350, 405, 350, 405, 365, 15, 365, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350, 405, 350, 405, 365, 15, 365, 0.5f);
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6, 0, "S.No.", 20, 351, 90);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7, 0, "Description", 30, 354);
@@ -481,15 +481,15 @@ namespace BusinessLogic
                 }
                 //Scecond Rectangle end
 
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 160, 405, 160, 405, 175, 15, 175, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 160, 405, 160, 405, 175, 15, 175, 0.5f);
                 // On the page holding the totals, the column rules stop at the totals band at 160
                 // instead of the frame bottom.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 27, 365, 27, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 210, 502, 210, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 247, 365, 247, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 283, 365, 283, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 312, 365, 312, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 355, 365, 355, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 365, 27, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210, 502, 210, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 247, 365, 247, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 283, 365, 283, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 312, 365, 312, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 365, 355, 160);
 
                 // The quantity and amount totals cover all item rows, not only those on this page.
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7, 2, Extensions.Round(GetPrintFormatData.voucher.Sum(o => o.Quantity), 2).IndianCurrency(), 310, 164);
@@ -507,15 +507,15 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6, 2, "IGST", 231, 150);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6, 2, "Amount", 266, 150);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 144, 270, 144);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 144, 270, 144);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 50, 95, 50, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 85, 95, 85, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 130, 95, 130, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 165, 95, 165, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 95, 200, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 235, 95, 235, 160);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 270, 95, 270, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 50, 95, 50, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 85, 95, 85, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 130, 95, 130, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 95, 165, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 95, 200, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 235, 95, 235, 160);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 95, 270, 160);
 
                 //DrawLine for second table end
 
@@ -617,9 +617,9 @@ namespace BusinessLogic
                 // The amount in words uses the same rounded voucher Amount as Net Total.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "In Words:-Rs. " + ConvertAmount(Extensions.Round(listData.Amount, 2)), 86, 86);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 95, 405, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 95, 405, 95);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 83, 405, 83);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 83, 405, 83);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, "Certified that the particulars given above true and correct", 403, 75);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "For " + GetPrintFormatData.voucher.FirstOrDefault().BusinessName, 403, 65);
@@ -637,10 +637,10 @@ namespace BusinessLogic
 
                 // The frame for the final page is drawn last. Earlier pages got theirs before each
                 // NewPage.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 502, 405, 502);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 405, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25, 15, 502);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 405, 25, 405, 502);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 502, 405, 502);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 502);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 502);
 
                 // CloseStream is set to false so that doc.Close does not close the MemoryStream,
                 // and ToArray can still read it.

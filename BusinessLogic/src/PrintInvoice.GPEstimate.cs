@@ -60,8 +60,8 @@ namespace BusinessLogic
                 // ToString never returns null, so the ?? fallback has no effect.
                 OblazoPdf.DrawText(cb, "bold", "timesbd", "0,0,0", 8, 0, Utility.ToDate(stockVoucher.VoucherDate).ToString("dd/MM/yyyy") ?? "", 340, 510);
                 //Line
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 502.0f, 405, 502.0f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 490.0f, 405, 490.0f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 502.0f, 405, 502.0f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 490.0f, 405, 490.0f);
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "S.No.", 15, 492);
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Particulars", 45, 492);
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "UOM", 240, 492);
@@ -95,7 +95,7 @@ namespace BusinessLogic
                     // Amount is worked out here as quantity times rate, unrounded, while the rate
                     // column shows the rate rounded to 2 places.
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 2, Extensions.IndianCurrency(item.Quantity * item.Rate), 400, y);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, y - 3, 405, y - 3);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, y - 3, 405, y - 3);
                     // Each item takes 12 points, starting at y=480; nothing stops the rows, so
                     // about 30 items reach the tax block near y=131 and there is no second page.
                     y -= 12;
@@ -127,10 +127,10 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "timesbd", "0,0,0", 12, 2, "Net Total", 300, 98);
                 OblazoPdf.DrawText(cb, "", "timesbd", "0,0,0", 12, 2, stockVoucher.Amount.ToString("0.00"), 400, 98);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 70.0f, 405, 70.0f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 70.0f, 405, 70.0f);
 
                 OblazoPdf.DrawText(cb, "", "timesbd", "0,0,0", 8, 2, "Authorised Signatory", 400, 30);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 15, 25.0f, 405, 25.0f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25.0f, 405, 25.0f);
 
                 // Keeps the MemoryStream open after pdfDoc.Close so ToArray can still read the
                 // finished PDF; without it closing the document also closes the stream.

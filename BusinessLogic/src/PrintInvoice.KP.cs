@@ -51,26 +51,26 @@ namespace BusinessLogic
                 PdfContentByte cb = writer.DirectContent;
 
                 //HEADER
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 681, 585, 681, 585, 694, 20, 694, float.Parse((0.5).ToString()));
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 545, 585, 545, 585, 560, 20, 560, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 681, 585, 681, 585, 694, 20, 694, 0.5f);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 545, 585, 545, 585, 560, 20, 560, 0.5f);
 
                 // BOTTOM
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 185, 585, 185, 585, 200, 20, 200, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 185, 585, 185, 585, 200, 20, 200, 0.5f);
 
                 // GENERAL RECTANGLE
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 815, 585, 815);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 815, 20, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 25, 585, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 585, 815, 585, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 815, 585, 815);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 815, 20, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 585, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 815, 585, 25);
                 // Splits the page at x 305. The left half is for seller and receiver details, the
                 // right half for bank details and the consignee.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 750, 585, 750);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 305, 750, 305, 560);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 305, 737, 585, 737);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 750, 585, 750);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305, 750, 305, 560);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305, 737, 585, 737);
                 // Bank columns: labels start at 308, the first bank's values at 369 and the second
                 // bank's values at 487.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 366, 737, 366, 694);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 482, 737, 482, 694);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 366, 737, 366, 694);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 482, 737, 482, 694);
 
                 // TOP BANK DETAILS TEXT
                 OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Bank Details", 308, 739, 0);
@@ -172,15 +172,15 @@ namespace BusinessLogic
 
                 // Vertical dividers for the item table, from 560 down to 185. Header captions and
                 // row values are placed just inside these x positions, so move them together.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 42, 560, 42, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 87, 560, 87, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 285, 560, 285, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 330, 560, 330, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 362, 560, 362, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 412, 560, 412, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 445, 560, 445, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 488, 560, 488, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 530, 560, 530, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 560, 42, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 87, 560, 87, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, 560, 285, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 330, 560, 330, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 362, 560, 362, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 412, 560, 412, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 445, 560, 445, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488, 560, 488, 185);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 530, 560, 530, 185);
 
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 0, "S.No.", 22, 549, 0);
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "HSN Code ", 65, 549, 0);
@@ -276,13 +276,13 @@ namespace BusinessLogic
 
                 // Dividers for the HSN summary, which takes the left part of the band between 185
                 // and 95. The totals block to the right starts at x 385.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 70, 185, 70, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 105, 185, 105, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 165, 185, 165, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 212, 185, 212, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 259, 185, 259, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 306, 185, 306, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 370, 185, 370, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70, 185, 70, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105, 185, 105, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 185, 165, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212, 185, 212, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259, 185, 259, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306, 185, 306, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370, 185, 370, 95);
 
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "HSN Code", 22, 177, 0);
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "GST%", 72, 177, 0);
@@ -291,7 +291,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "SGST", 256, 177, 0);
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "IGST", 303, 177, 0);
                 OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Amount", 367, 177, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 175, 370, 175);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 175, 370, 175);
 
                 // HSN rows start at 167 and step down 10 points each. The last row that stays
                 // above the line at 95 is 167 − 7×10 = 97, which allows 8 rows.
@@ -308,13 +308,13 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, string.Format(cInfo, "{0:C}", item.Amount), 367, (float)hsnYvalue, 0);
                     // Row separator 2 points below the baseline, limited to the HSN columns
                     // (20–370).
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, hsnYvalue - 2, 370, hsnYvalue - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, hsnYvalue - 2, 370, hsnYvalue - 2);
                     hsnYvalue = hsnYvalue - 10;
                 }
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 95, 585, 95);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 95, 585, 95);
                 // Amount in words, placed between the lines at 95 and 80.
                 OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 8, 0, "Total Invoice Amount :  In Words : Rs. " + ConvertAmount(MainVoucher.Amount), 28, 84, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 80, 585, 80);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 80, 585, 80);
 
                 OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", 580, 70, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + Voucher.voucher.FirstOrDefault().BusinessName, 580, 60, 0);

@@ -442,7 +442,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 9, 2, String.Format(provider, "{0:C}", item.CGST), 275, y, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 9, 2, String.Format(provider, "{0:C}", item.SGST), 335, y, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 9, 2, String.Format(provider, "{0:C}", item.IGST), 390, y, 0);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse(0.5.ToString()), 20, y - 2, 400, y - 2);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 20, y - 2, 400, y - 2);
                     y -= 10;
                 }
 

@@ -453,7 +453,7 @@ namespace BusinessLogic
 
                     // Each summary row gets a thin 0.5pt underline 2pt below its baseline,
                     // spanning only the left half up to x 400.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, hsnY - 2, 400, hsnY - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, hsnY - 2, 400, hsnY - 2);
                     hsnY = hsnY - 10;
                 }
 

@@ -73,22 +73,22 @@ namespace BusinessLogic
                 // These lines draw the outer page border between x 25 to 580 and y 25 to 801. They
                 // also draw the rules for the item title bar (575/550), the header blocks (765,
                 // 725, 647) and the divider at x=450 in the top right.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 801, 580, 801);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 25, 580, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 801, 25, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 801, 580, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 801, 580, 801);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 25, 580, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 801, 25, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 801, 580, 25);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 575, 580, 575);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 550, 580, 550);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 575, 580, 575);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 550, 580, 550);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 340, 765, 580, 765);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 725, 580, 725);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 340, 765, 580, 765);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 725, 580, 725);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 647, 580, 647);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 647, 580, 647);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 450, 801, 450, 647);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 450, 801, 450, 647);
 
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, float.Parse((0.5).ToString()));
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, 0.5f);
 
                 // The voucher series is centred above the border at y=810. The copy name is
                 // printed on the right just over the border.
@@ -234,14 +234,14 @@ namespace BusinessLogic
                         // height depends on whether the footer shares the page. Full-height
                         // dividers reach y=25 here. The footer page uses shorter ones ending at
                         // 210.
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 55, 575, 55, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 260, 575, 260, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 300, 575, 300, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 340, 801, 340, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 380, 575, 380, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 435, 575, 435, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 470, 575, 470, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 510, 575, 510, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 55, 575, 55, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 260, 575, 260, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 575, 300, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 340, 801, 340, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 380, 575, 380, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 435, 575, 435, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 470, 575, 470, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 510, 575, 510, 25);
 
                         // After NewPage the same content byte object draws on the new page. The
                         // page frame, header and column titles are then redrawn so each page
@@ -258,25 +258,25 @@ namespace BusinessLogic
                             OblazoPdf.DrawImage(write, "Icons\\logo.png", 32, 740, 70f, 45f);
                         }
                         
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 801, 580, 801);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 25, 580, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 801, 25, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 801, 580, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 801, 580, 801);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 25, 580, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 801, 25, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 801, 580, 25);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 575, 580, 575);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 550, 580, 550);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 575, 580, 575);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 550, 580, 550);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 340, 765, 580, 765);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 725, 580, 725);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 340, 765, 580, 765);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 725, 580, 725);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 647, 580, 647);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 647, 580, 647);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 450, 801, 450, 647);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 450, 801, 450, 647);
 
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, 0.5f);
                         // The shaded title bar is drawn twice here and once on page one. The
                         // column titles are written after it so the fill does not cover them.
-                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, float.Parse((0.5).ToString()));
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, 0.5f);
 
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, (mf.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 315, 810, 0);
@@ -363,14 +363,14 @@ namespace BusinessLogic
                 // page with its own header. This keeps the totals from overlapping item rows.
                 if (linecount < 210)
                 {
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 55, 575, 55, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 260, 575, 260, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 300, 575, 300, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 340, 801, 340, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 380, 575, 380, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 435, 575, 435, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 470, 575, 470, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 510, 575, 510, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 55, 575, 55, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 260, 575, 260, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 575, 300, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 340, 801, 340, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 380, 575, 380, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 435, 575, 435, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 470, 575, 470, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 510, 575, 510, 25);
 
                     document.NewPage();
 
@@ -380,24 +380,24 @@ namespace BusinessLogic
                     }
                     
                     
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 801, 580, 801);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 25, 580, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 801, 25, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 580, 801, 580, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 801, 580, 801);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 25, 580, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 801, 25, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580, 801, 580, 25);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 575, 580, 575);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 550, 580, 550);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 575, 580, 575);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 550, 580, 550);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 340, 765, 580, 765);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 725, 580, 725);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 340, 765, 580, 765);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 725, 580, 725);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 647, 580, 647);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 647, 580, 647);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 450, 801, 450, 647);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 450, 801, 450, 647);
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, 0.5f);
 
-                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, float.Parse((0.5).ToString()));
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 550, 580, 550, 580, 575, 25, 575, 0.5f);
 
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, (mf.voucher.FirstOrDefault().VoucherSeries ?? "").ToUpper(), 315, 810, 0);
@@ -474,21 +474,21 @@ namespace BusinessLogic
 
                 // These dividers stop at y=210, the bottom of the Total row box. The divider at
                 // x=340 runs on to 112 and splits the HSN summary from the totals column.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 55, 575, 55, 210);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 260, 575, 260, 210);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 300, 575, 300, 210);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 340, 801, 340, 112);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 380, 575, 380, 210);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 435, 575, 435, 210);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 470, 575, 470, 210);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 510, 575, 510, 210);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 55, 575, 55, 210);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 260, 575, 260, 210);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 575, 300, 210);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 340, 801, 340, 112);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 380, 575, 380, 210);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 435, 575, 435, 210);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 470, 575, 470, 210);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 510, 575, 510, 210);
 
 
                 //box for total row
 
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 210, 580, 210, 580, 223, 25, 223, float.Parse((0.5).ToString()));
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 223, 580, 223);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 210, 580, 210);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 25, 210, 580, 210, 580, 223, 25, 223, 0.5f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 223, 580, 223);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 210, 580, 210);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "Total", 80, 213, 0);
                 // The Total row sums the item amounts exactly as listed, before any discount or
                 // tax adjustment.
@@ -650,8 +650,8 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(voucher.Amount, 2).ToString("N2"), 575, tax_p-33, 0);
                 }
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 112, 580, 112);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 25, 97, 580, 97);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 112, 580, 112);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 25, 97, 580, 97);
 
               
                 // The amount in words is built from the stored voucher amount, with the word

@@ -191,7 +191,7 @@ namespace BusinessLogic
                 // This draws the filled column header band from y 500 to 515. The column titles
                 // after it are drawn in white so they stand out on the band, which means the band
                 // has to come first.
-                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, 0.5f);
                 OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 0, "S.No.", 32, 503, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 0, "Description", 70, 503, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 2, "HSN Code", 309, 503, 0);
@@ -382,7 +382,7 @@ namespace BusinessLogic
 
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Details of Receiver | Billed to", 155, 620, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Details of Consignee | Shipped to", 430, 620, 0);
-                        OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, float.Parse(0.5.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, 0.5f);
                         OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 0, "S.No.", 32, 503, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 0, "Description", 70, 503, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 2, "HSN Code", 309, 503, 0);
@@ -535,7 +535,7 @@ namespace BusinessLogic
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Details of Receiver | Billed to", 155, 620, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Details of Consignee | Shipped to", 430, 620, 0);
-                    OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, float.Parse(0.5.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, 0.5f);
                     OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 0, "S.No.", 32, 503, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 0, "Description", 70, 503, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11, 2, "HSN Code", 309, 503, 0);
@@ -637,7 +637,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(round, 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, compressint90 - 92, 0);
                 // This filled band sits behind the Total Amount row. Its text is drawn in white,
                 // so the rectangle must be drawn before that text.
-                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 350, compressint90 - 95, 575, compressint90 - 95, 575, compressint90 - 114, 350, compressint90 - 114, float.Parse(0.5.ToString()));
+                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 350, compressint90 - 95, 575, compressint90 - 95, 575, compressint90 - 114, 350, compressint90 - 114, 0.5f);
                 OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 12, 0, "Total Amount", 375, compressint90 - 109, 0);
                 // The printed total and the amount in words come from voucher.Amount, not from the
                 // Sum built above. The round-off line therefore only matches this total when the

@@ -153,7 +153,7 @@ namespace BusinessLogic
 
                 // Dark filled band from y 500 to 515 behind the column headings. This is why the
                 // heading text below is drawn in white (255,255,255).
-                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, float.Parse(.50.ToString()));
+                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, 0.5f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11f, 0, "S.No.", 32, 503, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11f, 0, "Description", 70, 503, 0);
@@ -329,7 +329,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11f, 1, "Details of Receiver | Billed to", 155, 620, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11f, 1, "Details of Consignee | Shipped to", 430, 620, 0);
 
-                        OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, float.Parse(.50.ToString()));
+                        OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, 0.5f);
 
                         OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11f, 0, "S.No.", 32, 503, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11f, 0, "Description", 70, 503, 0);
@@ -461,7 +461,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11f, 1, "Details of Receiver | Billed to", 155, 620, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11f, 1, "Details of Consignee | Shipped to", 430, 620, 0);
 
-                    OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, float.Parse(.50.ToString()));
+                    OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 30, 500, 575, 500, 575, 515, 30, 515, 0.5f);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11f, 0, "S.No.", 32, 503, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 11f, 0, "Description", 70, 503, 0);
@@ -550,7 +550,7 @@ namespace BusinessLogic
 
                 // Dark box behind the grand total, which is why the label and amount that follow
                 // are drawn in white.
-                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 350, y - 95, 575, y - 95, 575, y - 114, 350, y - 114, float.Parse(.50.ToString()));
+                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 350, y - 95, 575, y - 95, 575, y - 114, 350, y - 114, 0.5f);
                 OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 12f, 0, "Total Amount", 375, y - 109, 0);
                 // The printed grand total and the amount in words both come from the stored
                 // voucher Amount, not from GST_Amt plus the round-off.

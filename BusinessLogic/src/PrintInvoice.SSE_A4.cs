@@ -59,30 +59,30 @@ namespace BusinessLogic
 
                 // The outer frame runs from x 40 to 580 and from y 20 to 798. All other lines and
                 // text stay inside it.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 798f, 580f, 798f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 20f, 580f, 20f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 798f, 40f, 20f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 580f, 798f, 580f, 20f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 798f, 580f, 798f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 20f, 580f, 20f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 798f, 40f, 20f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 580f, 798f, 580f, 20f);
 
                 // These two lines bound the column-heading band of the item table, from y 503 down
                 // to y 480.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 503f, 580f, 503f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 480f, 580f, 480f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 503f, 580f, 503f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 480f, 580f, 480f);
 
                 // The boxes in the right-hand column are 30 points apart. Each one holds a caption
                 // and its value, drawn 15 points lower.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 768f, 580f, 768f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 738f, 580f, 738f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 708f, 580f, 708f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 678f, 580f, 678f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 648f, 580f, 648f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 618f, 580f, 618f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 370f, 594f, 580f, 594f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 768f, 580f, 768f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 738f, 580f, 738f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 708f, 580f, 708f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 678f, 580f, 678f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 648f, 580f, 648f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 618f, 580f, 618f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370f, 594f, 580f, 594f);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 698f, 370f, 698f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 600f, 370f, 600f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 698f, 370f, 698f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 600f, 370f, 600f);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 480f, 798f, 480f, 768f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 480f, 798f, 480f, 768f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, voucherR.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 315, 807, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 2, CopyName, 575, 807, 0);
@@ -221,14 +221,14 @@ namespace BusinessLogic
 
                 // The column dividers stop at y 210, the bottom of the totals row. The 369 divider
                 // alone runs from the top of the frame.
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 60f, 503f, 60f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 310f, 503f, 310f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 369f, 798f, 369f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 430f, 503f, 430f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 488f, 503f, 488f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 518f, 503f, 518f, 210f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 223f, 580f, 223f);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 210f, 580f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 60f, 503f, 60f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 310f, 503f, 310f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 369f, 798f, 369f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430f, 503f, 430f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488f, 503f, 488f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 518f, 503f, 518f, 210f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 223f, 580f, 223f);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 210f, 580f, 210f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, "Total", 80, 213, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 1, Extensions.Round(voucherR.voucher.Sum(o => o.Quantity), 3).ToString(), 405, 213, 0);
@@ -285,8 +285,8 @@ namespace BusinessLogic
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, (Extensions.Round(item.GSTPer, 2)).ToString(), 410, HH, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.IGST), 509, HH, 0);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 430f, 173, 430f, HH - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 515f, 183, 515f, HH - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430f, 173, 430f, HH - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183, 515f, HH - 2);
                     }
                     else
                     {
@@ -297,24 +297,24 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.CGST), 435, HH, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, cgstP.ToString(), 470, HH, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.SGST), 509, HH, 0);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 396f, 173f, 396f, HH - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 440f, 183f, 440f, HH - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 474f, 173f, 474f, HH - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 515f, 183f, 515f, HH - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 396f, 173f, 396f, HH - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 440f, 183f, 440f, HH - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 474f, 173f, 474f, HH - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183f, 515f, HH - 2);
                     }
                     // The total tax for a row adds all three tax amounts whichever layout was
                     // used, so a row with both IGST and CGST/SGST values would show their sum.
                     var nt = item.IGST + item.CGST + item.SGST;
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", nt), 570, HH, 0);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, HH - 2, 580f, HH - 2);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 305f, 183f, 305f, HH - 2);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360f, 183f, 360f, HH - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, HH - 2, 580f, HH - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305f, 183f, 305f, HH - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 183f, 360f, HH - 2);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 1, "HSN/SAC", 160, 175, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, "Taxable", 345, 175, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, "Value", 340, 163, 0);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 183, 580f, 183f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 40f, 160, 580f, 160f);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 360f, 173, 515f, 173f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 183, 580f, 183f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 160, 580f, 160f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 173, 515f, 173f);
                     HH = HH - 10;
                 }
 

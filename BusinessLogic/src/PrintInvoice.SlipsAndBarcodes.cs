@@ -51,18 +51,18 @@ namespace BusinessLogic
                 var pdfContent = writer.DirectContent;
 
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 14, PdfContentByte.ALIGN_CENTER, voucher.voucher.FirstOrDefault().IEC ?? "", 73, itemcount - 20, 0);
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 23, 140, itemcount - 23);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 23, 140, itemcount - 23);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_RIGHT, "Date", 140, itemcount - 35, 0);
                 OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, (Utility.ToDate(ObjectRelational.VoucherDate)).ToString("dd-MMM-yyyy"), 140, itemcount - 45, 0);
 
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 50, 140, itemcount - 50);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 50, 140, itemcount - 50);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, "Description of Goods", 70, itemcount - 60, 0);
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 65, 140, itemcount - 65);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 65, 140, itemcount - 65);
 
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, "Item", 5, itemcount - 75, 0);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, "Weight", 140, itemcount - 75, 0);
 
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 85, 140, itemcount - 85);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 85, 140, itemcount - 85);
 
 
                 // The first row starts 95 points below the top, under the header rule at itemcount
@@ -76,7 +76,7 @@ namespace BusinessLogic
                     // The weight is rounded to one decimal and then formatted as a number under
                     // hi-IN, with two decimals and no currency sign.
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, String.Format(culture, "{0:N}", val.Weight.Round(1)), 140, height, 0);
-                    OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, height - 10, 140, height - 10);
+                    OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, height - 10, 140, height - 10);
 
                     height = height - 20;
                 }
@@ -277,25 +277,25 @@ namespace BusinessLogic
                 var Party_balances = dapper.ExecuteScalar<decimal>("Select Sum(Amount) as Amount from AccountsBooks where Ledger_Id = @Ledger_Id and A = 1", new { Ledger_Id = ObjectRelational.Ledger_Id });
 
                 OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BusinessName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, Font.NORMAL, BaseColor.Black))), 10, itemcount - 40, 140, itemcount - 20,10,1);
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 43, 140, itemcount - 43);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 43, 140, itemcount - 43);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_RIGHT, "Date", 140, itemcount - 55, 0);
                 OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, (Utility.ToDate(ObjectRelational.VoucherDate)).ToString("dd-MMM-yyyy"), 140, itemcount - 65, 0);
 
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 70, 140, itemcount - 70);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 70, 140, itemcount - 70);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, "Bill To", 70, itemcount - 80, 0);
                 // The bill-to column spans 20 points from itemcount - 100 up to itemcount - 80.
                 // Its lower part runs past the rule at itemcount - 85, and there is 40 points of
                 // space before the next rule at itemcount - 125.
                 OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, Font.NORMAL, BaseColor.Black))), 10, itemcount - 100, 140, itemcount - 80,20,1);
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 85, 140, itemcount - 85);
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 125, 140, itemcount - 125);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 85, 140, itemcount - 85);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 125, 140, itemcount - 125);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, "Description of Goods", 70, itemcount - 135, 0);
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 140, 140, itemcount - 140);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 140, 140, itemcount - 140);
 
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_LEFT, "Item", 5, itemcount - 150, 0 );
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, "Qty", 140, itemcount - 150,0);
                 
-                OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, itemcount - 153, 140, itemcount - 153);
+                OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 153, 140, itemcount - 153);
 
                 // Rows start 165 points below the top, under the column-heading rule at itemcount
                 // - 153.
@@ -306,7 +306,7 @@ namespace BusinessLogic
                     // The quantity is formatted as a number under hi-IN, with two decimals and no
                     // currency sign.
                     OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, String.Format(culture, "{0:N}", val.Quantity), 140, height, 0);
-                    OblazoPdf.DrawLine(pdfContent, "0,0,0", float.Parse((0.5).ToString()), 5, height - 10, 140, height - 10);
+                    OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, height - 10, 140, height - 10);
 
                     height = height - 20;
                 }

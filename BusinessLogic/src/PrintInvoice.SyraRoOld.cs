@@ -512,9 +512,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.SGST), 335, hy, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.IGST), 390, hy, 0);
 
-                    // float.Parse of the text of 0.5 uses the current culture for both the
-                    // conversion and the parse, so the two steps agree on the decimal separator.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, hy - 2, 400, hy - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, hy - 2, 400, hy - 2);
 
                     hy = hy - 10;
                 }

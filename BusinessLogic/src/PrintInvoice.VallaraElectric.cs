@@ -454,7 +454,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(nfi, "{0:C}", line.SGST), 335, DrawHeight2, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(nfi, "{0:C}", line.IGST), 390, DrawHeight2, 0);
                     // A 0.5 width rule under each HSN row.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, DrawHeight2 - 2, 400, DrawHeight2 - 2); //HSN row line  //Horizontal
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, DrawHeight2 - 2, 400, DrawHeight2 - 2); //HSN row line  //Horizontal
                     DrawHeight2 = DrawHeight2 - 10;
                 }
                 // The extra tax lines from AGST are drawn upward from 142 in Serial order, 12
