@@ -52,22 +52,22 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 490, 590, 490, 120);
                 // Coordinates are PDF points from the bottom-left corner of the A4 page, so higher
                 // y values sit nearer the top.
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 18, 0, Values.voucher.FirstOrDefault().BusinessName ?? "", 30, (float)785.0, 0); // 18 Font Size
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, ((Values.voucher.FirstOrDefault().BranchAdd1) + " " + (Values.voucher.FirstOrDefault().BranchAdd2)), 30, (float)770.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Values.voucher.FirstOrDefault().BranchCity, 30, (float)755.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "GSTIN : " + Values.voucher.FirstOrDefault().BranchGSTIN, 30, (float)740.0, 0);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 18, 0, Values.voucher.FirstOrDefault().BusinessName ?? "", 30, 785, 0); // 18 Font Size
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, ((Values.voucher.FirstOrDefault().BranchAdd1) + " " + (Values.voucher.FirstOrDefault().BranchAdd2)), 30, 770, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Values.voucher.FirstOrDefault().BranchCity, 30, 755, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "GSTIN : " + Values.voucher.FirstOrDefault().BranchGSTIN, 30, 740, 0);
 
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 25, 730, 570, 730);//-- Second Border
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 13, 1, Values.voucher.FirstOrDefault().VoucherSeries ?? "", 300, (float)714.0, 0);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 13, 1, Values.voucher.FirstOrDefault().VoucherSeries ?? "", 300, 714, 0);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 25, 710, 570, 710);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "Credit Ledger : ", 30, (float)695.0, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "Credit Ledger : ", 30, 695, 0);
                 // The party name is laid out in a column box from y 657 to 690 with 15-point
                 // leading, so a long name wraps inside that box instead of running past x 300.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Values.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont("Helvetica-Bold", 11, 0, BaseColor.Black))), 30, (float)657.0, 300, 690, 15, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BAddress1 + " " + Values.voucher.FirstOrDefault().BAddress2, 30, (float)645.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BCity ?? "", 30, (float)630.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BState ?? "", 30, (float)615.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BGSTIN ?? "", 30, (float)600.0, 0);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Values.voucher.FirstOrDefault().BillTo ?? "", FontFactory.GetFont("Helvetica-Bold", 11, 0, BaseColor.Black))), 30, 657, 300, 690, 15, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BAddress1 + " " + Values.voucher.FirstOrDefault().BAddress2, 30, 645, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BCity ?? "", 30, 630, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BState ?? "", 30, 615, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Values.voucher.FirstOrDefault().BGSTIN ?? "", 30, 600, 0);
 
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 25, 590, 570, 590);//-- Third Border
                 // This vertical line divides the party block from the voucher number and date
@@ -75,13 +75,13 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 320, 710, 320, 590);
                 // The labels reuse the voucher series, so the number and date captions follow
                 // whatever series name the voucher carries.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Values.voucher.FirstOrDefault().VoucherSeries + " No. :", 325, (float)680.0, 0);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, voucherInfo.FormatedNumber ?? "", 325, (float)665.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Values.voucher.FirstOrDefault().VoucherSeries + " Date :", 325, (float)650.0, 0);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, Utility.ToDate(voucherInfo.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 325, (float)635.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "S.No.", 30, (float)575.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Debit Ledger", 70, (float)575.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "Amount", 560, (float)575.0, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Values.voucher.FirstOrDefault().VoucherSeries + " No. :", 325, 680, 0);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, voucherInfo.FormatedNumber ?? "", 325, 665, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Values.voucher.FirstOrDefault().VoucherSeries + " Date :", 325, 650, 0);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 11, 0, Utility.ToDate(voucherInfo.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 325, 635, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "S.No.", 30, 575, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Debit Ledger", 70, 575, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "Amount", 560, 575, 0);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 25, 570, 570, 570);
                 int j = 552;
                 int i = 1;
@@ -99,17 +99,17 @@ namespace BusinessLogic
                     i++;
                 }
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 25, 140, 570, 140);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "Total :", 75, (float)125.0, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "Total :", 75, 125, 0);
                 // The total is taken from the Vouchers row, so it can differ from the listed debit
                 // amounts if those do not add up to it.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, voucherInfo.Amount.IndianCurrency(), 560, (float)125.0, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, voucherInfo.Amount.IndianCurrency(), 560, 125, 0);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 25, 120, 570, 120);
                 // The words form comes from the voucher header Amount, the same value as the
                 // printed total, not from summing the row amounts.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IN WORDS:-Rs." + ConvertAmount(voucherInfo.Amount), 30, (float)105.0, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IN WORDS:-Rs." + ConvertAmount(voucherInfo.Amount), 30, 105, 0);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 25, 100, 570, 100);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, "For " + Values.voucher.FirstOrDefault().BusinessName, 560, (float)85.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, "Authorized Signatory", 560, (float)40.0, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, "For " + Values.voucher.FirstOrDefault().BusinessName, 560, 85, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, "Authorized Signatory", 560, 40, 0);
 
                 //Close an instance of Document
                 writer.CloseStream = false;
@@ -146,26 +146,26 @@ namespace BusinessLogic
                 PdfContentByte cb = writer.DirectContent;
 
                 //Print Title
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, Values.voucher.FirstOrDefault().VoucherSeries ?? "", 200, (float)570.0, 0);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, Values.voucher.FirstOrDefault().VoucherSeries ?? "", 200, 570, 0);
                 // CopyName is printed right-aligned at the top so each copy of the slip carries
                 // its own label.
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 2, CopyName, 405, (float)570.0, 0);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 2, CopyName, 405, 570, 0);
                 // Address parts are joined without a space between the second line and the city.
                 string BillToAddress = (Values.voucher.FirstOrDefault().BAddress1 + " " + Values.voucher.FirstOrDefault().BAddress2 + Values.voucher.FirstOrDefault().BCity);
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "From,", 20, (float)515.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, Values.voucher.FirstOrDefault().BillTo, 30, (float)505.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, BillToAddress ?? "", 30, (float)490.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "Phone : " + Values.voucher.FirstOrDefault().BMobile, 30, (float)475.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "T.I.N : " + Values.voucher.FirstOrDefault().BGSTIN, 30, (float)460.0, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "From,", 20, 515, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, Values.voucher.FirstOrDefault().BillTo, 30, 505, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, BillToAddress ?? "", 30, 490, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "Phone : " + Values.voucher.FirstOrDefault().BMobile, 30, 475, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, "T.I.N : " + Values.voucher.FirstOrDefault().BGSTIN, 30, 460, 0);
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Voucher No. ", 280, (float)490.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Voucher Date ", 280, (float)475.0, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Voucher No. ", 280, 490, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Voucher Date ", 280, 475, 0);
 
                 // The printed voucher number on this slip is the ReferenceNumber, not
                 // FormatedNumber as on the journal note.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucherInfo.ReferenceNumber ?? "", 360, (float)490.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, Utility.ToDate(voucherInfo.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 360, (float)475.0, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, voucherInfo.ReferenceNumber ?? "", 360, 490, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, Utility.ToDate(voucherInfo.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 360, 475, 0);
 
                 // The A5 page is 420 wide, so the frame from x 15 to 410 leaves a 10-point right
                 // margin.
@@ -176,16 +176,16 @@ namespace BusinessLogic
 
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 15, 425, 410, 425);//--- Second Border
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "S.No.", 15, (float)435.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Particulars", 50, (float)435.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", 220, (float)435.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "M.R.P", 255, (float)435.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Net Rate", 295, (float)435.0, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "S.No.", 15, 435, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Particulars", 50, 435, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Qty", 220, 435, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "M.R.P", 255, 435, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Net Rate", 295, 435, 0);
                 // "Your Saving" is split over two lines at 440 and 430 to fit the 40-point-wide
                 // column; no value is printed under it for the rows.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Your", 335, (float)440.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Saving", 335, (float)430.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Amount", 405, (float)435.0, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Your", 335, 440, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Saving", 335, 430, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Amount", 405, 435, 0);
 
 
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 15, 200, 410, 200);//--- Third Border
@@ -218,12 +218,12 @@ namespace BusinessLogic
 
                 // The words go in a column box from x 20 to 290 and y 70 to 100 with 10-point
                 // leading so a long amount wraps left of the Total label at x 300.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("IN WORDS:-Rs." + ConvertAmount(voucherInfo.Amount), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 20, (float)70.0, 290, 100, 10, 0);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("IN WORDS:-Rs." + ConvertAmount(voucherInfo.Amount), FontFactory.GetFont("Helvetica", 8, 0, BaseColor.Black))), 20, 70, 290, 100, 10, 0);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "Total", 300, (float)70.0, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, voucherInfo.Amount.IndianCurrency(), 400, (float)70.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "For " + Values.voucher.FirstOrDefault().BusinessName, 400, (float)55.0, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "Authorized Signatory", 400, (float)15.0, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, "Total", 300, 70, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, voucherInfo.Amount.IndianCurrency(), 400, 70, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "For " + Values.voucher.FirstOrDefault().BusinessName, 400, 55, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "Authorized Signatory", 400, 15, 0);
 
                 //Close an instance of Document
                 writer.CloseStream = false;
