@@ -58,15 +58,15 @@ namespace BusinessLogic
                 // The address line is built once from the first voucher row and reused on every
                 // page. Null parts become empty text through string concatenation, leaving only
                 // the separating spaces.
-                string Re = "";
+                string billToAddress = "";
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "Name :", 17, 510);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "Address :", 17, 498);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "Mob No. :", 17, 486);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "State :", 17, 474);
                 OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "State Code :", 127, 474);
-                Re = voucherPrint.voucher.FirstOrDefault().BAddress1 + " " + voucherPrint.voucher.FirstOrDefault().BAddress2 + " " + voucherPrint.voucher.FirstOrDefault().BCity;
+                billToAddress = voucherPrint.voucher.FirstOrDefault().BAddress1 + " " + voucherPrint.voucher.FirstOrDefault().BAddress2 + " " + voucherPrint.voucher.FirstOrDefault().BCity;
                 OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BillTo ?? "", 65, 510);
-                OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, Re.ToUpper() ?? "", 65, 498);
+                OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, billToAddress.ToUpper() ?? "", 65, 498);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BMobile ?? "", 65, 486);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BState ?? "", 55, 474);
                 OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BGSTCode ?? "", 185, 474);
@@ -160,7 +160,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "State :", 17, 474);
                         OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "State Code :", 127, 474);
                         OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BillTo ?? "", 65, 510);
-                        OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, Re.ToUpper() ?? "", 65, 498);
+                        OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, billToAddress.ToUpper() ?? "", 65, 498);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BMobile ?? "", 65, 486);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BState ?? "", 55, 474);
                         OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BGSTCode ?? "", 185, 474);
@@ -215,7 +215,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "State :", 17, 474);
                     OblazoPdf.DrawText(pdfContentByte, "Bold", "", "0,0,0", 10, 0, "State Code :", 127, 474);
                     OblazoPdf.DrawText(pdfContentByte, "bold", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BillTo ?? "", 65, 510);
-                    OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, Re.ToUpper() ?? "", 65, 498);
+                    OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, billToAddress.ToUpper() ?? "", 65, 498);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BMobile ?? "", 65, 486);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BState ?? "", 55, 474);
                     OblazoPdf.DrawText(pdfContentByte, "", "", "0,0,0", 10, 0, voucherPrint.voucher.FirstOrDefault().BGSTCode ?? "", 185, 474);

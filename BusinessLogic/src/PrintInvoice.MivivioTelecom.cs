@@ -625,10 +625,10 @@ namespace BusinessLogic
                     // The round-off is the whole-rupee total minus the exact total. Math.Round on
                     // a decimal rounds halves to even by default. For example, 1234.56 gives 1235
                     // - 1234.56 = 0.44, and 1234.50 gives 1234 - 1234.50 = -0.50.
-                    var eoImds = Math.Round(GTotal) - Math.Round(GTotal, 2);
+                    var roundOff = Math.Round(GTotal) - Math.Round(GTotal, 2);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Round Off", 410, tax_p-55, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(eoImds, 2).ToString("N2"), 575, tax_p - 55, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(roundOff, 2).ToString("N2"), 575, tax_p - 55, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Total Amount", 410, tax_p - 66, 0);
                     // Total Amount prints the stored voucher amount, not GTotal. The round-off
                     // line and this total are computed separately.
@@ -642,10 +642,10 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(mf.voucher.Sum(o => o.TAmt), 2).ToString("N2"), 575, tax_p - 11, 0);
 
                     // GTotal is still 0 on this path, so Round Off always prints 0.00 here.
-                    var eoImds = Math.Round(GTotal) - Math.Round(GTotal, 2);
+                    var roundOff = Math.Round(GTotal) - Math.Round(GTotal, 2);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Round Off", 410, tax_p - 22, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(eoImds, 2).ToString("N2"), 575, tax_p-22, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(roundOff, 2).ToString("N2"), 575, tax_p-22, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Total Amount", 410, tax_p -33, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Math.Round(voucher.Amount, 2).ToString("N2"), 575, tax_p-33, 0);
                 }

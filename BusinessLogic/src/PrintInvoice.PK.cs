@@ -596,15 +596,15 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, Math.Round(Print.voucher.Sum(o => o.Weight), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 450, 210 + cess, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Print.voucher.Sum(o => o.Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 210 + cess, 0);
 
-                int aaa = 0;
+                int entryOffset = 0;
                 // Entries are listed from 190 + cess downward in steps of 10. The last one always
                 // lands at 200, just above the fixed "Taxable Amount" line at 190, whatever the
                 // entry count.
                 foreach (VoucherPrintFooter data in Cesss)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, data.Name, 375, 190 + cess - aaa, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, data.Amount.IndianCurrency(), 580, 190 + cess - aaa, 0);
-                    aaa = aaa + 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, data.Name, 375, 190 + cess - entryOffset, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, data.Amount.IndianCurrency(), 580, 190 + cess - entryOffset, 0);
+                    entryOffset = entryOffset + 10;
                 }
                 
                 // From "Taxable Amount" down, the summary rows sit at fixed heights (190 to 140)
@@ -612,7 +612,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, 190, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Print.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 190, 0);
 
-                decimal aaaa = 0;
+                decimal grossAmount = 0;
 
                 // A buyer state code different from the branch state code is treated as an
                 // inter-state sale, which shows one IGST line. Otherwise CGST and SGST are shown.
@@ -621,7 +621,7 @@ namespace BusinessLogic
                 {
                     // Gross figure for the inter-state case: taxable amount plus IGST, TCS and
                     // both rebate amounts, summed over all lines.
-                    aaaa = Print.voucher.Select(o => o.Rebate2Amount).Sum() + Print.voucher.Select(o => o.Rebate1Amount).Sum() + Print.voucher.Select(o => o.IAmt).Sum() + Print.voucher.Select(o => o.TAmt).Sum() + Print.voucher.Select(o => o.TaxableAmount).Sum();
+                    grossAmount = Print.voucher.Select(o => o.Rebate2Amount).Sum() + Print.voucher.Select(o => o.Rebate1Amount).Sum() + Print.voucher.Select(o => o.IAmt).Sum() + Print.voucher.Select(o => o.TAmt).Sum() + Print.voucher.Select(o => o.TaxableAmount).Sum();
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 375, 180, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Print.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 180, 0);
                 }
@@ -629,7 +629,7 @@ namespace BusinessLogic
                 {
                     // Same gross figure for the intra-state case, using CGST and SGST in place of
                     // IGST.
-                    aaaa = Print.voucher.Select(o => o.Rebate2Amount).Sum() + Print.voucher.Select(o => o.SAmt).Sum() + Print.voucher.Select(o => o.CAmt).Sum() + Print.voucher.Select(o => o.TAmt).Sum() + Print.voucher.Select(o => o.TaxableAmount).Sum() + Print.voucher.Select(o => o.Rebate1Amount).Sum();
+                    grossAmount = Print.voucher.Select(o => o.Rebate2Amount).Sum() + Print.voucher.Select(o => o.SAmt).Sum() + Print.voucher.Select(o => o.CAmt).Sum() + Print.voucher.Select(o => o.TAmt).Sum() + Print.voucher.Select(o => o.TaxableAmount).Sum() + Print.voucher.Select(o => o.Rebate1Amount).Sum();
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 375, 180, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Print.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 180, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 375, 170, 0);
@@ -643,7 +643,7 @@ namespace BusinessLogic
                 // This gives the difference between the gross figure rounded to a whole rupee and
                 // the same figure rounded to paise, both half away from zero. For example,
                 // 1234.567 gives 1235 − 1234.57 = 0.43.
-                decimal DD = Math.Round(aaaa, MidpointRounding.AwayFromZero) - Math.Round(aaaa, 2, MidpointRounding.AwayFromZero);
+                decimal DD = Math.Round(grossAmount, MidpointRounding.AwayFromZero) - Math.Round(grossAmount, 2, MidpointRounding.AwayFromZero);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, 150, 0);
                 // The printed round-off and total are the values stored on the voucher, not the

@@ -304,8 +304,8 @@ namespace BusinessLogic
                     }
                     // The total tax for a row adds all three tax amounts whichever layout was
                     // used, so a row with both IGST and CGST/SGST values would show their sum.
-                    var nt = item.IGST + item.CGST + item.SGST;
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", nt), 570, HH, 0);
+                    var totalTax = item.IGST + item.CGST + item.SGST;
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", totalTax), 570, HH, 0);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, HH - 2, 580f, HH - 2);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305f, 183f, 305f, HH - 2);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 183f, 360f, HH - 2);

@@ -30,11 +30,11 @@ namespace BusinessLogic
         {
             using (IDbConnection dapper = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                var ObjectRelational = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucherInfo = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                 var voucher = GetVoucher(id, dapper);
                 var culture = new System.Globalization.CultureInfo("hi-IN");
 
-                var Party_balances = dapper.ExecuteScalar<decimal>("Select Sum(Amount) as Amount from AccountsBooks where Ledger_Id = @Ledger_Id and A = 1", new { Ledger_Id = ObjectRelational.Ledger_Id });
+                var Party_balances = dapper.ExecuteScalar<decimal>("Select Sum(Amount) as Amount from AccountsBooks where Ledger_Id = @Ledger_Id and A = 1", new { Ledger_Id = voucherInfo.Ledger_Id });
                 var count = voucher.voucher.Count();
                 // Page height grows with the number of lines: 70 points of header, 25 per line and
                 // 40 for the narration. For example, 3 lines give 70 + 75 + 40 = 185 points. Rows
@@ -53,7 +53,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 14, PdfContentByte.ALIGN_CENTER, voucher.voucher.FirstOrDefault().IEC ?? "", 73, itemcount - 20, 0);
                 OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 23, 140, itemcount - 23);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_RIGHT, "Date", 140, itemcount - 35, 0);
-                OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, (Utility.ToDate(ObjectRelational.VoucherDate)).ToString("dd-MMM-yyyy"), 140, itemcount - 45, 0);
+                OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, (Utility.ToDate(voucherInfo.VoucherDate)).ToString("dd-MMM-yyyy"), 140, itemcount - 45, 0);
 
                 OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 50, 140, itemcount - 50);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, "Description of Goods", 70, itemcount - 60, 0);
@@ -83,7 +83,7 @@ namespace BusinessLogic
 
                 // The narration goes directly under the last row, because height has already been
                 // stepped past it.
-                OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(ObjectRelational.Narration ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.Black))), 5, height - 8, 140, height + 8, 8, 0);
+                OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(voucherInfo.Narration ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 8, Font.NORMAL, BaseColor.Black))), 5, height - 8, 140, height + 8, 8, 0);
 
                 // The MemoryStream must stay open after document.Close(). Without this line,
                 // closing the document would also close the stream.
@@ -107,7 +107,7 @@ namespace BusinessLogic
         {
             using (IDbConnection dapper = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                var ObjectRelational = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucherInfo = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                 var voucher = GetVoucher(id, dapper);
                 var culture = new System.Globalization.CultureInfo("hi-IN");
 
@@ -189,7 +189,7 @@ namespace BusinessLogic
         {
             using (IDbConnection dapper = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                var ObjectRelational = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucherInfo = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                 var voucher = GetVoucher(id, dapper);
                 var culture = new System.Globalization.CultureInfo("hi-IN");
 
@@ -258,7 +258,7 @@ namespace BusinessLogic
             using (IDbConnection dapper = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 var voucher = GetVoucher(id, dapper);
-                var ObjectRelational = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucherInfo = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
 
                 var culture = new System.Globalization.CultureInfo("hi-IN");
 
@@ -274,12 +274,12 @@ namespace BusinessLogic
                 var pdfContent = writer.DirectContent;
 
                
-                var Party_balances = dapper.ExecuteScalar<decimal>("Select Sum(Amount) as Amount from AccountsBooks where Ledger_Id = @Ledger_Id and A = 1", new { Ledger_Id = ObjectRelational.Ledger_Id });
+                var Party_balances = dapper.ExecuteScalar<decimal>("Select Sum(Amount) as Amount from AccountsBooks where Ledger_Id = @Ledger_Id and A = 1", new { Ledger_Id = voucherInfo.Ledger_Id });
 
                 OblazoPdf.DrawColumnText(pdfContent, new Phrase(new Chunk(voucher.voucher.FirstOrDefault().BusinessName ?? "", FontFactory.GetFont(FontFactory.HELVETICA_BOLD, 10, Font.NORMAL, BaseColor.Black))), 10, itemcount - 40, 140, itemcount - 20,10,1);
                 OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 43, 140, itemcount - 43);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_RIGHT, "Date", 140, itemcount - 55, 0);
-                OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, (Utility.ToDate(ObjectRelational.VoucherDate)).ToString("dd-MMM-yyyy"), 140, itemcount - 65, 0);
+                OblazoPdf.DrawText(pdfContent, "", "", "0,0,0", 8, PdfContentByte.ALIGN_RIGHT, (Utility.ToDate(voucherInfo.VoucherDate)).ToString("dd-MMM-yyyy"), 140, itemcount - 65, 0);
 
                 OblazoPdf.DrawLine(pdfContent, "0,0,0", 0.5f, 5, itemcount - 70, 140, itemcount - 70);
                 OblazoPdf.DrawText(pdfContent, "Bold", "", "0,0,0", 9, PdfContentByte.ALIGN_CENTER, "Bill To", 70, itemcount - 80, 0);
@@ -333,7 +333,7 @@ namespace BusinessLogic
         {
             using (IDbConnection dapper = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                var ObjectRelational = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucherInfo = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                 var voucher = GetVoucher(id, dapper);
                 var culture = new System.Globalization.CultureInfo("hi-IN");
 
@@ -397,7 +397,7 @@ namespace BusinessLogic
         {
             using (IDbConnection dapper = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                var ObjectRelational = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucherInfo = dapper.Query<BusinessLogic.Models.Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                 var voucher = GetVoucher(id, dapper);
                 var culture = new System.Globalization.CultureInfo("hi-IN");
 

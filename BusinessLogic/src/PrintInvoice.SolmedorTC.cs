@@ -534,10 +534,10 @@ namespace BusinessLogic
                 // paise. Example: R1 = 1234.56 gives 1235 - 1234.56 = 0.44, and R1 = 1234.40 gives
                 // 1234 - 1234.40 = -0.40. AwayFromZero makes an exact .50 round up, so 1234.50
                 // yields +0.50.
-                decimal Rnd = Math.Round(R1, MidpointRounding.AwayFromZero) - Math.Round(R1, 2, MidpointRounding.AwayFromZero);
+                decimal roundOff = Math.Round(R1, MidpointRounding.AwayFromZero) - Math.Round(R1, 2, MidpointRounding.AwayFromZero);
                 F = F - 10;
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, F, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Rnd, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(roundOff, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
                 F = F - 10;
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 375, F, 0);
                 // The printed total is the stored voucher amount, not R1. Round Off above is
