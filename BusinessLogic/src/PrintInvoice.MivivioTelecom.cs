@@ -136,7 +136,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().ShipTo ?? "", 27, 700, 0);
                 // Wrapped address text is limited to the band between y=670 and 700 at 12-point
                 // leading. Longer addresses are clipped rather than pushing the GSTIN line down.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(SAddress + mf.voucher.FirstOrDefault().SCity + " " + mf.voucher.FirstOrDefault().SPincode, FontFactory.GetFont("Helvetica", 10f, (int)iTextSharp.text.Font.NORMAL))), 27, 670, 300, 700, 12f, 4);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(SAddress + mf.voucher.FirstOrDefault().SCity + " " + mf.voucher.FirstOrDefault().SPincode, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 27, 670, 300, 700, 12f, 4);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 27, 660, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().SGSTIN ?? "", 90, 660, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 27, 650, 0);
@@ -149,7 +149,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BillTo ?? "", 27, 622, 0);
                 // The buyer address band ends at y=592, the same baseline as the buyer GSTIN line
                 // that follows.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BAddress + mf.voucher.FirstOrDefault().BCity + " " + mf.voucher.FirstOrDefault().BPincode, FontFactory.GetFont("Helvetica", 10f, (int)iTextSharp.text.Font.NORMAL))), 27, 592, 300, 622, 12f, 4);
+                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BAddress + mf.voucher.FirstOrDefault().BCity + " " + mf.voucher.FirstOrDefault().BPincode, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 27, 592, 300, 622, 12f, 4);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 27, 592, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BGSTIN ?? "", 90, 592, 0);
@@ -312,7 +312,7 @@ namespace BusinessLogic
 
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Consignee", 27, 715, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().ShipTo ?? "", 27, 700, 0);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(SAddress + mf.voucher.FirstOrDefault().SCity + " " + mf.voucher.FirstOrDefault().SPincode, FontFactory.GetFont("Helvetica", 10f, (int)iTextSharp.text.Font.NORMAL))), 27, 670, 300, 700, 12f, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(SAddress + mf.voucher.FirstOrDefault().SCity + " " + mf.voucher.FirstOrDefault().SPincode, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 27, 670, 300, 700, 12f, 4);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 27, 660, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().SGSTIN ?? "", 90, 660, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 27, 650, 0);
@@ -322,7 +322,7 @@ namespace BusinessLogic
 
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Buyer", 27, 637, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BillTo ?? "", 27, 622, 0);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BAddress + mf.voucher.FirstOrDefault().BCity + " " + mf.voucher.FirstOrDefault().BPincode, FontFactory.GetFont("Helvetica", 10f, (int)iTextSharp.text.Font.NORMAL))), 27, 592, 300, 622, 12f, 4);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BAddress + mf.voucher.FirstOrDefault().BCity + " " + mf.voucher.FirstOrDefault().BPincode, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 27, 592, 300, 622, 12f, 4);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 27, 592, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BGSTIN ?? "", 90, 592, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 27, 582, 0);
@@ -430,7 +430,7 @@ namespace BusinessLogic
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Consignee", 27, 715, 0);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().ShipTo ?? "", 27, 700, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(SAddress + mf.voucher.FirstOrDefault().SCity + " " + mf.voucher.FirstOrDefault().SPincode, FontFactory.GetFont("Helvetica", 10f, (int)iTextSharp.text.Font.NORMAL))), 27, 670, 300, 700, 12f, 4);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(SAddress + mf.voucher.FirstOrDefault().SCity + " " + mf.voucher.FirstOrDefault().SPincode, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 27, 670, 300, 700, 12f, 4);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 27, 660, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().SGSTIN ?? "", 90, 660, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 27, 650, 0);
@@ -440,7 +440,7 @@ namespace BusinessLogic
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Buyer", 27, 637, 0);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BillTo ?? "", 27, 622, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BAddress + mf.voucher.FirstOrDefault().BCity + " " + mf.voucher.FirstOrDefault().BPincode, FontFactory.GetFont("Helvetica", 10f, (int)iTextSharp.text.Font.NORMAL))), 27, 592, 300, 622, 12f, 4);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(BAddress + mf.voucher.FirstOrDefault().BCity + " " + mf.voucher.FirstOrDefault().BPincode, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 27, 592, 300, 622, 12f, 4);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 27, 592, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, mf.voucher.FirstOrDefault().BGSTIN ?? "", 90, 592, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 27, 582, 0);

@@ -592,7 +592,7 @@ namespace BusinessLogic
 
                 // Totals row: summed quantity as a whole number, and summed weight and line
                 // amounts, each rounded to 2 places after summing.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Convert.ToDecimal(Print.voucher.Sum(o => o.Quantity)).Round(0).ToString(), 410, 210 + cess, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Print.voucher.Sum(o => o.Quantity).Round(0).ToString(), 410, 210 + cess, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, Math.Round(Print.voucher.Sum(o => o.Weight), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 450, 210 + cess, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Print.voucher.Sum(o => o.Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 210 + cess, 0);
 
