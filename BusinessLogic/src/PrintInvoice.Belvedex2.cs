@@ -72,7 +72,7 @@ namespace BusinessLogic
         OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
 
         // The totals band at y 155..170 shares the page with the item rows only when there are 15
-        // lines or fewer. Rows start at y 310 and step down 10, so 15 rows end with ial at 160,
+        // lines or fewer. Rows start at y 310 and step down 10, so 15 rows end with rowY at 160,
         // just above the band. With more rows the band is drawn on the page built at 432 instead.
         if (printInvoice.voucher.Count() <= 15 )
         {
@@ -243,47 +243,47 @@ namespace BusinessLogic
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "%      Amt", 705, 325, 0);
         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, "Total", 810, 335, 0);
 
-        // ial is the baseline y of the next item row and iSerial is the printed serial number.
+        // rowY is the baseline y of the next item row and iSerial is the printed serial number.
         // iSerial keeps counting across pages.
-        int ial = 310, iSerial = 1;
+        int rowY = 310, iSerial = 1;
         foreach (var result in printInvoice.voucher)
         {
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, iSerial.ToString(), 40, ial, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, iSerial.ToString(), 40, rowY, 0);
             // A non-empty Remark2 is printed in place of the item name.
             if (!string.IsNullOrEmpty(result.Remark2)) {
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, result.Remark2, 45, ial, 0);    
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, result.Remark2, 45, rowY, 0);    
             }
             else{
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, result.ItemName, 45, ial, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, result.ItemName, 45, rowY, 0);
             }
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, result.HSNCode ?? "", 273, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, result.Variant ?? "" , 320, ial, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, result.HSNCode ?? "", 273, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, result.Variant ?? "" , 320, rowY, 0);
 
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.Quantity, 2)).IndianCurrency(), 375, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.Rate, 2)).IndianCurrency(), 431, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.Amount, 2)).IndianCurrency(), 486, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.Rebate2, 2)).IndianCurrency(), 515, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.TaxableAmount, 2)).IndianCurrency(), 568, ial, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.Quantity, 2)).IndianCurrency(), 375, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.Rate, 2)).IndianCurrency(), 431, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.Amount, 2)).IndianCurrency(), 486, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.Rebate2, 2)).IndianCurrency(), 515, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.Round(result.TaxableAmount, 2)).IndianCurrency(), 568, rowY, 0);
 
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Extensions.Round(result.CPer, 2).ToString(), 593, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (Extensions.Round(result.CAmt, 2)).IndianCurrency(), 628, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Extensions.Round(result.SPer, 2).ToString(), 653, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (Extensions.Round(result.SAmt, 2)).IndianCurrency(), 688, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Extensions.Round(result.IPer, 2).ToString(), 712, ial, 0);
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (Extensions.Round(result.IAmt, 2)).IndianCurrency(), 748, ial, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Extensions.Round(result.CPer, 2).ToString(), 593, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (Extensions.Round(result.CAmt, 2)).IndianCurrency(), 628, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Extensions.Round(result.SPer, 2).ToString(), 653, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (Extensions.Round(result.SAmt, 2)).IndianCurrency(), 688, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Extensions.Round(result.IPer, 2).ToString(), 712, rowY, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (Extensions.Round(result.IAmt, 2)).IndianCurrency(), 748, rowY, 0);
 
             // Line total = taxable + CGST + SGST + IGST, taken from the unrounded values. For
             // example 1000 + 90 + 90 + 0 = 1180.00.
-            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (result.TaxableAmount + result.CAmt + result.SAmt + result.IAmt).IndianCurrency(), 810, ial, 0);
+            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (result.TaxableAmount + result.CAmt + result.SAmt + result.IAmt).IndianCurrency(), 810, rowY, 0);
 
-            ial = ial - 10;
+            rowY = rowY - 10;
 
             iSerial = iSerial + 1;
 
-        // Page break after the row that brings ial below 30. ial = 310 - 10n after n rows, so a
+        // Page break after the row that brings rowY below 30. rowY = 310 - 10n after n rows, so a
         // full page holds 29 rows (310 - 290 = 20). The next row starts at 310 again, under a
         // redrawn header.
-        if (ial < 30)
+        if (rowY < 30)
         {
 
         // Column dividers for a full page run down to the bottom border (25), because no totals
@@ -313,7 +313,7 @@ namespace BusinessLogic
         // NewPage clears the canvas. Everything above the item rows must be drawn again for the
         // new page.
         document.NewPage();
-        ial = 310;
+        rowY = 310;
         OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 515, 820, 515, 820, 528, 20, 528, 0.5f);
         OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 450, 820, 450, 820, 463, 20, 463, 0.5f);
         OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 320, 820, 320, 820, 345, 20, 345, 0.5f);
@@ -451,11 +451,11 @@ namespace BusinessLogic
 
         }
         }
-        // If the last page's rows went below y 160, they overlap the totals band at 155..170. ial
+        // If the last page's rows went below y 160, they overlap the totals band at 155..170. rowY
         // is below 160 once 16 or more rows are on the page (310 - 160 = 150). This block closes
         // that page's columns and opens a fresh page with only the header, where the totals are
         // drawn.
-        if (ial < 160 )
+        if (rowY < 160 )
         {
 
         // Full-height dividers for the page being closed, to match the rows that ran past the

@@ -483,19 +483,19 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 220);
 
 
-                int op = 200;
+                int footerY = 200;
                 // BGST entries print first as name and amount rows from y = 200. Each row moves
                 // down 10 units, so a long list pushes every later row lower.
                 foreach (var i in printdata.BGST)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, i.Name, 375, op);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(i.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op);
-                    op = op - 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, i.Name, 375, footerY);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(i.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY);
+                    footerY = footerY - 10;
                 }
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, op);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op);
-                op = op - 10;
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, footerY);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY);
+                footerY = footerY - 10;
 
                 decimal totalTaxcalculation = 0;
                 // The buyer's GST state code is compared with the branch's code. If they differ
@@ -510,9 +510,9 @@ namespace BusinessLogic
                     totalTaxcalculation = printdata.voucher.Sum(o => o.Rebate2Amount) + printdata.voucher.Sum(o => o.Rebate1Amount) + printdata.voucher.Sum(o => o.IAmt) + printdata.voucher.Sum(o => o.TAmt) + printdata.voucher.Sum(o => o.TaxableAmount);
                     // The rate label takes the first line's IPer, so it is only accurate when
                     // every line carries the same IGST rate.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST @ " + printdata.voucher.FirstOrDefault().IPer.Round(2).ToString() + " %", 375, op);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op);
-                    op = op - 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST @ " + printdata.voucher.FirstOrDefault().IPer.Round(2).ToString() + " %", 375, footerY);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY);
+                    footerY = footerY - 10;
                 }
                 else
                 {
@@ -521,31 +521,31 @@ namespace BusinessLogic
                     totalTaxcalculation = printdata.voucher.Sum(o => o.Rebate2Amount) + printdata.voucher.Sum(o => o.Rebate1Amount) + printdata.voucher.Sum(o => o.SAmt) + printdata.voucher.Sum(o => o.CAmt) + printdata.voucher.Sum(o => o.TAmt) + printdata.voucher.Sum(o => o.TaxableAmount);
                     // The CGST and SGST labels likewise take only the first line's rates. The
                     // amounts beside them are sums over all lines.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST @ " + printdata.voucher.FirstOrDefault().CPer.Round(2).ToString() + " %", 375, op);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST @ " + printdata.voucher.FirstOrDefault().SPer.Round(2).ToString() + " %", 375, op - 10);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op - 10);
-                    op = op - 20;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST @ " + printdata.voucher.FirstOrDefault().CPer.Round(2).ToString() + " %", 375, footerY);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST @ " + printdata.voucher.FirstOrDefault().SPer.Round(2).ToString() + " %", 375, footerY - 10);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY - 10);
+                    footerY = footerY - 20;
                 }
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GST Total", 375, op);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GST Total", 375, footerY);
                 // GST Total adds IGST, SGST and CGST on every line whichever branch was taken
                 // above, so it matches the printed rows only while the unused tax columns are
                 // zero.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.IAmt + o.SAmt + o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op);
-                op = op - 10;
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.IAmt + o.SAmt + o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY);
+                footerY = footerY - 10;
 
                 // AGST entries print after GST Total and before TCS, using the same 10-unit step.
                 foreach (var hsn in printdata.AGST)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, hsn.Name, 375, op);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(hsn.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op);
-                    op = op - 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, hsn.Name, 375, footerY);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(hsn.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY);
+                    footerY = footerY - 10;
                 }
 
                 // The TCS label takes the first line's TPer; the amount is the sum over all lines.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "TCS @ " + printdata.voucher.FirstOrDefault().TPer.Round(2).ToString() + " %", 375, op);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.TAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "TCS @ " + printdata.voucher.FirstOrDefault().TPer.Round(2).ToString() + " %", 375, footerY);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printdata.voucher.Sum(o => o.TAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY);
 
                 // Round Off is the gap between the grand total rounded to whole rupees and the
                 // same total rounded to paise. For a total of 10,234.56 that is 10,235 - 10,234.56
@@ -553,21 +553,21 @@ namespace BusinessLogic
                 // from zero, so a total ending in .50 rounds up.
                 decimal discount = Math.Round(totalTaxcalculation, MidpointRounding.AwayFromZero) - Math.Round(totalTaxcalculation, 2, MidpointRounding.AwayFromZero);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, op - 10);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(discount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op - 10);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, footerY - 10);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(discount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY - 10);
 
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 375, op - 20);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 375, footerY - 20);
                 // Total Amount is voucher.Amount as stored, not the totalTaxcalculation figure
                 // above. If the two disagree, the printed Round Off will not reconcile with the
                 // printed total.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, op - 20);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY - 20);
 
-                // This rule and the vertical rule below close the totals box at op - 25, so the
+                // This rule and the vertical rule below close the totals box at footerY - 25, so the
                 // box grows with the number of BGST and AGST rows. Too many rows would run into
                 // the footer rules at y = 90.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, op - 25, 585, op - 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, 145, 370, op - 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, footerY - 25, 585, footerY - 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, 145, 370, footerY - 25);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Amount In Words : ", 30, 115);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Invoice : Rs. " + ConvertAmount(voucher.Amount), 30, 105);

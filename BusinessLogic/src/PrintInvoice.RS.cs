@@ -43,7 +43,7 @@ namespace BusinessLogic
                 // bottom of the page. Every footer row is placed at a fixed offset below it, down
                 // to 212 points below (y = 38), which is also the bottom edge of the page frame.
                 // Moving this value moves the whole footer together.
-                int compressint90 = 250;
+                int footerTop = 250;
 
 
 
@@ -248,18 +248,18 @@ namespace BusinessLogic
                     {
 
                         //lines dat buttom data
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 65, 500, 65, compressint90 - 212);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 254, 500, 254, compressint90 - 212);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 315, 500, 315, compressint90 - 212);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 350, 500, 350, compressint90 - 212);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 405, 500, 405, compressint90 - 212);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 445, 500, 445, compressint90 - 212);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 504, 500, 504, compressint90 - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 65, 500, 65, footerTop - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 254, 500, 254, footerTop - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 315, 500, 315, footerTop - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 350, 500, 350, footerTop - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 405, 500, 405, footerTop - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 445, 500, 445, footerTop - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 504, 500, 504, footerTop - 212);
 
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 575, 811);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 30, compressint90 - 212);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, compressint90-212, 575, compressint90 - 212);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 575, 811, 575, compressint90 - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 30, footerTop - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, footerTop-212, 575, footerTop - 212);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 575, 811, 575, footerTop - 212);
 
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 717, 555, 717);
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 295, 717, 295, 655);
@@ -400,21 +400,21 @@ namespace BusinessLogic
                 // below 250, the current page is closed with its frame and a fresh page is started
                 // carrying only the header. The totals are then drawn on that new page. Without
                 // this check, the totals would print over the items.
-                if (top < compressint90)
+                if (top < footerTop)
                 {
                     //lines dat buttom data
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 65, 500, 65, compressint90 - 212);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 254, 500, 254, compressint90 - 212);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 315, 500, 315, compressint90 - 212);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 350, 500, 350, compressint90 - 212);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 405, 500, 405, compressint90 - 212);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 445, 500, 445, compressint90 - 212);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 504, 500, 504, compressint90 - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 65, 500, 65, footerTop - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 254, 500, 254, footerTop - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 315, 500, 315, footerTop - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 350, 500, 350, footerTop - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 405, 500, 405, footerTop - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 445, 500, 445, footerTop - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 504, 500, 504, footerTop - 212);
 
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 575, 811);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 30, compressint90 - 212);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, compressint90 - 212, 575, compressint90 - 212);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 575, 811, 575, compressint90 - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 30, footerTop - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, footerTop - 212, 575, footerTop - 212);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 575, 811, 575, footerTop - 212);
 
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 717, 575, 717);
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 295, 717, 295, 655);
@@ -551,20 +551,20 @@ namespace BusinessLogic
                 // These are the vertical column lines of the item table. They stop at the Total
                 // row (y 230), except the line at x 350, which runs on to y 136 to split the bank
                 // details from the tax summary.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 65, 500, 65, compressint90 - 20);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 254, 500, 254, compressint90 - 20);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 315, 500, 315, compressint90 - 20);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 350, 500, 350, compressint90 - 114);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 405, 500, 405, compressint90 - 20);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 445, 500, 445, compressint90 - 20);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 504, 500, 504, compressint90 - 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 65, 500, 65, footerTop - 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 254, 500, 254, footerTop - 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 315, 500, 315, footerTop - 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 350, 500, 350, footerTop - 114);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 405, 500, 405, footerTop - 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 445, 500, 445, footerTop - 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 504, 500, 504, footerTop - 20);
 
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 575, 811);
                 // This is the outer page frame. Its left, right and bottom edges end at y 38, the
                 // same depth used when a page is closed during a page break.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 30, compressint90 - 212);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, compressint90 - 212, 575, compressint90 - 212);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 575, 811, 575, compressint90 - 212);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 811, 30, footerTop - 212);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, footerTop - 212, 575, footerTop - 212);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 575, 811, 575, footerTop - 212);
 
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 295, 717, 295, 655);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 295, 635, 295, 515);
@@ -579,26 +579,26 @@ namespace BusinessLogic
                 // These horizontal rules mark the footer rows. Top of the Total row is at 250, its
                 // bottom at 230, the bottom of the Total Amount band at 136, and the bottom of the
                 // amount-in-words row at 118.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, compressint90, 575, compressint90);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, compressint90 - 20, 575, compressint90 - 20);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, compressint90 - 114, 575, compressint90 - 114);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, footerTop, 575, footerTop);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, footerTop - 20, 575, footerTop - 20);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, footerTop - 114, 575, footerTop - 114);
 
 
 
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, compressint90 - 132, 575, compressint90 - 132);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total", 70, compressint90 - 17, 0);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, footerTop - 132, 575, footerTop - 132);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total", 70, footerTop - 17, 0);
                 // The total quantity is summed from the unrounded per-line values and then rounded
                 // to whole units. Because of this, it can differ from the sum of the rounded
                 // quantities printed on each line.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, printFormat.voucher.Sum(o => o.Quantity).Round(0).ToString() + "", 438, compressint90 - 17, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, printFormat.voucher.Sum(o => o.Quantity).Round(0).ToString() + "", 438, footerTop - 17, 0);
 
 
                 // The total taxable amount is summed first and then rounded to paise, with the
                 // midpoint rounded away from zero. "N2" uses the current thread culture, whereas
                 // the per-line amounts use IndianCurrency.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, compressint90 - 17, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, compressint90 - 32, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, compressint90 - 32, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, footerTop - 17, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, footerTop - 32, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, footerTop - 32, 0);
                 decimal Sum = 0;
    
                 // The voucher counts as inter-state when the buyer's GST state code differs from
@@ -612,61 +612,61 @@ namespace BusinessLogic
                     // This is the inter-state grand sum. It adds both rebates, IGST, TCS and the
                     // taxable amount.
                     Sum = printFormat.voucher.Sum(o => o.Rebate2Amount) + printFormat.voucher.Sum(o => o.Rebate1Amount) + printFormat.voucher.Sum(o => o.IAmt) + printFormat.voucher.Sum(o => o.TAmt) + printFormat.voucher.Sum(o => o.TaxableAmount);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 375, compressint90 - 47, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, compressint90 - 47, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 375, footerTop - 47, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, footerTop - 47, 0);
                 }
                 else
                 {
                     // This is the intra-state grand sum. It adds both rebates, SGST, CGST, TCS and
                     // the taxable amount.
                     Sum = printFormat.voucher.Sum(o => o.Rebate2Amount) + printFormat.voucher.Sum(o => o.SAmt) + printFormat.voucher.Sum(o => o.CAmt) + printFormat.voucher.Sum(o => o.TAmt) + printFormat.voucher.Sum(o => o.TaxableAmount) + printFormat.voucher.Sum(o => o.Rebate1Amount);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 375, compressint90 - 47, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, compressint90 - 47, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 375, compressint90 - 62, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, compressint90 - 62, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 375, footerTop - 47, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, footerTop - 47, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 375, footerTop - 62, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(printFormat.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, footerTop - 62, 0);
                 }
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "TCS", 375, compressint90 - 77, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, printFormat.voucher.Sum(o => o.TAmt).Round(2).IndianCurrency(), 570, compressint90 - 77, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "TCS", 375, footerTop - 77, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, printFormat.voucher.Sum(o => o.TAmt).Round(2).IndianCurrency(), 570, footerTop - 77, 0);
                 // Round-off is the grand sum rounded to whole rupees minus the same sum rounded to
                 // paise. Example: 1234.56 gives 1235 - 1234.56 = 0.44, and 1234.40 gives 1234 -
                 // 1234.40 = -0.40. AwayFromZero sends an exact .50 up, so 100.50 gives +0.50
                 // rather than the banker's-rounding result of 100.
                 decimal round = (Math.Round(Sum, MidpointRounding.AwayFromZero) - Math.Round(Sum, 2, MidpointRounding.AwayFromZero));
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, compressint90 - 92, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(round, 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, compressint90 - 92, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, footerTop - 92, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(round, 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, footerTop - 92, 0);
                 // This filled band sits behind the Total Amount row. Its text is drawn in white,
                 // so the rectangle must be drawn before that text.
-                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 350, compressint90 - 95, 575, compressint90 - 95, 575, compressint90 - 114, 350, compressint90 - 114, 0.5f);
-                OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 12, 0, "Total Amount", 375, compressint90 - 109, 0);
+                OblazoPdf.DrawRectangle(cb, "0,0,0", "0,0,0", 350, footerTop - 95, 575, footerTop - 95, 575, footerTop - 114, 350, footerTop - 114, 0.5f);
+                OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 12, 0, "Total Amount", 375, footerTop - 109, 0);
                 // The printed total and the amount in words come from voucher.Amount, not from the
                 // Sum built above. The round-off line therefore only matches this total when the
                 // stored amount was rounded the same way.
-                OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 12, 2, Math.Round(voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, compressint90 - 109, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Amount In Words : Rs. " + ConvertAmount(voucher.Amount), 40, compressint90 - 127, 0);
-                OblazoPdf.DrawText(cb, "Bold,underline", "", "0,0,0", 10, 0, "Bank Details - ", 40, compressint90 - 32, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Name : ", 40, compressint90 - 47, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Account Number : ", 40, compressint90 - 62, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Branch : ", 40, compressint90 - 77, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank IFSC : ", 40, compressint90 - 92, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "255,255,255", 12, 2, Math.Round(voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 570, footerTop - 109, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Amount In Words : Rs. " + ConvertAmount(voucher.Amount), 40, footerTop - 127, 0);
+                OblazoPdf.DrawText(cb, "Bold,underline", "", "0,0,0", 10, 0, "Bank Details - ", 40, footerTop - 32, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Name : ", 40, footerTop - 47, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Account Number : ", 40, footerTop - 62, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Branch : ", 40, footerTop - 77, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank IFSC : ", 40, footerTop - 92, 0);
                 //column 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, printFormat.voucher.FirstOrDefault().Bank1Name??"", 160, compressint90 - 47, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, printFormat.voucher.FirstOrDefault().Bank1AccountNumber??"", 160, compressint90 - 62, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, printFormat.voucher.FirstOrDefault().Bank1Branch??"", 160, compressint90 - 77, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, printFormat.voucher.FirstOrDefault().Bank1IFSC??"", 160, compressint90 - 92, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Terms and Condition:", 45, compressint90 - 142, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", 570, compressint90 - 142, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + printFormat.voucher.FirstOrDefault().BusinessName, 570, compressint90 - 157, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, printFormat.voucher.FirstOrDefault().Bank1Name??"", 160, footerTop - 47, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, printFormat.voucher.FirstOrDefault().Bank1AccountNumber??"", 160, footerTop - 62, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, printFormat.voucher.FirstOrDefault().Bank1Branch??"", 160, footerTop - 77, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, printFormat.voucher.FirstOrDefault().Bank1IFSC??"", 160, footerTop - 92, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Terms and Condition:", 45, footerTop - 142, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Certified that the particulars given above are true and correct", 570, footerTop - 142, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "For " + printFormat.voucher.FirstOrDefault().BusinessName, 570, footerTop - 157, 0);
                 if(fileexistsign == 1)
                 {
-                    OblazoPdf.DrawImage(writer, @"Icons\rs-sign.jpeg", 480, compressint90 - 185, 80, 25);
+                    OblazoPdf.DrawImage(writer, @"Icons\rs-sign.jpeg", 480, footerTop - 185, 80, 25);
                 }
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "Authorised Signatory", 570, compressint90 - 202, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Oblazo Software", 35, compressint90 - 222, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "Authorised Signatory", 570, footerTop - 202, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Oblazo Software", 35, footerTop - 222, 0);
                 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "1. Goods once sold can not be taken back or exchange.", 38, compressint90 - 157, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "2. All disputes subject to " + printFormat.voucher.FirstOrDefault().BranchCity + " Jurisdiction only.", 38, compressint90 - 172, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "3. Interest will be changed @ 18% p.a. if payment is not made at the time of Due Date.", 38, compressint90 - 187, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "1. Goods once sold can not be taken back or exchange.", 38, footerTop - 157, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "2. All disputes subject to " + printFormat.voucher.FirstOrDefault().BranchCity + " Jurisdiction only.", 38, footerTop - 172, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "3. Interest will be changed @ 18% p.a. if payment is not made at the time of Due Date.", 38, footerTop - 187, 0);
 
 
 

@@ -156,7 +156,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Taxable", 553, 456, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Value", 553, 444, 0);
 
-                int LLen = 430;
+                int rowY = 430;
                 int counter = 1;
                 // Item rows are printed in Serial order, while every FirstOrDefault() header value
                 // comes from the first row in whatever order GetVoucher returned them. The S.No.
@@ -164,24 +164,24 @@ namespace BusinessLogic
                 // Serial has gaps.
                 foreach (var voucher in data.voucher.OrderBy(o => o.Serial))
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, counter.ToString(), 40, LLen, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.ItemName + " " + voucher.Remark, 58, LLen, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.HSNCode ?? "", 320, LLen, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.Variant ?? "", 378, LLen, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, counter.ToString(), 40, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.ItemName + " " + voucher.Remark, 58, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.HSNCode ?? "", 320, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, voucher.Variant ?? "", 378, rowY, 0);
                     // Quantity keeps up to three decimals and is centred under Qty. Rate and
                     // taxable value are rounded to paise with AwayFromZero and right-aligned at
                     // 515 and 580.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Extensions.Round(voucher.Quantity, 3).ToString(), 450, LLen, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(voucher.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, LLen, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(voucher.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, LLen, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Extensions.Round(voucher.Quantity, 3).ToString(), 450, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(voucher.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(voucher.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, rowY, 0);
 
-                    LLen -= 15;
+                    rowY -= 15;
                     counter++;
                     // A page holds rows from y=430 down to y=40 in steps of 15. That is (430 - 40)
-                    // / 15 + 1 = 27 rows before LLen drops to 25 and a break is forced. The grid
+                    // / 15 + 1 = 27 rows before rowY drops to 25 and a break is forced. The grid
                     // drawn here runs its column lines to y=25, the full page bottom, because no
                     // footer is drawn on a continuation page.
-                    if (LLen < 40)
+                    if (rowY < 40)
                     {
                         // Closes the current page with the outer box, the header and table rules,
                         // and the full-height column separators. They must be drawn before
@@ -207,13 +207,13 @@ namespace BusinessLogic
 
                         // The break happens after the row has been drawn and counted. A voucher
                         // with exactly 27 lines therefore still gets a new page even though no
-                        // rows remain. That page then takes only the footer through the LLen < 210
-                        // check below, since LLen was reset to 430.
+                        // rows remain. That page then takes only the footer through the rowY < 210
+                        // check below, since rowY was reset to 430.
                         document.NewPage();
                         // Resets the row cursor to just under the column headings drawn at
                         // 453/444. The heading band lies between the lines at 470 and 440, and the
                         // first row sits 10 points under the lower line.
-                        LLen = 430;
+                        rowY = 430;
                         if (File.Exists("QR\\" + Voucher.AcknowledgementNumber + ".png"))
                         {
                             OblazoPdf.DrawImage(writer, "QR\\" + Voucher.AcknowledgementNumber + ".png", 430, 665, 150, 150);
@@ -310,12 +310,12 @@ namespace BusinessLogic
                 }
 
                 // Before the footer, the last page needs the band from y=210 down to 25 free for
-                // totals, bank details and terms. Rows stop at LLen 225 or lower, so 210 is the
+                // totals, bank details and terms. Rows stop at rowY 225 or lower, so 210 is the
                 // first height where a row collides with the footer. Worked example: after 14 rows
-                // on a page, LLen is 430 - 14*15 = 220, which is not below 210, so the footer
+                // on a page, rowY is 430 - 14*15 = 220, which is not below 210, so the footer
                 // fits. After 15 rows it is 205, so the current page is boxed off and a fresh
                 // header-only page is started for the footer.
-                if (LLen < 210)
+                if (rowY < 210)
                 {
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);
 
@@ -336,7 +336,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 470, 470, 470, 25);
                     OblazoPdf.DrawLine(cb, "0,0,0", 1, 520, 470, 520, 25);
 
-                    // This page carries only the header and the footer, with no item rows. LLen is
+                    // This page carries only the header and the footer, with no item rows. rowY is
                     // not reset because nothing reads it after this point.
                     document.NewPage();
 
@@ -473,18 +473,18 @@ namespace BusinessLogic
                 // The tax summary starts at y=180, just under the totals line at 190, and moves
                 // down 10 points per row. The BGST entries, the tax lines, the AGST entries, TCS,
                 // Round Off and Total Amount all share this cursor. Too many rows would run past
-                // the lines at 145 and 90 and into the terms area, because nothing here caps F.
-                int F = 180;
+                // the lines at 145 and 90 and into the terms area, because nothing here caps footerY.
+                int footerY = 180;
                 foreach (var footer in WFooter)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, footer.Name, 375, F, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(footer.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
-                    F = F - 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, footer.Name, 375, footerY, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(footer.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
+                    footerY = footerY - 10;
                 }
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, F, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round((data.voucher.Sum(o => o.TaxableAmount)), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
-                F = F - 10;
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, footerY, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round((data.voucher.Sum(o => o.TaxableAmount)), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
+                footerY = footerY - 10;
 
                 decimal R1 = 0;
                 if (data.voucher.FirstOrDefault().BGSTCode != data.voucher.FirstOrDefault().BranchGSTCode)
@@ -497,9 +497,9 @@ namespace BusinessLogic
                     // Only the first line's rate is printed in the label, while the amount is the
                     // sum over all lines. A voucher mixing tax rates shows a single rate beside a
                     // combined amount.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST @ " + Extensions.Round(data.voucher.FirstOrDefault().IPer, 2).ToString() + " %", 375, F, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
-                    F = F - 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST @ " + Extensions.Round(data.voucher.FirstOrDefault().IPer, 2).ToString() + " %", 375, footerY, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
+                    footerY = footerY - 10;
                 }
                 else
                 {
@@ -507,43 +507,43 @@ namespace BusinessLogic
                     // with taxable value, both rebates and TCS. The comparison is a plain string
                     // inequality, so a null or empty code on either side counts as inter-state.
                     R1 = data.voucher.Sum(o => o.Rebate2Amount) + data.voucher.Sum(o => o.SAmt) + data.voucher.Sum(o => o.CAmt) + data.voucher.Sum(o => o.TAmt) + data.voucher.Sum(o => o.TaxableAmount) + data.voucher.Sum(o => o.Rebate1Amount);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST @ " + Extensions.Round(data.voucher.FirstOrDefault().CPer, 2).ToString() + " %", 375, F, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST @ " + Extensions.Round(data.voucher.FirstOrDefault().CPer, 2).ToString() + " %", 375, footerY, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST @ " + Extensions.Round(data.voucher.FirstOrDefault().SPer, 2).ToString() + " %", 375, F - 10, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F - 10, 0);
-                    // CGST and SGST take two 10-point rows, drawn at F and F - 10, so F drops by
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST @ " + Extensions.Round(data.voucher.FirstOrDefault().SPer, 2).ToString() + " %", 375, footerY - 10, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY - 10, 0);
+                    // CGST and SGST take two 10-point rows, drawn at footerY and footerY - 10, so footerY drops by
                     // 20 here. The IGST branch drops it by only 10. Everything that follows stacks
                     // below whichever branch ran.
-                    F = F - 20;
+                    footerY = footerY - 20;
                 }
                 List<VoucherPrintFooter> AFooter = new List<VoucherPrintFooter>();
                 AFooter.AddRange(data.AGST);
 
                 foreach (var afooter in AFooter)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, afooter.Name, 375, F, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(afooter.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
-                    F = F - 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, afooter.Name, 375, footerY, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(afooter.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
+                    footerY = footerY - 10;
                 }
                 // The TCS rate is rounded to 0 decimals while the GST rates use 2. For example,
                 // 0.1 would print as 0 %.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "TCS @ "+Extensions.Round(data.voucher.FirstOrDefault().TPer, 0).ToString()+" %", 375, F, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round((data.voucher.Sum(o => o.TAmt)), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "TCS @ "+Extensions.Round(data.voucher.FirstOrDefault().TPer, 0).ToString()+" %", 375, footerY, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round((data.voucher.Sum(o => o.TAmt)), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
                 // Round Off is the gap between the grand total rounded to whole rupees and to
                 // paise. Example: R1 = 1234.56 gives 1235 - 1234.56 = 0.44, and R1 = 1234.40 gives
                 // 1234 - 1234.40 = -0.40. AwayFromZero makes an exact .50 round up, so 1234.50
                 // yields +0.50.
                 decimal roundOff = Math.Round(R1, MidpointRounding.AwayFromZero) - Math.Round(R1, 2, MidpointRounding.AwayFromZero);
-                F = F - 10;
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, F, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(roundOff, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
-                F = F - 10;
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 375, F, 0);
+                footerY = footerY - 10;
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, footerY, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(roundOff, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
+                footerY = footerY - 10;
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 375, footerY, 0);
                 // The printed total is the stored voucher amount, not R1. Round Off above is
                 // derived from R1, so the two only agree if the stored amount already equals R1
                 // rounded to whole rupees.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, F, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Amount In Words : ", 30, 125, 0);
                 // The amount in words is wrapped in a box from 95 to 125, inside the left panel
