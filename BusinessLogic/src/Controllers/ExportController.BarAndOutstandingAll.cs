@@ -206,7 +206,7 @@ namespace BusinessLogic.Controllers
 						// Text is cut to 30 characters so it stays inside the left column.
 						OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, tFormatBar.Particular != null ? (tFormatBar.Particular.Length > 30 ? tFormatBar.Particular.Substring(0, 30) : tFormatBar.Particular) : "", 130, yPosition, 0);
 						yPosition -= 5;
-						OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 15, yPosition, 230, yPosition);
+						OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 15, yPosition, 230, yPosition);
 						yPosition -= 10;
 					}
 					else
@@ -227,7 +227,7 @@ namespace BusinessLogic.Controllers
 						// block.
 						if (tFormatBar.OppLedger.Contains("Closing : "))
 						{
-							OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 300, yPosition1 + 10, 580, yPosition1 + 10);
+							OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 300, yPosition1 + 10, 580, yPosition1 + 10);
 							// The right columns are cut to 14 and 22 characters so they fit
 							// between x 305, 395 and 570.
 							OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, tFormatBar.Group != null ? (tFormatBar.Group.Length > 14 ? tFormatBar.Group.Substring(0, 14) : tFormatBar.Group) : "", 305, yPosition1, 0);
@@ -241,7 +241,7 @@ namespace BusinessLogic.Controllers
 							OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, tFormatBar.OppLedger != null ? (tFormatBar.OppLedger.Length > 22 ? tFormatBar.OppLedger.Substring(0, 22) : tFormatBar.OppLedger) : "", 395, yPosition1, 0);
 							OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, tFormatBar.Amount ?? "", 570, yPosition1, 0);
 							yPosition1 -= 5;
-							OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 300, yPosition1, 580, yPosition1);
+							OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 300, yPosition1, 580, yPosition1);
 							yPosition1 -= 10;
 						}
 					}
@@ -259,8 +259,8 @@ namespace BusinessLogic.Controllers
 				// position. Both columns then restart at 745 on the new page.
 				if (yPosition < 40 || yPosition1 < 40)
 				{
-					OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 65, 755, 65, yPosition);
-					OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 125, 755, 125, yPosition);
+					OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 65, 755, 65, yPosition);
+					OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 125, 755, 125, yPosition);
 					document.NewPage();
 					yPosition = 745;
 					yPosition1 = 745;
@@ -268,9 +268,9 @@ namespace BusinessLogic.Controllers
 			}
 			// These offsets are relative to the position after the last row was drawn. The
 			// dividers end 10 units above it, and the closing rule sits 25 units above it.
-			OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 65, 755, 65, yPosition + 10);
-			OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 125, 755, 125, yPosition + 10);
-			OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 15, yPosition + 25, 230, yPosition + 25);
+			OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 65, 755, 65, yPosition + 10);
+			OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 125, 755, 125, yPosition + 10);
+			OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 15, yPosition + 25, 230, yPosition + 25);
 
 			// Keeping the stream open lets the bytes be read after the document is closed. Closing
 			// the document is what writes out the finished PDF.

@@ -74,8 +74,8 @@ namespace BusinessLogic.Controllers
             PdfContentByte cb = oPdfWriter.DirectContent;
             // These two rules box the column headings drawn at y 719, and repeat on every new
             // page.
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20f, 730, 585, 730);
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20f, 715, 585, 715);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20f, 730, 585, 730);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20f, 715, 585, 715);
             var addtoemp = conn.ExecuteScalar<string>("Select top 1 Address1 from Branches") + " " + conn.ExecuteScalar<string>("Select top 1 Address2 from Branches") + " ";
             var City = conn.ExecuteScalar<string>("Select top 1 City from Branches");
             var Cname = conn.ExecuteScalar<string>("Select top 1 Name from Cities where Id = @City", new { City });
@@ -162,12 +162,12 @@ namespace BusinessLogic.Controllers
                 {
                     if (dlen > 15)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, y - 15, 585, y - 15);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, y - 15, 585, y - 15);
                         y -= 25;
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, y - 5, 585, y - 5);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, y - 5, 585, y - 5);
                         y -= 15;
                     }
 
@@ -176,12 +176,12 @@ namespace BusinessLogic.Controllers
                 {
                     if (clen > 15)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, y - 15, 585, y - 15);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, y - 15, 585, y - 15);
                         y -= 25;
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, y - 5, 585, y - 5);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, y - 5, 585, y - 5);
                         y -= 15;
                     }
 
@@ -190,12 +190,12 @@ namespace BusinessLogic.Controllers
                 {
                     if (clen > 15 || dlen > 15)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, y - 15, 585, y - 15);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, y - 15, 585, y - 15);
                         y -= 25;
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20f, y - 5, 585, y - 5);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20f, y - 5, 585, y - 5);
                         y -= 15;
                     }
                 }
@@ -209,35 +209,35 @@ namespace BusinessLogic.Controllers
                     // the first page apart.
                     if (count == 0)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 80, 730, 80, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 203, 730, 203, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 304, 730, 304, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 387, 730, 387, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 449, 730, 449, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 513, 730, 513, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 80, 730, 80, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 203, 730, 203, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 304, 730, 304, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 387, 730, 387, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 449, 730, 449, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 513, 730, 513, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 45);
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 80, 730, 80, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 203, 730, 203, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 304, 730, 304, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 387, 730, 387, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 449, 730, 449, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 513, 730, 513, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 80, 730, 80, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 203, 730, 203, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 304, 730, 304, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 387, 730, 387, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 449, 730, 449, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 513, 730, 513, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 50);
 
                     }
                     // NewPage clears the direct content, so everything drawn below belongs to the
                     // new page.
                     doc.NewPage();
                     count++;
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20f, 730, 585, 730);
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20f, 715, 585, 715);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20f, 730, 585, 730);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20f, 715, 585, 715);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, conn.ExecuteScalar<string>("SELECT top 1 Businesses.Name FROM Branches LEFT JOIN Businesses ON Branches.BusinessId = Businesses.Id"), 295, 810, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, conn.ExecuteScalar<string>("Select top 1 GstNumber from Branches") ?? "", 295, 795, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, addtoemp, 295, 780, 0);
@@ -259,15 +259,15 @@ namespace BusinessLogic.Controllers
 
             // Closes the last page's columns just above the last row's bottom rule; with no rows y
             // is still 705, so the rules stop at 715, the heading box.
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 80, 730, 80, y + 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, y + 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 203, 730, 203, y + 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 304, 730, 304, y + 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 387, 730, 387, y + 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 449, 730, 449, y + 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 513, 730, 513, y + 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, y + 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 80, 730, 80, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 203, 730, 203, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 304, 730, 304, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 387, 730, 387, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 449, 730, 449, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 513, 730, 513, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, y + 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, y + 10);
             // Leaving the stream open on Close lets ToArray read the finished PDF from ms
             // afterwards.
             oPdfWriter.CloseStream = false;

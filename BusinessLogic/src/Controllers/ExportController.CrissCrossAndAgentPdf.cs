@@ -36,8 +36,8 @@ namespace BusinessLogic.Controllers
 
             _Document1.Open();
             PdfContentByte cb = Writer.DirectContent;
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 730, 585, 730);
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 715, 585, 715);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
             // Address and city are read once here and reused on every page, while the name and GST
             // number are queried again each time a page header is drawn.
             string _Address1 = conn.ExecuteScalar<string>("Select top 1 Address1 from Branches") + " " + conn.ExecuteScalar<string>("Select top 1 Address2 from Branches") + " ";
@@ -74,7 +74,7 @@ namespace BusinessLogic.Controllers
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Extensions.Round(Math.Abs(Rec.Pending), 2).ToString("N2") + " " + Rec.DrCr, 475, Y, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, Utility.ToDate(Rec.DueDate).ToString("dd-MMM-yyyy"), 487, Y, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Rec.Days.ToString(), 575, Y, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, Y - 5, 585, Y - 5);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, Y - 5, 585, Y - 5);
                 Y -= 15;
                 // Each row moves down 15 points, and the page breaks once Y reaches 45 or below.
                 // Starting at 705, that allows 44 rows on a page (705 - 44*15 = 45).
@@ -86,33 +86,33 @@ namespace BusinessLogic.Controllers
                     // and later pages to 50.
                     if (Pg == 0)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 83, 730, 83, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315, 730, 315, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 399, 730, 399, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 483, 730, 483, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 545, 730, 545, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 83, 730, 83, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 730, 315, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 399, 730, 399, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 483, 730, 483, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 545, 730, 545, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 45);
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 83, 730, 83, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315, 730, 315, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 399, 730, 399, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 483, 730, 483, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 545, 730, 545, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 83, 730, 83, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 730, 315, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 399, 730, 399, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 483, 730, 483, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 545, 730, 545, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 50);
                     }
                     // After NewPage the canvas is empty, so the horizontal rules, the company
                     // block, the titles and the column labels are all redrawn below before Y is
                     // reset.
                     _Document1.NewPage();
                     Pg = Pg + 1;
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 730, 585, 730);
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 715, 585, 715);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
                     if (Mode == "A")
                     {
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, conn.ExecuteScalar<string>("SELECT top 1 Businesses.Name FROM Branches LEFT JOIN Businesses ON Branches.BusinessId = Businesses.Id"), 295, 810, 0);
@@ -140,15 +140,15 @@ namespace BusinessLogic.Controllers
             // negative value prints its absolute value as Cr, so a zero total reads 0.00 Cr.
             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, TotOpening > 0 ? TotOpening.ToString("N2") + " Dr" : Math.Abs(TotOpening).ToString("N2") + " Cr", 391, Y - 5, 0);
             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, TotPending > 0 ? TotPending.ToString("N2") + " Dr" : Math.Abs(TotPending).ToString("N2") + " Cr", 475, Y - 5, 0);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 83, 730, 83, Y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, Y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 315, 730, 315, Y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 399, 730, 399, Y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 483, 730, 483, Y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 545, 730, 545, Y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, Y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, Y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, Y - 10, 585, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 83, 730, 83, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 730, 315, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 399, 730, 399, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 483, 730, 483, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 545, 730, 545, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, Y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, Y - 10, 585, Y - 10);
             // The writer must not close the memory stream when the document closes, or ToArray
             // below would have no open buffer to read after Close.
             Writer.CloseStream = false;
@@ -205,8 +205,8 @@ namespace BusinessLogic.Controllers
 
             _Document1.Open();
             PdfContentByte cb = Writer.DirectContent;
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 730, 585, 730);
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 715, 585, 715);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
             string _Address1 = conn.ExecuteScalar<string>("Select top 1 Address1 from Branches") + " " + conn.ExecuteScalar<string>("Select top 1 Address2 from Branches") + " ";
             string _City = conn.ExecuteScalar<string>("Select top 1 City from Branches");
             string cityName = conn.ExecuteScalar<string>("Select top 1 Name from Cities where Id = @Id", new { Id = _City });
@@ -283,12 +283,12 @@ namespace BusinessLogic.Controllers
                     {
                         if (CreditL > 35)
                         {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, Y - 15, 585, Y - 15);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, Y - 15, 585, Y - 15);
                             Y -= 25;
                         }
                         else
                         {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, Y - 5, 585, Y - 5);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, Y - 5, 585, Y - 5);
                             Y -= 15;
                         }
                     }
@@ -296,12 +296,12 @@ namespace BusinessLogic.Controllers
                     {
                         if (NarrL > 15)
                         {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, Y - 15, 585, Y - 15);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, Y - 15, 585, Y - 15);
                             Y -= 25;
                         }
                         else
                         {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, Y - 5, 585, Y - 5);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, Y - 5, 585, Y - 5);
                             Y -= 15;
                         }
                     }
@@ -309,12 +309,12 @@ namespace BusinessLogic.Controllers
                     {
                         if (NarrL > 15 || CreditL > 35)
                         {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, Y - 15, 585, Y - 15);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, Y - 15, 585, Y - 15);
                             Y -= 25;
                         }
                         else
                         {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, Y - 5, 585, Y - 5);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, Y - 5, 585, Y - 5);
                             Y -= 15;
                         }
                     }
@@ -325,28 +325,28 @@ namespace BusinessLogic.Controllers
                     {
                         if (Pg == 0)
                         {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 80, 730, 80, 45);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 145, 730, 145, 45);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 730, 200, 45);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 390, 730, 390, 45);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 513, 730, 513, 45);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, 45);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, 45);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 80, 730, 80, 45);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 145, 730, 145, 45);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 730, 200, 45);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 390, 730, 390, 45);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 513, 730, 513, 45);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 45);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 45);
                         }
                         else
                         {
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 80, 730, 80, 50);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 145, 730, 145, 50);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 730, 200, 50);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 390, 730, 390, 50);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 513, 730, 513, 50);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, 50);
-                            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, 50);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 80, 730, 80, 50);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 145, 730, 145, 50);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 730, 200, 50);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 390, 730, 390, 50);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 513, 730, 513, 50);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 50);
+                            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 50);
                         }
                         _Document1.NewPage();
                         Pg = Pg + 1;
-                        OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 730, 585, 730);
-                        OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 715, 585, 715);
+                        OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+                        OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
                         if (Mode == "A")
                         {                            
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, conn.ExecuteScalar<string>("SELECT top 1 Businesses.Name FROM Branches LEFT JOIN Businesses ON Branches.BusinessId = Businesses.Id"), 295, 810, 0);
@@ -374,13 +374,13 @@ namespace BusinessLogic.Controllers
             }
             // The closing column rules end at Y+1, which lines up with the last drawn rule after
             // the 9-point step back.
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 80, 730, 80, Y + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 145, 730, 145, Y + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 200, 730, 200, Y + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 390, 730, 390, Y + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 513, 730, 513, Y + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, Y + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, Y + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 80, 730, 80, Y + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 145, 730, 145, Y + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 730, 200, Y + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 390, 730, 390, Y + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 513, 730, 513, Y + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, Y + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, Y + 1);
             Writer.CloseStream = false;
             _Document1.Close();
             byte[] bytes = memoryStream.ToArray();

@@ -67,12 +67,12 @@ namespace BusinessLogic.Controllers
                     // 305, near the middle of the page.
                     OblazoPdf.DrawText(content, "Bold", "", "0,0,0", 10, 1, "FORM GSTR-3B", 305, 810, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 1, "[See rule 61(5)]", 305, 795, 0);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 410, 795, 580, 795);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 410, 780, 580, 780);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 410, 765, 580, 765);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 410, 795, 410, 765);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 495, 795, 495, 765);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 580, 795, 580, 765);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 410, 795, 580, 795);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 410, 780, 580, 780);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 410, 765, 580, 765);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 410, 795, 410, 765);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 495, 795, 495, 765);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 580, 795, 580, 765);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "From", 412, 783, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "To", 412, 768, 0);
 
@@ -84,13 +84,13 @@ namespace BusinessLogic.Controllers
                     // The box for GSTIN and legal name runs from y 750 to 720, with two 15-point
                     // rows. The columns split at 50 for the serial number and at 270 for the
                     // value.
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 750, 580, 750);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 735, 580, 735);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 720, 580, 720);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 750, 15, 720);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 50, 750, 50, 720);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 270, 750, 270, 720);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 580, 750, 580, 720);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 750, 580, 750);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 735, 580, 735);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 720, 580, 720);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 750, 15, 720);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 50, 750, 50, 720);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 270, 750, 270, 720);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 580, 750, 580, 720);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "1", 20, 738, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "2", 20, 723, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "GSTIN", 55, 738, 0);
@@ -103,20 +103,20 @@ namespace BusinessLogic.Controllers
                     // Table 3.1 has horizontal rules from 695 down to 580. Rows (a) to (e) lie
                     // between consecutive pairs. Columns split at 250, 330, 400, 470 and 530 for
                     // value, IGST, CGST, SGST and cess.
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 695, 580, 695);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 665, 580, 665);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 640, 580, 640);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 625, 580, 625);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 610, 580, 610);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 595, 580, 595);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 580, 580, 580);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 695, 15, 580);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 250, 695, 250, 580);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 330, 695, 330, 580);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 400, 695, 400, 580);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 470, 695, 470, 580);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 530, 695, 530, 580);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 580, 695, 580, 580);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 695, 580, 695);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 665, 580, 665);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 640, 580, 640);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 625, 580, 625);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 610, 580, 610);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 595, 580, 595);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 580, 580, 580);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 695, 15, 580);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 250, 695, 250, 580);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 330, 695, 330, 580);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 400, 695, 400, 580);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 470, 695, 470, 580);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 530, 695, 530, 580);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 580, 695, 580, 580);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Nature of Supplies", 25, 686, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, "Total", 329, 686, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, "Taxable", 329, 676, 0);
@@ -187,16 +187,16 @@ namespace BusinessLogic.Controllers
                     // Table 3.2 runs from y 540 to 360. Its three bands, unregistered, composition
                     // and UIN, are separated at 440 and 400. Their state lines are drawn by the
                     // loops below.
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 540, 580, 540);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 515, 580, 515);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 440, 580, 440);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 400, 580, 400);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 360, 580, 360);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 540, 15, 360);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 285, 540, 285, 360);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 430, 540, 430, 360);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 505, 540, 505, 360);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 580, 540, 580, 360);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 540, 580, 540);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 515, 580, 515);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 440, 580, 440);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 400, 580, 400);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 360, 580, 360);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 540, 15, 360);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 285, 540, 285, 360);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 430, 540, 430, 360);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 505, 540, 505, 360);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 580, 540, 580, 360);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Place of Supply", 287, 529, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "(State/UT)", 287, 518, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, "Total Taxable", 504, 529, 0);
@@ -255,27 +255,27 @@ namespace BusinessLogic.Controllers
             OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "4.Eligible ITC", 15, 345, 0);
                     // Table 4 rules run from 335 down to 100, one 15-point row per line item,
                     // except the two-line (A)(3) label between 265 and 235.
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 335, 580, 335);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 310, 580, 310);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 295, 580, 295);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 280, 580, 280);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 265, 580, 265);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 235, 580, 235);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 220, 580, 220);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 205, 580, 205);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 190, 580, 190);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 175, 580, 175);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 160, 580, 160);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 145, 580, 145);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 130, 580, 130);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 115, 580, 115);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 100, 580, 100);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 335, 15, 100);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 330, 335, 330, 100);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 400, 335, 400, 100);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 470, 335, 470, 100);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 530, 335, 530, 100);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 580, 335, 580, 100);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 335, 580, 335);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 310, 580, 310);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 295, 580, 295);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 280, 580, 280);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 265, 580, 265);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 235, 580, 235);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 220, 580, 220);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 205, 580, 205);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 190, 580, 190);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 175, 580, 175);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 160, 580, 160);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 145, 580, 145);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 130, 580, 130);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 115, 580, 115);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 100, 580, 100);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 335, 15, 100);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 330, 335, 330, 100);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 400, 335, 400, 100);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 470, 335, 470, 100);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 530, 335, 530, 100);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 580, 335, 580, 100);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Details", 20, 323, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, "Integrated", 399, 323, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, "Tax", 399, 312, 0);
@@ -326,14 +326,14 @@ namespace BusinessLogic.Controllers
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "5.Values of exempt, nil-rated and non-GST inward", 15, 85, 0);
                     // Table 5 runs from 75 to 30. The Inter-State column lies between 400 and 490,
                     // and the Intra-State column between 490 and 580.
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 75, 580, 75);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 60, 580, 60);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 45, 580, 45);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 30, 580, 30);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 75, 15, 30);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 400, 75, 400, 30);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 490, 75, 490, 30);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 580, 75, 580, 30);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 75, 580, 75);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 60, 580, 60);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 45, 580, 45);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 30, 580, 30);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 75, 15, 30);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 400, 75, 400, 30);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 490, 75, 490, 30);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 580, 75, 580, 30);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Nature of supplies", 20, 63, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Inter-State supplies", 402, 63, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Intra-State supplies", 492, 63, 0);
@@ -361,24 +361,24 @@ namespace BusinessLogic.Controllers
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "6.1 Payment of tax", 15, 805, 0);
                     // Table 6.1 spans 795 to 685. The Paid-through-ITC heading covers 220..400,
                     // and its four sub-columns split at 265, 310 and 355 below the rule at 782.
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 795, 580, 795);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 745, 580, 745);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 730, 580, 730);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 715, 580, 715);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 700, 580, 700);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 685, 580, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 795, 15, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 175, 795, 175, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 220, 795, 220, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 220, 782, 400, 782);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 265, 782, 265, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 310, 782, 310, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 355, 782, 355, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 400, 795, 400, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 445, 795, 445, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 490, 795, 490, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 535, 795, 535, 685);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 580, 795, 580, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 795, 580, 795);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 745, 580, 745);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 730, 580, 730);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 715, 580, 715);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 700, 580, 700);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 685, 580, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 795, 15, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 175, 795, 175, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 220, 795, 220, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 220, 782, 400, 782);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 265, 782, 265, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 310, 782, 310, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 355, 782, 355, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 400, 795, 400, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 445, 795, 445, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 490, 795, 490, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 535, 795, 535, 685);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 580, 795, 580, 685);
                     OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, "Description", 20, 783, 0);
                     OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, "Tax", 177, 785, 0);
                     OblazoPdf.DrawText(content, "bold", "", "0,0,0", 10, 0, "payable", 177, 772, 0);
@@ -405,15 +405,15 @@ namespace BusinessLogic.Controllers
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "6.2 TDS/TCS Credit", 15, 670, 0);
                     // Table 6.2 has four equal columns of about 141 points each, between 15 and
                     // 580.
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 660, 580, 660);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 645, 580, 645);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 630, 580, 630);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 615, 580, 615);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 15, 660, 15, 615);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 157, 660, 157, 615);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 298, 660, 298, 615);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 439, 660, 439, 615);
-                    OblazoPdf.DrawLine(content, "0,0,0", float.Parse((0.5).ToString()), 580, 660, 580, 615);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 660, 580, 660);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 645, 580, 645);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 630, 580, 630);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 615, 580, 615);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 15, 660, 15, 615);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 157, 660, 157, 615);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 298, 660, 298, 615);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 439, 660, 439, 615);
+                    OblazoPdf.DrawLine(content, "0,0,0", 0.5f, 580, 660, 580, 615);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Details", 20, 648, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Integrated Tax", 160, 648, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 0, "Central Tax", 302, 648, 0);

@@ -80,8 +80,8 @@ namespace BusinessLogic.Controllers
 
             // These two horizontal rules frame the column titles drawn at y 719. They are drawn
             // again after each page break.
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 730, 585, 730);
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 715, 585, 715);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
 
             // The branch address is read once here and reused on every page. A null Address1 or
             // Address2 adds as empty text in the string concatenation.
@@ -201,12 +201,12 @@ namespace BusinessLogic.Controllers
                 {
                     if (LedgerTextLen > 14)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, DrawAt - 15, 585, DrawAt - 15);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, DrawAt - 15, 585, DrawAt - 15);
                         DrawAt -= 25;
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, DrawAt - 5, 585, DrawAt - 5);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, DrawAt - 5, 585, DrawAt - 5);
                         DrawAt -= 15;
                     }
                 }
@@ -216,12 +216,12 @@ namespace BusinessLogic.Controllers
 
                     if (LedgerNarrationLen > 14)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, DrawAt - 15, 585, DrawAt - 15);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, DrawAt - 15, 585, DrawAt - 15);
                         DrawAt -= 25;
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, DrawAt - 5, 585, DrawAt - 5);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, DrawAt - 5, 585, DrawAt - 5);
                         DrawAt -= 15;
                     }
                 }
@@ -229,13 +229,13 @@ namespace BusinessLogic.Controllers
                 {
                     if ((LedgerNarrationLen > 14) || (LedgerTextLen > 14))
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, DrawAt - 15, 585, DrawAt - 15);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, DrawAt - 15, 585, DrawAt - 15);
                         DrawAt -= 25;
                     }
 
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, DrawAt - 5, 585, DrawAt - 5);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, DrawAt - 5, 585, DrawAt - 5);
                         DrawAt -= 15;
                     }
 
@@ -252,15 +252,15 @@ namespace BusinessLogic.Controllers
                 {
                     // Each divider's x sits just left of its column's text, and the two outer
                     // lines at 20 and 585 match the ends of the horizontal rules.
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 80, 730, 80, DrawAt + 10);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 128, 730, 128, DrawAt + 10);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 203, 730, 203, DrawAt + 10);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 304, 730, 304, DrawAt + 10);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 387, 730, 387, DrawAt + 10);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 449, 730, 449, DrawAt + 10);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 513, 730, 513, DrawAt + 10);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, DrawAt + 10);
-                    OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 80, 730, 80, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 128, 730, 128, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 203, 730, 203, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 304, 730, 304, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 387, 730, 387, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 449, 730, 449, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 513, 730, 513, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, DrawAt + 10);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, DrawAt + 10);
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 2, "Page : " + (pages + 1), 584, DrawAt - 15);
 
@@ -269,8 +269,8 @@ namespace BusinessLogic.Controllers
                     doc.NewPage();
                     pages++;
 
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 730, 585, 730);
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 715, 585, 715);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
 
                     //Start of Header
                     if (Mode == "A")
@@ -307,17 +307,17 @@ namespace BusinessLogic.Controllers
 
             // The closing rule and the final dividers both end at DrawAt-5, so the grid closes
             // just under the totals.
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, DrawAt - 5, 585, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, DrawAt - 5, 585, DrawAt - 5);
 
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 80, 730, 80, DrawAt - 5);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 128, 730, 128, DrawAt - 5);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 203, 730, 203, DrawAt - 5);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 304, 730, 304, DrawAt - 5);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 387, 730, 387, DrawAt - 5);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 449, 730, 449, DrawAt - 5);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 513, 730, 513, DrawAt - 5);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, DrawAt - 5);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 80, 730, 80, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 128, 730, 128, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 203, 730, 203, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 304, 730, 304, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 387, 730, 387, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 449, 730, 449, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 513, 730, 513, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, DrawAt - 5);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, DrawAt - 5);
 
             // On the last page the page number goes 25pt under the totals, below the closing rule.
             // Pages counts only the breaks, so the +1 gives the current page.

@@ -109,8 +109,8 @@ namespace BusinessLogic.Controllers
             PdfContentByte cb = writer.DirectContent;
             // These two horizontal rules frame the column header band between y 715 and 730. They
             // are redrawn after every page break.
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 20, 730, 585, 730);
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 20, 715, 585, 715);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
             // A trailing space is added so the address parts do not run together when joined. A
             // null column becomes just the space.
             var address1 = conn.ExecuteScalar<string>("Select top 1 Address1 from Branches") + " ";
@@ -152,7 +152,7 @@ namespace BusinessLogic.Controllers
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, Extensions.Round(Math.Abs(o.Pending), 2).ToString("N2") + " " + o.DrCr, 475, y);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, o.DueDate.ToDate().ToString("dd-MMM-yyyy"), 487, y);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, o.Days.ToString(), 575, y);
-                OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, y - 5, 585, y - 5);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, y - 5, 585, y - 5);
                 y = y - 15;
                 // When the next row would fall at or below y 45, the page's vertical rules are
                 // closed off, a new page is opened, and the full header is redrawn. For example,
@@ -161,32 +161,32 @@ namespace BusinessLogic.Controllers
                 {
                     if (PageFull == 0)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 83, 730, 83, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 125, 730, 125, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 315, 730, 315, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 399, 730, 399, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 483, 730, 483, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 545, 730, 545, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 730, 20, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 585, 730, 585, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 83, 730, 83, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 730, 315, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 399, 730, 399, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 483, 730, 483, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 545, 730, 545, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 45);
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 83, 730, 83, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 125, 730, 125, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 315, 730, 315, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 399, 730, 399, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 483, 730, 483, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 545, 730, 545, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 730, 20, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 585, 730, 585, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 83, 730, 83, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 730, 315, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 399, 730, 399, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 483, 730, 483, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 545, 730, 545, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 50);
                     }
                     // Drawing goes through writer.DirectContent, so after NewPage the same cb
                     // writes onto the new page.
                     doc.NewPage();
                     PageFull = PageFull + 1;
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 20, 730, 585, 730);
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse((0.5).ToString()), 20, 715, 585, 715);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
                     if (Mode == "A")
                     {
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, conn.ExecuteScalar<string>("SELECT top 1 Businesses.Name FROM Branches LEFT JOIN Businesses ON Branches.BusinessId = Businesses.Id"), 295, 810);
@@ -214,15 +214,15 @@ namespace BusinessLogic.Controllers
             OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, TotPending > 0 ? TotPending.ToString("N2") + " Dr" : Math.Abs(TotPending).ToString("N2") + " Cr", 475, y - 5);
             // The vertical rules on the last page run down to the bottom border drawn under the
             // totals.
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 83, 730, 83, y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 125, 730, 125, y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 315, 730, 315, y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 399, 730, 399, y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 483, 730, 483, y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 545, 730, 545, y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, 730, 20, y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 585, 730, 585, y - 10);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse((0.5).ToString()), 20, y - 10, 585, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 83, 730, 83, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 315, 730, 315, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 399, 730, 399, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 483, 730, 483, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 545, 730, 545, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, y - 10);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, y - 10, 585, y - 10);
             // Stops doc.Close from closing the MemoryStream, so ToArray can still read the
             // finished bytes.
             writer.CloseStream = false;

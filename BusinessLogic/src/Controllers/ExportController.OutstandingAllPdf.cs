@@ -39,8 +39,8 @@ namespace BusinessLogic.Controllers
             doc.Open();
             PdfContentByte cb = writer.DirectContent;
             // Top and bottom rules of the header band. Column titles sit at 719 between them.
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 730, 585, 730);
-            OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 715, 585, 715);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+            OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
             string addPart1 = conn.ExecuteScalar<string>("Select top 1 Address1 from Branches") + " " + conn.ExecuteScalar<string>("Select top 1 Address2 from Branches") + " ";
             string CityId = conn.ExecuteScalar<string>("Select top 1 City from Branches");
             string city = conn.ExecuteScalar<string>("Select top 1 Name from Cities where Id = @Id", new { Id = CityId });
@@ -140,34 +140,34 @@ namespace BusinessLogic.Controllers
                     // overflowing row's text stops above either value.
                     if (Page == 0)
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 190, 730, 190, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 730, 230, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 345, 730, 345, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 415, 730, 415, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 490, 730, 490, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 550, 730, 550, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, 45);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 190, 730, 190, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 730, 230, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 730, 345, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 415, 730, 415, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 490, 730, 490, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 550, 730, 550, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 45);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 45);
                     }
                     else
                     {
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 190, 730, 190, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 730, 230, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 345, 730, 345, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 415, 730, 415, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 490, 730, 490, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 550, 730, 550, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, 50);
-                        OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 190, 730, 190, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 730, 230, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 730, 345, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 415, 730, 415, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 490, 730, 490, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 550, 730, 550, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, 50);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, 50);
                     }
                     // NewPage keeps using the same DirectContent, so everything drawn after this
                     // lands on the new page.
                     doc.NewPage();
                     Page++;
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 730, 585, 730);
-                    OblazoPdf.DrawLine(cb, "0, 0, 0", float.Parse(0.5.ToString()), 20, 715, 585, 715);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 730, 585, 730);
+                    OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20, 715, 585, 715);
                     if (Mode == "A")
                     {
                         // The business name and GST number are queried again for each new page.
@@ -194,16 +194,16 @@ namespace BusinessLogic.Controllers
             // The final page's column lines end one point below the last row step, and the bottom
             // rule at line 177 closes the table. With an empty Report they run from 730 to 701
             // under the header alone.
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 125, 730, 125, CurrentStart+1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 190, 730, 190, CurrentStart + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 230, 730, 230, CurrentStart + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 345, 730, 345, CurrentStart + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 415, 730, 415, CurrentStart + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 490, 730, 490, CurrentStart + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 550, 730, 550, CurrentStart + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, 730, 20, CurrentStart + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 585, 730, 585, CurrentStart + 1);
-            OblazoPdf.DrawLine(cb, "0,0,0", float.Parse(0.5.ToString()), 20, CurrentStart + 1, 585, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 125, 730, 125, CurrentStart+1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 190, 730, 190, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 230, 730, 230, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 730, 345, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 415, 730, 415, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 490, 730, 490, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 550, 730, 550, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 730, 20, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 730, 585, CurrentStart + 1);
+            OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, CurrentStart + 1, 585, CurrentStart + 1);
             // Stops Close from disposing the MemoryStream, so that ToArray can read it afterwards.
             writer.CloseStream = false;
             doc.Close();
