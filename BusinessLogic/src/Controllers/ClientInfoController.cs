@@ -27,8 +27,8 @@ namespace BusinessLogic.Controllers
             {
                 var content = File.ReadAllText(@url);
                 var details = JsonConvert.DeserializeObject<List<FirmFile>>(content);
-                string xx = JsonConvert.SerializeObject(Request.Headers.ToString());
-                File.WriteAllText("FirmInfo.txt", xx);
+                string headers = JsonConvert.SerializeObject(Request.Headers.ToString());
+                File.WriteAllText("FirmInfo.txt", headers);
                 return Request.CreateResponse(HttpStatusCode.OK,
                     details.Select(abc => new { value = abc.BusinessName, key = (abc.DbKey) }));
             }

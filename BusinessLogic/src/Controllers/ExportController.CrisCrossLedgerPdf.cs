@@ -76,7 +76,7 @@ namespace BusinessLogic.Controllers
             // page.
             OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20f, 730, 585, 730);
             OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20f, 715, 585, 715);
-            var addtoemp = conn.ExecuteScalar<string>("Select top 1 Address1 from Branches") + " " + conn.ExecuteScalar<string>("Select top 1 Address2 from Branches") + " ";
+            var address = conn.ExecuteScalar<string>("Select top 1 Address1 from Branches") + " " + conn.ExecuteScalar<string>("Select top 1 Address2 from Branches") + " ";
             var City = conn.ExecuteScalar<string>("Select top 1 City from Branches");
             var Cname = conn.ExecuteScalar<string>("Select top 1 Name from Cities where Id = @City", new { City });
             // The business name, GST number and address header appear on the first page only in
@@ -86,7 +86,7 @@ namespace BusinessLogic.Controllers
             {
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 14, 1, conn.ExecuteScalar<string>("SELECT top 1 Businesses.Name FROM Branches LEFT JOIN Businesses ON Branches.BusinessId = Businesses.Id"), 295, 810, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, conn.ExecuteScalar<string>("Select top 1 GstNumber from Branches") ?? "", 295, 795, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, addtoemp + Cname, 295, 780, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, address + Cname, 295, 780, 0);
             }
             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Ledger", 295, 765, 0);
             // Throws if either ledger id is missing from Ledgers, since FirstOrDefault then
@@ -240,7 +240,7 @@ namespace BusinessLogic.Controllers
                     OblazoPdf.DrawLine(cb, "0, 0, 0", 0.5f, 20f, 715, 585, 715);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, conn.ExecuteScalar<string>("SELECT top 1 Businesses.Name FROM Branches LEFT JOIN Businesses ON Branches.BusinessId = Businesses.Id"), 295, 810, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, conn.ExecuteScalar<string>("Select top 1 GstNumber from Branches") ?? "", 295, 795, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, addtoemp, 295, 780, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, address, 295, 780, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Ledger", 295, 765, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, Ledgers.Where(o => o.Id == LedgerId).FirstOrDefault().Name + " and " + Ledgers.Where(o => o.Id == Ledger_Id2).FirstOrDefault().Name, 295, 750, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Utility.ToDate(FromDate).ToString("dd-MMM-yyyy") + " to " + Utility.ToDate(ToDate).ToString("dd-MMM-yyyy"), 295, 738, 0);

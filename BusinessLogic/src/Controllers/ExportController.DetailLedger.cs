@@ -163,7 +163,7 @@ namespace BusinessLogic.Controllers
                             commandTimeout: null).ToList();
                         // A non-zero count means this voucher has free weight, which adds a weight
                         // summary line before the expense line.
-                        var abxvc = wr.Where(ab => ab.VoucherId == o.VoucherId && ab.FreeWeight != 0).Count();
+                        var freeWeightCount = wr.Where(ab => ab.VoucherId == o.VoucherId && ab.FreeWeight != 0).Count();
                         for (var i = 0; i <= exp.Count - 1; i++)
                         {
                             if (temp == "")
@@ -192,21 +192,21 @@ namespace BusinessLogic.Controllers
                         {
                             temp = temp + " Agent: " + o.Agent;
                         }
-                          // abcx counts result rows whose ReferenceNumber equals this voucher
-                          // number, and abcx2 counts rows already on this side with it. The footer
+                          // referenceCount counts result rows whose ReferenceNumber equals this voucher
+                          // number, and addedCount counts rows already on this side with it. The footer
                           // lines are added only when the two are equal and there is footer text.
-                          var abcx = r.Where(abc => abc.ReferenceNumber == s.InvNum).Count();
-                          var abcx2 = Dr.Where(abc => abc.InvNum == s.InvNum).Count();
-                          var a1=0;
-                          a1 = abcx - abcx2;
-                        if (a1 == 0 & temp != "")
+                          var referenceCount = r.Where(abc => abc.ReferenceNumber == s.InvNum).Count();
+                          var addedCount = Dr.Where(abc => abc.InvNum == s.InvNum).Count();
+                          var pending=0;
+                          pending = referenceCount - addedCount;
+                        if (pending == 0 & temp != "")
                         {
-                            if (abxvc > 0)
+                            if (freeWeightCount > 0)
                             {
                                 s = new TFormatLedger();
                                 s.InvNum = o.FormatedNumber;
                                 // FirstOrDefault returns null when the voucher has no weight row.
-                                // abxvc > 0 guarantees a row exists here.
+                                // freeWeightCount > 0 guarantees a row exists here.
                                 decimal OW = wr.Where(ab => ab.VoucherId == o.VoucherId).FirstOrDefault().Weight;
                                 OW = OW.Round(3);
                                 decimal LW = wr.Where(ab => ab.VoucherId == o.VoucherId).FirstOrDefault().FreeWeight;
@@ -295,7 +295,7 @@ namespace BusinessLogic.Controllers
                             "SELECT Ledgers.Name AS LedgerName, VoucherFooters.Voucher_Id as VoucherId, VoucherFooters.Name as Expense, Sum(VoucherFooters.Amount) AS Amount FROM(Vouchers LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) INNER JOIN VoucherFooters ON Vouchers.Id = VoucherFooters.Voucher_Id GROUP BY Ledgers.Name, VoucherFooters.Voucher_Id, VoucherFooters.Name, VoucherFooters.Serial HAVING Ledgers.Name = @LedgerName AND Sum(VoucherFooters.Amount) <> 0 And VoucherFooters.Voucher_Id=@VoucherId  ORDER BY VoucherFooters.Serial; ",
                             new { LedgerName, VoucherId = o.VoucherId ?? "" }, commandType: CommandType.Text, transaction: null, buffered: true,
                             commandTimeout: null).ToList();
-                         var abxvc = wr.Where(ab => ab.VoucherId == o.VoucherId && ab.FreeWeight != 0).Count();
+                         var freeWeightCount = wr.Where(ab => ab.VoucherId == o.VoucherId && ab.FreeWeight != 0).Count();
                         for (var i = 0; i <= exp.Count - 1; i++)
                         {
                             if (temp == "")
@@ -324,13 +324,13 @@ namespace BusinessLogic.Controllers
                         }
                         // This side matches on FormatedNumber, while the credit side matches on
                         // ReferenceNumber.
-                        var abcx = r.Where(abc => abc.FormatedNumber == s.InvNum).Count();
-                          var abcx2 = Cr.Where(abc => abc.InvNum == s.InvNum).Count();
-                          var a1=0;
-                          a1 = abcx - abcx2;
-                        if (a1 == 0 & temp != "")
+                        var referenceCount = r.Where(abc => abc.FormatedNumber == s.InvNum).Count();
+                          var addedCount = Cr.Where(abc => abc.InvNum == s.InvNum).Count();
+                          var pending=0;
+                          pending = referenceCount - addedCount;
+                        if (pending == 0 & temp != "")
                         {
-                            if (abxvc > 0)
+                            if (freeWeightCount > 0)
                             {
                                 s = new TFormatLedger();
                                 s.InvNum = o.FormatedNumber;

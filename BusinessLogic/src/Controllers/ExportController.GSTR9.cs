@@ -31,18 +31,18 @@ namespace BusinessLogic.Controllers
         /// </summary>
         public byte[] GSTR9(IDbConnection conn)
         {
-            var hfs = new List<ModGstr>();
-            string hgh = "";
-            hgh = Dapper.SqlMapper.Query<Branch>(conn, @"Select * from Branches").FirstOrDefault().State;
+            var records = new List<ModGstr>();
+            string branchState = "";
+            branchState = Dapper.SqlMapper.Query<Branch>(conn, @"Select * from Branches").FirstOrDefault().State;
             // Only lines whose voucher Status is above zero and whose series has A = 1 are read.
             // Every voucher line is its own row, so one invoice with several tax rates gives
             // several rows. Quantity is computed here as Quantity * VariantValue, and the HSN
             // tables sum this computed figure.
-            hfs = Dapper.SqlMapper.Query<ModGstr>(conn, @"SELECT Vouchers.Id AS VoucherId, VoucherSeries.Name AS VoucherSeries, VoucherGroups.Name AS VoucherGroup, Vouchers.FormatedNumber AS InvoiceNo, Ledgers.State_Id AS StateId, VoucherMetas.GST AS Gst, Ledgers.RegStatus AS RegStatus, VoucherMetas.HSNCode AS HSNCode, VoucherMetas.UOM AS UOM, Vouchers.Number AS [Number], VoucherMetas.TaxableAmount AS Taxable, VoucherMetas.CAmt AS Cgst, VoucherMetas.SAmt AS Sgst, VoucherMetas.IAmt AS Igst, Vouchers.VoucherDate AS InvoiceDate, Ledgers.Name AS PartyName, Ledgers.GSTIN AS PartyGSTIN, Vouchers.Amount AS Amount, VoucherMetas.Quantity*VoucherMetas.VariantValue AS Quantity, VoucherMetas.IsService, LedgerGroups.Nature FROM(VoucherGroups LEFT JOIN(VoucherSeries LEFT JOIN((Vouchers LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId) ON VoucherSeries.Id = Vouchers.VoucherSeriesId) ON VoucherGroups.Id = VoucherSeries.VoucherGroupId) LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id " +
+            records = Dapper.SqlMapper.Query<ModGstr>(conn, @"SELECT Vouchers.Id AS VoucherId, VoucherSeries.Name AS VoucherSeries, VoucherGroups.Name AS VoucherGroup, Vouchers.FormatedNumber AS InvoiceNo, Ledgers.State_Id AS StateId, VoucherMetas.GST AS Gst, Ledgers.RegStatus AS RegStatus, VoucherMetas.HSNCode AS HSNCode, VoucherMetas.UOM AS UOM, Vouchers.Number AS [Number], VoucherMetas.TaxableAmount AS Taxable, VoucherMetas.CAmt AS Cgst, VoucherMetas.SAmt AS Sgst, VoucherMetas.IAmt AS Igst, Vouchers.VoucherDate AS InvoiceDate, Ledgers.Name AS PartyName, Ledgers.GSTIN AS PartyGSTIN, Vouchers.Amount AS Amount, VoucherMetas.Quantity*VoucherMetas.VariantValue AS Quantity, VoucherMetas.IsService, LedgerGroups.Nature FROM(VoucherGroups LEFT JOIN(VoucherSeries LEFT JOIN((Vouchers LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId) ON VoucherSeries.Id = Vouchers.VoucherSeriesId) ON VoucherGroups.Id = VoucherSeries.VoucherGroupId) LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id " +
            @" WHERE (((VoucherGroups.Name)='Sale' Or (VoucherGroups.Name)='Credit Note' Or (VoucherGroups.Name)='GST Outward' Or (VoucherGroups.Name)='GST Inward' Or (VoucherGroups.Name)='Debit Note' Or (VoucherGroups.Name)='Purchase' Or (VoucherGroups.Name)='RCM') AND ((Vouchers.Status)>0) AND ((VoucherSeries.A)=1))  ORDER BY Vouchers.Number, Vouchers.VoucherDate"
        ).ToList();
             var states = Dapper.SqlMapper.Query<State>(conn, @"Select * from States").ToList();
-            foreach (var rec in hfs)
+            foreach (var rec in records)
             {
                 // An unmatched or null StateId falls back to an empty State, leaving the name and
                 // code at their defaults.
@@ -73,7 +73,7 @@ namespace BusinessLogic.Controllers
                 // Every total works the same way: filter the rows, group them by Dummy, sum, and
                 // take the first group. If no row matches, the result is null and the cells keep
                 // whatever the template already holds. A zero is never written in that case.
-                var sheet = hfs.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && abc.RegStatus == "Unregistered" ).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                var sheet = records.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && abc.RegStatus == "Unregistered" ).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -94,7 +94,7 @@ namespace BusinessLogic.Controllers
                 }
                 // This total covers registered and composition buyers together. Row 7 above covers
                 // only unregistered buyers, so the two rows never count the same line twice.
-                sheet = hfs.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -109,7 +109,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(8, 8).Value = Math.Round(sheet.Sgst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(8, 9).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = hfs.Where(abc => abc.VoucherGroup == "RCM").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "RCM").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -126,7 +126,7 @@ namespace BusinessLogic.Controllers
                 }
                 // Credit notes are already negative, so the total is negated back before writing.
                 // These lines are left out of row 8 above and are reported only here.
-                sheet = hfs.Where(abc => abc.VoucherGroup == "Credit Note" && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "Credit Note" && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -144,7 +144,7 @@ namespace BusinessLogic.Controllers
                 ws = wb.Worksheets.Where(o => o.Name == "5 Outward").FirstOrDefault();
                 // Lines with zero GST go here. Only the taxable value is written, because their
                 // tax columns sum to whatever tax the lines carry.
-                sheet = hfs.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -160,7 +160,7 @@ namespace BusinessLogic.Controllers
                 // For inputs, rows 8 and 9 split goods (IsService == 0) by ledger group Nature "E"
                 // or "A". Row 10 takes all services whatever their Nature. Only tax and cess are
                 // written; taxable value is not.
-                sheet = hfs.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "E" && abc.IsService == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "E" && abc.IsService == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -175,7 +175,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(8, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(8, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = hfs.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "A" && abc.IsService == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "A" && abc.IsService == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -190,7 +190,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(9, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(9, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = hfs.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.IsService == 1).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.IsService == 1).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -208,7 +208,7 @@ namespace BusinessLogic.Controllers
                 // The RCM rows are split the same way as rows 8 to 10, once for unregistered
                 // suppliers (rows 11 to 13) and once for regular suppliers (rows 14 to 16). RCM
                 // lines from composition suppliers fall in neither set.
-                sheet = hfs.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 0 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 0 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -223,7 +223,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(11, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(11, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = hfs.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "A" && abc.IsService == 0 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "A" && abc.IsService == 0 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -238,7 +238,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(12, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(12, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = hfs.Where(abc => abc.VoucherGroup == "RCM" && abc.IsService == 1 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.IsService == 1 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -253,7 +253,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(13, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(13, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = hfs.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -268,7 +268,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(14, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(14, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = hfs.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "A" && abc.IsService == 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "A" && abc.IsService == 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -283,7 +283,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(15, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(15, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = hfs.Where(abc => abc.VoucherGroup == "RCM" && abc.IsService == 1 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.IsService == 1 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -301,7 +301,7 @@ namespace BusinessLogic.Controllers
                 ws = wb.Worksheets.Where(o => o.Name == "9 Tax Paid").FirstOrDefault();
                 // The tax-paid sheet takes the whole outward total with no GST or registration
                 // filter. It places IGST, CGST, SGST and cess one below another in column 4.
-                sheet = hfs.Where(abc => abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -319,7 +319,7 @@ namespace BusinessLogic.Controllers
                 ws = wb.Worksheets.Where(o => o.Name == "16 Comp DS & Goods sent on appr").FirstOrDefault();
                 // Every inward line from a composition supplier is counted here, including debit
                 // notes, which already carry a negative sign.
-                sheet = hfs.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.RegStatus == "Composition Dealer").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.RegStatus == "Composition Dealer").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -336,7 +336,7 @@ namespace BusinessLogic.Controllers
 
                 // There is one HSN row per distinct HSN code, UOM and GST rate. The same HSN at
                 // two rates gives two rows. Amount is summed but never written to the sheet.
-                var hfsss = (hfs.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new {
+                var hsnItems = (records.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new {
                     t.HSNCode,
                     t.UOM,
                     t.Gst
@@ -354,32 +354,32 @@ namespace BusinessLogic.Controllers
                 })).ToList();
                 // The data rows start at row 6. There is no upper limit, so a large number of
                 // groups simply extends down the sheet.
-                int bcvz = 6;
-                for (int i = 0; i < hfsss.Count; i++)
+                int row = 6;
+                for (int i = 0; i < hsnItems.Count; i++)
                 {
-                    ws.Cell(bcvz, 2).Value = hfsss[i].HSNCode;
+                    ws.Cell(row, 2).Value = hsnItems[i].HSNCode;
                     // The description is built from the code and the rate. For example, HSN 1234
                     // at 18 gives "1234 GST 18 PERCENT".
-                    ws.Cell(bcvz, 3).Value = string.Format("{0} GST {1} PERCENT", hfsss[i].HSNCode, hfsss[i].Gst);
-                    ws.Cell(bcvz, 4).Value = hfsss[i].UOM;
-                    ws.Cell(bcvz, 5).Value = hfsss[i].Quantity;
-                    ws.Cell(bcvz, 6).Value = hfsss[i].Taxable;
+                    ws.Cell(row, 3).Value = string.Format("{0} GST {1} PERCENT", hsnItems[i].HSNCode, hsnItems[i].Gst);
+                    ws.Cell(row, 4).Value = hsnItems[i].UOM;
+                    ws.Cell(row, 5).Value = hsnItems[i].Quantity;
+                    ws.Cell(row, 6).Value = hsnItems[i].Taxable;
                     // Column 7 is always "No", column 12 always 0, and column 13 always "Add",
                     // whatever the data.
-                    ws.Cell(bcvz, 7).Value = "No";
-                    ws.Cell(bcvz, 8).Value = hfsss[i].Gst;
-                    ws.Cell(bcvz, 9).Value = hfsss[i].Igst;
-                    ws.Cell(bcvz, 10).Value = hfsss[i].Cgst;
-                    ws.Cell(bcvz, 11).Value = hfsss[i].Sgst;
-                    ws.Cell(bcvz, 12).Value = 0;
-                    ws.Cell(bcvz, 13).Value = "Add";
-                    bcvz++;
+                    ws.Cell(row, 7).Value = "No";
+                    ws.Cell(row, 8).Value = hsnItems[i].Gst;
+                    ws.Cell(row, 9).Value = hsnItems[i].Igst;
+                    ws.Cell(row, 10).Value = hsnItems[i].Cgst;
+                    ws.Cell(row, 11).Value = hsnItems[i].Sgst;
+                    ws.Cell(row, 12).Value = 0;
+                    ws.Cell(row, 13).Value = "Add";
+                    row++;
                 }
                 ws = wb.Worksheets.Where(o => o.Name == "18 HSN Inward").FirstOrDefault();
 
                 // The inward HSN table uses the same grouping and column layout as the outward
                 // table. The starting row is set back to 6 because this is a different sheet.
-                hfsss = (hfs.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward")).GroupBy(t => new {
+                hsnItems = (records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward")).GroupBy(t => new {
                     t.HSNCode,
                     t.UOM,
                     t.Gst
@@ -395,22 +395,22 @@ namespace BusinessLogic.Controllers
                     Sgst = grp.Sum(t => t.Sgst),
                     Igst = grp.Sum(t => t.Igst)
                 })).ToList();
-                bcvz = 6;
-                for (int i = 0; i < hfsss.Count; i++)
+                row = 6;
+                for (int i = 0; i < hsnItems.Count; i++)
                 {
-                    ws.Cell(bcvz, 2).Value = hfsss[i].HSNCode;
-                    ws.Cell(bcvz, 3).Value = string.Format("{0} GST {1} PERCENT", hfsss[i].HSNCode, hfsss[i].Gst);
-                    ws.Cell(bcvz, 4).Value = hfsss[i].UOM;
-                    ws.Cell(bcvz, 5).Value = hfsss[i].Quantity;
-                    ws.Cell(bcvz, 6).Value = hfsss[i].Taxable;
-                    ws.Cell(bcvz, 7).Value = "No";
-                    ws.Cell(bcvz, 8).Value = hfsss[i].Gst;
-                    ws.Cell(bcvz, 9).Value = hfsss[i].Igst;
-                    ws.Cell(bcvz, 10).Value = hfsss[i].Cgst;
-                    ws.Cell(bcvz, 11).Value = hfsss[i].Sgst;
-                    ws.Cell(bcvz, 12).Value = 0;
-                    ws.Cell(bcvz, 13).Value = "Add";
-                    bcvz++;
+                    ws.Cell(row, 2).Value = hsnItems[i].HSNCode;
+                    ws.Cell(row, 3).Value = string.Format("{0} GST {1} PERCENT", hsnItems[i].HSNCode, hsnItems[i].Gst);
+                    ws.Cell(row, 4).Value = hsnItems[i].UOM;
+                    ws.Cell(row, 5).Value = hsnItems[i].Quantity;
+                    ws.Cell(row, 6).Value = hsnItems[i].Taxable;
+                    ws.Cell(row, 7).Value = "No";
+                    ws.Cell(row, 8).Value = hsnItems[i].Gst;
+                    ws.Cell(row, 9).Value = hsnItems[i].Igst;
+                    ws.Cell(row, 10).Value = hsnItems[i].Cgst;
+                    ws.Cell(row, 11).Value = hsnItems[i].Sgst;
+                    ws.Cell(row, 12).Value = 0;
+                    ws.Cell(row, 13).Value = "Add";
+                    row++;
                 }
 
 

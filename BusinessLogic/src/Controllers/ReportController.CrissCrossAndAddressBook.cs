@@ -88,44 +88,44 @@ namespace BusinessLogic.Controllers
         {
             using (IDbConnection conn = new SqlConnection(BusinessLogic.Utility.GetDbConnectionString(Request)))
             {
-                var aa = conn.Query<VoucherSeries>(@"Select * from VoucherSeries where Id = @SeriesId", new { SeriesId }).FirstOrDefault();
-                if (aa != null)
-                    aa.VoucherGroupNav = conn.Query<VoucherGroup>(@"Select * from Vouchergroups where Id = @VoucherGroupId", new { aa.VoucherGroupId }).FirstOrDefault();
+                var series = conn.Query<VoucherSeries>(@"Select * from VoucherSeries where Id = @SeriesId", new { SeriesId }).FirstOrDefault();
+                if (series != null)
+                    series.VoucherGroupNav = conn.Query<VoucherGroup>(@"Select * from Vouchergroups where Id = @VoucherGroupId", new { series.VoucherGroupId }).FirstOrDefault();
                 string VoucherNumber = "";
                 int Number = 0;
-                if (aa != null)
+                if (series != null)
                 {
                     // Purchase series, and the ManualInput style further down, return an empty
                     // number so the caller must supply one.
-                    if (aa.VoucherGroupNav.Name == "Purchase")
+                    if (series.VoucherGroupNav.Name == "Purchase")
                     {
                         VoucherNumber = "";
                     }
-                    else if (aa.Style == (decimal)NumberingStyle.Continuous)
+                    else if (series.Style == (decimal)NumberingStyle.Continuous)
                     {
-                        Number = conn.ExecuteScalar<int>(@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id", new { aa.Id });
+                        Number = conn.ExecuteScalar<int>(@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id", new { series.Id });
                         // The highest existing number plus one, padded with zeros to MinimumWidth.
                         // For example, Prefix "INV/", Max 41 and width 4 give "INV/0042". PadLeft
                         // never truncates, so 12345 stays 12345.
-                        VoucherNumber = aa.Prefix + (Number + 1).ToString().PadLeft((int)aa.MinimumWidth, '0') + aa.Postfix;
+                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft((int)series.MinimumWidth, '0') + series.Postfix;
                     }
-                    else if (aa.Style == (decimal)NumberingStyle.Monthly)
+                    else if (series.Style == (decimal)NumberingStyle.Monthly)
                     {
                         // MyDate is read as yyyyMMdd digits, so 20240315 gives month "03" and year
                         // "2024". In SQL, SUBSTRING starting at 0 with length 5 returns only the
                         // first 4 characters, which are the year. A MyDate with fewer than six
                         // digits makes the C# Substring throw.
-                        Number = conn.ExecuteScalar<int>($@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id and Substring(convert(varchar(10), Vouchers.VoucherDate), 5, 2) = {MyDate.ToString().Substring(4, 2)} and Substring(convert(varchar(10), Vouchers.VoucherDate), 0, 5) = {MyDate.ToString().Substring(0, 4)}", new { aa.Id });
-                        VoucherNumber = aa.Prefix + (Number + 1).ToString().PadLeft((int)aa.MinimumWidth, '0') + aa.Postfix;
+                        Number = conn.ExecuteScalar<int>($@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id and Substring(convert(varchar(10), Vouchers.VoucherDate), 5, 2) = {MyDate.ToString().Substring(4, 2)} and Substring(convert(varchar(10), Vouchers.VoucherDate), 0, 5) = {MyDate.ToString().Substring(0, 4)}", new { series.Id });
+                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft((int)series.MinimumWidth, '0') + series.Postfix;
                     }
-                    else if (aa.Style == (decimal)NumberingStyle.Daily)
+                    else if (series.Style == (decimal)NumberingStyle.Daily)
                     {
                         // Restarts numbering on each day by matching VoucherDate exactly against
                         // MyDate.
-                        Number = conn.ExecuteScalar<int>($@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id and VoucherDate = {MyDate.ToString()}", new { aa.Id });
-                        VoucherNumber = aa.Prefix + (Number + 1).ToString().PadLeft((int)aa.MinimumWidth, '0') + aa.Postfix;
+                        Number = conn.ExecuteScalar<int>($@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id and VoucherDate = {MyDate.ToString()}", new { series.Id });
+                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft((int)series.MinimumWidth, '0') + series.Postfix;
                     }
-                    else if (aa.Style == (decimal)NumberingStyle.Manual)
+                    else if (series.Style == (decimal)NumberingStyle.Manual)
                     {
                         VoucherNumber = "";
                     }

@@ -61,13 +61,13 @@ namespace BusinessLogic.Controllers
                 
                 // NullValueHandling.Ignore omits null fields, so clients must treat absent keys as
                 // null.
-                string raL = JsonConvert.SerializeObject(drcrs, Formatting.Indented, new JsonSerializerSettings
+                string json = JsonConvert.SerializeObject(drcrs, Formatting.Indented, new JsonSerializerSettings
                 {
                     NullValueHandling = NullValueHandling.Ignore
                 });
 
                 HttpResponseMessage response = Request.CreateResponse(HttpStatusCode.OK);
-                response.Content = new StringContent(raL, Encoding.UTF8, "application/json");
+                response.Content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 return response;
             }
@@ -102,12 +102,12 @@ namespace BusinessLogic.Controllers
                          Ledgers AS Ledgers_1 ON Vouchers.LedgerId2 = Ledgers_1.Id LEFT OUTER JOIN
                          Ledgers ON Vouchers.Ledger_Id = Ledgers.Id where " + strWhere + @" Vouchers.VoucherDate >= " + FromDate + " and Vouchers.VoucherDate <= " + ToDate + @" and Vouchers.Status > 0 order by Vouchers.Number;", new { LedgerId, LedgerId2, Mill }).ToList();
 
-                string raL = JsonConvert.SerializeObject(cr, Formatting.Indented, new JsonSerializerSettings
+                string json = JsonConvert.SerializeObject(cr, Formatting.Indented, new JsonSerializerSettings
                 {
                     NullValueHandling = NullValueHandling.Ignore
                 });
                 HttpResponseMessage response = Request.CreateResponse(HttpStatusCode.OK);
-                response.Content = new StringContent(raL, Encoding.UTF8, "application/json");
+                response.Content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 return response;
             }
@@ -126,13 +126,13 @@ namespace BusinessLogic.Controllers
 FROM Vouchers GROUP BY Vouchers.TransportDocNumber, Vouchers.Other5,Vouchers.Other10, Vouchers.Ledger_Id, Vouchers.Agent
 HAVING(((Sum(cast([Vouchers].[Other1] as int)-cast([Vouchers].[Other3] as int)))<>0) AND ((Vouchers.Ledger_Id)=@LedgerId) AND ((Vouchers.Agent)=@LedgerId2));", new { LedgerId, LedgerId2 }).ToList();
 
-                string raL = JsonConvert.SerializeObject(cr, Formatting.Indented, new JsonSerializerSettings
+                string json = JsonConvert.SerializeObject(cr, Formatting.Indented, new JsonSerializerSettings
                 {
                     NullValueHandling = NullValueHandling.Ignore
                 });
 
                 HttpResponseMessage response = Request.CreateResponse(HttpStatusCode.OK);
-                response.Content = new StringContent(raL, Encoding.UTF8, "application/json");
+                response.Content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 return response;
             }
@@ -212,13 +212,13 @@ HAVING  AccountsBooks.Ledger_Id = @ID AND (AccountsBooks.Dated >= " + FromDate +
                     cr.AddRange(led.OrderBy(s => s.Dated).ThenBy(s => s.SerialNo));
                 }
 
-                string raL = JsonConvert.SerializeObject(cr.Select(o => new { o.LedgerName, o.VoucherId, o.Dated, o.Type, o.FormatedNumber, o.Ledger, o.Narration, o.ReferenceNumber, o.Amount }), Formatting.Indented, new JsonSerializerSettings
+                string json = JsonConvert.SerializeObject(cr.Select(o => new { o.LedgerName, o.VoucherId, o.Dated, o.Type, o.FormatedNumber, o.Ledger, o.Narration, o.ReferenceNumber, o.Amount }), Formatting.Indented, new JsonSerializerSettings
                 {
                     NullValueHandling = NullValueHandling.Ignore
                 });
 
                 HttpResponseMessage response = Request.CreateResponse(HttpStatusCode.OK);
-                response.Content = new StringContent(raL, Encoding.UTF8, "application/json");
+                response.Content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 return response;
             }
@@ -247,10 +247,10 @@ HAVING  AccountsBooks.Ledger_Id = @ID AND (AccountsBooks.Dated >= " + FromDate +
 
                 // Unlike the other reports, this one is serialized without indentation and keeps
                 // null members.
-                string raL = JsonConvert.SerializeObject(cr);
+                string json = JsonConvert.SerializeObject(cr);
 
                 HttpResponseMessage response = Request.CreateResponse(HttpStatusCode.OK);
-                response.Content = new StringContent(raL, Encoding.UTF8, "application/json");
+                response.Content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 return response;
             }
@@ -269,13 +269,13 @@ HAVING  AccountsBooks.Ledger_Id = @ID AND (AccountsBooks.Dated >= " + FromDate +
                 // 'UNDEFINED'.
                 List<ModMelvaVio> cr = db.Query<ModMelvaVio>(@"SELECT isnull(VoucherGroups.Name,'UNDEFINED') AS VoucherGroupName, isnull(ItemGroups.Name,'UNDEFINED') AS ItemGroup, Ledgers.Name AS Ledgers, Vouchers.FormatedNumber, Vouchers.TransportVehicleNumber AS VehicleNumber, Sum(StocksBooks.Quantity) AS Quantity, Sum(StocksBooks.Weight) AS Weight FROM(((((StocksBooks LEFT JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id) LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN Items ON StocksBooks.ItemId = Items.Id) LEFT JOIN ItemGroups ON Items.ItemGroup1 = ItemGroups.Id GROUP BY VoucherGroups.Name, ItemGroups.Name, Ledgers.Name, Vouchers.FormatedNumber, Vouchers.TransportVehicleNumber, Vouchers.Status, Vouchers.VoucherDate, StocksBooks.A HAVING(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'Purchase' Or(VoucherGroups.Name) = 'Debit Note' Or(VoucherGroups.Name) = 'Credit Note') AND((Vouchers.Status) > 0) AND((Vouchers.VoucherDate) >=  " + FromDate + " And(Vouchers.VoucherDate) <= " + ToDate + @") AND((StocksBooks.A) > 0)) ORDER BY VoucherGroups.Name DESC, Ledgers.Name;").ToList();
 
-                string raL = JsonConvert.SerializeObject(cr, Formatting.Indented, new JsonSerializerSettings
+                string json = JsonConvert.SerializeObject(cr, Formatting.Indented, new JsonSerializerSettings
                 {
                     NullValueHandling = NullValueHandling.Ignore
                 });
 
                 HttpResponseMessage response = Request.CreateResponse(HttpStatusCode.OK);
-                response.Content = new StringContent(raL, Encoding.UTF8, "application/json");
+                response.Content = new StringContent(json, Encoding.UTF8, "application/json");
 
                 return response;
             }

@@ -68,20 +68,20 @@ namespace BusinessLogic.Controllers
                 var ALLLEDGERENTRIES_LIST = new List<clsALLLEDGERENTRIESLIST>();
                 foreach (var item in itemList)
                 {
-                    clsALLLEDGERENTRIESLIST aa = new clsALLLEDGERENTRIESLIST();
-                    aa.LEDGERNAME = item.Ledger;
-                    aa.ISDEEMEDPOSITIVE = "Yes";
-                    aa.ISLASTDEEMEDPOSITIVE = "Yes";
+                    clsALLLEDGERENTRIESLIST entry = new clsALLLEDGERENTRIESLIST();
+                    entry.LEDGERNAME = item.Ledger;
+                    entry.ISDEEMEDPOSITIVE = "Yes";
+                    entry.ISLASTDEEMEDPOSITIVE = "Yes";
                     // A negative summed amount is flagged "No" for deemed positive.
                     if(item.Amount < 0)
                     {
-                        aa.ISDEEMEDPOSITIVE = "No";   
-                        aa.ISLASTDEEMEDPOSITIVE = "No";
+                        entry.ISDEEMEDPOSITIVE = "No";   
+                        entry.ISLASTDEEMEDPOSITIVE = "No";
                     }
                     // The sign is inverted on output, e.g. a summed 500 is written as -500 and
                     // -500 as 500.
-                    aa.AMOUNT = -1 * item.Amount;
-                    ALLLEDGERENTRIES_LIST.Add(aa);
+                    entry.AMOUNT = -1 * item.Amount;
+                    ALLLEDGERENTRIES_LIST.Add(entry);
                 }
                 massage.VOUCHER.ALLLEDGERENTRIES_LIST = ALLLEDGERENTRIES_LIST;
 

@@ -41,20 +41,20 @@ namespace BusinessLogic.Controllers
             string query = @"SELECT        Ledgers.Name AS Ledger, LedgerGroups.Name AS LedgerGroup, Ledgers.BalanceA AS Balance, States.Name AS StateName, Ledgers.Pincode as Pincode, Ledgers.GSTIN as GSTIN, Ledgers.RegStatus as RegStatus  FROM Ledgers LEFT OUTER JOIN  States ON Ledgers.State_Id = States.Id LEFT OUTER JOIN   LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id";
             // This query always runs and supplies the business balances. In the personal or
             // combined mode it is discarded and queried again.
-            dynamic tal = conn.Query<dynamic>(query).ToList();
+            dynamic ledgers = conn.Query<dynamic>(query).ToList();
             if (Mode == "B")
             {
                 query = @"SELECT        Ledgers.Name AS Ledger, LedgerGroups.Name AS LedgerGroup, Ledgers.BalanceB AS Balance, States.Name AS StateName, Ledgers.Pincode as Pincode, Ledgers.GSTIN as GSTIN, Ledgers.RegStatus as RegStatus  FROM Ledgers LEFT OUTER JOIN  States ON Ledgers.State_Id = States.Id LEFT OUTER JOIN   LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id";
-                tal = conn.Query<dynamic>(query).ToList();
+                ledgers = conn.Query<dynamic>(query).ToList();
             }
             if (Mode == "AB")
             {
                 // If either balance column is NULL the SQL sum is NULL, so that ledger's combined
                 // balance comes through as null.
                 query = @"SELECT        Ledgers.Name AS Ledger, LedgerGroups.Name AS LedgerGroup, Ledgers.BalanceA + Ledgers.BalanceB AS Balance, States.Name AS StateName, Ledgers.Pincode as Pincode, Ledgers.GSTIN as GSTIN, Ledgers.RegStatus as RegStatus  FROM Ledgers LEFT OUTER JOIN  States ON Ledgers.State_Id = States.Id LEFT OUTER JOIN   LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id";
-                tal = conn.Query<dynamic>(query).ToList();
+                ledgers = conn.Query<dynamic>(query).ToList();
             }
-            foreach (var list in tal)
+            foreach (var list in ledgers)
             {
                 clsTALLYMESSAGE objclsTALLYMESSAGE = new clsTALLYMESSAGE();
                 objclsTALLYMESSAGE.LEDGER = new clsLEDGER();

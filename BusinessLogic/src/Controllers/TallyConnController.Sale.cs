@@ -50,41 +50,41 @@ namespace BusinessLogic.Controllers
                 var data1 = conn.Query<dynamic>(SQL, new { voucherId = voucherId });
                 // Sorting by Amount descending puts the largest amount first, so the header fields
                 // below (date, narration, number, party ledger) all come from that row.
-                var vanh = data1.OrderByDescending(abc => abc.Amount).ToList();
+                var entries = data1.OrderByDescending(abc => abc.Amount).ToList();
 
                 var data2 = new clsTALLYMESSAGE();
 
                 // With no ledger rows, VOUCHER stays null, yet the empty message is still added to
                 // the request data below.
-                if (vanh != null && vanh.Count > 0)
+                if (entries != null && entries.Count > 0)
                 {
                     data2.VOUCHER = new clsVOUCHER();
                     data2.VOUCHER.ACTION = "Create";
                     data2.VOUCHER.VCHTYPE = "Sales";
                     // The date is written as yyyyMMdd, for example 20240131.
-                    data2.VOUCHER.DATE = ((int)vanh.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
-                    data2.VOUCHER.NARRATION = vanh.FirstOrDefault().Narration;
+                    data2.VOUCHER.DATE = ((int)entries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                    data2.VOUCHER.NARRATION = entries.FirstOrDefault().Narration;
                     data2.VOUCHER.VOUCHERTYPENAME = "Sales";
-                    data2.VOUCHER.VOUCHERNUMBER = vanh.FirstOrDefault().Number.ToString();
-                    data2.VOUCHER.PARTYLEDGERNAME = vanh.FirstOrDefault().Ledger;
+                    data2.VOUCHER.VOUCHERNUMBER = entries.FirstOrDefault().Number.ToString();
+                    data2.VOUCHER.PARTYLEDGERNAME = entries.FirstOrDefault().Ledger;
                 }
 
                 var ledgers = new List<clsALLLEDGERENTRIESLIST>();
-                foreach (var aa in vanh)
+                foreach (var entry in entries)
                 {
                     var data3 = new clsALLLEDGERENTRIESLIST();
-                    data3.LEDGERNAME = aa.Ledger;
+                    data3.LEDGERNAME = entry.Ledger;
                     data3.ISDEEMEDPOSITIVE = "Yes";
                     data3.ISLASTDEEMEDPOSITIVE = "Yes";
                     // A negative amount is marked No and becomes positive; a positive one stays
                     // Yes and becomes negative. For example, -500 gives No with 500, and 500 gives
                     // Yes with -500.
-                    if (aa.Amount < 0)
+                    if (entry.Amount < 0)
                     {
                         data3.ISDEEMEDPOSITIVE = "No";
                         data3.ISLASTDEEMEDPOSITIVE = "No";
                     }
-                    data3.AMOUNT = -1 * aa.Amount;
+                    data3.AMOUNT = -1 * entry.Amount;
 
                     ledgers.Add(data3);
                 }

@@ -31,8 +31,8 @@ namespace BusinessLogic.Controllers
                     string resxml = "";
                     byte[] fileBytes;
                     string mode;
-                    int fedt;
-                    int tody;
+                    int fromDate;
+                    int toDate;
                     switch (id)
                     {
                         case "LedgerGroup":
@@ -52,66 +52,66 @@ namespace BusinessLogic.Controllers
                             // A missing header makes GetValues throw, and a non-numeric value
                             // makes int.Parse throw. Either way the outer catch turns it into a
                             // 500 response.
-                            fedt = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
-                            tody = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                            fromDate = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                            toDate = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                             mode = Request.Headers.GetValues("Mode").FirstOrDefault();
-                            resxml = Receipt(conn, fedt, tody, mode);
+                            resxml = Receipt(conn, fromDate, toDate, mode);
                             fileBytes = Encoding.ASCII.GetBytes(resxml);
                             return Request.CreateResponse(HttpStatusCode.OK, resxml);
 
                         case "Payment":
-                            fedt = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
-                            tody = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                            fromDate = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                            toDate = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                             mode = Request.Headers.GetValues("Mode").FirstOrDefault();
-                            resxml = Payment(conn, fedt, tody, mode);
+                            resxml = Payment(conn, fromDate, toDate, mode);
                             fileBytes = Encoding.ASCII.GetBytes(resxml);
                             return Request.CreateResponse(HttpStatusCode.OK, resxml);
 
                         case "Contra":
-                            fedt = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
-                            tody = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                            fromDate = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                            toDate = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                             mode = Request.Headers.GetValues("Mode").FirstOrDefault();
-                            resxml = Contra(conn, fedt, tody, mode);
+                            resxml = Contra(conn, fromDate, toDate, mode);
                             fileBytes = Encoding.ASCII.GetBytes(resxml);
                             return Request.CreateResponse(HttpStatusCode.OK, resxml);
 
                         case "Journal":
-                            fedt = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
-                            tody = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                            fromDate = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                            toDate = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                             mode = Request.Headers.GetValues("Mode").FirstOrDefault();
-                            resxml = Journal(conn, fedt, tody, mode);
+                            resxml = Journal(conn, fromDate, toDate, mode);
                             fileBytes = Encoding.ASCII.GetBytes(resxml);
                             return Request.CreateResponse(HttpStatusCode.OK, resxml);
 
                         case "Sale":
-                            fedt = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
-                            tody = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                            fromDate = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                            toDate = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                             mode = Request.Headers.GetValues("Mode").FirstOrDefault();
-                            resxml = Sale(conn, fedt, tody, mode);
+                            resxml = Sale(conn, fromDate, toDate, mode);
                             fileBytes = Encoding.ASCII.GetBytes(resxml);
                             return Request.CreateResponse(HttpStatusCode.OK, resxml);
 
                         case "Purchase":
-                            fedt = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
-                            tody = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                            fromDate = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                            toDate = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                             mode = Request.Headers.GetValues("Mode").FirstOrDefault();
-                            resxml = Purchase(conn, fedt, tody, mode);
+                            resxml = Purchase(conn, fromDate, toDate, mode);
                             fileBytes = Encoding.ASCII.GetBytes(resxml);
                             return Request.CreateResponse(HttpStatusCode.OK, resxml);
 
                         case "CreditNote":
-                            fedt = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
-                            tody = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                            fromDate = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                            toDate = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                             mode = Request.Headers.GetValues("Mode").FirstOrDefault();
-                            resxml = CreditNote(conn, fedt, tody, mode);
+                            resxml = CreditNote(conn, fromDate, toDate, mode);
                             fileBytes = Encoding.ASCII.GetBytes(resxml);
                             return Request.CreateResponse(HttpStatusCode.OK, resxml);
 
                         case "DebitNote":
-                            fedt = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
-                            tody = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
+                            fromDate = int.Parse(Request.Headers.GetValues("FromDate").FirstOrDefault());
+                            toDate = int.Parse(Request.Headers.GetValues("ToDate").FirstOrDefault());
                             mode = Request.Headers.GetValues("Mode").FirstOrDefault();
-                            resxml = DebitNote(conn, fedt, tody, mode);
+                            resxml = DebitNote(conn, fromDate, toDate, mode);
                             fileBytes = Encoding.ASCII.GetBytes(resxml);
                             return Request.CreateResponse(HttpStatusCode.OK, resxml);
 

@@ -36,23 +36,23 @@ namespace BusinessLogic.Controllers
             using (IDbConnection dbcon = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 var Query = "Select * from Vouchers where Id=@id";
-                var aa = dbcon.Query<Voucher>(Query, new { id }).FirstOrDefault();
-                if (aa == null)
+                var voucher = dbcon.Query<Voucher>(Query, new { id }).FirstOrDefault();
+                if (voucher == null)
                 {
                     return Request.CreateResponse(HttpStatusCode.NotFound);
                 }
-                var sOrder = JsonConvert.SerializeObject(aa);
+                var sOrder = JsonConvert.SerializeObject(voucher);
                 var ds = JsonConvert.DeserializeObject<Voucher>(sOrder);
                 // Line items come back sorted by Serial, then by GridNumber within the same
                 // Serial.
                 var Query2 = "Select * from VoucherMetas where VoucherId=@id order by Serial,GridNumber";
-                var aa2 = dbcon.Query<VoucherMeta>(Query2, new { id }).ToList();
-                var sOrder2 = JsonConvert.SerializeObject(aa2);
+                var metas = dbcon.Query<VoucherMeta>(Query2, new { id }).ToList();
+                var sOrder2 = JsonConvert.SerializeObject(metas);
                 ds.Metas = JsonConvert.DeserializeObject<List<VoucherMeta>>(sOrder2);
 
                 var Query6 = "Select * from VoucherFooters where Voucher_Id=@id order by Serial";
-                var aa6 = dbcon.Query<VoucherFooter>(Query6, new { id }).ToList();
-                var sOrder6 = JsonConvert.SerializeObject(aa6);
+                var footers = dbcon.Query<VoucherFooter>(Query6, new { id }).ToList();
+                var sOrder6 = JsonConvert.SerializeObject(footers);
                 ds.Footers = JsonConvert.DeserializeObject<List<VoucherFooter>>(sOrder6);
 
                 if (Request.Headers.Contains("Mode"))
@@ -71,16 +71,16 @@ namespace BusinessLogic.Controllers
                     // Only adjustments whose chosen flag column equals 1 are returned. With Mix,
                     // that is the AB column, not the union of A and B.
                     var Query3 = "Select * from Adjustments where " + Mode + "=1 and Voucher_Id=@id order by Serial";
-                    var aa3 = dbcon.Query<Adjustment>(Query3, new { id }).ToList();
-                    var sOrder3 = JsonConvert.SerializeObject(aa3);
+                    var adjustments = dbcon.Query<Adjustment>(Query3, new { id }).ToList();
+                    var sOrder3 = JsonConvert.SerializeObject(adjustments);
                     ds.Adjustments = JsonConvert.DeserializeObject<List<Adjustment>>(sOrder3);
                 }
                 else
                 {
                     // Without a Mode header, every adjustment of the voucher is returned.
                     var Query3 = "Select * from Adjustments where Voucher_Id=@id order by Serial";
-                    var aa3 = dbcon.Query<Adjustment>(Query3, new { id }).ToList();
-                    var sOrder3 = JsonConvert.SerializeObject(aa3);
+                    var adjustments = dbcon.Query<Adjustment>(Query3, new { id }).ToList();
+                    var sOrder3 = JsonConvert.SerializeObject(adjustments);
                     ds.Adjustments = JsonConvert.DeserializeObject<List<Adjustment>>(sOrder3);
                 }
                 // Null properties are left out of the JSON, so clients must treat an absent field
