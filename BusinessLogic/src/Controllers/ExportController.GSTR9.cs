@@ -59,8 +59,8 @@ namespace BusinessLogic.Controllers
                 rec.Cess = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Cess : rec.Cess;
                 rec.Quantity = (rec.VoucherGroup == "Debit Note" || rec.VoucherGroup == "Credit Note") ? -1 * rec.Quantity : rec.Quantity;
             }
-            string NewPath22 = Path.Combine(Directory.GetCurrentDirectory(), "eFile", "GSTR9.xlsm");
-            using (var wb = new XLWorkbook(NewPath22))
+            string path = Path.Combine(Directory.GetCurrentDirectory(), "eFile", "GSTR9.xlsm");
+            using (var wb = new XLWorkbook(path))
             {
                 // The worksheet lookups return null if the template lacks a sheet with this exact
                 // name. The next Cell call then throws.

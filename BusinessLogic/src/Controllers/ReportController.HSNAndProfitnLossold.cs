@@ -157,7 +157,7 @@ namespace BusinessLogic.Controllers
                 // Only income (I) and expense (E) ledgers are summed, from posted vouchers inside
                 // the date range whose Mode flag is set. Ledgers whose entries net to zero per row
                 // are skipped before grouping.
-                List<ModReportTrading> mytask = db.Query<ModReportTrading>("SELECT IIf(res.Nature='L' Or res.Nature='A','Balance Sheet','Profit & Loss') AS Nature, res.LedgerGpName AS LedgerGroup, res.LedgerName AS Ledger,res.LedgerId,res.GroupId, Sum(res.Amount) AS Amount FROM(SELECT LedgerGroups.Nature, LedgerGroups.Name as LedgerGpName, Ledgers.Name as LedgerName,Ledgers.Id as LedgerId,Ledgers.GroupId as GroupId, AccountsBooks.Amount FROM((AccountsBooks LEFT JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id) LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id) LEFT JOIN Vouchers ON AccountsBooks.VoucherId = Vouchers.Id WHERE(((LedgerGroups.Nature) = 'I' Or(LedgerGroups.Nature) = 'E') AND((Vouchers.Status) > 0) AND((AccountsBooks.VoucherId)Is Not Null) AND((AccountsBooks." + Mode + ") = 1) AND((AccountsBooks.Dated) >= " + FromDate + " And(AccountsBooks.Dated) <=" + ToDate + ")) )  AS res WHERE(((res.Amount) <> 0)) GROUP BY res.LedgerGpName, res.LedgerName,res.LedgerId,res.GroupId, res.Nature;",
+                List<ModReportTrading> Accounts = db.Query<ModReportTrading>("SELECT IIf(res.Nature='L' Or res.Nature='A','Balance Sheet','Profit & Loss') AS Nature, res.LedgerGpName AS LedgerGroup, res.LedgerName AS Ledger,res.LedgerId,res.GroupId, Sum(res.Amount) AS Amount FROM(SELECT LedgerGroups.Nature, LedgerGroups.Name as LedgerGpName, Ledgers.Name as LedgerName,Ledgers.Id as LedgerId,Ledgers.GroupId as GroupId, AccountsBooks.Amount FROM((AccountsBooks LEFT JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id) LEFT JOIN LedgerGroups ON Ledgers.GroupId = LedgerGroups.Id) LEFT JOIN Vouchers ON AccountsBooks.VoucherId = Vouchers.Id WHERE(((LedgerGroups.Nature) = 'I' Or(LedgerGroups.Nature) = 'E') AND((Vouchers.Status) > 0) AND((AccountsBooks.VoucherId)Is Not Null) AND((AccountsBooks." + Mode + ") = 1) AND((AccountsBooks.Dated) >= " + FromDate + " And(AccountsBooks.Dated) <=" + ToDate + ")) )  AS res WHERE(((res.Amount) <> 0)) GROUP BY res.LedgerGpName, res.LedgerName,res.LedgerId,res.GroupId, res.Nature;",
                     IsolationLevel.ReadUncommitted, null, true, null, System.Data.CommandType.Text
                     ).ToList();
                 // Single-mode reports read the BalanceX and ClosingX columns for that mode. The
@@ -175,7 +175,7 @@ namespace BusinessLogic.Controllers
                         {
                             foreach (ModReportTrading mod in stockledger)
                             {
-                                mytask.Add(mod);
+                                Accounts.Add(mod);
                             }
                         }
                         // Closing stock is negated so that it offsets the opening stock and
@@ -187,7 +187,7 @@ namespace BusinessLogic.Controllers
                         {
                             foreach (ModReportTrading mod in stockledger1)
                             {
-                                mytask.Add(mod);
+                                Accounts.Add(mod);
                             }
                         }
                     }
@@ -211,7 +211,7 @@ namespace BusinessLogic.Controllers
                                 GroupId = "",
                                 Amount = OpeningStockValue
                             };
-                            mytask.Add(modOpening);
+                            Accounts.Add(modOpening);
                         }
                         decimal ClosingStock = 0;
                         // Closing stock is valued as of ToDate and added negated, matching the
@@ -228,7 +228,7 @@ namespace BusinessLogic.Controllers
                                 GroupId = "",
                                 Amount = -1 * ClosingStock
                             };
-                            mytask.Add(modClosing);
+                            Accounts.Add(modClosing);
                         }
                     }
 
@@ -245,7 +245,7 @@ namespace BusinessLogic.Controllers
                         {
                             foreach (ModReportTrading mod in stockledger)
                             {
-                                mytask.Add(mod);
+                                Accounts.Add(mod);
                             }
                         }
                         // Closing stock in combined mode is the negated sum of ClosingA and
@@ -257,7 +257,7 @@ namespace BusinessLogic.Controllers
                         {
                             foreach (ModReportTrading mod in stockledger1)
                             {
-                                mytask.Add(mod);
+                                Accounts.Add(mod);
                             }
                         }
                     }
@@ -279,7 +279,7 @@ namespace BusinessLogic.Controllers
                                 GroupId = "",
                                 Amount = OpeningStockValue
                             };
-                            mytask.Add(modOpening);
+                            Accounts.Add(modOpening);
                         }
                         decimal ClosingStock = 0;
                         ClosingStock = Utility.ClosingStock(db, ToDate, StockMethod, Mode);
@@ -294,17 +294,17 @@ namespace BusinessLogic.Controllers
                                 GroupId = "",
                                 Amount = -1 * ClosingStock
                             };
-                            mytask.Add(modClosing);
+                            Accounts.Add(modClosing);
                         }
                     }
                 }
                 // With no rows there is nothing to balance, so no Profit/Loss row is produced.
-                if (mytask.Count != 0)
+                if (Accounts.Count != 0)
                 {
                     // Income is stored with a negative sign and expenses with a positive sign, so
                     // a negative total means profit. For example, a total of -500 adds a "Profit"
                     // row of 500, which brings the list to zero.
-                    decimal decdiffsum = mytask.Sum(s => s.Amount);
+                    decimal decdiffsum = Accounts.Sum(s => s.Amount);
                     if (decdiffsum < 0)
                     {
                         ModReportTrading modCapital = new ModReportTrading()
@@ -319,7 +319,7 @@ namespace BusinessLogic.Controllers
                         // This is only reached with a negative total, so the zero check never
                         // fails here.
                         if (decdiffsum != 0)
-                            mytask.Add(modCapital);
+                            Accounts.Add(modCapital);
 
                     }
                     else
@@ -336,7 +336,7 @@ namespace BusinessLogic.Controllers
                             Amount = decdiffsum * -1
                         };
                         if (decdiffsum != 0)
-                            mytask.Add(modCapital);
+                            Accounts.Add(modCapital);
                     }
                 }
                 // The filter runs after the stock and Profit/Loss rows are added. Those rows have
@@ -344,11 +344,11 @@ namespace BusinessLogic.Controllers
                 // normally removes them.
                 if (!string.IsNullOrEmpty(MyLedgerGroup))
                 {
-                    mytask = mytask.Where(o => o.GroupId == MyLedgerGroup).ToList();
+                    Accounts = Accounts.Where(o => o.GroupId == MyLedgerGroup).ToList();
                 }
 
                 string returnstr = JsonConvert.SerializeObject(
-               mytask.Select(s => new
+               Accounts.Select(s => new
                {
                    s.LedgerGroup,
                    s.Ledger,

@@ -54,23 +54,23 @@ namespace BusinessLogic.Controllers
                 // so the first row supplies the party ledger, date, narration and number. A
                 // voucher with no AccountsBooks rows makes FirstOrDefault return null and the
                 // dereference throws.
-                var dbobj1 = conn.Query<dynamic>(Qry, new { VoucherId = (object)item.voucherId }).OrderByDescending(abc => abc.Amount).ToList();
+                var entries = conn.Query<dynamic>(Qry, new { VoucherId = (object)item.voucherId }).OrderByDescending(abc => abc.Amount).ToList();
 
                 clsTALLYMESSAGE TypeGroup = new clsTALLYMESSAGE();
                 TypeGroup.VOUCHER = new clsVOUCHER();
                 TypeGroup.VOUCHER.ACTION = "Create";
                 TypeGroup.VOUCHER.VCHTYPE = "Debit Note";
-                TypeGroup.VOUCHER.DATE = ((int)dbobj1.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
-                TypeGroup.VOUCHER.NARRATION = dbobj1.FirstOrDefault().Narration;
+                TypeGroup.VOUCHER.DATE = ((int)entries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                TypeGroup.VOUCHER.NARRATION = entries.FirstOrDefault().Narration;
                 TypeGroup.VOUCHER.VOUCHERTYPENAME = "Debit Note";
 
-                TypeGroup.VOUCHER.VOUCHERNUMBER = dbobj1.FirstOrDefault().Number.ToString();
-                TypeGroup.VOUCHER.PARTYLEDGERNAME = dbobj1.FirstOrDefault().Ledger;
-                TypeGroup.VOUCHER.REFERENCEDATE = ((int)dbobj1.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                TypeGroup.VOUCHER.VOUCHERNUMBER = entries.FirstOrDefault().Number.ToString();
+                TypeGroup.VOUCHER.PARTYLEDGERNAME = entries.FirstOrDefault().Ledger;
+                TypeGroup.VOUCHER.REFERENCEDATE = ((int)entries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
 
                 List<clsALLLEDGERENTRIESLIST> AllGroup = new List<clsALLLEDGERENTRIESLIST>();
 
-                foreach (var item2 in dbobj1)
+                foreach (var item2 in entries)
                 {
                     clsALLLEDGERENTRIESLIST TL = new clsALLLEDGERENTRIESLIST();
                     TL.LEDGERNAME = item2.Ledger;

@@ -39,8 +39,8 @@ namespace BusinessLogic.Controllers
             #region Journal Voucher
             // Only vouchers with Status above zero, whose series flag for the mode is 1, in the
             // Journal Voucher group, are exported.
-            string vcarySql = @"SELECT  Vouchers.Id as voucherId FROM VoucherGroups RIGHT OUTER JOIN VoucherSeries ON VoucherGroups.Id = VoucherSeries.VoucherGroupId RIGHT OUTER JOIN    Vouchers ON VoucherSeries.Id = Vouchers.VoucherSeriesId  WHERE(VoucherGroups.Name = 'Journal Voucher') AND(VoucherSeries." + Mode + " = 1) AND(Vouchers.Status > 0) AND(Vouchers.VoucherDate >= @FromDate AND Vouchers.VoucherDate <= @ToDate)";
-            var voucherList = conn.Query<dynamic>(vcarySql, new { FromDate, ToDate }).ToList();
+            string voucherSql = @"SELECT  Vouchers.Id as voucherId FROM VoucherGroups RIGHT OUTER JOIN VoucherSeries ON VoucherGroups.Id = VoucherSeries.VoucherGroupId RIGHT OUTER JOIN    Vouchers ON VoucherSeries.Id = Vouchers.VoucherSeriesId  WHERE(VoucherGroups.Name = 'Journal Voucher') AND(VoucherSeries." + Mode + " = 1) AND(Vouchers.Status > 0) AND(Vouchers.VoucherDate >= @FromDate AND Vouchers.VoucherDate <= @ToDate)";
+            var voucherList = conn.Query<dynamic>(voucherSql, new { FromDate, ToDate }).ToList();
 
             foreach (var invoice in voucherList)
             {

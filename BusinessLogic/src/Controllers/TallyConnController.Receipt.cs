@@ -44,13 +44,13 @@ namespace BusinessLogic.Controllers
             envelope.BODY.IMPORTDATA.REQUESTDESC.REPORTNAME = "All Masters";
             List<clsTALLYMESSAGE> clsREQUESTDATA = new List<clsTALLYMESSAGE>();
             string query0 = "SELECT  Vouchers.Id as voucherId FROM VoucherGroups RIGHT OUTER JOIN VoucherSeries ON VoucherGroups.Id = VoucherSeries.VoucherGroupId RIGHT OUTER JOIN    Vouchers ON VoucherSeries.Id = Vouchers.VoucherSeriesId  WHERE(VoucherGroups.Name = 'Receipt') AND(VoucherSeries." + Mode + " = 1) AND(Vouchers.Status > 0) AND(Vouchers.VoucherDate >= @FromDate AND Vouchers.VoucherDate <= @ToDate)";
-            var mas = conn.Query(query0, new { FromDate, ToDate }).ToList();
-            foreach (var ledger1 in mas)
+            var vouchers = conn.Query(query0, new { FromDate, ToDate }).ToList();
+            foreach (var voucher in vouchers)
             {
                 string query1 = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number HAVING(AccountsBooks.VoucherId = @VoucherId)";
                 // Rows are sorted by summed amount, ascending, so the first row holds the most
                 // negative amount and supplies the date, narration, number and party ledger below.
-                var res1 = conn.Query(query1, new { VoucherId = ledger1.voucherId }).OrderBy(abc => abc.Amount).ToList();
+                var res1 = conn.Query(query1, new { VoucherId = voucher.voucherId }).OrderBy(abc => abc.Amount).ToList();
 
                 clsTALLYMESSAGE clsTALLYMESSAGE = new clsTALLYMESSAGE();
                 clsTALLYMESSAGE.VOUCHER = new clsVOUCHER();
