@@ -220,7 +220,7 @@ namespace BusinessLogic.Controllers
                 // This throws if a row has no date.
                 int d1 = meta.Dated.Value;
 
-                string d2 = Utility.ToDate(int.Parse(d1.ToString())).ToString("dd-MMM-yyyy");
+                string d2 = Utility.ToDate(d1).ToString("dd-MMM-yyyy");
                 var cell1 = new PdfPCell(new Phrase(d2, NormalSizeNormalFont));
                 cell1.HorizontalAlignment = Element.ALIGN_RIGHT; //0=Left, 1=Centre, 2=Right
                 table1.AddCell(cell1);
@@ -241,14 +241,14 @@ namespace BusinessLogic.Controllers
                 table1.AddCell(cell6A);
                 // Positive amounts fill the Dr column and negative amounts fill Cr, shown without
                 // sign. The opening row is included, so the subtotals count the opening balance.
-                var cell7 = new PdfPCell(new Phrase(meta.Amount > 0 ? decimal.Parse(meta.Amount.ToString()).Round(2).IndianCurrency() : "0.00", NormalSizeNormalFont));
+                var cell7 = new PdfPCell(new Phrase(meta.Amount > 0 ? meta.Amount.Round(2).IndianCurrency() : "0.00", NormalSizeNormalFont));
                 cell7.HorizontalAlignment = Element.ALIGN_RIGHT; //0=Left, 1=Centre, 2=Right
                 table1.AddCell(cell7);
                 // Each row recomputes the whole ledger's debit sum rather than adding to it. After
                 // the ledger's last row it therefore equals that ledger's total. For example,
                 // amounts 100, -40 and 60 give Dr 160 and Cr 40.
                 Drtotal = Report.Where(o => o.LedgerName == meta.LedgerName && o.Amount > 0).Sum(o => o.Amount) > 0 ? Report.Where(o => o.LedgerName == meta.LedgerName && o.Amount > 0).Sum(o => o.Amount) : 0;
-                var cell8 = new PdfPCell(new Phrase(meta.Amount < 0 ? decimal.Parse((-1 * meta.Amount).ToString()).Round(2).IndianCurrency() : "0", NormalSizeNormalFont));
+                var cell8 = new PdfPCell(new Phrase(meta.Amount < 0 ? (-1 * meta.Amount).Round(2).IndianCurrency() : "0", NormalSizeNormalFont));
                 cell8.HorizontalAlignment = Element.ALIGN_RIGHT; //0=Left, 1=Centre, 2=Right
                 table1.AddCell(cell8);
                 Crtotal = Report.Where(o => o.LedgerName == meta.LedgerName && o.Amount < 0).Sum(o => o.Amount) < 0 ?(-1 *  Report.Where(o => o.LedgerName == meta.LedgerName && o.Amount < 0).Sum(o => o.Amount)) : 0;

@@ -144,9 +144,9 @@ namespace BusinessLogic.Controllers
 
 
                 // An undated row prints an empty date cell.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.Dated.HasValue ? Utility.ToDate(r.Dated.Value).ToString("dd-MMM-yyyy") : "", 22, float.Parse(DrawAt.ToString()));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.Type == null ? "" : r.Type, 83, float.Parse(DrawAt.ToString()));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.FormatedNumber == null ? "" : r.FormatedNumber, 130, float.Parse(DrawAt.ToString()));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.Dated.HasValue ? Utility.ToDate(r.Dated.Value).ToString("dd-MMM-yyyy") : "", 22, DrawAt);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.Type == null ? "" : r.Type, 83, DrawAt);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.FormatedNumber == null ? "" : r.FormatedNumber, 130, DrawAt);
 
                 // Ledger names shorter than 14 characters go on one line. Longer ones wrap inside
                 // the Particular column (x 205 to 299) with 10pt leading, in a box from DrawAt+10
@@ -154,7 +154,7 @@ namespace BusinessLogic.Controllers
                 // below.
                 if (LedgerTextLen < 14)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.Ledger == null ? "" : r.Ledger, 205, float.Parse(DrawAt.ToString()));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.Ledger == null ? "" : r.Ledger, 205, DrawAt);
                 }
                 else
                 {
@@ -162,9 +162,9 @@ namespace BusinessLogic.Controllers
                         cb,
                         new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(r.Ledger, iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))),
                         205,
-                        float.Parse((DrawAt + 10).ToString()),
+                        DrawAt + 10,
                         299,
-                        float.Parse((DrawAt - 10).ToString()),
+                        DrawAt - 10,
                         10,
                         iTextSharp.text.Element.ALIGN_TOP);
                 }
@@ -173,7 +173,7 @@ namespace BusinessLogic.Controllers
                 // (x 306 to 387).
                 if (LedgerNarrationLen < 14)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.Narration == null ? "" : r.Narration, 306, float.Parse(DrawAt.ToString()));
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, r.Narration == null ? "" : r.Narration, 306, DrawAt);
                 }
                 else
                 {
@@ -181,18 +181,18 @@ namespace BusinessLogic.Controllers
                         cb,
                         new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(r.Narration, iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))),
                         306,
-                        float.Parse((DrawAt + 10).ToString()),
+                        DrawAt + 10,
                         387,
-                        float.Parse((DrawAt - 10).ToString()),
+                        DrawAt - 10,
                         10,
                         iTextSharp.text.Element.ALIGN_TOP);
                 }
                 // A row shows its amount only in the matching column, so a zero amount leaves both
                 // Debit and Credit empty.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, r.Amount > 0 ? (Extensions.IndianCurrency(r.Amount.Round(2))) : "", 447, float.Parse(DrawAt.ToString()));
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, r.Amount < 0 ? (Extensions.IndianCurrency(Math.Abs(r.Amount).Round(2))) : "", 511, float.Parse(DrawAt.ToString()));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, r.Amount > 0 ? (Extensions.IndianCurrency(r.Amount.Round(2))) : "", 447, DrawAt);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, r.Amount < 0 ? (Extensions.IndianCurrency(Math.Abs(r.Amount).Round(2))) : "", 511, DrawAt);
                 // The running balance always prints, together with its Dr or Cr suffix.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.IndianCurrency(r.RunningBalance.Round(2))) + " " + r.DrCr, 584, float.Parse(DrawAt.ToString()));
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (Extensions.IndianCurrency(r.RunningBalance.Round(2))) + " " + r.DrCr, 584, DrawAt);
 
                 // Row height follows the longer of the two texts. A row with wrapped text over 14
                 // characters takes 25pt, with its rule 15pt below the baseline. Otherwise the row
@@ -302,8 +302,8 @@ namespace BusinessLogic.Controllers
             // Totals go on the line where the next row would have been drawn. Debit sums only
             // positive amounts. Credit negates the sum of negative amounts, so amounts 100, -30
             // and -20 give a debit of 100 and a credit of 50. Zero amounts count in neither.
-            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, (Extensions.IndianCurrency(Report.Where(r => r.Amount > 0).Sum(o => o.Amount).Round(2))), 447, float.Parse(DrawAt.ToString()));
-            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, (Extensions.IndianCurrency(((-1) * Report.Where(r => r.Amount < 0).Sum(o => o.Amount)).Round(2))), 511, float.Parse(DrawAt.ToString()));
+            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, (Extensions.IndianCurrency(Report.Where(r => r.Amount > 0).Sum(o => o.Amount).Round(2))), 447, DrawAt);
+            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 2, (Extensions.IndianCurrency(((-1) * Report.Where(r => r.Amount < 0).Sum(o => o.Amount)).Round(2))), 511, DrawAt);
 
             // The closing rule and the final dividers both end at DrawAt-5, so the grid closes
             // just under the totals.
