@@ -83,14 +83,14 @@ namespace BusinessLogic.Controllers
                     voucher.Number = val + 1;
                     voucher.FormatedNumber = voucher.ReferenceNumber;
                 }
-                else if (voucher.VoucherSeriesNav.Style == 2) //by year
+                else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Continuous) //by year
                 {
                     val = con.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @VoucherSeriesId", new { VoucherSeriesId = voucher.VoucherSeriesId });
                     voucher.Number = val + 1;
                     voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') +
                                                     voucher.VoucherSeriesNav.Postfix;
                 }
-                else if (voucher.VoucherSeriesNav.Style == 1) //by month/year
+                else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Monthly) //by month/year
                 {
                     val = con.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @VoucherSeriesId and Substring(VoucherDate,5,2) = @Month and Substring(VoucherDate,1,4) = @Year",
                         new { VoucherSeriesId = voucher.VoucherSeriesId, Month = voucher.VoucherDate.ToString().Substring(4, 2), Year = voucher.VoucherDate.ToString().Substring(0, 4) });
@@ -98,7 +98,7 @@ namespace BusinessLogic.Controllers
                     voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') +
                                                 voucher.VoucherSeriesNav.Postfix;
                 }
-                else if (voucher.VoucherSeriesNav.Style == 0) //continuous
+                else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Daily)
                 {
                     val = con.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @VoucherSeriesId and VoucherDate = @VoucherDate",
                         new { VoucherSeriesId = voucher.VoucherSeriesId, VoucherDate = voucher.VoucherDate });
@@ -106,7 +106,7 @@ namespace BusinessLogic.Controllers
                     voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') +
                                                 voucher.VoucherSeriesNav.Postfix;
                 }
-                else if (voucher.VoucherSeriesNav.Style == 3)
+                else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Manual)
                     voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') +
                                                 voucher.VoucherSeriesNav.Postfix;
 

@@ -101,31 +101,31 @@ namespace BusinessLogic.Controllers
                     {
                         VoucherNumber = "";
                     }
-                    else if (series.Style == (decimal)NumberingStyle.Continuous)
+                    else if (series.Style == (int)NumberingStyle.Continuous)
                     {
                         Number = conn.ExecuteScalar<int>(@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id", new { series.Id });
                         // The highest existing number plus one, padded with zeros to MinimumWidth.
                         // For example, Prefix "INV/", Max 41 and width 4 give "INV/0042". PadLeft
                         // never truncates, so 12345 stays 12345.
-                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft((int)series.MinimumWidth, '0') + series.Postfix;
+                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft(series.MinimumWidth, '0') + series.Postfix;
                     }
-                    else if (series.Style == (decimal)NumberingStyle.Monthly)
+                    else if (series.Style == (int)NumberingStyle.Monthly)
                     {
                         // MyDate is read as yyyyMMdd digits, so 20240315 gives month "03" and year
                         // "2024". In SQL, SUBSTRING starting at 0 with length 5 returns only the
                         // first 4 characters, which are the year. A MyDate with fewer than six
                         // digits makes the C# Substring throw.
                         Number = conn.ExecuteScalar<int>($@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id and Substring(convert(varchar(10), Vouchers.VoucherDate), 5, 2) = {MyDate.ToString().Substring(4, 2)} and Substring(convert(varchar(10), Vouchers.VoucherDate), 0, 5) = {MyDate.ToString().Substring(0, 4)}", new { series.Id });
-                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft((int)series.MinimumWidth, '0') + series.Postfix;
+                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft(series.MinimumWidth, '0') + series.Postfix;
                     }
-                    else if (series.Style == (decimal)NumberingStyle.Daily)
+                    else if (series.Style == (int)NumberingStyle.Daily)
                     {
                         // Restarts numbering on each day by matching VoucherDate exactly against
                         // MyDate.
                         Number = conn.ExecuteScalar<int>($@"Select Max(Number) as Number from Vouchers where VoucherSeriesId = @Id and VoucherDate = {MyDate.ToString()}", new { series.Id });
-                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft((int)series.MinimumWidth, '0') + series.Postfix;
+                        VoucherNumber = series.Prefix + (Number + 1).ToString().PadLeft(series.MinimumWidth, '0') + series.Postfix;
                     }
-                    else if (series.Style == (decimal)NumberingStyle.Manual)
+                    else if (series.Style == (int)NumberingStyle.Manual)
                     {
                         VoucherNumber = "";
                     }

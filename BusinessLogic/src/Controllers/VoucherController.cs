@@ -360,7 +360,7 @@ namespace BusinessLogic.Controllers
                         voucher.Number = maxnumber + 1;
                         voucher.FormatedNumber = voucher.ReferenceNumber;
                     }
-                    else if (voucher.VoucherSeriesNav.Style == 2)
+                    else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Continuous)
                     {
                         // Style 2 numbers run across the whole series and never restart.
                         maxnumber = dbcon.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @SeriesId", new { SeriesId = voucher.VoucherSeriesId });
@@ -370,7 +370,7 @@ namespace BusinessLogic.Controllers
                         // than MinimumWidth.
                         voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') + voucher.VoucherSeriesNav.Postfix;
                     }
-                    else if (voucher.VoucherSeriesNav.Style == 1)
+                    else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Monthly)
                     {
                         // Style 1 restarts each month. VoucherDate is read as eight digits with
                         // the year at positions 0 to 3 and the month at positions 4 to 5, on both
@@ -380,7 +380,7 @@ namespace BusinessLogic.Controllers
                         voucher.Number = maxnumber + 1;
                         voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') + voucher.VoucherSeriesNav.Postfix;
                     }
-                    else if (voucher.VoucherSeriesNav.Style == 0)
+                    else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Daily)
                     {
                         // Style 0 restarts each day and counts only vouchers with the same
                         // VoucherDate.
@@ -388,7 +388,7 @@ namespace BusinessLogic.Controllers
                         voucher.Number = maxnumber + 1;
                         voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') + voucher.VoucherSeriesNav.Postfix;
                     }
-                    else if (voucher.VoucherSeriesNav.Style == 3)
+                    else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Manual)
                     {
                         // Style 3 keeps whatever Number the voucher already has and only formats
                         // it.
@@ -404,22 +404,22 @@ namespace BusinessLogic.Controllers
                         voucher.Number = int.Parse(Number);
                         voucher.FormatedNumber = voucher.ReferenceNumber;
                     }
-                    else if (voucher.VoucherSeriesNav.Style == 2)
+                    else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Continuous)
                     {
                         voucher.Number = int.Parse(Number);
                         voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') + voucher.VoucherSeriesNav.Postfix;
                     }
-                    else if (voucher.VoucherSeriesNav.Style == 1)
+                    else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Monthly)
                     {
                         voucher.Number = int.Parse(Number);
                         voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') + voucher.VoucherSeriesNav.Postfix;
                     }
-                    else if (voucher.VoucherSeriesNav.Style == 0)
+                    else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Daily)
                     {
                         voucher.Number = int.Parse(Number);
                         voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') + voucher.VoucherSeriesNav.Postfix;
                     }
-                    else if (voucher.VoucherSeriesNav.Style == 3)
+                    else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Manual)
                     {
                         voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') + voucher.VoucherSeriesNav.Postfix;
                     }
