@@ -24,7 +24,7 @@ namespace BusinessLogic.Controllers
             // the query; anything else throws before any database call.
             if (Mode != "A" && Mode != "B" && Mode != "AB")
                 throw new ArgumentException("Invalid mode.", nameof(Mode));
-            ENVELOPE ledger = new ENVELOPE();
+            ENVELOPE envelope = new ENVELOPE();
             string output = "";
             string QRYX = "SELECT " +
                                     "Vouchers.Id as voucherId " +
@@ -33,11 +33,11 @@ namespace BusinessLogic.Controllers
                                     "VoucherSeries ON VoucherGroups.Id = VoucherSeries.VoucherGroupId RIGHT OUTER JOIN " +
                                     "Vouchers ON VoucherSeries.Id = Vouchers.VoucherSeriesId " +
                                     $"WHERE(VoucherGroups.Name = 'Payment') AND(VoucherSeries.{Mode} = 1) AND(Vouchers.Status > 0) AND(Vouchers.VoucherDate >= {FromDate} AND Vouchers.VoucherDate <= {ToDate})";
-            ledger.HEADER = new clsHEADER()
+            envelope.HEADER = new clsHEADER()
             {
                 TALLYREQUEST = "Import Data"
             };
-            ledger.BODY = new clsBODY()
+            envelope.BODY = new clsBODY()
             {
                 IMPORTDATA = new clsIMPORTDATA()
                 {
@@ -48,8 +48,8 @@ namespace BusinessLogic.Controllers
                 }
             };
             List<clsTALLYMESSAGE> tALLIES = new List<clsTALLYMESSAGE>();
-            var dtx = conn.Query(QRYX).ToList();
-            foreach (var abc in dtx)
+            var vouchers = conn.Query(QRYX).ToList();
+            foreach (var voucher in vouchers)
             {
                 // The HAVING filter runs after grouping, so rows sharing ledger, narration, date
                 // and number for one voucher are summed into a single entry.
@@ -61,50 +61,44 @@ namespace BusinessLogic.Controllers
                                 "HAVING(AccountsBooks.VoucherId = @VoucherId)";
                 // Sorting by amount descending puts the largest amount first, and that first row
                 // supplies the date, narration, number and party ledger of the voucher.
-                var rds = conn.Query(QRY, new { VoucherId = (object)abc.voucherId }).OrderByDescending(row => row.Amount).ToList();
+                var entries = conn.Query(QRY, new { VoucherId = (object)voucher.voucherId }).OrderByDescending(row => row.Amount).ToList();
                 clsTALLYMESSAGE tv = new clsTALLYMESSAGE();
                 tv.VOUCHER = new clsVOUCHER { ACTION = "Create" };
                 tv.VOUCHER.VCHTYPE = "Payment";
-                clsVOUCHER tvv = tv.VOUCHER;
                 // A voucher with no ledger rows makes FirstOrDefault return null and this line
                 // throws, aborting the whole export.
-                tvv.DATE = ((int)rds.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
-                clsVOUCHER tvv1 = tv.VOUCHER;
-                tvv1.NARRATION = (rds.FirstOrDefault().Narration);
+                tv.VOUCHER.DATE = ((int)entries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                tv.VOUCHER.NARRATION = (entries.FirstOrDefault().Narration);
                 tv.VOUCHER.VOUCHERTYPENAME = "Payment";
-                clsVOUCHER tvv2 = tv.VOUCHER;
-                tvv2.VOUCHERNUMBER = (rds.FirstOrDefault().Number).ToString();
-                clsVOUCHER tvv3 = tv.VOUCHER;
-                tvv3.PARTYLEDGERNAME = (rds.FirstOrDefault().Ledger);
+                tv.VOUCHER.VOUCHERNUMBER = (entries.FirstOrDefault().Number).ToString();
+                tv.VOUCHER.PARTYLEDGERNAME = (entries.FirstOrDefault().Ledger);
                 List<clsALLLEDGERENTRIESLIST> alllist = new List<clsALLLEDGERENTRIESLIST>();
-                foreach (var asd in rds)
+                foreach (var entry in entries)
                 {
-                    var ii = new clsALLLEDGERENTRIESLIST();
-                    clsALLLEDGERENTRIESLIST iii = ii;
-                    iii.LEDGERNAME = (asd.Ledger);
-                    ii.ISDEEMEDPOSITIVE = "Yes";
-                    ii.ISLASTDEEMEDPOSITIVE = "Yes";
+                    var ledgerEntry = new clsALLLEDGERENTRIESLIST();
+                    ledgerEntry.LEDGERNAME = (entry.Ledger);
+                    ledgerEntry.ISDEEMEDPOSITIVE = "Yes";
+                    ledgerEntry.ISLASTDEEMEDPOSITIVE = "Yes";
                     // Negative amounts are flagged "No" for both deemed-positive fields; zero and
                     // positive stay "Yes".
-                    if (asd.Amount < 0)
+                    if (entry.Amount < 0)
                     {
-                        ii.ISDEEMEDPOSITIVE = "No";
-                        ii.ISLASTDEEMEDPOSITIVE = "No";
+                        ledgerEntry.ISDEEMEDPOSITIVE = "No";
+                        ledgerEntry.ISLASTDEEMEDPOSITIVE = "No";
                     }
-                    clsALLLEDGERENTRIESLIST i = ii;
                     // The sign is flipped for export, so a stored -500 becomes 500 and a stored
                     // 500 becomes -500.
-                    i.AMOUNT = (asd.Amount * -1);
-                    alllist.Add(ii);
+                    ledgerEntry.AMOUNT = (entry.Amount * -1);
+                    alllist.Add(ledgerEntry);
                 }
                 tv.VOUCHER.ALLLEDGERENTRIES_LIST = alllist;
                 tALLIES.Add(tv);
             }
-            ledger.BODY.IMPORTDATA.REQUESTDATA = tALLIES;
-            XmlSerializer xsSubmit = new XmlSerializer(ledger.GetType());
+            envelope.BODY.IMPORTDATA.REQUESTDATA = tALLIES;
+            XmlSerializer xsSubmit = new XmlSerializer(envelope.GetType());
             using (var sww = new StringWriter())
             {
-                xsSubmit.Serialize(sww, ledger);
+                xsSubmit.Serialize(sww, envelope);
                 output = sww.ToString();
             }
             return output;
