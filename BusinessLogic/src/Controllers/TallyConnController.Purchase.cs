@@ -51,55 +51,55 @@ namespace BusinessLogic.Controllers
                     // they must use the same numeric encoding as Vouchers.VoucherDate. Only
                     // vouchers with Status above zero in the Purchase group are selected.
                     string Query = "SELECT  Vouchers.Id as voucherId FROM VoucherGroups RIGHT OUTER JOIN VoucherSeries ON VoucherGroups.Id = VoucherSeries.VoucherGroupId RIGHT OUTER JOIN    Vouchers ON VoucherSeries.Id = Vouchers.VoucherSeriesId  WHERE(VoucherGroups.Name = 'Purchase') AND(VoucherSeries."+Mode+" = 1) AND(Vouchers.Status > 0) AND(Vouchers.VoucherDate >= "+FromDate+" AND Vouchers.VoucherDate <= "+ToDate+ ")";
-                    var LedgerGroup= conn.Query<dynamic>(Query).ToList();
-                    foreach (var item in LedgerGroup)
+                    var vouchers= conn.Query<dynamic>(Query).ToList();
+                    foreach (var item in vouchers)
                     {
                         string QueryTwo = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.FormatedNumber as [Number],Vouchers.Dated as [ReferenceDate] ,SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, Vouchers.FormatedNumber, Vouchers.Dated HAVING(AccountsBooks.VoucherId = @voucherId)";
                         // Rows come back ordered by ascending Amount, so the most negative ledger
                         // line comes first and supplies the voucher's date, narration, number and
                         // party name.
                         var result2 = conn.Query<dynamic>(QueryTwo, new { voucherId = (object)item.voucherId }).OrderBy(abc=>abc.Amount).ToList();
-                        var objb = new clsTALLYMESSAGE();
+                        var message = new clsTALLYMESSAGE();
                         // A voucher with no ledger rows leaves VOUCHER null, yet the message is
                         // still added to REQUESTDATA below.
                         if (result2 != null && result2.Count>0)
                         {
-                            objb.VOUCHER = new clsVOUCHER();
-                            objb.VOUCHER.ACTION = "Create";
-                            objb.VOUCHER.VCHTYPE = "Purchase";
+                            message.VOUCHER = new clsVOUCHER();
+                            message.VOUCHER.ACTION = "Create";
+                            message.VOUCHER.VCHTYPE = "Purchase";
                             // Dated and ReferenceDate are stored as values that ToDate converts;
                             // the output always uses the yyyyMMdd form, for example 20240315.
-                            objb.VOUCHER.DATE = ((int)result2.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
-                            objb.VOUCHER.NARRATION = result2.FirstOrDefault().Narration;
-                            objb.VOUCHER.VOUCHERTYPENAME = "Purchase";
-                            objb.VOUCHER.VOUCHERNUMBER = result2.FirstOrDefault().Number??"";
-                            objb.VOUCHER.PARTYLEDGERNAME = result2.FirstOrDefault().Ledger;
-                            objb.VOUCHER.REFERENCEDATE = ((int)result2.FirstOrDefault().ReferenceDate).ToDate().ToString("yyyyMMdd");
+                            message.VOUCHER.DATE = ((int)result2.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                            message.VOUCHER.NARRATION = result2.FirstOrDefault().Narration;
+                            message.VOUCHER.VOUCHERTYPENAME = "Purchase";
+                            message.VOUCHER.VOUCHERNUMBER = result2.FirstOrDefault().Number??"";
+                            message.VOUCHER.PARTYLEDGERNAME = result2.FirstOrDefault().Ledger;
+                            message.VOUCHER.REFERENCEDATE = ((int)result2.FirstOrDefault().ReferenceDate).ToDate().ToString("yyyyMMdd");
                         }
                         var ALLLEDGERENTRIESLIST = new List<clsALLLEDGERENTRIESLIST>();
-                        foreach (var res2 in result2)
+                        foreach (var entry in result2)
                         {
                             var obj = new clsALLLEDGERENTRIESLIST();
-                            obj.LEDGERNAME = res2.Ledger;
+                            obj.LEDGERNAME = entry.Ledger;
                             obj.ISDEEMEDPOSITIVE = "Yes";
                             obj.ISLASTDEEMEDPOSITIVE = "Yes";
-                            if (res2.Amount<0) { 
+                            if (entry.Amount<0) { 
                                 obj.ISDEEMEDPOSITIVE = "No";
                                 obj.ISLASTDEEMEDPOSITIVE = "No";
                             }
                             // Amounts are written with the sign flipped, and a negative stored
                             // amount is marked as not deemed positive. For example, a stored -500
                             // becomes AMOUNT 500 with ISDEEMEDPOSITIVE "No".
-                            obj.AMOUNT = ((-1) * res2.Amount);
+                            obj.AMOUNT = ((-1) * entry.Amount);
                             ALLLEDGERENTRIESLIST.Add(obj);
                         }
                         // The entry list is attached only when it has rows; otherwise the voucher
                         // keeps a null list.
                         if (ALLLEDGERENTRIESLIST.Count > 0)
                         {
-                            objb.VOUCHER.ALLLEDGERENTRIES_LIST = ALLLEDGERENTRIESLIST;
+                            message.VOUCHER.ALLLEDGERENTRIES_LIST = ALLLEDGERENTRIESLIST;
                         }
-                        xml.BODY.IMPORTDATA.REQUESTDATA.Add(objb);
+                        xml.BODY.IMPORTDATA.REQUESTDATA.Add(message);
                     }
                     // The whole envelope is serialized into one XML string in memory.
                     XmlSerializer Serializer = new XmlSerializer(xml.GetType());
