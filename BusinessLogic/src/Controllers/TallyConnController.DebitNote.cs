@@ -28,16 +28,16 @@ namespace BusinessLogic.Controllers
             // Mode is spliced into the SQL as a column name, so only letters and digits are kept,
             // e.g. "A;--" becomes "A".
             Mode = new string(Mode.Where(char.IsLetterOrDigit).ToArray());
-            ENVELOPE Pargroup = new ENVELOPE();
+            ENVELOPE envelope = new ENVELOPE();
             string xrstring = "";
 
-            Pargroup.HEADER = new clsHEADER();
-            Pargroup.HEADER.TALLYREQUEST = "Import Data";
+            envelope.HEADER = new clsHEADER();
+            envelope.HEADER.TALLYREQUEST = "Import Data";
 
-            Pargroup.BODY = new clsBODY();
-            Pargroup.BODY.IMPORTDATA = new clsIMPORTDATA();
-            Pargroup.BODY.IMPORTDATA.REQUESTDESC = new clsREQUESTDESC();
-            Pargroup.BODY.IMPORTDATA.REQUESTDESC.REPORTNAME = "All Masters";
+            envelope.BODY = new clsBODY();
+            envelope.BODY.IMPORTDATA = new clsIMPORTDATA();
+            envelope.BODY.IMPORTDATA.REQUESTDESC = new clsREQUESTDESC();
+            envelope.BODY.IMPORTDATA.REQUESTDESC.REPORTNAME = "All Masters";
 
             List<clsTALLYMESSAGE> Tm = new List<clsTALLYMESSAGE>();
 
@@ -56,48 +56,48 @@ namespace BusinessLogic.Controllers
                 // dereference throws.
                 var entries = conn.Query<dynamic>(Qry, new { VoucherId = (object)item.voucherId }).OrderByDescending(abc => abc.Amount).ToList();
 
-                clsTALLYMESSAGE TypeGroup = new clsTALLYMESSAGE();
-                TypeGroup.VOUCHER = new clsVOUCHER();
-                TypeGroup.VOUCHER.ACTION = "Create";
-                TypeGroup.VOUCHER.VCHTYPE = "Debit Note";
-                TypeGroup.VOUCHER.DATE = ((int)entries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
-                TypeGroup.VOUCHER.NARRATION = entries.FirstOrDefault().Narration;
-                TypeGroup.VOUCHER.VOUCHERTYPENAME = "Debit Note";
+                clsTALLYMESSAGE message = new clsTALLYMESSAGE();
+                message.VOUCHER = new clsVOUCHER();
+                message.VOUCHER.ACTION = "Create";
+                message.VOUCHER.VCHTYPE = "Debit Note";
+                message.VOUCHER.DATE = ((int)entries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                message.VOUCHER.NARRATION = entries.FirstOrDefault().Narration;
+                message.VOUCHER.VOUCHERTYPENAME = "Debit Note";
 
-                TypeGroup.VOUCHER.VOUCHERNUMBER = entries.FirstOrDefault().Number.ToString();
-                TypeGroup.VOUCHER.PARTYLEDGERNAME = entries.FirstOrDefault().Ledger;
-                TypeGroup.VOUCHER.REFERENCEDATE = ((int)entries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                message.VOUCHER.VOUCHERNUMBER = entries.FirstOrDefault().Number.ToString();
+                message.VOUCHER.PARTYLEDGERNAME = entries.FirstOrDefault().Ledger;
+                message.VOUCHER.REFERENCEDATE = ((int)entries.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
 
-                List<clsALLLEDGERENTRIESLIST> AllGroup = new List<clsALLLEDGERENTRIESLIST>();
+                List<clsALLLEDGERENTRIESLIST> ledgerEntries = new List<clsALLLEDGERENTRIESLIST>();
 
                 foreach (var item2 in entries)
                 {
-                    clsALLLEDGERENTRIESLIST TL = new clsALLLEDGERENTRIESLIST();
-                    TL.LEDGERNAME = item2.Ledger;
-                    TL.ISDEEMEDPOSITIVE = "Yes";
-                    TL.ISLASTDEEMEDPOSITIVE = "Yes";
+                    clsALLLEDGERENTRIESLIST ledgerEntry = new clsALLLEDGERENTRIESLIST();
+                    ledgerEntry.LEDGERNAME = item2.Ledger;
+                    ledgerEntry.ISDEEMEDPOSITIVE = "Yes";
+                    ledgerEntry.ISLASTDEEMEDPOSITIVE = "Yes";
                     // Negative totals are marked not deemed positive. The amount is then negated,
                     // e.g. -500 is written as 500 and 500 as -500.
                     if (item2.Amount < 0)
                     {
-                        TL.ISDEEMEDPOSITIVE = "No";
-                        TL.ISLASTDEEMEDPOSITIVE = "No";
+                        ledgerEntry.ISDEEMEDPOSITIVE = "No";
+                        ledgerEntry.ISLASTDEEMEDPOSITIVE = "No";
                     }
-                    TL.AMOUNT = (-1) * item2.Amount;
-                    AllGroup.Add(TL);
+                    ledgerEntry.AMOUNT = (-1) * item2.Amount;
+                    ledgerEntries.Add(ledgerEntry);
                 }
-                TypeGroup.VOUCHER.ALLLEDGERENTRIES_LIST = AllGroup;
-                Tm.Add(TypeGroup);
+                message.VOUCHER.ALLLEDGERENTRIES_LIST = ledgerEntries;
+                Tm.Add(message);
             }
 
-            Pargroup.BODY.IMPORTDATA.REQUESTDATA = Tm;
+            envelope.BODY.IMPORTDATA.REQUESTDATA = Tm;
             // The XML layout follows the ENVELOPE class shape, so renaming its members changes the
             // import file.
-            var serializer = new XmlSerializer(Pargroup.GetType());
+            var serializer = new XmlSerializer(envelope.GetType());
 
             using (var sww = new StringWriter())
             {
-                serializer.Serialize(sww, Pargroup);
+                serializer.Serialize(sww, envelope);
                 xrstring = sww.ToString();
             }
             string createXml = xrstring;

@@ -49,21 +49,21 @@ namespace BusinessLogic.Controllers
                 // row carries the largest amount.
                 var itemList = conn.Query<dynamic>(itemSql, new { VoucherId = (object)invoice.voucherId }).OrderByDescending(abc => abc.Amount).ToList<dynamic>();
 
-                clsTALLYMESSAGE massage = new clsTALLYMESSAGE();
-                massage.VOUCHER = new clsVOUCHER();
-                massage.VOUCHER.ACTION = "Create";
+                clsTALLYMESSAGE message = new clsTALLYMESSAGE();
+                message.VOUCHER = new clsVOUCHER();
+                message.VOUCHER.ACTION = "Create";
 
-                massage.VOUCHER.VCHTYPE = "journal";
+                message.VOUCHER.VCHTYPE = "journal";
 
                 // Date, narration, number and party ledger all come from that first row. A voucher
                 // with no AccountsBooks rows leaves FirstOrDefault null, and this line throws.
-                massage.VOUCHER.DATE = ((int)itemList.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
-                massage.VOUCHER.NARRATION = itemList.FirstOrDefault().Narration;
-                massage.VOUCHER.VOUCHERTYPENAME = "journal";
+                message.VOUCHER.DATE = ((int)itemList.FirstOrDefault().Dated).ToDate().ToString("yyyyMMdd");
+                message.VOUCHER.NARRATION = itemList.FirstOrDefault().Narration;
+                message.VOUCHER.VOUCHERTYPENAME = "journal";
 
-                massage.VOUCHER.VOUCHERNUMBER = itemList.FirstOrDefault().Number.ToString();
+                message.VOUCHER.VOUCHERNUMBER = itemList.FirstOrDefault().Number.ToString();
                
-                massage.VOUCHER.PARTYLEDGERNAME = itemList.FirstOrDefault().Ledger;
+                message.VOUCHER.PARTYLEDGERNAME = itemList.FirstOrDefault().Ledger;
 
                 var ALLLEDGERENTRIES_LIST = new List<clsALLLEDGERENTRIESLIST>();
                 foreach (var item in itemList)
@@ -83,9 +83,9 @@ namespace BusinessLogic.Controllers
                     entry.AMOUNT = -1 * item.Amount;
                     ALLLEDGERENTRIES_LIST.Add(entry);
                 }
-                massage.VOUCHER.ALLLEDGERENTRIES_LIST = ALLLEDGERENTRIES_LIST;
+                message.VOUCHER.ALLLEDGERENTRIES_LIST = ALLLEDGERENTRIES_LIST;
 
-                REQUESTDATA.Add(massage);
+                REQUESTDATA.Add(message);
             }
 
 

@@ -26,16 +26,16 @@ namespace BusinessLogic.Controllers
             {
                 throw new ArgumentException("Invalid mode.", "Mode");
             }
-            ENVELOPE TALLYMESSAGE = new ENVELOPE();
+            ENVELOPE envelope = new ENVELOPE();
             string xmldata = "";
 
-            TALLYMESSAGE.HEADER = new clsHEADER();
-            TALLYMESSAGE.HEADER.TALLYREQUEST = "Import Data";
+            envelope.HEADER = new clsHEADER();
+            envelope.HEADER.TALLYREQUEST = "Import Data";
 
-            TALLYMESSAGE.BODY = new clsBODY();
-            TALLYMESSAGE.BODY.IMPORTDATA = new clsIMPORTDATA();
-            TALLYMESSAGE.BODY.IMPORTDATA.REQUESTDESC = new clsREQUESTDESC();
-            TALLYMESSAGE.BODY.IMPORTDATA.REQUESTDESC.REPORTNAME = "All Masters";
+            envelope.BODY = new clsBODY();
+            envelope.BODY.IMPORTDATA = new clsIMPORTDATA();
+            envelope.BODY.IMPORTDATA.REQUESTDESC = new clsREQUESTDESC();
+            envelope.BODY.IMPORTDATA.REQUESTDESC.REPORTNAME = "All Masters";
 
             var requestdata = new List<clsTALLYMESSAGE>();
 
@@ -97,12 +97,12 @@ namespace BusinessLogic.Controllers
                 requestdata.Add(data2);
             }
 
-            TALLYMESSAGE.BODY.IMPORTDATA.REQUESTDATA = requestdata;
+            envelope.BODY.IMPORTDATA.REQUESTDATA = requestdata;
 
-            XmlSerializer xsSubmit = new XmlSerializer(TALLYMESSAGE.GetType());
+            XmlSerializer xsSubmit = new XmlSerializer(envelope.GetType());
             using (var sww = new StringWriter())
             {
-                xsSubmit.Serialize(sww, TALLYMESSAGE);
+                xsSubmit.Serialize(sww, envelope);
                 xmldata = sww.ToString();
             }
 
