@@ -20,8 +20,7 @@ namespace BusinessLogic
 	{
 		 using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(request)))
 		 {
-				 var cs = db.Query<UserInfo>("Select * from UserInfoes where Name = @username and Password = @password", new { username, password }).FirstOrDefault();
-				 return cs;
+				 return db.Query<UserInfo>("Select * from UserInfoes where Name = @username and Password = @password", new { username, password }).FirstOrDefault();
 		 }
 	}
  }

@@ -295,8 +295,7 @@ namespace BusinessLogic
                 // With no stock rows, the result stays 0.
                 cl = decimal.Parse(lst3.Sum(abc => abc.Amount).ToString());
             }
-            decimal idt = cl;
-            return idt;
+            return cl;
         }
         
     }

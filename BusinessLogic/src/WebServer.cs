@@ -57,8 +57,7 @@ namespace BusinessLogic
             try
             {
                 string NotificationJson = File.ReadAllText("NotificationSetting.json");
-                List<Notification> Notifications = new List<Notification>();
-                Notifications = JsonConvert.DeserializeObject<List<Notification>>(NotificationJson);
+                List<Notification> Notifications = JsonConvert.DeserializeObject<List<Notification>>(NotificationJson);
 
                 foreach (Notification notification in Notifications)
                 {
