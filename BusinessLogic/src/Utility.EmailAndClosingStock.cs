@@ -140,75 +140,75 @@ namespace BusinessLogic
             var Weightrequired = conn.ExecuteScalar("Select SelectedValue from ControlRooms where Feature='Weight Required'").ToString();
             // Net quantity and weight per store and item up to OnDate. Only vouchers with Status
             // above zero count, and only items that maintain stock.
-            List<ModReportStockSummary> lst3 = Dapper.SqlMapper.Query<ModReportStockSummary>(conn, "SELECT StocksBooks.GodownId, StocksBooks.ItemId, Sum(StocksBooks.Quantity) AS Quantity, Sum(StocksBooks.Weight) AS Weight,  Items.RateOn as Runit FROM(StocksBooks LEFT JOIN Items ON StocksBooks.ItemId = Items.Id) LEFT JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id WHERE Items.MaintainStock <> 0 And StocksBooks." + Mode + " = 1 AND Vouchers.Status > 0 AND Vouchers.VoucherDate <= " + OnDate + " " +
+            List<ModReportStockSummary> stocks = Dapper.SqlMapper.Query<ModReportStockSummary>(conn, "SELECT StocksBooks.GodownId, StocksBooks.ItemId, Sum(StocksBooks.Quantity) AS Quantity, Sum(StocksBooks.Weight) AS Weight,  Items.RateOn as Runit FROM(StocksBooks LEFT JOIN Items ON StocksBooks.ItemId = Items.Id) LEFT JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id WHERE Items.MaintainStock <> 0 And StocksBooks." + Mode + " = 1 AND Vouchers.Status > 0 AND Vouchers.VoucherDate <= " + OnDate + " " +
                 "GROUP BY StocksBooks.GodownId, StocksBooks.ItemId,  Items.RateOn").ToList();
             // Only lines with positive quantity and amount are rate sources. They are sorted
             // newest first within each item, so the first match for a store and item is its last
             // purchase. Rate is amount per count. Rate1 is amount per weight, or the bare amount
             // when weight is zero.
-            List<ModReportStockRate> lst4 = Dapper.SqlMapper.Query<ModReportStockRate>(conn, "SELECT StocksBooks.ItemId, StocksBooks.Weight as Wht, StocksBooks.Quantity as qty, StocksBooks.Amount/StocksBooks.Quantity AS Rate, IIf(StocksBooks.Weight=0,StocksBooks.Amount,StocksBooks.Amount/StocksBooks.Weight) AS Rate1, StocksBooks.Amount, Ledgers.Name AS Godown, StocksBooks.GodownId, Vouchers.VoucherDate, Vouchers.Number FROM (StocksBooks LEFT JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id) LEFT JOIN Ledgers ON StocksBooks.GodownId = Ledgers.Id WHERE(StocksBooks.Quantity > 0) AND(StocksBooks.Amount > 0) AND(Vouchers.VoucherDate <= " + OnDate + ") " +
+            List<ModReportStockRate> stockRates = Dapper.SqlMapper.Query<ModReportStockRate>(conn, "SELECT StocksBooks.ItemId, StocksBooks.Weight as Wht, StocksBooks.Quantity as qty, StocksBooks.Amount/StocksBooks.Quantity AS Rate, IIf(StocksBooks.Weight=0,StocksBooks.Amount,StocksBooks.Amount/StocksBooks.Weight) AS Rate1, StocksBooks.Amount, Ledgers.Name AS Godown, StocksBooks.GodownId, Vouchers.VoucherDate, Vouchers.Number FROM (StocksBooks LEFT JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id) LEFT JOIN Ledgers ON StocksBooks.GodownId = Ledgers.Id WHERE(StocksBooks.Quantity > 0) AND(StocksBooks.Amount > 0) AND(Vouchers.VoucherDate <= " + OnDate + ") " +
                 "AND(StocksBooks." + Mode + " = 1) AND(Vouchers.Status > 0) ORDER BY StocksBooks.ItemId, Vouchers.VoucherDate DESC, Vouchers.Number DESC, StocksBooks.Serial DESC;").ToList();
             // The setting is compared ignoring case, but Valuation must match exactly. Any other
             // combination leaves every row's Amount unset by this method.
             if (Weightrequired.ToLower() == "no" && Valuation == "AverageRate")
             {
-                foreach (var drcr in lst3)
+                foreach (var stock in stocks)
                 {
                     decimal Qty = 0;
                     decimal Wht = 0;
                     decimal Rate = 0;
-                    if (lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() > 0)
+                    if (stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Count() > 0)
                     {
-                        Qty = lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Qty);
+                        Qty = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Qty);
                         // Despite its name, Wht holds the summed amount here. For example, 10
                         // bought for 500 and 30 for 1800 give 2300 / 40 = 57.5 per unit.
-                        Wht = lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Amount);
+                        Wht = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Amount);
                         // A zero total quantity keeps the rate at 0 instead of dividing by zero.
                         if (Qty != 0)
                         {
                             Rate = Wht / Qty;
                         }
-                        drcr.Rate = Rate;
+                        stock.Rate = Rate;
                         // The average rate applies to the net closing quantity, not to the
                         // quantity purchased.
-                        drcr.Amount = Rate * drcr.Quantity;
+                        stock.Amount = Rate * stock.Quantity;
                     }
                     else
                     {
                         // An item with no qualifying purchase before OnDate is valued at zero.
-                        drcr.Rate = 0;
-                        drcr.Amount = 0;
+                        stock.Rate = 0;
+                        stock.Amount = 0;
                     }
 
                 }
             }
             else if (Weightrequired.ToLower() == "yes" && Valuation == "AverageRate")
             {
-                foreach (var drcr in lst3)
+                foreach (var stock in stocks)
                 {
                     decimal Qty = 0;
                     decimal Wht = 0;
                     decimal Rate = 0;
                     decimal Amount = 0;
-                    if (lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() > 0)
+                    if (stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Count() > 0)
                     {
-                        Qty = lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Qty);
-                        Wht = lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Wht);
-                        Amount = lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Amount);
+                        Qty = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Qty);
+                        Wht = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Wht);
+                        Amount = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Amount);
 
                         // Count units (nug, box) are valued per quantity and quintal per weight.
                         // Other units fall through both branches without setting Rate or Amount.
-                        if (drcr.Runit.ToLower() == "nug" || drcr.Runit.ToLower() == "box")
+                        if (stock.Runit.ToLower() == "nug" || stock.Runit.ToLower() == "box")
                         {
                             if (Qty != 0)
                             {
                                 Rate = Amount / Qty;
                             }
 
-                            drcr.Rate = Rate;
-                            drcr.Amount = Rate * drcr.Quantity;
+                            stock.Rate = Rate;
+                            stock.Amount = Rate * stock.Quantity;
                         }
-                        else if (drcr.Runit.ToLower() == "quintal")
+                        else if (stock.Runit.ToLower() == "quintal")
                         {
                             if (Wht != 0)
                             {
@@ -218,84 +218,84 @@ namespace BusinessLogic
                                 Rate = Amount / Wht;
                             }
 
-                            drcr.Rate = Rate;
-                            drcr.Amount = Rate * drcr.Weight;
+                            stock.Rate = Rate;
+                            stock.Amount = Rate * stock.Weight;
                         }
                     }
                     else
                     {
-                        drcr.Rate = 0;
-                        drcr.Amount = 0;
+                        stock.Rate = 0;
+                        stock.Amount = 0;
                     }
 
                 }
             }
             else if (Weightrequired.ToLower() == "no" && Valuation == "LastPurchaseRate")
             {
-                foreach (var drcr in lst3)
+                foreach (var stock in stocks)
                 {
                     decimal Rate = 0;
-                    if (lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() > 0)
+                    if (stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Count() > 0)
                     {
                         // The first match is the newest purchase because of the ORDER BY above.
-                        Rate = lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate;
-                        drcr.Rate = Rate;
-                        drcr.Amount = Rate * drcr.Quantity;
+                        Rate = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).FirstOrDefault().Rate;
+                        stock.Rate = Rate;
+                        stock.Amount = Rate * stock.Quantity;
                     }
                     else
                     {
-                        drcr.Rate = 0;
-                        drcr.Amount = 0;
+                        stock.Rate = 0;
+                        stock.Amount = 0;
                     }
 
                 }
             }
             else if (Weightrequired.ToLower() == "yes" && Valuation == "LastPurchaseRate")
             {
-                foreach (var drcr in lst3)
+                foreach (var stock in stocks)
                 {
                     decimal Rate = 0;
-                    if (lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() > 0)
+                    if (stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Count() > 0)
                     {
-                        if (drcr.Runit.ToLower() == "nug" || drcr.Runit.ToLower() == "box")
+                        if (stock.Runit.ToLower() == "nug" || stock.Runit.ToLower() == "box")
                         {
-                            Rate = lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate;
+                            Rate = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).FirstOrDefault().Rate;
 
-                            drcr.Rate = Rate;
-                            drcr.Amount = Rate * drcr.Quantity;
+                            stock.Rate = Rate;
+                            stock.Amount = Rate * stock.Quantity;
                         }
-                        else if (drcr.Runit.ToLower() == "quintal")
+                        else if (stock.Runit.ToLower() == "quintal")
                         {
                             // Rate1 is the per-weight rate of the newest purchase.
-                            Rate = lst4.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate1;
+                            Rate = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).FirstOrDefault().Rate1;
 
-                            drcr.Rate = Rate;
-                            drcr.Amount = Rate * drcr.Weight;
+                            stock.Rate = Rate;
+                            stock.Amount = Rate * stock.Weight;
                         }
                         else
                         {
                             // A rate unit that is neither count nor quintal contributes nothing to
                             // the closing value.
-                            drcr.Rate = Rate;
-                            drcr.Amount = 0;
+                            stock.Rate = Rate;
+                            stock.Amount = 0;
                         }
                     }
                     else
                     {
-                        drcr.Rate = 0;
-                        drcr.Amount = 0;
+                        stock.Rate = 0;
+                        stock.Amount = 0;
                     }
 
                 }
             }
 
-            decimal cl = 0;
-            if (lst3.Count != 0)
+            decimal closingStock = 0;
+            if (stocks.Count != 0)
             {
                 // With no stock rows, the result stays 0.
-                cl = decimal.Parse(lst3.Sum(abc => abc.Amount).ToString());
+                closingStock = decimal.Parse(stocks.Sum(abc => abc.Amount).ToString());
             }
-            return cl;
+            return closingStock;
         }
         
     }
