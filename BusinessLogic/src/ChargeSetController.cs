@@ -58,8 +58,8 @@ namespace BusinessLogic
                         var ChargeSet = db.Query<ChargeSet>("Select * from ChargeSets where Id = @id", new { id }).FirstOrDefault();
                         var JsonString1 = JsonConvert.SerializeObject(ChargeSet);
                         ChargeSet = JsonConvert.DeserializeObject<ChargeSet>(JsonString1);
-                        List<ChargeMeta> itemmeta = db.Query<ChargeMeta>("Select * from ChargeMetas where ChargeSetId = @id", new { id }).ToList();
-                        var JsonString2 = JsonConvert.SerializeObject(itemmeta);
+                        List<ChargeMeta> chargeMetas = db.Query<ChargeMeta>("Select * from ChargeMetas where ChargeSetId = @id", new { id }).ToList();
+                        var JsonString2 = JsonConvert.SerializeObject(chargeMetas);
                         ChargeSet.ChargeMetas = JsonConvert.DeserializeObject<List<ChargeMeta>>(JsonString2);
                         string json = JsonConvert.SerializeObject(ChargeSet, Newtonsoft.Json.Formatting.Indented, new Newtonsoft.Json.JsonSerializerSettings
                         {
@@ -84,17 +84,17 @@ namespace BusinessLogic
                         var IdString = "DELETE FROM [Chargemetas] WHERE ChargeSetId = @id";
                         db.Execute(IdString, new { id }, tx);
                         int i = 1;
-                        foreach (var z in chargeSetUI.ChargeMetas)
+                        foreach (var chargeMeta in chargeSetUI.ChargeMetas)
                         {
-                                z.Id = id;
-                                z.Serial = i++;
-                                z.Id = chargeSetUI.Id + "|" + z.Serial.ToString();
-                                z.ChargeSetId = chargeSetUI.Id;
-                                z.ChargeSetNav = null;
-                                z.SundryNav = null;
-                            string ItemMetaString = "Insert into ChargeMetas ([Id],[Amount],[ChargeSetId],[Serial],[Status],[SundryId]) " +
+                                chargeMeta.Id = id;
+                                chargeMeta.Serial = i++;
+                                chargeMeta.Id = chargeSetUI.Id + "|" + chargeMeta.Serial.ToString();
+                                chargeMeta.ChargeSetId = chargeSetUI.Id;
+                                chargeMeta.ChargeSetNav = null;
+                                chargeMeta.SundryNav = null;
+                            string ChargeMetaString = "Insert into ChargeMetas ([Id],[Amount],[ChargeSetId],[Serial],[Status],[SundryId]) " +
                            "values(@Id, @Amount, @ChargeSetId, @Serial, @Status, @SundryId)";
-                            db.Execute(ItemMetaString, z, tx);
+                            db.Execute(ChargeMetaString, chargeMeta, tx);
                         }
                         var cString = "update ChargeSets set "
                         + " Alias=@Alias, Branch_Id=@Branch_Id, EnteredBy=@EnteredBy, "
@@ -153,25 +153,25 @@ namespace BusinessLogic
                         }
 
                         var Branch_Id = chargeSet.Branch_Id;
-                        var z = db.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from ChargeSets where Branch_Id = @Branch_Id", new { Branch_Id });
-                        chargeSet.NumId = z + 1;
+                        var maxNumId = db.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from ChargeSets where Branch_Id = @Branch_Id", new { Branch_Id });
+                        chargeSet.NumId = maxNumId + 1;
                         chargeSet.Id = chargeSet.Branch_Id + chargeSet.NumId.ToString();
 
                         int i = 1;
-                        var str1 = "INSERT INTO [ChargeSets]([Alias], [Branch_Id], [EnteredBy],  "
+                        var chargeSetString = "INSERT INTO [ChargeSets]([Alias], [Branch_Id], [EnteredBy],  "
                              + " [Id], [Name], [NumId], [Status]) VALUES "
                              + " (@Alias, @Branch_Id, @EnteredBy, @Id, @Name, @NumId, @Status)";
-                        db.Execute(str1, ChargeSets.FirstOrDefault());
-                        foreach (var z1 in chargeSet.ChargeMetas.OrderBy(abc => abc.Serial))
+                        db.Execute(chargeSetString, ChargeSets.FirstOrDefault());
+                        foreach (var chargeMeta in chargeSet.ChargeMetas.OrderBy(abc => abc.Serial))
                             {
-                                z1.ChargeSetId = chargeSet.Id;
-                                z1.Serial = i++;
-                                z1.Id = chargeSet.Id + "|" + z1.Serial.ToString();
-                                z1.ChargeSetNav = null;
-                                z1.SundryNav = null;
-                                var ItemMetaString = "Insert into ChargeMetas ([Id],[Amount],[ChargeSetId],[Serial],[Status],[SundryId]) " +
+                                chargeMeta.ChargeSetId = chargeSet.Id;
+                                chargeMeta.Serial = i++;
+                                chargeMeta.Id = chargeSet.Id + "|" + chargeMeta.Serial.ToString();
+                                chargeMeta.ChargeSetNav = null;
+                                chargeMeta.SundryNav = null;
+                                var ChargeMetaString = "Insert into ChargeMetas ([Id],[Amount],[ChargeSetId],[Serial],[Status],[SundryId]) " +
                                "values(@Id, @Amount, @ChargeSetId, @Serial, @Status, @SundryId)";
-                                db.Execute(ItemMetaString, z1);
+                                db.Execute(ChargeMetaString, chargeMeta);
                             }
 
                         chargeSet.BranchNav = null;
@@ -227,12 +227,12 @@ namespace BusinessLogic
                 {
                     using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
                     {
-                        var x = db.ExecuteScalar<int>(
+                        var count = db.ExecuteScalar<int>(
                               "SELECT Count(Id) AS Count " +
                               "FROM    ChargeSets " +
                               "GROUP BY Id " +
                               "HAVING Id = @id", new { id });
-                        return x > 0;
+                        return count > 0;
                     }
                 }
                 #endregion  // ChargeSetRestController
