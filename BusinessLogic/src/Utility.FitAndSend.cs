@@ -61,9 +61,9 @@ namespace BusinessLogic
         /// parent in Under; a missing Under throws after NumId and Id have already been set on that
         /// group.
         /// </summary>
-        public static void FitledgerGroup(IDbConnection conn, List<LedgerGroup> ledgerGroup1)
+        public static void FitledgerGroup(IDbConnection conn, List<LedgerGroup> ledgerGroups)
         {
-            var BranchId = ledgerGroup1.FirstOrDefault().Branch_Id;
+            var BranchId = ledgerGroups.FirstOrDefault().Branch_Id;
             // A null, empty or blank Branch_Id falls back to the first branch before the NumId
             // lookup.
             if (string.IsNullOrWhiteSpace(BranchId))
@@ -71,7 +71,7 @@ namespace BusinessLogic
                 BranchId = conn.ExecuteScalar<string>("Select Top 1 Id from Branches");
             }
             var num = conn.ExecuteScalar<int>("Select isnull(max(NumId),0) as maxId from LedgerGroups where Branch_Id = @BranchId", new { BranchId });
-            foreach (var ledgerGroup in ledgerGroup1)
+            foreach (var ledgerGroup in ledgerGroups)
             {
                 ledgerGroup.NumId = num + 1;
                 ledgerGroup.Branch_Id = BranchId;

@@ -15,7 +15,7 @@ namespace BusinessLogic
     {
         public static void Migrate(string connStr)
         {
-            var Tables = Assembly.GetExecutingAssembly().GetTypes()
+            var Migrations = Assembly.GetExecutingAssembly().GetTypes()
                 .Where(t => String.Equals(t.Namespace, "BusinessLogic.OblazoMigrations", StringComparison.Ordinal)).ToArray();
             long LastMigration = 0;
             try
@@ -24,12 +24,12 @@ namespace BusinessLogic
                 { LastMigration = db.ExecuteScalar<long>("Select Upto from OblazoMigrations"); }
             }
             catch (Exception) { }
-            List<Type> PendingMigrations = Tables.OrderBy(o => long.Parse(o.Name.Replace("M", ""))).Where(o => long.Parse(o.Name.Replace("M", "")) > LastMigration).ToList();
-            foreach (var Table in PendingMigrations)
+            List<Type> PendingMigrations = Migrations.OrderBy(o => long.Parse(o.Name.Replace("M", ""))).Where(o => long.Parse(o.Name.Replace("M", "")) > LastMigration).ToList();
+            foreach (var Migration in PendingMigrations)
             {
                 //Execute
-                var objPendingMigration = Activator.CreateInstance(Table);
-                var objMethodInfo = Table.GetMethod("Execute", new[] { typeof(string) });
+                var objPendingMigration = Activator.CreateInstance(Migration);
+                var objMethodInfo = Migration.GetMethod("Execute", new[] { typeof(string) });
                 var objParameters = new[] { connStr };
 
                 objMethodInfo.Invoke(objPendingMigration, objParameters);

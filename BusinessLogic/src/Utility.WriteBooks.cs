@@ -481,14 +481,14 @@ namespace BusinessLogic
                 }
             }
 
-            foreach (var vm in stocksBooks)
+            foreach (var stocksBook in stocksBooks)
             {
-                vm.VoucherId = voucher.Id;
-                if (string.IsNullOrEmpty(vm.GodownId)){
-                    vm.Id = "V|" + voucher.Id + "|" + vm.Serial.ToString();
+                stocksBook.VoucherId = voucher.Id;
+                if (string.IsNullOrEmpty(stocksBook.GodownId)){
+                    stocksBook.Id = "V|" + voucher.Id + "|" + stocksBook.Serial.ToString();
                 }
                 else {
-                    vm.Id = "V|" + voucher.Id + "|" + vm.Serial.ToString() + "|" + vm.GodownId;
+                    stocksBook.Id = "V|" + voucher.Id + "|" + stocksBook.Serial.ToString() + "|" + stocksBook.GodownId;
                 }
             }
             return stocksBooks;
@@ -574,11 +574,11 @@ namespace BusinessLogic
             }
 
             int Serial = 1;
-            foreach (var w in accountsBooks)
+            foreach (var accountsBook in accountsBooks)
             {
-                w.Ledger_Id = ledger.Id;
-                w.Serial = Serial++;
-                w.Id = "L|" + ledger.Id + "|" + w.Serial.ToString();
+                accountsBook.Ledger_Id = ledger.Id;
+                accountsBook.Serial = Serial++;
+                accountsBook.Id = "L|" + ledger.Id + "|" + accountsBook.Serial.ToString();
             }
             return accountsBooks;
         }

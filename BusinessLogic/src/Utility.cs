@@ -345,11 +345,11 @@ namespace BusinessLogic
             {
                 userinfoes.FirstOrDefault().RoleId = db.ExecuteScalar<string>(@"Select top 1 id from Roles");
             }
-            string Id = userinfoes.FirstOrDefault().RoleId;
+            string roleId = userinfoes.FirstOrDefault().RoleId;
             int Max = db.ExecuteScalar<int>("Select isnull(max(NumId),0) as MaxId from Userinfoes where Branch_Id = @branch_id", new { branch_id });
             foreach (UserInfo userinfo in userinfoes)
             {
-                userinfo.RoleId = Id;
+                userinfo.RoleId = roleId;
                 userinfo.Branch_Id = branch_id;
                 userinfo.NumId = Max + 1;
                 Max = Max + 1;

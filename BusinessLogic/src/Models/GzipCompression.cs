@@ -19,9 +19,9 @@ namespace BusinessLogic.Models
             /// Returns null for null input, otherwise the gzip bytes; BestSpeed trades ratio for
             /// speed.
             /// </summary>
-            public static byte[] GzipByte(byte[] str)
+            public static byte[] GzipByte(byte[] bytes)
             {
-                if (str == null)
+                if (bytes == null)
                     return null;
 
                 using (var output = new MemoryStream())
@@ -30,7 +30,7 @@ namespace BusinessLogic.Models
                     {
                         // The gzip stream must be disposed before ToArray so the trailer is
                         // flushed into output.
-                        gzip.Write(str, 0, str.Length);
+                        gzip.Write(bytes, 0, bytes.Length);
                     }
                     return output.ToArray();
                 }
