@@ -802,8 +802,8 @@ namespace BusinessLogic
 
         public static string DecryptString(string cipherText)
         {
-            string EncryptionKey = "YOUR_IV_16_CHARS";
-            string DecryptionKey = "YOUR_DB_KEY_PASSWORD";
+            string InitVector = "YOUR_IV_16_CHARS";
+            string PassPhrase = "YOUR_DB_KEY_PASSWORD";
             int Keysize = 256;
             try
             {
@@ -811,9 +811,9 @@ namespace BusinessLogic
                 {
                     return "";
                 }
-                var initVectorBytes = Encoding.UTF8.GetBytes(EncryptionKey);
+                var initVectorBytes = Encoding.UTF8.GetBytes(InitVector);
                 var cipherTextBytes = Convert.FromBase64String(cipherText);
-                var password = new PasswordDeriveBytes(DecryptionKey, null);
+                var password = new PasswordDeriveBytes(PassPhrase, null);
                 var keyBytes = password.GetBytes(Keysize / 8);
                 var symmetricKey = new RijndaelManaged();
                 symmetricKey.Mode = CipherMode.CBC;

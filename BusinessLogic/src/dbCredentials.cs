@@ -26,7 +26,7 @@ namespace BusinessLogic
         }
         private static string EncryptString(string plainText)
         {
-            var saltStringBytes = Encoding.UTF8.GetBytes("YOUR_IV_16_CHARS");
+            var initVectorBytes = Encoding.UTF8.GetBytes("YOUR_IV_16_CHARS");
 
             string passPhrase = "YOUR_DB_KEY_PASSWORD";
             int keysize = 256;
@@ -35,7 +35,7 @@ namespace BusinessLogic
             var keyBytes = password.GetBytes(keysize / 8);
 
             var symmetricKey = new RijndaelManaged { Mode = CipherMode.CBC };
-            var encryptor = symmetricKey.CreateEncryptor(keyBytes, saltStringBytes);
+            var encryptor = symmetricKey.CreateEncryptor(keyBytes, initVectorBytes);
             var memoryStream = new MemoryStream();
             var cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
             var plainTextBytes = Encoding.UTF8.GetBytes(plainText);
