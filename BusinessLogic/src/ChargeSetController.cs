@@ -56,11 +56,11 @@ namespace BusinessLogic
                     using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
                     {
                         var ChargeSet = db.Query<ChargeSet>("Select * from ChargeSets where Id = @id", new { id }).FirstOrDefault();
-                        var JsonString1 = JsonConvert.SerializeObject(ChargeSet);
-                        ChargeSet = JsonConvert.DeserializeObject<ChargeSet>(JsonString1);
+                        var ChargeSetJson = JsonConvert.SerializeObject(ChargeSet);
+                        ChargeSet = JsonConvert.DeserializeObject<ChargeSet>(ChargeSetJson);
                         List<ChargeMeta> chargeMetas = db.Query<ChargeMeta>("Select * from ChargeMetas where ChargeSetId = @id", new { id }).ToList();
-                        var JsonString2 = JsonConvert.SerializeObject(chargeMetas);
-                        ChargeSet.ChargeMetas = JsonConvert.DeserializeObject<List<ChargeMeta>>(JsonString2);
+                        var ChargeMetasJson = JsonConvert.SerializeObject(chargeMetas);
+                        ChargeSet.ChargeMetas = JsonConvert.DeserializeObject<List<ChargeMeta>>(ChargeMetasJson);
                         string json = JsonConvert.SerializeObject(ChargeSet, Newtonsoft.Json.Formatting.Indented, new Newtonsoft.Json.JsonSerializerSettings
                         {
                             NullValueHandling = NullValueHandling.Ignore
@@ -81,8 +81,8 @@ namespace BusinessLogic
                         }
                         db.Open();
                         var tx = db.BeginTransaction();
-                        var IdString = "DELETE FROM [Chargemetas] WHERE ChargeSetId = @id";
-                        db.Execute(IdString, new { id }, tx);
+                        var DeleteString = "DELETE FROM [Chargemetas] WHERE ChargeSetId = @id";
+                        db.Execute(DeleteString, new { id }, tx);
                         int i = 1;
                         foreach (var chargeMeta in chargeSetUI.ChargeMetas)
                         {
