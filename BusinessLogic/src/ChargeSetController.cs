@@ -162,7 +162,7 @@ namespace BusinessLogic
                              + " [Id], [Name], [NumId], [Status]) VALUES "
                              + " (@Alias, @Branch_Id, @EnteredBy, @Id, @Name, @NumId, @Status)";
                         db.Execute(chargeSetString, ChargeSets.FirstOrDefault());
-                        foreach (var chargeMeta in chargeSet.ChargeMetas.OrderBy(abc => abc.Serial))
+                        foreach (var chargeMeta in chargeSet.ChargeMetas.OrderBy(o => o.Serial))
                             {
                                 chargeMeta.ChargeSetId = chargeSet.Id;
                                 chargeMeta.Serial = i++;

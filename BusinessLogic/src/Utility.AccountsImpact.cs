@@ -55,7 +55,7 @@ namespace BusinessLogic
             {
                 // Postings follow meta Serial. OrderBy is stable, so metas with equal Serial keep
                 // their order in voucher.Metas. This order feeds the Ids assigned at the end.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     // The ledger ids are cleared for every meta, so a line whose tax category
                     // lacks, say, a COutLedgerId does not inherit the previous line's ledger. Once
@@ -66,34 +66,34 @@ namespace BusinessLogic
                     // FirstOrDefault returns null for a missing item, and the property access then
                     // throws NullReferenceException. The item is looked up again for every
                     // property below.
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerId))
                     {
                         // When the category names a sale ledger, its SaleLedgerIndexNav.LedgerNav
                         // must be loaded. A sister-concern ledger set on it replaces the sale
                         // ledger, and only a null SisterConcernLedgerId counts as unset here.
-                        taxableLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerId :
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        taxableLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerId :
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
                     // The same rule applies to the COutLedgerId ledger: its index navigation must
                     // be loaded when the id is set, and a sister-concern ledger takes its place.
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerId))
                     {
-                        cTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerId :
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        cTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerId :
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerId))
                     {
-                        sTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerId :
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        sTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerId :
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerId))
                     {
-                        iTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerId :
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        iTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerId :
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
                     tcsLedgerId = null; tdsLedgerId = null;
                     // The TCS and TDS ledgers are found by exact name in lstLeder, and when
@@ -414,35 +414,35 @@ namespace BusinessLogic
                 // Purchase takes the same steps as Sale, with differences. It uses the item's
                 // purchase and input-tax ledgers and the "TCS ON PURCHASE" and "TDS ON PURCHASE"
                 // ledgers. Every pair is reversed, so the party takes the negative leg.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     // These ids are cleared per meta for the same reason as in the Sale branch.
                     taxableLedgerId = null; cTaxLedgerId = null; sTaxLedgerId = null; iTaxLedgerId = null;
                     // The purchase ledger follows the same sister-concern rule as the sale ledger.
                     // PurLedgerIndexNav.LedgerNav must be loaded whenever PurLedgerId is set.
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerId))
                     {
-                        taxableLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                                lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerId :
-                                lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        taxableLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                                lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerId :
+                                lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerId))
                     {
-                        cTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerId :
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        cTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerId :
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerId))
                     {
-                        sTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerId :
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        sTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerId :
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerId))
                     {
-                        iTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerId :
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        iTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerId :
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
                     tcsLedgerId = null; tdsLedgerId = null;
                     // These lookups match the Sale ones but use the purchase ledger names. A
@@ -746,7 +746,7 @@ namespace BusinessLogic
             {
                 // Supply posts one combined value per meta straight to the meta's ledger. No item
                 // tax categories, footers or round-off are involved.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     // The supply value adds TDSAmt to the taxable value and the three tax splits,
                     // leaves TAmt out, and rounds once on the total. Example: TaxableAmount 1000,
@@ -828,34 +828,34 @@ namespace BusinessLogic
                 // Credit Note reuses the Sale ledgers (sale, output tax, "TCS ON SALE", "TDS ON
                 // SALE") with every pair reversed. Each amount therefore moves the party the
                 // opposite way from the same amount on a Sale.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     taxableLedgerId = null; cTaxLedgerId = null; sTaxLedgerId = null; iTaxLedgerId = null;
                     // As on a Sale, SaleLedgerIndexNav.LedgerNav must be loaded when SaleLedgerId
                     // is set, and the item must be present in lstItem.
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerId))
                     {
-                        taxableLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerId :
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        taxableLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerId :
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SaleLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerId))
                     {
-                        cTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerId :
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        cTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerId :
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.COutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerId))
                     {
-                        sTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerId :
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        sTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerId :
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerId))
                     {
-                        iTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerId :
-                            lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        iTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerId :
+                            lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IOutLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
                     tcsLedgerId = null; tdsLedgerId = null;
                     if (lstLeder.Where(o => o.Name == "TCS ON SALE").Count() > 0)
@@ -1126,34 +1126,34 @@ namespace BusinessLogic
                 // Debit Note reuses the Purchase ledgers (purchase, input tax, "TCS ON PURCHASE",
                 // "TDS ON PURCHASE") with every pair reversed. The party therefore takes the
                 // positive leg, as on a Sale. Footer TDS is not posted in this branch.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     taxableLedgerId = null; cTaxLedgerId = null; sTaxLedgerId = null; iTaxLedgerId = null;
                     // As on a Purchase, PurLedgerIndexNav.LedgerNav must be loaded when
                     // PurLedgerId is set.
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerId))
                     {
-                        taxableLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                                lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerId :
-                                lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        taxableLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                                lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerId :
+                                lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.PurLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerId))
                     {
-                        cTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerId :
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        cTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerId :
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.CInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerId))
                     {
-                        sTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerId :
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        sTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerId :
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.SInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
-                    if (!string.IsNullOrEmpty(lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerId))
+                    if (!string.IsNullOrEmpty(lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerId))
                     {
-                        iTaxLedgerId = lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerId :
-                        lstItem.Where(abc => abc.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
+                        iTaxLedgerId = lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerIndexNav.LedgerNav.SisterConcernLedgerId == null ?
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerId :
+                        lstItem.Where(o => o.Id == meta.ItemId).FirstOrDefault().TaxCategoryNav.IInLedgerIndexNav.LedgerNav.SisterConcernLedgerId;
                     }
                     tcsLedgerId = null; tdsLedgerId = null;
                     if (lstLeder.Where(o => o.Name == "TCS ON PURCHASE").Count() > 0)
@@ -1418,7 +1418,7 @@ namespace BusinessLogic
                 // D.Note posts each meta's Amount between the party and the meta's own ledger,
                 // with the party positive. Amounts are not checked for zero, so a zero line still
                 // writes a pair. No taxes, footers or round-off are posted here.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     // Metas without a Ledger_Id are skipped entirely.
                     if (!string.IsNullOrEmpty(meta.Ledger_Id))
@@ -1507,7 +1507,7 @@ namespace BusinessLogic
             {
                 // C.Note is D.Note with each pair reversed: the meta's ledger takes the positive
                 // leg and the party the negative one. Zero amounts still write a pair.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     if (!string.IsNullOrEmpty(meta.Ledger_Id))
                     {
@@ -1587,7 +1587,7 @@ namespace BusinessLogic
                 // This branch handles the group with AccountsBook -1 and InventoryBook 0. Each
                 // meta with a Ledger_Id posts its Amount with the party positive, with no zero
                 // check and no taxes or round-off.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     if (!string.IsNullOrEmpty(meta.Ledger_Id))
                     {
@@ -1666,7 +1666,7 @@ namespace BusinessLogic
                 // This branch handles the group with AccountsBook 1 and InventoryBook 0. It works
                 // like the AccountsBook -1 branch with the pair reversed: the meta's ledger is
                 // positive and the party negative.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     if (!string.IsNullOrEmpty(meta.Ledger_Id))
                     {
@@ -1744,7 +1744,7 @@ namespace BusinessLogic
                 // with a Ledger_Id posts its Amount once, to its own ledger or that ledger's
                 // sister-concern ledger. The party ledger takes no part, and footers and round-off
                 // are not posted.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     if (!string.IsNullOrEmpty(meta.Ledger_Id))
                     {
@@ -1800,7 +1800,7 @@ namespace BusinessLogic
                 // and the meta's ledger and tax ledgers take the negative leg. Example: Amount
                 // 1000, CAmt 90, SAmt 90 and RoundOff 0.20 with RCM not 1 give party legs +1000,
                 // +90, +90 and +0.20, summing to +1180.20. With RCM 1, only the +1000 remains.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     // A zero Amount skips only the meta-ledger pair; the tax legs below are still
                     // considered.
@@ -2156,7 +2156,7 @@ namespace BusinessLogic
                 // the same steps as the AccountsBook 3 branch with every pair mirrored: the meta,
                 // tax and round-off ledgers take the positive leg and the party the negative one.
                 // Example: Amount 1000, CAmt 90 and SAmt 90 put -1180 on the party.
-                foreach (var meta in voucher.Metas.OrderBy(abc => abc.Serial))
+                foreach (var meta in voucher.Metas.OrderBy(o => o.Serial))
                 {
                     if (meta.Amount != 0)
                     {

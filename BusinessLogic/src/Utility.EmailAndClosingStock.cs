@@ -157,12 +157,12 @@ namespace BusinessLogic
                     decimal Qty = 0;
                     decimal Wht = 0;
                     decimal Rate = 0;
-                    if (stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Count() > 0)
+                    if (stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Count() > 0)
                     {
-                        Qty = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Qty);
+                        Qty = stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Sum(o => o.Qty);
                         // Despite its name, Wht holds the summed amount here. For example, 10
                         // bought for 500 and 30 for 1800 give 2300 / 40 = 57.5 per unit.
-                        Wht = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Amount);
+                        Wht = stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Sum(o => o.Amount);
                         // A zero total quantity keeps the rate at 0 instead of dividing by zero.
                         if (Qty != 0)
                         {
@@ -190,11 +190,11 @@ namespace BusinessLogic
                     decimal Wht = 0;
                     decimal Rate = 0;
                     decimal Amount = 0;
-                    if (stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Count() > 0)
+                    if (stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Count() > 0)
                     {
-                        Qty = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Qty);
-                        Wht = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Wht);
-                        Amount = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Sum(abc => abc.Amount);
+                        Qty = stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Sum(o => o.Qty);
+                        Wht = stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Sum(o => o.Wht);
+                        Amount = stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Sum(o => o.Amount);
 
                         // Count units (nug, box) are valued per quantity and quintal per weight.
                         // Other units fall through both branches without setting Rate or Amount.
@@ -235,10 +235,10 @@ namespace BusinessLogic
                 foreach (var stock in stocks)
                 {
                     decimal Rate = 0;
-                    if (stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Count() > 0)
+                    if (stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Count() > 0)
                     {
                         // The first match is the newest purchase because of the ORDER BY above.
-                        Rate = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).FirstOrDefault().Rate;
+                        Rate = stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).FirstOrDefault().Rate;
                         stock.Rate = Rate;
                         stock.Amount = Rate * stock.Quantity;
                     }
@@ -255,11 +255,11 @@ namespace BusinessLogic
                 foreach (var stock in stocks)
                 {
                     decimal Rate = 0;
-                    if (stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).Count() > 0)
+                    if (stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).Count() > 0)
                     {
                         if (stock.Runit.ToLower() == "nug" || stock.Runit.ToLower() == "box")
                         {
-                            Rate = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).FirstOrDefault().Rate;
+                            Rate = stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).FirstOrDefault().Rate;
 
                             stock.Rate = Rate;
                             stock.Amount = Rate * stock.Quantity;
@@ -267,7 +267,7 @@ namespace BusinessLogic
                         else if (stock.Runit.ToLower() == "quintal")
                         {
                             // Rate1 is the per-weight rate of the newest purchase.
-                            Rate = stockRates.Where(abc => abc.GodownId == stock.GodownId && abc.ItemId == stock.ItemId).FirstOrDefault().Rate1;
+                            Rate = stockRates.Where(o => o.GodownId == stock.GodownId && o.ItemId == stock.ItemId).FirstOrDefault().Rate1;
 
                             stock.Rate = Rate;
                             stock.Amount = Rate * stock.Weight;
@@ -293,7 +293,7 @@ namespace BusinessLogic
             if (stocks.Count != 0)
             {
                 // With no stock rows, the result stays 0.
-                closingStock = decimal.Parse(stocks.Sum(abc => abc.Amount).ToString());
+                closingStock = decimal.Parse(stocks.Sum(o => o.Amount).ToString());
             }
             return closingStock;
         }

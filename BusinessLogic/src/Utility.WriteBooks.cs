@@ -590,7 +590,7 @@ namespace BusinessLogic
             decimal BalanceB = ledger.Adjustments.Where(o => o.B == 1).Sum(o => (decimal?)o.Amount) ?? 0;
             if (ledger.BalanceA != BalanceA)
             {
-                ledger.Adjustments.RemoveAll(abc => abc.A == 1);
+                ledger.Adjustments.RemoveAll(o => o.A == 1);
                 var x = new Adjustment()
                 {
                     LedgerId = ledger.Id,
@@ -616,7 +616,7 @@ namespace BusinessLogic
             }
             if (ledger.BalanceB != BalanceB)
             {
-                ledger.Adjustments.RemoveAll(abc => abc.B == 1);
+                ledger.Adjustments.RemoveAll(o => o.B == 1);
                 var x = new Adjustment()
                 {
                     LedgerId = ledger.Id,
