@@ -293,7 +293,7 @@ namespace BusinessLogic
             if (stocks.Count != 0)
             {
                 // With no stock rows, the result stays 0.
-                closingStock = decimal.Parse(stocks.Sum(o => o.Amount).ToString());
+                closingStock = stocks.Sum(o => o.Amount);
             }
             return closingStock;
         }
