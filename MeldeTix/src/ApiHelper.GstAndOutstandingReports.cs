@@ -561,17 +561,17 @@ namespace MeldeTix
             // allows long-running report queries.
             request.Timeout = -1;
             IRestResponse response = client.Get(request);
-            List<SupplyRegister> Margins = new List<SupplyRegister>();
+            List<SupplyRegister> Supplies = new List<SupplyRegister>();
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                Margins = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SupplyRegister>>(response.Content);
+                Supplies = Newtonsoft.Json.JsonConvert.DeserializeObject<List<SupplyRegister>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
 
-            return Margins;
+            return Supplies;
         }
 
 
@@ -589,17 +589,17 @@ namespace MeldeTix
             request.AddHeader("ToDate", ToDate.ToString());
             request.Timeout = -1;
             IRestResponse response = client.Get(request);
-            List<AuditTrail> Margins = new List<AuditTrail>();
+            List<AuditTrail> Trails = new List<AuditTrail>();
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                Margins = Newtonsoft.Json.JsonConvert.DeserializeObject<List<AuditTrail>>(response.Content);
+                Trails = Newtonsoft.Json.JsonConvert.DeserializeObject<List<AuditTrail>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
 
-            return Margins;
+            return Trails;
         }
 
         /// <summary>
@@ -615,17 +615,17 @@ namespace MeldeTix
             request.AddHeader("Mode", Utility.Mode);
             request.Timeout = -1;
             IRestResponse response = client.Get(request);
-            List<ModStockIssueReport> Margins = new List<ModStockIssueReport>();
+            List<ModStockIssueReport> Issues = new List<ModStockIssueReport>();
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                Margins = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModStockIssueReport>>(response.Content);
+                Issues = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModStockIssueReport>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
 
-            return Margins;
+            return Issues;
         }
 
         /// <summary>
@@ -641,17 +641,17 @@ namespace MeldeTix
             request.AddHeader("LedgerId", LedgerId);
             request.AddHeader("Mode", Utility.Mode);
             IRestResponse response = client.Get(request);
-            List<ModAgent> Margins = new List<ModAgent>();
+            List<ModAgent> Agents = new List<ModAgent>();
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                Margins = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModAgent>>(response.Content);
+                Agents = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModAgent>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
 
-            return Margins;
+            return Agents;
         }
 
         /// <summary>
@@ -675,16 +675,16 @@ namespace MeldeTix
             request.AddHeader("Rates", Rates);
             request.AddHeader("Party", Party);
             IRestResponse response = client.Get(request);
-            List<History> MarginReports = new List<History>();
+            List<History> Outstandings = new List<History>();
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                MarginReports = Newtonsoft.Json.JsonConvert.DeserializeObject<List<History>>(response.Content);
+                Outstandings = Newtonsoft.Json.JsonConvert.DeserializeObject<List<History>>(response.Content);
                 // DeserializeObject returns null when the body is empty or the literal null.
                 // Turning that into an empty list means this method returns a list on every
                 // successful response.
-                if (MarginReports == null)
+                if (Outstandings == null)
                 {
-                    MarginReports = new List<History>();
+                    Outstandings = new List<History>();
                 }
             }
             else
@@ -692,7 +692,7 @@ namespace MeldeTix
                 throw new Exception(response.ErrorMessage);
             }
 
-            return MarginReports;
+            return Outstandings;
         }
 
         /// <summary>
@@ -739,17 +739,17 @@ namespace MeldeTix
             request.AddHeader("Mode", Mode);
             request.AddHeader("Godown", Godown);
             IRestResponse response = client.Get(request);
-            List<ModReportStockSummary> MarginReports = new List<ModReportStockSummary>();
+            List<ModReportStockSummary> Stocks = new List<ModReportStockSummary>();
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                MarginReports = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
+                Stocks = Newtonsoft.Json.JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
 
-            return MarginReports;
+            return Stocks;
         }
     }
 }

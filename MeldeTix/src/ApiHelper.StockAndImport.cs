@@ -285,15 +285,15 @@ namespace MeldeTix
             else if (response.StatusCode == HttpStatusCode.NotAcceptable)
             {
                 var vouchers = JsonConvert.DeserializeObject<Dictionary<int, string>>(response.Content);
-                string strConflation = "";
+                string rowMessages = "";
                 foreach (var voucher in vouchers.OrderBy(abc => abc.Key))
                 {
-                    strConflation += "Row(" + voucher.Key + ") " + voucher.Value + System.Environment.NewLine;
+                    rowMessages += "Row(" + voucher.Key + ") " + voucher.Value + System.Environment.NewLine;
                 }
                 // Clipboard.SetText needs the WPF STA thread, and it throws on an empty string
                 // when the map has no entries.
-                Clipboard.SetText(strConflation);
-                return strConflation;
+                Clipboard.SetText(rowMessages);
+                return rowMessages;
             }
             else
             {
