@@ -169,16 +169,16 @@ namespace MeldeTix
             req.RequestFormat = DataFormat.Json;
             req.AddHeader("DbKey", DbKey);
             var data = client.Get(req);
-            Dictionary<string, string> accounts;
+            Dictionary<string, string> basedOn;
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                accounts = JsonConvert.DeserializeObject<Dictionary<string, string>>(data.Content);
+                basedOn = JsonConvert.DeserializeObject<Dictionary<string, string>>(data.Content);
             }
             else
             {
                 throw new Exception(data.ErrorMessage);
             }
-            return accounts;
+            return basedOn;
         }
         public static List<Item> ItemBatchNo(string IsEdit = "N")
         {
@@ -189,16 +189,16 @@ namespace MeldeTix
             req.AddHeader("Mode", Utility.Mode.ToString());
             req.Timeout = -1;
             var data = client.Get(req);
-            List<Item> accounts;
+            List<Item> items;
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                accounts = JsonConvert.DeserializeObject<List<Item>>(data.Content);
+                items = JsonConvert.DeserializeObject<List<Item>>(data.Content);
             }
             else
             {
                 throw new Exception(data.Content);
             }
-            return accounts;
+            return items;
         }
         public static string LoadReportVNo(string SeriesId, int MyDate)
         {
@@ -208,16 +208,16 @@ namespace MeldeTix
             req.AddHeader("SeriesId", SeriesId);
             req.AddHeader("MyDate", MyDate.ToString());
             var data = client.Get(req);
-            string accounts;
+            string voucherNumber;
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                accounts = JsonConvert.DeserializeObject<string>(data.Content);
+                voucherNumber = JsonConvert.DeserializeObject<string>(data.Content);
             }
             else
             {
                 throw new Exception(data.ErrorMessage);
             }
-            return accounts;
+            return voucherNumber;
         }
         public static Voucher SaveVoucher(Voucher voucher, bool isNew = false, string Number = "", 
             string ReceiverMobileNumber = "", string Mail = "", string WhatsAppPDF = "", string WhatsAppMSG = "", string SMS = "", string Content = "",
@@ -288,8 +288,7 @@ namespace MeldeTix
             var data = client.Execute(req);
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                var vou = JsonConvert.DeserializeObject<Voucher>(data.Content);
-                return vou;
+                return JsonConvert.DeserializeObject<Voucher>(data.Content);
             }
             else if(data.StatusCode == HttpStatusCode.BadRequest || data.StatusCode == HttpStatusCode.InternalServerError)
             {
@@ -341,8 +340,7 @@ namespace MeldeTix
             var data = client.Execute(req);
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                var File = JsonConvert.DeserializeObject<bs<string, byte[]>>(data.Content);
-                return File;
+                return JsonConvert.DeserializeObject<bs<string, byte[]>>(data.Content);
             }
             else
             {
@@ -410,16 +408,16 @@ namespace MeldeTix
             req.AddHeader("VoucherId", VoucherId);
             req.AddHeader("Group", Group);
             var data = client.Get(req);
-            decimal accounts;
+            decimal turnover;
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                accounts = JsonConvert.DeserializeObject<decimal>(data.Content);
+                turnover = JsonConvert.DeserializeObject<decimal>(data.Content);
             }
             else
             {
                 throw new Exception(data.ErrorMessage);
             }
-            return accounts;
+            return turnover;
         }
         public static List<Ledger> LoadLedgerVM()
         {
@@ -445,16 +443,16 @@ namespace MeldeTix
             req.RequestFormat = DataFormat.Json;
             req.AddHeader("DbKey", DbKey);
             var data = client.Get(req);
-            Dictionary<string, string> accounts;
+            Dictionary<string, string> packings;
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                accounts = JsonConvert.DeserializeObject<Dictionary<string, string>>(data.Content);
+                packings = JsonConvert.DeserializeObject<Dictionary<string, string>>(data.Content);
             }
             else
             {
                 throw new Exception(data.ErrorMessage);
             }
-            return accounts;
+            return packings;
         }
         public static List<Order1> LoadGetPendingPurchaseOrder(string id)
         {
@@ -462,16 +460,16 @@ namespace MeldeTix
             req.RequestFormat = DataFormat.Json;
             req.AddHeader("DbKey", DbKey);
             var data = client.Get(req);
-            List<Order1> accounts;
+            List<Order1> orders;
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                accounts = JsonConvert.DeserializeObject<List<Order1>>(data.Content);
+                orders = JsonConvert.DeserializeObject<List<Order1>>(data.Content);
             }
             else
             {
                 throw new Exception(data.ErrorMessage);
             }
-            return accounts;
+            return orders;
         }
         public static List<string> LoadSql(string sql, int isdecimal = 0)
         {
@@ -481,16 +479,16 @@ namespace MeldeTix
             req.AddParameter("isdecimal", isdecimal.ToString());
             req.AddHeader("DbKey", DbKey);
             var data = client.Get(req);
-            List<string> accounts;
+            List<string> rows;
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                accounts = JsonConvert.DeserializeObject<List<string>>(data.Content);
+                rows = JsonConvert.DeserializeObject<List<string>>(data.Content);
             }
             else
             {
                 throw new Exception(data.ErrorMessage);
             }
-            return accounts;
+            return rows;
         }
         public static Ledger LedgerBal(string LedgerId)
         {
