@@ -20,7 +20,7 @@ namespace MeldeTix
         /// </summary>
         public static List<VMOrder> LoadOrderVM(string Type)
         {
-            var request = new RestRequest(string.Format("/Report/OrderPS"));
+            var request = new RestRequest("/Report/OrderPS");
 
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
@@ -38,7 +38,7 @@ namespace MeldeTix
 
         public static string LastPurRate(string ItemId)
         {
-            var request = new RestRequest(string.Format("ReWrite/ItemLastPurRate"));
+            var request = new RestRequest("ReWrite/ItemLastPurRate");
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             request.AddHeader("ItemId", ItemId);
@@ -108,7 +108,7 @@ namespace MeldeTix
         }
         public static string LoadReportRefNo(string SeriesId, string LedgerId = "")
         {
-            var request = new RestRequest(string.Format("Report/ReferenceNumber"));
+            var request = new RestRequest("Report/ReferenceNumber");
 
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
@@ -126,7 +126,7 @@ namespace MeldeTix
          
         public static List<CustomerDetailByPhone> LoadCustomerDetailsByPhone(string MobileNo)
         {
-            var request = new RestRequest(string.Format("Report/CustomerDetailByPhone"));
+            var request = new RestRequest("Report/CustomerDetailByPhone");
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             request.AddHeader("MobileNo", MobileNo);
@@ -139,7 +139,7 @@ namespace MeldeTix
         }
         public static List<ModCashSale> LoadReportCashSaleByMobile (string MobileNumber = "")
         {
-            var request = new RestRequest(string.Format("Report/CashSaleByMobile"));
+            var request = new RestRequest("Report/CashSaleByMobile");
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             request.AddHeader("Mode", Utility.Mode);
@@ -168,7 +168,7 @@ namespace MeldeTix
         }
         public static decimal TDSBroughtDown(string Type, string BillTo, string TDSHead)
         {
-            var request = new RestRequest(string.Format("ReWrite/TDSBroughtDown"));
+            var request = new RestRequest("ReWrite/TDSBroughtDown");
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             request.AddHeader("Type", Type);
@@ -279,7 +279,7 @@ namespace MeldeTix
         }
         public static List<SugarDifference> LoadSugarDifference(string v1, string v2)
         {
-            var request = new RestRequest(string.Format("Report/SugarDifferenceBalance"));
+            var request = new RestRequest("Report/SugarDifferenceBalance");
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             request.AddHeader("LedgerId", v1);
