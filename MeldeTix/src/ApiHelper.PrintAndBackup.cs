@@ -277,13 +277,13 @@ namespace MeldeTix
             }
             throw new Exception(response.Content);
         }
-        public static List<SugarDifference> LoadSugarDifference(string v1, string v2)
+        public static List<SugarDifference> LoadSugarDifference(string LedgerId, string LedgerId2)
         {
             var request = new RestRequest("Report/SugarDifferenceBalance");
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
-            request.AddHeader("LedgerId", v1);
-            request.AddHeader("LedgerId2", v2);
+            request.AddHeader("LedgerId", LedgerId);
+            request.AddHeader("LedgerId2", LedgerId2);
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
