@@ -167,8 +167,8 @@ namespace MeldeTix
             // password. It is rebuilt on every call, so changes to Utility.LUserName or
             // Utility.LPassword apply to the next request.
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
 
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(item);
@@ -202,8 +202,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
 
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(sundry);
@@ -289,8 +289,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
 
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(tDSHead);
@@ -343,8 +343,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
 
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(ledgerClub);
@@ -373,8 +373,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
 
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(itemClub);
@@ -457,8 +457,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
 
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(discount);
@@ -488,8 +488,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
 
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(taxCategory);
@@ -747,8 +747,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(item);
             var response = client.Execute(request);
@@ -777,8 +777,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(item);
             var response = client.Execute(request);
@@ -805,8 +805,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(item);
             var response = client.Execute(request);
@@ -833,8 +833,8 @@ namespace MeldeTix
                 request.RequestFormat = DataFormat.Json;
             }
             var authenticationBytes = System.Text.Encoding.UTF8.GetBytes(Utility.LUserName + ":" + Utility.LPassword);
-            var bs = System.Convert.ToBase64String(authenticationBytes);
-            request.AddHeader("Auth", bs);
+            var auth = System.Convert.ToBase64String(authenticationBytes);
+            request.AddHeader("Auth", auth);
             request.AddHeader("DbKey", DbKey);
             request.AddJsonBody(item);
             var response = client.Execute(request);
