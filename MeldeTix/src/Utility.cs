@@ -135,7 +135,7 @@ namespace MeldeTix
 
                 if (save.ShowDialog() == true)
                 {
-                    string result = (string)Clipboard.GetText();
+                    string result = Clipboard.GetText();
                     File.WriteAllText(save.FileName, string.Join("\r\n", result.Split(new[] { "\r\n" }, StringSplitOptions.None).Select(l => string.Join(",", l.Split('\t').Select(c => c.Contains(",") || c.Contains("\"") ? "\"" + c.Replace("\"", "\"\"") + "\"" : c)))), Encoding.UTF8);
                     System.Diagnostics.Process.Start(save.FileName);
                 }
@@ -1172,9 +1172,7 @@ namespace MeldeTix
             // readable for ToArray.
             writer.CloseStream = false;
             document.Close();
-            byte[] bytes = memoryStream.ToArray();
-
-            return bytes;
+            return memoryStream.ToArray();
         }
     }
 }
