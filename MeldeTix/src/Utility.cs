@@ -336,13 +336,13 @@ namespace MeldeTix
 
 
 
-                    dynamic versionObj = new ExpandoObject();
+                    dynamic messageObj = new ExpandoObject();
 
-            versionObj.receiverMobileNo = receiverMobileNumber;
+            messageObj.receiverMobileNo = receiverMobileNumber;
 
-            versionObj.message = new List<string>() { Message };
+            messageObj.message = new List<string>() { Message };
 
-            var body = JsonConvert.SerializeObject(versionObj);
+            var body = JsonConvert.SerializeObject(messageObj);
             request.AddParameter("application/json", body, ParameterType.RequestBody);
            return client.Execute(request);
        }
@@ -754,7 +754,7 @@ namespace MeldeTix
             }
 
             //Assign new row and column
-            int rowcount = 1;
+            int column = 1;
             int x = 0;
             int y = 0;
             // Visible fields come first in their original order and hidden ones last. They fill
@@ -762,7 +762,7 @@ namespace MeldeTix
             // 5 rows and 7 fields, 5 go left and 2 go right.
             foreach (var abc in MyDisplay.OrderBy(abc => abc.Remove).ThenBy(abc => abc.Count))
             {
-                abc.colNew = rowcount;
+                abc.colNew = column;
                 abc.rowNew = x;
                 abc.Count = y + 1;
                 y += 1;
@@ -770,7 +770,7 @@ namespace MeldeTix
                 if (x >= RowCount)
                 {
                     x = 0;
-                    rowcount = 4;
+                    column = 4;
                 }
             }
 
@@ -990,26 +990,26 @@ namespace MeldeTix
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 8, 0, "3. Goods Details", 40, 485, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 1, myPar.EwbNo, 310, 280, 0);
 
-            string tm;
+            string transMode;
             if (myPar.ExtractedSignedInvoiceData.EwbDtls.TransMode == "1")
             {
-                tm = "Road";
+                transMode = "Road";
             }
             else
             {
-                tm = "";
+                transMode = "";
             }
-            string vs;
+            string transactionType;
             if(myPar.ExtractedSignedInvoiceData.ShipDtls == null)
             {
-                vs = "Regular";
+                transactionType = "Regular";
             }
             else
             {
-                vs = "Bill To-Ship To";
+                transactionType = "Bill To-Ship To";
             }
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, myPar.EwbNo ?? "", 90, 700, 0);
-            OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, tm, 60, 680, 0);
+            OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, transMode, 60, 680, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, "Outward-Supply", 60, 660, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, myPar.Irn, 60, 640, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, myPar.EwbDt ?? "", 245, 700, 0);
@@ -1017,7 +1017,7 @@ namespace MeldeTix
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, myPar.EwbValidTill ?? "", 515, 700, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.EwbDtls.Distance.ToString() + " km", 245, 680, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.DocDtls.Typ + " - " + myPar.ExtractedSignedInvoiceData.DocDtls.No + " - " + myPar.ExtractedSignedInvoiceData.DocDtls.Dt, 255, 660, 0);
-            OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, vs, 475, 660, 0);
+            OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, transactionType, 475, 660, 0);
 
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, "Please Refer IRN Print to view Goods Details", 50, 470, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, "From", 40, 600, 0);
@@ -1035,8 +1035,8 @@ namespace MeldeTix
 
             string sName;
             string stCode;
-            Dictionary<string, string> stt = new Dictionary<string, string>();
-            stt.Add("select", "Name");
+            Dictionary<string, string> sellerStateQuery = new Dictionary<string, string>();
+            sellerStateQuery.Add("select", "Name");
             // State codes are looked up as two-digit strings, so 7 becomes "07".
             if(myPar.ExtractedSignedInvoiceData.SellerDtls.Stcd < 10)
             {
@@ -1046,9 +1046,9 @@ namespace MeldeTix
             {
                 stCode = myPar.ExtractedSignedInvoiceData.SellerDtls.Stcd.ToString();
             }
-            stt.Add("where", "GSTCode eq '" + stCode + "'");
-            var ast = ApiHelper.Get<State>(stt);
-            sName = ast.FirstOrDefault().Name;
+            sellerStateQuery.Add("where", "GSTCode eq '" + stCode + "'");
+            var sellerStates = ApiHelper.Get<State>(sellerStateQuery);
+            sName = sellerStates.FirstOrDefault().Name;
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, "GSTIN : " + myPar.ExtractedSignedInvoiceData.SellerDtls.Gstin, 45, 585, 0);
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.SellerDtls.LglNm, 45, 575, 0);
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, sName, 45, 565, 0);
@@ -1059,8 +1059,8 @@ namespace MeldeTix
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.SellerDtls.Loc + " " + sName + " " + myPar.ExtractedSignedInvoiceData.SellerDtls.Pin.ToString(), 45, 515, 0);
 
 
-            Dictionary<string, string> sttt = new Dictionary<string, string>();
-            sttt.Add("select", "Name");
+            Dictionary<string, string> buyerStateQuery = new Dictionary<string, string>();
+            buyerStateQuery.Add("select", "Name");
             if (myPar.ExtractedSignedInvoiceData.BuyerDtls.Stcd < 10)
             {
                 stCode = "0" + myPar.ExtractedSignedInvoiceData.BuyerDtls.Stcd.ToString();
@@ -1069,23 +1069,23 @@ namespace MeldeTix
             {
                 stCode = myPar.ExtractedSignedInvoiceData.BuyerDtls.Stcd.ToString();
             }
-            sttt.Add("where", "GSTCode eq '" + stCode + "'");
-            var asst = ApiHelper.Get<State>(sttt);
-            sName = asst.FirstOrDefault().Name;
+            buyerStateQuery.Add("where", "GSTCode eq '" + stCode + "'");
+            var buyerStates = ApiHelper.Get<State>(buyerStateQuery);
+            sName = buyerStates.FirstOrDefault().Name;
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, "GSTIN : " + myPar.ExtractedSignedInvoiceData.BuyerDtls.Gstin, 320, 585, 0);
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.BuyerDtls.LglNm, 320, 575, 0);
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, sName , 320, 565, 0);
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, "", 320, 555, 0);
 
-            Dictionary<string, string> sty = new Dictionary<string, string>();
-            sty.Add("select", "Name");
+            Dictionary<string, string> shipStateQuery = new Dictionary<string, string>();
+            shipStateQuery.Add("select", "Name");
 
             if (myPar.ExtractedSignedInvoiceData.ShipDtls != null)
             {
                 // Like seller and buyer, the ship-to state code is zero-padded to two digits.
-                sty.Add("where", "GSTCode eq '" + myPar.ExtractedSignedInvoiceData.ShipDtls.Stcd.ToString().PadLeft(2, '0') + "'");
-                var asy = ApiHelper.Get<State>(sty);
-                sName = asy.FirstOrDefault().Name;
+                shipStateQuery.Add("where", "GSTCode eq '" + myPar.ExtractedSignedInvoiceData.ShipDtls.Stcd.ToString().PadLeft(2, '0') + "'");
+                var shipStates = ApiHelper.Get<State>(shipStateQuery);
+                sName = shipStates.FirstOrDefault().Name;
                 OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, "::Ship To::", 320, 545, 0);
                 OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.ShipDtls.Addr1, 320, 535, 0);
                 OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.ShipDtls.Addr2, 320, 525, 0);
@@ -1101,9 +1101,9 @@ namespace MeldeTix
                 {
                     stCode = myPar.ExtractedSignedInvoiceData.BuyerDtls.Stcd.ToString();
                 }
-                sty.Add("where", "GSTCode eq '" + stCode + "'");
-                var asy = ApiHelper.Get<State>(sty);
-                sName = asy.FirstOrDefault().Name;
+                shipStateQuery.Add("where", "GSTCode eq '" + stCode + "'");
+                var shipStates = ApiHelper.Get<State>(shipStateQuery);
+                sName = shipStates.FirstOrDefault().Name;
                 OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, "::Ship To::", 320, 545, 0);
                 OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.BuyerDtls.Addr1, 320, 535, 0);
                 OblazoPdf.DrawText(p1, "", "", "0,0,0", 7, 0, myPar.ExtractedSignedInvoiceData.BuyerDtls.Addr2, 320, 525, 0);
@@ -1145,7 +1145,7 @@ namespace MeldeTix
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, "(If Any)", 450, y - 100, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, "Multi Veh.Info", 515, y - 90, 0);
             OblazoPdf.DrawText(p1, "Bold", "", "0,0,0", 7, 0, "(If Any)", 515, y - 100, 0);
-            OblazoPdf.DrawText(p1, "", "", "0,0,0", 6, 0, tm, 45, y - 115, 0);
+            OblazoPdf.DrawText(p1, "", "", "0,0,0", 6, 0, transMode, 45, y - 115, 0);
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 6, 0, myPar.ExtractedSignedInvoiceData.EwbDtls.VehNo + " & " + myPar.ExtractedSignedInvoiceData.EwbDtls.TransDocNo + " & " + myPar.ExtractedSignedInvoiceData.EwbDtls.TransDocDt, 85, y - 115, 0);
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 6, 0, myPar.ExtractedSignedInvoiceData.SellerDtls.Loc, 195, y - 115, 0);
             OblazoPdf.DrawText(p1, "", "", "0,0,0", 6, 0, myPar.EwbDt ?? "", 280, y - 115, 0);
