@@ -26,7 +26,7 @@ namespace MeldeTix
         string result;
         BackgroundWorker worker = new BackgroundWorker();
         Win_Welcome loader = new Win_Welcome();
-        Win_PreLoader loader1 = new Win_PreLoader("Loading...");
+        Win_PreLoader newFYLoader = new Win_PreLoader("Loading...");
         Win_PreLoader backupLoader = new Win_PreLoader("Generating Backup");
         public Win_Main()
         {
@@ -107,11 +107,11 @@ namespace MeldeTix
                         // into the catch, which exits.
                         if (Utility.ControlRooms.Where(s => s.Feature == "Auto Backup").FirstOrDefault().SelectedValue == "Yes")
                         {
-                            worker.DoWork += Backup_DoWork1;
-                            worker.RunWorkerCompleted += Backup_RunWorkerCompleted1;
+                            worker.DoWork += AutoBackup_DoWork;
+                            worker.RunWorkerCompleted += AutoBackup_RunWorkerCompleted;
                             backupLoader = new Win_PreLoader("Generating Backup");
                             worker.RunWorkerAsync();
-                            // ShowDialog blocks until Backup_RunWorkerCompleted1 closes it. So
+                            // ShowDialog blocks until AutoBackup_RunWorkerCompleted closes it. So
                             // Shutdown below runs only after the backup attempt has finished.
                             backupLoader.ShowDialog();
                         }
@@ -119,8 +119,8 @@ namespace MeldeTix
                         {
                             if (MessageBox.Show("Are you sure want to store backup?", "Backup", MessageBoxButton.YesNo, MessageBoxImage.Warning, MessageBoxResult.No) == MessageBoxResult.Yes)
                             {
-                                worker.DoWork += Backup_DoWork1;
-                                worker.RunWorkerCompleted += Backup_RunWorkerCompleted1;
+                                worker.DoWork += AutoBackup_DoWork;
+                                worker.RunWorkerCompleted += AutoBackup_RunWorkerCompleted;
                                 backupLoader = new Win_PreLoader("Generating Backup");
                                 worker.RunWorkerAsync();
                                 backupLoader.ShowDialog();
@@ -143,7 +143,7 @@ namespace MeldeTix
             }
         }
 
-        private void Backup_DoWork1(object sender, DoWorkEventArgs e)
+        private void AutoBackup_DoWork(object sender, DoWorkEventArgs e)
         {
             Dispatcher.Invoke(() =>
             {
@@ -175,7 +175,7 @@ namespace MeldeTix
                 }
             }, DispatcherPriority.Background);
         }
-        private void Backup_RunWorkerCompleted1(object sender, RunWorkerCompletedEventArgs e)
+        private void AutoBackup_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             backupLoader.Close();
         }
@@ -661,9 +661,9 @@ namespace MeldeTix
                         BackgroundWorker worker = new BackgroundWorker();
                         worker.DoWork += NewFY_DoWork;
                         worker.RunWorkerCompleted += NewFY_RunWorkerCompleted;
-                        loader1 = new Win_PreLoader("Loading...");
+                        newFYLoader = new Win_PreLoader("Loading...");
                         worker.RunWorkerAsync();
-                        loader1.ShowDialog();
+                        newFYLoader.ShowDialog();
                     }
                     else
                     {
@@ -684,7 +684,7 @@ namespace MeldeTix
 
         private void NewFY_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            loader1.Close();
+            newFYLoader.Close();
         }
 
         private void NewFY_DoWork(object sender, DoWorkEventArgs e)
