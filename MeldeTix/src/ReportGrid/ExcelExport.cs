@@ -14,7 +14,7 @@ namespace MeldeTix.ReportGrid
     {
         DataTable DataSource;
 
-        List<string> _ReporHeader;
+        List<string> _ReportHeader;
         List<GridReportColumn> DisplayColumns;
         List<GridReportGroup> GridReportGroups;
         /// <summary>
@@ -23,10 +23,10 @@ namespace MeldeTix.ReportGrid
         /// </summary>
         int lno = 1;
 
-        public ExcelExport(DataTable DataSource, List<GridReportColumn> DisplayColumns, List<string> ReporHeader, List<GridReportGroup> ReportGroup)
+        public ExcelExport(DataTable DataSource, List<GridReportColumn> DisplayColumns, List<string> ReportHeader, List<GridReportGroup> ReportGroup)
         {
             this.DataSource = DataSource;
-            _ReporHeader = ReporHeader;
+            _ReportHeader = ReportHeader;
             this.DisplayColumns = DisplayColumns;
             GridReportGroups = ReportGroup;
         }
@@ -40,11 +40,11 @@ namespace MeldeTix.ReportGrid
             var wb = new XLWorkbook();
             var ws = wb.Worksheets.Add("Sheet1");
 
-            if (_ReporHeader != null)
+            if (_ReportHeader != null)
             {
                 // The report header lines take rows 1..Count, so the column titles go on the row
                 // after them. For example, 2 headers put the titles on row 3.
-                lno = _ReporHeader.Count + 1;
+                lno = _ReportHeader.Count + 1;
             }
 
             int colNo = 0;
@@ -56,13 +56,13 @@ namespace MeldeTix.ReportGrid
             ws.Range(ws.Cell(lno, 1), ws.Cell(lno, DisplayColumns.Count)).Style.Font.Bold = true;
             lno++;
 
-            if (_ReporHeader != null)
+            if (_ReportHeader != null)
             {
                 // These rows were left free above the titles. Each header is merged across all
                 // display columns and centred.
-                for (int no = 0; no < _ReporHeader.Count; no++)
+                for (int no = 0; no < _ReportHeader.Count; no++)
                 {
-                    ws.Cell(no + 1, 1).Value = _ReporHeader[no];
+                    ws.Cell(no + 1, 1).Value = _ReportHeader[no];
                     ws.Range(ws.Cell(no + 1, 1), ws.Cell(no + 1, DisplayColumns.Count)).Merge();
                     ws.Range(ws.Cell(no + 1, 1), ws.Cell(no + 1, DisplayColumns.Count)).Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Center;
                     ws.Range(ws.Cell(no + 1, 1), ws.Cell(no + 1, DisplayColumns.Count)).Style.Font.Bold = true;
@@ -74,38 +74,38 @@ namespace MeldeTix.ReportGrid
 
                 for (int i = 0; i < DataSource.Rows.Count; i++)
                 {
-                    int colum = 1;
+                    int column = 1;
                     foreach (GridReportColumn itm in DisplayColumns)
                     {
                         // Writes the value as text first, then converts the cell's type below so
                         // dates and decimals become real spreadsheet values.
-                        ws.Cell(lno, colum).Value = DataSource.Rows[i][itm.ColumnName].ToString();
+                        ws.Cell(lno, column).Value = DataSource.Rows[i][itm.ColumnName].ToString();
 
                         if (DataSource.Columns[itm.ColumnName].DataType == typeof(DateTime))
                         {
-                            ws.Cell(lno, colum).SetDataType(XLDataType.DateTime);
-                            ws.Cell(lno, colum).Style.NumberFormat.SetFormat("dd-mmm-yyyy");
+                            ws.Cell(lno, column).SetDataType(XLDataType.DateTime);
+                            ws.Cell(lno, column).Style.NumberFormat.SetFormat("dd-mmm-yyyy");
                         }
                         else if (DataSource.Columns[itm.ColumnName].DataType == typeof(decimal))
                         {
-                            ws.Cell(lno, colum).SetDataType(XLDataType.Number);
+                            ws.Cell(lno, column).SetDataType(XLDataType.Number);
                             // Accounting-style format: thousands separators, two decimals, and a
                             // dash for zero.
-                            ws.Cell(lno, colum).Style.NumberFormat.SetFormat("_ * #,##0.00_ ;_ * -#,##0.00_ ;_ * \" - \"??_ ;_ @_ ");
+                            ws.Cell(lno, column).Style.NumberFormat.SetFormat("_ * #,##0.00_ ;_ * -#,##0.00_ ;_ * \" - \"??_ ;_ @_ ");
                         }
                         else
                         {
-                            ws.Cell(lno, colum).SetDataType(XLDataType.Text);
+                            ws.Cell(lno, column).SetDataType(XLDataType.Text);
                         }
 
-                        colum++;
+                        column++;
                     }
                     lno++;
                 }
-                int footrowno1 = 0;
+                int footerColumn = 0;
                 foreach (var itm in DisplayColumns)
                 {
-                    footrowno1++;
+                    footerColumn++;
                     if (itm.Footer.Length > 0)
                     {
                         // Footer is a DataTable.Compute expression such as "Sum(Amount)",
@@ -116,14 +116,14 @@ namespace MeldeTix.ReportGrid
                         bool result = decimal.TryParse(sum, out sum1);
                         if (result)
                         {
-                            ws.Cell(lno, footrowno1).Value = sum1.ToString();
-                            ws.Cell(lno, footrowno1).Style.NumberFormat.SetFormat("_ * #,##0.00_ ;_ * -#,##0.00_ ;_ * \" - \"??_ ;_ @_ ");
-                            ws.Cell(lno, footrowno1).Style.Font.Bold = true;
+                            ws.Cell(lno, footerColumn).Value = sum1.ToString();
+                            ws.Cell(lno, footerColumn).Style.NumberFormat.SetFormat("_ * #,##0.00_ ;_ * -#,##0.00_ ;_ * \" - \"??_ ;_ @_ ");
+                            ws.Cell(lno, footerColumn).Style.Font.Bold = true;
                         }
                         else
                         {
-                            ws.Cell(lno, footrowno1).Value = sum;
-                            ws.Cell(lno, footrowno1).Style.Font.Bold = true;
+                            ws.Cell(lno, footerColumn).Value = sum;
+                            ws.Cell(lno, footerColumn).Style.Font.Bold = true;
                         }
                     }
                 }
@@ -136,10 +136,10 @@ namespace MeldeTix.ReportGrid
                 DrawGroup(0, DataSource, ws);
                 // Moves past the last group row so the grand total lands on its own row.
                 lno++;
-                int footrowno = 0;
+                int footerColumn = 0;
                 foreach (var itm in DisplayColumns)
                 {
-                    footrowno++;
+                    footerColumn++;
                     if (itm.Footer.Length > 0)
                     {
                         string sum = DataSource.Compute(itm.Footer, "").ToString();
@@ -147,14 +147,14 @@ namespace MeldeTix.ReportGrid
                         bool result = decimal.TryParse(sum, out sum1);
                         if (result)
                         {
-                            ws.Cell(lno, footrowno).Value = sum1.ToString();
-                            ws.Cell(lno, footrowno).Style.NumberFormat.SetFormat("_ * #,##0.00_ ;_ * -#,##0.00_ ;_ * \" - \"??_ ;_ @_ ");
-                            ws.Cell(lno, footrowno).Style.Font.Bold = true;
+                            ws.Cell(lno, footerColumn).Value = sum1.ToString();
+                            ws.Cell(lno, footerColumn).Style.NumberFormat.SetFormat("_ * #,##0.00_ ;_ * -#,##0.00_ ;_ * \" - \"??_ ;_ @_ ");
+                            ws.Cell(lno, footerColumn).Style.Font.Bold = true;
                         }
                         else
                         {
-                            ws.Cell(lno, footrowno).Value = sum;
-                            ws.Cell(lno, footrowno).Style.Font.Bold = true;
+                            ws.Cell(lno, footerColumn).Value = sum;
+                            ws.Cell(lno, footerColumn).Style.Font.Bold = true;
                         }
                     }
                 }
@@ -241,11 +241,11 @@ namespace MeldeTix.ReportGrid
                 {
                     for (int i = 0; i < ds.Rows.Count; i++)
                     {
-                        int colum = 0;
+                        int column = 0;
                         lno++;
                         foreach (GridReportColumn itm in DisplayColumns)
                         {
-                            colum++;
+                            column++;
 
                             // Type checks use the original DataSource schema, because
                             // CopyToDataTable keeps the same column types. A value that fails to
@@ -254,11 +254,11 @@ namespace MeldeTix.ReportGrid
                             {
                                 try
                                 {
-                                    ws.Cell(lno, colum).Value = DateTime.Parse(ds.Rows[i][itm.ColumnName].ToString()).ToString("dd-MMM-yyyy");
+                                    ws.Cell(lno, column).Value = DateTime.Parse(ds.Rows[i][itm.ColumnName].ToString()).ToString("dd-MMM-yyyy");
                                 }
                                 catch
                                 {
-                                    ws.Cell(lno, colum).Value = ds.Rows[i][itm.ColumnName].ToString();
+                                    ws.Cell(lno, column).Value = ds.Rows[i][itm.ColumnName].ToString();
                                 }
                             }
                             else if (DataSource.Columns[itm.ColumnName].DataType == typeof(decimal))
@@ -266,16 +266,16 @@ namespace MeldeTix.ReportGrid
                                 try
                                 {
                                     decimal d = decimal.Parse(ds.Rows[i][itm.ColumnName].ToString());
-                                    ws.Cell(lno, colum).Value = d;
+                                    ws.Cell(lno, column).Value = d;
                                 }
                                 catch 
                                 {
-                                    ws.Cell(lno, colum).Value = ds.Rows[i][itm.ColumnName].ToString();
+                                    ws.Cell(lno, column).Value = ds.Rows[i][itm.ColumnName].ToString();
                                 }
                             }
                             else
                             {
-                                ws.Cell(lno, colum).Value = ds.Rows[i][itm.ColumnName].ToString();
+                                ws.Cell(lno, column).Value = ds.Rows[i][itm.ColumnName].ToString();
                             }
                         }
                     }
@@ -284,18 +284,18 @@ namespace MeldeTix.ReportGrid
                 if (GroupData.FooterVisible)
                 {
                     lno++;
-                    int footrowno = 0;
+                    int footerColumn = 0;
                     foreach (var itm in DisplayColumns)
                     {
-                        footrowno++;
+                        footerColumn++;
                         if (itm.Footer.Length > 0)
                         {
                             // The subtotal uses the same Footer expression, evaluated only over
                             // this group's slice.
                             string sum = ds.Compute(itm.Footer, "").ToString();
-                            ws.Cell(lno, footrowno).Value = sum;
-                            ws.Cell(lno, footrowno).Style.NumberFormat.SetFormat("_ * #,##0.00_ ;_ * -#,##0.00_ ;_ * \" - \"??_ ;_ @_ ");
-                            ws.Cell(lno, footrowno).Style.Font.Bold = true;
+                            ws.Cell(lno, footerColumn).Value = sum;
+                            ws.Cell(lno, footerColumn).Style.NumberFormat.SetFormat("_ * #,##0.00_ ;_ * -#,##0.00_ ;_ * \" - \"??_ ;_ @_ ");
+                            ws.Cell(lno, footerColumn).Style.Font.Bold = true;
                         }
                     }
                 }

@@ -17,9 +17,9 @@ namespace MeldeTix.ReportGrid
     public class PdfExport
     {
         public DataTable DataSource;
-        public List<string> _ReporHeader;
+        public List<string> _ReportHeader;
         public enumPageSize _ExportPageSize { get; set; }
-        bool _IsLandScap { get; set; }
+        bool _IsLandscape { get; set; }
 
         List<GridReportColumn> DisplayColumns;
         List<GridReportGroup> GridReportGroups;
@@ -28,14 +28,14 @@ namespace MeldeTix.ReportGrid
         /// TempDt takes an "IsBold" flag at index 0, then one string column per display column, so
         /// grouped rows can carry preformatted text.
         /// </summary>
-        public PdfExport(DataTable DataSource, List<GridReportColumn> DisplayColumns, List<string> ReporHeader,   List<GridReportGroup> GridReportGroups,  enumPageSize ExportPageSize = enumPageSize.A4, bool IsLandScap = false)
+        public PdfExport(DataTable DataSource, List<GridReportColumn> DisplayColumns, List<string> ReportHeader,   List<GridReportGroup> GridReportGroups,  enumPageSize ExportPageSize = enumPageSize.A4, bool IsLandscape = false)
         {
             this._ExportPageSize = ExportPageSize;
-            this._IsLandScap = IsLandScap;
+            this._IsLandscape = IsLandscape;
             this.DataSource = DataSource;
             this.DisplayColumns = DisplayColumns;
             this.GridReportGroups = GridReportGroups;
-            this._ReporHeader = ReporHeader;
+            this._ReportHeader = ReportHeader;
 
             TempDt = new DataTable();
             TempDt.Columns.Add("IsBold",typeof(bool));
@@ -73,19 +73,19 @@ namespace MeldeTix.ReportGrid
 
             Rectangle envelope = PageSize.A4;
            
-            if (_ExportPageSize == enumPageSize.A4 && !_IsLandScap)
+            if (_ExportPageSize == enumPageSize.A4 && !_IsLandscape)
             {
                 envelope = PageSize.A4;
             }
-            else if (_ExportPageSize == enumPageSize.A4 && _IsLandScap)
+            else if (_ExportPageSize == enumPageSize.A4 && _IsLandscape)
             {
                 envelope = PageSize.A4.Rotate();
             }
-            else if (_ExportPageSize == enumPageSize.A5 && !_IsLandScap)
+            else if (_ExportPageSize == enumPageSize.A5 && !_IsLandscape)
             {
                 envelope = PageSize.A5;
             }
-            else if (_ExportPageSize == enumPageSize.A5 && _IsLandScap)
+            else if (_ExportPageSize == enumPageSize.A5 && _IsLandscape)
             {
                 envelope = PageSize.A5.Rotate();
             }
@@ -97,7 +97,7 @@ namespace MeldeTix.ReportGrid
             PdfWriter pw = PdfWriter.GetInstance(doc, fs);
             // The page event draws the report header and the column header on each new page. It
             // must be set before doc.Open(), or the first page gets no header.
-            pw.PageEvent = new MainTextEventsHandler(DataSource, DisplayColumns, widths, _ReporHeader);
+            pw.PageEvent = new MainTextEventsHandler(DataSource, DisplayColumns, widths, _ReportHeader);
 
             Font FnRegular = FontFactory.GetFont("Helvetica", 9);
 
@@ -322,46 +322,46 @@ namespace MeldeTix.ReportGrid
 
                         var row = TempDt.Rows.Add();
 
-                        foreach (GridReportColumn ctmc in DisplayColumns)
+                        foreach (GridReportColumn col in DisplayColumns)
                         {
-                            if (tmp.Columns[ctmc.ColumnName].DataType == typeof(DateTime))
+                            if (tmp.Columns[col.ColumnName].DataType == typeof(DateTime))
                             {
                                 try
                                 {
-                                    row[ctmc.ColumnName] = DateTime.Parse(tmp.Rows[i][ctmc.ColumnName].ToString()).ToString("dd-MMM-yyyy");
+                                    row[col.ColumnName] = DateTime.Parse(tmp.Rows[i][col.ColumnName].ToString()).ToString("dd-MMM-yyyy");
                                 }
                                 catch
                                 {
-                                    row[ctmc.ColumnName] = tmp.Rows[i][ctmc.ColumnName].ToString();
+                                    row[col.ColumnName] = tmp.Rows[i][col.ColumnName].ToString();
                                 }
                             }
-                            else if (tmp.Columns[ctmc.ColumnName].DataType == typeof(decimal))
+                            else if (tmp.Columns[col.ColumnName].DataType == typeof(decimal))
                             {
                                 try
                                 {
-                                    decimal t = decimal.Parse(tmp.Rows[i][ctmc.ColumnName].ToString());
+                                    decimal t = decimal.Parse(tmp.Rows[i][col.ColumnName].ToString());
 
                                     // Zero amounts print as "-" in grouped output, but only in
                                     // detail rows.
                                     if (t == 0)
                                     {
-                                        row[ctmc.ColumnName] = "-";
+                                        row[col.ColumnName] = "-";
                                     }
                                     else
                                     {
-                                        row[ctmc.ColumnName] = t.IndianCurrencyWithoutSymbol(); 
+                                        row[col.ColumnName] = t.IndianCurrencyWithoutSymbol(); 
                                     }
 
                                   
                                 }
                                 catch
                                 {
-                                    row[ctmc.ColumnName] = tmp.Rows[i][ctmc.ColumnName].ToString();
+                                    row[col.ColumnName] = tmp.Rows[i][col.ColumnName].ToString();
                                 }
                             }
                             else
                             {
-                                row[ctmc.ColumnName] = tmp.Rows[i][ctmc.ColumnName].ToString();
+                                row[col.ColumnName] = tmp.Rows[i][col.ColumnName].ToString();
                             }
                         }
                     }
@@ -371,24 +371,24 @@ namespace MeldeTix.ReportGrid
                 {
                     var row = TempDt.Rows.Add();
                     row["IsBold"] = true;
-                    foreach (GridReportColumn ctmc in DisplayColumns)
+                    foreach (GridReportColumn col in DisplayColumns)
                     {
 
-                        if (ctmc.Footer.Length > 0)
+                        if (col.Footer.Length > 0)
                         {
                             // The subtotal is computed over this group's rows only.
-                            string results = tmp.Compute(ctmc.Footer, "").ToString();
+                            string results = tmp.Compute(col.Footer, "").ToString();
                             decimal numVal;
 
                             bool result = decimal.TryParse(results, out numVal);
                            
                             if (result)
                             {
-                                row[ctmc.ColumnName] = numVal.IndianCurrencyWithoutSymbol();
+                                row[col.ColumnName] = numVal.IndianCurrencyWithoutSymbol();
                             }
                             else
                             {
-                                row[ctmc.ColumnName] = results;
+                                row[col.ColumnName] = results;
                             }
                         }
                     }
@@ -450,8 +450,8 @@ namespace MeldeTix.ReportGrid
 
                 // Times-Bold with Cp1252 is a built-in font that is not embedded. Characters
                 // outside Cp1252 will not render.
-                BaseFont helvetica = BaseFont.CreateFont("Times-Bold", "Cp1252", false);
-                Font font = new Font(helvetica, 10, 1, BaseColor.Black);
+                BaseFont timesBold = BaseFont.CreateFont("Times-Bold", "Cp1252", false);
+                Font font = new Font(timesBold, 10, 1, BaseColor.Black);
 
                 //Coloum Header
                 PdfPTable dt = new PdfPTable(_lstDC.Count);
