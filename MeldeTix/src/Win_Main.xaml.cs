@@ -703,7 +703,7 @@ namespace MeldeTix
                         string json = File.ReadAllText("Firm.txt");
                         // The decoded reply is read as "name:key". An empty name means nothing was
                         // created, so Firm.txt stays unchanged.
-                        if (!string.IsNullOrEmpty(data.Split(':')[0].ToString()))
+                        if (!string.IsNullOrEmpty(data.Split(':')[0]))
                         {
                             string businessName = data.Split(':')[0] + " " + (Utility.StartDate / 10000 + 1) + "-" + (Utility.EndDate / 10000 + 1);
                             // The name is compared case-insensitively, so a firm already listed is

@@ -69,27 +69,23 @@ namespace MeldeTix.ReportGrid
                 // up.
                 if (DataSource.Columns[itm.ColumnName].DataType == typeof(decimal))
                 {
-                    Style headerStyle = new Style();
                     txt.HeaderStyle = new Style(typeof(DataGridColumnHeader));
                     txt.HeaderStyle.Setters.Add(new Setter(Control.HorizontalContentAlignmentProperty, HorizontalAlignment.Right));
 
                     Style cellStyle = new Style(typeof(DataGridCell));
                     cellStyle.Setters.Add(new Setter(TextBlock.TextAlignmentProperty, TextAlignment.Right));
 
-                    headerStyle = cellStyle;
-                    txt.CellStyle = headerStyle;
+                    txt.CellStyle = cellStyle;
                 }
                 else
                 {
-                    Style headerStyle = new Style();
                     txt.HeaderStyle = new Style(typeof(DataGridColumnHeader));
                     txt.HeaderStyle.Setters.Add(new Setter(Control.HorizontalContentAlignmentProperty, HorizontalAlignment.Left));
 
                     Style cellStyle = new Style(typeof(DataGridCell));
                     cellStyle.Setters.Add(new Setter(TextBlock.TextAlignmentProperty, TextAlignment.Left));
 
-                    headerStyle = cellStyle;
-                    txt.CellStyle = headerStyle;
+                    txt.CellStyle = cellStyle;
                 }
                 OblazoGrid.Columns.Add(txt);
             }
@@ -122,7 +118,6 @@ namespace MeldeTix.ReportGrid
 
                     if (DataSource.Columns[itm.ColumnName].DataType == typeof(decimal))
                     {
-                        Style headerStyle = new Style();
                         txt.HeaderStyle = new Style(typeof(DataGridColumnHeader));
                         txt.HeaderStyle.Setters.Add(new Setter(Control.HorizontalContentAlignmentProperty, HorizontalAlignment.Right));
 
@@ -132,12 +127,10 @@ namespace MeldeTix.ReportGrid
                         // off.
                         cellStyle.Setters.Add(new Setter(ToolTipProperty, txt.Binding));
 
-                        headerStyle = cellStyle;
-                        txt.CellStyle = headerStyle;
+                        txt.CellStyle = cellStyle;
                     }
                     else
                     {
-                        Style headerStyle = new Style();
                         txt.HeaderStyle = new Style(typeof(DataGridColumnHeader));
                         txt.HeaderStyle.Setters.Add(new Setter(Control.HorizontalContentAlignmentProperty, HorizontalAlignment.Left));
 
@@ -145,8 +138,7 @@ namespace MeldeTix.ReportGrid
                         cellStyle.Setters.Add(new Setter(TextBlock.TextAlignmentProperty, TextAlignment.Left));
                         cellStyle.Setters.Add(new Setter(ToolTipProperty, txt.Binding));
 
-                        headerStyle = cellStyle;
-                        txt.CellStyle = headerStyle;
+                        txt.CellStyle = cellStyle;
                     }
                     OblazoGridFooter.Columns.Add(txt);
                 }
