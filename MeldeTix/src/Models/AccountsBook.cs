@@ -26,14 +26,14 @@ namespace MeldeTix.Models
         public string OppositeLedger_Id { get; set; }
         public virtual LedgerIndex OppositeLedgerIndexNav { get; set; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        decimal xd = 0;
+        decimal amount = 0;
         /// <summary>
         /// The backing field starts at zero, so an unset amount reads as 0.
         /// </summary>
         public decimal Amount
         {
-            get => xd;
-            set => xd = value;
+            get => amount;
+            set => amount = value;
         }
 
         public string ReferenceNumber { get; set; }

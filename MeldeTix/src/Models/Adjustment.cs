@@ -36,11 +36,11 @@ namespace MeldeTix.Models
 
         public int DueDate { get; set; }
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        decimal xe = 0;
+        decimal amount = 0;
         public decimal Amount 
         {
-            get => xe;
-            set => xe = value; 
+            get => amount;
+            set => amount = value; 
         }
 
         public string AmountV
