@@ -30,7 +30,7 @@ namespace MeldeTix
                 InitializeComponent();
 
                 voucher1 = voucher;
-                serial = voucher1.Adjustments.Select(o => (int)o.Serial).DefaultIfEmpty(0).Max() + 1;
+                serial = voucher1.Adjustments.Select(o => o.Serial).DefaultIfEmpty(0).Max() + 1;
 
                 Dictionary<int, string> Item = new Dictionary<int, string>();
 
@@ -463,7 +463,7 @@ namespace MeldeTix
 
                     try
                     {
-                       bool ressss= voucher1.Adjustments.Remove(MyRow);
+                       voucher1.Adjustments.Remove(MyRow);
                         if (MyRow == adjustmentEdit)
                         {
                             adjustmentEdit = null;
