@@ -356,8 +356,8 @@ namespace MeldeTix
 
                     // The grid is bound to a Where query, not an observable list, so the view is
                     // refreshed and the source reassigned to re-run the filter.
-                    ICollectionView mmm2 = this.MyDataGrid.Items;
-                    mmm2.Refresh();
+                    ICollectionView view = this.MyDataGrid.Items;
+                    view.Refresh();
 
                     MyDataGrid.ItemsSource = voucher1.Adjustments.Where(o => o.RecordNumber == 1);
                     txtGridTotal.Text = voucher1.Adjustments.Where(o => o.RecordNumber == 1).Sum(o => o.Amount).IndianCurrencyDC();
@@ -471,23 +471,23 @@ namespace MeldeTix
                         // MyRow is already gone, so this removes its paired RecordNumber 2 row,
                         // which carries the next serial.
                         voucher1.Adjustments.Remove(voucher1.Adjustments.Where(o => o.RecordNumber == 2 && o.Serial == MyRow.Serial + 1).FirstOrDefault());
-                        int ggg = 1;
+                        int nextSerial = 1;
                         // Serials are renumbered consecutively from 1 per remaining pair, each
                         // mirror row keeping the serial after its row's. The field serial
                         // continues after the last one.
                         var pairs = voucher1.Adjustments.Where(o => o.RecordNumber == 1).Select(o => new { Row = o, Mirror = voucher1.Adjustments.Where(m => m.RecordNumber == 2 && m.Serial == o.Serial + 1).FirstOrDefault() }).ToList();
                         foreach (var pair in pairs)
                         {
-                            pair.Row.Serial = ggg++;
+                            pair.Row.Serial = nextSerial++;
                             if (pair.Mirror != null)
                             {
-                                pair.Mirror.Serial = ggg;
+                                pair.Mirror.Serial = nextSerial;
                             }
-                            ggg++;
+                            nextSerial++;
                         }
-                        this.serial = ggg;
-                        ICollectionView mmm2 = this.MyDataGrid.Items;
-                        mmm2.Refresh();
+                        this.serial = nextSerial;
+                        ICollectionView view = this.MyDataGrid.Items;
+                        view.Refresh();
                         MyDataGrid.ItemsSource = voucher1.Adjustments.Where(o => o.RecordNumber == 1);
                         // With no rows left, the totals are blanked rather than showing zero.
                         if (MyDataGrid.Items.Count > 0)
