@@ -159,7 +159,7 @@ namespace MeldeTix
                     Adjustment adjustment = MyDataGrid.SelectedItem as Adjustment;
                     try
                     {
-                        var Completed = ledger1.Adjustments.Remove(adjustment);
+                        ledger1.Adjustments.Remove(adjustment);
                         if (adjustment == adjustmentEdit)
                         {
                             adjustmentEdit = null;
