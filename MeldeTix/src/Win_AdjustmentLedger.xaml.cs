@@ -167,9 +167,9 @@ namespace MeldeTix
                         int i = 1;
                         // Every adjustment in the ledger is renumbered from 1 in collection order,
                         // not only the rows that are shown.
-                        foreach (var custom in ledger1.Adjustments)
+                        foreach (var adj in ledger1.Adjustments)
                         {
-                            custom.RecordNumber = i++;
+                            adj.RecordNumber = i++;
                         }
                         MyDataGrid.ItemsSource = ledger1.Adjustments.Where(o => string.IsNullOrEmpty(o.Voucher_Id)).AsQueryable().Where(Mode + "=1");
                         // This redraws the rows so the new record numbers and amounts appear.
