@@ -223,17 +223,17 @@ namespace MeldeTix.Models
             get
             {
 
-                string a1 = "";
+                string initials = "";
 
                 string[] words = (Name ?? "").Split(' ');
                 foreach (string word in words)
                 {
                     {
-                        a1 += word.FirstOrDefault().ToString() + " ";
+                        initials += word.FirstOrDefault().ToString() + " ";
                     }
                 }
 
-                return a1;
+                return initials;
             }
         }
 
