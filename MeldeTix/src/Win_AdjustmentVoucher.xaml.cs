@@ -425,7 +425,7 @@ namespace MeldeTix
                     {
                         // After removal the remaining rows are renumbered 1..n, so the S.No column
                         // has no gaps.
-                        var Removed = voucher1.Adjustments.Remove(row);
+                        voucher1.Adjustments.Remove(row);
                         if (row == adjustmentEdit)
                         {
                             adjustmentEdit = null;
