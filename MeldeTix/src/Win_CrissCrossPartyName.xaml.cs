@@ -26,12 +26,12 @@ namespace MeldeTix
         /// Picks two parties and, in "Mutual Sale" mode, a voucher series. LedgerId, LedgerId2 and
         /// Series preselect the combos. Empty or whitespace values leave them unselected.
         /// </summary>
-        public Win_CrissCrossPartyName(string LedgerId, string LedgerId2,string Series, string LegderGroupId = "", string Alias = "")
+        public Win_CrissCrossPartyName(string LedgerId, string LedgerId2,string Series, string LedgerGroupId = "", string Alias = "")
         {
             try
             {
                 InitializeComponent();
-                var ledgers = ApiHelper.LoadLedgerVM(LegderGroupId, "1");
+                var ledgers = ApiHelper.LoadLedgerVM(LedgerGroupId, "1");
                 cmbLedger.ItemsSource = ledgers;
                 // Both combos are bound to the same list instance, so they always offer the same
                 // parties.

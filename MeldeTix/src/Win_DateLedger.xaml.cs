@@ -26,18 +26,18 @@ namespace MeldeTix
         string Alias;
         public string Style;
         /// <summary>
-        /// LedgerId preselects a ledger, and LegderGroupId filters the ledger list. Alias sets the
+        /// LedgerId preselects a ledger, and LedgerGroupId filters the ledger list. Alias sets the
         /// mode: "Report Ledger" adds the Inventory style, and the four final-accounts aliases hide
         /// the ledger picker.
         /// </summary>
-        public Win_DateLedger(DateTime fromDate, DateTime toDate, string LedgerId, string Alias, string LegderGroupId = "")
+        public Win_DateLedger(DateTime fromDate, DateTime toDate, string LedgerId, string Alias, string LedgerGroupId = "")
         {
             try
             {
                 InitializeComponent();
-                LedgerGroup = LegderGroupId;
+                LedgerGroup = LedgerGroupId;
                 this.Alias = Alias;
-                List<Ledger> Ledgers = ApiHelper.LoadLedgerVM(LegderGroupId, "1");
+                List<Ledger> Ledgers = ApiHelper.LoadLedgerVM(LedgerGroupId, "1");
                 cmbLedger.ItemsSource = Ledgers;
                 cmbLedger.DisplayMemberPath = "Name,!Alias,!Address1,!Address2,City,!GSTIN,>Balance=BalanceV,Search=%SpaceSearchingLedger";
                 Dictionary<string, string> Stylez = new Dictionary<string, string>();

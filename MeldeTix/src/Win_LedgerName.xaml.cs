@@ -37,7 +37,7 @@ namespace MeldeTix
         /// <summary>
         /// Alias "Outstanding" keeps only ledgers with MaintainBalanceAdjustment == 1.
         /// </summary>
-        public Win_LedgerName(string LedgerId, string LegderGroupId = "", string Alias = "")
+        public Win_LedgerName(string LedgerId, string LedgerGroupId = "", string Alias = "")
         {
             try
             {
@@ -48,17 +48,17 @@ namespace MeldeTix
                 }
                 if (Alias == "Outstanding")
                 {
-                    listLedger = ApiHelper.LoadLedgerVM(LegderGroupId, "1").Where(o => o.MaintainBalanceAdjustment == 1).ToList();
+                    listLedger = ApiHelper.LoadLedgerVM(LedgerGroupId, "1").Where(o => o.MaintainBalanceAdjustment == 1).ToList();
                 }
                 else
                 {
-                    listLedger = ApiHelper.LoadLedgerVM(LegderGroupId, "1");
+                    listLedger = ApiHelper.LoadLedgerVM(LedgerGroupId, "1");
                 }
 
                 // For this group the list loaded above is discarded and replaced, so the
                 // Outstanding filter has no effect. Two extra entries are added: "*" shown as
                 // -All-, and -Main-.
-                if (LegderGroupId == "MHO17")
+                if (LedgerGroupId == "MHO17")
                 {
                     listLedger = ApiHelper.DistinctGodownId();
 
@@ -94,7 +94,7 @@ namespace MeldeTix
 
                 // This group shows only the name column. Every other group shows the fuller column
                 // set.
-                if (LegderGroupId == "MAN8")
+                if (LedgerGroupId == "MAN8")
                 {
                     cmbLedger.DisplayMemberPath = "Name,Search=%SpaceSearchingLedger";
                 }
