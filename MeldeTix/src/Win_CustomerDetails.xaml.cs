@@ -187,8 +187,8 @@ namespace MeldeTix
             {
                 voucher.CashPartyId = cmbLedger.SelectedValue.ToString();
                 string cityName = "";
-                string b = "";
-                string c= "";
+                string contactNumber = "";
+                string pincode= "";
                 string stateName = "";
                 // Each field is read from the ledger whose Id matches the selection. If none
                 // matches, the exception is caught and its message shown, and fields already
@@ -203,13 +203,13 @@ namespace MeldeTix
                 voucher.CashAddress2 = txtAdd2.Text;
                 // Mobile prefers ContactNumber1 and falls back to ContactNumber2 only when the
                 // first is null or empty.
-                b = ledgers.Where(o => o.Id == cmbLedger.SelectedValue.ToString()).FirstOrDefault().ContactNumber1;
-                c = ledgers.Where(o => o.Id == cmbLedger.SelectedValue.ToString()).FirstOrDefault().Pincode;
+                contactNumber = ledgers.Where(o => o.Id == cmbLedger.SelectedValue.ToString()).FirstOrDefault().ContactNumber1;
+                pincode = ledgers.Where(o => o.Id == cmbLedger.SelectedValue.ToString()).FirstOrDefault().Pincode;
                 // An empty ledger pincode keeps whatever is already in the box instead of clearing
                 // it.
-                if (!string.IsNullOrEmpty(c))
+                if (!string.IsNullOrEmpty(pincode))
                 {
-                    txtPincode.Text = c;
+                    txtPincode.Text = pincode;
                 }
                 stateName = ledgers.Where(o => o.Id == cmbLedger.SelectedValue.ToString()).FirstOrDefault().State;
                 // The ledger holds the state by name, so it is mapped to an Id through the loaded
@@ -219,13 +219,13 @@ namespace MeldeTix
                     cmbState.SelectedValue = states.Where(o => o.Name == stateName).FirstOrDefault().Id;
                     cmbState.Temp();
                 }
-                if (string.IsNullOrEmpty(b))
+                if (string.IsNullOrEmpty(contactNumber))
                 {
                     txtMobile.Text = ledgers.Where(o => o.Id == cmbLedger.SelectedValue.ToString()).FirstOrDefault().ContactNumber2;
                 }
                 else
                 {
-                    txtMobile.Text = b;
+                    txtMobile.Text = contactNumber;
                 }
                 // Name, Aadhaar, addresses and mobile are pushed to the voucher here directly.
                 // City and state reach it through their own selection handlers.
