@@ -35,8 +35,8 @@ namespace MeldeTix
                 }
                 // The keys 1 and -1 are the multipliers applied to the entered amount when a bill
                 // is saved.
-                Dictionary<int, string> _dvType = new Dictionary<int, string>() { { 1, "Dr" }, { -1, "Cr" } };
-                cmbDrCr.ItemsSource = _dvType;
+                Dictionary<int, string> drCr = new Dictionary<int, string>() { { 1, "Dr" }, { -1, "Cr" } };
+                cmbDrCr.ItemsSource = drCr;
                 if (Utility.Mode == "A")
                 {
                     txtGridTotal.Text = ledger1.Adjustments.Where(o => o.A == 1 && string.IsNullOrEmpty(o.Voucher_Id)).Sum(o => o.Amount).IndianCurrencyDC();

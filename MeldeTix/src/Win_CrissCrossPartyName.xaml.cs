@@ -117,8 +117,8 @@ namespace MeldeTix
             Close();
             try
             {
-                VLedger xS = new VLedger("");
-                OblazoNavigator.Navigate(xS);
+                VLedger ledgerPage = new VLedger("");
+                OblazoNavigator.Navigate(ledgerPage);
             }
             catch (Exception ex)
             {
@@ -132,8 +132,8 @@ namespace MeldeTix
             Close();
             try
             {
-                VLedger xS = new VLedger("");
-                OblazoNavigator.Navigate(xS);
+                VLedger ledgerPage = new VLedger("");
+                OblazoNavigator.Navigate(ledgerPage);
             }
             catch (Exception ex)
             {
@@ -153,8 +153,8 @@ namespace MeldeTix
                 string str = cmbLedger2.SelectedValue.ToString();
                 cmbLedger2.SelectedValue = null;
                 cmbLedger2.Temp();
-                VLedger xB = new VLedger("", str);
-                OblazoNavigator.Navigate(xB);
+                VLedger ledgerPage = new VLedger("", str);
+                OblazoNavigator.Navigate(ledgerPage);
             }
             catch (Exception ex)
             {
@@ -169,8 +169,8 @@ namespace MeldeTix
                 string str = cmbLedger.SelectedValue.ToString();
                 cmbLedger.SelectedValue = null;
                 cmbLedger.Temp();
-                VLedger xB = new VLedger("", str);
-                OblazoNavigator.Navigate(xB);
+                VLedger ledgerPage = new VLedger("", str);
+                OblazoNavigator.Navigate(ledgerPage);
             }
             catch (Exception ex)
             {

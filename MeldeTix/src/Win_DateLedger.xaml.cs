@@ -40,15 +40,15 @@ namespace MeldeTix
                 List<Ledger> Ledgers = ApiHelper.LoadLedgerVM(LedgerGroupId, "1");
                 cmbLedger.ItemsSource = Ledgers;
                 cmbLedger.DisplayMemberPath = "Name,!Alias,!Address1,!Address2,City,!GSTIN,>Balance=BalanceV,Search=%SpaceSearchingLedger";
-                Dictionary<string, string> Stylez = new Dictionary<string, string>();
-                Stylez.Add("Summarized", "Summarized");
-                Stylez.Add("Detailed", "Detailed");
+                Dictionary<string, string> styles = new Dictionary<string, string>();
+                styles.Add("Summarized", "Summarized");
+                styles.Add("Detailed", "Detailed");
                 if (Alias == "Report Ledger")
                 {
-                    Stylez.Add("Inventory", "Inventory");
+                    styles.Add("Inventory", "Inventory");
                 }
 
-                cmbStyle.ItemsSource = Stylez;
+                cmbStyle.ItemsSource = styles;
 
                 selectedLedgerId = LedgerId;
                 FromDate = fromDate;

@@ -39,9 +39,9 @@ namespace MeldeTix
                 // Only Id and Name are requested. Ok_Click reads Name from the selected item.
                 List<LedgerGroup> Ledgers = ApiHelper.Get<LedgerGroup>(new Dictionary<string, string>(){{ "Select", "Id,Name" }});
                 cmbLedgerGroup.ItemsSource = Ledgers;
-                Dictionary<string, string> Stylez = new Dictionary<string, string>();
-                Stylez.Add("Summarized", "Summarized");
-                Stylez.Add("Detailed", "Detailed");
+                Dictionary<string, string> styles = new Dictionary<string, string>();
+                styles.Add("Summarized", "Summarized");
+                styles.Add("Detailed", "Detailed");
 
                 selectedLedgerGroupId = LedgerGroupId;
                 FromDate = fromDate;
