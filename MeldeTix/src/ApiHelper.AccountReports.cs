@@ -30,8 +30,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
             }
             else
             {
@@ -57,8 +56,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
             }
             else
             {
@@ -99,8 +97,7 @@ namespace MeldeTix
             // throw below.
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<LedgerGroup>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<LedgerGroup>(response.Content);
             }
             else
             {
@@ -128,8 +125,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
             }
             else
             {
@@ -154,8 +150,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModReportTrading>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModReportTrading>>(response.Content);
             }
             else
             {
@@ -179,8 +174,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModReportTrading>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModReportTrading>>(response.Content);
             }
             else
             {
@@ -203,8 +197,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<string>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<string>(response.Content);
             }
             else
             {
@@ -235,8 +228,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
             }
             else
             {
@@ -255,8 +247,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModCashSummary>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModCashSummary>>(response.Content);
             }
             else
             {
@@ -280,8 +271,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModReportTrading>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModReportTrading>>(response.Content);
             }
             else
             {
@@ -304,8 +294,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModHospitalSummary>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModHospitalSummary>>(response.Content);
             }
             else
             {
@@ -327,8 +316,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModHospitalSummary>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModHospitalSummary>>(response.Content);
             }
             else
             {
@@ -353,8 +341,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<SugarDifferenceRegister>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<SugarDifferenceRegister>>(response.Content);
             }
             else
             {
@@ -394,8 +381,7 @@ namespace MeldeTix
                 // Json.NET reads a JSON string into byte[] by base64-decoding it. "\"AQID\""
                 // becomes { 1, 2, 3 }, so the body must be a quoted base64 string, not the raw
                 // file.
-                var items = JsonConvert.DeserializeObject<byte[]>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<byte[]>(response.Content);
             }
             else
             {
@@ -421,8 +407,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
             }
             else
             {
@@ -441,8 +426,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModKantaReport>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModKantaReport>>(response.Content);
             }
             else
             {
@@ -464,8 +448,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModMelvaVio>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModMelvaVio>>(response.Content);
             }
             else
             {
@@ -486,8 +469,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<BusinessLogic.Controllers.ModTemp>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<BusinessLogic.Controllers.ModTemp>>(response.Content);
             }
             else
             {
@@ -507,8 +489,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModSundryTDS>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModSundryTDS>>(response.Content);
             }
             else
             {
@@ -533,8 +514,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModItemTransaction>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModItemTransaction>>(response.Content);
             }
             else
             {
@@ -556,8 +536,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModCashSale>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModCashSale>>(response.Content);
             }
             else
             {
@@ -575,8 +554,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModCashier>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModCashier>>(response.Content);
             }
             else
             {
@@ -606,8 +584,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<VorderTemp>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<VorderTemp>>(response.Content);
             }
             else
             {
@@ -629,8 +606,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
             }
             else
             {
@@ -653,8 +629,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModAdjustment>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModAdjustment>>(response.Content);
             }
             else
             {
@@ -677,8 +652,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
             }
             else
             {
@@ -700,8 +674,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
             }
             else
             {
@@ -725,8 +698,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
             }
             else
             {
@@ -745,8 +717,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<VMOrder>>(response.Content);
             }
             else
             {
@@ -769,8 +740,7 @@ namespace MeldeTix
             IRestResponse response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var items = JsonConvert.DeserializeObject<List<ModTransaction>>(response.Content);
-                return items;
+                return JsonConvert.DeserializeObject<List<ModTransaction>>(response.Content);
             }
             else
             {

@@ -39,8 +39,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var vouchers = JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
-                return vouchers;
+                return JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
             }
             else
             {
@@ -71,8 +70,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var vouchers = JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
-                return vouchers;
+                return JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
             }
             else
             {
@@ -97,8 +95,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var vouchers = JsonConvert.DeserializeObject<List<ModItemTransaction>>(response.Content);
-                return vouchers;
+                return JsonConvert.DeserializeObject<List<ModItemTransaction>>(response.Content);
             }
             else
             {
@@ -127,8 +124,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var vouchers = JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
-                return vouchers;
+                return JsonConvert.DeserializeObject<List<ModReportStockSummary>>(response.Content);
             }
             else
             {
@@ -153,8 +149,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var vouchers = JsonConvert.DeserializeObject<List<ModReportStockDetail>>(response.Content);
-                return vouchers;
+                return JsonConvert.DeserializeObject<List<ModReportStockDetail>>(response.Content);
             }
             else
             {
@@ -174,8 +169,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var vouchers = JsonConvert.DeserializeObject<List<ModReportStockDetail>>(response.Content);
-                return vouchers;
+                return JsonConvert.DeserializeObject<List<ModReportStockDetail>>(response.Content);
             }
             else
             {
@@ -197,8 +191,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var vouchers = JsonConvert.DeserializeObject<string>(response.Content);
-                return vouchers;
+                return JsonConvert.DeserializeObject<string>(response.Content);
             }
             else
             {
@@ -222,8 +215,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var _DistinctRef = JsonConvert.DeserializeObject<List<DistinctNarr>>(response.Content);
-                return _DistinctRef;
+                return JsonConvert.DeserializeObject<List<DistinctNarr>>(response.Content);
             }
             else
             {
@@ -256,8 +248,7 @@ namespace MeldeTix
             var response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var responseData = JsonConvert.DeserializeObject<MetaSetting>(response.Content);
-                return responseData;
+                return JsonConvert.DeserializeObject<MetaSetting>(response.Content);
             }
             else
             {
@@ -334,8 +325,7 @@ namespace MeldeTix
             var response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var _Stock = JsonConvert.DeserializeObject<List<StockList>>(response.Content);
-                return _Stock;
+                return JsonConvert.DeserializeObject<List<StockList>>(response.Content);
             }
             else
             {
@@ -354,8 +344,7 @@ namespace MeldeTix
             var response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var _Stock = JsonConvert.DeserializeObject<List<ImportBalList>>(response.Content);
-                return _Stock;
+                return JsonConvert.DeserializeObject<List<ImportBalList>>(response.Content);
             }
             else
             {
@@ -377,8 +366,7 @@ namespace MeldeTix
             var response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var _Stock = JsonConvert.DeserializeObject<string>(response.Content);
-                return _Stock;
+                return JsonConvert.DeserializeObject<string>(response.Content);
             }
             else
             {
@@ -401,8 +389,7 @@ namespace MeldeTix
             var response = client.Get(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var _File = JsonConvert.DeserializeObject<string>(response.Content);
-                return _File;
+                return JsonConvert.DeserializeObject<string>(response.Content);
             }
             else
             {
@@ -424,8 +411,7 @@ namespace MeldeTix
             var response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var _Stock = JsonConvert.DeserializeObject<string>(response.Content);
-                return _Stock;
+                return JsonConvert.DeserializeObject<string>(response.Content);
             }
             else
             {
@@ -457,8 +443,7 @@ namespace MeldeTix
             var response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var responseData = JsonConvert.DeserializeObject<Container>(response.Content);
-                return responseData;
+                return JsonConvert.DeserializeObject<Container>(response.Content);
             }
             else
             {
@@ -490,8 +475,7 @@ namespace MeldeTix
             var response = client.Execute(request);
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                var responseData = JsonConvert.DeserializeObject<Department>(response.Content);
-                return responseData;
+                return JsonConvert.DeserializeObject<Department>(response.Content);
             }
             else
             {
