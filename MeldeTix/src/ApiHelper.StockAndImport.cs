@@ -275,11 +275,11 @@ namespace MeldeTix
             }
             else if (response.StatusCode == HttpStatusCode.NotAcceptable)
             {
-                var vouchers = JsonConvert.DeserializeObject<Dictionary<int, string>>(response.Content);
+                var rowErrors = JsonConvert.DeserializeObject<Dictionary<int, string>>(response.Content);
                 string rowMessages = "";
-                foreach (var voucher in vouchers.OrderBy(abc => abc.Key))
+                foreach (var row in rowErrors.OrderBy(abc => abc.Key))
                 {
-                    rowMessages += "Row(" + voucher.Key + ") " + voucher.Value + System.Environment.NewLine;
+                    rowMessages += "Row(" + row.Key + ") " + row.Value + System.Environment.NewLine;
                 }
                 // Clipboard.SetText needs the WPF STA thread, and it throws on an empty string
                 // when the map has no entries.
