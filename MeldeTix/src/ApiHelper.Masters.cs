@@ -115,17 +115,17 @@ namespace MeldeTix
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             var response = client.Get(request);
-            Dictionary<string, string> List;
+            Dictionary<string, string> uoms;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.Content);
+                uoms = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.Content);
             }
             else
             {
                 // If the key or the server fails, this throws instead of returning an empty map.
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return uoms;
         }
 
         public static Dictionary<string, string> LoadSize()
@@ -134,16 +134,16 @@ namespace MeldeTix
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             var response = client.Get(request);
-            Dictionary<string, string> List;
+            Dictionary<string, string> sizes;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.Content);
+                sizes = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return sizes;
         }
 
         /// <summary>
@@ -237,16 +237,16 @@ namespace MeldeTix
             // waits for as long as the server takes. VeldariaJi and VeldariaJiDueDays do the same.
             request.Timeout = -1;
             var response = client.Get(request);
-            ModReportItem List;
+            ModReportItem stock;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<ModReportItem>(response.Content);
+                stock = JsonConvert.DeserializeObject<ModReportItem>(response.Content);
             }
             else
             {
                 throw new Exception(response.Content);
             }
-            return List;
+            return stock;
         }
 
         /// <summary>
@@ -263,16 +263,16 @@ namespace MeldeTix
             // argument instead.
             request.AddHeader("Mode", Utility.Mode);
             var response = client.Get(request);
-            List<Item> List;
+            List<Item> items;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<List<Item>>(response.Content);
+                items = JsonConvert.DeserializeObject<List<Item>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return items;
         }
 
         public static TDSHead SaveTDSHead(TDSHead tDSHead, bool isNew)
@@ -317,16 +317,16 @@ namespace MeldeTix
             request.AddHeader("DbKey", DbKey);
             request.AddHeader("Mode", Utility.Mode);
             var response = client.Get(request);
-            List<Adjustment> List;
+            List<Adjustment> adjustments;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<List<Adjustment>>(response.Content);
+                adjustments = JsonConvert.DeserializeObject<List<Adjustment>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return adjustments;
         }
 
         public static LedgerClub SaveLedgerClub(LedgerClub ledgerClub, bool isNew)
@@ -428,16 +428,16 @@ namespace MeldeTix
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             var response = client.Get(request);
-            List<Adjustment> List;
+            List<Adjustment> adjustments;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<List<Adjustment>>(response.Content);
+                adjustments = JsonConvert.DeserializeObject<List<Adjustment>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return adjustments;
         }
 
         /// <summary>
@@ -577,16 +577,16 @@ namespace MeldeTix
             request.AddHeader("ToDate", ToDate.ToString());
             request.AddHeader("Mode", Mode);
             var response = client.Get(request);
-            List<ModReportAccount> List;
+            List<ModReportAccount> accounts;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
+                accounts = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return accounts;
         }
 
         /// <summary>
@@ -601,16 +601,16 @@ namespace MeldeTix
             request.AddHeader("ToDate", ToDate.ToString());
             request.AddHeader("Mode", Utility.Mode);
             var response = client.Get(request);
-            List<ModAdjustment> List;
+            List<ModAdjustment> outstandings;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<List<ModAdjustment>>(response.Content);
+                outstandings = JsonConvert.DeserializeObject<List<ModAdjustment>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return outstandings;
         }
 
         /// <summary>
@@ -626,16 +626,16 @@ namespace MeldeTix
             request.AddHeader("LedgerId", Id);
             request.AddHeader("Mode", Mode);
             var response = client.Get(request);
-            List<ModReportAccount> List;
+            List<ModReportAccount> accounts;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
+                accounts = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return accounts;
         }
 
         /// <summary>
@@ -651,16 +651,16 @@ namespace MeldeTix
             request.AddHeader("LedgerId", Id);
             request.AddHeader("Mode", Mode);
             var response = client.Get(request);
-            List<ModReportAccount> List;
+            List<ModReportAccount> accounts;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
+                accounts = JsonConvert.DeserializeObject<List<ModReportAccount>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return accounts;
         }
 
         public static Dictionary<string, string> LoadRegStatus()
@@ -669,16 +669,16 @@ namespace MeldeTix
             request.RequestFormat = DataFormat.Json;
             request.AddHeader("DbKey", DbKey);
             var response = client.Get(request);
-            Dictionary<string, string> List;
+            Dictionary<string, string> statuses;
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.Content);
+                statuses = JsonConvert.DeserializeObject<Dictionary<string, string>>(response.Content);
             }
             else
             {
                 throw new Exception(response.ErrorMessage);
             }
-            return List;
+            return statuses;
         }
         /// <summary>
         /// The reply is parsed as a JSON string, so the server must send a quoted JSON string. A
@@ -693,16 +693,16 @@ namespace MeldeTix
             request.AddHeader("Mode", Utility.Mode.ToString());
             request.Timeout = -1;
             var response = client.Get(request);
-            string List = "";
+            string result = "";
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<string>(response.Content);
+                result = JsonConvert.DeserializeObject<string>(response.Content);
             }
             else
             {
                 throw new Exception(response.Content);
             }
-            return List;
+            return result;
         }
 
         /// <summary>
@@ -716,16 +716,16 @@ namespace MeldeTix
             request.AddHeader("Mode", Utility.Mode.ToString());
             request.Timeout = -1;
             var response = client.Get(request);
-            string List = "";
+            string result = "";
             if (response.StatusCode == HttpStatusCode.OK)
             {
-                List = JsonConvert.DeserializeObject<string>(response.Content);
+                result = JsonConvert.DeserializeObject<string>(response.Content);
             }
             else
             {
                 throw new Exception(response.Content);
             }
-            return List;
+            return result;
         }
 
         /// <summary>
