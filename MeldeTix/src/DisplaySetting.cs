@@ -37,7 +37,7 @@ namespace MeldeTix
             set;
         }
 
-        public string LableName
+        public string LabelName
         {
             get;
             set;

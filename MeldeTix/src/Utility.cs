@@ -718,7 +718,7 @@ namespace MeldeTix
                 {
                     TextBlock tb = (TextBlock)(from e in mainGrid.Children.Cast<UIElement>() where Grid.GetRow(e) == row && Grid.GetColumn(e) == 1 select e).First();
                     dynamic ctrl = (from e in mainGrid.Children.Cast<UIElement>() where Grid.GetRow(e) == row && Grid.GetColumn(e) == 2 select e).First();
-                    MyDisplay.Add(new DisplaySetting { col = 1, row = row, Count = row + 1, LableName = tb.Name, FieldName = tb.Name.Substring(3), ControlName = ctrl.Name });
+                    MyDisplay.Add(new DisplaySetting { col = 1, row = row, Count = row + 1, LabelName = tb.Name, FieldName = tb.Name.Substring(3), ControlName = ctrl.Name });
                 }
                 if ((from e in mainGrid.Children.Cast<UIElement>() where Grid.GetRow(e) == row && Grid.GetColumn(e) == 4 select e).Count() > 0)
                 {
@@ -726,7 +726,7 @@ namespace MeldeTix
                     dynamic ctrl = (from e in mainGrid.Children.Cast<UIElement>() where Grid.GetRow(e) == row && Grid.GetColumn(e) == 5 select e).First();
                     // Fields on the right half are numbered after all left-half rows, so the
                     // original order reads down the left column and then down the right.
-                    MyDisplay.Add(new DisplaySetting { col = 4, row = row, Count = row + RowCount + 1, LableName = tb.Name, FieldName = tb.Name.Substring(3), ControlName = ctrl.Name });
+                    MyDisplay.Add(new DisplaySetting { col = 4, row = row, Count = row + RowCount + 1, LabelName = tb.Name, FieldName = tb.Name.Substring(3), ControlName = ctrl.Name });
                 }
             }
 
@@ -777,14 +777,14 @@ namespace MeldeTix
             //change the header name if given by the end user
             foreach (var abc in MyDisplay.Where(abc => abc.HeaderText != ""))
             {
-                TextBlock tb = (TextBlock)page.FindName(abc.LableName);
+                TextBlock tb = (TextBlock)page.FindName(abc.LabelName);
                 tb.Text = abc.HeaderText;
             }
 
             //change grid.column of both lable and control
             foreach (var abc in MyDisplay.Where(abc => abc.col != abc.colNew))
             {
-                TextBlock tb = (TextBlock)page.FindName(abc.LableName);
+                TextBlock tb = (TextBlock)page.FindName(abc.LabelName);
                 tb.SetValue(Grid.ColumnProperty, abc.colNew);
 
                 dynamic ctrl = page.FindName(abc.ControlName);
@@ -795,7 +795,7 @@ namespace MeldeTix
             //change lable and control to new row
             foreach (var abc in MyDisplay.Where(abc => abc.row != abc.rowNew))
             {
-                TextBlock tb = (TextBlock)page.FindName(abc.LableName);
+                TextBlock tb = (TextBlock)page.FindName(abc.LabelName);
                 tb.SetValue(Grid.RowProperty, abc.rowNew);
 
                 dynamic ctrl = page.FindName(abc.ControlName);
@@ -805,7 +805,7 @@ namespace MeldeTix
             //Remove the control, where required
             foreach (var abc in MyDisplay.Where(abc => abc.Remove == 1))
             {
-                TextBlock tb = (TextBlock)page.FindName(abc.LableName);
+                TextBlock tb = (TextBlock)page.FindName(abc.LabelName);
                 tb.Visibility = Visibility.Collapsed;
 
                 dynamic ctb = page.FindName(abc.ControlName);
