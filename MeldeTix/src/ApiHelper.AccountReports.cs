@@ -9,7 +9,7 @@ namespace MeldeTix
 {
     public static partial class ApiHelper
     {
-        #region Report23
+        #region Ledgers
         /// <summary>
         /// Every report filter in this class travels as an HTTP header, not as a query parameter,
         /// so the service must read headers with exactly these names. Dates are sent as integers in
@@ -109,7 +109,7 @@ namespace MeldeTix
 
         #endregion
 
-        #region Report6
+        #region Final Accounts
         /// <summary>
         /// Mode defaults to "Business" when the caller gives none. There is no FromDate; the trial
         /// is computed only up to ToDate.
