@@ -45,7 +45,7 @@ namespace MeldeTix
                     byte[] dataptr = File.ReadAllBytes(txtFile.Text);
                     string base64String = Convert.ToBase64String(dataptr);
                     
-                    var result = ApiHelper.UploadFile(Voucher_Id, base64String, FileExtension);
+                    ApiHelper.UploadFile(Voucher_Id, base64String, FileExtension);
                     MessageBox.Show("Uploaded Successfully");
                     this.Close();
                 }
