@@ -42,8 +42,8 @@ namespace MeldeTix
                 if (!String.IsNullOrEmpty(txtFile.Text)) {
                     // The whole file is held in memory, and Base64 grows it by a third: 3 MB
                     // becomes 4 MB.
-                    byte[] dataptr = File.ReadAllBytes(txtFile.Text);
-                    string base64String = Convert.ToBase64String(dataptr);
+                    byte[] fileBytes = File.ReadAllBytes(txtFile.Text);
+                    string base64String = Convert.ToBase64String(fileBytes);
                     
                     ApiHelper.UploadFile(Voucher_Id, base64String, FileExtension);
                     MessageBox.Show("Uploaded Successfully");
