@@ -236,14 +236,14 @@ namespace MeldeTix.Models
         {
             get
             {
-                string qry = "";
+                string initials = "";
                 // A null Name is treated as empty. With consecutive spaces the empty words yield the '\0'
                 // character from FirstOrDefault.
                 foreach (var item in (Name ?? "").Split(' '))
                 {
-                    qry = qry + item.FirstOrDefault().ToString() + " ";
+                    initials = initials + item.FirstOrDefault().ToString() + " ";
                 }
-                return qry;
+                return initials;
             }
         }
         public string StateV { get; set; }

@@ -42,12 +42,12 @@ namespace MeldeTix.Models
         public string SpaceSearchingLedgerGroup {
             get
             {
-                string qry = "";
+                string initials = "";
                 foreach (var item in (Name ?? "").Split(' '))
                 {
-                    qry = qry + item.FirstOrDefault().ToString() + " ";
+                    initials = initials + item.FirstOrDefault().ToString() + " ";
                 }
-                return qry;
+                return initials;
             }
         }
     }
