@@ -277,7 +277,7 @@ namespace MeldeTix
             {
                 var rowErrors = JsonConvert.DeserializeObject<Dictionary<int, string>>(response.Content);
                 string rowMessages = "";
-                foreach (var row in rowErrors.OrderBy(abc => abc.Key))
+                foreach (var row in rowErrors.OrderBy(o => o.Key))
                 {
                     rowMessages += "Row(" + row.Key + ") " + row.Value + System.Environment.NewLine;
                 }

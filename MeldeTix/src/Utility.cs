@@ -740,7 +740,7 @@ namespace MeldeTix
                     var fld = s.Replace("!", "");
                     // A field name that does not exist makes FirstOrDefault return null and throws
                     // here. The same holds for the rename below.
-                    MyDisplay.Where(abc => abc.FieldName == fld).FirstOrDefault().Remove = 1;
+                    MyDisplay.Where(o => o.FieldName == fld).FirstOrDefault().Remove = 1;
                 }
                 else if (s.ToLower().Contains(" as "))
                 {
@@ -749,7 +749,7 @@ namespace MeldeTix
                     var p = s.Replace(" as ", "=").Replace(" As ", "=").Replace(" AS ", "=").Replace(" aS ", "=");
                     var pl = p.Split('=').Select(q => q.Trim()).ToList();
                     var fld = pl.FirstOrDefault();
-                    MyDisplay.Where(abc => abc.FieldName == fld).FirstOrDefault().HeaderText = pl.LastOrDefault();
+                    MyDisplay.Where(o => o.FieldName == fld).FirstOrDefault().HeaderText = pl.LastOrDefault();
                 }
             }
 
@@ -760,11 +760,11 @@ namespace MeldeTix
             // Visible fields come first in their original order and hidden ones last. They fill
             // column 1 from the top, then column 4 once RowCount rows are used. For example, with
             // 5 rows and 7 fields, 5 go left and 2 go right.
-            foreach (var abc in MyDisplay.OrderBy(abc => abc.Remove).ThenBy(abc => abc.Count))
+            foreach (var display in MyDisplay.OrderBy(o => o.Remove).ThenBy(o => o.Count))
             {
-                abc.colNew = column;
-                abc.rowNew = x;
-                abc.Count = y + 1;
+                display.colNew = column;
+                display.rowNew = x;
+                display.Count = y + 1;
                 y += 1;
                 x++;
                 if (x >= RowCount)
@@ -775,40 +775,40 @@ namespace MeldeTix
             }
 
             //change the header name if given by the end user
-            foreach (var abc in MyDisplay.Where(abc => abc.HeaderText != ""))
+            foreach (var display in MyDisplay.Where(o => o.HeaderText != ""))
             {
-                TextBlock tb = (TextBlock)page.FindName(abc.LabelName);
-                tb.Text = abc.HeaderText;
+                TextBlock tb = (TextBlock)page.FindName(display.LabelName);
+                tb.Text = display.HeaderText;
             }
 
             //change grid.column of both lable and control
-            foreach (var abc in MyDisplay.Where(abc => abc.col != abc.colNew))
+            foreach (var display in MyDisplay.Where(o => o.col != o.colNew))
             {
-                TextBlock tb = (TextBlock)page.FindName(abc.LabelName);
-                tb.SetValue(Grid.ColumnProperty, abc.colNew);
+                TextBlock tb = (TextBlock)page.FindName(display.LabelName);
+                tb.SetValue(Grid.ColumnProperty, display.colNew);
 
-                dynamic ctrl = page.FindName(abc.ControlName);
-                ctrl.SetValue(Grid.ColumnProperty, abc.colNew + 1);
+                dynamic ctrl = page.FindName(display.ControlName);
+                ctrl.SetValue(Grid.ColumnProperty, display.colNew + 1);
 
             }
 
             //change lable and control to new row
-            foreach (var abc in MyDisplay.Where(abc => abc.row != abc.rowNew))
+            foreach (var display in MyDisplay.Where(o => o.row != o.rowNew))
             {
-                TextBlock tb = (TextBlock)page.FindName(abc.LabelName);
-                tb.SetValue(Grid.RowProperty, abc.rowNew);
+                TextBlock tb = (TextBlock)page.FindName(display.LabelName);
+                tb.SetValue(Grid.RowProperty, display.rowNew);
 
-                dynamic ctrl = page.FindName(abc.ControlName);
-                ctrl.SetValue(Grid.RowProperty, abc.rowNew);
+                dynamic ctrl = page.FindName(display.ControlName);
+                ctrl.SetValue(Grid.RowProperty, display.rowNew);
             }
 
             //Remove the control, where required
-            foreach (var abc in MyDisplay.Where(abc => abc.Remove == 1))
+            foreach (var display in MyDisplay.Where(o => o.Remove == 1))
             {
-                TextBlock tb = (TextBlock)page.FindName(abc.LabelName);
+                TextBlock tb = (TextBlock)page.FindName(display.LabelName);
                 tb.Visibility = Visibility.Collapsed;
 
-                dynamic ctb = page.FindName(abc.ControlName);
+                dynamic ctb = page.FindName(display.ControlName);
                 ctb.Visibility = Visibility.Collapsed;
             }
 

@@ -356,7 +356,7 @@ namespace MeldeTix
 
                 // Only entries with Status 1 are built, in DisplayIndex order. Groups and buttons
                 // follow the same rule.
-                List<UIMenuTab> uIMenuTabs = menuList.menuTabs.Where(abc => abc.Status == 1).OrderBy(abc => abc.DisplayIndex).ToList();
+                List<UIMenuTab> uIMenuTabs = menuList.menuTabs.Where(o => o.Status == 1).OrderBy(o => o.DisplayIndex).ToList();
 
                 foreach (UIMenuTab Mytab in uIMenuTabs)
                 {
@@ -364,7 +364,7 @@ namespace MeldeTix
                         myTab.Header = Mytab.Alias;
                         myTab.ToolTip = Mytab.ToolTip;
                         myTab.KeyTip = Mytab.KeyTip;
-                        List<UIMenuGroup> menuGroups = menuList.menuGroups.Where(abc => abc.Status == 1 && abc.UiMenuTabId == Mytab.Id).OrderBy(abc => abc.DisplayIndex).ToList();
+                        List<UIMenuGroup> menuGroups = menuList.menuGroups.Where(o => o.Status == 1 && o.UiMenuTabId == Mytab.Id).OrderBy(o => o.DisplayIndex).ToList();
                         foreach (UIMenuGroup MyGroup in menuGroups)
                         {
 
@@ -372,7 +372,7 @@ namespace MeldeTix
                             myRibbonGroup.Header = MyGroup.Alias;
                             myRibbonGroup.ToolTip = MyGroup.ToolTip;
                             myRibbonGroup.KeyTip = MyGroup.KeyTip;
-                            List<MenuButton> menuButtons = menuList.menuButtons.Where(abc => abc.Status == 1 && abc.UiMenuGroupId == MyGroup.Id).OrderBy(abc => abc.DisplayIndex).ToList();
+                            List<MenuButton> menuButtons = menuList.menuButtons.Where(o => o.Status == 1 && o.UiMenuGroupId == MyGroup.Id).OrderBy(o => o.DisplayIndex).ToList();
                             foreach (MenuButton MyButton in menuButtons)
                             {
                             // A button is shown only if its Id followed by ";" appears in the

@@ -35,7 +35,7 @@ namespace BusinessLogic.Controllers
                 List<Adjust> DataList = Enumerable.ToList(db.Query<Adjust>("Select LedgerId, ReffNo, Dated, DueDate, Remark , Sum(Amount) as Amount from Adjustments where Amount <> 0 and " + UserMode + " = 1 group by LedgerId, ReffNo, Dated, DueDate, Remark"));
                 if (Id != "")
                 {
-                    DataList = DataList.Where(abc => abc.LedgerId == Id && abc.Amount != 0).ToList();
+                    DataList = DataList.Where(o => o.LedgerId == Id && o.Amount != 0).ToList();
                 }
                 var jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(DataList, new Newtonsoft.Json.JsonSerializerSettings()
                 {

@@ -30,7 +30,7 @@ namespace BusinessLogic.Controllers
                 string headers = JsonConvert.SerializeObject(Request.Headers.ToString());
                 File.WriteAllText("FirmInfo.txt", headers);
                 return Request.CreateResponse(HttpStatusCode.OK,
-                    details.Select(abc => new { value = abc.BusinessName, key = (abc.DbKey) }));
+                    details.Select(o => new { value = o.BusinessName, key = (o.DbKey) }));
             }
             else
             {

@@ -91,10 +91,10 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
                         {
                             objMetaSetting.DisplayName = listControlRoom.Where(o => o.Feature == "Remark1 Name").FirstOrDefault().SelectedValue;
                             if (objMetaSetting.UIDisplayIndex == 0)
-                                objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(abc => abc.UIDisplayIndex)) + 1;
+                                objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(o => o.UIDisplayIndex)) + 1;
 
                             if (objMetaSetting.GridDisplayIndex == 0)
-                                objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(abc => abc.GridDisplayIndex)) + 1;
+                                objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(o => o.GridDisplayIndex)) + 1;
 
                         }
                     }
@@ -110,10 +110,10 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
                         {
                             objMetaSetting.DisplayName = listControlRoom.Where(o => o.Feature == "Remark2 Name").FirstOrDefault().SelectedValue;
                             if (objMetaSetting.UIDisplayIndex == 0)
-                                objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(abc => abc.UIDisplayIndex)) + 1;
+                                objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(o => o.UIDisplayIndex)) + 1;
 
                             if (objMetaSetting.GridDisplayIndex == 0)
-                                objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(abc => abc.GridDisplayIndex)) + 1;
+                                objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(o => o.GridDisplayIndex)) + 1;
                         }
                     }
 
@@ -128,10 +128,10 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
                         {
                             objMetaSetting.DisplayName = listControlRoom.Where(o => o.Feature == "Remark3 Name").FirstOrDefault().SelectedValue;
                             if (objMetaSetting.UIDisplayIndex == 0)
-                                objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(abc => abc.UIDisplayIndex)) + 1;
+                                objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(o => o.UIDisplayIndex)) + 1;
 
                             if (objMetaSetting.GridDisplayIndex == 0)
-                                objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(abc => abc.GridDisplayIndex)) + 1;
+                                objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(o => o.GridDisplayIndex)) + 1;
 
                         }
                     }
@@ -146,10 +146,10 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
                                 {
                                     objMetaSetting.DisplayName = listControlRoom.Where(o => o.Feature == "Rebate1 Name").FirstOrDefault().SelectedValue;
                                     if (objMetaSetting.UIDisplayIndex == 0)
-                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(abc => abc.UIDisplayIndex)) + 1;
+                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(o => o.UIDisplayIndex)) + 1;
 
                                     if (objMetaSetting.GridDisplayIndex == 0)
-                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(abc => abc.GridDisplayIndex)) + 1;
+                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(o => o.GridDisplayIndex)) + 1;
                                 }
                             }
 
@@ -164,10 +164,10 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
                                 {
                                     objMetaSetting.DisplayName = listControlRoom.Where(o => o.Feature == "Rebate2 Name").FirstOrDefault().SelectedValue;
                                     if (objMetaSetting.UIDisplayIndex == 0)
-                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(abc => abc.UIDisplayIndex)) + 1;
+                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(o => o.UIDisplayIndex)) + 1;
 
                                     if (objMetaSetting.GridDisplayIndex == 0)
-                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(abc => abc.GridDisplayIndex)) + 1;
+                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(o => o.GridDisplayIndex)) + 1;
 
                                 }
                             }
@@ -183,10 +183,10 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
                                 {
                                     objMetaSetting.DisplayName = listControlRoom.Where(o => o.Feature == "Rebate3 Name").FirstOrDefault().SelectedValue;
                                     if (objMetaSetting.UIDisplayIndex == 0)
-                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(abc => abc.UIDisplayIndex)) + 1;
+                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(o => o.UIDisplayIndex)) + 1;
 
                                     if (objMetaSetting.GridDisplayIndex == 0)
-                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(abc => abc.GridDisplayIndex)) + 1;
+                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(o => o.GridDisplayIndex)) + 1;
 
                                 }
                             }
@@ -203,10 +203,10 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
                                 else
                                 {
                                     if (objMetaSetting.UIDisplayIndex == 0)
-                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(abc => abc.UIDisplayIndex)) + 1;
+                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(o => o.UIDisplayIndex)) + 1;
 
                                     if (objMetaSetting.GridDisplayIndex == 0)
-                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(abc => abc.GridDisplayIndex)) + 1;
+                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(o => o.GridDisplayIndex)) + 1;
 
                                 }
                             }
@@ -222,10 +222,10 @@ foreach (MetaSetting objMetaSetting in listMetaSetting)
                                 else
                                 {
                                     if (objMetaSetting.UIDisplayIndex == 0)
-                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(abc => abc.UIDisplayIndex)) + 1;
+                                        objMetaSetting.UIDisplayIndex = (listMetaSetting.Max(o => o.UIDisplayIndex)) + 1;
 
                                     if (objMetaSetting.GridDisplayIndex == 0)
-                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(abc => abc.GridDisplayIndex)) + 1;
+                                        objMetaSetting.GridDisplayIndex = (listMetaSetting.Max(o => o.GridDisplayIndex)) + 1;
 
                                 }
                             }

@@ -195,8 +195,8 @@ namespace BusinessLogic.Controllers
                           // referenceCount counts result rows whose ReferenceNumber equals this voucher
                           // number, and addedCount counts rows already on this side with it. The footer
                           // lines are added only when the two are equal and there is footer text.
-                          var referenceCount = r.Where(abc => abc.ReferenceNumber == s.InvNum).Count();
-                          var addedCount = Dr.Where(abc => abc.InvNum == s.InvNum).Count();
+                          var referenceCount = r.Where(o => o.ReferenceNumber == s.InvNum).Count();
+                          var addedCount = Dr.Where(o => o.InvNum == s.InvNum).Count();
                           var pending=0;
                           pending = referenceCount - addedCount;
                         if (pending == 0 & temp != "")
@@ -324,8 +324,8 @@ namespace BusinessLogic.Controllers
                         }
                         // This side matches on FormatedNumber, while the credit side matches on
                         // ReferenceNumber.
-                        var referenceCount = r.Where(abc => abc.FormatedNumber == s.InvNum).Count();
-                          var addedCount = Cr.Where(abc => abc.InvNum == s.InvNum).Count();
+                        var referenceCount = r.Where(o => o.FormatedNumber == s.InvNum).Count();
+                          var addedCount = Cr.Where(o => o.InvNum == s.InvNum).Count();
                           var pending=0;
                           pending = referenceCount - addedCount;
                         if (pending == 0 & temp != "")

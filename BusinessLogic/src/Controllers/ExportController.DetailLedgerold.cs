@@ -160,8 +160,8 @@ namespace BusinessLogic.Controllers
                         // The footer lines are added only when pending reaches 0, so they follow
                         // the voucher's last item line. On this side the count matches on
                         // ReferenceNumber, while on the other side it matches on FormatedNumber.
-                        int referenceCount = Rows.Where(abc => abc.ReferenceNumber == row.InvNum).Count();
-                        int addedCount = rowsDr.Where(abc => abc.InvNum == row.InvNum).Count();
+                        int referenceCount = Rows.Where(o => o.ReferenceNumber == row.InvNum).Count();
+                        int addedCount = rowsDr.Where(o => o.InvNum == row.InvNum).Count();
                         int pending = 0;
                         pending = referenceCount - addedCount;
                         if (pending == 0 && exp != "")
@@ -284,8 +284,8 @@ namespace BusinessLogic.Controllers
                         }
                         // On this side pending counts rows by FormatedNumber, so the footer waits
                         // for every item line of the voucher.
-                        int referenceCount = Rows.Where(abc => abc.FormatedNumber == row.InvNum).Count();
-                        int addedCount = rowsCr.Where(abc => abc.InvNum == row.InvNum).Count();
+                        int referenceCount = Rows.Where(o => o.FormatedNumber == row.InvNum).Count();
+                        int addedCount = rowsCr.Where(o => o.InvNum == row.InvNum).Count();
                         int pending = 0;
                         pending = referenceCount - addedCount;
                         if (pending == 0 && exp != "")

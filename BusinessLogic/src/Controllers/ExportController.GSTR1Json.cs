@@ -61,7 +61,7 @@ namespace BusinessLogic.Controllers
             var b2bInvoice = conn.Query<ModGstr>(@"SELECT Ledgers.GSTIN as PartyGSTIN, Ledgers.Name as PartyName, Vouchers.Number, Vouchers.FormatedNumber as InvoiceNo, Vouchers.VoucherDate as InvoiceDate, Vouchers.Amount as Amount, States.GSTCode as StateCode, States.Name as StateName, VoucherMetas.GST as Gst, Sum(VoucherMetas.TaxableAmount) AS Taxable ,Sum(VoucherMetas.CAmt) AS Cgst,  Sum(VoucherMetas.SAmt) AS Sgst,  Sum(VoucherMetas.IAmt) AS Igst FROM((((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN States ON Ledgers.State_Id = States.Id WHERE(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Ledgers.RegStatus) = 'Regular Registration' Or(Ledgers.RegStatus) = 'Composition Dealer')) GROUP BY Ledgers.GSTIN, Ledgers.Name, Vouchers.Number, Vouchers.FormatedNumber, Vouchers.VoucherDate, Vouchers.Amount, States.GSTCode, States.Name, VoucherMetas.GST HAVING(((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= " + toDate + ") AND((VoucherMetas.GST) > 0)) ORDER BY Ledgers.GSTIN,Vouchers.VoucherDate ,Vouchers.Number", IsolationLevel.ReadUncommitted, null, true, null, null).ToList();
             obj.b2b = new List<B2b>();
             // One b2b entry per distinct buyer GSTIN, in the GSTIN order the query returns.
-            foreach (var gstin in b2bInvoice.Select(abc => abc.PartyGSTIN).GroupBy(abc => abc).Select(abc => abc.Key))
+            foreach (var gstin in b2bInvoice.Select(o => o.PartyGSTIN).GroupBy(o => o).Select(o => o.Key))
             {
                 var b2b = new B2b();
                 obj.b2b.Add(b2b);
@@ -69,7 +69,7 @@ namespace BusinessLogic.Controllers
                 b2b.inv = new List<Inv>();
                 // An invoice is identified by number, date, place of supply and total. Its rate
                 // rows are then found by matching all four values.
-                foreach (var myInvoice in b2bInvoice.Where(abc => abc.PartyGSTIN == gstin).GroupBy(abc => new { abc.InvoiceNo, abc.InvoiceDate, abc.StateCode, abc.Amount }).Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount }))
+                foreach (var myInvoice in b2bInvoice.Where(o => o.PartyGSTIN == gstin).GroupBy(o => new { o.InvoiceNo, o.InvoiceDate, o.StateCode, o.Amount }).Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount }))
                 {
                     var i = new Inv();
                     b2b.inv.Add(i);
@@ -81,7 +81,7 @@ namespace BusinessLogic.Controllers
                     i.inv_typ = "R";
                     i.itms = new List<Itm>();
                     int iIndex = 1;
-                    foreach (var row in b2bInvoice.Where(abc => abc.InvoiceNo == myInvoice.InvoiceNo && abc.InvoiceDate == myInvoice.InvoiceDate && abc.StateCode == myInvoice.StateCode && abc.Amount == myInvoice.Amount))
+                    foreach (var row in b2bInvoice.Where(o => o.InvoiceNo == myInvoice.InvoiceNo && o.InvoiceDate == myInvoice.InvoiceDate && o.StateCode == myInvoice.StateCode && o.Amount == myInvoice.Amount))
                     {
                         var itm = new Itm();
                         i.itms.Add(itm);
@@ -159,13 +159,13 @@ namespace BusinessLogic.Controllers
             obj.cdnr = new List<Cdnr>();
             // Credit notes are grouped by buyer GSTIN and then by note, the same way as the b2b
             // invoices.
-            foreach (var gstin in cdnrInvoice.Select(abc => abc.PartyGSTIN).GroupBy(abc => abc).Select(abc => abc.Key))
+            foreach (var gstin in cdnrInvoice.Select(o => o.PartyGSTIN).GroupBy(o => o).Select(o => o.Key))
             {
                 var cdnr = new Cdnr();
                 obj.cdnr.Add(cdnr);
                 cdnr.ctin = gstin;
                 cdnr.nt = new List<Nt>();
-                foreach (var myNote in cdnrInvoice.Where(abc => abc.PartyGSTIN == gstin).GroupBy(abc => new { abc.InvoiceNo, abc.InvoiceDate, abc.StateCode, abc.Amount }).Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount }))
+                foreach (var myNote in cdnrInvoice.Where(o => o.PartyGSTIN == gstin).GroupBy(o => new { o.InvoiceNo, o.InvoiceDate, o.StateCode, o.Amount }).Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount }))
                 {
                     var i = new Nt();
                     cdnr.nt.Add(i);
@@ -178,7 +178,7 @@ namespace BusinessLogic.Controllers
                     i.inv_typ = "R";
                     i.itms = new List<Itm>();
                     int iIndex = 1;
-                    foreach (var row in cdnrInvoice.Where(abc => abc.InvoiceNo == myNote.InvoiceNo && abc.InvoiceDate == myNote.InvoiceDate && abc.StateCode == myNote.StateCode && abc.Amount == myNote.Amount))
+                    foreach (var row in cdnrInvoice.Where(o => o.InvoiceNo == myNote.InvoiceNo && o.InvoiceDate == myNote.InvoiceDate && o.StateCode == myNote.StateCode && o.Amount == myNote.Amount))
                     {
                         var itm = new Itm();
                         i.itms.Add(itm);
@@ -307,10 +307,10 @@ namespace BusinessLogic.Controllers
                 num++;
             }
             // Document Section
-            var table = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr() { VoucherGroup = grp.Key.VoucherGroup }).Take(1).ToList();
+            var table = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && (o.VoucherGroup == "Sale" || o.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr() { VoucherGroup = grp.Key.VoucherGroup }).Take(1).ToList();
             // The number ranges come from Sale and GST Outward series, and each series gets its
             // own entry.
-            var FormatedNumber = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr() { VoucherSeries = grp.Key.VoucherSeries }).ToList();
+            var FormatedNumber = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && (o.VoucherGroup == "Sale" || o.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr() { VoucherSeries = grp.Key.VoucherSeries }).ToList();
             obj.doc_issue = new DocIssue();
             obj.doc_issue.doc_det = new List<DocDet>();
             int sno = 1;
@@ -327,13 +327,13 @@ namespace BusinessLogic.Controllers
 
                     // Because data is ordered by Number, the first and last rows give the lowest
                     // and highest document number in the series.
-                    var fromnumber = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
-                    var tonumber = (data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries)).LastOrDefault().InvoiceNo;
+                    var fromnumber = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
+                    var tonumber = (data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries)).LastOrDefault().InvoiceNo;
                     // Distinct invoice numbers are counted, because a voucher appears once for
                     // each of its lines.
-                    int totalInv = (data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).Select(abc => abc.InvoiceNo).Distinct()).Count();
-                    int num1 = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
-                    int num2 = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
+                    int totalInv = (data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).Select(o => o.InvoiceNo).Distinct()).Count();
+                    int num1 = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
+                    int num2 = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
                     var doc = new Doc();
                     exp.docs.Add(doc);
                     doc.num = s1;
@@ -351,8 +351,8 @@ namespace BusinessLogic.Controllers
                 sno++;
             }
             // RCM Invoice
-            table = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "RCM").GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr() { VoucherGroup = grp.Key.VoucherGroup }).ToList();
-            FormatedNumber = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "RCM").GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr() { VoucherSeries = grp.Key.VoucherSeries }).ToList();
+            table = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherGroup == "RCM").GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr() { VoucherGroup = grp.Key.VoucherGroup }).ToList();
+            FormatedNumber = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherGroup == "RCM").GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr() { VoucherSeries = grp.Key.VoucherSeries }).ToList();
             obj.doc_issue = obj.doc_issue ?? new DocIssue();
             obj.doc_issue.doc_det = obj.doc_issue.doc_det ?? new List<DocDet>();
             sno = 1;
@@ -367,11 +367,11 @@ namespace BusinessLogic.Controllers
                 foreach (var docdetails in FormatedNumber)
                 {
 
-                    var fromnumber = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
-                    var tonumber = (data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries)).LastOrDefault().InvoiceNo;
-                    int totalInv = (data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).Select(abc => abc.InvoiceNo).Distinct()).Count();
-                    int num1 = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
-                    int num2 = data.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
+                    var fromnumber = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
+                    var tonumber = (data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries)).LastOrDefault().InvoiceNo;
+                    int totalInv = (data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).Select(o => o.InvoiceNo).Distinct()).Count();
+                    int num1 = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
+                    int num2 = data.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
                     var doc = new Doc();
                     exp.docs.Add(doc);
                     doc.num = s1;

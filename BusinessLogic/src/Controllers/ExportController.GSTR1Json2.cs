@@ -59,7 +59,7 @@ namespace BusinessLogic.Controllers
 
             gstr1.b2b = new List<B2b>();
 
-            foreach (string gstin in B2B.GroupBy(abc => abc.PartyGSTIN).Select(abc => abc.Key))
+            foreach (string gstin in B2B.GroupBy(o => o.PartyGSTIN).Select(o => o.Key))
             {
                 B2b _b2b = new B2b();
                 gstr1.b2b.Add(_b2b);
@@ -68,7 +68,7 @@ namespace BusinessLogic.Controllers
                 // Invoices are keyed on number, date, state code and amount. If a voucher yielded
                 // two keys for the same InvoiceNo, the item loop below (which filters only on
                 // InvoiceNo) would add its items to both entries.
-                foreach (var myInvoice in B2B.Where(abc => abc.PartyGSTIN == gstin).GroupBy(abc => new { abc.InvoiceNo, abc.InvoiceDate, abc.StateCode, abc.Amount }).Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount }))
+                foreach (var myInvoice in B2B.Where(o => o.PartyGSTIN == gstin).GroupBy(o => new { o.InvoiceNo, o.InvoiceDate, o.StateCode, o.Amount }).Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount }))
                 {
                     Inv inv = new Inv();
                     _b2b.inv.Add(inv);
@@ -80,7 +80,7 @@ namespace BusinessLogic.Controllers
                     inv.inv_typ = "R";
                     inv.itms = new List<Itm>();
                     int itemnumber = 1;
-                    foreach (ModGstr item in B2B.Where(abc => abc.PartyGSTIN == gstin && abc.InvoiceNo == myInvoice.InvoiceNo))
+                    foreach (ModGstr item in B2B.Where(o => o.PartyGSTIN == gstin && o.InvoiceNo == myInvoice.InvoiceNo))
                     {
                         Itm itm = new Itm();
                         inv.itms.Add(itm);
@@ -169,13 +169,13 @@ namespace BusinessLogic.Controllers
 
             gstr1.cdnr = new List<Cdnr>();
 
-            foreach (string gstin in B2BCN.GroupBy(abc => abc.PartyGSTIN).Select(abc => abc.Key))
+            foreach (string gstin in B2BCN.GroupBy(o => o.PartyGSTIN).Select(o => o.Key))
             {
                 Cdnr cdnr = new Cdnr();
                 gstr1.cdnr.Add(cdnr);
                 cdnr.ctin = gstin;
                 cdnr.nt = new List<Nt>();
-                foreach (var myNote in B2BCN.Where(abc => abc.PartyGSTIN == gstin).GroupBy(abc => new { abc.InvoiceNo, abc.InvoiceDate, abc.StateCode, abc.Amount }).Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount }))
+                foreach (var myNote in B2BCN.Where(o => o.PartyGSTIN == gstin).GroupBy(o => new { o.InvoiceNo, o.InvoiceDate, o.StateCode, o.Amount }).Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount }))
                 {
                  
                     Nt nt = new Nt();
@@ -189,7 +189,7 @@ namespace BusinessLogic.Controllers
                     nt.inv_typ = "R";
                     nt.itms = new List<Itm>();
                     int itemnumber = 1;
-                    foreach (ModGstr item in B2BCN.Where(abc => abc.PartyGSTIN == gstin && abc.InvoiceNo == myNote.InvoiceNo))
+                    foreach (ModGstr item in B2BCN.Where(o => o.PartyGSTIN == gstin && o.InvoiceNo == myNote.InvoiceNo))
                     {
                         Itm itm = new Itm();
                         nt.itms.Add(itm);
@@ -334,11 +334,11 @@ namespace BusinessLogic.Controllers
       
                 // The Invoices query never selects the 'RCM' group, so Docs, RCMVouchers and the
                 // RCM doc_issue block stay empty unless that query's group filter includes RCM.
-                List<ModGstr> Docs = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate &&( abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward" || abc.VoucherGroup == "RCM")).Select(t => new { t.VoucherGroup }).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr { VoucherGroup = grp.Key.VoucherGroup }).ToList();
+                List<ModGstr> Docs = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate &&( o.VoucherGroup == "Sale" || o.VoucherGroup == "GST Outward" || o.VoucherGroup == "RCM")).Select(t => new { t.VoucherGroup }).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr { VoucherGroup = grp.Key.VoucherGroup }).ToList();
 
-                List<ModGstr> VoucherSeries = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "Sale").Select(t => new { t.VoucherSeries }).GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries }).ToList();
+                List<ModGstr> VoucherSeries = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherGroup == "Sale").Select(t => new { t.VoucherSeries }).GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries }).ToList();
 
-                List<ModGstr> RCMVouchers = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "RCM").Select(t => new { t.VoucherSeries }).GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries }).ToList();
+                List<ModGstr> RCMVouchers = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherGroup == "RCM").Select(t => new { t.VoucherSeries }).GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries }).ToList();
 
 
 
@@ -357,15 +357,15 @@ namespace BusinessLogic.Controllers
                 {
                     // FirstOrDefault is dereferenced directly. This is safe only because every
                     // series in VoucherSeries was taken from the same filtered Invoices list.
-                    string newinv = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
-                    string lastinv = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().InvoiceNo;
-                    int Noofcancel = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).Select(abc => abc.InvoiceNo).Distinct().Count();
+                    string newinv = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
+                    string lastinv = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().InvoiceNo;
+                    int Noofcancel = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).Select(o => o.InvoiceNo).Distinct().Count();
 
                     // First and last depend on the ORDER BY Vouchers.Number, VoucherDate of the
                     // Invoices query. Changing that order changes the from/to range and the counts
                     // derived from it.
-                    int newnumber = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
-                    int lastnumber = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
+                    int newnumber = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
+                    int lastnumber = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
 
                     Doc doc = new Doc();
                     docdet.docs.Add(doc);
@@ -394,12 +394,12 @@ namespace BusinessLogic.Controllers
                 int myitemnumber = 1;
                 foreach (ModGstr docdetails in RCMVouchers)
                 {
-                    string newinv = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
-                    string lastinv = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().InvoiceNo;
-                    int Noofcancel = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).Select(abc => abc.InvoiceNo).Distinct().Count();
+                    string newinv = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
+                    string lastinv = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().InvoiceNo;
+                    int Noofcancel = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).Select(o => o.InvoiceNo).Distinct().Count();
 
-                    int newnumber = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
-                    int lastnumber = Invoices.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
+                    int newnumber = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
+                    int lastnumber = Invoices.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
 
                     Doc doc = new Doc();
                     docdet.docs.Add(doc);

@@ -75,7 +75,7 @@ namespace BusinessLogic.Controllers
             gstrmain.b2b = new List<B2b>();
 
             // One b2b entry is made per distinct buyer GSTIN, in first-seen order.
-            foreach (string gstin in data1NonZero.GroupBy(abc => abc.PartyGSTIN).Select(abc => abc.Key))
+            foreach (string gstin in data1NonZero.GroupBy(o => o.PartyGSTIN).Select(o => o.Key))
             {
                 B2b myB2b = new B2b();
                 gstrmain.b2b.Add(myB2b);
@@ -86,9 +86,9 @@ namespace BusinessLogic.Controllers
                 // One entry is made per distinct invoice number, date, place of supply and voucher
                 // amount for this buyer. The GST rate is not part of the key, so a multi-rate
                 // invoice stays one entry.
-                foreach (var myInvoice in data1NonZero.Where(abc =>
-                     abc.PartyGSTIN == gstin)
-                        .GroupBy(abc => new { abc.InvoiceNo, abc.InvoiceDate, abc.StateCode, abc.Amount })
+                foreach (var myInvoice in data1NonZero.Where(o =>
+                     o.PartyGSTIN == gstin)
+                        .GroupBy(o => new { o.InvoiceNo, o.InvoiceDate, o.StateCode, o.Amount })
                         .Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount })
                     )
                 {
@@ -109,7 +109,7 @@ namespace BusinessLogic.Controllers
                     int num = 1;
                     // Lines are matched by GSTIN and invoice number only. Rows of the same invoice
                     // with different GST rates each become one item.
-                    foreach (ModGstr rec in data1NonZero.Where(abc => abc.PartyGSTIN == gstin && abc.InvoiceNo == myInvoice.InvoiceNo))
+                    foreach (ModGstr rec in data1NonZero.Where(o => o.PartyGSTIN == gstin && o.InvoiceNo == myInvoice.InvoiceNo))
                     {
                         Itm itm = new Itm();
                         myInv.itms.Add(itm);
@@ -206,16 +206,16 @@ namespace BusinessLogic.Controllers
 
             gstrmain.cdnr = new List<Cdnr>();
 
-            foreach (string gstin in data2.GroupBy(abc => abc.PartyGSTIN).Select(abc => abc.Key))
+            foreach (string gstin in data2.GroupBy(o => o.PartyGSTIN).Select(o => o.Key))
             {
                 Cdnr myCDNR = new Cdnr();
                 gstrmain.cdnr.Add(myCDNR);
 
                 myCDNR.ctin = gstin;
                 myCDNR.nt = new List<Nt>();
-                foreach (var myNote in data2.Where(abc =>
-                     abc.PartyGSTIN == gstin)
-                        .GroupBy(abc => new { abc.InvoiceNo, abc.InvoiceDate, abc.StateCode, abc.Amount })
+                foreach (var myNote in data2.Where(o =>
+                     o.PartyGSTIN == gstin)
+                        .GroupBy(o => new { o.InvoiceNo, o.InvoiceDate, o.StateCode, o.Amount })
                         .Select(o => new { o.Key.InvoiceNo, o.Key.InvoiceDate, o.Key.StateCode, o.Key.Amount })
                     )
                 {
@@ -233,7 +233,7 @@ namespace BusinessLogic.Controllers
                     myNT.itms = new List<Itm>();
 
                     int num = 1;
-                    foreach (ModGstr rec in data2.Where(abc => abc.PartyGSTIN == gstin && abc.InvoiceNo == myNote.InvoiceNo))
+                    foreach (ModGstr rec in data2.Where(o => o.PartyGSTIN == gstin && o.InvoiceNo == myNote.InvoiceNo))
                     {
                         Itm itm = new Itm();
                         myNT.itms.Add(itm);
@@ -401,11 +401,11 @@ namespace BusinessLogic.Controllers
             }
             // Grouping by VoucherGroup yields at most one entry each for "Sale" and "GST Outward".
             // Each entry then iterates the series list built on the next line.
-            List<ModGstr> doc_details = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr { VoucherGroup = grp.Key.VoucherGroup }).ToList();
+            List<ModGstr> doc_details = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && (o.VoucherGroup == "Sale" || o.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr { VoucherGroup = grp.Key.VoucherGroup }).ToList();
 
             // Series are listed with their voucher group, so each document block reports only the
             // series of its own group.
-            List<ModGstr> vseries = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherSeries, t.VoucherGroup }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries, VoucherGroup = grp.Key.VoucherGroup }).ToList();
+            List<ModGstr> vseries = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && (o.VoucherGroup == "Sale" || o.VoucherGroup == "GST Outward")).GroupBy(t => new { t.VoucherSeries, t.VoucherGroup }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries, VoucherGroup = grp.Key.VoucherGroup }).ToList();
 
             gstrmain.doc_issue = new DocIssue();
             gstrmain.doc_issue.doc_det = new List<DocDet>();
@@ -431,13 +431,13 @@ namespace BusinessLogic.Controllers
                     // First and last are taken in VReports order, which is by Number then date. So
                     // from/to are the lowest and highest numbered invoices of the series within
                     // the range.
-                    from = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
-                    to = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().InvoiceNo;
+                    from = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
+                    to = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().InvoiceNo;
                     // Distinct is needed because VReports has one row per line item. Without it,
                     // an invoice with three lines would count three times.
-                    cancel= VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).Select(abc => abc.InvoiceNo).Distinct().Count();
-                    number = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
-                    totnum = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
+                    cancel= VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).Select(o => o.InvoiceNo).Distinct().Count();
+                    number = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
+                    totnum = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
 
                     Doc doc = new Doc();
                     invitem.docs.Add(doc);
@@ -467,9 +467,9 @@ namespace BusinessLogic.Controllers
 
 
 
-            doc_details = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.VoucherGroup == "RCM")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr { VoucherGroup = grp.Key.VoucherGroup }).ToList();
+            doc_details = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && (o.VoucherGroup == "RCM")).GroupBy(t => new { t.VoucherGroup }).Select(grp => new ModGstr { VoucherGroup = grp.Key.VoucherGroup }).ToList();
 
-             vseries = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherGroup == "RCM").GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries }).ToList();
+             vseries = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherGroup == "RCM").GroupBy(t => new { t.VoucherSeries }).Select(grp => new ModGstr { VoucherSeries = grp.Key.VoucherSeries }).ToList();
 
 
              cntr = 1;
@@ -491,11 +491,11 @@ namespace BusinessLogic.Controllers
                     int totnum, cancel, number; //totnum for totalnumber
                     // The range is found by series name alone, the same way as for outward
                     // supplies above.
-                    from = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
-                    to = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().InvoiceNo;
-                    cancel = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).Select(abc => abc.InvoiceNo).Distinct().Count();
-                    number = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
-                    totnum = VReports.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && abc.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
+                    from = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().InvoiceNo;
+                    to = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().InvoiceNo;
+                    cancel = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).Select(o => o.InvoiceNo).Distinct().Count();
+                    number = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).FirstOrDefault().Number;
+                    totnum = VReports.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && o.VoucherSeries == docdetails.VoucherSeries).LastOrDefault().Number;
 
                     Doc doc = new Doc();
                     invitem.docs.Add(doc);

@@ -156,7 +156,7 @@ namespace BusinessLogic.Controllers
             // total. FirstOrDefault gives null when nothing matches, which is why each cell falls
             // back to "0.00". Only rows with a GST rate above zero count as taxable outward
             // supplies. Credit Notes enter with negative amounts.
-            var Part1InterStateOutward = responseData.Where(abc=> (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst > 0).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
+            var Part1InterStateOutward = responseData.Where(o=> (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && o.Gst > 0).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
                     // The column box runs from the left edge at x 252 to 330 and from y 640 to
                     // 664, inside row 3.1(a) between the rule lines at 640 and 665. The other four
                     // cells use the same vertical band, each between its own column lines.
@@ -168,7 +168,7 @@ namespace BusinessLogic.Controllers
 
             // Outward rows with a zero GST rate. They are printed at y 612, which is the row
             // labelled (c), nil rated and exempted, not row (b).
-            var Part1InterStateOutZeroRate = responseData.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
+            var Part1InterStateOutZeroRate = responseData.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && o.Gst == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part1InterStateOutZeroRate != null ? (Part1InterStateOutZeroRate.Taxable).Round(2).IndianCurrency() : "0.00", 329, 612, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part1InterStateOutZeroRate != null ? (Part1InterStateOutZeroRate.Igst).Round(2).IndianCurrency() : "0.00", 399, 612, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part1InterStateOutZeroRate != null ? (Part1InterStateOutZeroRate.Sgst).Round(2).IndianCurrency() : "0.00", 469, 612, 0);
@@ -177,7 +177,7 @@ namespace BusinessLogic.Controllers
 
             // RCM vouchers form row 3.1(d) at y 597. The same total is reused further down for ITC
             // row 4(A)(3), so both rows always show the same tax figures.
-            var Part1InterStateOutOthers = responseData.Where(abc => abc.VoucherGroup == "RCM").GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
+            var Part1InterStateOutOthers = responseData.Where(o => o.VoucherGroup == "RCM").GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part1InterStateOutOthers != null ? (Part1InterStateOutOthers.Taxable).Round(2).IndianCurrency() : "0.00", 329, 597, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part1InterStateOutOthers != null ? (Part1InterStateOutOthers.Igst).Round(2).IndianCurrency() : "0.00", 399, 597, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part1InterStateOutOthers != null ? (Part1InterStateOutOthers.Sgst).Round(2).IndianCurrency() : "0.00", 469, 597, 0);
@@ -212,7 +212,7 @@ namespace BusinessLogic.Controllers
             // branch's state. Rows whose state has no name all fall into one group with a null
             // key, which prints as an empty name. The value must match the exact text
             // "Unregistered".
-            var Part2A = responseData.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && (abc.RegStatus == "Unregistered" && abc.StateId != myChangedState) && abc.Gst > 0).GroupBy(o => o.StateName).Select(o => new ModGstr { StateName = o.Key, Taxable = o.Sum(a => a.Taxable), Igst = o.Sum(i => i.Igst) }).ToList();
+            var Part2A = responseData.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && (o.RegStatus == "Unregistered" && o.StateId != myChangedState) && o.Gst > 0).GroupBy(o => o.StateName).Select(o => new ModGstr { StateName = o.Key, Taxable = o.Sum(a => a.Taxable), Igst = o.Sum(i => i.Igst) }).ToList();
             
             // Lines start at y 505 and move down 10 points each. This box ends at the rule at 440
             // and the next label sits at 428, so only about six states fit before the text runs
@@ -228,7 +228,7 @@ namespace BusinessLogic.Controllers
 
             // Same selection as 3.2 for "Composition Dealer" buyers. Its lines start at 430 and
             // step down toward the rule at 400.
-            var Part2B = responseData.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && (abc.RegStatus == "Composition Dealer" && abc.StateId != myChangedState) && abc.Gst > 0).GroupBy(o => o.StateName).Select(o => new ModGstr { StateName = o.Key, Taxable = o.Sum(a => a.Taxable), Igst = o.Sum(i => i.Igst) }).ToList();
+            var Part2B = responseData.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && (o.RegStatus == "Composition Dealer" && o.StateId != myChangedState) && o.Gst > 0).GroupBy(o => o.StateName).Select(o => new ModGstr { StateName = o.Key, Taxable = o.Sum(a => a.Taxable), Igst = o.Sum(i => i.Igst) }).ToList();
             
             int x2 = 430;
             foreach (var item in Part2B)
@@ -241,7 +241,7 @@ namespace BusinessLogic.Controllers
 
             // Same selection for "UIN Holder" buyers. Its lines start at 390 and step down toward
             // the bottom rule at 360.
-            var Part2C = responseData.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && (abc.RegStatus == "UIN Holder" && abc.StateId != myChangedState) && abc.Gst > 0).GroupBy(o => o.StateName).Select(o => new ModGstr { StateName = o.Key, Taxable = o.Sum(a => a.Taxable), Igst = o.Sum(i => i.Igst) }).ToList();
+            var Part2C = responseData.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && (o.RegStatus == "UIN Holder" && o.StateId != myChangedState) && o.Gst > 0).GroupBy(o => o.StateName).Select(o => new ModGstr { StateName = o.Key, Taxable = o.Sum(a => a.Taxable), Igst = o.Sum(i => i.Igst) }).ToList();
             
             int x3 = 390;
             foreach (var item in Part2C)
@@ -300,7 +300,7 @@ namespace BusinessLogic.Controllers
             
             // Purchases and GST Inward vouchers at every GST rate, summed together into row
             // 4(A)(5), All other ITC, at y 208. This row prints no taxable value.
-            var Part4A4 = responseData.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "GST Inward")).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
+            var Part4A4 = responseData.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "GST Inward")).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part4A4 != null ? (Part4A4.Igst).Round(2).IndianCurrency() : "0.00", 399, 208, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part4A4 != null ? (Part4A4.Sgst).Round(2).IndianCurrency() : "0.00", 469, 208, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part4A4 != null ? (Part4A4.Cgst).Round(2).IndianCurrency() : "0.00", 529, 208, 0);
@@ -309,7 +309,7 @@ namespace BusinessLogic.Controllers
             // Debit Note rows were already negated above, so the extra (-1) turns them back into
             // positive amounts for the reversal row 4(B)(2), drawn at y 163. A debit note of 50.00
             // IGST is stored as -50.00 and printed as 50.00.
-            var Part4B3 = responseData.Where(abc => (abc.VoucherGroup == "Debit Note")).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
+            var Part4B3 = responseData.Where(o => (o.VoucherGroup == "Debit Note")).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part4B3 != null ? ((-1) * Part4B3.Igst).Round(2).IndianCurrency() : "0.00", 399, 163, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part4B3 != null ? ((-1) * Part4B3.Sgst).Round(2).IndianCurrency() : "0.00", 469, 163, 0);
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part4B3 != null ? ((-1) * Part4B3.Cgst).Round(2).IndianCurrency() : "0.00", 529, 163, 0);
@@ -344,14 +344,14 @@ namespace BusinessLogic.Controllers
             // its GST rate is zero or the supplier is a composition dealer, and its state differs
             // from the branch state. Debit Notes are included with their negated values, so they
             // reduce the total.
-            var Part5C = responseData.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && (abc.Gst == 0 || abc.RegStatus == "Composition Dealer") && abc.StateId != myChangedState).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
+            var Part5C = responseData.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && (o.Gst == 0 || o.RegStatus == "Composition Dealer") && o.StateId != myChangedState).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
                     // With alignment 2, x 489 places the figure against the 490 line that closes
                     // the Inter-State column.
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part5C != null ? (Part5C.Taxable).Round(2).IndianCurrency() : "0.00", 489, 51, 0);
             
             // The intra-state half of row 5: same filter, but only rows whose state equals the
             // branch state. It is printed in the Intra-State column, ending at 580.
-            var Part5D = responseData.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && (abc.Gst == 0 || abc.RegStatus == "Composition Dealer") && abc.StateId == myChangedState).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
+            var Part5D = responseData.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && (o.Gst == 0 || o.RegStatus == "Composition Dealer") && o.StateId == myChangedState).GroupBy(o => o.Dummy).Select(o => new ModGstr { Taxable = o.Sum(a => a.Taxable), Cgst = o.Sum(c => c.Cgst), Sgst = o.Sum(s => s.Sgst), Igst = o.Sum(i => i.Igst), Cess = o.Sum(e => e.Cess) }).FirstOrDefault();
                     OblazoPdf.DrawText(content, "", "", "0,0,0", 10, 2, Part5D != null ? (Part5D.Taxable).Round(2).IndianCurrency() : "0.00", 579, 51, 0);
 
                     // Starts page two. The writer's direct content now draws on the new page, so

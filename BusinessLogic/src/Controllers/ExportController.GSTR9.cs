@@ -73,7 +73,7 @@ namespace BusinessLogic.Controllers
                 // Every total works the same way: filter the rows, group them by Dummy, sum, and
                 // take the first group. If no row matches, the result is null and the cells keep
                 // whatever the template already holds. A zero is never written in that case.
-                var sheet = records.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && abc.RegStatus == "Unregistered" ).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                var sheet = records.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && o.Gst != 0 && o.RegStatus == "Unregistered" ).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -94,7 +94,7 @@ namespace BusinessLogic.Controllers
                 }
                 // This total covers registered and composition buyers together. Row 7 above covers
                 // only unregistered buyers, so the two rows never count the same line twice.
-                sheet = records.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "GST Outward") && o.Gst != 0 && (o.RegStatus == "Regular Registration" || o.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -109,7 +109,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(8, 8).Value = Math.Round(sheet.Sgst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(8, 9).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = records.Where(abc => abc.VoucherGroup == "RCM").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "RCM").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -126,7 +126,7 @@ namespace BusinessLogic.Controllers
                 }
                 // Credit notes are already negative, so the total is negated back before writing.
                 // These lines are left out of row 8 above and are reported only here.
-                sheet = records.Where(abc => abc.VoucherGroup == "Credit Note" && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "Credit Note" && o.Gst != 0 && (o.RegStatus == "Regular Registration" || o.RegStatus == "Composition Dealer")).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -144,7 +144,7 @@ namespace BusinessLogic.Controllers
                 ws = wb.Worksheets.Where(o => o.Name == "5 Outward").FirstOrDefault();
                 // Lines with zero GST go here. Only the taxable value is written, because their
                 // tax columns sum to whatever tax the lines carry.
-                sheet = records.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && o.Gst == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -160,7 +160,7 @@ namespace BusinessLogic.Controllers
                 // For inputs, rows 8 and 9 split goods (IsService == 0) by ledger group Nature "E"
                 // or "A". Row 10 takes all services whatever their Nature. Only tax and cess are
                 // written; taxable value is not.
-                sheet = records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "E" && abc.IsService == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && o.Nature == "E" && o.IsService == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -175,7 +175,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(8, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(8, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "A" && abc.IsService == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && o.Nature == "A" && o.IsService == 0).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -190,7 +190,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(9, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(9, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.IsService == 1).GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && o.IsService == 1).GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -208,7 +208,7 @@ namespace BusinessLogic.Controllers
                 // The RCM rows are split the same way as rows 8 to 10, once for unregistered
                 // suppliers (rows 11 to 13) and once for regular suppliers (rows 14 to 16). RCM
                 // lines from composition suppliers fall in neither set.
-                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 0 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "RCM" && o.Nature == "E" && o.IsService == 0 && o.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -223,7 +223,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(11, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(11, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "A" && abc.IsService == 0 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "RCM" && o.Nature == "A" && o.IsService == 0 && o.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -238,7 +238,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(12, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(12, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.IsService == 1 && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "RCM" && o.IsService == 1 && o.RegStatus == "Unregistered").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -253,7 +253,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(13, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(13, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "RCM" && o.Nature == "E" && o.IsService == 0 && o.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -268,7 +268,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(14, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(14, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "A" && abc.IsService == 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "RCM" && o.Nature == "A" && o.IsService == 0 && o.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -283,7 +283,7 @@ namespace BusinessLogic.Controllers
                     ws.Cell(15, 7).Value = Math.Round(sheet.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     ws.Cell(15, 8).Value = Math.Round(sheet.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                sheet = records.Where(abc => abc.VoucherGroup == "RCM" && abc.IsService == 1 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "RCM" && o.IsService == 1 && o.RegStatus == "Regular Registration").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -301,7 +301,7 @@ namespace BusinessLogic.Controllers
                 ws = wb.Worksheets.Where(o => o.Name == "9 Tax Paid").FirstOrDefault();
                 // The tax-paid sheet takes the whole outward total with no GST or registration
                 // filter. It places IGST, CGST, SGST and cess one below another in column 4.
-                sheet = records.Where(abc => abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -319,7 +319,7 @@ namespace BusinessLogic.Controllers
                 ws = wb.Worksheets.Where(o => o.Name == "16 Comp DS & Goods sent on appr").FirstOrDefault();
                 // Every inward line from a composition supplier is counted here, including debit
                 // notes, which already carry a negative sign.
-                sheet = records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.RegStatus == "Composition Dealer").GroupBy(o => o.Dummy).Select(o => new ModGstr
+                sheet = records.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && o.RegStatus == "Composition Dealer").GroupBy(o => o.Dummy).Select(o => new ModGstr
                 {
                     Taxable = o.Sum(a => a.Taxable),
                     Cgst = o.Sum(c => c.Cgst),
@@ -336,7 +336,7 @@ namespace BusinessLogic.Controllers
 
                 // There is one HSN row per distinct HSN code, UOM and GST rate. The same HSN at
                 // two rates gives two rows. Amount is summed but never written to the sheet.
-                var hsnItems = (records.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new {
+                var hsnItems = (records.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward")).GroupBy(t => new {
                     t.HSNCode,
                     t.UOM,
                     t.Gst
@@ -379,7 +379,7 @@ namespace BusinessLogic.Controllers
 
                 // The inward HSN table uses the same grouping and column layout as the outward
                 // table. The starting row is set back to 6 because this is a different sheet.
-                hsnItems = (records.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward")).GroupBy(t => new {
+                hsnItems = (records.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward")).GroupBy(t => new {
                     t.HSNCode,
                     t.UOM,
                     t.Gst

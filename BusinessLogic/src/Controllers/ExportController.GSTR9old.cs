@@ -84,7 +84,7 @@ namespace BusinessLogic.Controllers
                 // Grouping by Dummy folds all matching rows into at most one group, so this acts
                 // as a single total. It yields null when nothing matches, which the null check
                 // below relies on to leave the template cells untouched.
-                var items = list.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && abc.RegStatus == "Unregistered")
+                var items = list.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && o.Gst != 0 && o.RegStatus == "Unregistered")
                     .GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
@@ -106,7 +106,7 @@ namespace BusinessLogic.Controllers
                 }
                 // Only taxed sales to registered and composition parties go here. Zero-rate lines
                 // are left to the 5 Outward section.
-                items = list.Where(abc => (abc.VoucherGroup == "Sale" || (abc.VoucherGroup == "Credit Note" && abc.RegStatus != "Regular Registration") || abc.VoucherGroup == "GST Outward") && abc.Gst != 0 && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer"))
+                items = list.Where(o => (o.VoucherGroup == "Sale" || (o.VoucherGroup == "Credit Note" && o.RegStatus != "Regular Registration") || o.VoucherGroup == "GST Outward") && o.Gst != 0 && (o.RegStatus == "Regular Registration" || o.RegStatus == "Composition Dealer"))
                     .GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
@@ -124,7 +124,7 @@ namespace BusinessLogic.Controllers
                     wb1.Cell(8, 9).Value = Math.Round(items.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
                 // All RCM vouchers are totalled for this row with no rate or registration filter.
-                items = list.Where(abc => abc.VoucherGroup == "RCM").GroupBy(o => o.Dummy)
+                items = list.Where(o => o.VoucherGroup == "RCM").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -142,7 +142,7 @@ namespace BusinessLogic.Controllers
                 }
                 // These totals come out negative because of the earlier sign flip, so a credit
                 // note of 200 shows as "-200.00".
-                items = list.Where(abc => abc.VoucherGroup == "Credit Note" && abc.Gst != 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy)
+                items = list.Where(o => o.VoucherGroup == "Credit Note" && o.Gst != 0 && o.RegStatus == "Regular Registration").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -164,7 +164,7 @@ namespace BusinessLogic.Controllers
                 wb1 = wb.Worksheets.Where(o => o.Name == "5 Outward").FirstOrDefault();
                 // Zero-rate outward lines of every registration status are totalled here. Only the
                 // taxable value is written.
-                items = list.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward") && abc.Gst == 0)
+                items = list.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && o.Gst == 0)
                     .GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
@@ -184,7 +184,7 @@ namespace BusinessLogic.Controllers
                 wb1 = wb.Worksheets.Where(o => o.Name == "6 ITC availed").FirstOrDefault();
                 // Inward credit is split by LedgerGroups.Nature ("E" or "A") and by IsService as 0
                 // or 1. Rows with any other Nature or IsService value fall in none of these rows.
-                items = list.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "E" && abc.IsService == 0).GroupBy(o => o.Dummy)
+                items = list.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && o.Nature == "E" && o.IsService == 0).GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -202,7 +202,7 @@ namespace BusinessLogic.Controllers
                 }
                 // Nature "A" rows are not split by IsService, so goods and services share this
                 // row.
-                items = list.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "A").GroupBy(o => o.Dummy)
+                items = list.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && o.Nature == "A").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -218,7 +218,7 @@ namespace BusinessLogic.Controllers
                     wb1.Cell(9, 7).Value = Math.Round(items.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     wb1.Cell(9, 8).Value = Math.Round(items.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                items = list.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.Nature == "E" && abc.IsService == 1).GroupBy(o => o.Dummy)
+                items = list.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && o.Nature == "E" && o.IsService == 1).GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -237,7 +237,7 @@ namespace BusinessLogic.Controllers
                 // RCM inward is split the same way as purchases, but also by supplier RegStatus.
                 // RCM rows with a status other than Unregistered or Regular Registration are left
                 // out of this sheet.
-                items = list.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 0 && abc.RegStatus=="Unregistered").GroupBy(o => o.Dummy)
+                items = list.Where(o => o.VoucherGroup == "RCM" && o.Nature == "E" && o.IsService == 0 && o.RegStatus=="Unregistered").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -254,7 +254,7 @@ namespace BusinessLogic.Controllers
                     wb1.Cell(11, 8).Value = Math.Round(items.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
 
                 }
-                items = list.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "A" && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy)
+                items = list.Where(o => o.VoucherGroup == "RCM" && o.Nature == "A" && o.RegStatus == "Unregistered").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -271,7 +271,7 @@ namespace BusinessLogic.Controllers
                     wb1.Cell(12, 8).Value = Math.Round(items.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
 
                 }
-                items = list.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 1  && abc.RegStatus == "Unregistered").GroupBy(o => o.Dummy)
+                items = list.Where(o => o.VoucherGroup == "RCM" && o.Nature == "E" && o.IsService == 1  && o.RegStatus == "Unregistered").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -287,7 +287,7 @@ namespace BusinessLogic.Controllers
                     wb1.Cell(13, 7).Value = Math.Round(items.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     wb1.Cell(13, 8).Value = Math.Round(items.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                items = list.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 0 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy)
+                items = list.Where(o => o.VoucherGroup == "RCM" && o.Nature == "E" && o.IsService == 0 && o.RegStatus == "Regular Registration").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -304,7 +304,7 @@ namespace BusinessLogic.Controllers
                     wb1.Cell(14, 8).Value = Math.Round(items.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
 
                 }
-                items = list.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "A" && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy)
+                items = list.Where(o => o.VoucherGroup == "RCM" && o.Nature == "A" && o.RegStatus == "Regular Registration").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -320,7 +320,7 @@ namespace BusinessLogic.Controllers
                     wb1.Cell(15, 7).Value = Math.Round(items.Igst, 2, MidpointRounding.AwayFromZero).ToString("N2");
                     wb1.Cell(15, 8).Value = Math.Round(items.Cess, 2, MidpointRounding.AwayFromZero).ToString("N2");
                 }
-                items = list.Where(abc => abc.VoucherGroup == "RCM" && abc.Nature == "E" && abc.IsService == 1 && abc.RegStatus == "Regular Registration").GroupBy(o => o.Dummy)
+                items = list.Where(o => o.VoucherGroup == "RCM" && o.Nature == "E" && o.IsService == 1 && o.RegStatus == "Regular Registration").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -343,7 +343,7 @@ namespace BusinessLogic.Controllers
                 // Tax paid covers all outward groups at every rate, net of credit notes. Igst,
                 // Cgst, Sgst and Cess go down column 4 in that order, which differs from the
                 // column order used on other sheets.
-                items = list.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward")).GroupBy(o => o.Dummy)
+                items = list.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward")).GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -364,7 +364,7 @@ namespace BusinessLogic.Controllers
                 #region 16 Comp DS & Goods sent on appr
                 wb1 = wb.Worksheets.Where(o => o.Name == "16 Comp DS & Goods sent on appr").FirstOrDefault();
                 // Composition-dealer purchases are reported by taxable value only.
-                items = list.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward") && abc.RegStatus == "Composition Dealer").GroupBy(o => o.Dummy)
+                items = list.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward") && o.RegStatus == "Composition Dealer").GroupBy(o => o.Dummy)
                     .Select(o => new ModGstr
                     {
                         Taxable = o.Sum(a => a.Taxable),
@@ -383,7 +383,7 @@ namespace BusinessLogic.Controllers
                 wb1 = wb.Worksheets.Where(o => o.Name == "17 HSN Outward").FirstOrDefault();
                 // One row per distinct HSN code, UOM and rate. A null HSN or UOM forms its own
                 // group and writes empty cells.
-                var hsnItems = list.Where(abc => (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "Credit Note" || abc.VoucherGroup == "GST Outward")).GroupBy(t => new { hsnCode = t.HSNCode, UOM = t.UOM, t.Gst })
+                var hsnItems = list.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward")).GroupBy(t => new { hsnCode = t.HSNCode, UOM = t.UOM, t.Gst })
                     .Select(grp => new ModGstr
                     {
                         HSNCode = grp.Key.hsnCode,
@@ -432,7 +432,7 @@ namespace BusinessLogic.Controllers
 
                 #region 18 HSN Inward
                 wb1 = wb.Worksheets.Where(o => o.Name == "18 HSN Inward").FirstOrDefault();
-                hsnItems = list.Where(abc => (abc.VoucherGroup == "Purchase" || abc.VoucherGroup == "Debit Note" || abc.VoucherGroup == "GST Inward")).GroupBy(t => new { hsnCode = t.HSNCode, UOM = t.UOM, t.Gst })
+                hsnItems = list.Where(o => (o.VoucherGroup == "Purchase" || o.VoucherGroup == "Debit Note" || o.VoucherGroup == "GST Inward")).GroupBy(t => new { hsnCode = t.HSNCode, UOM = t.UOM, t.Gst })
                     .Select(grp => new ModGstr
                     {
                         HSNCode = grp.Key.hsnCode,

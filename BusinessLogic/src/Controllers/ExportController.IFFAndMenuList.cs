@@ -54,7 +54,7 @@ namespace BusinessLogic.Controllers
             // composition-registered parties, are kept. Lines are grouped per invoice and rate, so
             // one invoice with 5 and 18 percent lines yields two rows whose tax and taxable values
             // are summed separately.
-            var recs = GSTR1Recs.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer") && (abc.VoucherGroup == "Sale" || abc.VoucherGroup == "GST Outward") && abc.Gst > 0).GroupBy(
+            var recs = GSTR1Recs.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && (o.RegStatus == "Regular Registration" || o.RegStatus == "Composition Dealer") && (o.VoucherGroup == "Sale" || o.VoucherGroup == "GST Outward") && o.Gst > 0).GroupBy(
                 t => new { t.PartyGSTIN, t.PartyName, t.InvoiceNo, t.InvoiceDate, t.VoucherGroup, t.StateName, t.StateCode, t.Gst, t.Amount }
                 ).Select(grp => new ModGstr
                 {
@@ -71,13 +71,13 @@ namespace BusinessLogic.Controllers
                     Igst = grp.Sum(t => (decimal?)t.Igst).GetValueOrDefault(),
                     Sgst = grp.Sum(t => (decimal?)t.Sgst).GetValueOrDefault(),
                     Taxable = grp.Sum(t => (decimal?)t.Taxable).GetValueOrDefault()
-                }).ToList().OrderBy(abc => abc.PartyGSTIN).ThenBy(abc => abc.InvoiceDate).ThenBy(abc => abc.Number);
+                }).ToList().OrderBy(o => o.PartyGSTIN).ThenBy(o => o.InvoiceDate).ThenBy(o => o.Number);
 
             #region b2b
             gstr.b2b = new List<B2b>();
             // One b2b entry is built per distinct party GSTIN, and each entry lists that party's
             // invoices.
-            foreach (var rcd in recs.GroupBy(abc => abc.PartyGSTIN).Select(abc => abc.Key))
+            foreach (var rcd in recs.GroupBy(o => o.PartyGSTIN).Select(o => o.Key))
             {
                 B2b b2b = new B2b();
                 gstr.b2b.Add(b2b);
@@ -85,7 +85,7 @@ namespace BusinessLogic.Controllers
                 b2b.inv = new List<Inv>();
                 // Invoice header fields come from the grouping key, so every rate row of one
                 // invoice shares a single invoice entry.
-                foreach (var myInvoice in recs.Where(abc => abc.PartyGSTIN == rcd).GroupBy(abc => new { abc.InvoiceNo, abc.InvoiceDate, abc.StateCode, abc.Amount }).Select(o => new { InvoiceNo = o.Key.InvoiceNo, InvoiceDate = o.Key.InvoiceDate, StateCode = o.Key.StateCode, Amount = o.Key.Amount }))
+                foreach (var myInvoice in recs.Where(o => o.PartyGSTIN == rcd).GroupBy(o => new { o.InvoiceNo, o.InvoiceDate, o.StateCode, o.Amount }).Select(o => new { InvoiceNo = o.Key.InvoiceNo, InvoiceDate = o.Key.InvoiceDate, StateCode = o.Key.StateCode, Amount = o.Key.Amount }))
                 {
                     Inv invoice = new Inv();
                     b2b.inv.Add(invoice);
@@ -145,7 +145,7 @@ namespace BusinessLogic.Controllers
             #region CDNR
             // Credit notes use the same party, number, date, state, rate and amount grouping as
             // invoices. Unlike invoices, a zero rate is not filtered out.
-            var recsN = GSTR1Recs.Where(abc => abc.InvoiceDate >= fromDate && abc.InvoiceDate <= toDate && (abc.RegStatus == "Regular Registration" || abc.RegStatus == "Composition Dealer") && abc.VoucherGroup == "Credit Note").GroupBy(t => new { t.PartyGSTIN, t.PartyName, t.InvoiceNo, t.InvoiceDate, t.StateName, t.StateCode, t.Gst, t.Amount }).Select(grp => new ModGstr
+            var recsN = GSTR1Recs.Where(o => o.InvoiceDate >= fromDate && o.InvoiceDate <= toDate && (o.RegStatus == "Regular Registration" || o.RegStatus == "Composition Dealer") && o.VoucherGroup == "Credit Note").GroupBy(t => new { t.PartyGSTIN, t.PartyName, t.InvoiceNo, t.InvoiceDate, t.StateName, t.StateCode, t.Gst, t.Amount }).Select(grp => new ModGstr
             {
                 PartyGSTIN = grp.Key.PartyGSTIN,
                 PartyName = grp.Key.PartyName,
@@ -161,13 +161,13 @@ namespace BusinessLogic.Controllers
                 Taxable = ((-1) * grp.Sum(t => (decimal?)t.Taxable)).GetValueOrDefault()
             }).ToList();
             gstr.cdnr = new List<Cdnr>();
-            foreach (var rcd in recsN.GroupBy(abc => abc.PartyGSTIN).Select(abc => abc.Key))
+            foreach (var rcd in recsN.GroupBy(o => o.PartyGSTIN).Select(o => o.Key))
             {
                 Cdnr cdnr = new Cdnr();
                 gstr.cdnr.Add(cdnr);
                 cdnr.ctin = rcd;
                 cdnr.nt = new List<Nt>();
-                foreach (var myNote in recsN.Where(abc => abc.PartyGSTIN == rcd).GroupBy(abc => new { abc.InvoiceNo, abc.InvoiceDate, abc.StateCode, abc.Amount }).Select(o => new { InvoiceNo = o.Key.InvoiceNo, InvoiceDate = o.Key.InvoiceDate, StateCode = o.Key.StateCode, Amount = o.Key.Amount }))
+                foreach (var myNote in recsN.Where(o => o.PartyGSTIN == rcd).GroupBy(o => new { o.InvoiceNo, o.InvoiceDate, o.StateCode, o.Amount }).Select(o => new { InvoiceNo = o.Key.InvoiceNo, InvoiceDate = o.Key.InvoiceDate, StateCode = o.Key.StateCode, Amount = o.Key.Amount }))
                 {
                     Nt note = new Nt();
                     cdnr.nt.Add(note);

@@ -241,7 +241,7 @@ namespace BusinessLogic.Controllers
                     string Ledger = db.ExecuteScalar<string>("Select Name from Ledgers where Id=@Ledger_Id", new { Ledger_Id }, commandTimeout: 0, transaction: null, commandType: null);
                     // This ordering is replaced by the VoucherDate, Ledger sort applied before
                     // serialising.
-                    BillDues = BillDues.Where(abc => abc.Ledger == Ledger).Select(abc => new ModBillDue() { VoucherDate = abc.VoucherDate, Ledger = abc.Ledger, FormatedNumber = abc.FormatedNumber, Dated = abc.Dated, ReferenceNumber = abc.ReferenceNumber, Amount = abc.Amount, Number = abc.Number }).OrderBy(o => o.DueDate).ThenBy(o => o.Number).ToList();
+                    BillDues = BillDues.Where(o => o.Ledger == Ledger).Select(o => new ModBillDue() { VoucherDate = o.VoucherDate, Ledger = o.Ledger, FormatedNumber = o.FormatedNumber, Dated = o.Dated, ReferenceNumber = o.ReferenceNumber, Amount = o.Amount, Number = o.Number }).OrderBy(o => o.DueDate).ThenBy(o => o.Number).ToList();
                 }
 
 

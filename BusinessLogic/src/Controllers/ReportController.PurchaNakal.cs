@@ -45,7 +45,7 @@ namespace BusinessLogic.Controllers
                 var response = dbConnection.Query<ModReportPurchaNakal>(Query, IsolationLevel.ReadUncommitted).ToList();
                 // Credited party rows, meaning Cr > 0 with a non-null group, become voucher
                 // sections with item and footer lines.
-                var TempVouchers = response.Where(o => o.Cr > 0 && o.VoucherGroup != null).Select(abc => new { abc.VoucherId, abc.Ledger, abc.Dr, abc.Cr, abc.VoucherGroup, abc.Svnum }).ToList();
+                var TempVouchers = response.Where(o => o.Cr > 0 && o.VoucherGroup != null).Select(o => new { o.VoucherId, o.Ledger, o.Dr, o.Cr, o.VoucherGroup, o.Svnum }).ToList();
                 List<ModTemp> Details = new List<ModTemp>();
                 if (TempVouchers.Count != 0)
                 {
@@ -110,7 +110,7 @@ namespace BusinessLogic.Controllers
                 // Credited rows with a null group are ledger lines on sale vouchers that are not
                 // the party. They are listed as "Sale Expenses" with no voucher number, numbered
                 // from 301 across all vouchers rather than per voucher.
-                var TempExpenses = response.Where(o => o.Cr > 0 && o.VoucherGroup == null).Select(abc => new { abc.VoucherId, abc.Ledger, abc.Dr, abc.Cr, abc.VoucherGroup, abc.Svnum }).ToList();
+                var TempExpenses = response.Where(o => o.Cr > 0 && o.VoucherGroup == null).Select(o => new { o.VoucherId, o.Ledger, o.Dr, o.Cr, o.VoucherGroup, o.Svnum }).ToList();
                 if (TempExpenses.Count != 0)
                 {
                     int Sno = 301;
@@ -131,7 +131,7 @@ namespace BusinessLogic.Controllers
                 // Debited party rows go through the same item and footer expansion as the credited
                 // ones. A voucher whose party row has both Dr and Cr greater than 0 would appear
                 // in both passes.
-                var TempPurchase = response.Where(o => o.Dr > 0 && o.VoucherGroup != null).Select(abc => new { abc.VoucherId, abc.Ledger, abc.Dr, abc.Cr, abc.VoucherGroup, abc.Svnum }).ToList();
+                var TempPurchase = response.Where(o => o.Dr > 0 && o.VoucherGroup != null).Select(o => new { o.VoucherId, o.Ledger, o.Dr, o.Cr, o.VoucherGroup, o.Svnum }).ToList();
                 if (TempPurchase.Count != 0)
                 {
                     foreach (var item in TempPurchase)
@@ -184,7 +184,7 @@ namespace BusinessLogic.Controllers
                 }
                 // Debited non-party rows are listed as "Purchase Expenses", using the Dr amount.
                 // Their numbering restarts at 301 separately from the sale-expense block.
-                var TempPurchaseExpenses = response.Where(o => o.Dr > 0 && o.VoucherGroup == null).Select(abc => new { abc.VoucherId, abc.Ledger, abc.Dr, abc.Cr, abc.VoucherGroup, abc.Svnum }).ToList();
+                var TempPurchaseExpenses = response.Where(o => o.Dr > 0 && o.VoucherGroup == null).Select(o => new { o.VoucherId, o.Ledger, o.Dr, o.Cr, o.VoucherGroup, o.Svnum }).ToList();
                 if (TempPurchaseExpenses.Count != 0)
                 {
                     int Sno = 301;

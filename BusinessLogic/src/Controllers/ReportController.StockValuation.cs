@@ -139,11 +139,11 @@ namespace BusinessLogic.Controllers
                         // this godown and item. For example, purchases of 100 for 10 units and 60
                         // for 5 units give 160/15 ≈ 10.67. The opening amount is then revalued at
                         // that rate, replacing the summed book amount.
-                        if (p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() != 0)
+                        if (p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Count() != 0)
                         {
 
-                            decimal qty = p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Qty);
-                            decimal add = p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Amount);
+                            decimal qty = p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Qty);
+                            decimal add = p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Amount);
                             decimal and = 0;
 
                             if (qty != 0)
@@ -172,11 +172,11 @@ namespace BusinessLogic.Controllers
                         drcr.Quantity = drcr.OpnQty + drcr.InwardQty - drcr.OutwardQty;
                         drcr.Weight = drcr.OpnWht + drcr.InwardWht - drcr.OutwardWht;
 
-                        if (p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() != 0)
+                        if (p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Count() != 0)
                         {
-                            decimal qty = p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Qty);
-                            decimal wei = p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Wht);
-                            decimal add = p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Amount);
+                            decimal qty = p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Qty);
+                            decimal wei = p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Wht);
+                            decimal add = p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Amount);
                             decimal and = 0;
 
                             // Items rated per "nug" or "box" are valued by count. Items rated per
@@ -220,11 +220,11 @@ namespace BusinessLogic.Controllers
                         drcr.Weight = drcr.OpnWht + drcr.InwardWht - drcr.OutwardWht;
 
                         decimal inv = 0;
-                        if (p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() != 0)
+                        if (p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Count() != 0)
                         {
                             // The list is sorted newest first, so the first match is the last
                             // purchase before FromDate.
-                            inv = p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate;
+                            inv = p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).FirstOrDefault().Rate;
                             drcr.Rate = inv;
                             drcr.OpnAmt = inv * drcr.OpnQty;
                         }
@@ -244,12 +244,12 @@ namespace BusinessLogic.Controllers
                         drcr.Weight = drcr.OpnWht + drcr.InwardWht - drcr.OutwardWht;
 
                         decimal inv = 0;
-                        if (p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() != 0)
+                        if (p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Count() != 0)
                         {
 
                             if (drcr.Runit.ToLower() == "nug" || drcr.Runit.ToLower() == "box")
                             {
-                                inv = p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate;
+                                inv = p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).FirstOrDefault().Rate;
                                 drcr.Rate = inv;
                                 drcr.OpnAmt = inv * drcr.OpnQty;
                             }
@@ -257,7 +257,7 @@ namespace BusinessLogic.Controllers
                             {
                                 // For weight-rated items the last purchase's Rate1 is used. When
                                 // that row has a weight of 0, Rate1 is its whole Amount.
-                                inv = p.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate1;
+                                inv = p.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).FirstOrDefault().Rate1;
                                 drcr.Rate = inv;
                                 drcr.OpnAmt = inv * drcr.OpnWht;
                             }
@@ -294,10 +294,10 @@ namespace BusinessLogic.Controllers
                         decimal add = 0;
                         decimal and = 0;
 
-                        if (pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() != 0)
+                        if (pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Count() != 0)
                         {
-                            qty = pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Qty);
-                            add = pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Amount);
+                            qty = pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Qty);
+                            add = pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Amount);
 
 
                             if (qty != 0)
@@ -329,11 +329,11 @@ namespace BusinessLogic.Controllers
                         decimal add = 0;
                         decimal and = 0;
 
-                        if (pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() != 0)
+                        if (pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Count() != 0)
                         {
-                            qty = pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Qty);
-                            wei = pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Wht);
-                            add = pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Sum(abc => abc.Amount);
+                            qty = pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Qty);
+                            wei = pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Wht);
+                            add = pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Sum(o => o.Amount);
 
 
                             if (drcr.Runit.ToLower() == "nug" || drcr.Runit.ToLower() == "box")
@@ -369,9 +369,9 @@ namespace BusinessLogic.Controllers
                     foreach (var drcr in r)
                     {
                         decimal inv = 0;
-                        if (pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() != 0)
+                        if (pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Count() != 0)
                         {
-                            inv = pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate;
+                            inv = pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).FirstOrDefault().Rate;
                             drcr.Rate = inv;
                             drcr.Amount = inv * drcr.Quantity;
                         }
@@ -388,18 +388,18 @@ namespace BusinessLogic.Controllers
                     foreach (var drcr in r)
                     {
                         decimal inv = 0;
-                        if (pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).Count() != 0)
+                        if (pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).Count() != 0)
                         {
 
                             if (drcr.Runit.ToLower() == "nug" || drcr.Runit.ToLower() == "box")
                             {
-                                inv = pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate;
+                                inv = pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).FirstOrDefault().Rate;
                                 drcr.Rate = inv;
                                 drcr.Amount = inv * drcr.Quantity;
                             }
                             else if (drcr.Runit.ToLower() == "quintal")
                             {
-                                inv = pp.Where(abc => abc.GodownId == drcr.GodownId && abc.ItemId == drcr.ItemId).FirstOrDefault().Rate1;
+                                inv = pp.Where(o => o.GodownId == drcr.GodownId && o.ItemId == drcr.ItemId).FirstOrDefault().Rate1;
                                 drcr.Rate = inv;
                                 drcr.Amount = inv * drcr.Weight;
                             }

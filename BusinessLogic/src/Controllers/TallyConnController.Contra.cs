@@ -64,7 +64,7 @@ namespace BusinessLogic.Controllers
 
                 // Sorting by amount in descending order puts the largest positive amount first.
                 // That row supplies the voucher date, narration, number and party ledger.
-                var voucherLedgers = conn.Query<dynamic>(sql, parameters).OrderByDescending(abc => abc.Amount).ToList();
+                var voucherLedgers = conn.Query<dynamic>(sql, parameters).OrderByDescending(o => o.Amount).ToList();
 
                 clsTALLYMESSAGE tallyMessage = new clsTALLYMESSAGE();
                 tallyMessage.VOUCHER = new clsVOUCHER();

@@ -61,7 +61,7 @@ namespace BusinessLogic.Controllers
                 // Entries are sorted by summed amount, ascending, so the first row (used below
                 // for date, narration, number and party ledger) is the party, the most negative
                 // amount.
-                var LedgerEntries =conn.Query(GetLedgerEntry, new { VoucherId = VoucherIdParam }).OrderBy(abc => abc.Amount).ToList();
+                var LedgerEntries =conn.Query(GetLedgerEntry, new { VoucherId = VoucherIdParam }).OrderBy(o => o.Amount).ToList();
                 #region  Tally Message Voucher
                 clsTALLYMESSAGE TM = new clsTALLYMESSAGE();
                 TM.VOUCHER = new clsVOUCHER();

@@ -54,7 +54,7 @@ namespace BusinessLogic.Controllers
                 // so the first row supplies the party ledger, date, narration and number. A
                 // voucher with no AccountsBooks rows makes FirstOrDefault return null and the
                 // dereference throws.
-                var entries = conn.Query<dynamic>(Qry, new { VoucherId = (object)item.voucherId }).OrderByDescending(abc => abc.Amount).ToList();
+                var entries = conn.Query<dynamic>(Qry, new { VoucherId = (object)item.voucherId }).OrderByDescending(o => o.Amount).ToList();
 
                 clsTALLYMESSAGE message = new clsTALLYMESSAGE();
                 message.VOUCHER = new clsVOUCHER();

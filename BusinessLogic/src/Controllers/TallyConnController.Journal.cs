@@ -47,7 +47,7 @@ namespace BusinessLogic.Controllers
                 string itemSql = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number HAVING(AccountsBooks.VoucherId = @VoucherId)";
                 // Entries are summed per ledger, then sorted by descending amount, so the first
                 // row carries the largest amount.
-                var itemList = conn.Query<dynamic>(itemSql, new { VoucherId = (object)invoice.voucherId }).OrderByDescending(abc => abc.Amount).ToList<dynamic>();
+                var itemList = conn.Query<dynamic>(itemSql, new { VoucherId = (object)invoice.voucherId }).OrderByDescending(o => o.Amount).ToList<dynamic>();
 
                 clsTALLYMESSAGE message = new clsTALLYMESSAGE();
                 message.VOUCHER = new clsVOUCHER();

@@ -58,7 +58,7 @@ namespace BusinessLogic.Controllers
                         // Rows come back ordered by ascending Amount, so the most negative ledger
                         // line comes first and supplies the voucher's date, narration, number and
                         // party name.
-                        var result2 = conn.Query<dynamic>(QueryTwo, new { voucherId = (object)item.voucherId }).OrderBy(abc=>abc.Amount).ToList();
+                        var result2 = conn.Query<dynamic>(QueryTwo, new { voucherId = (object)item.voucherId }).OrderBy(o=>o.Amount).ToList();
                         var message = new clsTALLYMESSAGE();
                         // A voucher with no ledger rows leaves VOUCHER null, yet the message is
                         // still added to REQUESTDATA below.

@@ -50,7 +50,7 @@ namespace BusinessLogic.Controllers
                 string query1 = "SELECT  AccountsBooks.VoucherId, Ledgers.Name as Ledger, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number, SUM(AccountsBooks.Amount) AS Amount FROM AccountsBooks LEFT OUTER JOIN  Vouchers ON AccountsBooks.VoucherId = Vouchers.Id LEFT OUTER JOIN Ledgers ON AccountsBooks.Ledger_Id = Ledgers.Id GROUP BY AccountsBooks.VoucherId, Ledgers.Name, AccountsBooks.Narration, AccountsBooks.Dated, Vouchers.Number HAVING(AccountsBooks.VoucherId = @VoucherId)";
                 // Rows are sorted by summed amount, ascending, so the first row holds the most
                 // negative amount and supplies the date, narration, number and party ledger below.
-                var res1 = conn.Query(query1, new { VoucherId = voucher.voucherId }).OrderBy(abc => abc.Amount).ToList();
+                var res1 = conn.Query(query1, new { VoucherId = voucher.voucherId }).OrderBy(o => o.Amount).ToList();
 
                 clsTALLYMESSAGE clsTALLYMESSAGE = new clsTALLYMESSAGE();
                 clsTALLYMESSAGE.VOUCHER = new clsVOUCHER();

@@ -50,7 +50,7 @@ namespace BusinessLogic.Controllers
                 var data1 = conn.Query<dynamic>(SQL, new { voucherId = voucherId });
                 // Sorting by Amount descending puts the largest amount first, so the header fields
                 // below (date, narration, number, party ledger) all come from that row.
-                var entries = data1.OrderByDescending(abc => abc.Amount).ToList();
+                var entries = data1.OrderByDescending(o => o.Amount).ToList();
 
                 var data2 = new clsTALLYMESSAGE();
 

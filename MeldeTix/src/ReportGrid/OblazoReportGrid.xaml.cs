@@ -94,7 +94,7 @@ namespace MeldeTix.ReportGrid
 
             // The footer grid is rebuilt only when some column defines a Footer. Otherwise it is
             // cleared.
-            if (DisplayColumns.Where(abc => abc.Footer.Length > 0).Count() > 0)
+            if (DisplayColumns.Where(o => o.Footer.Length > 0).Count() > 0)
             {
                 DataTable resultfooter = new DataTable();
 
@@ -214,11 +214,11 @@ namespace MeldeTix.ReportGrid
                     // collapsed one.
                     if (Grp.Columns[0].DataType == typeof(DateTime) && !dr.IsNull(0))
                     {
-                        drr[DisplayColumns.Where(abc => abc.IsVisible).FirstOrDefault().ColumnName] = DateTime.Parse(dr[0].ToString()).ToString("dd-MMM-yyyy");
+                        drr[DisplayColumns.Where(o => o.IsVisible).FirstOrDefault().ColumnName] = DateTime.Parse(dr[0].ToString()).ToString("dd-MMM-yyyy");
                     }
                     else
                     {
-                        drr[DisplayColumns.Where(abc => abc.IsVisible).FirstOrDefault().ColumnName] = dr[0];
+                        drr[DisplayColumns.Where(o => o.IsVisible).FirstOrDefault().ColumnName] = dr[0];
                     }
                     drr["IsBold"] = true;
                 }

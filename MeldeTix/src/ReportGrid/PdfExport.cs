@@ -300,11 +300,11 @@ namespace MeldeTix.ReportGrid
 
                     if (dt.Columns[0].DataType == typeof(DateTime) && !dr.IsNull(0))
                     {
-                        row[DisplayColumns.Where(abc => abc.IsVisible == true).FirstOrDefault().ColumnName] = DateTime.Parse(dr[0].ToString()).ToString("dd-MMM-yyyy");
+                        row[DisplayColumns.Where(o => o.IsVisible == true).FirstOrDefault().ColumnName] = DateTime.Parse(dr[0].ToString()).ToString("dd-MMM-yyyy");
                     }
                     else
                     {
-                        row[DisplayColumns.Where(abc => abc.IsVisible == true).FirstOrDefault().ColumnName] = dr[0];
+                        row[DisplayColumns.Where(o => o.IsVisible == true).FirstOrDefault().ColumnName] = dr[0];
                     }
 
                     row["IsBold"] = true;
