@@ -331,7 +331,7 @@ namespace MeldeTix
                 throw new Exception(data.Content);
             }
         }
-        public static bs<string, byte[]> GetFile(string id)
+        public static StoredFile<string, byte[]> GetFile(string id)
         {
             RestRequest req;
             req = new RestRequest($"UploadFile/{id}", Method.GET);
@@ -340,7 +340,7 @@ namespace MeldeTix
             var data = client.Execute(req);
             if (data.StatusCode == HttpStatusCode.OK)
             {
-                return JsonConvert.DeserializeObject<bs<string, byte[]>>(data.Content);
+                return JsonConvert.DeserializeObject<StoredFile<string, byte[]>>(data.Content);
             }
             else
             {

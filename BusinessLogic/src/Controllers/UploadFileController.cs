@@ -23,7 +23,7 @@ namespace BusinessLogic.Controllers
                 {
                     var vMaster = con.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                     byte[] bytes = File.ReadAllBytes(Directory.GetCurrentDirectory() + "\\Documents\\" + vMaster.UploadFile);
-                    var objS = new bs<string, byte[]>(vMaster.UploadFile, bytes);
+                    var objS = new StoredFile<string, byte[]>(vMaster.UploadFile, bytes);
                     return Request.CreateResponse(HttpStatusCode.OK, objS);
                 }
                 catch (Exception e2)

@@ -146,7 +146,7 @@ namespace BusinessLogic.Controllers
                         throw;
                     }
                 }
-                string json = Newtonsoft.Json.JsonConvert.SerializeObject(new g<string, string>(userInfoUI.Id, userInfoUI.Name));
+                string json = Newtonsoft.Json.JsonConvert.SerializeObject(new IdName<string, string>(userInfoUI.Id, userInfoUI.Name));
                 var httpResponseMessage = Request.CreateResponse(HttpStatusCode.OK);
                 httpResponseMessage.Content = new StringContent(json, Encoding.UTF8, "application/json");
                 return httpResponseMessage;

@@ -3,12 +3,12 @@ namespace BusinessLogic.Models
     /// <summary>
     /// A stored file: its name and its bytes.
     /// </summary>
-    public class bs<T1, T2>
+    public class StoredFile<T1, T2>
     {
         public T1 FileName { get; set; }
         public T2 FileByteArray { get; set; }
 
-        public bs(T1 fileName, T2 fileByteArray)
+        public StoredFile(T1 fileName, T2 fileByteArray)
         {
             FileName = fileName;
             FileByteArray = fileByteArray;
