@@ -79,7 +79,7 @@ namespace MeldeTix
             {
                 displayMemberPath = value ?? "";
                 BuildColumns();
-                Temp();
+                ShowSelection();
             }
         }
 
@@ -113,7 +113,7 @@ namespace MeldeTix
             {
                 selectedItem = value;
                 selectedValue = value == null ? null : ValueOf(value, SelectedValuePath);
-                Temp();
+                ShowSelection();
             }
         }
 
@@ -124,14 +124,14 @@ namespace MeldeTix
             {
                 selectedValue = value;
                 selectedItem = value == null ? null : items.FirstOrDefault(o => Equals(ValueOf(o, SelectedValuePath)?.ToString(), value.ToString()));
-                Temp();
+                ShowSelection();
             }
         }
 
         /// <summary>
         /// Shows the picked row's text in the box and closes the drop-down.
         /// </summary>
-        public void Temp()
+        public void ShowSelection()
         {
             popup.IsOpen = false;
             var first = Layout().FirstOrDefault();
@@ -159,7 +159,7 @@ namespace MeldeTix
             popup.IsOpen = false;
             if (item == null)
             {
-                Temp();
+                ShowSelection();
                 return;
             }
             bool changed = !Equals(item, selectedItem);
@@ -206,7 +206,7 @@ namespace MeldeTix
             }
             else if (e.Key == Key.Escape && popup.IsOpen)
             {
-                Temp();
+                ShowSelection();
                 e.Handled = true;
             }
         }

@@ -60,12 +60,12 @@ namespace MeldeTix
                 if (OnAccBalance > 0)
                 {
                     cmbDrCr.SelectedValue = 1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 else
                 {
                     cmbDrCr.SelectedValue = -1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 // The amount is prefilled with the absolute remainder so that one Add can take the
                 // rest of the balance. The sign travels in the combo, not in the text.
@@ -134,12 +134,12 @@ namespace MeldeTix
                 if (adjustmentEdit.Amount > 0)
                 {
                     cmbDrCr.SelectedValue = 1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 else
                 {
                     cmbDrCr.SelectedValue = -1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 dprDated.Text = Utility.ToDate(adjustmentEdit.Dated).ToString("dd-MMM-yyyy");
                 dprDueDate.Text =  Utility.ToDate(adjustmentEdit.DueDate).ToString("dd-MMM-yyyy");
@@ -188,12 +188,12 @@ namespace MeldeTix
                         if (OnAccBalance > 0)
                         {
                             cmbDrCr.SelectedValue = 1;
-                            cmbDrCr.Temp();
+                            cmbDrCr.ShowSelection();
                         }
                         else
                         {
                             cmbDrCr.SelectedValue = -1;
-                            cmbDrCr.Temp();
+                            cmbDrCr.ShowSelection();
                         }
                         txtAmount.Text = "";
                         txtAmount.SelectedText = Math.Abs(OnAccBalance).ToString();
@@ -292,12 +292,12 @@ namespace MeldeTix
                     if (OnAccBalance > 0)
                     {
                         cmbDrCr.SelectedValue = 1;
-                        cmbDrCr.Temp();
+                        cmbDrCr.ShowSelection();
                     }
                     else
                     {
                         cmbDrCr.SelectedValue = -1;
-                        cmbDrCr.Temp();
+                        cmbDrCr.ShowSelection();
                     }
                     // The text is cleared first so the prefill replaces the old amount instead of
                     // being inserted at the caret.

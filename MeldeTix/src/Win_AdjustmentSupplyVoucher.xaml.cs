@@ -82,12 +82,12 @@ namespace MeldeTix
                 if (Amount > decimal.Zero)
                 {
                     cmbDrCr.SelectedValue = 1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 else
                 {
                     cmbDrCr.SelectedValue = -1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
 
                 txtGridTotal.Text = voucher1.Adjustments.Where(o=>o.RecordNumber==1).Sum(o=>o.Amount).IndianCurrencyDC();
@@ -211,12 +211,12 @@ namespace MeldeTix
                 if (((Adjustment)cmbReff.SelectedItem).Amount > decimal.Zero)
                 {
                     cmbDrCr.SelectedValue = -1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 else
                 {
                     cmbDrCr.SelectedValue = 1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
 
                 txtAmount.Focus();
@@ -365,18 +365,18 @@ namespace MeldeTix
 
                     txtReff.Text = "";
                     txtDueDate.Text = "";
-                    // Resets the entry row after saving. The Temp calls follow each programmatic
+                    // Resets the entry row after saving. The ShowSelection calls follow each programmatic
                     // selection on an AdvanceCombo.
                     cmbMethod.SelectedValue = null;
-                    cmbMethod.Temp();
+                    cmbMethod.ShowSelection();
                     cmbReff.SelectedValue = null;
-                    cmbReff.Temp();
+                    cmbReff.ShowSelection();
                     txtAmount.Text = "";
                     cmbMethod.txtSearch.Focus();
-                    cmbMethod.Temp();
+                    cmbMethod.ShowSelection();
 
                     cmbDrCr.SelectedValue = null;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                     cmbMethod.txtSearch.Focus();
 
                     // Once the rows use up the amount exactly, the user is offered to close the
@@ -412,7 +412,7 @@ namespace MeldeTix
 
                     cmbReff.SelectedValue = adjustmentEdit.ReffNo;
 
-                    cmbReff.Temp();
+                    cmbReff.ShowSelection();
                 }
                 else
                 {
@@ -427,12 +427,12 @@ namespace MeldeTix
                 if (adjustmentEdit.Amount > decimal.Zero)
                 {
                     cmbDrCr.SelectedValue = 1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 else
                 {
                     cmbDrCr.SelectedValue = -1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
 
                 txtDueDate.Text = adjustmentEdit.DueDate.ToDate().ToString("dd-MMM-yyyy");
@@ -441,10 +441,10 @@ namespace MeldeTix
 
                 // IsNew holds 1 or 0, the same keys used by the method combo.
                 cmbMethod.SelectedValue = adjustmentEdit.IsNew;
-                cmbMethod.Temp();
+                cmbMethod.ShowSelection();
 
                 cmbReff.SelectedValue = adjustmentEdit.ReffNo;
-                cmbReff.Temp();
+                cmbReff.ShowSelection();
 
                 cmbMethod.txtSearch.Focus();
             }

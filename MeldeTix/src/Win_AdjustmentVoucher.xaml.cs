@@ -43,7 +43,7 @@ namespace MeldeTix
                     txtReff.Text = "";
                     cmbReff.SelectedValue = null;
                     cmbMethod.SelectedValue = 1;
-                    cmbMethod.Temp();
+                    cmbMethod.ShowSelection();
                     txtAmount.Text = "";
                 }
                 // Open references are listed oldest first. Dated is the yyyyMMdd integer, so
@@ -89,12 +89,12 @@ namespace MeldeTix
                 if (OnAccBalance > 0)
                 {
                     cmbDrCr.SelectedValue = 1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 else
                 {
                     cmbDrCr.SelectedValue = -1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
 
                 if (voucher.LedgerIndexNav.LedgerNav != null)
@@ -173,7 +173,7 @@ namespace MeldeTix
                 {
                     this.txtReff.Visibility = Visibility.Hidden;
                     cmbReff.Visibility = Visibility.Visible;
-                    cmbReff.Temp();
+                    cmbReff.ShowSelection();
                     txtDate.Text = "";
                     txtDueDate.IsEnabled = false;
                     
@@ -246,12 +246,12 @@ namespace MeldeTix
                 if (((Adjustment)cmbReff.SelectedItem).Amount > 0)
                 {
                     cmbDrCr.SelectedValue = -1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 else
                 {
                     cmbDrCr.SelectedValue = 1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 txtAmount.Focus();
             }
@@ -336,21 +336,21 @@ namespace MeldeTix
                     if (OnAccBalance > 0)
                     {
                         cmbDrCr.SelectedValue = 1;
-                        cmbDrCr.Temp();
+                        cmbDrCr.ShowSelection();
                     }
                     else
                     {
                         cmbDrCr.SelectedValue = -1;
-                        cmbDrCr.Temp();
+                        cmbDrCr.ShowSelection();
                     }
                     txtReff.Text = "";
                     txtDueDate.Text = "";
                     cmbMethod.SelectedValue = null;
-                    cmbMethod.Temp();
+                    cmbMethod.ShowSelection();
                     cmbReff.SelectedValue = null;
-                    cmbReff.Temp();
+                    cmbReff.ShowSelection();
                     cmbMethod.txtSearch.Focus();
-                    cmbMethod.Temp();
+                    cmbMethod.ShowSelection();
                     decimal Balance = 0;
                     Balance = Amount - voucher1.Adjustments.Sum(o => o.Amount);
                     // Once the rows account for the whole amount exactly, the user is offered to
@@ -382,7 +382,7 @@ namespace MeldeTix
                     cmbReff.Visibility = Visibility.Visible;
                     txtReff.Visibility = Visibility.Hidden;
                     cmbReff.SelectedValue = adjustmentEdit.ReffNo;
-                    cmbReff.Temp();
+                    cmbReff.ShowSelection();
                 }
                 else
                 {
@@ -394,19 +394,19 @@ namespace MeldeTix
                 if (adjustmentEdit.Amount > 0)
                 {
                     cmbDrCr.SelectedValue = 1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 else
                 {
                     cmbDrCr.SelectedValue = -1;
-                    cmbDrCr.Temp();
+                    cmbDrCr.ShowSelection();
                 }
                 txtDueDate.Text = Utility.ToDate(adjustmentEdit.DueDate).ToString("dd-MMM-yyyy");
                 txtDate.Text = Utility.ToDate(adjustmentEdit.Dated).ToString("dd-MMM-yyyy");
                 cmbMethod.SelectedValue = adjustmentEdit.IsNew;
-                cmbMethod.Temp();
+                cmbMethod.ShowSelection();
                 cmbReff.SelectedValue = adjustmentEdit.ReffNo;
-                cmbReff.Temp();
+                cmbReff.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -446,12 +446,12 @@ namespace MeldeTix
                         if (OnAccBalance > 0)
                         {
                             cmbDrCr.SelectedValue = 1;
-                            cmbDrCr.Temp();
+                            cmbDrCr.ShowSelection();
                         }
                         else
                         {
                             cmbDrCr.SelectedValue = -1;
-                            cmbDrCr.Temp();
+                            cmbDrCr.ShowSelection();
                         }
 
                         cmbMethod.txtSearch.Focus();
@@ -553,7 +553,7 @@ namespace MeldeTix
             if (string.IsNullOrEmpty(voucher1.Id))
             {
                 cmbMethod.SelectedValue = 1;
-                cmbMethod.Temp();
+                cmbMethod.ShowSelection();
             }
         }
 

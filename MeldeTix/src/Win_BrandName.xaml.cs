@@ -32,7 +32,7 @@ namespace MeldeTix
                 if (!string.IsNullOrWhiteSpace(ItemGpId))
                 {
                     cmbItemGroup.SelectedValue = ItemGpId;
-                    cmbItemGroup.Temp();
+                    cmbItemGroup.ShowSelection();
                 }
             }
             catch (Exception ex)
@@ -46,7 +46,7 @@ namespace MeldeTix
             try
             {
                 selectedItemGroupId = cmbItemGroup.SelectedValue.ToString();
-                cmbItemGroup.Temp();
+                cmbItemGroup.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -83,7 +83,7 @@ namespace MeldeTix
                 selectedItemGroupId = cmbItemGroup.SelectedValue.ToString();
                 // The name is set only here, so closing with Escape leaves it null.
                 selectedItemGroupName = ((ItemGroup)cmbItemGroup.SelectedItem).Name;
-                cmbItemGroup.Temp();
+                cmbItemGroup.ShowSelection();
                 this.Close();
                 e.Handled = true;
             }

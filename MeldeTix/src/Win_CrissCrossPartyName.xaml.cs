@@ -67,17 +67,17 @@ namespace MeldeTix
                 if (!string.IsNullOrWhiteSpace(LedgerId))
                 {
                     cmbLedger.SelectedValue = LedgerId;
-                    cmbLedger.Temp();
+                    cmbLedger.ShowSelection();
                 }
                 if (!string.IsNullOrWhiteSpace(LedgerId2))
                 {
                     cmbLedger2.SelectedValue = LedgerId2;
-                    cmbLedger2.Temp();
+                    cmbLedger2.ShowSelection();
                 }
                 if (!string.IsNullOrWhiteSpace(Series))
                 {
                     cmbFilterSeries.SelectedValue = Series;
-                    cmbFilterSeries.Temp();
+                    cmbFilterSeries.ShowSelection();
                 }
 
             }
@@ -152,7 +152,7 @@ namespace MeldeTix
             {
                 string str = cmbLedger2.SelectedValue.ToString();
                 cmbLedger2.SelectedValue = null;
-                cmbLedger2.Temp();
+                cmbLedger2.ShowSelection();
                 VLedger ledgerPage = new VLedger("", str);
                 OblazoNavigator.Navigate(ledgerPage);
             }
@@ -168,7 +168,7 @@ namespace MeldeTix
             {
                 string str = cmbLedger.SelectedValue.ToString();
                 cmbLedger.SelectedValue = null;
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
                 VLedger ledgerPage = new VLedger("", str);
                 OblazoNavigator.Navigate(ledgerPage);
             }
@@ -185,7 +185,7 @@ namespace MeldeTix
             try
             {
                 selectedLedgerId = cmbLedger.SelectedValue.ToString();
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
             }catch(Exception ex)
             {
                 MessageBox.Show(ex.Message);
@@ -196,7 +196,7 @@ namespace MeldeTix
             try
             {
                 selectedLedgerId2 = cmbLedger2.SelectedValue.ToString();
-                cmbLedger2.Temp();
+                cmbLedger2.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -263,14 +263,14 @@ namespace MeldeTix
                     // SelectedItem is null and the error goes to lblError with the window left
                     // open.
                     selectedLedgerName = ((Ledger)cmbLedger.SelectedItem).Name;
-                    cmbLedger.Temp();
+                    cmbLedger.ShowSelection();
                 }
                 if (cmbLedger2.SelectedValue != null && cmbLedger2.SelectedValue != "")
                 {
                     selectedLedgerId2 = cmbLedger2.SelectedValue.ToString();
                     selectedLedgerName2 = ((Ledger)cmbLedger2.SelectedItem).Name;
 
-                    cmbLedger2.Temp();
+                    cmbLedger2.ShowSelection();
                 }
                 if (cmbFilterSeries.SelectedValue != null && cmbFilterSeries.SelectedValue != "")
                 {

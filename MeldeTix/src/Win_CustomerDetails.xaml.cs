@@ -57,9 +57,9 @@ namespace MeldeTix
                 // Restore the city and state Ids previously saved on the voucher, so reopening the
                 // dialog shows the earlier choice.
                 cmbCity.SelectedValue = voucher.CashCity;
-                cmbCity.Temp();
+                cmbCity.ShowSelection();
                 cmbState.SelectedValue = voucher.CashState;
-                cmbState.Temp();
+                cmbState.ShowSelection();
                 txtName.Focus();
             }
             catch (Exception ex)
@@ -168,7 +168,7 @@ namespace MeldeTix
             try
             {
                 voucher.CashCity= cmbCity.SelectedValue.ToString();
-                cmbCity.Temp();
+                cmbCity.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -217,7 +217,7 @@ namespace MeldeTix
                 if (!string.IsNullOrWhiteSpace(stateName) && states.Any(o => o.Name == stateName))
                 {
                     cmbState.SelectedValue = states.Where(o => o.Name == stateName).FirstOrDefault().Id;
-                    cmbState.Temp();
+                    cmbState.ShowSelection();
                 }
                 if (string.IsNullOrEmpty(contactNumber))
                 {
@@ -235,7 +235,7 @@ namespace MeldeTix
                 if (!string.IsNullOrWhiteSpace(cityName) && cities.Any(o => o.Name == cityName))
                 {
                     cmbCity.SelectedValue = cities.Where(o => o.Name == cityName).FirstOrDefault().Id;
-                    cmbCity.Temp();
+                    cmbCity.ShowSelection();
                 }
                                 
             }
@@ -295,7 +295,7 @@ namespace MeldeTix
                         if (!string.IsNullOrEmpty(customer.CustomerCity))
                         {
                             cmbCity.SelectedValue = customer.CustomerCity;
-                            cmbCity.Temp();
+                            cmbCity.ShowSelection();
                         }
                        
                         // Here the lookup supplies the ledger Id directly, unlike ledger
@@ -303,7 +303,7 @@ namespace MeldeTix
                         if (!string.IsNullOrEmpty(customer.CustomerId))
                         {
                             cmbLedger.SelectedValue = customer.CustomerId;
-                            cmbLedger.Temp();
+                            cmbLedger.ShowSelection();
                         }
                         if (!string.IsNullOrEmpty(customer.CustomerPincode))
                         {
@@ -312,7 +312,7 @@ namespace MeldeTix
                         if (!string.IsNullOrEmpty(customer.CustomerState))
                         {
                             cmbState.SelectedValue = customer.CustomerState;
-                            cmbState.Temp();
+                            cmbState.ShowSelection();
                         }
                         
                     }
@@ -329,7 +329,7 @@ namespace MeldeTix
             try
             {
                 voucher.CashState = cmbState.SelectedValue.ToString();
-                cmbState.Temp();
+                cmbState.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -415,7 +415,7 @@ namespace MeldeTix
                 Setting = menuList.Where(o => o.PageName.Replace("Pag_", "V") == "VState").FirstOrDefault().Setting ?? "";
                 string Id = cmbState.SelectedValue.ToString();
                 cmbState.SelectedValue = null;
-                cmbState.Temp();
+                cmbState.ShowSelection();
                 VState vc = new VState(Setting, Id, null);
                 OblazoNavigator.Navigate(vc);
             }
@@ -445,7 +445,7 @@ namespace MeldeTix
                 Setting = menuList.Where(o => o.PageName.Replace("Pag_", "V") == "VCity").FirstOrDefault().Setting ?? "";
                 string Id = cmbCity.SelectedValue.ToString();
                 cmbCity.SelectedValue = null;
-                cmbCity.Temp();
+                cmbCity.ShowSelection();
                 VCity vc = new VCity(Setting, Id, null);
                 OblazoNavigator.Navigate(vc);
             }

@@ -58,7 +58,7 @@ namespace MeldeTix
                 // Style starts as Summarized so the arguments always carry a style, even if the
                 // style combo is never touched.
                 cmbStyle.SelectedValue = "Summarized";
-                cmbStyle.Temp();
+                cmbStyle.ShowSelection();
                 Style = cmbStyle.SelectedValue.ToString();
                 if (Alias == "Profit/Loss" || Alias == "Balance Sheet" || Alias == "T-Format Profit/Loss" || Alias == "T-Format Balance Sheet")
                 {
@@ -66,7 +66,7 @@ namespace MeldeTix
                     // Final Accounts" control-room entry. If that entry is missing, FirstOrDefault
                     // returns null and the access throws, which ends in the message box below.
                     cmbStyle.SelectedValue = Utility.ControlRooms.Where(o=>o.Feature == "Default Nature of Final Accounts").FirstOrDefault().SelectedValue;
-                    cmbStyle.Temp();
+                    cmbStyle.ShowSelection();
                     Style = cmbStyle.SelectedValue.ToString();
                     lblPartyName.Visibility = Visibility.Collapsed;
                     cmbLedger.Visibility = Visibility.Collapsed;
@@ -88,7 +88,7 @@ namespace MeldeTix
             if (!string.IsNullOrWhiteSpace(LedgerId))
             {
                 cmbLedger.SelectedValue = LedgerId;
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
             }
         }
         private void Page_PreviewKeyDown(object sender, System.Windows.Input.KeyEventArgs e)
@@ -132,7 +132,7 @@ namespace MeldeTix
                 // The id is recorded on every selection change, so Escape returns the latest
                 // choice.
                 selectedLedgerId = cmbLedger.SelectedValue.ToString();
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -157,7 +157,7 @@ namespace MeldeTix
                 {
                     selectedLedgerId = cmbLedger.SelectedValue.ToString();
                     selectedLedgerName = ((Ledger)cmbLedger.SelectedItem).Name;
-                    cmbLedger.Temp();
+                    cmbLedger.ShowSelection();
                 }
                 if (Utility.ToDate(txtToDate.Text) < Utility.ToDate(txtFromDate.Text))
                 {

@@ -59,7 +59,7 @@ namespace MeldeTix
             if (!string.IsNullOrWhiteSpace(LedgerGroupId))
             {
                 cmbLedgerGroup.SelectedValue = LedgerGroupId;
-                cmbLedgerGroup.Temp();
+                cmbLedgerGroup.ShowSelection();
             }
         }
 
@@ -101,7 +101,7 @@ namespace MeldeTix
                 // The id is recorded on every selection change, so Escape returns the latest
                 // choice.
                 selectedLedgerGroupId = cmbLedgerGroup.SelectedValue.ToString();
-                cmbLedgerGroup.Temp();
+                cmbLedgerGroup.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -206,7 +206,7 @@ namespace MeldeTix
                 }
                 selectedLedgerGroupId = cmbLedgerGroup.SelectedValue.ToString();
                 selectedLedgerGroupName = ((MeldeTix.Models.LedgerGroup)cmbLedgerGroup.SelectedItem).Name;
-                cmbLedgerGroup.Temp();
+                cmbLedgerGroup.ShowSelection();
                 if (Utility.ToDate(txtToDate.Text) < Utility.ToDate(txtFromDate.Text))
                 {
                     txtFromDate.Text = FromDate.ToString("dd-MMM-yyyy");

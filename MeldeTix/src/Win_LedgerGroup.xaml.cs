@@ -37,7 +37,7 @@ namespace MeldeTix
             if (!string.IsNullOrWhiteSpace(LedgerGpId))
             {
                 cmbGroupId.SelectedValue = LedgerGpId;
-                cmbGroupId.Temp();
+                cmbGroupId.ShowSelection();
             }
         }
 
@@ -94,7 +94,7 @@ namespace MeldeTix
                 }
                 selectedLedgerGroupId = cmbGroupId.SelectedValue.ToString();
                 selectedLedgerGroupName = ((LedgerGroup)cmbGroupId.SelectedItem).Name;
-                cmbGroupId.Temp();
+                cmbGroupId.ShowSelection();
                 // Closes before marking the click handled. Every failure above keeps the window
                 // open instead.
                 this.Close();

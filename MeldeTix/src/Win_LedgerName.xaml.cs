@@ -131,7 +131,7 @@ namespace MeldeTix
                 if (!string.IsNullOrWhiteSpace(LedgerId))
                 {
                     cmbLedger.SelectedValue = LedgerId;
-                    cmbLedger.Temp();
+                    cmbLedger.ShowSelection();
                 }
             }
             catch(Exception ex)
@@ -146,7 +146,7 @@ namespace MeldeTix
             {
                 // A null SelectedValue throws here and is shown as a message box.
                 selectedLedgerId = cmbLedger.SelectedValue.ToString();
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -182,7 +182,7 @@ namespace MeldeTix
                 }
                 selectedLedgerId = cmbLedger.SelectedValue.ToString();
                 selectedLedgerName = ((Ledger)cmbLedger.SelectedItem).Name;
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
                 if (pnlInterest.Visibility == Visibility.Visible)
                 {
                     Days = decimal.Parse(txtDays.Text);
@@ -246,7 +246,7 @@ namespace MeldeTix
                 // throws and no ledger screen opens.
                 string Id = cmbLedger.SelectedValue.ToString();
                 cmbLedger.SelectedValue = null;
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
                 VLedger vLedger = new VLedger("", Id, null);
                 OblazoNavigator.Navigate(vLedger);
             }

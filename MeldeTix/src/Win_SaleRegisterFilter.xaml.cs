@@ -507,7 +507,7 @@ namespace MeldeTix
             try
             {
                 SelectedLedger= cmbLedger.SelectedValue.ToString();
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
             }
             catch (Exception ex)
             {

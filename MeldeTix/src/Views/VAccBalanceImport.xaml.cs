@@ -312,7 +312,7 @@ namespace MeldeTix.Views
                 }
                 // Runs after every Import click, clearing the source, path and preview.
                 cmbFirm.SelectedValue = null;
-                cmbFirm.Temp();
+                cmbFirm.ShowSelection();
                 txtFile.Text = "";
                 MyDataGrid.ItemsSource = null;
             }

@@ -228,7 +228,7 @@ namespace MeldeTix.Views
                 // The id is captured before the selection is cleared below.
                 string id = cmbSundry.SelectedValue.ToString();
                 cmbSundry.SelectedValue = null;
-                cmbSundry.Temp();
+                cmbSundry.ShowSelection();
                 RemoveMenu();
                 var send = new VCharges(Setting, id, null);
                 OblazoNavigator.Navigate(send);
@@ -305,7 +305,7 @@ namespace MeldeTix.Views
                         SundryGrid.Items.Refresh();
                     }
                     cmbSundry.SelectedValue = null;
-                    cmbSundry.Temp(); 
+                    cmbSundry.ShowSelection(); 
                     txtValue.Text = "";
                     cmbSundry.txtSearch.Focus();
                 }
@@ -472,7 +472,7 @@ namespace MeldeTix.Views
             {
                 cmEdit = (ChargeMeta)SundryGrid.SelectedItem;
                 cmbSundry.SelectedValue = cmEdit.SundryId ;
-                cmbSundry.Temp();
+                cmbSundry.ShowSelection();
                 // Loads the row into the entry fields. The next Add writes the fields back into
                 // this same row.
                 txtValue.Text = cmEdit.Amount.Round(2).ToString();

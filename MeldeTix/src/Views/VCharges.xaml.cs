@@ -307,22 +307,22 @@ namespace MeldeTix.Views
                 if (!string.IsNullOrEmpty(sundry.Id))
                 {
                     this.cmbLedgerTo.SelectedValue = sundry.Ledger_Id;
-                    cmbLedgerTo.Temp();
+                    cmbLedgerTo.ShowSelection();
                     if (!string.IsNullOrEmpty(sundry.TDSHead_Id))
                     {
                         cmbTDSHead.SelectedValue = sundry.TDSHead_Id;
-                        cmbTDSHead.Temp();
+                        cmbTDSHead.ShowSelection();
                     }
                     else
                     {
                         cmbTDSHead.SelectedValue = "";
-                        cmbTDSHead.Temp();
+                        cmbTDSHead.ShowSelection();
                     }
                 }
                 else
                 {
                     cmbTDSHead.SelectedValue = "";
-                    cmbTDSHead.Temp();
+                    cmbTDSHead.ShowSelection();
                 }
             }
             catch (Exception ex)
@@ -426,7 +426,7 @@ namespace MeldeTix.Views
             {
                 // The ledger combo has no XAML binding, so the model is updated here.
                 sundry.Ledger_Id = cmbLedgerTo.SelectedValue.ToString();
-                this.cmbLedgerTo.Temp();
+                this.cmbLedgerTo.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -443,7 +443,7 @@ namespace MeldeTix.Views
                 {
                     cmbLedgerTo.IsEnabled = false;
                     this.cmbLedgerTo.SelectedValue = null;
-                    cmbLedgerTo.Temp();
+                    cmbLedgerTo.ShowSelection();
                     this.lblLedger.IsEnabled = false;
                 }
                 else if (cmb_AdjustSalePurchase.SelectedValue.ToString() == "0")
@@ -506,7 +506,7 @@ namespace MeldeTix.Views
                 Setting = this.menuList.Where(o => (o.PageName.Replace("Pag_", "V") == "VLedger")).FirstOrDefault().Setting ?? "";
                 // The Id is read before the selection is cleared on the next line.
                 string id = this.cmbLedgerTo.SelectedValue.ToString();
-                this.cmbLedgerTo.SelectedValue = null; cmbLedgerTo.Temp();
+                this.cmbLedgerTo.SelectedValue = null; cmbLedgerTo.ShowSelection();
                 VLedger ledger = new VLedger(Setting, id);//--Add Page[Ledger Type]
                 RemoveMenu();
                 OblazoNavigator.Navigate(ledger);
@@ -537,7 +537,7 @@ namespace MeldeTix.Views
             {
                 Setting = this.menuList.Where(o => (o.PageName.Replace("Pag_", "V") == "VTDSHead")).FirstOrDefault().Setting ?? "";
                 string id = this.cmbTDSHead.SelectedValue.ToString();
-                this.cmbTDSHead.SelectedValue = null; cmbTDSHead.Temp();
+                this.cmbTDSHead.SelectedValue = null; cmbTDSHead.ShowSelection();
                 VTDSHead tdsHead = new VTDSHead(Setting, id);
                 RemoveMenu();
                 OblazoNavigator.Navigate(tdsHead);

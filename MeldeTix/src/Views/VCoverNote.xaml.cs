@@ -111,7 +111,7 @@ namespace MeldeTix.Views
                     voucher = new Voucher();
                     voucher.VoucherDateV = dt;
                     cmbLedger.SelectedValue = null;
-                    cmbLedger.Temp();
+                    cmbLedger.ShowSelection();
                     txtRemark.Document.Blocks.Clear();
                     lblInvoiceNo.Text = "";
                 }
@@ -354,7 +354,7 @@ namespace MeldeTix.Views
             try
             {
                 voucher.Ledger_Id = cmbLedger.SelectedValue.ToString();
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
                 // The note number depends on both the series and the ledger, so it is fetched
                 // again on every ledger change.
                 voucher.ReferenceNumber = ApiHelper.LoadReportRefNo(voucherSeries.FirstOrDefault().Id, voucher.Ledger_Id);
@@ -393,7 +393,7 @@ namespace MeldeTix.Views
                 // value.
                 string LedgerId = cmbLedger.SelectedValue.ToString();
                 cmbLedger.SelectedValue = null;
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
                 VLedger u = new VLedger(Setting, LedgerId);
                 RemoveMenu();
                 OblazoNavigator.Navigate(u);
@@ -589,7 +589,7 @@ namespace MeldeTix.Views
                     // This must follow the ItemsSource assignment so the saved ledger can be
                     // matched.
                     cmbLedger.SelectedValue = voucher.Ledger_Id;
-                    cmbLedger.Temp();
+                    cmbLedger.ShowSelection();
                 }
             }
             catch (Exception ex)

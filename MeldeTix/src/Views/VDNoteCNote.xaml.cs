@@ -138,7 +138,7 @@ namespace MeldeTix.Views
                         voucher.VoucherSeriesId = voucherList.FirstOrDefault().Id;
                     }
 
-                    cmbLedger.Temp();
+                    cmbLedger.ShowSelection();
                     txtNarration.Text = "";
                 }
                 else
@@ -476,7 +476,7 @@ namespace MeldeTix.Views
 
                     // The entry row is reset, and the instrument date goes back to dt.
                     cmbParty.SelectedValue = null;
-                    cmbParty.Temp();
+                    cmbParty.ShowSelection();
                     txtAmount.Text = "";
                     txtReferenceNumber.Text = "";
                     dprInstrumentDate.Text = dt.ToString("dd-MMM-yyyy");
@@ -501,7 +501,7 @@ namespace MeldeTix.Views
                 vmEdit = (VoucherMeta)MyDataGrid.SelectedItem;
 
                 cmbParty.SelectedValue = vmEdit.Ledger_Id;
-                cmbParty.Temp();
+                cmbParty.ShowSelection();
                 
                 txtAmount.Text = vmEdit.Amount.Round(2).ToString();
                 if (Journal)
@@ -574,7 +574,7 @@ namespace MeldeTix.Views
             {
                 // Ledger_Id on the voucher follows the ledger combo's selection.
                 voucher.Ledger_Id = cmbLedger.SelectedValue.ToString();
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
                 voucher.LedgerIndexNav.LedgerNav = ApiHelper.Get<Ledger>(voucher.Ledger_Id);
             }
             
@@ -613,7 +613,7 @@ namespace MeldeTix.Views
                 // opens that ledger for editing.
                 string prevId = cmbLedger.SelectedValue.ToString();
                 cmbLedger.SelectedValue = null;
-                cmbLedger.Temp();
+                cmbLedger.ShowSelection();
 
                 VLedger page = new VLedger(Setting, prevId, null);
                 RemoveMenu();
@@ -652,7 +652,7 @@ namespace MeldeTix.Views
                 string prevId = cmbParty.SelectedValue.ToString();
 
                 cmbParty.SelectedValue = null;
-                cmbParty.Temp();
+                cmbParty.ShowSelection();
 
                 VLedger page = new VLedger(Setting, prevId, null);
                 RemoveMenu();
@@ -857,7 +857,7 @@ namespace MeldeTix.Views
                 if (!string.IsNullOrWhiteSpace(voucher.Id))
                 {
                     cmbLedger.SelectedValue = voucher.Ledger_Id;
-                    cmbLedger.Temp();
+                    cmbLedger.ShowSelection();
                 }
                 
                 // Names are filled from customersList, so a stored line whose ledger is missing

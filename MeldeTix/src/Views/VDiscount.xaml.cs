@@ -135,10 +135,10 @@ namespace MeldeTix.Views
                     cmbItemGroup1.ItemsSource = ItemGroups;
                     // Selections are set after ItemsSource so each value can be matched against
                     // the loaded items.
-                    cmbLedger.SelectedValue = discount.LedgerId; cmbLedger.Temp();
-                    cmbLedgerGroup.SelectedValue = discount.LedgerGroupId; cmbLedgerGroup.Temp();
-                    cmbItem.SelectedValue = discount.ItemId; cmbItem.Temp();
-                    cmbItemGroup1.SelectedValue = discount.ItemGroupId; cmbItemGroup1.Temp();
+                    cmbLedger.SelectedValue = discount.LedgerId; cmbLedger.ShowSelection();
+                    cmbLedgerGroup.SelectedValue = discount.LedgerGroupId; cmbLedgerGroup.ShowSelection();
+                    cmbItem.SelectedValue = discount.ItemId; cmbItem.ShowSelection();
+                    cmbItemGroup1.SelectedValue = discount.ItemGroupId; cmbItemGroup1.ShowSelection();
                 }
                 this.MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
             }
@@ -192,7 +192,7 @@ namespace MeldeTix.Views
         {
             // A null SelectedValue makes ToString throw. The message is shown and LedgerId keeps
             // its previous value.
-            try { discount.LedgerId = cmbLedger.SelectedValue.ToString(); cmbLedger.Temp(); }
+            try { discount.LedgerId = cmbLedger.SelectedValue.ToString(); cmbLedger.ShowSelection(); }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
         private void cmbNature_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
@@ -201,19 +201,19 @@ namespace MeldeTix.Views
 
         private void cmbItemGroup1_SelectionChanged(object sender, EventArgs e)
         {
-            try { discount.ItemGroupId = cmbItemGroup1.SelectedValue.ToString(); cmbItemGroup1.Temp(); }
+            try { discount.ItemGroupId = cmbItemGroup1.SelectedValue.ToString(); cmbItemGroup1.ShowSelection(); }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
 
         private void cmbItem_SelectionChanged(object sender, EventArgs e)
         {
-            try { discount.ItemId = cmbItem.SelectedValue.ToString(); cmbItem.Temp(); }
+            try { discount.ItemId = cmbItem.SelectedValue.ToString(); cmbItem.ShowSelection(); }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
 
         private void cmbLedgerGroup_SelectionChanged(object sender, EventArgs e)
         {
-            try { discount.LedgerGroupId = cmbLedgerGroup.SelectedValue.ToString(); cmbLedgerGroup.Temp(); }
+            try { discount.LedgerGroupId = cmbLedgerGroup.SelectedValue.ToString(); cmbLedgerGroup.ShowSelection(); }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
         private void TextBox_KeyDown(object sender, KeyEventArgs e) { Utility.Key_Down(sender, e); }
@@ -248,7 +248,7 @@ namespace MeldeTix.Views
                 // SelectedValue is null and ToString throws into the catch.
                 var id = cmbItemGroup1.SelectedValue.ToString();
                 //for data reload when comeback 
-                cmbItemGroup1.SelectedValue = null; cmbItemGroup1.Temp();
+                cmbItemGroup1.SelectedValue = null; cmbItemGroup1.ShowSelection();
                 VItemGroup v = new VItemGroup(Setting, id);
                 RemoveMenu();
                 OblazoNavigator.Navigate(v);
@@ -264,7 +264,7 @@ namespace MeldeTix.Views
                 if (Setting == null) { Setting = ""; }
                 var id = cmbItem.SelectedValue.ToString();
                 //for data reload when comeback 
-                cmbItem.SelectedValue = null; cmbItem.Temp();
+                cmbItem.SelectedValue = null; cmbItem.ShowSelection();
                 VItemPaint v = new VItemPaint(Setting, id);
                 RemoveMenu();
                 OblazoNavigator.Navigate(v);
@@ -371,7 +371,7 @@ namespace MeldeTix.Views
                 if (Setting == null) { Setting = ""; }
                 var id = cmbLedger.SelectedValue.ToString();
                 //for data reload when comeback 
-                cmbLedger.SelectedValue = null; cmbLedger.Temp();
+                cmbLedger.SelectedValue = null; cmbLedger.ShowSelection();
                 VLedger v = new VLedger(Setting, id);
                 RemoveMenu();
                 OblazoNavigator.Navigate(v);

@@ -69,7 +69,7 @@ namespace MeldeTix.Views
                         // The combo has no binding in the XAML, so the parent group is pushed in
                         // by hand here and copied back in cmbUnder_SelectionChanged.
                         cmbUnder.SelectedValue = itemGroup.Under;
-                        cmbUnder.Temp();
+                        cmbUnder.ShowSelection();
                     }
                     DataContext = itemGroup;
                     ExecuteSetting(Setting);
@@ -440,7 +440,7 @@ namespace MeldeTix.Views
                 // A null SelectedValue throws here. The exception is caught and shown, and Under
                 // stays unchanged.
                 itemGroup.Under = cmbUnder.SelectedValue.ToString();
-                cmbUnder.Temp();
+                cmbUnder.ShowSelection();
             }
             catch (Exception ex)
             {

@@ -64,7 +64,7 @@ namespace MeldeTix.Views
                         // An existing group keeps its parent. The combo shows it but is disabled.
                         ledgerGroup = ApiHelper.Get<LedgerGroup>(id, "N", "");
                         cmbUnder.SelectedValue = ledgerGroup.Under;
-                        cmbUnder.Temp();
+                        cmbUnder.ShowSelection();
                         cmbUnder.IsEnabled = false;
                     }
                     // txtName binds to Name on this object. Under is set by hand in
@@ -411,7 +411,7 @@ namespace MeldeTix.Views
                 cmbUnder.BorderBrush = Brushes.Gray;
                 // If SelectedValue is null this throws, and the catch shows the message.
                 ledgerGroup.Under = cmbUnder.SelectedValue.ToString();
-                cmbUnder.Temp();
+                cmbUnder.ShowSelection();
             }
             catch (Exception ex)
             {

@@ -72,10 +72,10 @@ namespace MeldeTix.Views
                         MenuButton = ApiHelper.Get<Models.MenuButton>(this.id, "N", "");
                         this.ddUIMenuGroup.ItemsSource = ApiHelper.Get<Models.UIMenuGroup>(new Dictionary<string, string>());
                         ddUIMenuGroup.SelectedValue = MenuButton.UiMenuGroupId;
-                        ddUIMenuGroup.Temp();
+                        ddUIMenuGroup.ShowSelection();
                         SizeCombo.ItemsSource = ApiHelper.LoadSize();
                         SizeCombo.SelectedValue = MenuButton.Size;
-                        SizeCombo.Temp();
+                        SizeCombo.ShowSelection();
                     }
 
                     cmbNature.ItemsSource = nature;
@@ -256,7 +256,7 @@ namespace MeldeTix.Views
             {
                 // A null SelectedValue throws here, and the error is shown by the catch.
                 MenuButton.UiMenuGroupId = ddUIMenuGroup.SelectedValue.ToString();
-                ddUIMenuGroup.Temp();
+                ddUIMenuGroup.ShowSelection();
             }
             catch (Exception ex)
             {
@@ -300,7 +300,7 @@ namespace MeldeTix.Views
             {
                 // A null SelectedValue throws here, and the error is shown by the catch.
                 MenuButton.Size = SizeCombo.SelectedValue.ToString();
-                SizeCombo.Temp();
+                SizeCombo.ShowSelection();
             }
             catch (Exception ex)
             {

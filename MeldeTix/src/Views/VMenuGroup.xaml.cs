@@ -73,7 +73,7 @@ namespace MeldeTix.Views
                         // loaded tabs.
                         ddUIMenuTab.SelectedValue = uIMenuGroup.UiMenuTabId;
 
-                        ddUIMenuTab.Temp();
+                        ddUIMenuTab.ShowSelection();
                     }
                     cmbVisibility.ItemsSource = status;
                     DataContext = uIMenuGroup;
@@ -318,7 +318,7 @@ namespace MeldeTix.Views
                 // A null SelectedValue throws here; the exception is caught and shown in a message
                 // box.
                 uIMenuGroup.UiMenuTabId = ddUIMenuTab.SelectedValue.ToString();
-                ddUIMenuTab.Temp();
+                ddUIMenuTab.ShowSelection();
             }
             catch (Exception ex)
             {

@@ -64,7 +64,7 @@ namespace MeldeTix.Views
                     {
                         voucherSeries = ApiHelper.Get<VoucherSeries>(id, "N", "");
                         cmbDepartmentId.SelectedValue = voucherSeries.DepartmentId;
-                        cmbDepartmentId.Temp();
+                        cmbDepartmentId.ShowSelection();
 
                     }
                     this.DataContext = voucherSeries;
@@ -297,9 +297,9 @@ namespace MeldeTix.Views
                 if (!string.IsNullOrEmpty(voucherSeries.Id))
                 {
                     cmbGroup.SelectedValue = voucherSeries.VoucherGroupId;
-                    cmbGroup.Temp();
+                    cmbGroup.ShowSelection();
                     cmbCashCredit.SelectedValue = voucherSeries.CashCreditNature;
-                    cmbCashCredit.Temp();
+                    cmbCashCredit.ShowSelection();
                 }
                 
                 else
@@ -307,7 +307,7 @@ namespace MeldeTix.Views
                     // A new series defaults to Credit, so CashCreditNature is set even while the
                     // field is hidden.
                     cmbCashCredit.SelectedValue = "Credit";
-                    cmbCashCredit.Temp();
+                    cmbCashCredit.ShowSelection();
                 }
                 // If no entry has this feature, FirstOrDefault returns null and this line throws;
                 // the catch shows the message and the Cash / Credit field stays collapsed.

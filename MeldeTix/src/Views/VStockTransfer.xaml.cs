@@ -346,7 +346,7 @@ namespace MeldeTix.Views
                 }
                 // The screen is reset after an import whether or not errors were reported.
                 cmbFirm.SelectedValue = null;
-                cmbFirm.Temp();
+                cmbFirm.ShowSelection();
                 txtFile.Text = "";
                 MyDataGrid.ItemsSource = null;
             }

@@ -73,10 +73,10 @@ namespace MeldeTix.Views
                     {
                         item = ApiHelper.Get<Item>(id, "N", "");
                         cmbTaxCategoryId.SelectedValue = item.TaxCategoryId;
-                        cmbTaxCategoryId.Temp();
+                        cmbTaxCategoryId.ShowSelection();
 
                         cmbItemGroup1.SelectedValue = item.ItemGroup1;
-                        cmbItemGroup1.Temp();
+                        cmbItemGroup1.ShowSelection();
                     }
                     // Set last, so the Name, Alias and Remarks bindings see the fully loaded item.
                     this.DataContext = item;
@@ -322,7 +322,7 @@ namespace MeldeTix.Views
                 Setting = menuList.Where(o => o.PageName.Replace("Pag_", "V") == "VTaxCategory").FirstOrDefault().Setting ?? "";
                 string Id = cmbTaxCategoryId.SelectedValue.ToString();
                 cmbTaxCategoryId.SelectedValue = null;
-                cmbTaxCategoryId.Temp();
+                cmbTaxCategoryId.ShowSelection();
                 VTaxCategory sugarGrades = new VTaxCategory(Setting, Id, null);
                 RemoveMenu();
                 OblazoNavigator.Navigate(sugarGrades);
@@ -335,7 +335,7 @@ namespace MeldeTix.Views
         {
             // Nothing selected makes ToString throw. That error is shown and TaxCategoryId keeps
             // its previous value.
-            try { item.TaxCategoryId = cmbTaxCategoryId.SelectedValue.ToString(); cmbTaxCategoryId.Temp(); }
+            try { item.TaxCategoryId = cmbTaxCategoryId.SelectedValue.ToString(); cmbTaxCategoryId.ShowSelection(); }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
 

@@ -246,7 +246,7 @@ namespace MeldeTix.Views
                 if (!string.IsNullOrEmpty(tDSHead.Id))
                 {
                     cmbLedgerTo.SelectedValue = tDSHead.Ledger_Id;
-                    cmbLedgerTo.Temp();
+                    cmbLedgerTo.ShowSelection();
                 }
             }
             catch (Exception ex)
@@ -339,7 +339,7 @@ namespace MeldeTix.Views
             try
             {
                 tDSHead.Ledger_Id = cmbLedgerTo.SelectedValue.ToString();
-                cmbLedgerTo.Temp();
+                cmbLedgerTo.ShowSelection();
                 txtName.Focus();
             }
             catch (Exception ex)
@@ -376,7 +376,7 @@ namespace MeldeTix.Views
                 // The id is read before the selection is cleared below.
                 string LedgerId = cmbLedgerTo.SelectedValue.ToString();
                 cmbLedgerTo.SelectedValue = null;
-                cmbLedgerTo.Temp();
+                cmbLedgerTo.ShowSelection();
                 VLedger ledger = new VLedger(Setting, LedgerId);
                 RemoveMenu();
                 OblazoNavigator.Navigate(ledger);

@@ -86,13 +86,13 @@ namespace MeldeTix.Views
                         // selection from the ledger in code. The SelectionChanged handlers copy
                         // changes back.
                         ddCity.SelectedValue = ledger.City_Id;
-                        ddCity.Temp();
+                        ddCity.ShowSelection();
                         ddState.SelectedValue = ledger.State_Id;
-                        ddState.Temp();
+                        ddState.ShowSelection();
                         RegCombo.SelectedValue = ledger.RegStatus;
-                        RegCombo.Temp();
+                        RegCombo.ShowSelection();
                         TypeCombo.SelectedValue = ledger.DefaultRebateType;
-                        TypeCombo.Temp();
+                        TypeCombo.ShowSelection();
                     }
                     // Every ledger saved here goes into this one group, even when an existing
                     // ledger is edited. The combo is disabled so the user cannot change it.
@@ -403,7 +403,7 @@ namespace MeldeTix.Views
                 // A null SelectedValue makes ToString throw. The catch then shows the message and
                 // the ledger keeps its old value.
                 ledger.RegStatus = RegCombo.SelectedValue.ToString();
-                RegCombo.Temp();
+                RegCombo.ShowSelection();
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
@@ -413,7 +413,7 @@ namespace MeldeTix.Views
             try
             {
                 ledger.City_Id = ddCity.SelectedValue.ToString();
-                ddCity.Temp();
+                ddCity.ShowSelection();
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
@@ -423,7 +423,7 @@ namespace MeldeTix.Views
             try
             {
                 ledger.State_Id = ddState.SelectedValue.ToString();
-                ddState.Temp();
+                ddState.ShowSelection();
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
@@ -433,7 +433,7 @@ namespace MeldeTix.Views
             try
             {
                 ledger.DefaultRebateType = TypeCombo.SelectedValue.ToString();
-                TypeCombo.Temp();
+                TypeCombo.ShowSelection();
             }
             catch (Exception ex) { MessageBox.Show(ex.Message); }
         }
