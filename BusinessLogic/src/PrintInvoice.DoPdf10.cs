@@ -97,8 +97,8 @@ namespace BusinessLogic
 				decimal bags = 0;
 				decimal amount = 0;
 				var Name = "";
-				var TempLedger = "";
-				var TempLedger2 = "";
+				var previousLedgerId = "";
+				var previousLedgerId2 = "";
 				var DoneLedgers = new HashSet<Tuple<string, string>>();
 
 				// Rows are sorted by bill-to alias, and a block is drawn only when the (MLedgerId,
@@ -107,7 +107,7 @@ namespace BusinessLogic
 				// that sort next to each other are handled once, by the inner loop below.
 				foreach (var meta in printformat.voucher.OrderBy(o => o.M1Alias))
 				{
-					if ((TempLedger != meta.MLedgerId || TempLedger2 != meta.MLedgerId2) && DoneLedgers.Add(Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
+					if ((previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2) && DoneLedgers.Add(Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
 					{
 						// This is the 194(Q) status shown in the remark, set from the first row of
 						// the block.
@@ -208,8 +208,8 @@ namespace BusinessLogic
 						// Changing this spacing means changing the offsets of the charge lines and
 						// the strip above as well.
 						top = top - 76;
-						TempLedger = meta.MLedgerId;
-						TempLedger2 = meta.MLedgerId2;
+						previousLedgerId = meta.MLedgerId;
+						previousLedgerId2 = meta.MLedgerId2;
 					}
 				}
 				#endregion

@@ -102,17 +102,17 @@ namespace BusinessLogic
                 int y = 560;
                 decimal totalWeight = 0;
 
-                string M1 = "", M2 = "";
+                string previousLedgerId = "", previousLedgerId2 = "";
                 var printed = new HashSet<System.Tuple<string, string>>();
                 // The second OrderBy replaces the first as the primary key. LINQ's OrderBy is
                 // stable, so rows end up ordered by Serial, and rows with equal Serial keep
                 // M1Alias order.
                 foreach (var meta in PF.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial))
                 {
-                    // M1 and M2 hold the previous row's ledger pair. A party block is drawn only
+                    // The previous ledger ids hold the previous row's ledger pair. A party block is drawn only
                     // when the pair changes, so consecutive rows for the same bill-to and ship-to
                     // produce one block.
-                    if ((M1 != meta.MLedgerId || M2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
+                    if ((previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2) && printed.Add(System.Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, 0, "Bill To:", 10, y + 5, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,139", 11, 0, "Ship To:", 170, y + 5, 0);
@@ -249,8 +249,8 @@ namespace BusinessLogic
                     }
                     // The pair is updated on every row, including rows skipped by the group test,
                     // so the comparison always uses the immediately preceding row.
-                    M1 = meta.MLedgerId;
-                    M2 = meta.MLedgerId2;
+                    previousLedgerId = meta.MLedgerId;
+                    previousLedgerId2 = meta.MLedgerId2;
                 }
                 // The remarks band starts at the rule at 130, and the totals print near y. Below
                 // 150 they would run into it, so the footer moves to a new page with the header

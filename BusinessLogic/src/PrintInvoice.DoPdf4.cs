@@ -90,14 +90,14 @@ namespace BusinessLogic
                 Int32 y = 385;
                 Int32 z = 0;
                 Decimal TotalQty = 0; Decimal TamtTotal = 0;
-                string A = ""; string B = ""; string C = "";
+                string address = ""; string previousLedgerId = ""; string previousLedgerId2 = "";
                 // Rows are grouped by bill-to/ship-to ledger pair. A block is drawn only when the
                 // pair differs from the previous row's, and ordering by M1Alias and then by the
-                // ledger pair keeps rows of one pair adjacent. B and C start empty, so the
+                // ledger pair keeps rows of one pair adjacent. The previous ids start empty, so the
                 // first row always opens a block.
                 foreach (var i in VoucherFormat.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
-                    if (B != i.MLedgerId || C != i.MLedgerId2)
+                    if (previousLedgerId != i.MLedgerId || previousLedgerId2 != i.MLedgerId2)
                     {
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, V.Other3 ?? "", 32f, y);
                         if (i.M1IsTDS == 1)
@@ -108,8 +108,8 @@ namespace BusinessLogic
                         {
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M1Alias + "( Under 194(Q): No )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f, y - 10, 265f, y + 10, 10f, 4);
                         }
-                        A = i.M1Address1 + " " + i.M1Address2 + i.M1City;
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f,y - 30, 265f, y-10,10f , 4);
+                        address = i.M1Address1 + " " + i.M1Address2 + i.M1City;
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f,y - 30, 265f, y-10,10f , 4);
                         // Replace throws if the state is null. The "UnClassified" placeholder
                         // prints as blank.
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M1State.Replace("UnClassified",""), 95f, y-40);
@@ -124,8 +124,8 @@ namespace BusinessLogic
                         {
 
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275f, y - 10, 445f, y + 10, 10f, 4);
-                            A = i.M2Address1 + " " + i.M2Address2 + i.M2City;
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(A, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275f, y - 30, 445f, y - 10, 10f, 4);
+                            address = i.M2Address1 + " " + i.M2Address2 + i.M2City;
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275f, y - 30, 445f, y - 10, 10f, 4);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M2State.Replace("UnClassified", ""), 275f, y - 40);
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M2GSTIN ?? "", 275f, y - 50);
                         }
@@ -189,8 +189,8 @@ namespace BusinessLogic
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 30f, y - 56, 815f, y - 56);
                             y = y - 66;
                         }
-                        B = i.MLedgerId;
-                        C = i.MLedgerId2;
+                        previousLedgerId = i.MLedgerId;
+                        previousLedgerId2 = i.MLedgerId2;
                     }
                 }
 

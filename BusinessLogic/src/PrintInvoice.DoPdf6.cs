@@ -107,17 +107,17 @@ namespace BusinessLogic
                 decimal totalwt = 0;
                 decimal totalamount = 0;
 
-                // Both aliases start empty so the first voucher row always starts a block.
+                // Both previous ledger ids start empty so the first voucher row always starts a block.
                 string MAdd = "";
-                string Alias = "";
-                string Alias2 = "";
+                string previousLedgerId = "";
+                string previousLedgerId2 = "";
 
                 foreach (var meta in print.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // Rows are sorted by bill-to alias and then by ledger ids, so each distinct
                     // bill-to/ship-to ledger pair prints one block. The block prints when the pair
                     // differs from the one just drawn.
-                    if (Alias != meta.MLedgerId || Alias2 != meta.MLedgerId2)
+                    if (previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2)
                     {
                         string tds = "";
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, data.Other3 ?? "", 56, MY, 0);
@@ -251,8 +251,8 @@ namespace BusinessLogic
                         // remark and rules. Nothing checks MY against the bottom border at 40, so
                         // many pairs would draw over the footer.
                         MY = MY - 76;
-                        Alias = meta.MLedgerId;
-                        Alias2 = meta.MLedgerId2;
+                        previousLedgerId = meta.MLedgerId;
+                        previousLedgerId2 = meta.MLedgerId2;
                     }
                 }
                 // After the last block, the column separators continue from its bottom down to the

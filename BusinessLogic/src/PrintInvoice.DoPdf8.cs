@@ -104,18 +104,18 @@ namespace BusinessLogic
                 Decimal tqty = 0;
                 Decimal tamt = 0;
                 string address = "";
-                string m1 = "";
-                string m2 = "";
+                string previousLedgerId = "";
+                string previousLedgerId2 = "";
 
 
                 // Rows are visited in M1Alias order so that rows sharing a bill-to alias sit
-                // together. m1 and m2 hold the ledger pair of the last block drawn, which lets
+                // together. The previous ledger ids hold the ledger pair of the last block drawn, which lets
                 // only the first row of each pair open a block. Ordering next by the ledger ids
                 // keeps all rows of one pair next to each other.
                 foreach (var vl in meta.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // The block, the rows inside it and its sums are all keyed on the ledger ids.
-                    if (m1 != vl.MLedgerId || m2 != vl.MLedgerId2)
+                    if (previousLedgerId != vl.MLedgerId || previousLedgerId2 != vl.MLedgerId2)
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, TextAlign.LEFT, result.Other3 ?? "", 32, curr);
                         if (vl.M1IsTDS == 1)
@@ -214,8 +214,8 @@ namespace BusinessLogic
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, curr - 56, 815, curr - 56);
                             curr = curr - 66;
                         }
-                        m1 = vl.MLedgerId;
-                        m2 = vl.MLedgerId2;
+                        previousLedgerId = vl.MLedgerId;
+                        previousLedgerId2 = vl.MLedgerId2;
                     }
                 }
 

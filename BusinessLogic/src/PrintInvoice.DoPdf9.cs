@@ -122,15 +122,15 @@ namespace BusinessLogic
 
                 // These hold the previous row's ledger pair. Starting empty makes the first row
                 // always open a block.
-                string a = "";
-                string b = "";
+                string previousLedgerId = "";
+                string previousLedgerId2 = "";
 
                 foreach (var meta in voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.M2Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // A party block is drawn only when the bill-to/ship-to ledger pair differs
                     // from the previous row. Ordering by M1Alias, M2Alias and then the ledger
                     // ids keeps rows of the same pair together, so a repeated pair prints once.
-                    if (a != meta.MLedgerId || b != meta.MLedgerId2)
+                    if (previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2)
                     {
                         // M1IsTDS equal to 1 marks the bill-to party with "Yes" under 194(Q). Any
                         // other value prints "No".
@@ -224,8 +224,8 @@ namespace BusinessLogic
                         // example, one item starting at 615 moves to 598, and the next block
                         // begins at 527.
                         pageRow = pageRow - 71;
-                        a = meta.MLedgerId;
-                        b = meta.MLedgerId2;
+                        previousLedgerId = meta.MLedgerId;
+                        previousLedgerId2 = meta.MLedgerId2;
                     }
                 }
                 // The grand amount is the sum of every party total. It is printed in the totals

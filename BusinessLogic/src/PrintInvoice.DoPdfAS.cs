@@ -104,8 +104,8 @@ namespace BusinessLogic
 
                 // Hold the ledger pair of the previous row so the header block is printed only
                 // when the pair changes.
-                string AccName = "";
-                string AccName2 = "";
+                string previousLedgerId = "";
+                string previousLedgerId2 = "";
 
                 // Ordering by M1Alias brings rows of the same bill-to party together so their
                 // items print under one header.
@@ -114,7 +114,7 @@ namespace BusinessLogic
                     // Grouping relies on consecutive rows sharing the same MLedgerId/MLedgerId2
                     // pair; rows are ordered by M1Alias and then by the ledger pair, so each
                     // pair's rows are consecutive.
-                    if (AccName != meta.MLedgerId || AccName2 != meta.MLedgerId2)
+                    if (previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2)
                     {
 
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11, 0, "Bill To:", 20, top + 5, 0);
@@ -210,8 +210,8 @@ namespace BusinessLogic
 
                     // Updated for every row, so the pair comparison always checks against the
                     // immediately preceding row.
-                    AccName = meta.MLedgerId;
-                    AccName2 = meta.MLedgerId2;
+                    previousLedgerId = meta.MLedgerId;
+                    previousLedgerId2 = meta.MLedgerId2;
 
                 }
 

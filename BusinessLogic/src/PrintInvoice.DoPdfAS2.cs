@@ -96,14 +96,14 @@ namespace BusinessLogic
                 int y = 560;
                 decimal totalQty = 0;
                 string addTxt;
-                string addKey = "";
-                string addKey2 = "";
+                string previousLedgerId = "";
+                string previousLedgerId2 = "";
                 // Rows are sorted by M1Alias and then by ledger pair so each pair's rows sit together; a block is
                 // drawn only when the (MLedgerId, MLedgerId2) pair differs from the previous row,
                 // so repeated rows of one pair add no extra header.
                 foreach (VoucherPrint meta in pf.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
-                    if (addKey != meta.MLedgerId || addKey2 != meta.MLedgerId2)
+                    if (previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2)
                     {
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11, 0, "Bill To:", 20, y + 5, 0);
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11, 0, "Ship To:", 185, y + 5, 0);
@@ -179,8 +179,8 @@ namespace BusinessLogic
                     }
                     // The ledger pair is saved after every row, drawn or not, so the next row is
                     // compared only with the row just before it.
-                    addKey = meta.MLedgerId;
-                    addKey2 = meta.MLedgerId2;
+                    previousLedgerId = meta.MLedgerId;
+                    previousLedgerId2 = meta.MLedgerId2;
                 }
                 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 3, "All Disputes Subject to " + pf.voucher.FirstOrDefault().BranchCity + " Jurisdiction only", 20, 110, 0);
