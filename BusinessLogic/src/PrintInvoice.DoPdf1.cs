@@ -32,9 +32,9 @@ namespace BusinessLogic
                 // This row supplies the reference number, date, vehicle number, Other3 and Other4.
                 // The rows from the next call supply every business, branch and party field.
                 Voucher voucher = db.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
-                // Header fields come from the first row of vo.voucher, so all rows are expected to
+                // Header fields come from the first row of print.voucher, so all rows are expected to
                 // carry the same business and branch details.
-                var vo = GetVoucher(id, db);
+                var print = GetVoucher(id, db);
                 // Every amount on the page is formatted with this culture, not the server's own
                 // culture.
                 CultureInfo cul = new CultureInfo("hi-IN");//Indian
@@ -54,20 +54,20 @@ namespace BusinessLogic
                 OblazoPdf.DrawRectangle(cb, "255, 165, 0", "255,255,255", 0, 720, 290, 720, 290, 760, 0, 760, 0);
                 OblazoPdf.DrawRectangle(cb, "255, 165, 0", "255,255,255", 420, 640, 595, 640, 595, 700, 420, 700, 0);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "PAN: " + vo.voucher.FirstOrDefault().BusinessPAN, 570, 810);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.JUSTIFY, "GSTIN: " + vo.voucher.FirstOrDefault().BranchGSTIN, 30, 810);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "PAN: " + print.voucher.FirstOrDefault().BusinessPAN, 570, 810);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.JUSTIFY, "GSTIN: " + print.voucher.FirstOrDefault().BranchGSTIN, 30, 810);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 28, TEXT_ALIGN.JUSTIFY, "DELIVERY ORDER", 20, 730);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 18, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BusinessName ?? "", 580, 762);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 18, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BusinessName ?? "", 580, 762);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Sugar Agent", 580, 746);
                 // The two address parts are joined with no separator.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BranchAdd1 + vo.voucher.FirstOrDefault().BranchAdd2, 580, 733);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BranchCity ?? "", 580, 721);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Ph: " + vo.voucher.FirstOrDefault().BranchNum, 580, 708);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BranchAdd1 + print.voucher.FirstOrDefault().BranchAdd2, 580, 733);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BranchCity ?? "", 580, 721);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Ph: " + print.voucher.FirstOrDefault().BranchNum, 580, 708);
                 OblazoPdf.DrawText(cb, "", "", "0,0,139", 14, TEXT_ALIGN.JUSTIFY, "To,", 20, 700);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 16, TEXT_ALIGN.JUSTIFY, vo.voucher.FirstOrDefault().BillTo ?? "", 20, 680);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 16, TEXT_ALIGN.JUSTIFY, vo.voucher.FirstOrDefault().BCity ?? "", 20, 660);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 16, TEXT_ALIGN.JUSTIFY, print.voucher.FirstOrDefault().BillTo ?? "", 20, 680);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 16, TEXT_ALIGN.JUSTIFY, print.voucher.FirstOrDefault().BCity ?? "", 20, 660);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, TEXT_ALIGN.JUSTIFY, "Dear Sir,", 25, 640);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, TEXT_ALIGN.JUSTIFY, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625);
@@ -98,7 +98,7 @@ namespace BusinessLogic
                 // sorting is stable, M1Alias only breaks ties between rows with equal Serial.
                 // Swapping or merging the two calls changes which rows sit next to each other, and
                 // that changes where party blocks start.
-                foreach (var meta in vo.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial))
+                foreach (var meta in print.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial))
                 {
                     // A party block is drawn only when the bill-to/ship-to ledger pair differs
                     // from the row before. Later rows with the same pair draw nothing, because the
@@ -146,7 +146,7 @@ namespace BusinessLogic
                         }
                         // Rows are matched by ledger id, the same key that triggers the block at
                         // the header check.
-                        var sales = vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2);
+                        var sales = print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2);
                         foreach (var x in sales)
                         {
                             // The item line prints at y + 5, and y falls 15 per row. The bill-to
@@ -170,20 +170,20 @@ namespace BusinessLogic
                         // The label above reads Penalty, but this figure is Rebate2Amount. The
                         // Insurance line takes Rebate1Amount, GST takes IAmt and TCS takes TAmt,
                         // each summed over the rows of this party pair.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate2Amount).Sum()), 580, y - 5);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate1Amount).Sum()), 580, y - 15);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.IAmt).Sum()), 580, y - 25);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.TAmt).Sum()), 580, y - 35);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate2Amount).Sum()), 580, y - 5);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate1Amount).Sum()), 580, y - 15);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.IAmt).Sum()), 580, y - 25);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.TAmt).Sum()), 580, y - 35);
 
                         // The party total is goods plus penalty, insurance, GST and TCS. All five
                         // are added, so any rebate meant to lower the total must already be stored
                         // as a negative amount. Example: 10 quintal at 3500 gives 35000. Adding 0
                         // penalty, 100 insurance, 1750 GST and 35 TCS gives 36885.
-                        decimal amt = vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Quantity * o.Rate).Sum() +
-                            vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate2Amount).Sum() +
-                            vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate1Amount).Sum() +
-                            vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.IAmt).Sum() +
-                            vo.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.TAmt).Sum();
+                        decimal amt = print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Quantity * o.Rate).Sum() +
+                            print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate2Amount).Sum() +
+                            print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.Rebate1Amount).Sum() +
+                            print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.IAmt).Sum() +
+                            print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Select(o => o.TAmt).Sum();
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 10, TEXT_ALIGN.RIGHT, string.Format(cul, "{0:C}", amt), 580, y - 60);
                         // This rule closes the block, and its offset of 68 sits within the
                         // 91-point step that follows.
@@ -196,8 +196,8 @@ namespace BusinessLogic
                         y = y - 91;
                         // This test looks ahead by 91 points plus 15 for each item row of the
                         // next block.
-                        var next = vo.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial).FirstOrDefault(o => !printed.Contains(System.Tuple.Create(o.MLedgerId, o.MLedgerId2)));
-                        int nextLines = next == null ? 0 : vo.voucher.Count(o => o.MLedgerId == next.MLedgerId && o.MLedgerId2 == next.MLedgerId2);
+                        var next = print.voucher.OrderBy(o => o.M1Alias).OrderBy(o => o.Serial).FirstOrDefault(o => !printed.Contains(System.Tuple.Create(o.MLedgerId, o.MLedgerId2)));
+                        int nextLines = next == null ? 0 : print.voucher.Count(o => o.MLedgerId == next.MLedgerId && o.MLedgerId2 == next.MLedgerId2);
                         if ((y - 91 - 15 * nextLines) < 30)
                         {
                             // After NewPage the same cb draws on the new page. The whole header is
@@ -215,19 +215,19 @@ namespace BusinessLogic
                             OblazoPdf.DrawRectangle(cb, "255, 165, 0", "255,255,255", 0, 720, 290, 720, 290, 760, 0, 760, 0);
                             OblazoPdf.DrawRectangle(cb, "255, 165, 0", "255,255,255", 420, 640, 595, 640, 595, 700, 420, 700, 0);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "PAN: " + vo.voucher.FirstOrDefault().BusinessPAN, 570, 810);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.JUSTIFY, "GSTIN: " + vo.voucher.FirstOrDefault().BranchGSTIN, 30, 810);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "PAN: " + print.voucher.FirstOrDefault().BusinessPAN, 570, 810);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.JUSTIFY, "GSTIN: " + print.voucher.FirstOrDefault().BranchGSTIN, 30, 810);
 
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 28, TEXT_ALIGN.JUSTIFY, "DELIVERY ORDER", 20, 730);
 
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 18, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BusinessName ?? "", 580, 762);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 18, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BusinessName ?? "", 580, 762);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Sugar Agent", 580, 746);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BranchAdd1 + vo.voucher.FirstOrDefault().BranchAdd2, 580, 733);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BranchCity ?? "", 580, 721);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Ph: " + vo.voucher.FirstOrDefault().BranchNum, 580, 708);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BranchAdd1 + print.voucher.FirstOrDefault().BranchAdd2, 580, 733);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BranchCity ?? "", 580, 721);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Ph: " + print.voucher.FirstOrDefault().BranchNum, 580, 708);
                             OblazoPdf.DrawText(cb, "", "", "0,0,139", 14, TEXT_ALIGN.JUSTIFY, "To,", 20, 700);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 16, TEXT_ALIGN.JUSTIFY, vo.voucher.FirstOrDefault().BillTo ?? "", 20, 680);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 16, TEXT_ALIGN.JUSTIFY, vo.voucher.FirstOrDefault().BCity ?? "", 20, 660);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 16, TEXT_ALIGN.JUSTIFY, print.voucher.FirstOrDefault().BillTo ?? "", 20, 680);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 16, TEXT_ALIGN.JUSTIFY, print.voucher.FirstOrDefault().BCity ?? "", 20, 660);
 
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, TEXT_ALIGN.JUSTIFY, "Dear Sir,", 25, 640);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, TEXT_ALIGN.JUSTIFY, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625);
@@ -275,19 +275,19 @@ namespace BusinessLogic
                     OblazoPdf.DrawRectangle(cb, "255, 165, 0", "255,255,255", 0, 720, 290, 720, 290, 760, 0, 760, 0);
                     OblazoPdf.DrawRectangle(cb, "255, 165, 0", "255,255,255", 420, 640, 595, 640, 595, 700, 420, 700, 0);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "PAN: " + vo.voucher.FirstOrDefault().BusinessPAN, 570, 810);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.JUSTIFY, "GSTIN: " + vo.voucher.FirstOrDefault().BranchGSTIN, 30, 810);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "PAN: " + print.voucher.FirstOrDefault().BusinessPAN, 570, 810);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, TEXT_ALIGN.JUSTIFY, "GSTIN: " + print.voucher.FirstOrDefault().BranchGSTIN, 30, 810);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 28, TEXT_ALIGN.JUSTIFY, "DELIVERY ORDER", 20, 730);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 18, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BusinessName ?? "", 580, 762);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 18, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BusinessName ?? "", 580, 762);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Sugar Agent", 580, 746);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BranchAdd1 + vo.voucher.FirstOrDefault().BranchAdd2, 580, 733);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, vo.voucher.FirstOrDefault().BranchCity ?? "", 580, 721);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Ph: " + vo.voucher.FirstOrDefault().BranchNum, 580, 708);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BranchAdd1 + print.voucher.FirstOrDefault().BranchAdd2, 580, 733);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, print.voucher.FirstOrDefault().BranchCity ?? "", 580, 721);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, TEXT_ALIGN.RIGHT, "Ph: " + print.voucher.FirstOrDefault().BranchNum, 580, 708);
                     OblazoPdf.DrawText(cb, "", "", "0,0,139", 14, TEXT_ALIGN.JUSTIFY, "To,", 20, 700);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 16, TEXT_ALIGN.JUSTIFY, vo.voucher.FirstOrDefault().BillTo ?? "", 20, 680);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 16, TEXT_ALIGN.JUSTIFY, vo.voucher.FirstOrDefault().BCity ?? "", 20, 660);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 16, TEXT_ALIGN.JUSTIFY, print.voucher.FirstOrDefault().BillTo ?? "", 20, 680);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 16, TEXT_ALIGN.JUSTIFY, print.voucher.FirstOrDefault().BCity ?? "", 20, 660);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, TEXT_ALIGN.JUSTIFY, "Dear Sir,", 25, 640);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, TEXT_ALIGN.JUSTIFY, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625);
@@ -323,10 +323,10 @@ namespace BusinessLogic
                 OblazoPdf.DrawCircle(cb, "255,255,255", "0,0,139", 2, 16, 83, 1);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 8, TEXT_ALIGN.JUSTIFY, "REMARKS:", 20, 120);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 10, TEXT_ALIGN.RIGHT, "For " + vo.voucher.FirstOrDefault().BusinessName, 580, 116);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,139", 10, TEXT_ALIGN.RIGHT, "For " + print.voucher.FirstOrDefault().BusinessName, 580, 116);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, TEXT_ALIGN.JUSTIFY, "Bring Truck on due date positively.", 20, 110);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, TEXT_ALIGN.JUSTIFY, "Sugar to be Dispatched today otherwise refer us before dispatching.", 20, 100);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, TEXT_ALIGN.JUSTIFY, "All Disputes Subject to " + vo.voucher.FirstOrDefault().BranchCity + " Jurisdiction. ", 20, 90);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, TEXT_ALIGN.JUSTIFY, "All Disputes Subject to " + print.voucher.FirstOrDefault().BranchCity + " Jurisdiction. ", 20, 90);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, TEXT_ALIGN.JUSTIFY, "Party will be responsible for all damages Imposed by the company due to late or non-lifting sugar.", 20, 80);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, TEXT_ALIGN.RIGHT, "Authorized Signatory", 580, 80);
 

@@ -100,9 +100,9 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 10, 1, "Per Qtls", 675, 410, 0);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 10, 1, "Amount", 780, 420, 0);
-                // MY is the running baseline for the next item row. It starts just under the
+                // rowY is the running baseline for the next item row. It starts just under the
                 // heading band and only decreases.
-                int MY = 395;
+                int rowY = 395;
 
                 decimal totalwt = 0;
                 decimal totalamount = 0;
@@ -120,7 +120,7 @@ namespace BusinessLogic
                     if (previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2)
                     {
                         string tds = "";
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, data.Other3 ?? "", 56, MY, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, data.Other3 ?? "", 56, rowY, 0);
 
                         if (meta.M1IsTDS == 1)
                         {
@@ -131,31 +131,31 @@ namespace BusinessLogic
                             tds = "No";
                         }
 
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M1Alias, iTextSharp.text.FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, MY - 10, 265, MY + 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M1Alias, iTextSharp.text.FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, rowY - 10, 265, rowY + 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
                         MAdd = meta.M1Address1 + " " + meta.M1Address2 + meta.M1City;
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(MAdd, iTextSharp.text.FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, MY - 30, 265, MY - 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(MAdd, iTextSharp.text.FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95, rowY - 30, 265, rowY - 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
 
                         // The "UnClassified" placeholder state is hidden. A null state would throw
                         // here.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, meta.M1State.Replace("UnClassified", ""), 95, MY - 40, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, meta.M1GSTIN ?? "", 95, MY - 50, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "PAN:" + meta.M1PAN + "/TAN:" + meta.M1TAN, 95, MY - 60, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, meta.M1State.Replace("UnClassified", ""), 95, rowY - 40, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, meta.M1GSTIN ?? "", 95, rowY - 50, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "PAN:" + meta.M1PAN + "/TAN:" + meta.M1TAN, 95, rowY - 60, 0);
 
                         // When bill-to and ship-to are the same ledger, "Same" is printed instead
                         // of repeating the party details.
                         if (meta.MLedgerId == meta.MLedgerId2)
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, "  Same", 283, MY, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, "  Same", 283, rowY, 0);
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 283, MY - 10, 445, MY + 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(meta.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica-Bold", 10, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 283, rowY - 10, 445, rowY + 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
                             MAdd = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(MAdd, iTextSharp.text.FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 283, MY - 30, 445, MY - 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(MAdd, iTextSharp.text.FontFactory.GetFont("Helvetica", 9, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 283, rowY - 30, 445, rowY - 10, 10, iTextSharp.text.Rectangle.LEFT_BORDER);
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, meta.M2State.Replace("UnClassified", ""), 283, MY - 40, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, meta.M2GSTIN ?? "", 283, MY - 50, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, meta.M2PAN ?? "", 283, MY - 60, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, meta.M2State.Replace("UnClassified", ""), 283, rowY - 40, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, meta.M2GSTIN ?? "", 283, rowY - 50, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, meta.M2PAN ?? "", 283, rowY - 60, 0);
                         }
 
 
@@ -166,65 +166,65 @@ namespace BusinessLogic
                         {
                             // Weight and rate are shown rounded to whole numbers. The amount
                             // column uses the unrounded product.
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, E.Quantity.Round(0).ToString(), 505, MY, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, E.ItemName, 580, MY, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, E.Rate.Round(0).ToString(), 695, MY, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, E.Quantity.Round(0).ToString(), 505, rowY, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, E.ItemName, 580, rowY, 0);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, E.Rate.Round(0).ToString(), 695, rowY, 0);
 
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", E.Quantity * E.Rate), 814, MY, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", E.Quantity * E.Rate), 814, rowY, 0);
 
                             // The grand weight adds every item row, so the total equals the sum of
                             // all blocks.
                             totalwt = totalwt + E.Quantity;
-                            MY = MY - 10;
+                            rowY = rowY - 10;
 
                             i++;
                         }
                         // The remark, penalty rate and sums all use the first row of the current
                         // pair. That row always exists because meta itself belongs to the pair.
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "REMARK : Status Under Sec. 194(Q) - " + tds + (!string.IsNullOrWhiteSpace(print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark) ? " ( " + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark + " )" : ""), 50, MY - 62, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Penalty (" + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Rebate2.Round(0).ToString() + ")", 760, MY - 10, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Insurance", 750, MY - 20, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Total", 750, MY - 50, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, MY - 10, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, MY - 20, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, "REMARK : Status Under Sec. 194(Q) - " + tds + (!string.IsNullOrWhiteSpace(print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark) ? " ( " + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Remark + " )" : ""), 50, rowY - 62, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Penalty (" + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).FirstOrDefault().Rebate2.Round(0).ToString() + ")", 760, rowY - 10, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Insurance", 750, rowY - 20, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Total", 750, rowY - 50, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, rowY - 10, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, rowY - 20, 0);
 
                         // When the bill-to party is TDS-flagged, a TDS line takes row -30 and GST
                         // moves to -40. Otherwise GST sits at -30 and TCS at -40, so exactly one
                         // of TDS or TCS is ever listed.
                         if (meta.M1IsTDS == 1)
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "TDS", 750, MY - 30, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TDSAmt)), 814, MY - 30, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "TDS", 750, rowY - 30, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TDSAmt)), 814, rowY - 30, 0);
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "GST", 750, MY - 40, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "GST", 750, rowY - 40, 0);
 
                             // A branch GST code different from the BGSTCode field shows IGST. When
                             // they match, CGST + SGST are shown instead. The codes come from the
                             // first voucher row, so every block uses the same choice.
                             if (print.voucher.FirstOrDefault().BranchGSTCode != print.voucher.FirstOrDefault().BGSTCode)
                             {
-                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, MY - 40, 0);
+                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, rowY - 40, 0);
                             }
                             else
                             {
-                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt) + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, MY - 40, 0);
+                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt) + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, rowY - 40, 0);
                             }
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "GST", 750, MY - 30, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "GST", 750, rowY - 30, 0);
                             if (print.voucher.FirstOrDefault().BranchGSTCode != print.voucher.FirstOrDefault().BGSTCode)
                             {
-                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, MY - 30, 0);
+                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, rowY - 30, 0);
                             }
                             else
                             {
-                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt) + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, MY - 30, 0);
+                                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt) + print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, rowY - 30, 0);
                             }
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "TCS", 750, MY - 40, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "TCS", 750, rowY - 40, 0);
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 814, MY - 40, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 814, rowY - 40, 0);
                         }
 
                         // Block total = quantity*rate + penalty + insurance + TCS + SGST + CGST +
@@ -233,36 +233,36 @@ namespace BusinessLogic
                         // qtl at 3500 = 350000, plus 1000 penalty, 500 insurance and 17500 IGST,
                         // minus 350 TDS, gives 368650.
                         totalamount += print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => (o.Quantity * o.Rate) + o.Rebate2Amount + o.Rebate1Amount + o.TAmt + o.SAmt + o.CAmt + o.IAmt - o.TDSAmt);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => (o.Quantity * o.Rate) + o.Rebate2Amount + o.Rebate1Amount + o.TAmt + o.SAmt + o.CAmt + o.IAmt - o.TDSAmt)), 814, MY - 50, 0);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, MY - 52, 825, MY - 52);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, MY - 66, 825, MY - 66);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, string.Format(hindi, "{0:C}", print.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => (o.Quantity * o.Rate) + o.Rebate2Amount + o.Rebate1Amount + o.TAmt + o.SAmt + o.CAmt + o.IAmt - o.TDSAmt)), 814, rowY - 50, 0);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, rowY - 52, 825, rowY - 52);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, rowY - 66, 825, rowY - 66);
 
                         // Separators run from the block's first item row down to the subtotal
-                        // rule. MY has already dropped 10 per item, so adding 10*i restores the
-                        // start. With 3 items and MY now 365, the lines run from 405 down to 313.
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 90, MY + 10 + (10 * i), 90, MY - 52);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, MY + 10 + (10 * i), 280, MY - 52);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 470, MY + 10 + (10 * i), 470, MY - 52);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 515, MY + 10 + (10 * i), 515, MY - 52);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 653, MY + 10 + (10 * i), 653, MY - 52);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 705, MY + 10 + (10 * i), 705, MY - 52);
+                        // rule. rowY has already dropped 10 per item, so adding 10*i restores the
+                        // start. With 3 items and rowY now 365, the lines run from 405 down to 313.
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 90, rowY + 10 + (10 * i), 90, rowY - 52);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, rowY + 10 + (10 * i), 280, rowY - 52);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 470, rowY + 10 + (10 * i), 470, rowY - 52);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 515, rowY + 10 + (10 * i), 515, rowY - 52);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 653, rowY + 10 + (10 * i), 653, rowY - 52);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 705, rowY + 10 + (10 * i), 705, rowY - 52);
 
                         // Each block uses 10 points per item row plus 76 points for the tax lines,
-                        // remark and rules. Nothing checks MY against the bottom border at 40, so
+                        // remark and rules. Nothing checks rowY against the bottom border at 40, so
                         // many pairs would draw over the footer.
-                        MY = MY - 76;
+                        rowY = rowY - 76;
                         previousLedgerId = meta.MLedgerId;
                         previousLedgerId2 = meta.MLedgerId2;
                     }
                 }
                 // After the last block, the column separators continue from its bottom down to the
                 // border at 40, framing the totals row.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 90, MY + 10, 90, 40);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, MY + 10, 280, 40);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 470, MY + 10, 470, 40);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 515, MY + 10, 515, 40);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 653, MY + 10, 653, 40);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 705, MY + 10, 705, 40);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 90, rowY + 10, 90, 40);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, rowY + 10, 280, 40);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 470, rowY + 10, 470, 40);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 515, rowY + 10, 515, 40);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 653, rowY + 10, 653, 40);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 705, rowY + 10, 705, 40);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 25, 1, data.Other5 ?? "", 520, 17, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, "Lifting Upto: " + data.Other6, 35, 25, 0);

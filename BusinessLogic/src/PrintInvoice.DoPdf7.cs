@@ -33,7 +33,7 @@ namespace BusinessLogic
 
                 // Joined voucher rows with branch, party and item details. Header fields are read
                 // from the first row, so at least one row must exist.
-                var prop = GetVoucher(id, db);
+                var print = GetVoucher(id, db);
 
 
 
@@ -72,15 +72,15 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 8, (int)Element.ALIGN_JUSTIFIED, "5550103, 5550104, 5550105", 35, 545, (float)(0));
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 8, (int)Element.ALIGN_JUSTIFIED, "5550106, 5550107, 5550108", 35, 535, (float)(0));
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 14, (int)Element.ALIGN_CENTER, "Delivery Order", 430, 550, (float)(0));
-                OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 13, (int)Element.ALIGN_LEFT, "GSTIN : " + prop.voucher.FirstOrDefault().BranchGSTIN, 190, 543, (float)(0));
+                OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 13, (int)Element.ALIGN_LEFT, "GSTIN : " + print.voucher.FirstOrDefault().BranchGSTIN, 190, 543, (float)(0));
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 13, (int)Element.ALIGN_RIGHT, v.Other4 ?? "", 810, 550, (float)(0));
 
-                OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 25, (int)Element.ALIGN_JUSTIFIED, prop.voucher.FirstOrDefault().BusinessName.ToUpper(), 35, 510, (float)(0));
+                OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 25, (int)Element.ALIGN_JUSTIFIED, print.voucher.FirstOrDefault().BusinessName.ToUpper(), 35, 510, (float)(0));
                 OblazoPdf.DrawText(cb1, "", "", "0,97,131", 13, (int)Element.ALIGN_JUSTIFIED, "To,", 400, 520, (float)(0));
-                OblazoPdf.DrawText(cb1, "", "", "0,0,0", 13, (int)Element.ALIGN_JUSTIFIED, prop.voucher.FirstOrDefault().BillTo ?? "", 420, 503, (float)(0));
+                OblazoPdf.DrawText(cb1, "", "", "0,0,0", 13, (int)Element.ALIGN_JUSTIFIED, print.voucher.FirstOrDefault().BillTo ?? "", 420, 503, (float)(0));
 
                 OblazoPdf.DrawText(cb1, "", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, "SUGAR AGENT", 35, 496, (float)(0));
-                OblazoPdf.DrawText(cb1, "", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, ((prop.voucher.FirstOrDefault().BranchAdd1 != null ? prop.voucher.FirstOrDefault().BranchAdd1.ToUpper() : "") + (prop.voucher.FirstOrDefault().BranchAdd2 != null ? "," + prop.voucher.FirstOrDefault().BranchAdd2.ToUpper() : "")) + " - " + prop.voucher.FirstOrDefault().BranchPincode, 35, 484, (float)(0));
+                OblazoPdf.DrawText(cb1, "", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, ((print.voucher.FirstOrDefault().BranchAdd1 != null ? print.voucher.FirstOrDefault().BranchAdd1.ToUpper() : "") + (print.voucher.FirstOrDefault().BranchAdd2 != null ? "," + print.voucher.FirstOrDefault().BranchAdd2.ToUpper() : "")) + " - " + print.voucher.FirstOrDefault().BranchPincode, 35, 484, (float)(0));
                 OblazoPdf.DrawText(cb1, "", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, "No.", 35, 468, (float)(0));
                 OblazoPdf.DrawText(cb1, "", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, "Dated : ", 130, 468, (float)(0));
                 OblazoPdf.DrawText(cb1, "", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, "Dear Sir, ", 35, 456, (float)(0));
@@ -90,7 +90,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 14, (int)Element.ALIGN_LEFT, Utility.ToDate(v.VoucherDate).ToString("dd-MMM-yyyy"), 170, 468, (float)(0));
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 14, (int)Element.ALIGN_LEFT, v.TransportVehicleNumber ?? "", 630, 460, (float)(0));
 
-                OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 12, (int)Element.ALIGN_RIGHT, "For " + prop.voucher.FirstOrDefault().BusinessName, 815, 55, (float)(0));
+                OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 12, (int)Element.ALIGN_RIGHT, "For " + print.voucher.FirstOrDefault().BusinessName, 815, 55, (float)(0));
 
 
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 10, (int)Element.ALIGN_CENTER, "Advice", 56, 425, (float)(0));
@@ -119,7 +119,7 @@ namespace BusinessLogic
                 // Rows are sorted by M1Alias, then by ledger pair, so rows for one bill-to and
                 // ship-to party pair come together. The if below draws a party block only when
                 // the MLedgerId/MLedgerId2 pair differs from the previous row's pair.
-                foreach (var meta in prop.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
+                foreach (var meta in print.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // A new block starts whenever either the bill-to or the ship-to ledger
                     // changes.
@@ -161,7 +161,7 @@ namespace BusinessLogic
                         // Every row whose ledgers match the current block is printed here, one
                         // line per item, moving down 10 points each time. The outer loop still
                         // visits these rows, but the pair check stops it from printing them twice.
-                        foreach (var vp in prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2))
+                        foreach (var vp in print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2))
                         {
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_RIGHT, (vp.Quantity).Round(2).ToString(), 505, start, (float)(0));
                             OblazoPdf.DrawText(cb1, "Bold", "", "0,0,0", 10, (int)Element.ALIGN_CENTER, vp.ItemName, 580, start, (float)(0));
@@ -181,30 +181,30 @@ namespace BusinessLogic
                         // The penalty rate comes from the first matching row only. The amounts
                         // below are sums over all matching rows, so rows in one block are expected
                         // to share one Rebate2 rate.
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "Penalty (" + ((prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2)).FirstOrDefault().Rebate2).Round(2).ToString() + ")", 760, start - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "Penalty (" + ((print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2)).FirstOrDefault().Rebate2).Round(2).ToString() + ")", 760, start - 10, (float)(0));
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "Insurance", 750, start - 10 - 10, (float)(0));
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "GST", 750, start - 10 - 10 - 10, (float)(0));
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "TCS", 750, start - 10 - 10 - 10 - 10, (float)(0));
                         OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, "Total", 750, start - 10 - 10 - 10 - 10 - 10, (float)(0));
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, start - 10, (float)(0));
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, start - 10 - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, start - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, start - 10 - 10, (float)(0));
                         // The tax line shows IAmt when the branch GST code differs from BGSTCode,
                         // and CAmt + SAmt when they match. Both codes come from the first voucher
                         // row, so every block on the page uses the same rule.
-                        if ((prop.voucher.FirstOrDefault().BranchGSTCode) != (prop.voucher.FirstOrDefault().BGSTCode))
-                            OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, start - 10 - 10 - 10, (float)(0));
+                        if ((print.voucher.FirstOrDefault().BranchGSTCode) != (print.voucher.FirstOrDefault().BGSTCode))
+                            OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, start - 10 - 10 - 10, (float)(0));
                         else
-                            OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)+ prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, start - 10 - 10 - 10, (float)(0));
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 814, start - 10 - 10 - 10 - 10, (float)(0));
+                            OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)+ print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt)), 814, start - 10 - 10 - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 814, start - 10 - 10 - 10 - 10, (float)(0));
                         // Block total = sum of Quantity*Rate + Rebate2Amount + Rebate1Amount +
                         // TAmt + IAmt + SAmt + CAmt. It adds all three tax columns, whichever one
                         // was printed above. For example, 100 Qtl at 3500 with penalty -500,
                         // insurance 200, IAmt 17500 and TCS 100 gives 367300, as long as CAmt and
                         // SAmt are zero.
-                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)), 814, start - 10 - 10 - 10 - 10 - 10, (float)(0));
+                        OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)), 814, start - 10 - 10 - 10 - 10 - 10, (float)(0));
                         // This must match the block total printed just above, because the grand
                         // total at the bottom is the running sum of these values.
-                        TotalAmount1 = TotalAmount1 + (prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + prop.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt));
+                        TotalAmount1 = TotalAmount1 + (print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + print.voucher.Where(o1 => o1.MLedgerId == meta.MLedgerId && o1.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt));
 
 
                         // Moves start below the five summary lines and draws the separator. A
@@ -246,7 +246,7 @@ namespace BusinessLogic
                 HtmlWorker hw = new HtmlWorker(document);
                 hw.Parse(sr1);
 
-                OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, "All Disputes Subject to " + prop.voucher.FirstOrDefault().BranchCity + " Jurisdiction only", 35, 40, (float)(0));
+                OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 10, (int)Element.ALIGN_LEFT, "All Disputes Subject to " + print.voucher.FirstOrDefault().BranchCity + " Jurisdiction only", 35, 40, (float)(0));
 
                 // The MemoryStream must stay open after document.Close(), so that ToArray can read
                 // the finished PDF.

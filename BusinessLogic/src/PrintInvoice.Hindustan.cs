@@ -149,37 +149,37 @@ namespace BusinessLogic
 
                 // Items start at y 525 and go down 10, 20 or 30 points each. Rows are not checked
                 // against the totals band at y 225, so about 30 single-line items fill the table.
-                int PtY = 525;
+                int rowY = 525;
                 int Sno = 1;
                 foreach (VoucherPrint d in printFormat.voucher)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, Sno.ToString(), 40f, PtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, d.HSNCode ?? "", 272f, PtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, d.Variant ?? "", 340f, PtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, Math.Round(d.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), 415f, PtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, Math.Round(d.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 464f, PtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, Math.Round(d.Rebate1, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515f, PtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, Math.Round(d.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, PtY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, Sno.ToString(), 40f, rowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, d.HSNCode ?? "", 272f, rowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, d.Variant ?? "", 340f, rowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, Math.Round(d.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), 415f, rowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, Math.Round(d.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 464f, rowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, Math.Round(d.Rebate1, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515f, rowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, Math.Round(d.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, rowY, 0f);
                     // Item names wrap inside the 58..240 description column. Up to 30 characters
                     // take one 10-point line, up to 70 take two, and anything longer takes three.
                     // The guess is based on length, so text beyond three lines is clipped. A null
                     // `ItemName` throws at this check.
                     if (d.ItemName.Length <= 30)
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, d.ItemName, 58f, PtY, 0f);
-                        PtY = PtY - 10;
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, d.ItemName, 58f, rowY, 0f);
+                        rowY = rowY - 10;
                     }
                     else
                     {
                         if (d.ItemName.Length <= 70)
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(d.ItemName, FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 58f, PtY - 10, 240f, PtY + 10, 10f, Element.ALIGN_TOP);
-                            PtY = PtY - 20;
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(d.ItemName, FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 58f, rowY - 10, 240f, rowY + 10, 10f, Element.ALIGN_TOP);
+                            rowY = rowY - 20;
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(d.ItemName, FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 58f, PtY - 20, 240f, PtY + 10, 10f, Element.ALIGN_TOP);
-                            PtY = PtY - 30;
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(d.ItemName, FontFactory.GetFont(FontFactory.HELVETICA, 10, Font.NORMAL))), 58f, rowY - 20, 240f, rowY + 10, 10f, Element.ALIGN_TOP);
+                            rowY = rowY - 30;
                         }
                     }
                     Sno = Sno + 1;
@@ -239,25 +239,25 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 190f, 225f, 190f, 135f);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 240f, 225f, 240f, 135f);
                 // Horizontal rules are placed every 15 points from 211 to 150, which matches the
-                // `CtY` step. This leaves room for four summary rows, at y 200, 185, 170 and 155.
+                // `hsnRowY` step. This leaves room for four summary rows, at y 200, 185, 170 and 155.
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 211f, 370f, 211f);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 195f, 370f, 195f);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 180f, 370f, 180f);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 165f, 370f, 165f);
                 OblazoPdf.DrawLine(cb, "0,0,0", 1f, 20f, 150f, 370f, 150f);
 
-                int CtY = 200;
+                int hsnRowY = 200;
                 // There is one line per HSN summary entry. Any entries past four go below the 135
                 // band and into the amount-in-words area, since nothing limits the count.
                 foreach (VoucherPrintHSNSummary d in printFormat.hsnSummary)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, d.HSNCode, 23f, CtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.GSTPer), 110f, CtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.TaxableAmount), 180f, CtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.CGST), 235f, CtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.SGST), 295f, CtY, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.IGST), 355f, CtY, 0f);
-                    CtY = CtY - 15;
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, d.HSNCode, 23f, hsnRowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.GSTPer), 110f, hsnRowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.TaxableAmount), 180f, hsnRowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.CGST), 235f, hsnRowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.SGST), 295f, hsnRowY, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, String.Format(MyCultureInfo, "{0:C}", d.IGST), 355f, hsnRowY, 0f);
+                    hsnRowY = hsnRowY - 15;
                 }
 
                 // The BGST entries are listed before the AGST entries. Each one is drawn at x 375,
@@ -265,13 +265,13 @@ namespace BusinessLogic
                 List<VoucherPrintFooter> vpfs = new List<VoucherPrintFooter>();
                 vpfs.AddRange(printFormat.BGST);
                 vpfs.AddRange(printFormat.AGST);
-                // `HgY` starts at y 200 and moves down one 10-point line for each entry.
-                var HgY = 200;
+                // `footerY` starts at y 200 and moves down one 10-point line for each entry.
+                var footerY = 200;
                 foreach (VoucherPrintFooter d in vpfs)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, d.Name, 375f, HgY, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, d.Amount.ToString("N2"), 580f, HgY, 0f);
-                    HgY = HgY - 10;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, d.Name, 375f, footerY, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, d.Amount.ToString("N2"), 580f, footerY, 0f);
+                    footerY = footerY - 10;
                 }
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Amount In Words : ", 30f, 115f, 0f);
