@@ -106,9 +106,9 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb1, "Bold", "", "0,97,131", 10, (int)Element.ALIGN_CENTER, "Amount", 780, 420, (float)(0));
 
                 // start is the y position of the current line, counting down from just under the
-                // column header line at 405. w records whether a remark line was printed.
+                // column header line at 405. remarkPrinted records whether a remark line was printed.
                 int start = 395;
-                int w = 0;
+                int remarkPrinted = 0;
                 decimal TotalAmount1 = 0;
                 decimal TotalQty = 0;
                 // ledgerAddress holds the address text being drawn. previousLedgerId and previousLedgerId2 hold the ledger pair of the
@@ -171,7 +171,7 @@ namespace BusinessLogic
                             if (vp.Remark.Trim() != "")
                             {
                                 OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_LEFT, vp.Remark, 95, start - 70, (float)(0));
-                                w = 1;
+                                remarkPrinted = 1;
                             }
                             OblazoPdf.DrawText(cb1, "", "", "0,0,0", 9, (int)Element.ALIGN_RIGHT, string.Format(culture, "{0:C}", (vp.Quantity * vp.Rate).Round(2)), 814, start, (float)(0));
                             TotalQty = TotalQty + vp.Quantity;
@@ -208,9 +208,9 @@ namespace BusinessLogic
 
 
                         // Moves start below the five summary lines and draws the separator. A
-                        // remark adds 10 extra points. w is never reset, so once any remark
+                        // remark adds 10 extra points. remarkPrinted is never reset, so once any remark
                         // appears, every later block also gets the taller spacing.
-                        if (w == 1)
+                        if (remarkPrinted == 1)
                         {
                             OblazoPdf.DrawLine(cb1, "0,0,0", 1f, 30f, (float)(start - 66), (float)(825), (float)(start - 66));
                             start = start - 76;
@@ -255,8 +255,8 @@ namespace BusinessLogic
 
 
                 document.Close();
-                var opp = mem.ToArray();
-                return opp;
+                var content = mem.ToArray();
+                return content;
             }
         }
 

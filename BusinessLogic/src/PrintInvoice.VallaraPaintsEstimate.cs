@@ -46,8 +46,8 @@ namespace BusinessLogic
                 PdfContentByte canvas = writer.DirectContent;
                 // The path is relative, so it is resolved against the process's current directory.
                 // When the file is missing, the logo is left out and nothing fails.
-                var IconExit = File.Exists("Icons\\VallaraPaintsEstimate.png");
-                if (IconExit == true)
+                var logoExists = File.Exists("Icons\\VallaraPaintsEstimate.png");
+                if (logoExists == true)
                 {
                     OblazoPdf.DrawImage(writer, "Icons\\VallaraPaintsEstimate.png", 18, 538, 65, 49);
                 }
@@ -172,7 +172,7 @@ namespace BusinessLogic
                         }
                         Height = 440;
                         pageNumber++;
-                        if (IconExit == true)
+                        if (logoExists == true)
                         {
                             // Here the logo is placed at 42,750. That is above the 595-point
                             // height of A5, unlike the 18,538 used on the first page.
@@ -247,7 +247,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawRectangle(canvas, "211,211,211", "0,0,0", 345, 90, 405, 90, 405, 470, 345, 470, 0.5f);
                     }
                     pageNumber++;
-                    if (IconExit == true)
+                    if (logoExists == true)
                     {
                         OblazoPdf.DrawImage(writer, "Icons\\VallaraPaintsEstimate.png", 42, 750, 50, 45);
                     }
