@@ -99,10 +99,10 @@ namespace BusinessLogic
 
                 #region Loop For Item Detail
 
-                // Item rows move downward from y 508, and h drops by the height of what was drawn.
+                // Item rows move downward from y 508, and rowY drops by the height of what was drawn.
                 // A short name uses 16 points, or 28 with a remark. A wrapped name uses 27, or 39
                 // with a remark.
-                int h = 508;
+                int rowY = 508;
                 // Rows stay above the top of the quantity band, which rises 15 points per charge.
                 int itemBottom = 70 + 170 + 15 * (voucherprint.AGST.Count() + voucherprint.BGST.Count());
                 int Serial = 1;
@@ -111,23 +111,23 @@ namespace BusinessLogic
                     // The row takes 16, 27, 28 or 39 points as below; its last line sits 13 points
                     // above where the next row starts.
                     int rowHeight = string.IsNullOrEmpty(dtDataRow.Remark2) ? (dtDataRow.ItemName.Length < 38 ? 16 : 27) + (string.IsNullOrWhiteSpace(dtDataRow.Remark) ? 0 : 12) : dtDataRow.Remark2.Length < 38 ? 16 : 27;
-                    if (h - rowHeight + 13 < itemBottom)
+                    if (rowY - rowHeight + 13 < itemBottom)
                     {
                         doc.NewPage();
-                        h = 508;
+                        rowY = 508;
                     }
                     // The printed S.No. is a running count in display order, not the stored Serial
                     // value, so gaps in Serial never show.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Serial.ToString(), 20, h, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, Serial.ToString(), 20, rowY, 0);
                     // The numeric columns use alignment 2 and are anchored at their right x, which
                     // keeps the figures right-aligned under their headers.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, dtDataRow.HSNCode ?? "", 305, h, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, dtDataRow.HSNCode ?? "", 305, rowY, 0);
                     // Values are rounded half away from zero before formatting, so the shown
                     // figure does not depend on the banker's rounding that ToString would apply.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(dtDataRow.Quantity, 2, MidpointRounding.AwayFromZero).ToString("N2"), 380, h, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(dtDataRow.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 448, h, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(dtDataRow.Rebate1Amount + dtDataRow.Rebate2Amount + dtDataRow.Rebate3Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 505, h, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(dtDataRow.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, h, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(dtDataRow.Quantity, 2, MidpointRounding.AwayFromZero).ToString("N2"), 380, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(dtDataRow.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 448, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(dtDataRow.Rebate1Amount + dtDataRow.Rebate2Amount + dtDataRow.Rebate3Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 505, rowY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(dtDataRow.TaxableAmount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, rowY, 0);
                     // When Remark2 is present, it replaces both the item name and Remark for this
                     // row.
                     if (!string.IsNullOrEmpty(dtDataRow.Remark2))
@@ -139,13 +139,13 @@ namespace BusinessLogic
                         if (dtDataRow.Remark2.Length < 38)
                         {
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, dtDataRow.Remark2, 54, h, 0);
-                            h -= 16;
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, dtDataRow.Remark2, 54, rowY, 0);
+                            rowY -= 16;
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(dtDataRow.Remark2, iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 54, h - 11, 270, h + 11, 11, iTextSharp.text.Element.ALIGN_LEFT);
-                            h -= 27;
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(dtDataRow.Remark2, iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 54, rowY - 11, 270, rowY + 11, 11, iTextSharp.text.Element.ALIGN_LEFT);
+                            rowY -= 27;
 
                         }
                     }
@@ -154,31 +154,31 @@ namespace BusinessLogic
                         if (dtDataRow.ItemName.Length < 38)
                         {
 
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, dtDataRow.ItemName, 54, h, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, dtDataRow.Remark ?? "", 54, h - 13, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, dtDataRow.ItemName, 54, rowY, 0);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, dtDataRow.Remark ?? "", 54, rowY - 13, 0);
                             if (!string.IsNullOrWhiteSpace(dtDataRow.Remark))
                             {
-                                h -= 28;
+                                rowY -= 28;
                             }
                             else
                             {
-                                h -= 16;
+                                rowY -= 16;
                             }
 
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(dtDataRow.ItemName, iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 54, h - 11, 270, h + 11, 11, iTextSharp.text.Element.ALIGN_LEFT);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, dtDataRow.Remark ?? "", 54, h - 24, 0);
+                            OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(dtDataRow.ItemName, iTextSharp.text.FontFactory.GetFont("Helvetica", 11, iTextSharp.text.Font.NORMAL, iTextSharp.text.BaseColor.Black))), 54, rowY - 11, 270, rowY + 11, 11, iTextSharp.text.Element.ALIGN_LEFT);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, dtDataRow.Remark ?? "", 54, rowY - 24, 0);
 
 
                             if (!string.IsNullOrWhiteSpace(dtDataRow.Remark))
                             {
-                                h -= 39;
+                                rowY -= 39;
                             }
                             else
                             {
-                                h -= 27;
+                                rowY -= 27;
                             }
                         }
                     }
@@ -197,12 +197,12 @@ namespace BusinessLogic
 
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 1, "Scan & Pay", 270, 141, 0);
 
-                // Charge rows are stacked upward from y 170, 15 points apart, and g ends just
+                // Charge rows are stacked upward from y 170, 15 points apart, and chargeY ends just
                 // above the last one. Because they are drawn in descending Serial order, the
                 // lowest Serial lands on top. For example, two charges go at 170 and 185 and leave
-                // g at 200. The tax lines and the quantity band below are then placed relative to
-                // g.
-                int g = 170;
+                // chargeY at 200. The tax lines and the quantity band below are then placed relative to
+                // chargeY.
+                int chargeY = 170;
                 var AllCharge = new List<VoucherPrintFooter>();
                 // Both footer charge lists are merged so they can be drawn as one block sorted by
                 // Serial.
@@ -210,37 +210,37 @@ namespace BusinessLogic
                 AllCharge.AddRange(voucherprint.BGST);
                 foreach (var dtDataRow in AllCharge.OrderByDescending(o => o.Serial))
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, dtDataRow.Name, 375, g, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, dtDataRow.Amount.ToString("0.00"), 575, g, 0);
-                    g = g + 15;
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, dtDataRow.Name, 375, chargeY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, dtDataRow.Amount.ToString("0.00"), 575, chargeY, 0);
+                    chargeY = chargeY + 15;
                 }
                 //Quantity
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 50 + g, 580, 50 + g, 580, 70 + g, 15, 70 + g, 1);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 15, 50 + g, 15, 70 + g);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.Quantity), 2, MidpointRounding.AwayFromZero).ToString("N2"), 380, 54 + g, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, 54 + g, 0);
+                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 50 + chargeY, 580, 50 + chargeY, 580, 70 + chargeY, 15, 70 + chargeY, 1);
+                OblazoPdf.DrawLine(cb, "0,0,0", 1, 15, 50 + chargeY, 15, 70 + chargeY);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.Quantity), 2, MidpointRounding.AwayFromZero).ToString("N2"), 380, 54 + chargeY, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, 54 + chargeY, 0);
                 // The taxable subtotal sits 20 points below the band, which puts it above the
-                // first charge row when g starts at 170.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "Taxable Amt", 375, 30 + g, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, 30 + g, 0);
+                // first charge row when chargeY starts at 170.
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "Taxable Amt", 375, 30 + chargeY, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, 30 + chargeY, 0);
                 var IGST = 0M;
                 // A buyer state code that differs from the branch code is treated as inter-state,
-                // which prints a single IGST line at g + 15. When the codes match, CGST is printed
-                // at g + 15 and SGST at g instead.
+                // which prints a single IGST line at chargeY + 15. When the codes match, CGST is printed
+                // at chargeY + 15 and SGST at chargeY instead.
                 if (voucherprint.voucher.FirstOrDefault().BGSTCode != voucherprint.voucher.FirstOrDefault().BranchGSTCode)
                 {
                     IGST = Math.Round(voucherprint.voucher.Sum(o => o.Rebate2Amount) + voucherprint.voucher.Sum(o => o.Rebate1Amount) + voucherprint.voucher.Sum(o => o.Rebate3Amount) + voucherprint.voucher.Sum(o => o.IAmt) + voucherprint.voucher.Sum(o => o.TAmt) + voucherprint.voucher.Sum(o => o.TaxableAmount) + voucherprint.AGST.Sum(o => o.Amount) + voucherprint.BGST.Sum(o => o.Amount), 2);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "IGST", 375, g + 15, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, g + 15, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "IGST", 375, chargeY + 15, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, chargeY + 15, 0);
 
                 }
                 else
                 {
                     IGST = Math.Round(voucherprint.voucher.Sum(o => o.Rebate2Amount) + voucherprint.voucher.Sum(o => o.SAmt) + voucherprint.voucher.Sum(o => o.CAmt) + voucherprint.voucher.Sum(o => o.TAmt) + voucherprint.voucher.Sum(o => o.TaxableAmount) + voucherprint.voucher.Sum(o => o.Rebate1Amount) + voucherprint.voucher.Sum(o => o.Rebate3Amount) + voucherprint.AGST.Sum(o => o.Amount) + voucherprint.BGST.Sum(o => o.Amount), 2);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "CGST", 375, g + 15, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, g + 15, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "SGST", 375, g, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, g, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "CGST", 375, chargeY + 15, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, chargeY + 15, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 0, "SGST", 375, chargeY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 2, Math.Round(voucherprint.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 575, chargeY, 0);
                 }
                 // The grand total box sits at a fixed height, while the charge block grows upward
                 // from just above it, so the two never overlap however many charges there are.
