@@ -18,9 +18,9 @@ namespace BusinessLogic
         {
             using (var db = new System.Data.SqlClient.SqlConnection(Utility.GetDbConnectionString(Request)))
             {
-                // FirstOrDefault gives null for an unknown id, and V is then dereferenced without
+                // FirstOrDefault gives null for an unknown id, and voucher is then dereferenced without
                 // a check.
-                var V = db.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucher = db.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                 PrintFormat VoucherFormat = GetVoucher(id, db);
                 var Culture = new CultureInfo("hi-IN");
                 // The size set by the constructor is replaced right after by A4 rotated, 842 x 595
@@ -69,9 +69,9 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "Dated : ", 130f, 468);
                 OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "Dear Sir, ", 35f, 456);
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 10, 0, "Truck No.", 570f, 456);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, V.ReferenceNumber.ToString(), 60f, 468);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, Utility.ToDate(V.VoucherDate).ToString("dd-MMM-yyyy"), 170f, 468);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, V.TransportVehicleNumber ?? "", 630f, 456);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.ReferenceNumber.ToString(), 60f, 468);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 170f, 468);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.TransportVehicleNumber ?? "", 630f, 456);
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 12, 2, "For " + VoucherFormat.voucher.FirstOrDefault().BusinessName, 815f, 65);
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Advice", 56f, 415);
                 OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "No", 56f, 400);
@@ -95,57 +95,57 @@ namespace BusinessLogic
                 // pair differs from the previous row's, and ordering by M1Alias and then by the
                 // ledger pair keeps rows of one pair adjacent. The previous ids start empty, so the
                 // first row always opens a block.
-                foreach (var i in VoucherFormat.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
+                foreach (var meta in VoucherFormat.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
-                    if (previousLedgerId != i.MLedgerId || previousLedgerId2 != i.MLedgerId2)
+                    if (previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2)
                     {
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, V.Other3 ?? "", 32f, y);
-                        if (i.M1IsTDS == 1)
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, voucher.Other3 ?? "", 32f, y);
+                        if (meta.M1IsTDS == 1)
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M1Alias + "( Under 194(Q): Yes )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f, y - 10, 265f, y + 10, 10f, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): Yes )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f, y - 10, 265f, y + 10, 10f, 4);
                         }
                         else
                         {
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M1Alias + "( Under 194(Q): No )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f, y - 10, 265f, y + 10, 10f, 4);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M1Alias + "( Under 194(Q): No )", iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f, y - 10, 265f, y + 10, 10f, 4);
                         }
-                        address = i.M1Address1 + " " + i.M1Address2 + i.M1City;
+                        address = meta.M1Address1 + " " + meta.M1Address2 + meta.M1City;
                         OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 95f,y - 30, 265f, y-10,10f , 4);
                         // Replace throws if the state is null. The "UnClassified" placeholder
                         // prints as blank.
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M1State.Replace("UnClassified",""), 95f, y-40);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M1GSTIN ?? "", 95f,  y - 50);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, meta.M1State.Replace("UnClassified",""), 95f, y-40);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, meta.M1GSTIN ?? "", 95f,  y - 50);
                         // When bill-to and ship-to are the same ledger, only "Same" is printed in
                         // place of repeating the address.
-                        if (i.MLedgerId == i.MLedgerId2)
+                        if (meta.MLedgerId == meta.MLedgerId2)
                         {
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, "  Same", 275f, y);
                         }
                         else
                         {
 
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(i.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275f, y - 10, 445f, y + 10, 10f, 4);
-                            address = i.M2Address1 + " " + i.M2Address2 + i.M2City;
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(meta.M2Alias, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275f, y - 10, 445f, y + 10, 10f, 4);
+                            address = meta.M2Address1 + " " + meta.M2Address2 + meta.M2City;
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(address, iTextSharp.text.FontFactory.GetFont("Helvetica", 9f, Font.NORMAL, iTextSharp.text.BaseColor.Black))), 275f, y - 30, 445f, y - 10, 10f, 4);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M2State.Replace("UnClassified", ""), 275f, y - 40);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, i.M2GSTIN ?? "", 275f, y - 50);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, meta.M2State.Replace("UnClassified", ""), 275f, y - 40);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 3, meta.M2GSTIN ?? "", 275f, y - 50);
                         }
                         // Items inside a block are selected by ledger pair. Each item moves y down
                         // 10 points.
-                        foreach (var K in VoucherFormat.voucher.Where(o=>o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2))
+                        foreach (var item in VoucherFormat.voucher.Where(o=>o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2))
                         {
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, K.Quantity.Round(2).ToString(), 505, y);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, K.ItemName, 565, y);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, item.Quantity.Round(2).ToString(), 505, y);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, item.ItemName, 565, y);
                             // Remark is trimmed without a null check, so every row needs a
                             // non-null Remark. Any remark is drawn at y - 60, beneath the party
                             // address.
-                            if (K.Remark.Trim() != "")
+                            if (item.Remark.Trim() != "")
                             {
-                                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, K.Remark, 95, y-60);
+                                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 0, item.Remark, 95, y-60);
                                 z = 1;
                             }
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", K.Rate.Round(2)), 665, y);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", K.Quantity * K.Rate), 814, y);
-                            TotalQty = TotalQty + (K.Quantity);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", item.Rate.Round(2)), 665, y);
+                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", item.Quantity * item.Rate), 814, y);
+                            TotalQty = TotalQty + (item.Quantity);
                             y = y - 10;
                         }
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Penalty", 750, y - 10);
@@ -153,30 +153,30 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "GST", 750, y - 30);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "TCS", 750, y - 40);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, "Total", 750, y - 50);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, y - 10);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, y - 20);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount)), 814, y - 10);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount)), 814, y - 20);
                         // The branch and the first voucher row's B GST code decide, for every
                         // block, whether IGST or CGST plus SGST is printed. The first row stands
                         // for the whole voucher.
                         if (VoucherFormat.voucher.FirstOrDefault().BranchGSTCode != VoucherFormat.voucher.FirstOrDefault().BGSTCode)
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.IAmt)), 814, y - 30);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt)), 814, y - 30);
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.CAmt + o.SAmt)), 814, y - 30);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt + o.SAmt)), 814, y - 30);
                         }
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.TAmt)), 814, y - 40);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt)), 814, y - 40);
                         // The party total is item value plus penalty, insurance, TCS and all three
                         // GST parts. IGST, SGST and CGST are all added whichever GST figure is
                         // displayed above, so the total matches the GST line only when the unused
                         // parts are zero. Example: 100 qtl at 3,500 with 500 penalty, 200
                         // insurance, 17,500 IGST and 0 TCS gives 3,68,200.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Quantity * o.Rate) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate2Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate1Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.TAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.IAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.SAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.CAmt)), 814, y - 50);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.IAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt)), 814, y - 50);
                         // The grand total repeats the formula above. Both lines have to change
                         // together or the footer total will stop matching the sum of the party
                         // totals.
-                        TamtTotal += VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Quantity * o.Rate) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate2Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.Rebate1Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.TAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o =>  o.IAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.SAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == i.MLedgerId && o.MLedgerId2 == i.MLedgerId2).Sum(o => o.CAmt);
+                        TamtTotal += VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Quantity * o.Rate) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate2Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.Rebate1Amount) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.TAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o =>  o.IAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.SAmt) + VoucherFormat.voucher.Where(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2).Sum(o => o.CAmt);
                         // z is never reset to 0. After one item with a remark, every later block
                         // also reserves the extra 10 points for a remark line.
                         if (z == 1)
@@ -189,8 +189,8 @@ namespace BusinessLogic
                             OblazoPdf.DrawLine(cb, "0,0,0", 1, 30f, y - 56, 815f, y - 56);
                             y = y - 66;
                         }
-                        previousLedgerId = i.MLedgerId;
-                        previousLedgerId2 = i.MLedgerId2;
+                        previousLedgerId = meta.MLedgerId;
+                        previousLedgerId2 = meta.MLedgerId2;
                     }
                 }
 
@@ -200,7 +200,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 1, String.Format(Culture, "{0:C}", TotalQty),490, 90);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, String.Format(Culture, "{0:C}", TamtTotal),814, 90);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 1, "Total", 435, 90);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, V.Other4 ?? "",35, 65);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, voucher.Other4 ?? "",35, 65);
                 var stringBuilder = new StringBuilder();
                 // The total quantity in quintals goes through the amount-to-words converter.
                 // "Only" is removed so the sentence reads as a quantity, not a sum of money.
