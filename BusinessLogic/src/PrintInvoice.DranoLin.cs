@@ -165,7 +165,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 2, "Total", 575f, 558f, 0f);
 
                 int lineStart = 540;
-                int si = 1;
+                int serialNo = 1;
                 // Rows are ordered by Serial. Each row starts 40 points below the previous one at
                 // 540, 500, 460 and so on, and uses four text lines 10 points apart: name, IMEI,
                 // Remark2 and Remark3. The eighth row starts at 260 and its last line sits at 230,
@@ -180,7 +180,7 @@ namespace BusinessLogic
                     }
                     // Numbers are right-aligned 2 points inside the next divider: serial at 38
                     // before 42, quantity at 358 before 360, and so on.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, si.ToString(), 38f, lineStart, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 2, serialNo.ToString(), 38f, lineStart, 0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, item.ItemName, 45f, lineStart, 0f); // ItemName = Description
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, $"IMEI- {item.Remark}", 45f, lineStart - 10, 0f); // Remark = IMEI 1
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, item.Remark2 ?? "", 45f, lineStart - 20, 0f);
@@ -198,7 +198,7 @@ namespace BusinessLogic
                     // This 40-point step must stay at least 30 plus the text height, or the
                     // Remark3 line of one row runs into the next row's name.
                     lineStart -= 40;
-                    si++;
+                    serialNo++;
                 }
                 // The totals row sums every item row, not only the rows printed on the page.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11f, 2, Extensions.Round(printFormat.voucher.Sum(o => o.Quantity), 2).IndianCurrency(), 358f, 194f, 0f);

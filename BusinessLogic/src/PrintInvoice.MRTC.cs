@@ -150,7 +150,7 @@ namespace BusinessLogic
                 // heading rule at 440.
                 int i = 430; // Detail position
                 int j = 1; // SNO
-                int p = 1; // PageNo
+                int pageNo = 1; // PageNo
                 foreach (var D in pf.voucher)
                 {
                     OblazoPdf.DrawText(Canvas, "", "", "0,0,0", 10f, 1, j.ToString(), 40, i, 0);
@@ -182,8 +182,8 @@ namespace BusinessLogic
                         OblazoPdf.DrawLine(Canvas, "0,0,0", 1, 420, 470, 420, 25);
                         OblazoPdf.DrawLine(Canvas, "0,0,0", 1, 470, 470, 470, 25);
                         OblazoPdf.DrawLine(Canvas, "0,0,0", 1, 520, 470, 520, 25);
-                        OblazoPdf.DrawText(Canvas, "Bold", "", "0,0,0", 8f, 2, "Page : " + p.ToString(), 580, 18, 0);
-                        p++;
+                        OblazoPdf.DrawText(Canvas, "Bold", "", "0,0,0", 8f, 2, "Page : " + pageNo.ToString(), 580, 18, 0);
+                        pageNo++;
                         // NewPage moves the same DirectContent canvas to the new page, so every
                         // header drawn below lands on the fresh page. The page number above must
                         // be drawn before this call, or it would print on the wrong page.
@@ -313,8 +313,8 @@ namespace BusinessLogic
                     OblazoPdf.DrawLine(Canvas, "0,0,0", 1, 420, 470, 420, 25);
                     OblazoPdf.DrawLine(Canvas, "0,0,0", 1, 470, 470, 470, 25);
                     OblazoPdf.DrawLine(Canvas, "0,0,0", 1, 520, 470, 520, 25);
-                    OblazoPdf.DrawText(Canvas, "Bold", "", "0,0,0", 8f, 2, "Page : " + p.ToString(), 580, 18, 0);
-                    p++;
+                    OblazoPdf.DrawText(Canvas, "Bold", "", "0,0,0", 8f, 2, "Page : " + pageNo.ToString(), 580, 18, 0);
+                    pageNo++;
                     // The new page gets the header again, but i is not reset here. Nothing below
                     // reads i, because the footer uses fixed positions.
                     writer.NewPage();
@@ -422,7 +422,7 @@ namespace BusinessLogic
                 }
                 // This is the number of the page that carries the footer. Pages closed earlier got
                 // their numbers at the point of the break.
-                OblazoPdf.DrawText(Canvas, "Bold", "", "0,0,0", 8f, 2, "Page : " + p.ToString(), 580, 18, 0);
+                OblazoPdf.DrawText(Canvas, "Bold", "", "0,0,0", 8f, 2, "Page : " + pageNo.ToString(), 580, 18, 0);
 
                 #endregion
 
