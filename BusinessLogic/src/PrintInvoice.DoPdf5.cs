@@ -25,7 +25,7 @@ namespace BusinessLogic
             {
                 // A row with a matching Id is expected. The reference number, date, vehicle and
                 // Other3 fields are read from this row without a null check.
-                var Ids = con.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucher = con.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
 
                 // Every PF.voucher.FirstOrDefault() call below assumes the voucher has at least
                 // one row. An empty result fails at the first header text.
@@ -75,11 +75,11 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "129,129,129", 11f, 3, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25f, 625f, 0f);
 
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "D.O.No. :", 20f, 655f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, Ids.ReferenceNumber ?? "", 80f, 655f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, voucher.ReferenceNumber ?? "", 80f, 655f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "Date:", 235f, 655f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, " " + Utility.ToDate(Ids.VoucherDate).ToString("dd-MMM-yyyy"), 265f, 655f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, " " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 265f, 655f, 0f);
                 OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "Vehicle No.:", 410f, 655f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, Ids.TransportVehicleNumber ?? "", 485f, 655f, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, voucher.TransportVehicleNumber ?? "", 485f, 655f, 0f);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "DESCRIPTION", 55f, 600f, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "WEIGHT", 370f, 600f, 0f);
@@ -129,7 +129,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, "GSTIN: ", 20f, position - 60, 0f);
                         // Other3 comes from the voucher row, not the party row. Each block shows
                         // the same value after the Sale Advice No. label.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, Ids.Other3 ?? "", 100f, position - 70, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 0, voucher.Other3 ?? "", 100f, position - 70, 0f);
 
 
                         // When the bill-to and ship-to ledgers are the same, only the word Same is
