@@ -30,13 +30,13 @@ namespace BusinessLogic
             using (IDbConnection con = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 // This single Vouchers row supplies the invoice number, date and the amount shown
-                // in words. Every per-line value comes from bscd instead. If no row matches,
+                // in words. Every per-line value comes from voucherInfo instead. If no row matches,
                 // voucher is null.
                 Voucher voucher = con.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
-                // bscd.voucher holds one entry per item line. The header fields are read from its
+                // voucherInfo.voucher holds one entry per item line. The header fields are read from its
                 // first entry, so at least one line is expected. BGST, AGST and hsnSummary feed
                 // the tax blocks further down.
-                var bscd = GetVoucher(id, con);
+                var voucherInfo = GetVoucher(id, con);
                 
                 // The hi-IN culture is used only for the "{0:C}" amounts in the HSN summary. These
                 // get Indian digit grouping, for example 123456.7 becomes 1,23,456.70 with that
@@ -88,14 +88,14 @@ namespace BusinessLogic
 
                 // Header Data
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, bscd.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd1) ? "" : bscd.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd2) ? "" : bscd.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BranchCity + " (U.P.) " + bscd.voucher.FirstOrDefault().BranchPincode, 103, 755, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "GSTIN- " + bscd.voucher.FirstOrDefault().BranchGSTIN, 103, 742, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "PAN- " + bscd.voucher.FirstOrDefault().BusinessPAN, 103, 729, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Phone- " + bscd.voucher.FirstOrDefault().BranchNum, 103, 716, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Email- " + bscd.voucher.FirstOrDefault().BranchEmail, 103, 703, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, voucherInfo.voucher.FirstOrDefault().VoucherSeries == null ? "" : voucherInfo.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, voucherInfo.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(voucherInfo.voucher.FirstOrDefault().BranchAdd1) ? "" : voucherInfo.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(voucherInfo.voucher.FirstOrDefault().BranchAdd2) ? "" : voucherInfo.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BranchCity + " (U.P.) " + voucherInfo.voucher.FirstOrDefault().BranchPincode, 103, 755, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "GSTIN- " + voucherInfo.voucher.FirstOrDefault().BranchGSTIN, 103, 742, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "PAN- " + voucherInfo.voucher.FirstOrDefault().BusinessPAN, 103, 729, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Phone- " + voucherInfo.voucher.FirstOrDefault().BranchNum, 103, 716, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Email- " + voucherInfo.voucher.FirstOrDefault().BranchEmail, 103, 703, 0f);
 				                
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Invoice No- ", 375, 785, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Dated", 485, 785, 0f);
@@ -111,46 +111,46 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "", 490, 740, 0f);
 
                 //Sub Header
-                string BillToAdrress = bscd.voucher.FirstOrDefault().BAddress1 + " " + bscd.voucher.FirstOrDefault().BAddress2 + " ";
+                string BillToAdrress = voucherInfo.voucher.FirstOrDefault().BAddress1 + " " + voucherInfo.voucher.FirstOrDefault().BAddress2 + " ";
 
                 // The address parts are joined with plain spaces. DrawColumnText then wraps the
                 // text inside the box from x 42 to 300. Text that exceeds the box height is cut
                 // off, not moved to the next line block.
-                string ShipToAdrress = bscd.voucher.FirstOrDefault().SAddress1 + " " + bscd.voucher.FirstOrDefault().SAddress2 + " ";
+                string ShipToAdrress = voucherInfo.voucher.FirstOrDefault().SAddress1 + " " + voucherInfo.voucher.FirstOrDefault().SAddress2 + " ";
 
                 //Sub Header
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Consignee (Ship to)", 42, 685, 0f);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().ShipTo == null ? "" : bscd.voucher.FirstOrDefault().ShipTo, 42, 670, 0f);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().ShipTo == null ? "" : voucherInfo.voucher.FirstOrDefault().ShipTo, 42, 670, 0f);
                 // The wrap box is y 640 to 670 with 12-point leading, which fits about two lines
                 // before State at 628.
                 OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + ShipToAdrress + "", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 42, 640, 300, 670, 12, 4);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 42, 628, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SState == null ? "" : bscd.voucher.FirstOrDefault().SState, 90, 628, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SState == null ? "" : voucherInfo.voucher.FirstOrDefault().SState, 90, 628, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code- ", 200, 628, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SGSTCode == null ? "" : bscd.voucher.FirstOrDefault().SGSTCode, 270, 628, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SGSTCode == null ? "" : voucherInfo.voucher.FirstOrDefault().SGSTCode, 270, 628, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 42, 616, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SGSTIN == null ? "" : bscd.voucher.FirstOrDefault().SGSTIN, 90, 616, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SGSTIN == null ? "" : voucherInfo.voucher.FirstOrDefault().SGSTIN, 90, 616, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Phone- ", 200, 604, 0f);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SMobile == null ? "" : bscd.voucher.FirstOrDefault().SMobile, 270, 604, 0f);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SMobile == null ? "" : voucherInfo.voucher.FirstOrDefault().SMobile, 270, 604, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Email- ", 42, 604, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SEmail == null ? "" : bscd.voucher.FirstOrDefault().SEmail, 90, 604, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SEmail == null ? "" : voucherInfo.voucher.FirstOrDefault().SEmail, 90, 604, 0f);
 
                 //Sub Header
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Buyer (Bill to)", 42, 590, 0f);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BillTo == null ? "" : bscd.voucher.FirstOrDefault().BillTo, 42, 578, 0f);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BillTo == null ? "" : voucherInfo.voucher.FirstOrDefault().BillTo, 42, 578, 0f);
                 // The buyer address box (554 to 578) is shorter than the consignee box, which
                 // leaves room for the state, GSTIN and phone lines down to 518.
                 OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + BillToAdrress + "", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 42, 554, 300, 578, 12, 4);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 42, 542, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BState == null ? "" : bscd.voucher.FirstOrDefault().BState, 90, 542, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BState == null ? "" : voucherInfo.voucher.FirstOrDefault().BState, 90, 542, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code- ", 200, 542, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BGSTCode == null ? "" : bscd.voucher.FirstOrDefault().BGSTCode, 270, 542, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BGSTCode == null ? "" : voucherInfo.voucher.FirstOrDefault().BGSTCode, 270, 542, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 42, 530, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BGSTIN == null ? "" : bscd.voucher.FirstOrDefault().BGSTIN, 90, 530, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BGSTIN == null ? "" : voucherInfo.voucher.FirstOrDefault().BGSTIN, 90, 530, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Phone- ", 200, 518, 0f);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BMobile == null ? "" : bscd.voucher.FirstOrDefault().BMobile, 270, 518, 0f);
+                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BMobile == null ? "" : voucherInfo.voucher.FirstOrDefault().BMobile, 270, 518, 0f);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Email- ", 42, 518, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BEmail == null ? "" : bscd.voucher.FirstOrDefault().BEmail, 90, 518, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BEmail == null ? "" : voucherInfo.voucher.FirstOrDefault().BEmail, 90, 518, 0f);
                 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Sl", 41, 492, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No.", 41, 482, 0f);
@@ -179,60 +179,60 @@ namespace BusinessLogic
                 int RowCount = 1;
                 // RowCount gives the serial number. It keeps counting across pages and does not
                 // restart at 1 on a new page.
-                foreach (var bscd1 in bscd.voucher)
+                foreach (var item in voucherInfo.voucher)
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, RowCount.ToString(), 54, RowStartPosition, 0f);
                     // The branch is chosen by Remark2's length, but both branches print ItemName.
                     // Names are cut to 45 characters when the tested length exceeds 50.
-                    if (!string.IsNullOrEmpty(bscd1.Remark2))
+                    if (!string.IsNullOrEmpty(item.Remark2))
                     {
-                        int l = bscd1.Remark2.Length;
+                        int l = item.Remark2.Length;
                         if (l > 50)
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, bscd1.ItemName.Length > 45 ? bscd1.ItemName.Substring(0, 45) : bscd1.ItemName, 65, RowStartPosition, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.ItemName.Length > 45 ? item.ItemName.Substring(0, 45) : item.ItemName, 65, RowStartPosition, 0f);
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, bscd1.ItemName, 65, RowStartPosition, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.ItemName, 65, RowStartPosition, 0f);
                         }
                     }
                     else
                     {
-                        int l = bscd1.ItemName.Length;
+                        int l = item.ItemName.Length;
                         if (l > 50)
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, bscd1.ItemName.Substring(0, 45), 65, RowStartPosition, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.ItemName.Substring(0, 45), 65, RowStartPosition, 0f);
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, bscd1.ItemName, 65, RowStartPosition, 0f);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.ItemName, 65, RowStartPosition, 0f);
                         }
                     }
                     
                     // The HSN code is limited to its first 7 characters so it stays inside the
                     // narrow column between x 225 and 278.
-                    string HSNCode= bscd1.HSNCode.Length > 7 ? bscd1.HSNCode.Substring(0, 7) : bscd1.HSNCode;
+                    string HSNCode= item.HSNCode.Length > 7 ? item.HSNCode.Substring(0, 7) : item.HSNCode;
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, HSNCode, 245, RowStartPosition, 0f);
                     
                     // The tax-category GST percentage is printed in the narrow GST Rate column
                     // (278 to 310).
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, bscd1.MetaTaxCategoryGST.Round(2).ToString(), 285, RowStartPosition, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.MetaTaxCategoryGST.Round(2).ToString(), 285, RowStartPosition, 0f);
                     
                     // The quantity is shown to 3 decimals, followed by the first three letters of
                     // the UOM.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, bscd1.Quantity.Round(3).ToString() + " " + (string.IsNullOrEmpty(bscd1.UOM) ? "" : bscd1.UOM.Substring(0, Math.Min(3, bscd1.UOM.Length))), 365, RowStartPosition, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, item.Quantity.Round(3).ToString() + " " + (string.IsNullOrEmpty(item.UOM) ? "" : item.UOM.Substring(0, Math.Min(3, item.UOM.Length))), 365, RowStartPosition, 0f);
                     
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(bscd1.Rate, 2).ToString("N2"), 427, RowStartPosition, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(item.Rate, 2).ToString("N2"), 427, RowStartPosition, 0f);
 
                     decimal Value = 0;
                     // This is the pre-tax unit rate, taxable amount divided by quantity, both
                     // rounded to 2 places. For example, 1000.00 / 4.00 gives 250.00. A zero
                     // quantity makes this division throw.
-                    Value = (bscd1.TaxableAmount.Round(2) / bscd1.Quantity.Round(2));
+                    Value = (item.TaxableAmount.Round(2) / item.Quantity.Round(2));
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Value.Round(2).ToString(), 485, RowStartPosition, 0f);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, string.IsNullOrEmpty(bscd1.UOM) ? "" : bscd1.UOM.Substring(0, Math.Min(3, bscd1.UOM.Length)), 505, RowStartPosition, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(bscd1.TaxableAmount, 2).ToString("N2"), 575, RowStartPosition, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, string.IsNullOrEmpty(item.UOM) ? "" : item.UOM.Substring(0, Math.Min(3, item.UOM.Length)), 505, RowStartPosition, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(item.TaxableAmount, 2).ToString("N2"), 575, RowStartPosition, 0f);
                     // Rows are 16 points apart, starting at 470. The 28th row on a page ends at
                     // 22, which falls below the frame floor of 25 and forces a page break.
                     RowStartPosition = RowStartPosition - 16;
@@ -282,15 +282,15 @@ namespace BusinessLogic
 
                         // Header Data
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, bscd.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, voucherInfo.voucher.FirstOrDefault().VoucherSeries == null ? "" : voucherInfo.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, voucherInfo.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
                         
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd1) ? "" : bscd.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd2) ? "" : bscd.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BranchCity + " (U.P.) " + bscd.voucher.FirstOrDefault().BranchPincode, 103, 755, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "GSTIN- " + bscd.voucher.FirstOrDefault().BranchGSTIN, 103, 742, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "PAN- " + bscd.voucher.FirstOrDefault().BusinessPAN, 103, 729, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Phone- " + bscd.voucher.FirstOrDefault().BranchNum, 103, 716, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Email- " + bscd.voucher.FirstOrDefault().BranchEmail, 103, 703, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(voucherInfo.voucher.FirstOrDefault().BranchAdd1) ? "" : voucherInfo.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(voucherInfo.voucher.FirstOrDefault().BranchAdd2) ? "" : voucherInfo.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BranchCity + " (U.P.) " + voucherInfo.voucher.FirstOrDefault().BranchPincode, 103, 755, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "GSTIN- " + voucherInfo.voucher.FirstOrDefault().BranchGSTIN, 103, 742, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "PAN- " + voucherInfo.voucher.FirstOrDefault().BusinessPAN, 103, 729, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Phone- " + voucherInfo.voucher.FirstOrDefault().BranchNum, 103, 716, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Email- " + voucherInfo.voucher.FirstOrDefault().BranchEmail, 103, 703, 0f);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Invoice No- ", 375, 785, 0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Dated", 485, 785, 0f);
@@ -303,33 +303,33 @@ namespace BusinessLogic
 
                         //Sub Header
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Consignee (Ship to)", 42, 685, 0f);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().ShipTo == null ? "" : bscd.voucher.FirstOrDefault().ShipTo, 42, 670, 0f);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().ShipTo == null ? "" : voucherInfo.voucher.FirstOrDefault().ShipTo, 42, 670, 0f);
                         OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + ShipToAdrress + "", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 42, 640, 300, 670, 12, 4);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 42, 628, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SState == null ? "" : bscd.voucher.FirstOrDefault().SState, 90, 628, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SState == null ? "" : voucherInfo.voucher.FirstOrDefault().SState, 90, 628, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code- ", 200, 628, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SGSTCode == null ? "" : bscd.voucher.FirstOrDefault().SGSTCode, 270, 628, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SGSTCode == null ? "" : voucherInfo.voucher.FirstOrDefault().SGSTCode, 270, 628, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 42, 616, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SGSTIN == null ? "" : bscd.voucher.FirstOrDefault().SGSTIN, 90, 616, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SGSTIN == null ? "" : voucherInfo.voucher.FirstOrDefault().SGSTIN, 90, 616, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Phone- ", 200, 604, 0f);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SMobile == null ? "" : bscd.voucher.FirstOrDefault().SMobile, 270, 604, 0f);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SMobile == null ? "" : voucherInfo.voucher.FirstOrDefault().SMobile, 270, 604, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Email- ", 42, 604, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SEmail == null ? "" : bscd.voucher.FirstOrDefault().SEmail, 90, 604, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SEmail == null ? "" : voucherInfo.voucher.FirstOrDefault().SEmail, 90, 604, 0f);
 
                         //Sub Header
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Buyer (Bill to)", 42, 590, 0f);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BillTo == null ? "" : bscd.voucher.FirstOrDefault().BillTo, 42, 578, 0f);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BillTo == null ? "" : voucherInfo.voucher.FirstOrDefault().BillTo, 42, 578, 0f);
                         OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + BillToAdrress + "", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 42, 554, 300, 578, 12, 4);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 42, 542, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BState == null ? "" : bscd.voucher.FirstOrDefault().BState, 90, 542, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BState == null ? "" : voucherInfo.voucher.FirstOrDefault().BState, 90, 542, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code- ", 200, 542, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BGSTCode == null ? "" : bscd.voucher.FirstOrDefault().BGSTCode, 270, 542, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BGSTCode == null ? "" : voucherInfo.voucher.FirstOrDefault().BGSTCode, 270, 542, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 42, 530, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BGSTIN == null ? "" : bscd.voucher.FirstOrDefault().BGSTIN, 90, 530, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BGSTIN == null ? "" : voucherInfo.voucher.FirstOrDefault().BGSTIN, 90, 530, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Phone- ", 200, 518, 0f);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BMobile == null ? "" : bscd.voucher.FirstOrDefault().BMobile, 270, 518, 0f);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BMobile == null ? "" : voucherInfo.voucher.FirstOrDefault().BMobile, 270, 518, 0f);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Email- ", 42, 518, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BEmail == null ? "" : bscd.voucher.FirstOrDefault().BEmail, 90, 518, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BEmail == null ? "" : voucherInfo.voucher.FirstOrDefault().BEmail, 90, 518, 0f);
                         
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Sl", 41, 492, 0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No.", 41, 482, 0f);
@@ -401,14 +401,14 @@ namespace BusinessLogic
 
                     // Header Data
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, bscd.voucher.FirstOrDefault().VoucherSeries == null ? "" : bscd.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, bscd.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd1) ? "" : bscd.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(bscd.voucher.FirstOrDefault().BranchAdd2) ? "" : bscd.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BranchCity + " (U.P.) " + bscd.voucher.FirstOrDefault().BranchPincode, 103, 755, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "GSTIN- " + bscd.voucher.FirstOrDefault().BranchGSTIN, 103, 742, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "PAN- " + bscd.voucher.FirstOrDefault().BusinessPAN, 103, 729, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Phone- " + bscd.voucher.FirstOrDefault().BranchNum, 103, 716, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Email- " + bscd.voucher.FirstOrDefault().BranchEmail, 103, 703, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 1, voucherInfo.voucher.FirstOrDefault().VoucherSeries == null ? "" : voucherInfo.voucher.FirstOrDefault().VoucherSeries.ToUpper(), 315, 807, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15, 3, voucherInfo.voucher.FirstOrDefault().BusinessName.ToUpper(), 103, 782, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, (string.IsNullOrEmpty(voucherInfo.voucher.FirstOrDefault().BranchAdd1) ? "" : voucherInfo.voucher.FirstOrDefault().BranchAdd1.ToUpper()) + " " + (string.IsNullOrEmpty(voucherInfo.voucher.FirstOrDefault().BranchAdd2) ? "" : voucherInfo.voucher.FirstOrDefault().BranchAdd2.ToUpper()), 103, 768, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BranchCity + " (U.P.) " + voucherInfo.voucher.FirstOrDefault().BranchPincode, 103, 755, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "GSTIN- " + voucherInfo.voucher.FirstOrDefault().BranchGSTIN, 103, 742, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "PAN- " + voucherInfo.voucher.FirstOrDefault().BusinessPAN, 103, 729, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Phone- " + voucherInfo.voucher.FirstOrDefault().BranchNum, 103, 716, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Email- " + voucherInfo.voucher.FirstOrDefault().BranchEmail, 103, 703, 0f);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Invoice No- ", 375, 785, 0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Dated", 485, 785, 0f);
@@ -421,33 +421,33 @@ namespace BusinessLogic
 
                     //Sub Header
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Consignee (Ship to)", 42, 685, 0f);
-                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().ShipTo == null ? "" : bscd.voucher.FirstOrDefault().ShipTo, 42, 670, 0f);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().ShipTo == null ? "" : voucherInfo.voucher.FirstOrDefault().ShipTo, 42, 670, 0f);
                     OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + ShipToAdrress + "", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 42, 640, 300, 670, 12, 4);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 42, 628, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SState == null ? "" : bscd.voucher.FirstOrDefault().SState, 90, 628, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SState == null ? "" : voucherInfo.voucher.FirstOrDefault().SState, 90, 628, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code- ", 200, 628, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SGSTCode == null ? "" : bscd.voucher.FirstOrDefault().SGSTCode, 270, 628, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SGSTCode == null ? "" : voucherInfo.voucher.FirstOrDefault().SGSTCode, 270, 628, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 42, 616, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SGSTIN == null ? "" : bscd.voucher.FirstOrDefault().SGSTIN, 90, 616, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SGSTIN == null ? "" : voucherInfo.voucher.FirstOrDefault().SGSTIN, 90, 616, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Phone- ", 200, 604, 0f);
-                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SMobile == null ? "" : bscd.voucher.FirstOrDefault().SMobile, 270, 604, 0f);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SMobile == null ? "" : voucherInfo.voucher.FirstOrDefault().SMobile, 270, 604, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Email- ", 42, 604, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().SEmail == null ? "" : bscd.voucher.FirstOrDefault().SEmail, 90, 604, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().SEmail == null ? "" : voucherInfo.voucher.FirstOrDefault().SEmail, 90, 604, 0f);
 
                     //Sub Header
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, "Buyer (Bill to)", 42, 590, 0f);
-                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BillTo == null ? "" : bscd.voucher.FirstOrDefault().BillTo, 42, 578, 0f);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BillTo == null ? "" : voucherInfo.voucher.FirstOrDefault().BillTo, 42, 578, 0f);
                     OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + BillToAdrress + "", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 42, 554, 300, 578, 12, 4);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State- ", 42, 542, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BState == null ? "" : bscd.voucher.FirstOrDefault().BState, 90, 542, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BState == null ? "" : voucherInfo.voucher.FirstOrDefault().BState, 90, 542, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code- ", 200, 542, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BGSTCode == null ? "" : bscd.voucher.FirstOrDefault().BGSTCode, 270, 542, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BGSTCode == null ? "" : voucherInfo.voucher.FirstOrDefault().BGSTCode, 270, 542, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN- ", 42, 530, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BGSTIN == null ? "" : bscd.voucher.FirstOrDefault().BGSTIN, 90, 530, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BGSTIN == null ? "" : voucherInfo.voucher.FirstOrDefault().BGSTIN, 90, 530, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Phone- ", 200, 518, 0f);
-                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BMobile == null ? "" : bscd.voucher.FirstOrDefault().BMobile, 270, 518, 0f);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BMobile == null ? "" : voucherInfo.voucher.FirstOrDefault().BMobile, 270, 518, 0f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Email- ", 42, 518, 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, bscd.voucher.FirstOrDefault().BEmail == null ? "" : bscd.voucher.FirstOrDefault().BEmail, 90, 518, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, voucherInfo.voucher.FirstOrDefault().BEmail == null ? "" : voucherInfo.voucher.FirstOrDefault().BEmail, 90, 518, 0f);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Sl", 41, 492, 0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No.", 41, 482, 0f);
@@ -475,26 +475,26 @@ namespace BusinessLogic
                 // branch's. It shows one IGST line. An intra-state sale shows separate CGST and
                 // SGST lines. The same test chooses the HSN summary layout below.
                 decimal GrandTotal = 0;
-                if (bscd.voucher.FirstOrDefault().BGSTCode != bscd.voucher.FirstOrDefault().BranchGSTCode)
+                if (voucherInfo.voucher.FirstOrDefault().BGSTCode != voucherInfo.voucher.FirstOrDefault().BranchGSTCode)
                 {
                     // The grand total is taxable value plus IGST plus TAmt. Any SAmt or CAmt
                     // values are left out in this branch.
-                    GrandTotal = bscd.voucher.Sum(o => o.IAmt) + bscd.voucher.Sum(o => o.TAmt) + bscd.voucher.Sum(o => o.TaxableAmount);
+                    GrandTotal = voucherInfo.voucher.Sum(o => o.IAmt) + voucherInfo.voucher.Sum(o => o.TAmt) + voucherInfo.voucher.Sum(o => o.TaxableAmount);
                     // The tax lines sit 22 and 33 points below the next free row position. The
                     // IGST line takes the lower slot so it lines up with SGST in the other layout.
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "IGST Output", 220, RowStartPosition - 33, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Math.Round(bscd.voucher.Sum(o => o.IAmt), 2).ToString("N2"), 575, RowStartPosition - 33, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Math.Round(voucherInfo.voucher.Sum(o => o.IAmt), 2).ToString("N2"), 575, RowStartPosition - 33, 0f);
                 }
                 else
                 {
                     // In the intra-state case, CGST, SGST, TAmt and the taxable value are added
                     // together. Any IAmt is left out.
-                    GrandTotal = bscd.voucher.Sum(o => o.SAmt) + bscd.voucher.Sum(o => o.CAmt) + bscd.voucher.Sum(o => o.TAmt) + bscd.voucher.Sum(o => o.TaxableAmount);
+                    GrandTotal = voucherInfo.voucher.Sum(o => o.SAmt) + voucherInfo.voucher.Sum(o => o.CAmt) + voucherInfo.voucher.Sum(o => o.TAmt) + voucherInfo.voucher.Sum(o => o.TaxableAmount);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "CGST Output", 220, RowStartPosition - 22, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Math.Round(bscd.voucher.Sum(o => o.CAmt), 2).ToString("N2"), 575, RowStartPosition - 22, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Math.Round(voucherInfo.voucher.Sum(o => o.CAmt), 2).ToString("N2"), 575, RowStartPosition - 22, 0f);
 
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "SGST Output", 220, RowStartPosition - 33, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Math.Round(bscd.voucher.Sum(o => o.SAmt), 2).ToString("N2"), 575, RowStartPosition - 33, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, Math.Round(voucherInfo.voucher.Sum(o => o.SAmt), 2).ToString("N2"), 575, RowStartPosition - 33, 0f);
                 }
                 
                 // Round-off is the whole-rupee total minus the total kept to 2 decimals. For
@@ -527,27 +527,27 @@ namespace BusinessLogic
 
                 // The quantity total adds all lines regardless of unit, so mixed UOMs add into one
                 // number.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, bscd.voucher.Sum(o => o.Quantity).Round(3).ToString(), 365, 213, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, voucherInfo.voucher.Sum(o => o.Quantity).Round(3).ToString(), 365, 213, 0f);
 
                 // This prints the sum of Amount, not GrandTotal. The two can differ by the
                 // round-off and by any tax not included in Amount.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, Math.Round(bscd.voucher.Sum(o => o.Amount), 2).ToString("N2"), 575, 213, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9, 2, Math.Round(voucherInfo.voucher.Sum(o => o.Amount), 2).ToString("N2"), 575, 213, 0f);
 
                 // BGST entries are listed first, then AGST entries, from y=200 down in 11-point
                 // steps on the right side. Many entries will run into the HSN header at 175.
                 int BGSTRow = 200;
-                foreach (var bscd1 in bscd.BGST)
+                foreach (var gst in voucherInfo.BGST)
                 {
                     
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, bscd1.Name ?? "", 410, BGSTRow, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, bscd1.Amount.ToString("N2"), 575, BGSTRow, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, gst.Name ?? "", 410, BGSTRow, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, gst.Amount.ToString("N2"), 575, BGSTRow, 0f);
                     BGSTRow = BGSTRow - 11;
                 }
-                foreach (var bscd2 in bscd.AGST)
+                foreach (var agst in voucherInfo.AGST)
                 {
                     
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, bscd2.Name ?? "", 410, BGSTRow, 0f);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, bscd2.Amount.ToString("N2"), 575, BGSTRow, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 0, agst.Name ?? "", 410, BGSTRow, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, agst.Amount.ToString("N2"), 575, BGSTRow, 0f);
                     BGSTRow = BGSTRow - 11;
                 }
 
@@ -559,7 +559,7 @@ namespace BusinessLogic
                 // The inter-state layout has one Integrated Tax rate and amount pair. The
                 // intra-state layout has Central and State pairs. This must match the condition
                 // used for the tax lines above.
-                if (bscd.voucher.FirstOrDefault().BGSTCode != bscd.voucher.FirstOrDefault().BranchGSTCode)
+                if (voucherInfo.voucher.FirstOrDefault().BGSTCode != voucherInfo.voucher.FirstOrDefault().BranchGSTCode)
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Integrated Tax", 460, 175, 0f);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, "Rate", 410, 163, 0f);
@@ -589,17 +589,17 @@ namespace BusinessLogic
                // The grid lines and header borders are redrawn on every pass. Each pass extends
                // the vertical lines down to the current row, so the last pass leaves the full
                // table drawn. With an empty hsnSummary, no summary grid or rows are drawn at all.
-               foreach (var bscd3 in bscd.hsnSummary)
+               foreach (var hsn in voucherInfo.hsnSummary)
                 {
 
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, bscd3.HSNCode, 50, HSNRow, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, hsn.HSNCode, 50, HSNRow, 0f);
                         // TaxableAmount is formatted as hi-IN currency.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", bscd3.TaxableAmount), 357, HSNRow, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", hsn.TaxableAmount), 357, HSNRow, 0f);
 
-                        if (bscd.voucher.FirstOrDefault().BGSTCode != bscd.voucher.FirstOrDefault().BranchGSTCode)
+                        if (voucherInfo.voucher.FirstOrDefault().BGSTCode != voucherInfo.voucher.FirstOrDefault().BranchGSTCode)
                         {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, bscd3.GSTPer.ToString(), 410, HSNRow, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", bscd3.IGST), 480, HSNRow, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, hsn.GSTPer.ToString(), 410, HSNRow, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", hsn.IGST), 480, HSNRow, 0f);
 
                         // The vertical divider at 430 starts at 173, under the merged tax heading,
                         // while the one at 515 starts at 183 and runs the full height. This forms
@@ -611,18 +611,18 @@ namespace BusinessLogic
                         {
                         // Both the CGST and SGST rates are half the GST percentage. For example,
                         // 18 becomes 9 and 9, and 5 becomes 2.5 and 2.5.
-                        decimal CGSTPer, SGSTPer = CGSTPer = bscd3.GSTPer.Round(2) / 2;
+                        decimal CGSTPer, SGSTPer = CGSTPer = hsn.GSTPer.Round(2) / 2;
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, CGSTPer.ToString(), 390, HSNRow, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", bscd3.CGST), 435, HSNRow, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", hsn.CGST), 435, HSNRow, 0f);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, SGSTPer.ToString(), 470, HSNRow, 0f);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", bscd3.SGST), 505, HSNRow, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", hsn.SGST), 505, HSNRow, 0f);
                         
                         OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 396f, 173f, 396f, HSNRow - 2);
                         OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 440f, 183f, 440f, HSNRow - 2);
                         OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 474f, 173f, 474f, HSNRow - 2);
                         OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183f, 515f, HSNRow - 2);
                     }
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", bscd3.Amount), 570, HSNRow, 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myIndianCulture, "{0:C}", hsn.Amount), 570, HSNRow, 0f);
 
                
 
@@ -658,13 +658,13 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Tax Amount (in words) : ", 42, 120, 0f);
                 // This converts the tax total (IGST, or CGST plus SGST) in the same way as the
                 // line above.
-                decimal TaxTotal = bscd.voucher.FirstOrDefault().BGSTCode != bscd.voucher.FirstOrDefault().BranchGSTCode ? bscd.voucher.Sum(o => o.IAmt) : bscd.voucher.Sum(o => o.CAmt) + bscd.voucher.Sum(o => o.SAmt);
+                decimal TaxTotal = voucherInfo.voucher.FirstOrDefault().BGSTCode != voucherInfo.voucher.FirstOrDefault().BranchGSTCode ? voucherInfo.voucher.Sum(o => o.IAmt) : voucherInfo.voucher.Sum(o => o.CAmt) + voucherInfo.voucher.Sum(o => o.SAmt);
                 OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk("" + ConvertAmount(TaxTotal).Replace("Only", "") + "", FontFactory.GetFont("Helvetica-Bold", 9f, Font.NORMAL))), 150, 112, 570, 130, 10, 4);
 
 
 
                 // The "For" line is right-aligned at 577, just inside the right frame edge.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "For " + bscd.voucher.FirstOrDefault().BusinessName, 577, 66, 0f);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, 2, "For " + voucherInfo.voucher.FirstOrDefault().BusinessName, 577, 66, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Company's Bank Details", 304, 110, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "Bank Name", 304, 100, 0f);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, "A/c No.", 304, 90, 0f);
@@ -675,11 +675,11 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, ":", 410, 80, 0f);
 
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, bscd.voucher.FirstOrDefault().Bank1Name ?? "", 420, 100, 0f);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, bscd.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 420, 90, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, voucherInfo.voucher.FirstOrDefault().Bank1Name ?? "", 420, 100, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, voucherInfo.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 420, 90, 0f);
                 // Only one value is printed: the branch name when it is present, otherwise the
                 // IFSC.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, bscd.voucher.FirstOrDefault().Bank1Branch ?? bscd.voucher.FirstOrDefault().Bank1IFSC ?? "", 420, 80, 0f);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 3, voucherInfo.voucher.FirstOrDefault().Bank1Branch ?? voucherInfo.voucher.FirstOrDefault().Bank1IFSC ?? "", 420, 80, 0f);
 
                 // This draws the top and left edges of the signature box, which runs from x 304 to
                 // the frame and from 78 down to 25.
