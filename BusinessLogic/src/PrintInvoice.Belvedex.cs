@@ -44,8 +44,8 @@ namespace BusinessLogic
                 // The QR image is looked up by acknowledgement number under a relative QR folder,
                 // resolved against the process working directory. When the file is missing, no QR
                 // is drawn and nothing fails. A null number makes the path "QR\.png".
-                var ac = File.Exists("QR\\" + v.AcknowledgementNumber + ".png") ? 1 : 0;
-                if (ac == 1)
+                var qrExists = File.Exists("QR\\" + v.AcknowledgementNumber + ".png") ? 1 : 0;
+                if (qrExists == 1)
                 {
                     OblazoPdf.DrawImage(writer, "QR\\" + v.AcknowledgementNumber + ".png", 678, 337, 150, 150);
                 }
@@ -336,8 +336,8 @@ namespace BusinessLogic
                         y = 310;
                         // The QR file is checked again per page. If it disappears during
                         // rendering, the later pages simply omit the image.
-                        ac = File.Exists("QR\\" + v.AcknowledgementNumber + ".png") ? 1 : 0;
-                        if (ac == 1)
+                        qrExists = File.Exists("QR\\" + v.AcknowledgementNumber + ".png") ? 1 : 0;
+                        if (qrExists == 1)
                         {
                             OblazoPdf.DrawImage(writer, "QR\\" + v.AcknowledgementNumber + ".png", 678, 337, 150, 150);
                         }
@@ -513,8 +513,8 @@ namespace BusinessLogic
                     // same layout on every last page. y is not reset, but nothing after this reads
                     // y.
                     doc.NewPage();
-                    ac = File.Exists("QR\\" + v.AcknowledgementNumber + ".png") ? 1 : 0;
-                    if (ac == 1)
+                    qrExists = File.Exists("QR\\" + v.AcknowledgementNumber + ".png") ? 1 : 0;
+                    if (qrExists == 1)
                     {
                         OblazoPdf.DrawImage(writer, "QR\\" + v.AcknowledgementNumber + ".png", 678, 337, 150, 150);
                     }

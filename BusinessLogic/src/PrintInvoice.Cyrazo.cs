@@ -34,8 +34,8 @@ namespace BusinessLogic
             {
                 // The voucher header row is read directly here, while GetVoucher supplies the item
                 // lines in model.voucher. The serial number, date, G.R. number and vehicle number
-                // come from vo, so vo must not be null for the id given.
-                var vo = db.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                // come from voucher, so voucher must not be null for the id given.
+                var voucher = db.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                 // The business name and buyer are taken from the first entry of model.voucher.
                 // That list therefore needs at least one row, or the FirstOrDefault() calls below
                 // return null before anything is drawn.
@@ -83,16 +83,16 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 0, model.voucher.FirstOrDefault().BusinessName ?? "", 23, 565, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Serial No.", 201, 564, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.ReferenceNumber ?? "", 201, 552, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.ReferenceNumber ?? "", 201, 552, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Date", 302, 564, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Utility.ToDate(vo.VoucherDate).ToString("dd-MMM-yyyy"), 302, 552, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 302, 552, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "G.R. No.", 201, 539, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.Other1 ?? "", 201, 527, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.Other1 ?? "", 201, 527, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Vehicle No.", 302, 539, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.Other2 ?? "", 302, 527, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.Other2 ?? "", 302, 527, 0);
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Transporter", 201, 514, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "", 201, 502, 0);
@@ -169,16 +169,16 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 0, model.voucher.FirstOrDefault().BusinessName ?? "", 23, 565, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Serial No.", 201, 564, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.ReferenceNumber ?? "", 201, 552, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.ReferenceNumber ?? "", 201, 552, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Date", 302, 564, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Utility.ToDate(vo.VoucherDate).ToString("dd-MMM-yyyy"), 302, 552, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 302, 552, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "G.R. No.", 201, 539, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.Other1 ?? "", 201, 527, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.Other1 ?? "", 201, 527, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Vehicle No.", 302, 539, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.Other2 ?? "", 302, 527, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.Other2 ?? "", 302, 527, 0);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Transporter", 201, 514, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "", 201, 502, 0);
@@ -234,16 +234,16 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12, 0, model.voucher.FirstOrDefault().BusinessName ?? "", 23, 565, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Serial No.", 201, 564, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.ReferenceNumber ?? "", 201, 552, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.ReferenceNumber ?? "", 201, 552, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Date", 302, 564, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Utility.ToDate(vo.VoucherDate).ToString("dd-MMM-yyyy"), 302, 552, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 302, 552, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "G.R. No.", 201, 539, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.Other1 ?? "", 201, 527, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.Other1 ?? "", 201, 527, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Vehicle No.", 302, 539, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, vo.Other2 ?? "", 302, 527, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, voucher.Other2 ?? "", 302, 527, 0);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Transporter", 201, 514, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "", 201, 502, 0);

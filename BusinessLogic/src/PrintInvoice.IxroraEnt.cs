@@ -161,8 +161,8 @@ namespace BusinessLogic
                     // value is the baseline y of the next item row. It starts at 525, one row
                     // below the title band, and only decreases until a page break resets it.
                     int value = 525;
-                    // si is the running serial number. It keeps counting across pages.
-                    int si = 1;
+                    // sno is the running serial number. It keeps counting across pages.
+                    int sno = 1;
 
                     var st = find.voucher.FirstOrDefault().Narration;
                     if (!string.IsNullOrEmpty(st))
@@ -190,7 +190,7 @@ namespace BusinessLogic
                     // Each voucher row prints as one item line.
                     foreach (var item in find.voucher)
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, si.ToString(), 35, value, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, sno.ToString(), 35, value, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10f, 1, item.HSNCode ?? "", 320, value, 0);
                         // Quantity is rounded to 3 places and then shown with 2, followed by the
                         // unit (Variant). For example, 2.3456 -> 2.346 -> "2.35".
@@ -330,7 +330,7 @@ namespace BusinessLogic
                             OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, "Amount", 553f, 545f, 0);
                         }
 
-                        si++;
+                        sno++;
                     }
 
                     // The totals and footer block fills y 225 down to 25. If the item rows went
@@ -548,12 +548,12 @@ namespace BusinessLogic
                     list.AddRange(find.BGST);
                     list.AddRange(find.AGST);
                     // The extra footer lines are drawn in the right column starting at y 170.
-                    int gvalue = 170;
+                    int footerY = 170;
                     foreach (var grp in list)
                     {
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, grp.Name, 375f, gvalue, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, grp.Amount.ToString("N2"), 580f, gvalue, 0);
-                        gvalue -= 10;
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, grp.Name, 375f, footerY, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, grp.Amount.ToString("N2"), 580f, footerY, 0);
+                        footerY -= 10;
                     }
 
                     // The amount in words sits between the 105 and 82 lines and uses the same

@@ -496,28 +496,28 @@ namespace BusinessLogic
                 // the tax lines fit between it and "Taxable Amount". For example, two entries give
                 // an offset of 20. The rule then sits at 245, the quantity/weight/amount totals at
                 // 230, and the taxes at 210 and 200.
-                var taxesconsiderations = 0;
+                var taxOffset = 0;
                 var taxes = new List<VoucherPrintFooter>();
                 taxes.AddRange(print.BGST);
                 taxes.AddRange(print.AGST);
                 // `taxes` holds `BGST` entries first, then `AGST`, and that is the print order.
-                taxesconsiderations = 10 * taxes.Count();
+                taxOffset = 10 * taxes.Count();
                 // Column dividers on the last page stop at the totals rule instead of the page
                 // bottom. They use the offset computed before the tax loop lowers it.
-                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 55f, 470f, 55, 225 + taxesconsiderations);
-                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 247f, 470f, 247, 225 + taxesconsiderations);
-                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 304f, 635f, 304, 225 + taxesconsiderations);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 55f, 470f, 55, 225 + taxOffset);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 247f, 470f, 247, 225 + taxOffset);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 304f, 635f, 304, 225 + taxOffset);
                 // The divider at x=370 runs down to 135. It separates the left footer (dispatch,
                 // bank details) from the tax summary column on the right.
                 OblazoPdf.DrawLine(canvas, "0,0,0", 1, 370f, 470f, 370, 135f);
-                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 420f, 470f, 420, 200 + taxesconsiderations);
-                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 470f, 470f, 470, 200 + taxesconsiderations);
-                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 520f, 470f, 520, 200f + taxesconsiderations);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 420f, 470f, 420, 200 + taxOffset);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 470f, 470f, 470, 200 + taxOffset);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 520f, 470f, 520, 200f + taxOffset);
                 // Horizontal rule above the totals row. It moves with the tax offset.
-                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 20f, 225 + taxesconsiderations, 585, 225 + taxesconsiderations);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 20f, 225 + taxOffset, 585, 225 + taxOffset);
                 // Rule under the totals row, spanning only the right-hand numeric columns from
                 // x=370.
-                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 370f, 200 + taxesconsiderations, 585, 200f + taxesconsiderations);
+                OblazoPdf.DrawLine(canvas, "0,0,0", 1, 370f, 200 + taxOffset, 585, 200f + taxOffset);
 
                 // The left footer is split at 180, between the dispatch and supply-date lines and
                 // the bank details.
@@ -528,17 +528,17 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(canvas, "0,0,0", 1, 20f, 105f, 585, 105);
 
                 // The quantity total is rounded to a whole number, like each row's quantity.
-                OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 2, print.voucher.Sum(o => o.Quantity).Round(0).ToString(), 410f, 210 + taxesconsiderations, 0);
+                OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 2, print.voucher.Sum(o => o.Quantity).Round(0).ToString(), 410f, 210 + taxOffset, 0);
                 // The weight total is rounded to 2 places while each row's weight shows 3.
-                OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 1, Math.Round(print.voucher.Sum(o => o.Weight), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 450f, 210 + taxesconsiderations, 0);
-                OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 2, Math.Round(print.voucher.Sum(o => o.Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 210 + taxesconsiderations, 0);
+                OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 1, Math.Round(print.voucher.Sum(o => o.Weight), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 450f, 210 + taxOffset, 0);
+                OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 2, Math.Round(print.voucher.Sum(o => o.Amount), 2, MidpointRounding.AwayFromZero).IndianCurrency(), 580, 210 + taxOffset, 0);
                 // Tax lines are drawn top-down. The offset drops by 10 each pass, so the last
                 // entry always lands at 200, just above "Taxable Amount" at 190.
                 foreach (var item in taxes)
                 {
-                    OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 0, item.Name, 375, 190 + taxesconsiderations, 0);
-                    OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 2, item.Amount.IndianCurrency(), 580, 190 + taxesconsiderations, 0);
-                    taxesconsiderations = taxesconsiderations - 10;
+                    OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 0, item.Name, 375, 190 + taxOffset, 0);
+                    OblazoPdf.DrawText(canvas, "Bold", "", "0,0,0", 10f, 2, item.Amount.IndianCurrency(), 580, 190 + taxOffset, 0);
+                    taxOffset = taxOffset - 10;
                 }
 
                 // Fixed at 190. It sits under the last tax line whatever the number of extra

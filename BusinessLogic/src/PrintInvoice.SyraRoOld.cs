@@ -519,21 +519,21 @@ namespace BusinessLogic
 
                 // Additional GST entries are placed from 156 downward in steps of 12, in Serial
                 // order, with their amounts right-aligned at 580.
-                int gy = 156;
+                int footerY = 156;
                 foreach (var f in p.AGST.OrderBy(o => o.Serial))
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, f.Name, 410, gy, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, f.Name, 410, footerY, 0);
                     // These amounts are printed with a fixed two-decimal format and no digit
                     // grouping, unlike the "N2" totals around them.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, f.Amount.ToString("0.00"), 580, gy, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, f.Amount.ToString("0.00"), 580, footerY, 0);
 
-                    gy = gy - 12;
+                    footerY = footerY - 12;
                 }
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 410, Math.Min(143, gy), 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 410, Math.Min(143, footerY), 0);
                 // The grand total comes from the voucher header amount, not from the item rows. It
                 // is rounded away from zero like the line figures.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(v.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, Math.Min(143, gy), 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(v.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, Math.Min(143, footerY), 0);
 
                 // The amount in words is produced from the same voucher amount as the printed
                 // total, so the two always refer to one value.
