@@ -788,21 +788,21 @@ namespace BusinessLogic
                 ps.hsnSummary = db.Query<VoucherPrintHSNSummary>("SELECT TaxCategories.GST AS GSTPer, Sum(VoucherMetas.CAmt) AS CGST, Sum(VoucherMetas.SAmt) AS SGST, Sum(VoucherMetas.IAmt) AS IGST, Sum(VoucherMetas.TaxableAmount) AS TaxableAmount,Sum(VoucherMetas.Quantity) AS Quantity, VoucherMetas.CPer AS CGSTPer, VoucherMetas.SPer AS SGSTPer, VoucherMetas.IPer AS IGSTPer, Sum(VoucherMetas.Amount) as Amount FROM(VoucherMetas LEFT JOIN Items ON VoucherMetas.ItemId = Items.Id) LEFT JOIN TaxCategories ON VoucherMetas.TaxCategoryId = TaxCategories.Id WHERE(((VoucherMetas.VoucherId) = @id)) GROUP BY TaxCategories.GST, VoucherMetas.CPer, VoucherMetas.SPer, VoucherMetas.IPer;", new { id }).ToList();
                 // Summary rows start at 121 and step 10 down to the rule at 80, so about four rate
                 // rows fit. Further rows run into the terms text.
-                var hy = 121;
+                var hsnY = 121;
                 // Rows are ordered by GST rate so the lowest rate appears first. Nothing in the
                 // SQL orders them.
                 foreach(var obj in ps.hsnSummary.OrderBy(o => o.GSTPer))
                 {
                     // Summary values are printed as stored and not rounded before formatting,
                     // unlike the item rows.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.GSTPer.IndianCurrency(), 45, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.Quantity.IndianCurrency(), 94, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.TaxableAmount.IndianCurrency(), 174, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.SGST.IndianCurrency(), 235, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.CGST.IndianCurrency(), 295, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.IGST.IndianCurrency(), 355, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.Amount.IndianCurrency(), 415, hy, 0);
-                    hy -= 10;
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.GSTPer.IndianCurrency(), 45, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.Quantity.IndianCurrency(), 94, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.TaxableAmount.IndianCurrency(), 174, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.SGST.IndianCurrency(), 235, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.CGST.IndianCurrency(), 295, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.IGST.IndianCurrency(), 355, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, obj.Amount.IndianCurrency(), 415, hsnY, 0);
+                    hsnY -= 10;
                 }
                     // The rule at 418 separates the rate summary from the bank details and runs
                     // down to the border at 25.

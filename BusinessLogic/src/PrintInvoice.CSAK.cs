@@ -46,8 +46,8 @@ namespace BusinessLogic
                 // The QR image is looked up by acknowledgement number under a path relative to the
                 // process's working directory. If the file is absent, the block is simply left
                 // empty.
-                int q1 = (System.IO.File.Exists("QR\\" + q.AcknowledgementNumber + ".png")) ? 1 : 0;
-                if(q1 == 1)
+                int qrExists = (System.IO.File.Exists("QR\\" + q.AcknowledgementNumber + ".png")) ? 1 : 0;
+                if(qrExists == 1)
                 {
                     // The 150-point square above y 665 fills the top-right of the seller block,
                     // beside the business name and address lines at x 23.

@@ -472,9 +472,9 @@ namespace BusinessLogic
 
                     // The footer entries go from y 170 down, 10 points each, so every entry after the
                     // first moves the lines from Taxable Amount to Total Amount 10 points lower.
-                    int fy = 10 * Math.Max(0, find.BGST.Count() + find.AGST.Count() - 1);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Taxable Amount", 375f, 160 - fy, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 160 - fy, 0);
+                    int taxOffset = 10 * Math.Max(0, find.BGST.Count() + find.AGST.Count() - 1);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Taxable Amount", 375f, 160 - taxOffset, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 160 - taxOffset, 0);
 
                     // tax ends up holding the gross invoice value before round-off, not just the
                     // tax. That is taxable amount plus tax amounts plus the Rebate1/Rebate2 and
@@ -487,29 +487,29 @@ namespace BusinessLogic
                         // The inter-state gross includes IAmt but not CAmt/SAmt.
                         tax = find.voucher.Sum(o => o.Rebate2Amount) + find.voucher.Sum(o => o.Rebate1Amount) + find.voucher.Sum(o => o.IAmt) + find.voucher.Sum(o => o.TAmt) + find.voucher.Sum(o => o.TaxableAmount);
 
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "IGST", 375f, 150 - fy, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 150 - fy, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "IGST", 375f, 150 - taxOffset, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580f, 150 - taxOffset, 0);
                     }
                     else
                     {
                         // The intra-state gross includes CAmt and SAmt but not IAmt.
                         tax = find.voucher.Sum(o => o.Rebate2Amount) + find.voucher.Sum(o => o.SAmt) + find.voucher.Sum(o => o.CAmt) + find.voucher.Sum(o => o.TAmt) + find.voucher.Sum(o => o.TaxableAmount) + find.voucher.Sum(o => o.Rebate1Amount);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "CGST", 375f, 150 - fy, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 150 - fy, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "SGST", 375f, 140 - fy, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 140 - fy, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "CGST", 375f, 150 - taxOffset, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 150 - taxOffset, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "SGST", 375f, 140 - taxOffset, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(find.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 140 - taxOffset, 0);
                     }
 
                     // Round-off is the whole-rupee value minus the 2-place value. For example,
                     // 1234.56 -> 1235 - 1234.56 = 0.44, and 1234.40 -> 1234 - 1234.40 = -0.40.
                     var round = Math.Round(tax, MidpointRounding.AwayFromZero) - Math.Round(tax, 2, MidpointRounding.AwayFromZero);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Round Off", 375f, 130 - fy, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(round, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 130 - fy, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Round Off", 375f, 130 - taxOffset, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(round, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 130 - taxOffset, 0);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Total Amount", 375f, 120 - fy, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 0, "Total Amount", 375f, 120 - taxOffset, 0);
                     // The printed total is the voucher header's Amount, not the gross computed
                     // above.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(col.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 120 - fy, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 2, Math.Round(col.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 120 - taxOffset, 0);
 
                     // The HSN table header is one string whose spacing lines the words up over the
                     // dividers at x 80, 115, 190, 240 and 304.

@@ -160,53 +160,53 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Amount", 553, 525, 0);
 
                 // The first row sits at 495, just under the heading rule at 510.
-                int TY = 495;
+                int rowY = 495;
                 int i = 1;
                 foreach (var Details in A.voucher)
                 {
                     // The serial number counts printed rows across all pages. It is not reset at a
                     // page break.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, i.ToString(), 40, TY - 0, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, i.ToString(), 40, rowY - 0, 0);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.HSNCode ?? "", 257, TY - 0, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.HSNCode ?? "", 257, rowY - 0, 0);
 
                     // AwayFromZero rounds halves upward in magnitude: 2.125 to 2 places gives
                     // 2.13, where the default to-even rounding would give 2.12. The same rule is
                     // used for every rounded figure on the invoice.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Math.Round(Details.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), 301, TY - 0, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.Variant ?? "", 342, TY - 0, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Math.Round(Details.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), 301, rowY - 0, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.Variant ?? "", 342, rowY - 0, 0);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Details.Weight, 3, MidpointRounding.AwayFromZero).ToString("N3"), 415, TY - 0, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Details.Weight, 3, MidpointRounding.AwayFromZero).ToString("N3"), 415, rowY - 0, 0);
                     // The sale unit is cut to three characters so it fits between the rules at 420
                     // and 460.
                     if (Details.UOM.Length > 3)
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.UOM.Substring(0, 3) ?? "", 440, TY - 0, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.UOM.Substring(0, 3) ?? "", 440, rowY - 0, 0);
                     }
                     else
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.UOM ?? "", 440, TY - 0, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.UOM ?? "", 440, rowY - 0, 0);
                     }
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Details.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, TY - 0, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Details.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, rowY - 0, 0);
                     // Only the line amount uses Indian digit grouping, for example 1,23,456.00.
                     // The other figures use the current culture's N format.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Extensions.IndianCurrency(Extensions.Round(Details.Amount, 2)), 580, TY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Extensions.IndianCurrency(Extensions.Round(Details.Amount, 2)), 580, rowY, 0);
 
                     // Names of up to 30 characters fit on one line within the description column
                     // and advance the row by 33 points. Longer names are wrapped in a box from x
-                    // 58 to 230, spanning TY+10 to TY−10, and advance the row by 43 points. In
+                    // 58 to 230, spanning rowY+10 to rowY−10, and advance the row by 43 points. In
                     // both cases the meta weight text goes 13 points below the row.
                     if (Details.ItemName.Length <= 30)
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Details.ItemName, 58, TY - 0, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Details.MetaMultiWeight ?? "", 58, TY - 13, 0);
-                        TY = TY - 33;
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Details.ItemName, 58, rowY - 0, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Details.MetaMultiWeight ?? "", 58, rowY - 13, 0);
+                        rowY = rowY - 33;
                     }
                     else
                     {
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Details.ItemName, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 58, TY + 10, 230, TY - 10, 10, Element.ALIGN_JUSTIFIED);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Details.MetaMultiWeight ?? "", 58, TY - 13, 0);
-                        TY = TY - 43;
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Details.ItemName, FontFactory.GetFont("Helvetica", 10, Font.NORMAL))), 58, rowY + 10, 230, rowY - 10, 10, Element.ALIGN_JUSTIFIED);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Details.MetaMultiWeight ?? "", 58, rowY - 13, 0);
+                        rowY = rowY - 43;
                     }
                     i++;
 
@@ -215,7 +215,7 @@ namespace BusinessLogic
                     // one holds 15 rows: 495 − 15×33 = 0, and 0 < 25. Continuation pages restart
                     // at 505, and 505 − 15×33 = 10, so they also hold 15 short rows. Rows with
                     // long names take 43 points, which lowers both counts.
-                    if (TY < 25)
+                    if (rowY < 25)
                     {
                         // Before the page break, the column rules run the full height from the
                         // heading line at 540 down to the frame bottom at 22, because the totals
@@ -253,7 +253,7 @@ namespace BusinessLogic
 
                         // Continuation pages start the first row at 505, ten points higher than
                         // the 495 used on page one.
-                        TY = 505;
+                        rowY = 505;
 
                         // This repeats the whole page-one header, parties and column headings. Any
                         // change to the header layout must be made here, in the first-page block
@@ -366,7 +366,7 @@ namespace BusinessLogic
                 // the frame. If the last item row ended below 200, it would collide with that
                 // block, so the current page is closed and the summary gets a page of its own with
                 // a fresh header.
-                if (TY < 200)
+                if (rowY < 200)
                 {
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "S.No.", 40, 525, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "DESCRIPTION", 100, 525, 0);

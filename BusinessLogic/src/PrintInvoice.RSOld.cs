@@ -49,9 +49,9 @@ namespace BusinessLogic
                 // Checked once and reused on every page. The path is relative, so it resolves
                 // against the process working directory, and the logo is silently left out when
                 // the file is not there.
-                bool s1 = File.Exists("Icons\\banaraslogo.png");
+                bool logoExists = File.Exists("Icons\\banaraslogo.png");
 
-                if (s1 == true)
+                if (logoExists == true)
                 {
                     OblazoPdf.DrawImage(writer, "Icons\\banaraslogo.png", 38, 735, 80, 80);
                 }
@@ -169,10 +169,10 @@ namespace BusinessLogic
                 int qty1 = 480;
                 // Running serial number. It keeps counting across page breaks, so numbering never
                 // restarts on a continuation page.
-                int z = 1;
+                int sno = 1;
                 foreach (VoucherPrint k in report.voucher)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11f, 1, z.ToString(), 47, qty1, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11f, 1, sno.ToString(), 47, qty1, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 11f, 2, k.HSNCode ?? "", 310, qty1, 0);
                     // The tax percentage and quantity are rounded to whole numbers for display
                     // only. For example, a quantity of 2.5 prints as a whole number while the
@@ -201,7 +201,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(ItemName, FontFactory.GetFont("Helvetica", 11f, Font.NORMAL))), 68, qty1 - 20, 255, qty1 + 10, 11, 4);
                         qty1 -= 24;
                     }
-                    z++;
+                    sno++;
                     // Page break test. Once the next baseline would fall below 30, the current
                     // page is closed: column dividers and the frame are drawn down to y - 212 =
                     // 38, then a new page gets the full header again. The lines are drawn here
@@ -241,7 +241,7 @@ namespace BusinessLogic
                         // Resets the item baseline to the top of the table for the new page.
                         qty1 = 480;
 
-                        if (s1 == true)
+                        if (logoExists == true)
                         {
                             OblazoPdf.DrawImage(writer, "Icons\\banaraslogo.png", 38, 735, 80, 80);
                         }
@@ -373,7 +373,7 @@ namespace BusinessLogic
 
                     doc.NewPage();
 
-                    if (s1 == true)
+                    if (logoExists == true)
                     {
                         OblazoPdf.DrawImage(writer, "Icons\\banaraslogo.png", 38, 735, 80, 80);
                     }

@@ -271,51 +271,51 @@ namespace BusinessLogic
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 1, "Total", 545, 175, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 1, "Tax Amount", 545, 163, 0);
-                var HH = 150;
+                var hsnY = 150;
                 // HSN rows start at y 150 and step down 10 points each. The headings and grid
                 // lines at fixed positions are redrawn on every pass, so they appear once when
                 // there is at least one row.
                 foreach (var item in voucherR.hsnSummary)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 1, item.HSNCode, 160, HH, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.TaxableAmount), 357, HH, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 1, item.HSNCode, 160, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.TaxableAmount), 357, hsnY, 0);
                     // This is the inter-state test again, and it must stay in step with the
                     // headings drawn above it.
                     if (voucherR.voucher.FirstOrDefault().BGSTCode != voucherR.voucher.FirstOrDefault().BranchGSTCode)
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, (Extensions.Round(item.GSTPer, 2)).ToString(), 410, HH, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.IGST), 509, HH, 0);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430f, 173, 430f, HH - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183, 515f, HH - 2);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, (Extensions.Round(item.GSTPer, 2)).ToString(), 410, hsnY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.IGST), 509, hsnY, 0);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 430f, 173, 430f, hsnY - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183, 515f, hsnY - 2);
                     }
                     else
                     {
                         // The CGST and SGST rates are each half of the combined GST rate. For
                         // example, 18 gives 9 and 9.
                         var cgstP = (Extensions.Round(item.GSTPer, 2) / 2);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, cgstP.ToString(), 390, HH, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.CGST), 435, HH, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, cgstP.ToString(), 470, HH, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.SGST), 509, HH, 0);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 396f, 173f, 396f, HH - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 440f, 183f, 440f, HH - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 474f, 173f, 474f, HH - 2);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183f, 515f, HH - 2);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, cgstP.ToString(), 390, hsnY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.CGST), 435, hsnY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, cgstP.ToString(), 470, hsnY, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", item.SGST), 509, hsnY, 0);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 396f, 173f, 396f, hsnY - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 440f, 183f, 440f, hsnY - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 474f, 173f, 474f, hsnY - 2);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 515f, 183f, 515f, hsnY - 2);
                     }
                     // The total tax for a row adds all three tax amounts whichever layout was
                     // used, so a row with both IGST and CGST/SGST values would show their sum.
                     var totalTax = item.IGST + item.CGST + item.SGST;
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", totalTax), 570, HH, 0);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, HH - 2, 580f, HH - 2);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305f, 183f, 305f, HH - 2);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 183f, 360f, HH - 2);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, string.Format(inr, "{0:C}", totalTax), 570, hsnY, 0);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, hsnY - 2, 580f, hsnY - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305f, 183f, 305f, hsnY - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 183f, 360f, hsnY - 2);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 1, "HSN/SAC", 160, 175, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, "Taxable", 345, 175, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 2, "Value", 340, 163, 0);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 183, 580f, 183f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40f, 160, 580f, 160f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 360f, 173, 515f, 173f);
-                    HH = HH - 10;
+                    hsnY = hsnY - 10;
                 }
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 9f, 0, "Amount Chargeable (in words)", 42, 200, 0);

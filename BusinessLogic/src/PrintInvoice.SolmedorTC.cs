@@ -486,14 +486,14 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round((data.voucher.Sum(o => o.TaxableAmount)), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
                 footerY = footerY - 10;
 
-                decimal R1 = 0;
+                decimal grossAmount = 0;
                 if (data.voucher.FirstOrDefault().BGSTCode != data.voucher.FirstOrDefault().BranchGSTCode)
                 {
                     // When the buyer's state code differs from the branch's, the sale is treated
-                    // as inter-state. Only IGST then enters the total and is printed. R1 adds the
+                    // as inter-state. Only IGST then enters the total and is printed. grossAmount adds the
                     // taxable value, both rebate amounts, IGST and TCS. It is used only to derive
                     // the round-off figure, not the printed Total Amount.
-                    R1 = data.voucher.Sum(o => o.Rebate2Amount) + data.voucher.Sum(o => o.Rebate1Amount) + data.voucher.Sum(o =>o.IAmt) + data.voucher.Sum(o => o.TAmt) + data.voucher.Sum(o => o.TaxableAmount);
+                    grossAmount = data.voucher.Sum(o => o.Rebate2Amount) + data.voucher.Sum(o => o.Rebate1Amount) + data.voucher.Sum(o =>o.IAmt) + data.voucher.Sum(o => o.TAmt) + data.voucher.Sum(o => o.TaxableAmount);
                     // Only the first line's rate is printed in the label, while the amount is the
                     // sum over all lines. A voucher mixing tax rates shows a single rate beside a
                     // combined amount.
@@ -503,10 +503,10 @@ namespace BusinessLogic
                 }
                 else
                 {
-                    // Same-state sale: CGST and SGST are both added to R1 in place of IGST, along
+                    // Same-state sale: CGST and SGST are both added to grossAmount in place of IGST, along
                     // with taxable value, both rebates and TCS. The comparison is a plain string
                     // inequality, so a null or empty code on either side counts as inter-state.
-                    R1 = data.voucher.Sum(o => o.Rebate2Amount) + data.voucher.Sum(o => o.SAmt) + data.voucher.Sum(o => o.CAmt) + data.voucher.Sum(o => o.TAmt) + data.voucher.Sum(o => o.TaxableAmount) + data.voucher.Sum(o => o.Rebate1Amount);
+                    grossAmount = data.voucher.Sum(o => o.Rebate2Amount) + data.voucher.Sum(o => o.SAmt) + data.voucher.Sum(o => o.CAmt) + data.voucher.Sum(o => o.TAmt) + data.voucher.Sum(o => o.TaxableAmount) + data.voucher.Sum(o => o.Rebate1Amount);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST @ " + Extensions.Round(data.voucher.FirstOrDefault().CPer, 2).ToString() + " %", 375, footerY, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
 
@@ -531,17 +531,17 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "TCS @ "+Extensions.Round(data.voucher.FirstOrDefault().TPer, 0).ToString()+" %", 375, footerY, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round((data.voucher.Sum(o => o.TAmt)), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
                 // Round Off is the gap between the grand total rounded to whole rupees and to
-                // paise. Example: R1 = 1234.56 gives 1235 - 1234.56 = 0.44, and R1 = 1234.40 gives
+                // paise. Example: grossAmount = 1234.56 gives 1235 - 1234.56 = 0.44, and grossAmount = 1234.40 gives
                 // 1234 - 1234.40 = -0.40. AwayFromZero makes an exact .50 round up, so 1234.50
                 // yields +0.50.
-                decimal roundOff = Math.Round(R1, MidpointRounding.AwayFromZero) - Math.Round(R1, 2, MidpointRounding.AwayFromZero);
+                decimal roundOff = Math.Round(grossAmount, MidpointRounding.AwayFromZero) - Math.Round(grossAmount, 2, MidpointRounding.AwayFromZero);
                 footerY = footerY - 10;
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, footerY, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(roundOff, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
                 footerY = footerY - 10;
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount", 375, footerY, 0);
-                // The printed total is the stored voucher amount, not R1. Round Off above is
-                // derived from R1, so the two only agree if the stored amount already equals R1
+                // The printed total is the stored voucher amount, not grossAmount. Round Off above is
+                // derived from grossAmount, so the two only agree if the stored amount already equals grossAmount
                 // rounded to whole rupees.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(Voucher.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerY, 0);
 

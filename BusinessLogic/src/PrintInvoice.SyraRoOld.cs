@@ -500,21 +500,21 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 205, 400, 205);
                 // Summary rows are 10 points apart. Rows at 193, 183 and so on down to 133 fit
                 // above the 125 line, which is seven rows.
-                int hy = 193;
+                int hsnY = 193;
                 foreach (var f in p.hsnSummary)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, f.HSNCode, 37, hy, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, f.HSNCode, 37, hsnY, 0);
                     // Each figure is right-aligned against the column line just to its right. For
                     // example, the taxable amount ends at 145, before the divider at 150.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.TaxableAmount), 145, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.GSTPer), 215, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.CGST), 275, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.SGST), 335, hy, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.IGST), 390, hy, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.TaxableAmount), 145, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.GSTPer), 215, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.CGST), 275, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.SGST), 335, hsnY, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, string.Format(myCultureInfo, "{0:C}", f.IGST), 390, hsnY, 0);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, hy - 2, 400, hy - 2);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, hsnY - 2, 400, hsnY - 2);
 
-                    hy = hy - 10;
+                    hsnY = hsnY - 10;
                 }
 
                 // Additional GST entries are placed from 156 downward in steps of 12, in Serial
