@@ -30,7 +30,7 @@ namespace BusinessLogic
                 // The voucher header row supplies e-invoice, transport, cash-customer, round-off
                 // and total fields. The id must match a row, because these fields are read without
                 // a null check.
-                var q = db.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
+                var voucher = db.Query<Voucher>("Select * from Vouchers where Id = @Id", new { Id = id }).FirstOrDefault();
                 // Each row of voucherPrint.voucher is one item line that also carries the party,
                 // branch and bank columns. Header values are therefore always read from the first
                 // row, and the voucher must have at least one item.
@@ -46,12 +46,12 @@ namespace BusinessLogic
                 // The QR image is looked up by acknowledgement number under a path relative to the
                 // process's working directory. If the file is absent, the block is simply left
                 // empty.
-                int qrExists = (System.IO.File.Exists("QR\\" + q.AcknowledgementNumber + ".png")) ? 1 : 0;
+                int qrExists = (System.IO.File.Exists("QR\\" + voucher.AcknowledgementNumber + ".png")) ? 1 : 0;
                 if(qrExists == 1)
                 {
                     // The 150-point square above y 665 fills the top-right of the seller block,
                     // beside the business name and address lines at x 23.
-                    OblazoPdf.DrawImage(writer, "QR\\" + q.AcknowledgementNumber + ".png", 430f, 665f, 150f, 150f);
+                    OblazoPdf.DrawImage(writer, "QR\\" + voucher.AcknowledgementNumber + ".png", 430f, 665f, 150f, 150f);
                 }
 
                 // These four lines form the page border from x 20 to 585 and y 25 to 818. The next
@@ -75,9 +75,9 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Ack Date. :", 317, 640);
                 // IRN and acknowledgement values print as blank when the e-invoice fields are
                 // null, so invoices that have no e-invoice still render.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.Irn != null ? q.Irn : "", 50, 655);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.AcknowledgementNumber != null ? q.AcknowledgementNumber : "", 70, 640);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.AcknowledgementDate != null ? q.AcknowledgementDate : "", 370, 640);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.Irn != null ? voucher.Irn : "", 50, 655);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.AcknowledgementNumber != null ? voucher.AcknowledgementNumber : "", 70, 640);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.AcknowledgementDate != null ? voucher.AcknowledgementDate : "", 370, 640);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BusinessName, 23, 790);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BranchAdd1 != null ? voucherPrint.voucher.FirstOrDefault().BranchAdd1 : "", 23, 775);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BranchAdd2 != null ? voucherPrint.voucher.FirstOrDefault().BranchAdd2 : "", 23, 760);
@@ -119,17 +119,17 @@ namespace BusinessLogic
 
                 // Reverse charge always prints as "No"; no field decides it.
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, "No", 110, 625);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.FormatedNumber != null ? q.FormatedNumber : "", 107, 610);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.FormatedNumber != null ? voucher.FormatedNumber : "", 107, 610);
                 // The voucher date prints in day-month name-year form, using the thread's current
                 // culture for the month name.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, Utility.ToDate(q.VoucherDate).ToString("dd-MMM-yyyy"), 107, 595);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 107, 595);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BranchState, 107, 580);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BranchGSTCode, 245, 580);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().TransporterName != null ? voucherPrint.voucher.FirstOrDefault().TransporterName : "", 430, 625);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.TransportVehicleNumber != null ? q.TransportVehicleNumber : "", 415, 610);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_RIGHT, q.TransportDocNumber != null ? q.TransportDocNumber : "", 580, 610);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.Other4 != null ? q.Other4 : "", 430, 595);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.EwayBill != null ? q.EwayBill : "", 430, 580);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.TransportVehicleNumber != null ? voucher.TransportVehicleNumber : "", 415, 610);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_RIGHT, voucher.TransportDocNumber != null ? voucher.TransportDocNumber : "", 580, 610);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.Other4 != null ? voucher.Other4 : "", 430, 595);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.EwayBill != null ? voucher.EwayBill : "", 430, 580);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BillTo != null ? voucherPrint.voucher.FirstOrDefault().BillTo : "", 23, 550);
                 // The first billed-to address line wraps inside the box from x 23 to 304 and y 530
                 // to 550, so a long line can run over onto the following line at y 520.
@@ -145,7 +145,7 @@ namespace BusinessLogic
 
                 // When a cash customer name is set, the shipped-to block shows the cash customer's
                 // details in place of the consignee. A null and an empty name are treated alike.
-                if (string.IsNullOrEmpty(q.CashCustomerName))
+                if (string.IsNullOrEmpty(voucher.CashCustomerName))
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().ShipTo != null ? voucherPrint.voucher.FirstOrDefault().ShipTo : "", 308, 550);
                     // The first shipped-to address line wraps inside x 308 to 575, the right half
@@ -163,13 +163,13 @@ namespace BusinessLogic
                 }
                 else
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashCustomerName != null ? q.CashCustomerName : "", 308, 550);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(q.CashAddress1 != null ? q.CashAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 308f, 530f, 575f, 550, 10, Element.ALIGN_TOP);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashAddress2 != null ? q.CashAddress2 : "", 308, 520);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashCustomerName != null ? voucher.CashCustomerName : "", 308, 550);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 != null ? voucher.CashAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 308f, 530f, 575f, 550, 10, Element.ALIGN_TOP);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashAddress2 != null ? voucher.CashAddress2 : "", 308, 520);
                     // Mixed sources are used here: some cash-customer fields come from the voucher
-                    // header q, the others from the first item row.
+                    // header voucher, the others from the first item row.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCity + " - " + voucherPrint.voucher.FirstOrDefault().CashPincode, 308, 510);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashMobile != null ? q.CashMobile : "", 360, 500);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashMobile != null ? voucher.CashMobile : "", 360, 500);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustGSTIN != null ? voucherPrint.voucher.FirstOrDefault().CashCustGSTIN : "", 360, 487);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustAdhaar != null ? voucherPrint.voucher.FirstOrDefault().CashCustAdhaar : "", 360, 475);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustPAN != null ? voucherPrint.voucher.FirstOrDefault().CashCustPAN : "", 360, 463);
@@ -255,9 +255,9 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "IRN :", 23, 655);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Ack No. :", 23, 640);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Ack Date. :", 317, 640);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.Irn != null ? q.Irn : "", 50, 655);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.AcknowledgementNumber != null ? q.AcknowledgementNumber : "", 70, 640);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.AcknowledgementDate != null ? q.AcknowledgementDate : "", 370, 640);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.Irn != null ? voucher.Irn : "", 50, 655);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.AcknowledgementNumber != null ? voucher.AcknowledgementNumber : "", 70, 640);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.AcknowledgementDate != null ? voucher.AcknowledgementDate : "", 370, 640);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BusinessName, 23, 790);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BranchAdd1 != null ? voucherPrint.voucher.FirstOrDefault().BranchAdd1 : "", 23, 775);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BranchAdd2 != null ? voucherPrint.voucher.FirstOrDefault().BranchAdd2 : "", 23, 760);
@@ -298,15 +298,15 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "State Code : ", 440, 451);
 
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, "No", 110, 625);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.FormatedNumber != null ? q.FormatedNumber : "", 107, 610);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, Utility.ToDate(q.VoucherDate).ToString("dd-MMM-yyyy"), 107, 595);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.FormatedNumber != null ? voucher.FormatedNumber : "", 107, 610);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 107, 595);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BranchState, 107, 580);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BranchGSTCode, 245, 580);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().TransporterName != null ? voucherPrint.voucher.FirstOrDefault().TransporterName : "", 430, 625);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.TransportVehicleNumber != null ? q.TransportVehicleNumber : "", 415, 610);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_RIGHT, q.TransportDocNumber != null ? q.TransportDocNumber : "", 580, 610);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.Other4 != null ? q.Other4 : "", 430, 595);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.EwayBill != null ? q.EwayBill : "", 430, 580);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.TransportVehicleNumber != null ? voucher.TransportVehicleNumber : "", 415, 610);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_RIGHT, voucher.TransportDocNumber != null ? voucher.TransportDocNumber : "", 580, 610);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.Other4 != null ? voucher.Other4 : "", 430, 595);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.EwayBill != null ? voucher.EwayBill : "", 430, 580);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BillTo != null ? voucherPrint.voucher.FirstOrDefault().BillTo : "", 23, 550);
                         OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucherPrint.voucher.FirstOrDefault().BAddress1 != null ? voucherPrint.voucher.FirstOrDefault().BAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 23f, 530f, 304f, 550, 10, Element.ALIGN_TOP);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BAddress2 != null ? voucherPrint.voucher.FirstOrDefault().BAddress2 : "", 23, 520);
@@ -318,7 +318,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BState != null ? voucherPrint.voucher.FirstOrDefault().BState : "", 75, 451);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BGSTCode != null ? voucherPrint.voucher.FirstOrDefault().BGSTCode : "", 260, 451);
 
-                        if (string.IsNullOrEmpty(q.CashCustomerName))
+                        if (string.IsNullOrEmpty(voucher.CashCustomerName))
                         {
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().ShipTo != null ? voucherPrint.voucher.FirstOrDefault().ShipTo : "", 308, 550);
                             OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucherPrint.voucher.FirstOrDefault().SAddress1 != null ? voucherPrint.voucher.FirstOrDefault().SAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 308f, 530f, 575f, 550, 10, Element.ALIGN_TOP);
@@ -333,11 +333,11 @@ namespace BusinessLogic
                         }
                         else
                         {
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashCustomerName != null ? q.CashCustomerName : "", 308, 550);
-                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(q.CashAddress1 != null ? q.CashAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 308f, 530f, 575f, 550, 10, Element.ALIGN_TOP);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashAddress2 != null ? q.CashAddress2 : "", 308, 520);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashCustomerName != null ? voucher.CashCustomerName : "", 308, 550);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 != null ? voucher.CashAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 308f, 530f, 575f, 550, 10, Element.ALIGN_TOP);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashAddress2 != null ? voucher.CashAddress2 : "", 308, 520);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCity + " - " + voucherPrint.voucher.FirstOrDefault().CashPincode, 308, 510);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashMobile != null ? q.CashMobile : "", 360, 500);
+                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashMobile != null ? voucher.CashMobile : "", 360, 500);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustGSTIN != null ? voucherPrint.voucher.FirstOrDefault().CashCustGSTIN : "", 360, 487);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustAdhaar != null ? voucherPrint.voucher.FirstOrDefault().CashCustAdhaar : "", 360, 475);
                             OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustPAN != null ? voucherPrint.voucher.FirstOrDefault().CashCustPAN : "", 360, 463);
@@ -396,9 +396,9 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "IRN :", 23, 655);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Ack No. :", 23, 640);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Ack Date. :", 317, 640);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.Irn != null ? q.Irn : "", 50, 655);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.AcknowledgementNumber != null ? q.AcknowledgementNumber : "", 70, 640);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, q.AcknowledgementDate != null ? q.AcknowledgementDate : "", 370, 640);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.Irn != null ? voucher.Irn : "", 50, 655);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.AcknowledgementNumber != null ? voucher.AcknowledgementNumber : "", 70, 640);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.AcknowledgementDate != null ? voucher.AcknowledgementDate : "", 370, 640);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 18, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BusinessName, 23, 790);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BranchAdd1 != null ? voucherPrint.voucher.FirstOrDefault().BranchAdd1 : "", 23, 775);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_JUSTIFIED, voucherPrint.voucher.FirstOrDefault().BranchAdd2 != null ? voucherPrint.voucher.FirstOrDefault().BranchAdd2 : "", 23, 760);
@@ -439,15 +439,15 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "State Code : ", 440, 451);
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, "No", 110, 625);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.FormatedNumber != null ? q.FormatedNumber : "", 107, 610);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, Utility.ToDate(q.VoucherDate).ToString("dd-MMM-yyyy"), 107, 595);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.FormatedNumber != null ? voucher.FormatedNumber : "", 107, 610);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 107, 595);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BranchState, 107, 580);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BranchGSTCode, 245, 580);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().TransporterName != null ? voucherPrint.voucher.FirstOrDefault().TransporterName : "", 430, 625);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.TransportVehicleNumber != null ? q.TransportVehicleNumber : "", 415, 610);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_RIGHT, q.TransportDocNumber != null ? q.TransportDocNumber : "", 580, 610);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.Other4 != null ? q.Other4 : "", 430, 595);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.EwayBill != null ? q.EwayBill : "", 430, 580);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.TransportVehicleNumber != null ? voucher.TransportVehicleNumber : "", 415, 610);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_RIGHT, voucher.TransportDocNumber != null ? voucher.TransportDocNumber : "", 580, 610);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.Other4 != null ? voucher.Other4 : "", 430, 595);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.EwayBill != null ? voucher.EwayBill : "", 430, 580);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BillTo != null ? voucherPrint.voucher.FirstOrDefault().BillTo : "", 23, 550);
                     OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucherPrint.voucher.FirstOrDefault().BAddress1 != null ? voucherPrint.voucher.FirstOrDefault().BAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 23f, 530f, 304f, 550, 10, Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BAddress2 != null ? voucherPrint.voucher.FirstOrDefault().BAddress2 : "", 23, 520);
@@ -459,7 +459,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BState != null ? voucherPrint.voucher.FirstOrDefault().BState : "", 75, 451);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().BGSTCode != null ? voucherPrint.voucher.FirstOrDefault().BGSTCode : "", 260, 451);
 
-                    if (string.IsNullOrEmpty(q.CashCustomerName))
+                    if (string.IsNullOrEmpty(voucher.CashCustomerName))
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().ShipTo != null ? voucherPrint.voucher.FirstOrDefault().ShipTo : "", 308, 550);
                         OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucherPrint.voucher.FirstOrDefault().SAddress1 != null ? voucherPrint.voucher.FirstOrDefault().SAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 308f, 530f, 575f, 550, 10, Element.ALIGN_TOP);
@@ -474,11 +474,11 @@ namespace BusinessLogic
                     }
                     else
                     {
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashCustomerName != null ? q.CashCustomerName : "", 308, 550);
-                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(q.CashAddress1 != null ? q.CashAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 308f, 530f, 575f, 550, 10, Element.ALIGN_TOP);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashAddress2 != null ? q.CashAddress2 : "", 308, 520);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashCustomerName != null ? voucher.CashCustomerName : "", 308, 550);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(voucher.CashAddress1 != null ? voucher.CashAddress1 : ", ", FontFactory.GetFont("Helvetica", 10f, Font.NORMAL))), 308f, 530f, 575f, 550, 10, Element.ALIGN_TOP);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashAddress2 != null ? voucher.CashAddress2 : "", 308, 520);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCity + " - " + voucherPrint.voucher.FirstOrDefault().CashPincode, 308, 510);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, q.CashMobile != null ? q.CashMobile : "", 360, 500);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucher.CashMobile != null ? voucher.CashMobile : "", 360, 500);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustGSTIN != null ? voucherPrint.voucher.FirstOrDefault().CashCustGSTIN : "", 360, 487);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustAdhaar != null ? voucherPrint.voucher.FirstOrDefault().CashCustAdhaar : "", 360, 475);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().CashCustPAN != null ? voucherPrint.voucher.FirstOrDefault().CashCustPAN : "", 360, 463);
@@ -586,15 +586,15 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Round Off", 375, 150);
                 // The printed Round Off comes from the stored voucher field, not from the value
                 // computed above.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_RIGHT, Extensions.IndianCurrency(Math.Round(q.RoundOff, 2, MidpointRounding.AwayFromZero)), 580, 150);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_RIGHT, Extensions.IndianCurrency(Math.Round(voucher.RoundOff, 2, MidpointRounding.AwayFromZero)), 580, 150);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Total Amount", 375, 140);
                 // The total printed here and in words is the stored voucher amount, not the
                 // computed sum above.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_RIGHT, Extensions.IndianCurrency(Math.Round(q.Amount, 2, MidpointRounding.AwayFromZero)), 580, 140);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_RIGHT, Extensions.IndianCurrency(Math.Round(voucher.Amount, 2, MidpointRounding.AwayFromZero)), 580, 140);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Amount In Words : ", 30, 125);
                 // The amount in words comes from the same stored total, so the figure and the
                 // words always agree.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Rs. " + ConvertAmount(q.Amount), 30, 115);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Rs. " + ConvertAmount(voucher.Amount), 30, 115);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Dispatch From :", 30, 215);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Date of Supply :", 30, 185);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, "Bank Details - ", 30, 170);
@@ -605,7 +605,7 @@ namespace BusinessLogic
                 // The dispatch address joins its parts with fixed separators, so null parts leave
                 // the separators showing without text between them.
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().DispatchFromAddress2 + ", " + voucherPrint.voucher.FirstOrDefault().DispatchFromCity + "-" + voucherPrint.voucher.FirstOrDefault().DispatchFromPincode, 30, 200);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, Utility.ToDate(q.VoucherDate).ToString("dd-MMM-yyyy"), 140, 185);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, Element.ALIGN_LEFT, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 140, 185);
                 // Only the first bank account on the branch row is printed.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().Bank1Name != null ? voucherPrint.voucher.FirstOrDefault().Bank1Name : "", 150, 160);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, Element.ALIGN_LEFT, voucherPrint.voucher.FirstOrDefault().Bank1AccountNumber != null ? voucherPrint.voucher.FirstOrDefault().Bank1AccountNumber : "", 150, 150);
