@@ -195,33 +195,33 @@ namespace BusinessLogic
                 // row in stored order.
                 foreach (VoucherPrint item in pf.voucher.OrderBy(o => o.Serial))
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, itemSno.ToString(), 40,(float)itemyPosition,0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, itemSno.ToString(), 40,itemyPosition,0);
                     // The GST rate is rounded to a whole number, so 18.00 prints as 18.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Extensions.Round(item.MetaTaxCategoryGST,0).ToString() ?? "", 275, (float)itemyPosition,0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, item.HSNCode ?? "", 321,(float)itemyPosition,0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, item.Variant ?? "", 387,(float)itemyPosition,0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Extensions.Round(item.MetaTaxCategoryGST,0).ToString() ?? "", 275, itemyPosition,0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, item.HSNCode ?? "", 321,itemyPosition,0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, item.Variant ?? "", 387,itemyPosition,0);
                     // Right-aligned 5pt inside the line at 470. Quantities round half away from
                     // zero to 3 places, so 2.0005 prints as 2.001. N3 adds group separators in the
                     // current thread culture.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(item.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), 465, (float)itemyPosition,0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(item.Quantity, 3, MidpointRounding.AwayFromZero).ToString("N3"), 465, itemyPosition,0);
                     // Rates round half away from zero to 2 places, so 12.345 prints as 12.35.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(item.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, (float)itemyPosition,0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(item.Rate, 2, MidpointRounding.AwayFromZero).ToString("N2"), 515, itemyPosition,0);
                     // Amounts right-align just inside the page border at 585. They use the Indian
                     // digit grouping from Extensions.IndianCurrency.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Extensions.IndianCurrency(Extensions.Round(item.Amount, 2)), 580,(float)itemyPosition,0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Extensions.IndianCurrency(Extensions.Round(item.Amount, 2)), 580,itemyPosition,0);
 
                     //--------------- Item Name with Dynamic positioning -------------------
                     if (item.ItemName.Length <= 45)
                     {
                         // Printed at x 58, just right of the S.No. column line at 55.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.ItemName, 58,(float)itemyPosition,0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.ItemName, 58,itemyPosition,0);
                         itemyPosition -= 10;
                     }
                     else { 
                     
                         // The box top is 10pt above the baseline, so the first wrapped line lands
                         // on the same baseline as the other columns of this row.
-                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(item.ItemName, FontFactory.GetFont("Helvetica", 10, 0))), 58, (float)itemyPosition+10, 255, (float)itemyPosition-10, 10,Element.ALIGN_TOP);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(item.ItemName, FontFactory.GetFont("Helvetica", 10, 0))), 58, itemyPosition+10, 255, itemyPosition-10, 10,Element.ALIGN_TOP);
                         itemyPosition -= 20;
                     }
                     itemSno++;
@@ -540,12 +540,12 @@ namespace BusinessLogic
                 // Each BGST entry takes one line before Taxable Amount.
                 foreach(VoucherPrintFooter gst in pf.BGST)
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, gst.Name, 375, (float)footerheight, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, gst.Amount.ToString("N2"), 580, (float)footerheight, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, gst.Name, 375, footerheight, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, gst.Amount.ToString("N2"), 580, footerheight, 0);
                     footerheight -= 10;
                 }
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, (float)footerheight, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(pf.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, (float)footerheight, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Taxable Amount", 375, footerheight, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(pf.voucher.Sum(o => o.TaxableAmount), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerheight, 0);
                 decimal roundOff = 0;
                 // The bill-to state code is compared with the branch's own state code. Different
                 // codes print a single IGST line. Equal codes print separate CGST and SGST lines.
@@ -555,37 +555,37 @@ namespace BusinessLogic
                     roundOff = pf.voucher.Sum(o => o.Rebate3Amount) + pf.voucher.Sum(o => o.Rebate2Amount) + pf.voucher.Sum(o => o.Rebate1Amount) + pf.voucher.Sum(o => o.IAmt) + pf.voucher.Sum(o => o.TAmt) + pf.voucher.Sum(o => o.TaxableAmount);
                     // The tax lines are placed relative to footerheight without moving it. Only
                     // the AGST loop and the step before Round Off move it down.
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 375, (float)footerheight - 10, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(pf.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, (float)footerheight - 10, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 375, footerheight - 10, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(pf.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerheight - 10, 0);
                 }
                 else
                 {
                     roundOff = pf.voucher.Sum(o => o.Rebate3Amount) + pf.voucher.Sum(o => o.Rebate2Amount) + pf.voucher.Sum(o => o.SAmt) + pf.voucher.Sum(o => o.CAmt) + pf.voucher.Sum(o => o.TAmt) + pf.voucher.Sum(o => o.TaxableAmount)+ pf.voucher.Sum(o => o.Rebate1Amount);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 375, (float)footerheight - 10, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(pf.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, (float)footerheight - 10, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 375, footerheight - 10, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(pf.voucher.Sum(o => o.CAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerheight - 10, 0);
 
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 375, (float)footerheight - 20, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(pf.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, (float)footerheight - 20, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 375, footerheight - 20, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(pf.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerheight - 20, 0);
                 }
 
                 // The AGST entries continue 10pt steps below the current footerheight.
                 foreach (VoucherPrintFooter agst in pf.AGST)
                 {
                     footerheight -= 10;
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, agst.Name, 375, (float)footerheight - 20, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, agst.Amount.ToString("N2"), 580, (float)footerheight - 20, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, agst.Name, 375, footerheight - 20, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, agst.Amount.ToString("N2"), 580, footerheight - 20, 0);
                 }
 
                 footerheight -= 10;
                 totalRoundOff = Math.Round(roundOff, MidpointRounding.AwayFromZero) - Math.Round(roundOff, 2, MidpointRounding.AwayFromZero);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, (float)footerheight - 20, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Round Off", 375, footerheight - 20, 0);
                 // The printed round-off is the value stored on the voucher, rounded to 2 places.
                 // It is not worked out from the line amounts.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Extensions.Round(result.RoundOff, 2).ToString("N2"), 580, (float)footerheight - 20, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount",375,(float)footerheight-30,0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Extensions.Round(result.RoundOff, 2).ToString("N2"), 580, footerheight - 20, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Total Amount",375,footerheight-30,0);
                 // The total is the stored voucher amount, rounded half away from zero. For
                 // example, 1234.565 prints as 1234.57.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(result.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, (float)footerheight - 30, 0);
+                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(result.Amount, 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, footerheight - 30, 0);
                 // The first bank account goes in the left half of the footer, from x 23, with
                 // label and value lines alternating 10pt apart from 185 to 115.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Bank Name :", 23,185,0);
