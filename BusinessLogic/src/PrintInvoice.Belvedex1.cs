@@ -298,37 +298,37 @@ namespace BusinessLogic
 
                 foreach (VoucherPrint item in model.voucher)
                 {
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, x.ToString(), 40f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, x.ToString(), 40f, y, 0f);
 
                     // A non-empty Remark2 replaces the item name as the description. The item name
                     // is shown only when Remark2 is empty.
                     if(!string.IsNullOrEmpty(item.Remark2))
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, item.Remark2, 45f, float.Parse(y.ToString()), 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, item.Remark2, 45f, y, 0f);
                     else
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, item.ItemName, 45f, float.Parse(y.ToString()), 0f);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, item.ItemName, 45f, y, 0f);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, item.HSNCode ?? "", 245f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, item.Variant ?? "", 280f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, item.HSNCode ?? "", 245f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 1, item.Variant ?? "", 280f, y, 0f);
                     // Numeric cells are right-aligned on the x just left of each column rule, for
                     // example Qty at 353 before the rule at 355. Each value is rounded to two
                     // decimals before formatting.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.Quantity).Round(2).IndianCurrency(), 353f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.Quantity).Round(2).IndianCurrency(), 353f, y, 0f);
 
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.Rate).Round(2).IndianCurrency(), 410f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.Amount).Round(2).IndianCurrency(), 473f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.Rebate2).Round(2).IndianCurrency(), 498f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.TaxableAmount).Round(2).IndianCurrency(), 557f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.Rate).Round(2).IndianCurrency(), 410f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.Amount).Round(2).IndianCurrency(), 473f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.Rebate2).Round(2).IndianCurrency(), 498f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, (item.TaxableAmount).Round(2).IndianCurrency(), 557f, y, 0f);
                     // Tax percentages use plain ToString, not IndianCurrency, so a rate like 9
                     // prints as "9" or "9.00" depending on the decimal value's own scale.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.CPer).Round(2).ToString(), 578f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.CAmt).Round(2).IndianCurrency(), 620f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.SPer).Round(2).ToString(), 644f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.SAmt).Round(2).IndianCurrency(), 684f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.IPer).Round(2).ToString(), 708f, float.Parse(y.ToString()), 0f);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.IAmt).Round(2).IndianCurrency(), 748f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.CPer).Round(2).ToString(), 578f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.CAmt).Round(2).IndianCurrency(), 620f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.SPer).Round(2).ToString(), 644f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.SAmt).Round(2).IndianCurrency(), 684f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.IPer).Round(2).ToString(), 708f, y, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, (item.IAmt).Round(2).IndianCurrency(), 748f, y, 0f);
                     // The line total is taxable amount plus CGST, SGST and IGST, without rounding
                     // first. For example, 1000 + 90 + 90 + 0 gives 1180.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, ((item.TaxableAmount + item.CAmt + item.SAmt + item.IAmt).IndianCurrency()), 810f, float.Parse(y.ToString()), 0f);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, ((item.TaxableAmount + item.CAmt + item.SAmt + item.IAmt).IndianCurrency()), 810f, y, 0f);
 
                     // Each row takes 10 points. The first page holds rows at 310, 300, ... 30,
                     // which is 29 rows, before the check below starts a page.
