@@ -52,11 +52,11 @@ namespace BusinessLogic
                     format.voucher.FirstOrDefault().BillTo ?? "", 25, 515, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, format.voucher.FirstOrDefault().BMobile ?? "", 350, 515, 0);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 508, 405, 508);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 508, 405, 508);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 493, 405, 493);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 493, 405, 493);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 493, 405, 493);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 493, 405, 493);
 
 
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 496, 0);
@@ -96,14 +96,14 @@ namespace BusinessLogic
                         // This closes the table on a full page: column dividers, bottom rule and
                         // side rules run down to 25. The final page draws its own shorter dividers
                         // after the footer.
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 45, 508, 45, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 205, 508, 205, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 290, 508, 290, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 345, 508, 345, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 45, 508, 45, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 205, 508, 205, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 290, 508, 290, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 508, 345, 25);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 25, 405, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 25, 15, 508);
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 405, 25, 405, 508);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 508);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 508);
 
                         // The page number must be written before NewPage so it lands on the page
                         // being finished.
@@ -133,11 +133,11 @@ namespace BusinessLogic
                              format.voucher.FirstOrDefault().BillTo ?? "", 25, 515, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, format.voucher.FirstOrDefault().BMobile ?? "", 350, 515, 0);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 508, 405, 508);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 508, 405, 508);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 493, 405, 493);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 493, 405, 493);
 
-                        OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 493, 405, 493);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 493, 405, 493);
 
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 496, 0);
 
@@ -158,14 +158,14 @@ namespace BusinessLogic
 
                     // This is the same page-closing sequence as in the item loop, used when the
                     // footer will not fit.
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 45, 508, 45, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 205, 508, 205, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 290, 508, 290, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 345, 508, 345, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 45, 508, 45, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 205, 508, 205, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 290, 508, 290, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 508, 345, 25);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 25, 405, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 25, 15, 508);
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 405, 25, 405, 508);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 508);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 508);
 
 
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Page " + page.ToString(), 405, 13, 0);
@@ -189,11 +189,11 @@ namespace BusinessLogic
                          format.voucher.FirstOrDefault().BillTo ?? "", 25, 515, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, format.voucher.FirstOrDefault().BMobile ?? "", 350, 515, 0);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 508, 405, 508);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 508, 405, 508);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 493, 405, 493);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 493, 405, 493);
 
-                    OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 493, 405, 493);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 493, 405, 493);
 
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 9, 0, "S.No.", 20, 496, 0);
 
@@ -232,12 +232,12 @@ namespace BusinessLogic
 
                 // On the final page the column dividers stop at the rule just above the footer
                 // rows, not at the frame bottom.
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 45, 508, 45, FooterHeight + 11);
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 205, 508, 205, FooterHeight + 11);
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 290, 508, 290, FooterHeight + 11);
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 345, 508, 345, FooterHeight + 11);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 45, 508, 45, FooterHeight + 11);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 205, 508, 205, FooterHeight + 11);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 290, 508, 290, FooterHeight + 11);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 508, 345, FooterHeight + 11);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, FooterHeight + 11, 405, FooterHeight + 11);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, FooterHeight + 11, 405, FooterHeight + 11);
 
                 // Net Total keeps a fixed place below the tax rows whatever their count. The two
                 // rules that follow sit at 83 and 67.
@@ -248,11 +248,11 @@ namespace BusinessLogic
 
                 FooterHeight -= 4;
 
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, FooterHeight, 405, FooterHeight);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, FooterHeight, 405, FooterHeight);
 
                 FooterHeight -= 16;
 
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, FooterHeight, 405, FooterHeight);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, FooterHeight, 405, FooterHeight);
 
                 // The amount in words sits 6 points above the lower rule (67 + 6 = 73), between
                 // the two rules.
@@ -267,9 +267,9 @@ namespace BusinessLogic
 
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "Page " + page.ToString(), 405, 13, 0);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 25, 405, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 15, 25, 15, 508);
-                OblazoPdf.DrawLine(cb, "0,0,0", Single.Parse((0.5).ToString()), 405, 25, 405, 508);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 508);
+                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 508);
                 // document.Close would otherwise close memoryStream as well, so its contents are
                 // read out after Close.
                 writer.CloseStream = false;
