@@ -453,7 +453,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 12f, 2, String.Format(IndiaCulture, "{0:C}", TaxableAmtTotal), 575, 178);
                     // The amount passes through a string round-trip under the current culture
                     // before ConvertAmount gets it.
-                    string amtWord = ConvertAmount(decimal.Parse(TaxableAmtTotal.ToString()));
+                    string amtWord = ConvertAmount(TaxableAmtTotal);
                     OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 10f, 0, "Rs. " + amtWord, 40, 168);
                 }
                 // The HSN headings are one string spaced out with blanks to line up over the ruled
