@@ -38,6 +38,10 @@ namespace BusinessLogic.Controllers
 								  .Replace(" mul ", " * ")
 								  .Replace(" div ", " / ")
 								  .Replace(" mod ", " % ");
+					if (!Utility.IsFilter(new[] { group }, "Vouchers.,VoucherSeries.,VoucherGroups.", typeof(Voucher), typeof(VoucherSeries), typeof(VoucherGroup)))
+					{
+						return Request.CreateResponse(HttpStatusCode.BadRequest);
+					}
 					turnover = db.ExecuteScalar<double>("SELECT Sum(Vouchers.Amount) AS amount FROM(Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id where Vouchers.Ledger_Id = @id and "+ group + " GROUP BY Vouchers.Ledger_Id ", new { id });
 				}
 				else
