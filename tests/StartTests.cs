@@ -72,11 +72,21 @@ namespace Tests
         {
             Directory.CreateDirectory("CustCode");
             File.WriteAllText(Path.Combine("CustCode", "C001.txt"), JsonConvert.SerializeObject(new[] { new { BusinessName = "Demo Traders", server.DbKey, server.Url } }));
-            var request = new HttpRequestMessage(HttpMethod.Get, "api/ClientInfo");
-            request.Headers.Add("ClientId", "C001");
-            var firms = server.Json(server.Anonymous.SendAsync(request).Result);
+            HttpRequestMessage Request()
+            {
+                var request = new HttpRequestMessage(HttpMethod.Get, "api/ClientInfo");
+                request.Headers.Add("ClientId", "C001");
+                return request;
+            }
+            var signedIn = Request();
+            signedIn.Headers.TryAddWithoutValidation("Authorization", "YWRtaW46c2VjcmV0");
+            var firms = server.Json(server.Anonymous.SendAsync(signedIn).Result);
             Assert.Equal("Demo Traders", (string)firms[0]["value"]);
             Assert.Equal(server.DbKey, (string)firms[0]["key"]);
+            Assert.Contains("ClientId", File.ReadAllText("FirmInfo.txt"));
+            Assert.DoesNotContain("YWRtaW46c2VjcmV0", File.ReadAllText("FirmInfo.txt"));
+            var answers = Enumerable.Range(0, 20).Select(i => server.Anonymous.SendAsync(Request())).ToArray();
+            Assert.All(answers, o => Assert.Equal(HttpStatusCode.OK, o.Result.StatusCode));
         }
     }
 }

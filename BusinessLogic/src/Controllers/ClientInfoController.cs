@@ -14,6 +14,8 @@ namespace BusinessLogic.Controllers
     [AllowAnonymous]
     public class ClientInfoController : ApiController
     {
+        private static readonly object firmInfoLock = new object();
+
         public HttpResponseMessage Get()
         {
             var clientID = Request.Headers.GetValues("ClientId").FirstOrDefault();
@@ -27,8 +29,9 @@ namespace BusinessLogic.Controllers
             {
                 var content = File.ReadAllText(@url);
                 var details = JsonConvert.DeserializeObject<List<FirmFile>>(content);
+                foreach (var credential in new[] { "Authorization", "Auth", "Password" }) Request.Headers.Remove(credential);
                 string headers = JsonConvert.SerializeObject(Request.Headers.ToString());
-                File.WriteAllText("FirmInfo.txt", headers);
+                lock (firmInfoLock) File.WriteAllText("FirmInfo.txt", headers);
                 return Request.CreateResponse(HttpStatusCode.OK,
                     details.Select(o => new { value = o.BusinessName, key = (o.DbKey) }));
             }
