@@ -100,6 +100,26 @@ namespace Tests
         }
 
         [Fact]
+        public void GSTR3BWorkbookHoldsTheTaxOfInterStateSalesToCompositionDealers()
+        {
+            var cells = new[] { "E79", "F79" };
+            decimal[] before;
+            using (var book = Workbook("GSTR3BExcel", "20220601", "20220630"))
+                before = cells.Select(c => Amount(book.Worksheet("GSTR-3B").Cell(c))).ToArray();
+            var (_, dealer, ledger, item) = PartyAndItem("24AAAPC" + new Random().Next(1000, 9999) + "C1Z5", "Composition Dealer", "MHO25", "KGS");
+            // A ledger saved with a GSTIN is kept as a regular registration, so the dealer's status is set as the admin's query page does.
+            server.Execute("Update Ledgers set RegStatus = 'Composition Dealer' where Id = '" + dealer + "'");
+            server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220610, Ledger_Id = dealer, Amount = 2360m, Footers = new object[0], Adjustments = new object[0],
+                Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 10m, StockQuantity = 10m, Amount = 2000m, TaxableAmount = 2000m,
+                    GST = 18m, IPer = 18m, IAmt = 360m, HSNCode = "1701", UOM = "KGS" } },
+            });
+            using (var book = Workbook("GSTR3BExcel", "20220601", "20220630"))
+                Assert.Equal(new[] { 2000m, 360m }, cells.Select((c, i) => Amount(book.Worksheet("GSTR-3B").Cell(c)) - before[i]));
+        }
+
+        [Fact]
         public void GSTR9WorkbookHoldsTheYearsSuppliesAndPurchasesByHsn()
         {
             string hsn = SaveSaleAndPurchase().hsn;

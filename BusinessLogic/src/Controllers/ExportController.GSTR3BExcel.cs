@@ -322,8 +322,8 @@ namespace BusinessLogic.Controllers
                 && o.StateId != stateid).Sum(o => o.Taxable).ToString());
                 ws.Cell(79, 5).Value = Math.Round(hsn, 2, MidpointRounding.AwayFromZero).ToString("N2");
 
-                hsn = Decimal.Parse(voucherdetails.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && o.RegStatus == "Composition Dealer"
-                && o.StateId != stateid).Sum(o => o.Taxable).ToString());
+                interstatehsn = Decimal.Parse(voucherdetails.Where(o => (o.VoucherGroup == "Sale" || o.VoucherGroup == "Credit Note" || o.VoucherGroup == "GST Outward") && o.RegStatus == "Composition Dealer"
+                && o.StateId != stateid).Sum(o => o.Igst).ToString());
                 ws.Cell(79, 6).Value = Math.Round(interstatehsn, 2, MidpointRounding.AwayFromZero).ToString("N2");
 
                 // This is a relative path, so it also depends on the current directory, the same
