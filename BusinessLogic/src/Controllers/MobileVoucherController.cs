@@ -92,7 +92,7 @@ namespace BusinessLogic.Controllers
                 }
                 else if (voucher.VoucherSeriesNav.Style == (int)NumberingStyle.Monthly) //by month/year
                 {
-                    val = con.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @VoucherSeriesId and Substring(VoucherDate,5,2) = @Month and Substring(VoucherDate,1,4) = @Year",
+                    val = con.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @VoucherSeriesId and Substring(convert(varchar(10), VoucherDate),5,2) = @Month and Substring(convert(varchar(10), VoucherDate),1,4) = @Year",
                         new { VoucherSeriesId = voucher.VoucherSeriesId, Month = voucher.VoucherDate.ToString().Substring(4, 2), Year = voucher.VoucherDate.ToString().Substring(0, 4) });
                     voucher.Number = val + 1;
                     voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') +

@@ -376,7 +376,7 @@ namespace BusinessLogic.Controllers
                         // the year at positions 0 to 3 and the month at positions 4 to 5, on both
                         // the C# side and the SQL side. SQL Substring counts from 1, so 5,2 and
                         // 1,4 pick the same digits as 4,2 and 0,4.
-                        maxnumber = dbcon.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @SeriesId and Substring(VoucherDate,5,2) = @Month and Substring(VoucherDate,1,4) = @Year", new { SeriesId = voucher.VoucherSeriesId, Month = voucher.VoucherDate.ToString().Substring(4, 2), Year = voucher.VoucherDate.ToString().Substring(0, 4) });
+                        maxnumber = dbcon.ExecuteScalar<int>("Select isnull(max(Number),0) as MaxId from Vouchers where VoucherSeriesId = @SeriesId and Substring(convert(varchar(10), VoucherDate),5,2) = @Month and Substring(convert(varchar(10), VoucherDate),1,4) = @Year", new { SeriesId = voucher.VoucherSeriesId, Month = voucher.VoucherDate.ToString().Substring(4, 2), Year = voucher.VoucherDate.ToString().Substring(0, 4) });
                         voucher.Number = maxnumber + 1;
                         voucher.FormatedNumber = voucher.VoucherSeriesNav.Prefix + voucher.Number.ToString().PadLeft(voucher.VoucherSeriesNav.MinimumWidth, '0') + voucher.VoucherSeriesNav.Postfix;
                     }
