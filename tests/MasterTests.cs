@@ -268,15 +268,18 @@ namespace Tests
         private static decimal Opening(JObject ledger) => ledger["Accounts"].Where(o => (int)o["A"] == 1).Sum(o => (decimal)o["Amount"]);
 
         [Fact]
-        public void ItemGroup4RenamedOnItsPageLeavesRoomForTheNextGroup()
+        public void ItemGroups3And4RenamedOnTheirPagesLeaveRoomForTheNextGroup()
         {
-            var first = Save(HttpMethod.Post, "api/itemgroup4/", new { Name = "Jars" });
-            // As VItemGroup4 sends it: the Id and the Name alone.
-            Save(HttpMethod.Put, "api/itemgroup4/" + first["Id"], new { Id = (string)first["Id"], Name = "Glass Jars" });
-            Assert.Equal((int)first["NumId"], (int)server.Json(server.Send(HttpMethod.Get, "api/ItemGroup4/" + first["Id"]))["NumId"]);
-            var second = Save(HttpMethod.Post, "api/itemgroup4/", new { Name = "Lids" });
-            Assert.NotEqual((string)first["Id"], (string)second["Id"]);
-            foreach (var group in new[] { first, second }) Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/ItemGroup4/" + group["Id"]).StatusCode);
+            foreach (var path in new[] { "api/itemgroup3/", "api/itemgroup4/" })
+            {
+                var first = Save(HttpMethod.Post, path, new { Name = "Jars" });
+                // As VItemGroup3 and VItemGroup4 send it: the Id and the Name alone.
+                Save(HttpMethod.Put, path + first["Id"], new { Id = (string)first["Id"], Name = "Glass Jars" });
+                Assert.Equal((int)first["NumId"], (int)server.Json(server.Send(HttpMethod.Get, path + first["Id"]))["NumId"]);
+                var second = Save(HttpMethod.Post, path, new { Name = "Lids" });
+                Assert.NotEqual((string)first["Id"], (string)second["Id"]);
+                foreach (var group in new[] { first, second }) Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, path + group["Id"]).StatusCode);
+            }
         }
     }
 }

@@ -61,7 +61,7 @@ namespace BusinessLogic.Controllers
 
                 itemGroupUI.EnteredBy = Utility.GetAuth(Request, db);
                 string sqlCommand = "update ItemGroup3 set [EnteredBy]=@EnteredBy,  [Name]=@Name" +
-                ", [NumId]=@NumId" +
+                ", [NumId]=case @NumId when '0' then [NumId] else @NumId end" +
                 ", [Status]=@Status " +
                     "Where Id=@Id";
                 try
