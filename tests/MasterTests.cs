@@ -131,6 +131,15 @@ namespace Tests
         }
 
         [Fact]
+        public void MetaSettingsAreListedByTheirFilterOrderAndPage()
+        {
+            foreach (var name in new[] { "Meta Zeta", "Meta Alpha", "Meta Mid" }) Save(HttpMethod.Post, "api/MetaSetting/", new { Name = name });
+            var response = server.Send(HttpMethod.Get, "api/MetaSetting?where=Name eq 'Meta Zeta' or Name eq 'Meta Alpha'&orderby=Name&take=1&skip=1");
+            Assert.True(response.StatusCode == HttpStatusCode.OK, server.Text(response));
+            Assert.Equal(new[] { "Meta Zeta" }, server.Json(response).Select(o => (string)o["Name"]));
+        }
+
+        [Fact]
         public void ControlRoomSettingIsSavedByItsNumber()
         {
             var setting = Save(HttpMethod.Post, "api/ControlRoom/", new { Feature = "Test Switch", PossibleValues = "Yes|No", SelectedValue = "No" });

@@ -12,6 +12,7 @@ using System.Web.Http.Cors;
 using System.Web.Http.Description;
 using System.Linq;
 using System.Dynamic;
+using System.Linq.Dynamic.Core;
 
 namespace BusinessLogic.Controllers
 {
@@ -25,7 +26,8 @@ namespace BusinessLogic.Controllers
             {
                 select = "new(" + select + ")";
                 where = where.Replace("'", "\"").Replace(" eq ", " = ").Replace(" ne ", " != ").Replace(" gt ", " > ").Replace(" ge ", " >= ").Replace(" lt ", " < ").Replace(" le ", " <= ").Replace(" not ", " ! ").Replace(" add ", " + ").Replace(" sub ", " - ").Replace(" mul ", " * ").Replace(" div ", " / ").Replace(" mod ", " % ");
-                var retValue = db.Query<MetaSetting>("Select * from MetaSettings").ToList();
+                var retValue = db.Query<MetaSetting>("Select * from MetaSettings").AsQueryable().Where(where == "" ? "true" : where).OrderBy(orderby).ToList();
+                if (take > 0) { retValue = retValue.Skip(skip).Take(take).ToList(); }
                 var jsonString = JsonConvert.SerializeObject(retValue);
                 var response = Request.CreateResponse(HttpStatusCode.OK);
                 response.Content = new StringContent(jsonString, Encoding.UTF8, "application/json");
