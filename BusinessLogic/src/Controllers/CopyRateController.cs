@@ -227,7 +227,7 @@ namespace BusinessLogic.Controllers
         }
         catch (Exception ex)
         {
-          return Request.CreateResponse(HttpStatusCode.InternalServerError, ex.InnerException.InnerException.Message);
+          return Request.CreateResponse(HttpStatusCode.InternalServerError, (ex.InnerException?.InnerException ?? ex.InnerException ?? ex).Message);
         }
 
         var result = Request.CreateResponse(HttpStatusCode.OK, "Done Successfully");
