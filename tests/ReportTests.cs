@@ -86,6 +86,16 @@ namespace Tests
         }
 
         [Fact]
+        public void LedgerBalanceLeavingOutTheDebtorsLeavesOutThoseAllowedBothWays()
+        {
+            string party = (string)server.Post("api/Ledger", new { Name = "Both " + suffix, GroupId = "MHO20", AllowPS = true, Status = 1 })["Id"];
+
+            var rows = Get("api/Report/LedgerBalance", new Dictionary<string, string> { { "GroupId", "!MHO20" }, { "ToDate", "20230331" }, { "IncludeChild", "1" }, { "Mode", "A" } });
+
+            Assert.DoesNotContain(rows, o => (string)o["Id"] == party);
+        }
+
+        [Fact]
         public void MergingTwoCitiesMovesTheLedgersOfOneToTheOther()
         {
             string kept = (string)server.Post("api/City", new { Name = "Surat " + suffix })["Id"];

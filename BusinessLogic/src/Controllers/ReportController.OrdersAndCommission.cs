@@ -62,11 +62,11 @@ namespace BusinessLogic.Controllers
                             // with no parameters.
                             if (str4 == "MHO20")
                             {
-                                str3 = str3 + " and HierarchyId Not Like '%MHO23;%' or Ledgers.AllowPS = 'true'";
+                                str3 = str3 + " and (HierarchyId Not Like '%MHO23;%' or Ledgers.AllowPS = 'true')";
                             }
                             else if (str4 == "MHO23")
                             {
-                                str3 = str3 + " and HierarchyId Not Like '%MHO20;%' or Ledgers.AllowPS = 'true'";
+                                str3 = str3 + " and (HierarchyId Not Like '%MHO20;%' or Ledgers.AllowPS = 'true')";
                             }
                         }
                         else
