@@ -208,6 +208,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ABillSettledOnALaterDateIsNoLongerOutstanding()
+        {
+            string party = (string)server.Post("api/Ledger", new { Name = "Settled " + suffix, GroupId = "MHO20", BalanceA = 300m, MaintainBalanceAdjustment = 1, Status = 1 })["Id"];
+            server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO5", VoucherDate = 20220520, Dated = 20220520, Ledger_Id = party, Amount = 300m, Metas = new[] { new { Ledger_Id = Ledger("Purse", "MHO16"), Amount = 300m } },
+                Adjustments = new[] { new { ReffNo = "Opening", Amount = -300m, IsNew = 0, LedgerId = party, DueDate = 20220331, Remark = "" } },
+            });
+
+            Assert.DoesNotContain(Books("GroupOutstanding"), o => (string)o["LedgerId"] == party);
+            Assert.Empty(Books("Outstanding", "LedgerId", party));
+        }
+
+        [Fact]
         public void FinalAccountsAndCashSummaryShowTheLedgersOfTheBooks()
         {
             var ids = Books();
