@@ -347,6 +347,21 @@ namespace Tests
         }
 
         [Fact]
+        public void BarStockSummaryCountsOneGodownAndUpToTheDate()
+        {
+            string item = Trade()["Item"], godown = Ledger("Cellar", "MHO17");
+            server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO2", VoucherDate = 20220418, Dated = 20220418, Ledger_Id = Ledger("Brewer", "MHO23"), ReferenceNumber = "BR" + suffix, Amount = 400m,
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 4m, StockQuantity = 4m, Rate = 100m, Amount = 400m, TaxableAmount = 400m, GodownLedger_Id = godown } },
+            });
+            decimal Stock(string inGodown, string toDate) => (decimal)Get("api/Report/BarStockSummary", new Dictionary<string, string> { { "Godown", inGodown }, { "FromDate", "20220401" }, { "ToDate", toDate }, { "Mode", "Business" } }).Single(o => (string)o["Name"] == "Wheat " + suffix)["Quantity"];
+
+            Assert.Equal(4m, Stock(godown, "20230331"));
+            Assert.Equal(10m, Stock("*", "20220414"));
+        }
+
+        [Fact]
         public void CashSummaryLeavesOutACancelledVoucher()
         {
             string party = Ledger("Payer", "MHO20"), cash = Ledger("Drawer", "MHO16");

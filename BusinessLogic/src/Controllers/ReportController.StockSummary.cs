@@ -44,7 +44,7 @@ namespace BusinessLogic.Controllers
                 }
                 else
                 {
-                    GodownFilter = $"GodownId = \"{Godown}\"";
+                    GodownFilter = "GodownId = @Godown";
                 }
 
                 if (!string.IsNullOrEmpty(ItemGroup1))
@@ -85,10 +85,10 @@ namespace BusinessLogic.Controllers
                                 $" LEFT OUTER JOIN Items ON StocksBooks.ItemId = Items.Id LEFT OUTER JOIN Vouchers ON StocksBooks.VoucherId = Vouchers.Id" +
                                 $" LEFT OUTER JOIN ItemGroups ON Items.ItemGroup1 = ItemGroups.Id" +
                                 $" LEFT OUTER JOIN ItemGroup2 ON Items.ItemGroup2 = ItemGroup2.Id LEFT OUTER JOIN ItemGroup3 ON Items.ItemGroup3 = ItemGroup3.Id LEFT OUTER JOIN ItemGroup4 ON Items.ItemGroup4 = ItemGroup4.Id" +
-                                $" WHERE Vouchers.Status = 1 AND Items.MaintainStock = 1 and StocksBooks.A = 1 {Restrictions}" +
+                                $" WHERE Vouchers.Status = 1 AND Items.MaintainStock = 1 and StocksBooks.A = 1 AND Vouchers.VoucherDate <= @ToDate AND {GodownFilter} {Restrictions}" +
                                 $" GROUP BY ItemGroups.Name, Items.Name)" +
                                 $" as rec group by rec.ItemName, rec.ItemGroup",
-                                new { ItemGroup1, ItemGroup2, ItemGroup3, ItemGroup4, Variant }).ToList();
+                                new { ItemGroup1, ItemGroup2, ItemGroup3, ItemGroup4, Variant, Godown, ToDate }).ToList();
 
                 string JSONresult;
                 // Rows are sorted by name and then variant. Null properties are left out of the
