@@ -96,6 +96,17 @@ namespace Tests
         }
 
         [Fact]
+        public void LedgerBalanceAsOfADateLeavesOutLaterPostings()
+        {
+            string party = Ledger("Dues", "MHO20", balanceA: 500);
+            server.Post("api/Voucher", new { VoucherSeriesId = "MHO5", VoucherDate = 20220520, Dated = 20220520, Ledger_Id = party, Amount = 150m, Metas = new[] { new { Ledger_Id = Ledger("Safe", "MHO16"), Amount = 150m } } });
+
+            var rows = Get("api/Report/LedgerBalance", new Dictionary<string, string> { { "GroupId", "MHO20" }, { "ToDate", "20220430" }, { "IncludeChild", "1" }, { "Mode", "A" } });
+
+            Assert.Equal(500m, (decimal)rows.Single(o => (string)o["Id"] == party)["Balance"]);
+        }
+
+        [Fact]
         public void MergingTwoCitiesMovesTheLedgersOfOneToTheOther()
         {
             string kept = (string)server.Post("api/City", new { Name = "Surat " + suffix })["Id"];
