@@ -230,6 +230,7 @@ namespace Tests
 
             Assert.DoesNotContain(Books("GroupOutstanding"), o => (string)o["LedgerId"] == party);
             Assert.Empty(Books("Outstanding", "LedgerId", party));
+            Assert.DoesNotContain(Books("OutstandingAll"), o => (string)o["LedgerId"] == party);
         }
 
         [Fact]

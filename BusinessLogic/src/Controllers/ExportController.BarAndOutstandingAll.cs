@@ -286,11 +286,11 @@ namespace BusinessLogic.Controllers
 			Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Merge", "AB");
 			if (Mode != "A" && Mode != "B" && Mode != "AB")
 				throw new ArgumentException("Invalid mode.", "Mode");
-			// One row per ledger, remark, reference number and date, with Pending as the net of
+			// One row per ledger, remark and reference number, with Pending as the net of
 			// all its adjustments up to ToDate. Opening sums only the rows with IsNew = 1.
 			// References that net to zero are dropped by the HAVING clause, so Pending is never 0
 			// here.
-			List<ModAdjustment> adjustments = conn.Query<ModAdjustment>("SELECT Ledgers.Name AS LedgerName, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo, Min(Adjustments.Dated) AS Dated, Min(Adjustments.DueDate) AS DueDate, Sum(Adjustments.Amount) AS Pending, Sum(IIf(Adjustments.IsNew=1,Adjustments.Amount,0)) AS Opening FROM Adjustments LEFT JOIN Ledgers ON Adjustments.LedgerId = Ledgers.Id WHERE(((Adjustments.Dated) <= " + ToDate.ToString() + ") AND((Adjustments." + Mode + ") = 1)) GROUP BY Ledgers.Name, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo, Adjustments.Dated, Adjustments.DueDate HAVING(((Sum(Adjustments.Amount)) <> 0)) ORDER BY Min(Adjustments.Dated);").ToList();
+			List<ModAdjustment> adjustments = conn.Query<ModAdjustment>("SELECT Ledgers.Name AS LedgerName, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo, Min(Adjustments.Dated) AS Dated, Min(Adjustments.DueDate) AS DueDate, Sum(Adjustments.Amount) AS Pending, Sum(IIf(Adjustments.IsNew=1,Adjustments.Amount,0)) AS Opening FROM Adjustments LEFT JOIN Ledgers ON Adjustments.LedgerId = Ledgers.Id WHERE(((Adjustments.Dated) <= " + ToDate.ToString() + ") AND((Adjustments." + Mode + ") = 1)) GROUP BY Ledgers.Name, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo HAVING(((Sum(Adjustments.Amount)) <> 0)) ORDER BY Min(Adjustments.Dated);").ToList();
 			foreach (ModAdjustment v_OutStanding in adjustments)
 			{
 				// A positive Pending is a debit balance and a negative one is a credit.

@@ -44,7 +44,7 @@ namespace BusinessLogic.Controllers
                 {
                     return Request.CreateResponse(HttpStatusCode.BadRequest);
                 }
-                // Rows are grouped per bill (reference, remark, dates), and a bill drops out once
+                // Rows are grouped per bill (reference and remark), and a bill drops out once
                 // its amounts net to zero. Pending is the signed net: positive reads as debit,
                 // negative as credit. Opening sums only the rows flagged IsNew.
                 Report = conn.Query<ModAdjustment>("SELECT Adjustments.LedgerId, Adjustments.ReffNo, Adjustments.Remark, " +
@@ -52,7 +52,7 @@ namespace BusinessLogic.Controllers
                     "Sum(Adjustments.Amount) AS Pending , " +
                     "sum(iif(Adjustments.IsNew=1,Adjustments.Amount,0)) as Opening " +
                     "FROM Adjustments  " +
-                    "WHERE Adjustments.LedgerId = @Ledger_Id AND Adjustments.Dated <= " + ToDate + " and Adjustments." + Mode + "=1 GROUP BY Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo, Adjustments.Dated, Adjustments.DueDate  " +
+                    "WHERE Adjustments.LedgerId = @Ledger_Id AND Adjustments.Dated <= " + ToDate + " and Adjustments." + Mode + "=1 GROUP BY Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo  " +
                     "HAVING(((Sum(Adjustments.Amount)) <> 0)) ORDER BY Min(Adjustments.Dated); ", new { Ledger_Id }, commandType: CommandType.Text).ToList();
             }
             // Totals are taken before the loop below replaces Opening with its absolute value, so
@@ -254,7 +254,7 @@ namespace BusinessLogic.Controllers
                 "Sum(Adjustments.Amount) AS Pending , " +
                 "sum(iif(Adjustments.IsNew=1,Adjustments.Amount,0)) as Opening " +
                 "FROM Adjustments  " +
-                "WHERE Adjustments.LedgerId = @Ledger_Id and Remark = @CrissCrossLedger AND Adjustments.Dated <= " + ToDate + " and Adjustments." + Mode + "=1 GROUP BY Adjustments.LedgerId, Adjustments.ReffNo, Adjustments.Remark, Adjustments.Dated, Adjustments.DueDate  " +
+                "WHERE Adjustments.LedgerId = @Ledger_Id and Remark = @CrissCrossLedger AND Adjustments.Dated <= " + ToDate + " and Adjustments." + Mode + "=1 GROUP BY Adjustments.LedgerId, Adjustments.ReffNo, Adjustments.Remark  " +
                 "HAVING(((Sum(Adjustments.Amount)) <> 0)) ORDER BY Min(Adjustments.Dated); ", new { Ledger_Id, CrissCrossLedger }, commandType: CommandType.Text).ToList();
             // As in Outstanding, totals are summed while Opening is still signed.
             var TotOpening = Extensions.Round(Report.Sum(o => (o.Opening)), 2);

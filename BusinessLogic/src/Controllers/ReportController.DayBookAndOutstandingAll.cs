@@ -263,15 +263,15 @@ namespace BusinessLogic.Controllers
                 Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Merge", "AB");
                 if (Mode != "A" && Mode != "B" && Mode != "AB") return Request.CreateResponse(HttpStatusCode.BadRequest);
 
-                // Grouping includes Dated and DueDate, so each distinct dated entry per reference
-                // stays its own row. Opening sums only the rows flagged IsNew.
+                // Each reference is one row, dated by its earliest entry.
+                // Opening sums only the rows flagged IsNew.
                 List<ModAdjustment> Adjustments = db.Query<ModAdjustment>("" +
                                                     "SELECT Adjustments.LedgerId, isnull(Ledgers.Name,'UNDEFINED') AS LedgerName, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo, Min(Adjustments.Dated) AS Dated, Min(Adjustments.DueDate) AS DueDate" +
                                                     ", Sum(Adjustments.Amount) AS Pending" +
                                                     ", Sum(IIf(Adjustments.IsNew=1,Adjustments.Amount,0)) AS Opening, Cities.Name as City, Ledgers.ContactNumber1 as WhatsAppNo,Ledgers.ContactNumber2 as MobileNo" +
                                                     " FROM Adjustments LEFT JOIN Ledgers ON Adjustments.LedgerId = Ledgers.Id LEFT JOIN Cities ON Cities.Id = Ledgers.City_Id" +
                                                     " WHERE(((Adjustments.Dated) <= " + ToDate.ToString() + ") AND((Adjustments." + Mode + ") = 1)) and Ledgers.MaintainBalanceAdjustment = 1" +
-                                                    " GROUP BY Adjustments.LedgerId, Ledgers.Name,Cities.Name,Ledgers.ContactNumber1,Ledgers.ContactNumber2, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo, Adjustments.Dated, Adjustments.DueDate" +
+                                                    " GROUP BY Adjustments.LedgerId, Ledgers.Name,Cities.Name,Ledgers.ContactNumber1,Ledgers.ContactNumber2, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo" +
                                                     " HAVING(((Sum(Adjustments.Amount)) <> 0)) ORDER BY Min(Adjustments.Dated);"
                                                                                               , ""
                                                                                               , commandTimeout: 0, transaction: null, commandType: null).ToList<ModAdjustment>();
@@ -332,7 +332,7 @@ namespace BusinessLogic.Controllers
                                                     ", Sum(Adjustments.Amount) AS Pending, Sum(IIf(Adjustments.IsNew=1,Adjustments.Amount,0)) AS Opening" +
                                                     " FROM((Adjustments LEFT JOIN Ledgers ON Adjustments.LedgerId = Ledgers.Id) LEFT JOIN Vouchers ON Adjustments.Voucher_Id = Vouchers.Id) LEFT JOIN Ledgers AS Ledgers_1 ON Vouchers.Agent = Ledgers_1.Id" +
                                                     " WHERE(((Adjustments.Dated) <= " + ToDate.ToString() + ") AND((Adjustments." + Mode + ") = 1))" +
-                                                    " GROUP BY Ledgers.Name, Ledgers_1.Name, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo, Ledgers.MaintainBalanceAdjustment, Adjustments.Dated, Adjustments.DueDate" +
+                                                    " GROUP BY Ledgers.Name, Ledgers_1.Name, Adjustments.LedgerId, Adjustments.Remark, Adjustments.ReffNo, Ledgers.MaintainBalanceAdjustment" +
                                                     " HAVING(((Sum(Adjustments.Amount)) <> 0) AND((Ledgers.MaintainBalanceAdjustment) = 1)) ORDER BY Min(Adjustments.Dated)"
                                                                                               , ""
                                                                                               , commandTimeout: 0).ToList<ModAdjustment>();
