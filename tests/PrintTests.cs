@@ -343,5 +343,13 @@ namespace Tests
             // No Q.D.: the estimate still lists the charge after tax.
             Assert.Contains("Packing", Text(Pdf(sale(0), "CPSEstimate")));
         }
+
+        [Fact]
+        public void EntryTimeReadTwiceStaysATime()
+        {
+            var print = new BusinessLogic.Models.VoucherPrint();
+            string first = print.EntryTimeV;
+            Assert.Equal(first, print.EntryTimeV);
+        }
     }
 }

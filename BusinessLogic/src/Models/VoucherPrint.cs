@@ -223,8 +223,8 @@ public	class VoucherPrint  {
         }
 
         /// <summary>
-        /// Read through Utility.ToTime when set, but the zero path stores a yyyyMMdd date value
-        /// such as 20240315 into EntryTime, not a time, while it returns the current time text.
+        /// Read through Utility.ToTime when set; a zero EntryTime is filled with the current
+        /// HHmmss time, as a saved voucher stores it, when read.
         /// </summary>
         public string EntryTimeV
         {
@@ -232,7 +232,7 @@ public	class VoucherPrint  {
             {
                 if (EntryTime == 0)
                 {
-                    EntryTime = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
+                    EntryTime = int.Parse(DateTime.Now.ToString("HHmmss"));
                     return DateTime.Now.ToString("hh:mm tt");
                 }
                 else
