@@ -345,6 +345,24 @@ namespace Tests
         }
 
         [Fact]
+        public void EstimateRateIsTheOneItsAmountTakes()
+        {
+            string group = (string)server.Post("api/LedgerGroup", new { Name = "Buyers E " + suffix, Under = "Primary", Nature = "A" })["Id"];
+            string party = (string)server.Post("api/Ledger", new { Name = "Kale Stores " + suffix, GroupId = group, Status = 1 })["Id"];
+            string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 0 E " + suffix, GST = 0, SaleLedgerId = party })["Id"];
+            string item = (string)server.Post("api/Item", new { Name = "Rice " + suffix, TaxCategoryId = tax })["Id"];
+            string voucher = (string)server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 285,
+                Metas = new[] { new { Serial = 1, ItemId = item, Quantity = 3, Rate = 100, Rebate1 = 5, Rebate1Nature = -1, Rebate3 = 2, Rebate3Nature = -1, TaxableAmount = 285, Amount = 300, TaxCategoryId = tax } }
+            })["Id"];
+            // 95 x 3 = 285.00, the amount printed beside it.
+            var row = Placed(Pdf(voucher, "KPEstimate")).Where(l => l.Y == 480).Select(l => l.Text.Trim()).ToList();
+            Assert.Contains("285.00", row);
+            Assert.Contains("95.00", row);
+        }
+
+        [Fact]
         public void EntryTimeReadTwiceStaysATime()
         {
             var print = new BusinessLogic.Models.VoucherPrint();

@@ -77,9 +77,9 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Serial.ToString(), 35, TopHeight, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, row.ItemName ?? "", 50, TopHeight, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, row.Quantity.Round(2).IndianCurrency() + " X " + row.Variant, 285, TopHeight, 0);
-                    // The rate column shows Rate minus Rebate3 (100 - 2 = 98), while the amount
-                    // column uses Rebate1 instead. The two columns can therefore disagree.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, (row.Rate.Round(2) - row.Rebate3.Round(2)).Round(2).ToString(), 340, TopHeight, 0);
+                    // The rate column shows the rate the amount column takes, Rate with Rebate1
+                    // by its nature (100 - 5 = 95), so rate times quantity gives the amount.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, (row.Rate.Round(2) + row.Rebate1.Round(2) * row.Rebate1Nature).Round(2).ToString(), 340, TopHeight, 0);
                     // Amount = (Rate + Rebate1 * Rebate1Nature) * Quantity. For example, rate 100,
                     // Rebate1 5, nature -1 and quantity 3 give (100 - 5) * 3 = 285. Rebate1Nature
                     // sets whether Rebate1 is added or subtracted.
