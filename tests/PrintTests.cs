@@ -345,6 +345,16 @@ namespace Tests
         }
 
         [Fact]
+        public void LTPrintsBothAddressLinesOfTheBranch()
+        {
+            var branch = (JObject)server.Json(server.Send(HttpMethod.Get, "api/Branch/MHO"));
+            branch["Address1"] = "Plot 7 MIDC";
+            branch["Address2"] = "Andheri East " + suffix;
+            Assert.True(server.Send(HttpMethod.Put, "api/Branch/MHO", branch.ToString()).IsSuccessStatusCode);
+            Assert.Contains("Plot 7 MIDC, Andheri East " + suffix, Text(Pdf(Sale(1), "LT")));
+        }
+
+        [Fact]
         public void EstimateRateIsTheOneItsAmountTakes()
         {
             string group = (string)server.Post("api/LedgerGroup", new { Name = "Buyers E " + suffix, Under = "Primary", Nature = "A" })["Id"];

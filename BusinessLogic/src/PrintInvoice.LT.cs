@@ -57,7 +57,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "E-mail : " + A.voucher.FirstOrDefault().BranchEmail, 305, 735, 0);
 
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, A.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, A.voucher.FirstOrDefault().BranchAdd1 + ", " + A.voucher.FirstOrDefault().BranchAdd1 + " " + A.voucher.FirstOrDefault().BranchCity + "-" + A.voucher.FirstOrDefault().BranchPincode + ", " + A.voucher.FirstOrDefault().BranchState + "(" + A.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, A.voucher.FirstOrDefault().BranchAdd1 + ", " + A.voucher.FirstOrDefault().BranchAdd2 + " " + A.voucher.FirstOrDefault().BranchCity + "-" + A.voucher.FirstOrDefault().BranchPincode + ", " + A.voucher.FirstOrDefault().BranchState + "(" + A.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
                 
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, "Tel. : " + A.voucher.FirstOrDefault().BranchNum, 305, 725, 0);
 
@@ -268,7 +268,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "E-mail : " + A.voucher.FirstOrDefault().BranchEmail, 305, 735, 0);
 
                         OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, A.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, A.voucher.FirstOrDefault().BranchAdd1 + ", " + A.voucher.FirstOrDefault().BranchAdd1 + " " + A.voucher.FirstOrDefault().BranchCity + "-" + A.voucher.FirstOrDefault().BranchPincode + ", " + A.voucher.FirstOrDefault().BranchState + "(" + A.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, A.voucher.FirstOrDefault().BranchAdd1 + ", " + A.voucher.FirstOrDefault().BranchAdd2 + " " + A.voucher.FirstOrDefault().BranchCity + "-" + A.voucher.FirstOrDefault().BranchPincode + ", " + A.voucher.FirstOrDefault().BranchState + "(" + A.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
                         
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, "Tel. : " + A.voucher.FirstOrDefault().BranchNum, 305, 725, 0);
 
@@ -419,7 +419,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "E-mail : " + A.voucher.FirstOrDefault().BranchEmail, 305, 735, 0);
 
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, A.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, A.voucher.FirstOrDefault().BranchAdd1 + ", " + A.voucher.FirstOrDefault().BranchAdd1 + " " + A.voucher.FirstOrDefault().BranchCity + "-" + A.voucher.FirstOrDefault().BranchPincode + ", " + A.voucher.FirstOrDefault().BranchState + "(" + A.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, A.voucher.FirstOrDefault().BranchAdd1 + ", " + A.voucher.FirstOrDefault().BranchAdd2 + " " + A.voucher.FirstOrDefault().BranchCity + "-" + A.voucher.FirstOrDefault().BranchPincode + ", " + A.voucher.FirstOrDefault().BranchState + "(" + A.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
                         
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, "Tel. : " + A.voucher.FirstOrDefault().BranchNum, 305, 725, 0);
 
