@@ -179,7 +179,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round(Details.Weight, 3, MidpointRounding.AwayFromZero).ToString("N3"), 415, rowY - 0, 0);
                     // The sale unit is cut to three characters so it fits between the rules at 420
                     // and 460.
-                    if (Details.UOM.Length > 3)
+                    if (Details.UOM?.Length > 3)
                     {
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, Details.UOM.Substring(0, 3) ?? "", 440, rowY - 0, 0);
                     }
