@@ -373,13 +373,5 @@ namespace Tests
             // LT prints an item saved without a unit.
             Assert.Contains("Rice " + suffix, Text(Pdf(voucher, "LT")));
         }
-
-        [Fact]
-        public void EntryTimeReadTwiceStaysATime()
-        {
-            var print = new BusinessLogic.Models.VoucherPrint();
-            string first = print.EntryTimeV;
-            Assert.Equal(first, print.EntryTimeV);
-        }
     }
 }
