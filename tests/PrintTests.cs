@@ -345,13 +345,13 @@ namespace Tests
         }
 
         [Fact]
-        public void LTPrintsBothAddressLinesOfTheBranch()
+        public void LTAndAEPrintBothAddressLinesOfTheBranch()
         {
             var branch = (JObject)server.Json(server.Send(HttpMethod.Get, "api/Branch/MHO"));
             branch["Address1"] = "Plot 7 MIDC";
             branch["Address2"] = "Andheri East " + suffix;
             Assert.True(server.Send(HttpMethod.Put, "api/Branch/MHO", branch.ToString()).IsSuccessStatusCode);
-            Assert.Contains("Plot 7 MIDC, Andheri East " + suffix, Text(Pdf(Sale(1), "LT")));
+            foreach (var layout in new[] { "LT", "AE" }) Assert.Contains("Plot 7 MIDC, Andheri East " + suffix, Text(Pdf(Sale(1), layout)));
         }
 
         [Fact]

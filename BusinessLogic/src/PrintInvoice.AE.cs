@@ -63,7 +63,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + pritFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + pritFormat.voucher.FirstOrDefault().BranchEmail, 23, 793, 0);
                 OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, pritFormat.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, pritFormat.voucher.FirstOrDefault().BranchAdd1 + ", " + pritFormat.voucher.FirstOrDefault().BranchAdd1 + " " + pritFormat.voucher.FirstOrDefault().BranchCity + "-" + pritFormat.voucher.FirstOrDefault().BranchPincode + ", " + pritFormat.voucher.FirstOrDefault().BranchState + "(" + pritFormat.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
+                OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, pritFormat.voucher.FirstOrDefault().BranchAdd1 + ", " + pritFormat.voucher.FirstOrDefault().BranchAdd2 + " " + pritFormat.voucher.FirstOrDefault().BranchCity + "-" + pritFormat.voucher.FirstOrDefault().BranchPincode + ", " + pritFormat.voucher.FirstOrDefault().BranchState + "(" + pritFormat.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, "Tel. : " + pritFormat.voucher.FirstOrDefault().BranchNum, 305, 745, 0);
                 OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, "Deals In : All Grades of Stainless Steel Pipes, Sheets, Angle, Rods, Strips, Fastners, Valves, Pipe Fitings And Machinery Parts", 301, 727, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Invoice No.         ", 23, 705, 0);
@@ -246,7 +246,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + pritFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + pritFormat.voucher.FirstOrDefault().BranchEmail, 23, 793, 0);
                         OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, pritFormat.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, pritFormat.voucher.FirstOrDefault().BranchAdd1 + ", " + pritFormat.voucher.FirstOrDefault().BranchAdd1 + " " + pritFormat.voucher.FirstOrDefault().BranchCity + "-" + pritFormat.voucher.FirstOrDefault().BranchPincode + ", " + pritFormat.voucher.FirstOrDefault().BranchState + "(" + pritFormat.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, pritFormat.voucher.FirstOrDefault().BranchAdd1 + ", " + pritFormat.voucher.FirstOrDefault().BranchAdd2 + " " + pritFormat.voucher.FirstOrDefault().BranchCity + "-" + pritFormat.voucher.FirstOrDefault().BranchPincode + ", " + pritFormat.voucher.FirstOrDefault().BranchState + "(" + pritFormat.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
                         OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, "Tel. : " + pritFormat.voucher.FirstOrDefault().BranchNum, 305, 745, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, "Deals In : All Grades of Stainless Steel Pipes, Sheets, Angle, Rods, Strips, Fastners, Valves, Pipe Fitings And Machinery Parts", 301, 727, 0);
                         OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Invoice No.         ", 23, 705, 0);
@@ -354,7 +354,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : " + pritFormat.voucher.FirstOrDefault().BranchGSTIN, 23, 805, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "E-mail : " + pritFormat.voucher.FirstOrDefault().BranchEmail, 23, 793, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 23, 1, pritFormat.voucher.FirstOrDefault().BusinessName ?? "", 305, 770, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, pritFormat.voucher.FirstOrDefault().BranchAdd1 + ", " + pritFormat.voucher.FirstOrDefault().BranchAdd1 + " " + pritFormat.voucher.FirstOrDefault().BranchCity + "-" + pritFormat.voucher.FirstOrDefault().BranchPincode + ", " + pritFormat.voucher.FirstOrDefault().BranchState + "(" + pritFormat.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 11, 1, pritFormat.voucher.FirstOrDefault().BranchAdd1 + ", " + pritFormat.voucher.FirstOrDefault().BranchAdd2 + " " + pritFormat.voucher.FirstOrDefault().BranchCity + "-" + pritFormat.voucher.FirstOrDefault().BranchPincode + ", " + pritFormat.voucher.FirstOrDefault().BranchState + "(" + pritFormat.voucher.FirstOrDefault().BranchGSTCode + ")", 305, 757, 0);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 1, "Tel. : " + pritFormat.voucher.FirstOrDefault().BranchNum, 305, 745, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, "Deals In : All Grades of Stainless Steel Pipes, Sheets, Angle, Rods, Strips, Fastners, Valves, Pipe Fitings And Machinery Parts", 301, 727, 0);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Invoice No.         ", 23, 705, 0);
