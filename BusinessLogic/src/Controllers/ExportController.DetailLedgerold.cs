@@ -78,7 +78,7 @@ namespace BusinessLogic.Controllers
                             row.DummyDate = "";
                             row.Amount = s.Cr;
                         }
-                        else if (s.FormatedNumber == lastInvNum && date1 == lastDate)
+                        else if (s.VoucherId != null && s.FormatedNumber == lastInvNum && date1 == lastDate)
                         {
                             row.InvNum = s.FormatedNumber;
                             row.InvDate = "";
@@ -217,7 +217,7 @@ namespace BusinessLogic.Controllers
                             row.Particular = "Opening Balance";
                             row.Amount = s.Dr;
                         }
-                        else if (s.FormatedNumber == lastInvNum && date1 == lastDate)
+                        else if (s.VoucherId != null && s.FormatedNumber == lastInvNum && date1 == lastDate)
                         {
                             row.InvNum = s.FormatedNumber;
                             row.InvDate = "";
