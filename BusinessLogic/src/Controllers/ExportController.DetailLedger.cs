@@ -110,7 +110,7 @@ namespace BusinessLogic.Controllers
                             s.Viid = "";
                             s.Amount = o.Cr;
                         }
-                        else if (o.FormatedNumber == InvNo && dateText == InvDate && o.VoucherId == Voucherid)
+                        else if (o.VoucherId != null && o.FormatedNumber == InvNo && dateText == InvDate && o.VoucherId == Voucherid)
                         {
                             s.InvNum = o.FormatedNumber;
                             s.InvDate = "";
@@ -249,7 +249,7 @@ namespace BusinessLogic.Controllers
                             s.Particular = "Opening Balance";
                             s.Amount = o.Dr;
                         }
-                        else if (o.FormatedNumber == InvNo && dateText == InvDate && o.VoucherId == Voucherid)
+                        else if (o.VoucherId != null && o.FormatedNumber == InvNo && dateText == InvDate && o.VoucherId == Voucherid)
                         {
                             s.InvNum = o.FormatedNumber;
                             s.Viid = o.VoucherId;
