@@ -55,7 +55,7 @@ namespace BusinessLogic.Controllers
             // Grouping by GST rate gives one row per invoice per rate, holding the summed taxable
             // value. The date and GST > 0 filters sit in HAVING and work because both VoucherDate
             // and GST are grouped columns. Zero-rated lines go to the nil section instead.
-            List<ModGstr> B2B = conn.Query<ModGstr>(@"SELECT Ledgers.GSTIN as PartyGSTIN, Ledgers.Name as PartyName, Vouchers.Number, Vouchers.FormatedNumber as InvoiceNo, Vouchers.VoucherDate as InvoiceDate, Vouchers.Amount as Amount, States.GSTCode as StateCode, States.Name as StateName, VoucherMetas.GST as Gst, Sum(VoucherMetas.TaxableAmount) AS Taxable,Sum(VoucherMetas.TaxableAmount) AS Taxable FROM((((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN States ON Ledgers.State_Id = States.Id WHERE(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Ledgers.RegStatus) = 'Regular Registration' Or(Ledgers.RegStatus) = 'Composition Dealer')) GROUP BY Ledgers.GSTIN, Ledgers.Name, Vouchers.Number, Vouchers.FormatedNumber, Vouchers.VoucherDate, Vouchers.Amount, States.GSTCode, States.Name, VoucherMetas.GST HAVING(((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= " + toDate + ") AND((VoucherMetas.GST) > 0)) ORDER BY Ledgers.GSTIN,Vouchers.VoucherDate ,Vouchers.Number", IsolationLevel.ReadUncommitted).ToList();
+            List<ModGstr> B2B = conn.Query<ModGstr>(@"SELECT Ledgers.GSTIN as PartyGSTIN, Ledgers.Name as PartyName, Vouchers.Number, Vouchers.FormatedNumber as InvoiceNo, Vouchers.VoucherDate as InvoiceDate, Vouchers.Amount as Amount, States.GSTCode as StateCode, States.Name as StateName, VoucherMetas.GST as Gst, Sum(VoucherMetas.TaxableAmount) AS Taxable,Sum(VoucherMetas.CAmt) AS Cgst, Sum(VoucherMetas.SAmt) AS Sgst, Sum(VoucherMetas.IAmt) AS Igst FROM((((Vouchers LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId) LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN States ON Ledgers.State_Id = States.Id WHERE(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'GST Outward') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Ledgers.RegStatus) = 'Regular Registration' Or(Ledgers.RegStatus) = 'Composition Dealer')) GROUP BY Ledgers.GSTIN, Ledgers.Name, Vouchers.Number, Vouchers.FormatedNumber, Vouchers.VoucherDate, Vouchers.Amount, States.GSTCode, States.Name, VoucherMetas.GST HAVING(((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= " + toDate + ") AND((VoucherMetas.GST) > 0)) ORDER BY Ledgers.GSTIN,Vouchers.VoucherDate ,Vouchers.Number", IsolationLevel.ReadUncommitted).ToList();
 
             gstr1.b2b = new List<B2b>();
 
@@ -91,9 +91,8 @@ namespace BusinessLogic.Controllers
                         itm.itm_det = new Itm_Det();
                         itm.itm_det.txval = item.Taxable.Round(2);
                         itm.itm_det.rt = (int)item.Gst;
-                        // The B2B and credit-note queries do not select CAmt, SAmt or IAmt, so
-                        // Cgst, Sgst and Igst stay at their defaults here. These tax fields are
-                        // set only if the queries add those columns.
+                        // Cgst, Sgst and Igst are the line's summed CAmt, SAmt and IAmt; a tax
+                        // that is zero is left out.
                         if (item.Cgst != 0)
                         {
                             itm.itm_det.camt = item.Cgst.Round(2);
