@@ -33,7 +33,7 @@ namespace BusinessLogic.Controllers
             // section below depends on for its first and last invoice.
             VReports = conn.Query<ModGstr>("SELECT Vouchers.Id as VoucherId, VoucherSeries.Name as VoucherSeries, VoucherGroups.Name AS VoucherGroup, Vouchers.FormatedNumber as InvoiceNo, Ledgers.State_Id AS StateId, VoucherMetas.GST AS Gst, Ledgers.RegStatus AS RegStatus, VoucherMetas.HSNCode as HSNCode, VoucherMetas.UOM as UOM, Vouchers.Number as [Number], VoucherMetas.TaxableAmount AS Taxable, VoucherMetas.CAmt AS Cgst, VoucherMetas.SAmt AS Sgst, VoucherMetas.IAmt AS Igst, Vouchers.VoucherDate as InvoiceDate, Ledgers.Name as PartyName, Ledgers.GSTIN as PartyGSTIN, Vouchers.Amount as Amount, VoucherMetas.Quantity* VoucherMetas.VariantValue  as Quantity FROM VoucherGroups LEFT JOIN(VoucherSeries LEFT JOIN((Vouchers LEFT JOIN Ledgers ON Vouchers.Ledger_Id = Ledgers.Id) LEFT JOIN VoucherMetas ON Vouchers.Id = VoucherMetas.VoucherId) ON VoucherSeries.Id = Vouchers.VoucherSeriesId) ON VoucherGroups.Id = VoucherSeries.VoucherGroupId " +
 
-" WHERE(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'Credit Note' Or(VoucherGroups.Name) = 'GST Outward') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= " + toDate + "))" +
+" WHERE(((VoucherGroups.Name) = 'Sale' Or(VoucherGroups.Name) = 'Credit Note' Or(VoucherGroups.Name) = 'GST Outward' Or(VoucherGroups.Name) = 'RCM') AND((Vouchers.Status) > 0) AND((VoucherSeries.A) = 1) AND((Vouchers.VoucherDate) >= " + fromDate + " And(Vouchers.VoucherDate) <= " + toDate + "))" +
 
 " ORDER BY Vouchers.Number, Vouchers.VoucherDate ", System.Data.IsolationLevel.ReadUncommitted, null, true, null).ToList();
 
