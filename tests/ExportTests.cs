@@ -200,6 +200,22 @@ namespace Tests
             Assert.Contains("Wholesale Pune " + suffix, JsonConvert.DeserializeObject<string>(server.Text(response)));
         }
 
+        [Fact]
+        public void DetailLedgerCountsEachPostingWithoutAVoucherOnOneDate()
+        {
+            string suffix = Guid.NewGuid().ToString("N").Substring(0, 6);
+            string party = (string)server.Post("api/Ledger", new { Name = "Joshi Brothers " + suffix, GroupId = server.PrimaryGroup() })["Id"];
+            foreach (var (serial, amount) in new[] { (1, 300), (2, 200), (3, -70), (4, -30) })
+                server.Execute("Insert into AccountsBooks(Id,Ledger_Id,Dated,Amount,A,B,AB,Serial,Narration,ReferenceNumber) values ('DL|" + suffix + "|" + serial + "','" + party + "',20220420," + amount + ",1,0,0," + serial + ",'Entry " + serial + "','')");
+
+            var response = server.Send(HttpMethod.Get, "api/Export/DetailLedger", null, new Dictionary<string, string>
+            {
+                { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "A" }, { "LedgerId", party },
+            });
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Contains("Closing Balance:  400.00 Dr.", PrintTests.Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));
+        }
+
         /// <summary>The export's zip, as the server sends it for the firm's year, opened on the workbook it holds.</summary>
         private XLWorkbook Workbook(string id, string fromDate = "20220401", string toDate = "20230331")
         {
