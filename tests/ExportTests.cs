@@ -216,6 +216,20 @@ namespace Tests
             Assert.Contains("Closing Balance:  400.00 Dr.", PrintTests.Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));
         }
 
+        [Fact]
+        public void DetailLedgerInPersonalModeHoldsThePersonalOpeningOnly()
+        {
+            string name = "Desai Brothers " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            string party = (string)server.Post("api/Ledger", new { Name = name, GroupId = server.PrimaryGroup(), BalanceA = 1000m, BalanceB = 400m })["Id"];
+
+            var response = server.Send(HttpMethod.Get, "api/Export/DetailLedger", null, new Dictionary<string, string>
+            {
+                { "FromDate", "20220301" }, { "ToDate", "20230331" }, { "Mode", "B" }, { "LedgerId", party },
+            });
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Contains("Closing Balance:  400.00 Dr.", PrintTests.Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));
+        }
+
         /// <summary>The export's zip, as the server sends it for the firm's year, opened on the workbook it holds.</summary>
         private XLWorkbook Workbook(string id, string fromDate = "20220401", string toDate = "20230331")
         {
