@@ -153,6 +153,11 @@ namespace Tests
                 Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 100m, StockQuantity = 100m, Amount = 211864.41m, TaxableAmount = 211864.41m,
                     GST = 18m, IPer = 18m, IAmt = 38135.59m, HSNCode = hsn, UOM = "KG" } },
             });
+            var rcm = server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO12", VoucherDate = 20230211, Ledger_Id = buyer, Amount = 1000m, Footers = new object[0], Adjustments = new object[0],
+                Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 1m, StockQuantity = 1m, Amount = 1000m, TaxableAmount = 1000m, HSNCode = hsn, UOM = "KG" } },
+            });
 
             var response = server.Send(HttpMethod.Get, "api/Export/GSTR1Json", null, new Dictionary<string, string>
             {
@@ -164,6 +169,7 @@ namespace Tests
             Assert.Equal("INTER", (string)b2cs["sply_ty"]);
             Assert.Equal(new[] { 211864.41m, 38135.59m }, new[] { (decimal)b2cs["txval"], (decimal)b2cs["iamt"] });
             Assert.Contains(json["doc_issue"]["doc_det"].SelectMany(o => o["docs"]), o => (string)o["to"] == (string)sale["FormatedNumber"]);
+            Assert.Contains(json["doc_issue"]["doc_det"].Where(o => (string)o["doc_typ"] == "Invoices for inward supply from unregistered person").SelectMany(o => o["docs"]), o => (string)o["to"] == (string)rcm["FormatedNumber"]);
         }
 
         [Fact]
