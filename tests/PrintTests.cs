@@ -23,6 +23,8 @@ namespace Tests
         {
             this.server = server;
             server.Login();
+            // DoPdf3 draws the firm's signature from Icons/yaskisign.png, which the firm puts beside the program.
+            System.IO.File.Copy("Icons/sign.png", "Icons/yaskisign.png", true);
         }
 
         /// <summary>GET api/Print/{id} with the headers the client's LoadPrint sends.</summary>
@@ -221,7 +223,7 @@ namespace Tests
                 Metas = new[] { first, second, first, twin }.Select((shipTo, i) => new { Serial = i + 1, ItemId = shipTo == twin ? other : item, Ledger_Id = buyer, LedgerId2 = shipTo, Quantity = 1 + i, Remark = "Lot " + (i + 1), Rate = 3500, Amount = 3500 * (1 + i), TaxableAmount = 3500 * (1 + i), TaxCategoryId = tax }).ToArray()
             })["Id"];
 
-            foreach (var layout in new[] { "DoPdfAS", "DoPdfAS2", "DoPdf1", "DoPdf2", "DoPdf4", "DoPdf5", "DoPdf6", "DoPdf7", "DoPdf8", "DoPdf9", "DoPdf10" })
+            foreach (var layout in new[] { "DoPdfAS", "DoPdfAS2", "DoPdf1", "DoPdf2", "DoPdf3", "DoPdf4", "DoPdf5", "DoPdf6", "DoPdf7", "DoPdf8", "DoPdf9", "DoPdf10" })
             {
                 var text = Text(Pdf(voucher, layout));
                 Assert.True(Regex.Matches(text, "Verma Stores " + suffix).Count == 1, layout);
@@ -246,7 +248,7 @@ namespace Tests
                 Metas = lines.Select((depot, i) => new { Serial = i + 1, ItemId = item, Ledger_Id = buyer, LedgerId2 = shipTo[depot], Quantity = 1, Remark = "Lot " + (i + 1), Rate = 3500, Amount = 3500, TaxableAmount = 3500, TaxCategoryId = tax }).ToArray()
             })["Id"];
 
-            foreach (var layout in new[] { "DoPdf1", "DoPdf2" })
+            foreach (var layout in new[] { "DoPdf1", "DoPdf2", "DoPdf3" })
             {
                 Assert.DoesNotContain(Placed(Pdf(voucher, layout)), t => t.Y < 0);
             }
