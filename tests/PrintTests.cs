@@ -255,6 +255,17 @@ namespace Tests
         }
 
         [Fact]
+        public void LongReceiptGrowsToHoldEveryLine()
+        {
+            var pdf = Pdf(Sale(14), "Solmedor");
+            // The receipt is drawn for a 600-point roll and shifted up by what the roll grew.
+            float grown = new PdfReader(pdf).GetPageSize(1).Height - 600;
+            var lines = Placed(pdf);
+            Assert.Contains(lines, l => l.Text == "Authorised Signatory");
+            Assert.DoesNotContain(lines, l => l.Y + grown < 0);
+        }
+
+        [Fact]
         public void InvoiceShowsBothAddressLinesOfTheBuyer()
         {
             string group = (string)server.Post("api/LedgerGroup", new { Name = "Retail " + suffix, Under = "Primary", Nature = "A" })["Id"];

@@ -76,7 +76,7 @@ namespace BusinessLogic
             return _Pf;
         }
         /// <summary>
-        /// Renders the voucher as a 150 × 600 point receipt and returns the PDF bytes. CopyName is
+        /// Renders the voucher as a 150 × 600 (or longer) point receipt and returns the PDF bytes. CopyName is
         /// accepted but not drawn. The voucher row (objV) supplies the bill number, date and
         /// invoice amount. The line rows supply the header text and the items.
         /// </summary>
@@ -96,12 +96,18 @@ namespace BusinessLogic
                 // PDF coordinates start at the bottom-left corner, so the layout begins near y =
                 // 600 and moves down by lowering y. The x positions 5 and 140 are the left and
                 // right margins of the 150-point width, and 70 is roughly the centre.
-                Document doc = new Document(new iTextSharp.text.Rectangle(150, 600), 0, 0, 0, 0);
+                // Each item takes 45 points, each footer 15 and the GST lines up to 30; the roll
+                // grows past 600 when they would run off the bottom.
+                float len = System.Math.Max(600, 600 + 45 * Frmt.voucher.Count + 15 * (Frmt.BGST.Count + Frmt.AGST.Count) + 30 - 360);
+                Document doc = new Document(new iTextSharp.text.Rectangle(150, len), 0, 0, 0, 0);
 
                 MemoryStream ms = new MemoryStream();
                 PdfWriter writer = PdfWriter.GetInstance(doc, ms);
                 doc.Open();
                 PdfContentByte cb = writer.DirectContent;
+                // The layout below is written for a 600-point page, so it is shifted up to stay
+                // top-aligned.
+                cb.ConcatCtm(1, 0, 0, 1, 0, len - 600);
 
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, PdfContentByte.ALIGN_CENTER, (Frmt.voucher.FirstOrDefault().VoucherSeries ?? ""), 70f, 590f, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 11, PdfContentByte.ALIGN_CENTER, (Frmt.voucher.FirstOrDefault().BusinessName ?? ""), 75, 575f, 0);
@@ -128,8 +134,7 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 5f, 450f, 140f, 450f);
                 // tpos is the running y position for the item block and everything after it. Each
                 // item uses 45 points (15 + 10 + 20), so three items move it from 440 to 305.
-                // Nothing starts a new page, so a long item list or many footers push tpos below 0
-                // and off the page.
+                // A long item list or many footers take tpos below 0, onto the part the roll grew by.
                 var tpos = 440;
                 decimal sumtaxable = 0;
                 foreach (VoucherPrint Det in Frmt.voucher)
