@@ -266,6 +266,15 @@ namespace Tests
         }
 
         [Fact]
+        public void NinthRowGoesToANewPage()
+        {
+            // Eight rows fill the A5 item table above its totals band at 160-175.
+            var rows = Placed(Pdf(Sale(9), "GP1")).Where(l => l.Text.StartsWith("Almirah")).ToList();
+            Assert.Equal(9, rows.Count);
+            Assert.All(rows, l => Assert.True(l.Y > 175, l.Page + " " + l.Y));
+        }
+
+        [Fact]
         public void InvoiceShowsBothAddressLinesOfTheBuyer()
         {
             string group = (string)server.Post("api/LedgerGroup", new { Name = "Retail " + suffix, Under = "Primary", Nature = "A" })["Id"];
