@@ -275,7 +275,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EighthHsnCodeContinuesTheSummaryOnANewPage()
+        public void LongHsnSummaryContinuesOnANewPage()
         {
             string group = (string)server.Post("api/LedgerGroup", new { Name = "Contractors " + suffix, Under = "Primary", Nature = "A" })["Id"];
             string party = (string)server.Post("api/Ledger", new { Name = "Desai Electricals " + suffix, GroupId = group, Status = 1 })["Id"];
@@ -288,7 +288,7 @@ namespace Tests
             })["Id"];
 
             // Each layout's HSN summary column and the line under the summary the rows must stay above.
-            foreach (var (layout, x, floor) in new[] { ("SyraRoOld", 37, 125) })
+            foreach (var (layout, x, floor) in new[] { ("SyraRoOld", 37, 125), ("GP1", 17, 95) })
             {
                 var rows = Placed(Pdf(voucher, layout)).Where(l => l.X == x && l.Text.StartsWith("853669")).ToList();
                 Assert.Equal(8, rows.Count);

@@ -314,11 +314,119 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 95, 270, 160f);
 
                 // The HSN summary starts at y=137 and steps down 7 points per row. Six rows (137
-                // to 102) fit above the divider at 95; a seventh would sit on that line.
+                // to 102) fit above the divider at 95; a seventh goes on a new page, with the
+                // header, item table and summary heading drawn again, where the total, amount in
+                // words and footer that follow are drawn too.
                 int j = 137;
                 // Each HSN summary row is drawn in the order it is returned, with no sorting here.
                 foreach (var hsn in invoice.hsnSummary)
                 {
+                    if (j < 102)
+                    {
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 502, 405, 502f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 502f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 502f);
+                        doc.NewPage();
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, "GSTIN : ", 13, 580f);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchGSTIN ?? "", 43, 580);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, "State Code : ", 13, 570);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchGSTCode, 53, 570);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Mobile : ", 310, 577);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchNum ?? "", 340, 577);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, invoice.voucher.FirstOrDefault().VoucherSeries ?? "", 210, 575);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15f, 1, invoice.voucher.FirstOrDefault().BusinessName ?? "", 210, 555);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, invoice.voucher.FirstOrDefault().BranchAdd1 + " " + invoice.voucher.FirstOrDefault().BranchAdd2, 210, 535);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, "ST-SAMPLETOWN-000000", 210, 515);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7f, 2, CopyName, 404, 506);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Reverse Charges :", 17, 491);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Invoice No. :", 17, 479);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Invoice Date :", 17, 467);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State :", 17, 455);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code :", 140, 455);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "No", 95, 491);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, voucher.FormatedNumber ?? "", 95, 479);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 95, 467);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BranchState ?? "", 50, 455);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BranchGSTCode ?? "", 190, 455);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, "Bank Detail :", 215, 491);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Account :", 215, 479);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "IFSC :", 215, 467);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Bank Name :", 215, 455);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 270, 479);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1IFSC ?? "", 270, 467);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1Name + ", " + invoice.voucher.FirstOrDefault().Bank1Branch, 270, 455);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440,
+                            405, 440, 405, 450, 15, 450, 0.5f);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Receiver | Billed to", 45, 442);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Consignee | Shipped to", 240, 442);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Name", 17, 428);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Address", 17, 416);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Mob No.", 17, 392);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "GSTIN", 17, 380);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State", 17, 368);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code", 127, 368);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BillTo ?? "", 55, 428);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(company.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))), 55, 428, 210, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BMobile ?? "", 55, 392);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BGSTIN ?? "", 55, 380);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BState ?? "", 55, 368);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BGSTCode ?? "", 175, 368);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Name", 212, 428);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Address", 212, 416);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Mob No.", 212, 392);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "GSTIN", 212, 380);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State", 212, 368);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code", 322, 368);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().ShipTo ?? "", 250, 428);
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(consignee.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))), 250, 428, 405, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SMobile ?? "", 250, 392);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SGSTIN ?? "", 250, 380);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SState ?? "", 250, 368);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SGSTCode ?? "", 370, 368);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160,
+                            405, 160, 405, 365, 355, 365, 0.5f);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350,
+                            405, 350, 405, 365, 15, 365, 0.5f);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 160,
+                            405, 160, 405, 175, 15, 175, 0.5f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 365, 27, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 147, 365, 147, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 187, 365, 187, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210, 502, 210, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 365, 240, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 280, 365, 280, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 325, 365, 325, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 365, 355, 160f);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6f, 0, "S.No.", 20, 351, 90);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Description", 30, 354);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "HSN Code", 167, 358);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "UOM", 208, 354);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Qty", 230, 354);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Rate", 275, 354);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Amount", 320, 354);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Less:", 350, 358);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Dis", 350, 351);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "Taxable", 385, 358);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "Value", 385, 351);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 1, "HSN", 25, 154);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 1, "Code", 25, 146);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "GST%", 81, 150);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "Taxable", 126, 150);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "CGST", 161, 150);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "SGST", 196, 150);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "IGST", 231, 150);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "Amount", 266, 150);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 144, 270, 144f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 50, 95, 50, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 85, 95, 85, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 130, 95, 130, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 95, 165, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 95, 200, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 235, 95, 235, 160f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 95, 270, 160f);
+                        j = 137;
+                    }
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 0, hsn.HSNCode, 17, j);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, hsn.GSTPer.Round(2).IndianCurrency(), 81, j);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, hsn.TaxableAmount.Round(2).IndianCurrency(), 126, j);
