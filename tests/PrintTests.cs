@@ -23,8 +23,6 @@ namespace Tests
         {
             this.server = server;
             server.Login();
-            // DoPdf3 draws the firm's signature from Icons/yaskisign.png, which the firm puts beside the program.
-            System.IO.File.Copy("Icons/sign.png", "Icons/yaskisign.png", true);
         }
 
         /// <summary>GET api/Print/{id} with the headers the client's LoadPrint sends.</summary>
