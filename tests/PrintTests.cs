@@ -412,6 +412,7 @@ namespace Tests
             var row = Placed(Pdf(voucher, "KPEstimate")).Where(l => l.Y == 480).Select(l => l.Text.Trim()).ToList();
             Assert.Contains("285.00", row);
             Assert.Contains("95.00", row);
+            foreach (var layout in new[] { "VallaraPaintsEstimate", "MivirexAgroEstimate" }) Assert.Contains("95.00", Text(Pdf(voucher, layout)));
             // LT prints an item saved without a unit.
             Assert.Contains("Rice " + suffix, Text(Pdf(voucher, "LT")));
         }

@@ -106,14 +106,14 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, count.ToString(), 35, y, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, b.ItemName ?? "", 50, y, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, b.Quantity.Round(2).IndianCurrency(), 260, y, 0);
-                        // The Rate column shows Rate less Rebate3. For example, 120.00 - 5.00
-                        // prints 115.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, (b.Rate.Round(2) - b.Rebate3.Round(2)).Round(2).ToString(), 305, y, 0);
+                        // The Rate column shows the rate the amount takes, Rate with Rebate1 by
+                        // its nature: 100.00 - 5.00 prints 95.
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, (b.Rate.Round(2) + b.Rebate1.Round(2) * b.Rebate1Nature).Round(2).ToString(), 305, y, 0);
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, b.Rebate2.Round(2).ToString(), 340, y, 0);
                         // Line amount is (Rate + Rebate1 * Rebate1Nature) * Quantity, rounded to 2
                         // places. For example, Rate 100, Rebate1 5, Rebate1Nature -1 and Quantity
-                        // 2 give (100 - 5) * 2 = 190.00. Rebate2 and Rebate3, shown in other
-                        // columns, do not enter this figure.
+                        // 2 give (100 - 5) * 2 = 190.00. Rebate2, shown in its own column, and
+                        // Rebate3 do not enter this figure.
                         OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, ((b.Rate.Round(2) + b.Rebate1.Round(2) * b.Rebate1Nature) * b.Quantity).Round(2).IndianCurrency(), 400, y, 0);
 
                         y = y - 11;

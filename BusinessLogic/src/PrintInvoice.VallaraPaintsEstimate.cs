@@ -113,9 +113,9 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, SNo.ToString(), 35, Height, 0);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 1, item.Variant, 210, Height, 0);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, item.Quantity.Round(2).IndianCurrency(), 260, Height, 0);
-                    // The Rate column shows the rate less Rebate3. This value is only displayed
-                    // and is not the one used in the amount.
-                    OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, (item.Rate.Round(2) - item.Rebate3.Round(2)).Round(2).ToString(), 305, Height, 0);
+                    // The Rate column shows the rate the amount takes, Rate with Rebate1 by its
+                    // nature, so rate times quantity gives the amount.
+                    OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, (item.Rate.Round(2) + item.Rebate1.Round(2) * item.Rebate1Nature).Round(2).ToString(), 305, Height, 0);
                     OblazoPdf.DrawText(canvas, "", "", "0,0,0", 10, 2, item.Rebate2.Round(2).ToString(), 340, Height, 0);
                     // Line amount = (rate + Rebate1 * Rebate1Nature) * quantity, so Rebate1Nature
                     // sets the sign of Rebate1. Example: rate 100, Rebate1 5, nature -1, qty 3
