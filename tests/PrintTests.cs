@@ -416,5 +416,16 @@ namespace Tests
             // LT prints an item saved without a unit.
             Assert.Contains("Rice " + suffix, Text(Pdf(voucher, "LT")));
         }
+
+        [Fact]
+        public void TwentySeventhKPRowGoesToANewPage()
+        {
+            // Twenty-six rows fill the A4 item table above its totals band at 185-200.
+            var lines = Placed(Pdf(Sale(27), "KP"));
+            var rows = lines.Where(l => l.Text.StartsWith("Almirah")).ToList();
+            Assert.Equal(27, rows.Count);
+            Assert.All(rows, l => Assert.True(l.Y > 200, l.Page + " " + l.Y));
+            Assert.Contains(lines, l => l.Page == 2 && l.Text.StartsWith("Sharma Traders"));
+        }
     }
 }
