@@ -278,18 +278,18 @@ namespace Tests
             string group = (string)server.Post("api/LedgerGroup", new { Name = "Contractors " + suffix, Under = "Primary", Nature = "A" })["Id"];
             string party = (string)server.Post("api/Ledger", new { Name = "Desai Electricals " + suffix, GroupId = group, Status = 1 })["Id"];
             string tax = (string)server.Post("api/TaxCategory", new { Name = "GST 18 E " + suffix, GST = 18, SaleLedgerId = party })["Id"];
-            var items = Enumerable.Range(1, 8).Select(k => (string)server.Post("api/Item", new { Name = "Fitting " + k + " " + suffix, TaxCategoryId = tax, HSNCode = "8536690" + k })["Id"]).ToArray();
+            var items = Enumerable.Range(1, 9).Select(k => (string)server.Post("api/Item", new { Name = "Fitting " + k + " " + suffix, TaxCategoryId = tax, HSNCode = "8536690" + k })["Id"]).ToArray();
             string voucher = (string)server.Post("api/Voucher", new
             {
-                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 944,
+                VoucherSeriesId = "MHO1", VoucherDate = 20220501, Dated = 20220501, Ledger_Id = party, LedgerId2 = party, Amount = 1062,
                 Metas = items.Select((item, i) => new { Serial = i + 1, ItemId = item, Quantity = 1, Rate = 100, TaxableAmount = 100, Amount = 100, CPer = 9, SPer = 9, CAmt = 9, SAmt = 9, TaxCategoryId = tax }).ToArray()
             })["Id"];
 
             // Each layout's HSN summary column and the line under the summary the rows must stay above.
-            foreach (var (layout, x, floor) in new[] { ("SyraRoOld", 37, 125), ("GP1", 17, 95) })
+            foreach (var (layout, x, floor) in new[] { ("SyraRoOld", 37, 125), ("GP1", 17, 95), ("KP", 23, 95) })
             {
                 var rows = Placed(Pdf(voucher, layout)).Where(l => l.X == x && l.Text.StartsWith("853669")).ToList();
-                Assert.Equal(8, rows.Count);
+                Assert.Equal(9, rows.Count);
                 Assert.All(rows, l => Assert.True(l.Y > floor, layout + ": " + l.Page + " " + l.Y));
             }
         }

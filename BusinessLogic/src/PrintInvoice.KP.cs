@@ -413,10 +413,145 @@ namespace BusinessLogic
                 OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 175, 370, 175);
 
                 // HSN rows start at 167 and step down 10 points each. The last row that stays
-                // above the line at 95 is 167 − 7×10 = 97, which allows 8 rows.
+                // above the line at 95 is 167 − 7×10 = 97, which allows 8 rows. A ninth row starts
+                // a new page, on which the header, item table and summary heading are drawn again,
+                // and the amount in words and footer that follow are drawn there too.
                 var hsnYvalue = 167;
                 foreach (var item in Voucher.hsnSummary)
                 {
+                    if (hsnYvalue < 97)
+                    {
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 95, 585, 95);
+                        document.NewPage();
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 681, 585, 681, 585, 694, 20, 694, 0.5f);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 545, 585, 545, 585, 560, 20, 560, 0.5f);
+                        OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 185, 585, 185, 585, 200, 20, 200, 0.5f);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 815, 585, 815);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 815, 20, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 585, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 815, 585, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 750, 585, 750);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305, 750, 305, 560);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305, 737, 585, 737);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 366, 737, 366, 694);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 482, 737, 482, 694);
+                        OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Bank Details", 308, 739, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Bank Name:", 308, 725, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1Name ?? "", 369, 725, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2Name ?? "", 487, 725, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Account No.:", 308, 713, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 369, 713, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2AccountNumber ?? "", 487, 713, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "IFSC Code:", 308, 702, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1IFSC ?? "", 369, 702, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2IFSC ?? "", 487, 702, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 11, 1, Voucher.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 795, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "GSTIN : ", 485, 800, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "Mobile No : ", 485, 788, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "Email : ", 485, 764, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchGSTIN ?? "", 485, 800, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchNum ?? "", 485, 788, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchOther1 ?? "", 485, 776, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchEmail ?? "", 485, 764, 0);
+                        OblazoPdf.DrawText(cb, "bold", "Arialbd", "0,0,0", 8, 2, CopyName, 582, 752, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 20, 0, Voucher.voucher.FirstOrDefault().BusinessName?.ToUpper() ?? "", 23, 790, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 11, 0, Voucher.voucher.FirstOrDefault().BranchAdd1 ?? "", 23, 775, 0);
+                        OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 11, 0, Voucher.voucher.FirstOrDefault().BranchCity, 23, 760, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Reverse Charge : ", 23, 740, 0);
+                        OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, "No", 105, 740, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Invoice No. : ", 23, 728, 0);
+                        OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, MainVoucher.FormatedNumber ?? "", 105, 728, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Invoice Date : ", 23, 716, 0);
+                        OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, MainVoucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy"), 105, 716, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State : ", 23, 704, 0);
+                        OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchState, 85, 704, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State Code : ", 210, 704, 0);
+                        OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchGSTCode, 270, 704, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 9, 1, "Details of Receiver | Billed to", 163, 684, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Name : ", 23, 665, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Address : ", 23, 655, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Mobile No : ", 23, 605, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "GSTIN : ", 23, 595, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State : ", 23, 585, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Vehicle No : ", 23, 575, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Delivery At : ", 23, 565, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Transport Name : ", 175, 565, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 9, 1, "Details of Consignee | Shipped to", 445, 684, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Name : ", 308, 665, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Address : ", 308, 655, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Mobile No : ", 308, 605, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "GSTIN : ", 308, 595, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State : ", 308, 585, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Vehicle No : ", 308, 575, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Delivery At : ", 308, 565, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Transport Name : ", 450, 565, 0);
+                        OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BillTo ?? "", 70, 665, 0);
+                        OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Times", 8, 0))), 70, 645, 304, 665, 10, 4);
+                        OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BAddress2 ?? "", 70, 625, 0);
+                        OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BCity + " - " + Voucher.voucher.FirstOrDefault().BPincode, 70, 615, 0);
+                        OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BMobile ?? "", 80, 605, 0);
+                        OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BGSTIN ?? "", 80, 595, 0);
+                        OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BState + " (" + Voucher.voucher.FirstOrDefault().BGSTCode + ")", 80, 585, 0);
+                        OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.TransportVehicleNumber ?? "", 80, 575, 0);
+                        if (!string.IsNullOrEmpty(MainVoucher.CashCustomerName))
+                        {
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.CashCustomerName ?? "", 355, 665, 0);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(MainVoucher.CashAddress1 ?? ", ", FontFactory.GetFont("Times", 8, 0))), 355, 645, 575, 665, 10, 4);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.CashAddress2 ?? "", 355, 625, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().CashCity ?? "", 355, 615, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.CashMobile ?? "", 365, 605, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().CashCustGSTIN ?? "", 365, 595, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, (Voucher.voucher.FirstOrDefault().CashPartyState ?? "") + " (" + (Voucher.voucher.FirstOrDefault().CashPartyStateGSTCode ?? "") + ")", 365, 585, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.TransportVehicleNumber ?? "", 365, 575, 0);
+                        }
+                        else
+                        {
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().ShipTo ?? "", 355, 665, 0);
+                            OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont("Times", 8, 0))), 355, 645, 575, 665, 10, 4);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SAddress2 ?? "", 355, 625, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SCity + " - " + Voucher.voucher.FirstOrDefault().SPincode, 355, 615, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SMobile ?? "", 365, 605, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SGSTIN ?? "", 365, 595, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SState + " (" + Voucher.voucher.FirstOrDefault().SGSTCode + ")", 365, 585, 0);
+                            OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.TransportVehicleNumber ?? "", 365, 575, 0);
+                        }
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 560, 42, 185);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 87, 560, 87, 185);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, 560, 285, 185);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 330, 560, 330, 185);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 362, 560, 362, 185);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 412, 560, 412, 185);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 445, 560, 445, 185);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488, 560, 488, 185);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 530, 560, 530, 185);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 0, "S.No.", 22, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "HSN Code ", 65, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Description", 90, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Packing", 307, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Qty", 347, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Rate", 387, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Rebate", 427, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Cost", 470, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Amount", 512, 549, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 2, "Taxable", 580, 553, 0);
+                        OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 2, "Amount", 580, 546, 0);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70, 185, 70, 95);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105, 185, 105, 95);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 185, 165, 95);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212, 185, 212, 95);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259, 185, 259, 95);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306, 185, 306, 95);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370, 185, 370, 95);
+                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "HSN Code", 22, 177, 0);
+                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "GST%", 72, 177, 0);
+                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Taxable Amt.", 162, 177, 0);
+                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "CGST", 209, 177, 0);
+                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "SGST", 256, 177, 0);
+                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "IGST", 303, 177, 0);
+                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Amount", 367, 177, 0);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 175, 370, 175);
+                        hsnYvalue = 167;
+                    }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, item.HSNCode, 23, (float)hsnYvalue, 0);
                     // GSTPer is formatted as currency too, so the rate carries the rupee symbol.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, string.Format(cInfo, "{0:C}", item.GSTPer), 102, (float)hsnYvalue, 0);
