@@ -51,183 +51,58 @@ namespace BusinessLogic
                 PdfContentByte cb = writer.DirectContent;
 
                 //HEADER
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 681, 585, 681, 585, 694, 20, 694, 0.5f);
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 545, 585, 545, 585, 560, 20, 560, 0.5f);
-
-                // BOTTOM
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 185, 585, 185, 585, 200, 20, 200, 0.5f);
-
-                // GENERAL RECTANGLE
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 815, 585, 815);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 815, 20, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 585, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 815, 585, 25);
-                // Splits the page at x 305. The left half is for seller and receiver details, the
-                // right half for bank details and the consignee.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 750, 585, 750);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305, 750, 305, 560);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305, 737, 585, 737);
-                // Bank columns: labels start at 308, the first bank's values at 369 and the second
-                // bank's values at 487.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 366, 737, 366, 694);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 482, 737, 482, 694);
-
-                // TOP BANK DETAILS TEXT
-                OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Bank Details", 308, 739, 0);
-                OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Bank Name:", 308, 725, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1Name ?? "", 369, 725, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2Name ?? "", 487, 725, 0);
-
-                OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Account No.:", 308, 713, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 369, 713, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2AccountNumber ?? "", 487, 713, 0);
-
-                OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "IFSC Code:", 308, 702, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1IFSC ?? "", 369, 702, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2IFSC ?? "", 487, 702, 0);
-
-                OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 11, 1, Voucher.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 795, 0);
-                // These labels use alignment 2 and the values below use alignment 0, both at x
-                // 485, so each label and its value meet at that point.
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "GSTIN : ", 485, 800, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "Mobile No : ", 485, 788, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "Email : ", 485, 764, 0);
-
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchGSTIN ?? "", 485, 800, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchNum ?? "", 485, 788, 0);
-                // BranchOther1 fills the 776 slot, which has no label.
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchOther1 ?? "", 485, 776, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchEmail ?? "", 485, 764, 0);
-
-                // FORMAT COPY TEXT
-                OblazoPdf.DrawText(cb, "bold", "Arialbd", "0,0,0", 8, 2, CopyName, 582, 752, 0);
-                OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 20, 0, Voucher.voucher.FirstOrDefault().BusinessName?.ToUpper() ?? "", 23, 790, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 11, 0, Voucher.voucher.FirstOrDefault().BranchAdd1 ?? "", 23, 775, 0);
-                OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 11, 0, Voucher.voucher.FirstOrDefault().BranchCity, 23, 760, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Reverse Charge : ", 23, 740, 0);
-                OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, "No", 105, 740, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Invoice No. : ", 23, 728, 0);
-                OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, MainVoucher.FormatedNumber ?? "", 105, 728, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Invoice Date : ", 23, 716, 0);
-                OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, MainVoucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy"), 105, 716, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State : ", 23, 704, 0);
-                OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchState, 85, 704, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State Code : ", 210, 704, 0);
-                OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchGSTCode, 270, 704, 0);
-
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 9, 1, "Details of Receiver | Billed to", 163, 684, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Name : ", 23, 665, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Address : ", 23, 655, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Mobile No : ", 23, 605, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "GSTIN : ", 23, 595, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State : ", 23, 585, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Vehicle No : ", 23, 575, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Delivery At : ", 23, 565, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Transport Name : ", 175, 565, 0);
-
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 9, 1, "Details of Consignee | Shipped to", 445, 684, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Name : ", 308, 665, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Address : ", 308, 655, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Mobile No : ", 308, 605, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "GSTIN : ", 308, 595, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State : ", 308, 585, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Vehicle No : ", 308, 575, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Delivery At : ", 308, 565, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Transport Name : ", 450, 565, 0);
-                OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BillTo ?? "", 70, 665, 0);
-                // Wraps the billing address inside the box x 70–304, y 645–665. When the address
-                // is null, ", " is printed so the column still gets a phrase.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Times", 8, 0))), 70, 645, 304, 665, 10, 4);
-                OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BAddress2 ?? "", 70, 625, 0);
-                OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BCity + " - " + Voucher.voucher.FirstOrDefault().BPincode, 70, 615, 0);
-                OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BMobile ?? "", 80, 605, 0);
-                OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BGSTIN ?? "", 80, 595, 0);
-                OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BState + " (" + Voucher.voucher.FirstOrDefault().BGSTCode + ")", 80, 585, 0);
-                OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.TransportVehicleNumber ?? "", 80, 575, 0);
-
-                // A cash customer name overrides the ship-to party. The consignee block then shows
-                // the cash customer's details instead of ShipTo.
-                if (!string.IsNullOrEmpty(MainVoucher.CashCustomerName))
-                {
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.CashCustomerName ?? "", 355, 665, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(MainVoucher.CashAddress1 ?? ", ", FontFactory.GetFont("Times", 8, 0))), 355, 645, 575, 665, 10, 4);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.CashAddress2 ?? "", 355, 625, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().CashCity ?? "", 355, 615, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.CashMobile ?? "", 365, 605, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().CashCustGSTIN ?? "", 365, 595, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, (Voucher.voucher.FirstOrDefault().CashPartyState ?? "") + " (" + (Voucher.voucher.FirstOrDefault().CashPartyStateGSTCode ?? "") + ")", 365, 585, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.TransportVehicleNumber ?? "", 365, 575, 0);
-                }
-                else
-                {
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().ShipTo ?? "", 355, 665, 0);
-                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.voucher.FirstOrDefault().SAddress1 ?? ", ", FontFactory.GetFont("Times", 8, 0))), 355, 645, 575, 665, 10, 4);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SAddress2 ?? "", 355, 625, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SCity + " - " + Voucher.voucher.FirstOrDefault().SPincode, 355, 615, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SMobile ?? "", 365, 605, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SGSTIN ?? "", 365, 595, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SState + " (" + Voucher.voucher.FirstOrDefault().SGSTCode + ")", 365, 585, 0);
-                    OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.TransportVehicleNumber ?? "", 365, 575, 0);
-                }
-
-                // Vertical dividers for the item table, from 560 down to 185. Header captions and
-                // row values are placed just inside these x positions, so move them together.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 560, 42, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 87, 560, 87, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, 560, 285, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 330, 560, 330, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 362, 560, 362, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 412, 560, 412, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 445, 560, 445, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488, 560, 488, 185);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 530, 560, 530, 185);
-
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 0, "S.No.", 22, 549, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "HSN Code ", 65, 549, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Description", 90, 549, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Packing", 307, 549, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Qty", 347, 549, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Rate", 387, 549, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Rebate", 427, 549, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Cost", 470, 549, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Amount", 512, 549, 0);
-                // The caption is split over two lines (553 and 546) to fit the narrow last column.
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 2, "Taxable", 580, 553, 0);
-                OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 2, "Amount", 580, 546, 0);
-
-                // The header and item table, drawn again on each continuation page.
+                // Drawn on the first page here, and again on each continuation page.
                 void DrawPageHeader()
                 {
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 681, 585, 681, 585, 694, 20, 694, 0.5f);
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 545, 585, 545, 585, 560, 20, 560, 0.5f);
+
+                    // BOTTOM
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 20, 185, 585, 185, 585, 200, 20, 200, 0.5f);
+
+                    // GENERAL RECTANGLE
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 815, 585, 815);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 815, 20, 25);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 25, 585, 25);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 585, 815, 585, 25);
+                    // Splits the page at x 305. The left half is for seller and receiver details, the
+                    // right half for bank details and the consignee.
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 750, 585, 750);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305, 750, 305, 560);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 305, 737, 585, 737);
+                    // Bank columns: labels start at 308, the first bank's values at 369 and the second
+                    // bank's values at 487.
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 366, 737, 366, 694);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 482, 737, 482, 694);
+
+                    // TOP BANK DETAILS TEXT
                     OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Bank Details", 308, 739, 0);
                     OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Bank Name:", 308, 725, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1Name ?? "", 369, 725, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2Name ?? "", 487, 725, 0);
+
                     OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "Account No.:", 308, 713, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 369, 713, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2AccountNumber ?? "", 487, 713, 0);
+
                     OblazoPdf.DrawText(cb, "Bold", "Arialbd", "0,0,0", 9, 0, "IFSC Code:", 308, 702, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank1IFSC ?? "", 369, 702, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 9, 0, Voucher.voucher.FirstOrDefault().Bank2IFSC ?? "", 487, 702, 0);
+
                     OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 11, 1, Voucher.voucher.FirstOrDefault().VoucherSeries?.ToUpper() ?? "", 305, 795, 0);
+                    // These labels use alignment 2 and the values below use alignment 0, both at x
+                    // 485, so each label and its value meet at that point.
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "GSTIN : ", 485, 800, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "Mobile No : ", 485, 788, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 2, "Email : ", 485, 764, 0);
+
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchGSTIN ?? "", 485, 800, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchNum ?? "", 485, 788, 0);
+                    // BranchOther1 fills the 776 slot, which has no label.
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchOther1 ?? "", 485, 776, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchEmail ?? "", 485, 764, 0);
+
+                    // FORMAT COPY TEXT
                     OblazoPdf.DrawText(cb, "bold", "Arialbd", "0,0,0", 8, 2, CopyName, 582, 752, 0);
                     OblazoPdf.DrawText(cb, "Bold", "Timesbd", "0,0,0", 20, 0, Voucher.voucher.FirstOrDefault().BusinessName?.ToUpper() ?? "", 23, 790, 0);
                     OblazoPdf.DrawText(cb, "", "Arial", "0,0,0", 11, 0, Voucher.voucher.FirstOrDefault().BranchAdd1 ?? "", 23, 775, 0);
@@ -242,6 +117,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchState, 85, 704, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "State Code : ", 210, 704, 0);
                     OblazoPdf.DrawText(cb, "", "Times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BranchGSTCode, 270, 704, 0);
+
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 9, 1, "Details of Receiver | Billed to", 163, 684, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Name : ", 23, 665, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Address : ", 23, 655, 0);
@@ -251,6 +127,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Vehicle No : ", 23, 575, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Delivery At : ", 23, 565, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Transport Name : ", 175, 565, 0);
+
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 9, 1, "Details of Consignee | Shipped to", 445, 684, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Name : ", 308, 665, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Address : ", 308, 655, 0);
@@ -261,6 +138,8 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Delivery At : ", 308, 565, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Transport Name : ", 450, 565, 0);
                     OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BillTo ?? "", 70, 665, 0);
+                    // Wraps the billing address inside the box x 70–304, y 645–665. When the address
+                    // is null, ", " is printed so the column still gets a phrase.
                     OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(Voucher.voucher.FirstOrDefault().BAddress1 ?? ", ", FontFactory.GetFont("Times", 8, 0))), 70, 645, 304, 665, 10, 4);
                     OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BAddress2 ?? "", 70, 625, 0);
                     OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BCity + " - " + Voucher.voucher.FirstOrDefault().BPincode, 70, 615, 0);
@@ -268,6 +147,9 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BGSTIN ?? "", 80, 595, 0);
                     OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().BState + " (" + Voucher.voucher.FirstOrDefault().BGSTCode + ")", 80, 585, 0);
                     OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.TransportVehicleNumber ?? "", 80, 575, 0);
+
+                    // A cash customer name overrides the ship-to party. The consignee block then shows
+                    // the cash customer's details instead of ShipTo.
                     if (!string.IsNullOrEmpty(MainVoucher.CashCustomerName))
                     {
                         OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.CashCustomerName ?? "", 355, 665, 0);
@@ -290,6 +172,9 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, Voucher.voucher.FirstOrDefault().SState + " (" + Voucher.voucher.FirstOrDefault().SGSTCode + ")", 365, 585, 0);
                         OblazoPdf.DrawText(cb, "", "times", "0,0,0", 8, 0, MainVoucher.TransportVehicleNumber ?? "", 365, 575, 0);
                     }
+
+                    // Vertical dividers for the item table, from 560 down to 185. Header captions and
+                    // row values are placed just inside these x positions, so move them together.
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 42, 560, 42, 185);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 87, 560, 87, 185);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 285, 560, 285, 185);
@@ -299,6 +184,7 @@ namespace BusinessLogic
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 445, 560, 445, 185);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 488, 560, 488, 185);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 530, 560, 530, 185);
+
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 0, "S.No.", 22, 549, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "HSN Code ", 65, 549, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 0, "Description", 90, 549, 0);
@@ -308,9 +194,11 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Rebate", 427, 549, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Cost", 470, 549, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 8, 1, "Amount", 512, 549, 0);
+                    // The caption is split over two lines (553 and 546) to fit the narrow last column.
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 2, "Taxable", 580, 553, 0);
                     OblazoPdf.DrawText(cb, "Bold", "timesbd", "0,0,0", 7, 2, "Amount", 580, 546, 0);
                 }
+                DrawPageHeader();
 
                 // Rows start at y 533 and move down 13 points each. The last row that stays above
                 // the totals band is 533 − 25×13 = 208, which allows 26 rows. A 27th row starts a
