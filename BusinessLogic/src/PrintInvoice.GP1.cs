@@ -35,162 +35,44 @@ namespace BusinessLogic
                 doc.Open();
                 iTextSharp.text.pdf.PdfContentByte cb = writer.DirectContent;
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, "GSTIN : ", 13, 580f);
-                // Branch details are the same on every item row, so the first row is used for
-                // them.
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchGSTIN ?? "", 43, 580);
-
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, "State Code : ", 13, 570);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchGSTCode, 53, 570);
-
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Mobile : ", 310, 577);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchNum ?? "", 340, 577);
-
-                // Alignment 1 centres these header lines on x=210, the middle of the 15–405 frame.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, invoice.voucher.FirstOrDefault().VoucherSeries ?? "", 210, 575);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15f, 1, invoice.voucher.FirstOrDefault().BusinessName ?? "", 210, 555);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, invoice.voucher.FirstOrDefault().BranchAdd1 + " " + invoice.voucher.FirstOrDefault().BranchAdd2, 210, 535);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, "ST-SAMPLETOWN-000000", 210, 515);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7f, 2, CopyName, 404, 506);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Reverse Charges :", 17, 491);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Invoice No. :", 17, 479);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Invoice Date :", 17, 467);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State :", 17, 455);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code :", 140, 455);
-
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "No", 95, 491);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, voucher.FormatedNumber ?? "", 95, 479);
-                // Utility.ToDate turns the stored voucher date into a DateTime, which is printed
-                // like 05-Mar-2024.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 95, 467);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BranchState ?? "", 50, 455);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BranchGSTCode ?? "", 190, 455);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, "Bank Detail :", 215, 491);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Account :", 215, 479);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "IFSC :", 215, 467);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Bank Name :", 215, 455);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 270, 479);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1IFSC ?? "", 270, 467);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1Name + ", " + invoice.voucher.FirstOrDefault().Bank1Branch, 270, 455);
-
-
-                // This grey strip at y 440–450 carries the two party headings. The party rows
-                // below begin at 428.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440,
-                    405, 440, 405, 450, 15, 450, 0.5f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Receiver | Billed to", 45, 442);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Consignee | Shipped to", 240, 442);
-
-                var company = invoice.voucher.FirstOrDefault().BAddress1 + " " + invoice.voucher.FirstOrDefault().BAddress2 + " " + invoice.voucher.FirstOrDefault().BCity;
-                var consignee = invoice.voucher.FirstOrDefault().SAddress1 + " " + invoice.voucher.FirstOrDefault().SAddress2 + " " + invoice.voucher.FirstOrDefault().SCity;
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Name", 17, 428);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Address", 17, 416);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Mob No.", 17, 392);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "GSTIN", 17, 380);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State", 17, 368);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code", 127, 368);
-
-
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BillTo ?? "", 55, 428);
-                // The address wraps inside the box x 55–210, y 428–404 with 12-point leading. That
-                // gives room for about two lines between the Address label (416) and Mob No.
-                // (392); longer text is cut off.
-                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(company.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))), 55, 428, 210, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BMobile ?? "", 55, 392);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BGSTIN ?? "", 55, 380);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BState ?? "", 55, 368);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BGSTCode ?? "", 175, 368);
-
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Name", 212, 428);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Address", 212, 416);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Mob No.", 212, 392);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "GSTIN", 212, 380);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State", 212, 368);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code", 322, 368);
-
-
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().ShipTo ?? "", 250, 428);
-                // This is the same two-line wrap box for the consignee, spanning x 250–405.
-                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(consignee.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))), 250, 428, 405, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SMobile ?? "", 250, 392);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SGSTIN ?? "", 250, 380);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SState ?? "", 250, 368);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SGSTCode ?? "", 370, 368);
-
-
-                #region
-                // Voucher Info
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160,
-                    405, 160, 405, 365, 355, 365, 0.5f);
-                // This grey band behind the column headings runs y 350–365. The item rows start
-                // below it at 342.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350,
-                    405, 350, 405, 365, 15, 365, 0.5f);
-                // This grey band at y 160–175 holds the column totals, drawn at y=164.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 160,
-                    405, 160, 405, 175, 15, 175, 0.5f);
-
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 365, 27, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 147, 365, 147, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 187, 365, 187, 160f);
-                // This divider runs up to y=502 and so also splits the invoice block from the bank
-                // block, and the billed-to half from the shipped-to half. The other column
-                // dividers stop at 365, the top of the item table.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210, 502, 210, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 365, 240, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 280, 365, 280, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 325, 365, 325, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 365, 355, 160f);
-
-                // The final argument turns the S.No. heading on its side so it fits the
-                // 12-point-wide first column.
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6f, 0, "S.No.", 20, 351, 90);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Description", 30, 354);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "HSN Code", 167, 358);
-                // With alignment 2 the x value sits just inside the next divider (UOM 208 against
-                // 210). Moving a divider means moving the matching text x values too.
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "UOM", 208, 354);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Qty", 230, 354);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Rate", 275, 354);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Amount", 320, 354);
-
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Less:", 350, 358);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Dis", 350, 351);
-
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "Taxable", 385, 358);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "Value", 385, 351);
-
-
-                // The header and item table, drawn again on each continuation page.
+                // The header and item table, drawn on the first page here and again on each continuation page.
                 void DrawPageHeader()
                 {
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, "GSTIN : ", 13, 580f);
+                    // Branch details are the same on every item row, so the first row is used for
+                    // them.
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchGSTIN ?? "", 43, 580);
+
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, "State Code : ", 13, 570);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchGSTCode, 53, 570);
+
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Mobile : ", 310, 577);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7f, 0, invoice.voucher.FirstOrDefault().BranchNum ?? "", 340, 577);
+
+                    // Alignment 1 centres these header lines on x=210, the middle of the 15–405 frame.
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10f, 1, invoice.voucher.FirstOrDefault().VoucherSeries ?? "", 210, 575);
+
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 15f, 1, invoice.voucher.FirstOrDefault().BusinessName ?? "", 210, 555);
+
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, invoice.voucher.FirstOrDefault().BranchAdd1 + " " + invoice.voucher.FirstOrDefault().BranchAdd2, 210, 535);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 12f, 1, "ST-SAMPLETOWN-000000", 210, 515);
+
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 7f, 2, CopyName, 404, 506);
+
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Reverse Charges :", 17, 491);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Invoice No. :", 17, 479);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Invoice Date :", 17, 467);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State :", 17, 455);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code :", 140, 455);
+
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, "No", 95, 491);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, voucher.FormatedNumber ?? "", 95, 479);
+                    // Utility.ToDate turns the stored voucher date into a DateTime, which is printed
+                    // like 05-Mar-2024.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 95, 467);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BranchState ?? "", 50, 455);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BranchGSTCode ?? "", 190, 455);
+
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 9f, 0, "Bank Detail :", 215, 491);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Account :", 215, 479);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "IFSC :", 215, 467);
@@ -198,60 +80,97 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 270, 479);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1IFSC ?? "", 270, 467);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().Bank1Name + ", " + invoice.voucher.FirstOrDefault().Bank1Branch, 270, 455);
+
+
+                    // This grey strip at y 440–450 carries the two party headings. The party rows
+                    // below begin at 428.
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 440,
                         405, 440, 405, 450, 15, 450, 0.5f);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Receiver | Billed to", 45, 442);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Details of Consignee | Shipped to", 240, 442);
+
+                    var company = invoice.voucher.FirstOrDefault().BAddress1 + " " + invoice.voucher.FirstOrDefault().BAddress2 + " " + invoice.voucher.FirstOrDefault().BCity;
+                    var consignee = invoice.voucher.FirstOrDefault().SAddress1 + " " + invoice.voucher.FirstOrDefault().SAddress2 + " " + invoice.voucher.FirstOrDefault().SCity;
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Name", 17, 428);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Address", 17, 416);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Mob No.", 17, 392);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "GSTIN", 17, 380);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State", 17, 368);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code", 127, 368);
+
+
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BillTo ?? "", 55, 428);
+                    // The address wraps inside the box x 55–210, y 428–404 with 12-point leading. That
+                    // gives room for about two lines between the Address label (416) and Mob No.
+                    // (392); longer text is cut off.
                     OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(company.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))), 55, 428, 210, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BMobile ?? "", 55, 392);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BGSTIN ?? "", 55, 380);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BState ?? "", 55, 368);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().BGSTCode ?? "", 175, 368);
+
+
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Name", 212, 428);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Address", 212, 416);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "Mob No.", 212, 392);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "GSTIN", 212, 380);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State", 212, 368);
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8f, 0, "State Code", 322, 368);
+
+
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().ShipTo ?? "", 250, 428);
+                    // This is the same two-line wrap box for the consignee, spanning x 250–405.
                     OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new iTextSharp.text.Chunk(consignee.ToUpper(), iTextSharp.text.FontFactory.GetFont(iTextSharp.text.FontFactory.HELVETICA, 8, 0, iTextSharp.text.BaseColor.Black))), 250, 428, 405, 404, 12, iTextSharp.text.Element.ALIGN_TOP);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SMobile ?? "", 250, 392);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SGSTIN ?? "", 250, 380);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SState ?? "", 250, 368);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8f, 0, invoice.voucher.FirstOrDefault().SGSTCode ?? "", 370, 368);
+
+
+                    #region
+                    // Voucher Info
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 355, 160,
                         405, 160, 405, 365, 355, 365, 0.5f);
+                    // This grey band behind the column headings runs y 350–365. The item rows start
+                    // below it at 342.
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 350,
                         405, 350, 405, 365, 15, 365, 0.5f);
+                    // This grey band at y 160–175 holds the column totals, drawn at y=164.
                     OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 160,
                         405, 160, 405, 175, 15, 175, 0.5f);
+
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 27, 365, 27, 160f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 147, 365, 147, 160f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 187, 365, 187, 160f);
+                    // This divider runs up to y=502 and so also splits the invoice block from the bank
+                    // block, and the billed-to half from the shipped-to half. The other column
+                    // dividers stop at 365, the top of the item table.
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 210, 502, 210, 160f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 240, 365, 240, 160f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 280, 365, 280, 160f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 325, 365, 325, 160f);
                     OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 355, 365, 355, 160f);
+
+                    // The final argument turns the S.No. heading on its side so it fits the
+                    // 12-point-wide first column.
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 6f, 0, "S.No.", 20, 351, 90);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 0, "Description", 30, 354);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "HSN Code", 167, 358);
+                    // With alignment 2 the x value sits just inside the next divider (UOM 208 against
+                    // 210). Moving a divider means moving the matching text x values too.
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "UOM", 208, 354);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Qty", 230, 354);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Rate", 275, 354);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Amount", 320, 354);
+
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Less:", 350, 358);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 2, "Dis", 350, 351);
+
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "Taxable", 385, 358);
                     OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 7f, 1, "Value", 385, 351);
                 }
+                DrawPageHeader();
+
 
                 // h is the baseline of the current item row, and i is the serial number printed in
                 // it, counting from 1 in Serial order.
