@@ -50,67 +50,73 @@ namespace BusinessLogic
 
 
 
-                OblazoPdf.DrawImage(writer, "Icons/shriram.png", 280, 795, 75, 16);
-                OblazoPdf.DrawImage(writer, "Icons/shriganesh.png", 250, 810, 130, 16);
-                OblazoPdf.DrawImage(writer, "Icons/yaskisign.png", 500, 85, 80, 20);
-
                 var cb = writer.DirectContent;
 
-                // These coordinates run to 600, past the 595-point page width, so the rules reach
-                // the right edge. The 10-point bands at y 839 and 5 frame the top and bottom of
-                // the page.
-                OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 839, 600, 839);
-                OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 5, 600, 5);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3, 230, 790, 410, 790);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 615, 600, 615);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 583, 600, 583);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 130, 600, 130);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 8, Element.ALIGN_JUSTIFIED, "REMARKS:", 20, 120, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 10, (int)PdfContentByte.ALIGN_RIGHT, "For " + meta.voucher.FirstOrDefault().BusinessName, 580, 116, 0);
-
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Bring Truck on due date positively.", 20, 110, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Sugar to be Dispatched today otherwise refer us before dispatching.", 20, 100, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "All Disputes Subject to " + meta.voucher.FirstOrDefault().BranchCity + " Jurisdiction. ", 20, 90, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Party will be responsible for all damages Imposed by the company due to late or non-lifting sugar.", 20, 80, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, (int)PdfContentByte.ALIGN_RIGHT, "Authorized Signatory", 580, 80, 0);
+                // The page header and footer, drawn on the first page here and again on each new page.
+                void DrawPageHeader()
+                {
+                    OblazoPdf.DrawImage(writer, "Icons/shriram.png", 280, 795, 75, 16);
+                    OblazoPdf.DrawImage(writer, "Icons/shriganesh.png", 250, 810, 130, 16);
+                    OblazoPdf.DrawImage(writer, "Icons/yaskisign.png", 500, 85, 80, 20);
 
 
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, Element.ALIGN_JUSTIFIED, "GSTIN: " + meta.voucher.FirstOrDefault().BranchGSTIN, 30, 810, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, (int)PdfContentByte.ALIGN_RIGHT, "PAN: " + meta.voucher.FirstOrDefault().BusinessPAN, 570, 810, 0);
+                    // These coordinates run to 600, past the 595-point page width, so the rules reach
+                    // the right edge. The 10-point bands at y 839 and 5 frame the top and bottom of
+                    // the page.
+                    OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 839, 600, 839);
+                    OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 5, 600, 5);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3, 230, 790, 410, 790);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 615, 600, 615);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 583, 600, 583);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 130, 600, 130);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 8, Element.ALIGN_JUSTIFIED, "REMARKS:", 20, 120, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 10, (int)PdfContentByte.ALIGN_RIGHT, "For " + meta.voucher.FirstOrDefault().BusinessName, 580, 116, 0);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, (int)PdfContentByte.ALIGN_CENTER, "OBLAZO SOFTWARE", 295, 65, 0);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 21, (int)PdfContentByte.ALIGN_RIGHT, "DELIVERY ORDER", 580, 745, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 27, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BusinessName, 20, 762, 0);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, "Sugar Agent", 20, 746, 0);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BranchAdd1 + " " + meta.voucher.FirstOrDefault().BranchAdd2, 20, 731, 0);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BranchCity + " " + meta.voucher.FirstOrDefault().BranchState, 20, 717, 0);
-
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 15, Element.ALIGN_JUSTIFIED, "To,", 20, 695, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 17, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BillTo ?? "", 20, 672, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BCity ?? "", 20, 655, 0);
-                OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, Element.ALIGN_JUSTIFIED, "Dear Sir,", 25, 640, 0);
-                OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, Element.ALIGN_JUSTIFIED, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625, 0);
-
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "D.O.No. :", 540, 695, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, voucher.ReferenceNumber ?? "", 580, 695, 0);
-
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "Date:", 485, 675, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, " " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 580, 675, 0);
-
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "Vehicle No.:", 485, 655, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, voucher.TransportVehicleNumber ?? "", 580, 655, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Bring Truck on due date positively.", 20, 110, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Sugar to be Dispatched today otherwise refer us before dispatching.", 20, 100, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "All Disputes Subject to " + meta.voucher.FirstOrDefault().BranchCity + " Jurisdiction. ", 20, 90, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Party will be responsible for all damages Imposed by the company due to late or non-lifting sugar.", 20, 80, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, (int)PdfContentByte.ALIGN_RIGHT, "Authorized Signatory", 580, 80, 0);
 
 
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, Element.ALIGN_JUSTIFIED, "GSTIN: " + meta.voucher.FirstOrDefault().BranchGSTIN, 30, 810, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, (int)PdfContentByte.ALIGN_RIGHT, "PAN: " + meta.voucher.FirstOrDefault().BusinessPAN, 570, 810, 0);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, (int)PdfContentByte.ALIGN_CENTER, "OBLAZO SOFTWARE", 295, 65, 0);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 21, (int)PdfContentByte.ALIGN_RIGHT, "DELIVERY ORDER", 580, 745, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 27, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BusinessName, 20, 762, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, "Sugar Agent", 20, 746, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BranchAdd1 + " " + meta.voucher.FirstOrDefault().BranchAdd2, 20, 731, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BranchCity + " " + meta.voucher.FirstOrDefault().BranchState, 20, 717, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 15, Element.ALIGN_JUSTIFIED, "To,", 20, 695, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 17, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BillTo ?? "", 20, 672, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BCity ?? "", 20, 655, 0);
+                    OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, Element.ALIGN_JUSTIFIED, "Dear Sir,", 25, 640, 0);
+                    OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, Element.ALIGN_JUSTIFIED, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "D.O.No. :", 540, 695, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, voucher.ReferenceNumber ?? "", 580, 695, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "Date:", 485, 675, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, " " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 580, 675, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "Vehicle No.:", 485, 655, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, voucher.TransportVehicleNumber ?? "", 580, 655, 0);
 
 
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "DESCRIPTION", 55, 600, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "WEIGHT", 370, 600, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "In Quintal", 370, 588, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "GRADE", 440, 600, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "RATE", 500, 600, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "Per Quintal", 500, 588, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "AMOUNT", 560, 600, 0);
+
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "DESCRIPTION", 55, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "WEIGHT", 370, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "In Quintal", 370, 588, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "GRADE", 440, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "RATE", 500, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "Per Quintal", 500, 588, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "AMOUNT", 560, 600, 0);
+                }
+                DrawPageHeader();
 
 
                 // HeaderY is the running baseline in PDF points from the bottom of the page, with
@@ -139,48 +145,7 @@ namespace BusinessLogic
                         if (HeaderY < 560 && HeaderY - 15 * meta.voucher.Count(o => o.MLedgerId == item.MLedgerId && o.MLedgerId2 == item.MLedgerId2) - 68 < 150)
                         {
                             document.NewPage();
-                            OblazoPdf.DrawImage(writer, "Icons/shriram.png", 280, 795, 75, 16);
-                            OblazoPdf.DrawImage(writer, "Icons/shriganesh.png", 250, 810, 130, 16);
-                            OblazoPdf.DrawImage(writer, "Icons/yaskisign.png", 500, 85, 80, 20);
-                            OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 839, 600, 839);
-                            OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 5, 600, 5);
-                            OblazoPdf.DrawLine(cb, "128,128,128", 3, 230, 790, 410, 790);
-                            OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 615, 600, 615);
-                            OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 583, 600, 583);
-                            OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 130, 600, 130);
-                            OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 8, Element.ALIGN_JUSTIFIED, "REMARKS:", 20, 120, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 10, (int)PdfContentByte.ALIGN_RIGHT, "For " + meta.voucher.FirstOrDefault().BusinessName, 580, 116, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Bring Truck on due date positively.", 20, 110, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Sugar to be Dispatched today otherwise refer us before dispatching.", 20, 100, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "All Disputes Subject to " + meta.voucher.FirstOrDefault().BranchCity + " Jurisdiction. ", 20, 90, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, Element.ALIGN_JUSTIFIED, "Party will be responsible for all damages Imposed by the company due to late or non-lifting sugar.", 20, 80, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, (int)PdfContentByte.ALIGN_RIGHT, "Authorized Signatory", 580, 80, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, Element.ALIGN_JUSTIFIED, "GSTIN: " + meta.voucher.FirstOrDefault().BranchGSTIN, 30, 810, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, (int)PdfContentByte.ALIGN_RIGHT, "PAN: " + meta.voucher.FirstOrDefault().BusinessPAN, 570, 810, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, (int)PdfContentByte.ALIGN_CENTER, "OBLAZO SOFTWARE", 295, 65, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 21, (int)PdfContentByte.ALIGN_RIGHT, "DELIVERY ORDER", 580, 745, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 27, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BusinessName, 20, 762, 0);
-                            OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, "Sugar Agent", 20, 746, 0);
-                            OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BranchAdd1 + " " + meta.voucher.FirstOrDefault().BranchAdd2, 20, 731, 0);
-                            OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BranchCity + " " + meta.voucher.FirstOrDefault().BranchState, 20, 717, 0);
-                            OblazoPdf.DrawText(cb, "", "", "128,128,128", 15, Element.ALIGN_JUSTIFIED, "To,", 20, 695, 0);
-                            OblazoPdf.DrawText(cb, "", "", "0,0,0", 17, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BillTo ?? "", 20, 672, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, Element.ALIGN_JUSTIFIED, meta.voucher.FirstOrDefault().BCity ?? "", 20, 655, 0);
-                            OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, Element.ALIGN_JUSTIFIED, "Dear Sir,", 25, 640, 0);
-                            OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, Element.ALIGN_JUSTIFIED, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625, 0);
-                            OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "D.O.No. :", 540, 695, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, voucher.ReferenceNumber ?? "", 580, 695, 0);
-                            OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "Date:", 485, 675, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, " " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 580, 675, 0);
-                            OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, (int)PdfContentByte.ALIGN_RIGHT, "Vehicle No.:", 485, 655, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, (int)PdfContentByte.ALIGN_RIGHT, voucher.TransportVehicleNumber ?? "", 580, 655, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "DESCRIPTION", 55, 600, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "WEIGHT", 370, 600, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "In Quintal", 370, 588, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "GRADE", 440, 600, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "RATE", 500, 600, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "Per Quintal", 500, 588, 0);
-                            OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, (int)PdfContentByte.ALIGN_CENTER, "AMOUNT", 560, 600, 0);
+                            DrawPageHeader();
                             HeaderY = 560;
                         }
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11, (int)PdfContentByte.ALIGN_LEFT, "Bill To:", 20, HeaderY + 5, 0);
