@@ -289,22 +289,27 @@ namespace BusinessLogic
 
                 // Dividers for the HSN summary, which takes the left part of the band between 185
                 // and 95. The totals block to the right starts at x 385.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70, 185, 70, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105, 185, 105, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 185, 165, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212, 185, 212, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259, 185, 259, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306, 185, 306, 95);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370, 185, 370, 95);
+                // The HSN summary heading, drawn here and again on each page the summary continues on.
+                void DrawHsnHeading()
+                {
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70, 185, 70, 95);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105, 185, 105, 95);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 185, 165, 95);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212, 185, 212, 95);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259, 185, 259, 95);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306, 185, 306, 95);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370, 185, 370, 95);
 
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "HSN Code", 22, 177, 0);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "GST%", 72, 177, 0);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Taxable Amt.", 162, 177, 0);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "CGST", 209, 177, 0);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "SGST", 256, 177, 0);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "IGST", 303, 177, 0);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Amount", 367, 177, 0);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 175, 370, 175);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "HSN Code", 22, 177, 0);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "GST%", 72, 177, 0);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Taxable Amt.", 162, 177, 0);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "CGST", 209, 177, 0);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "SGST", 256, 177, 0);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "IGST", 303, 177, 0);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Amount", 367, 177, 0);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 175, 370, 175);
+                }
+                DrawHsnHeading();
 
                 // HSN rows start at 167 and step down 10 points each. The last row that stays
                 // above the line at 95 is 167 − 7×10 = 97, which allows 8 rows. A ninth row starts
@@ -318,21 +323,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 95, 585, 95);
                         document.NewPage();
                         DrawPageHeader();
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70, 185, 70, 95);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105, 185, 105, 95);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 185, 165, 95);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212, 185, 212, 95);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259, 185, 259, 95);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306, 185, 306, 95);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370, 185, 370, 95);
-                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "HSN Code", 22, 177, 0);
-                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 0, "GST%", 72, 177, 0);
-                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Taxable Amt.", 162, 177, 0);
-                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "CGST", 209, 177, 0);
-                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "SGST", 256, 177, 0);
-                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "IGST", 303, 177, 0);
-                        OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 8, 2, "Amount", 367, 177, 0);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 175, 370, 175);
+                        DrawHsnHeading();
                         hsnYvalue = 167;
                     }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, item.HSNCode, 23, (float)hsnYvalue, 0);
