@@ -219,24 +219,29 @@ namespace BusinessLogic
 
 
                 // Invoice Value area
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 1, "HSN", 25, 154);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 1, "Code", 25, 146);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "GST%", 81, 150);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "Taxable", 126, 150);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "CGST", 161, 150);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "SGST", 196, 150);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "IGST", 231, 150);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "Amount", 266, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 144, 270, 144f);
-                // The HSN column dividers run from 95 to 160 and end at x=270, the line where the
-                // summary table meets the total amount block.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 50, 95, 50, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 85, 95, 85, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 130, 95, 130, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 95, 165, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 95, 200, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 235, 95, 235, 160f);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 95, 270, 160f);
+                // The HSN summary heading, drawn here and again on each page the summary continues on.
+                void DrawHsnHeading()
+                {
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 1, "HSN", 25, 154);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 1, "Code", 25, 146);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "GST%", 81, 150);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "Taxable", 126, 150);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "CGST", 161, 150);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "SGST", 196, 150);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "IGST", 231, 150);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "Amount", 266, 150);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 144, 270, 144f);
+                    // The HSN column dividers run from 95 to 160 and end at x=270, the line where the
+                    // summary table meets the total amount block.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 50, 95, 50, 160f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 85, 95, 85, 160f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 130, 95, 130, 160f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 95, 165, 160f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 95, 200, 160f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 235, 95, 235, 160f);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 95, 270, 160f);
+                }
+                DrawHsnHeading();
 
                 // The HSN summary starts at y=137 and steps down 7 points per row. Six rows (137
                 // to 102) fit above the divider at 95; a seventh goes on a new page, with the
@@ -254,22 +259,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 502f);
                         doc.NewPage();
                         DrawPageHeader();
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 1, "HSN", 25, 154);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 1, "Code", 25, 146);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "GST%", 81, 150);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "Taxable", 126, 150);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "CGST", 161, 150);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "SGST", 196, 150);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "IGST", 231, 150);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 2, "Amount", 266, 150);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 144, 270, 144f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 50, 95, 50, 160f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 85, 95, 85, 160f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 130, 95, 130, 160f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 95, 165, 160f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 200, 95, 200, 160f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 235, 95, 235, 160f);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 270, 95, 270, 160f);
+                        DrawHsnHeading();
                         j = 137;
                     }
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 6f, 0, hsn.HSNCode, 17, j);
