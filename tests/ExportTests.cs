@@ -223,6 +223,24 @@ namespace Tests
         }
 
         [Fact]
+        public void DetailLedgerOfTheSalesLedgerEndsASaleWithItsVehicleThoughItsReferenceNumberDiffers()
+        {
+            var (_, party, ledger, item) = PartyAndItem("", "Unregistered", "MHO1", "KGS");
+            server.Post("api/Voucher", new
+            {
+                VoucherSeriesId = "MHO1", VoucherDate = 20220420, ReferenceNumber = "Bill 8", TransportVehicleNumber = "MH12DL8", Ledger_Id = party, Amount = 400m, Footers = new object[0], Adjustments = new object[0],
+                Metas = new[] { new { Serial = 1, ItemId = item, Ledger_Id = ledger, Quantity = 4m, StockQuantity = 4m, Rate = 100m, Amount = 400m, TaxableAmount = 400m, UOM = "KGS" } },
+            });
+
+            var response = server.Send(HttpMethod.Get, "api/Export/DetailLedger", null, new Dictionary<string, string>
+            {
+                { "FromDate", "20220401" }, { "ToDate", "20230331" }, { "Mode", "A" }, { "LedgerId", ledger },
+            });
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+            Assert.Contains("Gaadi No: MH12DL8", PrintTests.Text(JsonConvert.DeserializeObject<byte[]>(server.Text(response))));
+        }
+
+        [Fact]
         public void DetailLedgerInPersonalModeHoldsThePersonalOpeningOnly()
         {
             string name = "Desai Brothers " + Guid.NewGuid().ToString("N").Substring(0, 6);

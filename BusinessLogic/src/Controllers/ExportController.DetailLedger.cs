@@ -192,10 +192,10 @@ namespace BusinessLogic.Controllers
                         {
                             temp = temp + " Agent: " + o.Agent;
                         }
-                          // referenceCount counts result rows whose ReferenceNumber equals this voucher
+                          // referenceCount counts result rows whose FormatedNumber equals this voucher
                           // number, and addedCount counts rows already on this side with it. The footer
                           // lines are added only when the two are equal and there is footer text.
-                          var referenceCount = r.Where(o => o.ReferenceNumber == s.InvNum).Count();
+                          var referenceCount = r.Where(o => o.FormatedNumber == s.InvNum).Count();
                           var addedCount = Dr.Where(o => o.InvNum == s.InvNum).Count();
                           var pending=0;
                           pending = referenceCount - addedCount;
@@ -322,8 +322,7 @@ namespace BusinessLogic.Controllers
                         {
                             temp = temp + " Agent: " + o.Agent;
                         }
-                        // This side matches on FormatedNumber, while the credit side matches on
-                        // ReferenceNumber.
+                        // This side matches on FormatedNumber, as the credit side does.
                         var referenceCount = r.Where(o => o.FormatedNumber == s.InvNum).Count();
                           var addedCount = Cr.Where(o => o.InvNum == s.InvNum).Count();
                           var pending=0;

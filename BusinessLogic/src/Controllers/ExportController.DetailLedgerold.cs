@@ -159,8 +159,8 @@ namespace BusinessLogic.Controllers
                         // Counts how many source rows still belong to this voucher on this side.
                         // The footer lines are added only when pending reaches 0, so they follow
                         // the voucher's last item line. On this side the count matches on
-                        // ReferenceNumber, while on the other side it matches on FormatedNumber.
-                        int referenceCount = Rows.Where(o => o.ReferenceNumber == row.InvNum).Count();
+                        // FormatedNumber, as on the other side.
+                        int referenceCount = Rows.Where(o => o.FormatedNumber == row.InvNum).Count();
                         int addedCount = rowsDr.Where(o => o.InvNum == row.InvNum).Count();
                         int pending = 0;
                         pending = referenceCount - addedCount;
