@@ -234,6 +234,16 @@ namespace Tests
         }
 
         [Fact]
+        public void DetailOutstandingInPersonalModeListsThePersonalBill()
+        {
+            string party = (string)server.Post("api/Ledger", new { Name = "Personal " + suffix, GroupId = "MHO20", BalanceB = 400m, MaintainBalanceAdjustment = 1, Status = 1 })["Id"];
+
+            var rows = Books("DetailOutstanding", "LedgerId", party, "Remark", "", "ReffNo", "Opening", "Mode", "Personal");
+
+            Assert.Equal(400m, (decimal)rows.Single()["Amount"]);
+        }
+
+        [Fact]
         public void FinalAccountsAndCashSummaryShowTheLedgersOfTheBooks()
         {
             var ids = Books();

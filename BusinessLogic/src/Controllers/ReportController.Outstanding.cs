@@ -174,6 +174,10 @@ namespace BusinessLogic.Controllers
             {
                 // These outstanding reports map "Merge", not "Mix", to AB.
                 Mode = Mode.Replace("Business", "A").Replace("Personal", "B").Replace("Merge", "AB");
+                if (Mode != "A" && Mode != "B" && Mode != "AB")
+                {
+                    Mode = "A";
+                }
                 string wRemark = "";
                 // The remark condition is added only when a remark is given. With no remark,
                 // entries of every remark under that reference are returned.
@@ -182,7 +186,7 @@ namespace BusinessLogic.Controllers
                     wRemark = " AND ((Adjustments.Remark)=@remark)";
                 }
 
-                List<ModAdjustment> modAdjList = cn.Query<ModAdjustment>("SELECT Vouchers.VoucherDate,VoucherSeries.Name as VouSeries, VoucherGroups.Name AS VouGroup, Vouchers.FormatedNumber,  Adjustments.Voucher_Id, Adjustments.Amount,Adjustments.DueDate  FROM(((Adjustments LEFT JOIN Ledgers ON Adjustments.LedgerId = Ledgers.Id) LEFT JOIN Vouchers ON Adjustments.Voucher_Id = Vouchers.Id)  LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id  WHERE(((Adjustments.LedgerId) = @LedgerId) AND((Adjustments.ReffNo) = @ReffNo) AND((Adjustments.A) = 1) "+wRemark+"); ", new { LedgerId, ReffNo, remark }).ToList();
+                List<ModAdjustment> modAdjList = cn.Query<ModAdjustment>("SELECT Vouchers.VoucherDate,VoucherSeries.Name as VouSeries, VoucherGroups.Name AS VouGroup, Vouchers.FormatedNumber,  Adjustments.Voucher_Id, Adjustments.Amount,Adjustments.DueDate  FROM(((Adjustments LEFT JOIN Ledgers ON Adjustments.LedgerId = Ledgers.Id) LEFT JOIN Vouchers ON Adjustments.Voucher_Id = Vouchers.Id)  LEFT JOIN VoucherSeries ON Vouchers.VoucherSeriesId = VoucherSeries.Id) LEFT JOIN VoucherGroups ON VoucherSeries.VoucherGroupId = VoucherGroups.Id  WHERE(((Adjustments.LedgerId) = @LedgerId) AND((Adjustments.ReffNo) = @ReffNo) AND((Adjustments." + Mode + ") = 1) "+wRemark+"); ", new { LedgerId, ReffNo, remark }).ToList();
                 foreach (var item in modAdjList)
                 {
                      
