@@ -874,7 +874,6 @@ namespace MeldeTix
                 
                 Win_LoginDate win = new Win_LoginDate(Utility.ToDate( Utility.LoginDate));
                 win.ShowDialog();
-                lblLoginDate.Text = "LoginDate: " + win.LoginDate.ToString("dd-MMM-yyyy");
                 // Dates are held as yyyyMMdd integers, so comparing them as numbers orders them by
                 // date. The value is clamped into the financial year. For example, 20250410 with
                 // an EndDate of 20250331 becomes 20250331.
@@ -891,6 +890,7 @@ namespace MeldeTix
                 {
                     Utility.LoginDate = LoginDate; 
                 }
+                lblLoginDate.Text = "LoginDate: " + Utility.ToDate(Utility.LoginDate).ToString("dd-MMM-yyyy");
             }
             catch (Exception ex)
             {
