@@ -33,66 +33,72 @@ namespace BusinessLogic
 				PdfWriter writer = PdfWriter.GetInstance(doc, memoryStream);
 				doc.Open();
 				PdfContentByte cb = writer.DirectContent;
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 570, 820, 570);
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 570, 30, 60); 
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 60, 820, 60); 
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 820, 570, 820, 60); 
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 90, 440, 90, 405); 
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 270, 440, 270, 405); 
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 460, 440, 460, 405);
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 515, 440, 515, 405);
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 615, 440, 615, 405);
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 675, 440, 675, 405);
+				// The page frame, header and footer, drawn on the first page here and again on each new page.
+				void DrawPageHeader()
+				{
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 570, 820, 570);
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 570, 30, 60); 
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 60, 820, 60); 
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 820, 570, 820, 60); 
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 90, 440, 90, 405); 
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 270, 440, 270, 405); 
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 460, 440, 460, 405);
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 515, 440, 515, 405);
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 615, 440, 615, 405);
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 675, 440, 675, 405);
 
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 440, 820, 440);
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 405, 820, 405);
-				OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 80, 820, 80);
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 440, 820, 440);
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 405, 820, 405);
+					OblazoPdf.DrawLine(cb, "0,0,0", 1, 30, 80, 820, 80);
 
-				OblazoPdf.DrawLine(cb, "165,42,42", 2, 380, 548, 480, 548);
+					OblazoPdf.DrawLine(cb, "165,42,42", 2, 380, 548, 480, 548);
 
-				// Branch and business header fields come from the first row. If the voucher list
-				// is empty, FirstOrDefault returns null and this line throws.
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 8, 3, "Office : " + printformat.voucher.FirstOrDefault().BranchNum, 35, 555, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 8, 3, "Mob. :  " + printformat.voucher.FirstOrDefault().BranchOther1, 35, 545, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 14, 1, "Delivery Order", 430, 550, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 13, 0, "GSTIN : " + printformat.voucher.FirstOrDefault().BranchGSTIN, 190, 543, 0f);
+					// Branch and business header fields come from the first row. If the voucher list
+					// is empty, FirstOrDefault returns null and this line throws.
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 8, 3, "Office : " + printformat.voucher.FirstOrDefault().BranchNum, 35, 555, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 8, 3, "Mob. :  " + printformat.voucher.FirstOrDefault().BranchOther1, 35, 545, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 14, 1, "Delivery Order", 430, 550, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 13, 0, "GSTIN : " + printformat.voucher.FirstOrDefault().BranchGSTIN, 190, 543, 0f);
 
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 22, 3, printformat.voucher.FirstOrDefault().BusinessName.ToUpper(), 35, 513, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 22, 3, printformat.voucher.FirstOrDefault().BusinessName.ToUpper(), 35, 513, 0f);
 
-				OblazoPdf.DrawText(cb, "", "", "165,42,42", 13, 3, "To,", 495, 520, 0f);
-				OblazoPdf.DrawText(cb, "", "", "0,0,0", 13, 3, printformat.voucher.FirstOrDefault().BillTo ?? "", 515, 505, 0f);
-				OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "SUGAR AGENT", 35, 498, 0f);
-				OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, (printformat.voucher.FirstOrDefault().BranchAdd1 != null ? printformat.voucher.FirstOrDefault().BranchAdd1.ToUpper() : "") + (printformat.voucher.FirstOrDefault().BranchAdd2 != null ? "," + printformat.voucher.FirstOrDefault().BranchAdd2.ToUpper() : "") + " - " + printformat.voucher.FirstOrDefault().BranchPincode, 35, 486, 0f);
+					OblazoPdf.DrawText(cb, "", "", "165,42,42", 13, 3, "To,", 495, 520, 0f);
+					OblazoPdf.DrawText(cb, "", "", "0,0,0", 13, 3, printformat.voucher.FirstOrDefault().BillTo ?? "", 515, 505, 0f);
+					OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "SUGAR AGENT", 35, 498, 0f);
+					OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, (printformat.voucher.FirstOrDefault().BranchAdd1 != null ? printformat.voucher.FirstOrDefault().BranchAdd1.ToUpper() : "") + (printformat.voucher.FirstOrDefault().BranchAdd2 != null ? "," + printformat.voucher.FirstOrDefault().BranchAdd2.ToUpper() : "") + " - " + printformat.voucher.FirstOrDefault().BranchPincode, 35, 486, 0f);
 
-				OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "No.", 35, 468, 0f);
-				OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "Dated : ", 130, 468, 0f);
+					OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "No.", 35, 468, 0f);
+					OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "Dated : ", 130, 468, 0f);
 
-				OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "Dear Sir, ", 35, 456, 0f);
+					OblazoPdf.DrawText(cb, "", "", "165,42,42", 10, 0, "Dear Sir, ", 35, 456, 0f);
 
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 10, 0, "Truck No.", 570, 456, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 10, 0, "Truck No.", 570, 456, 0f);
 
-				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.ReferenceNumber.ToString(), 60, 468, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy"), 170, 468, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.TransportVehicleNumber ?? "", 630, 456, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.ReferenceNumber.ToString(), 60, 468, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.VoucherDate.ToDate().ToString("dd-MMM-yyyy"), 170, 468, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 13, 0, voucher.TransportVehicleNumber ?? "", 630, 456, 0f);
 
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 12, 2, "For " + printformat.voucher.FirstOrDefault().BusinessName, 820, 45, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 12, 2, "For " + printformat.voucher.FirstOrDefault().BusinessName, 820, 45, 0f);
 
-				#region Header 
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Advice", 56, 425, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "No", 56, 410, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 3, "Bill To Party", 100, 420, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 3, "Ship To Party", 280, 420, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Weight", 485, 425, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "(Qtl)", 485, 410, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Grade", 565, 420, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Rate", 645, 425, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Per Qtls", 645, 410, 0f);
-				OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Amount", 780, 420, 0f);
-				#endregion
+					#region Header 
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Advice", 56, 425, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "No", 56, 410, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 3, "Bill To Party", 100, 420, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 3, "Ship To Party", 280, 420, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Weight", 485, 425, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "(Qtl)", 485, 410, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Grade", 565, 420, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Rate", 645, 425, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Per Qtls", 645, 410, 0f);
+					OblazoPdf.DrawText(cb, "Bold", "", "165,42,42", 9, 1, "Amount", 780, 420, 0f);
+					#endregion
+				}
+				DrawPageHeader();
 
 				#region Details
 				// The y cursor moves down the page. Each item uses 10 points, and each block adds
-				// 76 more for the charge lines, the remark strip and a gap.
+				// 76 more for the charge lines, the remark strip and a gap. It starts again at 395
+				// on each new page.
 				int top = 395;
 				decimal bags = 0;
 				decimal amount = 0;
@@ -109,6 +115,15 @@ namespace BusinessLogic
 				{
 					if ((previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2) && DoneLedgers.Add(Tuple.Create(meta.MLedgerId, meta.MLedgerId2)))
 					{
+						// A block's remark strip ends 66 points below its last item line. A block
+						// whose strip would fall under the totals line at 80 goes to a new page,
+						// on which the page's frame, header and footer are drawn again.
+						if (top < 395 && top - 10 * printformat.voucher.Count(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2) - 66 < 80)
+						{
+							doc.NewPage();
+							DrawPageHeader();
+							top = 395;
+						}
 						// This is the 194(Q) status shown in the remark, set from the first row of
 						// the block.
 						string tdsStatus = "";
