@@ -35,64 +35,69 @@ namespace BusinessLogic
                 doc.Open();
 
 
-                OblazoPdf.DrawImage(writer, "Icons/ss.png", 230, 805, 180, 20);
-                OblazoPdf.DrawImage(writer, "Icons/sign.png", 500, 75, 80, 25);
-
                 PdfContentByte cb = writer.DirectContent;
 
-                // Colored bands across the top and bottom edges of the page; 839 is close to the
-                // A4 height of 842 points.
-                OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 839, 600, 839);
-                OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 5, 600, 5);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3, 230, 775, 410, 775);
+                // The page header and footer, drawn on the first page here and again on each new page.
+                void DrawPageHeader()
+                {
+                    OblazoPdf.DrawImage(writer, "Icons/ss.png", 230, 805, 180, 20);
+                    OblazoPdf.DrawImage(writer, "Icons/sign.png", 500, 75, 80, 25);
 
-                // Rules at 615 and 583 frame the column headings, and the rule at 130 marks the
-                // top of the footer.
-                OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 615, 600, 615);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 583, 600, 583);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 130, 600, 130);
+                    // Colored bands across the top and bottom edges of the page; 839 is close to the
+                    // A4 height of 842 points.
+                    OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 839, 600, 839);
+                    OblazoPdf.DrawLine(cb, "88,109,155", 10, 0, 5, 600, 5);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3, 230, 775, 410, 775);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 8, 3, "OUR A/C:", 20, 120, 0);
-                // pf.voucher.FirstOrDefault() is used for all header fields, so every row of the
-                // voucher is taken to share the same business and branch data.
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 10, 2, "For " + pf.voucher.FirstOrDefault().BusinessName, 580, 116, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, 2, v.Other5 ?? "", 580, 780, 0);
+                    // Rules at 615 and 583 frame the column headings, and the rule at 130 marks the
+                    // top of the footer.
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 615, 600, 615);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 583, 600, 583);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, 130, 600, 130);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11, 3, "Mob. No. : " + pf.voucher.FirstOrDefault().BranchNum, 20, 775, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11, 3, "GSTIN: " + pf.voucher.FirstOrDefault().BranchGSTIN, 20, 760, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, 1, "OBLAZO SOFTWARE", 295, 65, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 21, 1, "DELIVERY ORDER", 320, 780, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 8, 3, "OUR A/C:", 20, 120, 0);
+                    // pf.voucher.FirstOrDefault() is used for all header fields, so every row of the
+                    // voucher is taken to share the same business and branch data.
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 10, 2, "For " + pf.voucher.FirstOrDefault().BusinessName, 580, 116, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, 2, v.Other5 ?? "", 580, 780, 0);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 27, 3, pf.voucher.FirstOrDefault().BusinessName.ToUpper(), 20, 720, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11, 3, "Mob. No. : " + pf.voucher.FirstOrDefault().BranchNum, 20, 775, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11, 3, "GSTIN: " + pf.voucher.FirstOrDefault().BranchGSTIN, 20, 760, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10, 1, "OBLAZO SOFTWARE", 295, 65, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 21, 1, "DELIVERY ORDER", 320, 780, 0);
 
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, "Sugar Selling Agent", 20, 700, 0);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, pf.voucher.FirstOrDefault().BranchAdd1 + pf.voucher.FirstOrDefault().BranchAdd2, 20, 685, 0);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, pf.voucher.FirstOrDefault().BranchCity, 20, 670, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 27, 3, pf.voucher.FirstOrDefault().BusinessName.ToUpper(), 20, 720, 0);
 
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 15, 3, "To,", 340, 760, 0);
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(pf.voucher.FirstOrDefault().BillTo, FontFactory.GetFont("Helvetica", 17f, Font.NORMAL, BaseColor.Black))), 345, 720, 590, 760, 20, 4);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, 3, pf.voucher.FirstOrDefault().BCity ?? "", 345, 700, 0);
-                OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, 3, "Dear Sir,", 25, 640, 0);
-                OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, 3, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625, 0);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, 3, "D.O.No. :", 20, 655, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, 3, v.ReferenceNumber ?? "", 80, 655, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, "Sugar Selling Agent", 20, 700, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, pf.voucher.FirstOrDefault().BranchAdd1 + pf.voucher.FirstOrDefault().BranchAdd2, 20, 685, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13, 3, pf.voucher.FirstOrDefault().BranchCity, 20, 670, 0);
 
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, 3, "Date:", 235, 655, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, 3, " " + Utility.ToDate( v.VoucherDate).ToString("dd-MMM-yyyy"), 265, 655, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 15, 3, "To,", 340, 760, 0);
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(pf.voucher.FirstOrDefault().BillTo, FontFactory.GetFont("Helvetica", 17f, Font.NORMAL, BaseColor.Black))), 345, 720, 590, 760, 20, 4);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, 3, pf.voucher.FirstOrDefault().BCity ?? "", 345, 700, 0);
+                    OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, 3, "Dear Sir,", 25, 640, 0);
+                    OblazoPdf.DrawText(cb, "", "", "129,129,129", 11, 3, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25, 625, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, 3, "D.O.No. :", 20, 655, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, 3, v.ReferenceNumber ?? "", 80, 655, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, 3, "Date:", 235, 655, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, 3, " " + Utility.ToDate( v.VoucherDate).ToString("dd-MMM-yyyy"), 265, 655, 0);
                 
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, 3, "Vehicle No.:", 410, 655, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, 3, v.TransportVehicleNumber ?? "", 485, 655, 0);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14, 3, "Vehicle No.:", 410, 655, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14, 3, v.TransportVehicleNumber ?? "", 485, 655, 0);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "DESCRIPTION", 55, 600, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "WEIGHT", 370, 600, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "In Quintal", 370, 588, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "GRADE", 440, 600, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "RATE", 500, 600, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "Per Quintal", 500, 588, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "AMOUNT", 560, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "DESCRIPTION", 55, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "WEIGHT", 370, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "In Quintal", 370, 588, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "GRADE", 440, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "RATE", 500, 600, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "Per Quintal", 500, 588, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11, 1, "AMOUNT", 560, 600, 0);
+                }
+                DrawPageHeader();
 
-                // y is the baseline of the first item line and falls as parties are drawn. The
-                // lines after the loop use the final y.
+                // y is the baseline of the first item line and falls as parties are drawn, and
+                // starts again at 560 on each new page. The lines after the loop use the final y.
                 int y = 560;
                 decimal totalQty = 0;
                 string addTxt;
@@ -105,6 +110,17 @@ namespace BusinessLogic
                 {
                     if (previousLedgerId != meta.MLedgerId || previousLedgerId2 != meta.MLedgerId2)
                     {
+                        // A block takes 15 points a line and 68 more down to its separator, and the
+                        // weight, Other7 and lift-upto lines after the last block reach 33 below
+                        // that. One whose separator would fall under 173, leaving no room for them
+                        // above the rule at 130, goes to a new page, on which the page's header
+                        // and footer are drawn again.
+                        if (y < 560 && y - 15 * pf.voucher.Count(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2) - 68 < 173)
+                        {
+                            doc.NewPage();
+                            DrawPageHeader();
+                            y = 560;
+                        }
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11, 0, "Bill To:", 20, y + 5, 0);
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11, 0, "Ship To:", 185, y + 5, 0);
 
@@ -172,9 +188,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11, 2, string.Format(cIN, "{0:C}", totalAmt), 580, y - 60, 0);
                         OblazoPdf.DrawLine(cb, "128,128,128", 3, 0, y - 68, 600, y - 68);
                         // Each party block takes 91 points below its last item line: four charge
-                        // lines, the total at y - 60 and a rule at y - 68. Nothing checks y
-                        // against the footer rule at 130 or the page bottom, so many parties run
-                        // into the footer.
+                        // lines, the total at y - 60 and a rule at y - 68.
                         y = y - 91;
                     }
                     // The ledger pair is saved after every row, drawn or not, so the next row is
