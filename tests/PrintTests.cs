@@ -246,7 +246,7 @@ namespace Tests
                 Metas = lines.Select((depot, i) => new { Serial = i + 1, ItemId = item, Ledger_Id = buyer, LedgerId2 = shipTo[depot], Quantity = 1, Remark = "Lot " + (i + 1), Rate = 3500, Amount = 3500, TaxableAmount = 3500, TaxCategoryId = tax }).ToArray()
             })["Id"];
 
-            foreach (var layout in new[] { "DoPdf1", "DoPdf2", "DoPdf3", "DoPdfAS2", "DoPdf10" })
+            foreach (var layout in new[] { "DoPdf1", "DoPdf2", "DoPdf3", "DoPdf5", "DoPdfAS2", "DoPdf10" })
             {
                 Assert.DoesNotContain(Placed(Pdf(voucher, layout)), t => t.Y < 0);
             }

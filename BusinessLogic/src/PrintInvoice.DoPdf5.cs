@@ -42,52 +42,57 @@ namespace BusinessLogic
                 iTextSharp.text.pdf.PdfContentByte cb = writer.DirectContent;
 
 
-                // These are fixed page coordinates in points. An A4 page is about 595 by 842, so
-                // the 839 and 5 lines are the top and bottom bands.
-                OblazoPdf.DrawLine(cb, "88,109,155", 10f, 0f, 839f, 600f, 839f);
-                OblazoPdf.DrawLine(cb, "88,109,155", 10f, 0f, 5f, 600f, 5f);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3f, 230f, 800f, 410f, 800f);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3f, 0f, 615f, 600f, 615f);
-                OblazoPdf.DrawLine(cb, "128,128,128", 3f, 0f, 583f, 600f, 583f);
-                // The rule at y=130 separates the item area from the footer, which is drawn from
-                // y=120 downward.
-                OblazoPdf.DrawLine(cb, "128,128,128", 3f, 0f, 130f, 600f, 130f);
+                // The page header and footer, drawn on the first page here and again on each new page.
+                void DrawPageHeader()
+                {
+                    // These are fixed page coordinates in points. An A4 page is about 595 by 842, so
+                    // the 839 and 5 lines are the top and bottom bands.
+                    OblazoPdf.DrawLine(cb, "88,109,155", 10f, 0f, 839f, 600f, 839f);
+                    OblazoPdf.DrawLine(cb, "88,109,155", 10f, 0f, 5f, 600f, 5f);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3f, 230f, 800f, 410f, 800f);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3f, 0f, 615f, 600f, 615f);
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3f, 0f, 583f, 600f, 583f);
+                    // The rule at y=130 separates the item area from the footer, which is drawn from
+                    // y=120 downward.
+                    OblazoPdf.DrawLine(cb, "128,128,128", 3f, 0f, 130f, 600f, 130f);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 8f, 3, "OUR A/C:", 20f, 120f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 10f, 2, "For " + PF.voucher.FirstOrDefault().BusinessName, 580f, 116f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 3, "Shop : 0100-0000001", 20f, 780f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 3, "Resi : 0100-0000002", 20f, 765f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 3, "Mob. :   9000000000", 20f, 750f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 2, "GSTIN: 00AAAAA0000A0Z0", 320f, 770f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 1, "OBLAZO SOFTWARE", 295f, 65f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 21f, 1, "DELIVERY ORDER", 320f, 810f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 27f, 3, "SAMPLE TRADING COMPANY", 20f, 720f, 0f);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13f, 3, "Sugar Selling Agent", 20f, 700f, 0f);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13f, 3, "MARKET ROAD, SAMPLE CITY - 000000", 20f, 680f, 0f);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 13f, 3, "", 20f, 670f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 8f, 3, "OUR A/C:", 20f, 120f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 10f, 2, "For " + PF.voucher.FirstOrDefault().BusinessName, 580f, 116f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 3, "Shop : 0100-0000001", 20f, 780f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 3, "Resi : 0100-0000002", 20f, 765f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 3, "Mob. :   9000000000", 20f, 750f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 2, "GSTIN: 00AAAAA0000A0Z0", 320f, 770f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 10f, 1, "OBLAZO SOFTWARE", 295f, 65f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 21f, 1, "DELIVERY ORDER", 320f, 810f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 27f, 3, "SAMPLE TRADING COMPANY", 20f, 720f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13f, 3, "Sugar Selling Agent", 20f, 700f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13f, 3, "MARKET ROAD, SAMPLE CITY - 000000", 20f, 680f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 13f, 3, "", 20f, 670f, 0f);
 
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 15f, 3, "To,", 340f, 760f, 0f);
-                // BillTo wraps inside the box 340 to 590 wide and 720 to 760 high. Longer text is
-                // cut off rather than pushed down into the city line.
-                OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(PF.voucher.FirstOrDefault().BillTo ,FontFactory.GetFont("Helvetica", 17, Font.NORMAL, BaseColor.Black))), 340, 720, 590, 760, 20, 4);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17f, 3, PF.voucher.FirstOrDefault().BCity ?? "", 340f, 700f, 0f);
-                OblazoPdf.DrawText(cb, "", "", "129,129,129", 11f, 3, "Dear Sir,", 25f, 640f, 0f);
-                OblazoPdf.DrawText(cb, "", "", "129,129,129", 11f, 3, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25f, 625f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 15f, 3, "To,", 340f, 760f, 0f);
+                    // BillTo wraps inside the box 340 to 590 wide and 720 to 760 high. Longer text is
+                    // cut off rather than pushed down into the city line.
+                    OblazoPdf.DrawColumnText(cb, new Phrase(new Chunk(PF.voucher.FirstOrDefault().BillTo ,FontFactory.GetFont("Helvetica", 17, Font.NORMAL, BaseColor.Black))), 340, 720, 590, 760, 20, 4);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17f, 3, PF.voucher.FirstOrDefault().BCity ?? "", 340f, 700f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "129,129,129", 11f, 3, "Dear Sir,", 25f, 640f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "129,129,129", 11f, 3, "Please deliver by truck at party's risk against full payment with entire satisfaction of instruments.", 25f, 625f, 0f);
 
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "D.O.No. :", 20f, 655f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, voucher.ReferenceNumber ?? "", 80f, 655f, 0f);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "Date:", 235f, 655f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, " " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 265f, 655f, 0f);
-                OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "Vehicle No.:", 410f, 655f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, voucher.TransportVehicleNumber ?? "", 485f, 655f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "D.O.No. :", 20f, 655f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, voucher.ReferenceNumber ?? "", 80f, 655f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "Date:", 235f, 655f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, " " + Utility.ToDate(voucher.VoucherDate).ToString("dd-MMM-yyyy"), 265f, 655f, 0f);
+                    OblazoPdf.DrawText(cb, "", "", "128,128,128", 14f, 3, "Vehicle No.:", 410f, 655f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "129,129,129", 14f, 3, voucher.TransportVehicleNumber ?? "", 485f, 655f, 0f);
 
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "DESCRIPTION", 55f, 600f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "WEIGHT", 370f, 600f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "In Quintal", 370f, 588f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "GRADE", 440f, 600f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "RATE", 500f, 600f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "Per Quintal", 500f, 588f, 0f);
-                OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "AMOUNT", 560f, 600f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "DESCRIPTION", 55f, 600f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "WEIGHT", 370f, 600f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "In Quintal", 370f, 588f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "GRADE", 440f, 600f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "RATE", 500f, 600f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "Per Quintal", 500f, 588f, 0f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "88,109,155", 11f, 1, "AMOUNT", 560f, 600f, 0f);
+                }
+                DrawPageHeader();
                 int position = 560;
                 decimal Weight = 0;
 
@@ -95,8 +100,9 @@ namespace BusinessLogic
                 string prevled1 = "";
                 string prevled2 = "";
 
-                // Position starts at 560, just under the column headings. It only goes down, one
-                // block after another.
+                // Position starts at 560, just under the column headings, and goes down one block
+                // after another. A block that would reach down to the footer rule at 130 starts a
+                // new page.
                 foreach (var meta in PF.voucher.OrderBy(o => o.M1Alias).ThenBy(o => o.MLedgerId).ThenBy(o => o.MLedgerId2))
                 {
                     // A party block is drawn only when the bill-to or ship-to ledger id differs
@@ -105,6 +111,16 @@ namespace BusinessLogic
                     // pair's rows together.
                     if (prevled1 != meta.MLedgerId || prevled2 != meta.MLedgerId2)
                     {
+                        // A block takes 15 points a line and 68 more down to its separator. One
+                        // whose separator would fall under 150, leaving no room for the total
+                        // weight above the rule at 130, goes to a new page, on which the page's
+                        // header and footer are drawn again.
+                        if (position < 560 && position - 15 * PF.voucher.Count(o => o.MLedgerId == meta.MLedgerId && o.MLedgerId2 == meta.MLedgerId2) - 68 < 150)
+                        {
+                            doc.NewPage();
+                            DrawPageHeader();
+                            position = 560;
+                        }
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11f, 0, "Bill To:", 20f, position + 5, 0f);
                         OblazoPdf.DrawText(cb, "", "", "128,128,128", 11f, 0, "Ship To:", 185f, position + 5, 0f);
 
@@ -179,9 +195,7 @@ namespace BusinessLogic
                         OblazoPdf.DrawText(cb, "Bold", "", "128,128,128", 11f, 2, String.Format(cul, "{0:C}", amount), 580, position - 60, 0f);
                         OblazoPdf.DrawLine(cb, "128,128,128", 3f, 0f, position - 68, 600f, position - 68);
                         // Each block takes 15 points per item line plus 91 points for the charges
-                        // and separator. Position is never checked against the 130 footer line,
-                        // and no new page is added. Enough blocks will overlap the footer or run
-                        // below the page.
+                        // and separator.
                         position -= 91;
                     }
                     prevled1 = meta.MLedgerId;
