@@ -46,6 +46,7 @@ namespace Tests
             Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Ledger/" + id).StatusCode);
             Assert.Empty(server.Json(server.Send(HttpMethod.Get, "api/Ledger?where=LedgerGroups.Name eq 'Field Debtors'")));
             Assert.Equal(HttpStatusCode.NotFound, server.Send(HttpMethod.Delete, "api/Ledger/" + id).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, server.Send(HttpMethod.Get, "api/Ledger/" + id).StatusCode);
             Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/LedgerGroup/" + group["Id"]).StatusCode);
         }
 
@@ -289,6 +290,15 @@ namespace Tests
                 Assert.NotEqual((string)first["Id"], (string)second["Id"]);
                 foreach (var group in new[] { first, second }) Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, path + group["Id"]).StatusCode);
             }
+        }
+
+        [Fact]
+        public void DiscountDeletedBeforeItsSaveIsNotFound()
+        {
+            var discount = Save(HttpMethod.Post, "api/discount/", new { Rate = 5m });
+            Assert.Equal(HttpStatusCode.OK, server.Send(HttpMethod.Delete, "api/Discount/" + discount["Id"]).StatusCode);
+            discount["Rate"] = 7m;
+            Assert.Equal(HttpStatusCode.NotFound, server.Send(HttpMethod.Put, "api/discount/" + discount["Id"], discount).StatusCode);
         }
     }
 }

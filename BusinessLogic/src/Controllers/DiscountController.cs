@@ -73,6 +73,10 @@ namespace BusinessLogic.Controllers
 
         String queryString = "Select * from Discounts where Id = @Id";
         var Rebate = db.Query<Discount>(queryString, new { Id = id }).FirstOrDefault();
+        if (Rebate == null)
+        {
+          return Request.CreateResponse(HttpStatusCode.NotFound);
+        }
 
         if (RebateUI.ItemGroupId == "")
         {

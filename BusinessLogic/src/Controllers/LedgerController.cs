@@ -70,6 +70,10 @@ namespace BusinessLogic.Controllers
             using (IDbConnection db = new SqlConnection(Utility.GetDbConnectionString(Request)))
             {
                 var ledger = db.Query<Ledger>("Select * from Ledgers where Id = @id", new { id }).FirstOrDefault();
+                if (ledger == null)
+                {
+                    return Request.CreateResponse(HttpStatusCode.NotFound);
+                }
                 var jsonledger = JsonConvert.SerializeObject(ledger);
                 var ledger_new = JsonConvert.DeserializeObject<Ledger>(jsonledger);
 
