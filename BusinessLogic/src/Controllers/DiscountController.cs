@@ -123,9 +123,9 @@ namespace BusinessLogic.Controllers
           String Ostr = "update Discounts set [Branch_Id]=@Branch_Id,[ItemGroupId]=@ItemGroupId,[ItemId]=@ItemId,[LedgerGroupId]=@LedgerGroupId,[LedgerId]=@LedgerId,[Quantity]=@Quantity,[Rate]=@Rate,[RebateValue]=@RebateValue,[Status]=@Status  Where Id=@Id";
           db.Execute(Ostr, Rebate);
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-          
+          return Request.CreateResponse(HttpStatusCode.InternalServerError, ex.Message);
         }
         var fields = new { Rebate.Id, Rebate.ItemGroupId, Rebate.ItemId, Rebate.LedgerGroupId, Rebate.LedgerId, Rebate.RebateValue, Rebate.Rate };
         string json = JsonConvert.SerializeObject(fields);
