@@ -128,6 +128,13 @@ namespace Tests
             var line = server.Json(server.Send(HttpMethod.Get, "api/Voucher/" + purchase["Id"], null, new Dictionary<string, string> { { "Mode", "A" } }))["Metas"].Single();
             Assert.Equal(25m, (decimal)line["Quantity"]);
             Assert.Equal("Tally Basmati", (string)server.Json(server.Send(HttpMethod.Get, "api/Item/" + line["ItemId"]))["Name"]);
+
+            // A purchase whose stock row can't be written (its key is already taken) is refused and leaves none of its rows.
+            Execute("Insert into StocksBooks(Id,VoucherId,Serial,Quantity,Weight,Amount,A,B,AB) "
+                + "Select 'V|MHO' + cast(max(NumId) + 1 as nvarchar(10)) + '|1','MHO0',1,0,0,0,0,0,0 from Vouchers where Branch_Id = 'MHO'");
+            Assert.Equal(HttpStatusCode.InternalServerError, send().StatusCode);
+            Assert.Single(purchases());
+            Execute("Delete from StocksBooks where VoucherId = 'MHO0'");
         }
 
         /// <summary>Imports a one-sheet workbook as the client's Import page does and expects it taken.</summary>
