@@ -427,5 +427,20 @@ namespace Tests
             Assert.All(rows, l => Assert.True(l.Y > 200, l.Page + " " + l.Y));
             Assert.Contains(lines, l => l.Page == 2 && l.Text.StartsWith("Sharma Traders"));
         }
+
+        [Fact]
+        public void ThirtyTwoRowsContinueOnANewPage()
+        {
+            string voucher = Sale(32);
+            // Each layout's totals band, which item rows must stay above on every page.
+            foreach (var (layout, totals) in new[] { ("IxtaRaK", 116) })
+            {
+                var lines = Placed(Pdf(voucher, layout));
+                var rows = lines.Where(l => l.Text.StartsWith("Almirah")).ToList();
+                Assert.Equal(32, rows.Count);
+                Assert.All(rows, l => Assert.True(l.Y > totals, layout + ": " + l.Page + " " + l.Y));
+                Assert.Contains(lines, l => l.Page == 2 && l.Text.StartsWith("Sharma Traders"));
+            }
+        }
     }
 }

@@ -29,58 +29,63 @@ namespace BusinessLogic
                 PdfWriter writer = PdfWriter.GetInstance(doc, memoryStream);
                 doc.Open();
                 PdfContentByte cb = writer.DirectContent;
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, PrnData.voucher.FirstOrDefault().VoucherSeries ?? "", 210, 565, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, oData.FormatedNumber ?? "", 400, 570, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Utility.ToDate(oData.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 558, 0);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Utility.ToDate(oData.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 546, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, CopyName, 404, 534, 0);
+                // The header and item table, drawn on the first page here and again on each continuation page.
+                void DrawPageHeader()
+                {
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, PrnData.voucher.FirstOrDefault().VoucherSeries ?? "", 210, 565, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, oData.FormatedNumber ?? "", 400, 570, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Utility.ToDate(oData.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 558, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, Utility.ToDate(oData.VoucherDate).ToString("dd-MMM-yyyy") ?? "", 400, 546, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 2, CopyName, 404, 534, 0);
 
 
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 505, 405, 505, 405, 522, 15, 522, 0.5f);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Details of Party", 210, 510, 0);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 505, 405, 505, 405, 522, 15, 522, 0.5f);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 1, "Details of Party", 210, 510, 0);
 
 
-                // Billing and shipping addresses both join line 1, line 2 and city with single
-                // spaces. A missing part still leaves its spaces behind.
-                String Address = PrnData.voucher.FirstOrDefault().BAddress1 + " " + PrnData.voucher.FirstOrDefault().BAddress2 + " " + PrnData.voucher.FirstOrDefault().BCity;
+                    // Billing and shipping addresses both join line 1, line 2 and city with single
+                    // spaces. A missing part still leaves its spaces behind.
+                    String Address = PrnData.voucher.FirstOrDefault().BAddress1 + " " + PrnData.voucher.FirstOrDefault().BAddress2 + " " + PrnData.voucher.FirstOrDefault().BCity;
 
-                String sAddress = PrnData.voucher.FirstOrDefault().SAddress1 + " " + PrnData.voucher.FirstOrDefault().SAddress2 + " " + PrnData.voucher.FirstOrDefault().SCity;
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Mob No.", 17, 450, 0);
+                    String sAddress = PrnData.voucher.FirstOrDefault().SAddress1 + " " + PrnData.voucher.FirstOrDefault().SAddress2 + " " + PrnData.voucher.FirstOrDefault().SCity;
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 8, 0, "Mob No.", 17, 450, 0);
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "G.P.:", 400, 490, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 2, "G.P.:", 400, 490, 0);
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, PrnData.voucher.FirstOrDefault().BillTo ?? "", 17, 490, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, PrnData.voucher.FirstOrDefault().BillTo ?? "", 17, 490, 0);
 
-                // The billing address is printed in upper case and wrapped between x 17 and 400
-                // beneath the party name.
-                Chunk cDeAddress = new Chunk(Address.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 8, Font.NORMAL, BaseColor.Black));
-                OblazoPdf.DrawColumnText(cb, new Phrase(cDeAddress), 17, 458, 400, 488, 9, Element.ALIGN_TOP);
+                    // The billing address is printed in upper case and wrapped between x 17 and 400
+                    // beneath the party name.
+                    Chunk cDeAddress = new Chunk(Address.ToUpper(), FontFactory.GetFont(FontFactory.HELVETICA, 8, Font.NORMAL, BaseColor.Black));
+                    OblazoPdf.DrawColumnText(cb, new Phrase(cDeAddress), 17, 458, 400, 488, 9, Element.ALIGN_TOP);
 
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, PrnData.voucher.FirstOrDefault().BMobile ?? "", 55, 450, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 8, 0, PrnData.voucher.FirstOrDefault().BMobile ?? "", 55, 450, 0);
 
-                // This tall box shades the Amount column from the header strip down to the totals
-                // band.
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 116, 405, 116, 405, 430, 345, 430, 0.5f);
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 445, 405, 445, 405, 430, 15, 430, 0.5f);
+                    // This tall box shades the Amount column from the header strip down to the totals
+                    // band.
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 345, 116, 405, 116, 405, 430, 345, 430, 0.5f);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 445, 405, 445, 405, 430, 15, 430, 0.5f);
 
-                OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 96, 405, 96, 405, 116, 15, 116, 0.5f);
+                    OblazoPdf.DrawRectangle(cb, "211,211,211", "0,0,0", 15, 96, 405, 96, 405, 116, 15, 116, 0.5f);
 
 
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 445, 40, 96);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 205, 445, 205, 96);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 445, 345, 96);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 40, 445, 40, 96);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 205, 445, 205, 96);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 345, 445, 345, 96);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 445, 300, 96);
-                // This divider continues down to y 62, past the table bottom at 96, so it also
-                // separates the Total Amount line from the amount in words.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 250, 445, 250, 62);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 300, 445, 300, 96);
+                    // This divider continues down to y 62, past the table bottom at 96, so it also
+                    // separates the Total Amount line from the amount in words.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 250, 445, 250, 62);
 
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "S.No.", 20, 435, 0);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Description", 50, 435, 0);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Qty", 220, 435, 0);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 2, "Rate", 285, 435, 0);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 2, "Dis", 325, 435, 0);
-                OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 1, "Amount", 385, 435, 0);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "S.No.", 20, 435, 0);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Description", 50, 435, 0);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, "Qty", 220, 435, 0);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 2, "Rate", 285, 435, 0);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 2, "Dis", 325, 435, 0);
+                    OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 1, "Amount", 385, 435, 0);
+                }
+                DrawPageHeader();
 
 
 
@@ -88,10 +93,21 @@ namespace BusinessLogic
                 int Srno = 1;
 
                 // Rows are drawn in Serial order, starting at y 420 and moving down 10 points
-                // each. The total band occupies 96 to 116, so about 30 rows fit above it. This
-                // layout has no page break.
+                // each. The total band occupies 96 to 116, so 31 rows fit above it, the last at
+                // 120. A 32nd row starts a new page, on which the header and item table are drawn
+                // again; the totals and footer follow on the last page.
                 foreach (var item in PrnData.voucher.OrderBy(o => o.Serial))
                 {
+                    if (YAxisDetails < 120)
+                    {
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 585, 405, 585);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 405, 25);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 15, 25, 15, 585);
+                        OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 405, 25, 405, 585);
+                        doc.NewPage();
+                        DrawPageHeader();
+                        YAxisDetails = 420;
+                    }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, Srno.ToString(), 25, YAxisDetails, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 0, item.ItemName ?? "", 50, YAxisDetails, 0);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 7, 2, Extensions.IndianCurrency(Extensions.Round(item.Quantity,2)), 235, YAxisDetails, 0);
@@ -103,7 +119,7 @@ namespace BusinessLogic
                     Srno++;
                 }
 
-                // These totals add up every voucher row, not just the rows that fit in the table.
+                // These totals, on the last page, add up every voucher row.
                 OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 8, 0, Extensions.IndianCurrency(Extensions.Round(PrnData.voucher.Sum(o => o.Quantity),2)), 220, 102, 0);
 
                 // Amount is summed here and placed near the Rate column, while the last column
