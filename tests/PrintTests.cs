@@ -433,7 +433,7 @@ namespace Tests
         {
             string voucher = Sale(32);
             // Each layout's totals band, which item rows must stay above on every page.
-            foreach (var (layout, totals) in new[] { ("IxtaRaK", 116) })
+            foreach (var (layout, totals) in new[] { ("IxtaRaK", 116), ("DrasatroAutoWithSummary", 262) })
             {
                 var lines = Placed(Pdf(voucher, layout));
                 var rows = lines.Where(l => l.Text.StartsWith("Almirah")).ToList();

@@ -13,9 +13,9 @@ namespace BusinessLogic
     {
     
         /// <summary>
-        /// Renders one sales voucher as a single A4 invoice page and returns the finished PDF
-        /// bytes. The whole layout uses fixed PDF coordinates in points from the bottom-left
-        /// corner, so the page never grows or breaks to a second page.
+        /// Renders one sales voucher as an A4 invoice and returns the finished PDF bytes. The
+        /// whole layout uses fixed PDF coordinates in points from the bottom-left corner; item
+        /// rows that do not fit above the totals row continue on a new page.
         /// </summary>
         public static byte[] DrasatroAutoWithSummary(string id, HttpRequestMessage Request ,string CopyName)
         {
@@ -43,150 +43,163 @@ namespace BusinessLogic
                 PdfContentByte cb = writer.DirectContent;
                 int y;
 
-                // Page frame: x runs 20 to 585 and y runs 25 to 818 on the 595 by 842 A4 page. All
-                // lines and text below must stay inside this box.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);//Boundaries
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 20, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 25, 585, 25);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 585, 818, 585, 25);
-
-                // Horizontal rules from top to bottom: the header band ends at 730, the party
-                // block at 670/655, the item header at 575/555, the item rows at 262, the totals
-                // row at 245, and the footer at 105 and 85. The rule at 150 only spans the left
-                // half, under the HSN summary.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 730, 585, 730);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 670, 585, 670);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 655, 585, 655);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 575, 585, 575);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 555, 585, 555);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 262, 585, 262);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 245, 585, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 105, 585, 105);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 150, 370, 150);
-
-
-
-                // Item-table column separators run from 575 down to 245. The line at 294 runs from
-                // 730 so it also splits the transport and consignee blocks. The line at 370 runs
-                // down to 100 so it also bounds the totals column. The line at x=775 lies beyond
-                // the 585 right border, so it does not show on the page.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 55, 575, 55, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 228, 575, 228, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 294, 730, 294, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 340, 575, 340, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, 575, 370, 100);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 410, 575, 410, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 460, 575, 460, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 490, 575, 490, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 525, 575, 525, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 775, 575, 775, 245);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 85, 585, 85);
-
-                // The alignment argument appears to be 0 = left, 1 = centre, 2 = right, judging by
-                // the x positions used. For example, amounts are right-aligned at 580, just inside
-                // the border.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, data.voucher.FirstOrDefault().VoucherSeries ?? "", 305, 824);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, CopyName, 585, 824);
-                OblazoPdf.DrawText(cb, "Bold", "BASKVILL", "0,0,0", 20, 3, data.voucher.FirstOrDefault().BusinessName, 123, 800);
-                // Only one address line is printed. The second line appears only when the first is
-                // null, not alongside it.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchAdd1??data.voucher.FirstOrDefault().BranchAdd2??"", 123, 785);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "GSTIN : ",123, 770);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Mobile No. : ", 123, 755);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Phone : ", 280, 755);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Email : ", 123, 740);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchGSTIN??"", 190, 770);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchNum??"", 190, 755);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchOther1??"", 330, 755);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchEmail??"", 190, 740);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Reverse Charges : ", 23, 720);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Voucher No : ", 23, 705);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Invoice Date : ", 23, 690);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 23, 675);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code : ", 180, 675);
-
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Transporter : ", 297, 720);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Vehicle No : ", 297, 705);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "G/R No : ", 297, 690);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Eway Bill No. : ", 297, 675);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 23, 605);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 23, 592);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 23, 580);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code : ", 155, 580);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 308, 580);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code : ", 440, 580);
-
-                // Reverse charge is always printed as "No". It is not read from the voucher.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No" , 110, 720);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.FormatedNumber??"", 107, 705);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.VoucherDate.ToDate().ToString("dd-MMM-yyyy"), 107, 690);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BranchState, 107, 675);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BranchGSTCode, 245, 675);
-
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().TransporterName ?? "", 430, 720);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.TransportVehicleNumber ?? "", 430, 705);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.TransportDocNumber ?? "", 430, 690);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.EwayBill ?? "", 430, 675);
-
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BillTo ?? "", 23, 645);
-                // Both address lines are shown, joined by ", ". The text wraps inside
-                // the box from x 23 to 304 and y 610 to 645.
-                OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((data.voucher.FirstOrDefault().BAddress1 ?? "") + ", " + data.voucher.FirstOrDefault().BAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 23, 610, 304, 645, 10, Element.ALIGN_TOP);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BMobile ?? "", 80, 605);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BGSTIN ?? "", 75, 592);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BState ?? "", 75, 580);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BGSTCode ?? "", 260, 580);
-
-                // A cash customer name replaces the consignee block with the cash name, address
-                // and mobile. Otherwise the ship-to party's details are shown.
-                if (!string.IsNullOrWhiteSpace(result.CashCustomerName))
+                // The header and item table, drawn on the first page here and again on each continuation page.
+                void DrawPageHeader()
                 {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595);
-                    // Drawn at y=645, at the top of the consignee block.
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.CashCustomerName??"", 298, 645);
+                    // Page frame: x runs 20 to 585 and y runs 25 to 818 on the 595 by 842 A4 page. All
+                    // lines and text below must stay inside this box.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);//Boundaries
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 20, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 25, 585, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 585, 818, 585, 25);
 
-                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((result.CashAddress1 ?? "") + ", " + result.CashAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_TOP);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.CashMobile ?? "", 365, 605);
+                    // Horizontal rules from top to bottom: the header band ends at 730, the party
+                    // block at 670/655, the item header at 575/555, the item rows at 262, the totals
+                    // row at 245, and the footer at 105 and 85. The rule at 150 only spans the left
+                    // half, under the HSN summary.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 730, 585, 730);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 670, 585, 670);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 655, 585, 655);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 575, 585, 575);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 555, 585, 555);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 262, 585, 262);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 245, 585, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 105, 585, 105);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 150, 370, 150);
+
+
+
+                    // Item-table column separators run from 575 down to 245. The line at 294 runs from
+                    // 730 so it also splits the transport and consignee blocks. The line at 370 runs
+                    // down to 100 so it also bounds the totals column. The line at x=775 lies beyond
+                    // the 585 right border, so it does not show on the page.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 55, 575, 55, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 228, 575, 228, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 294, 730, 294, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 340, 575, 340, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 370, 575, 370, 100);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 410, 575, 410, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 460, 575, 460, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 490, 575, 490, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 525, 575, 525, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 775, 575, 775, 245);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 85, 585, 85);
+
+                    // The alignment argument appears to be 0 = left, 1 = centre, 2 = right, judging by
+                    // the x positions used. For example, amounts are right-aligned at 580, just inside
+                    // the border.
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, data.voucher.FirstOrDefault().VoucherSeries ?? "", 305, 824);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, CopyName, 585, 824);
+                    OblazoPdf.DrawText(cb, "Bold", "BASKVILL", "0,0,0", 20, 3, data.voucher.FirstOrDefault().BusinessName, 123, 800);
+                    // Only one address line is printed. The second line appears only when the first is
+                    // null, not alongside it.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchAdd1??data.voucher.FirstOrDefault().BranchAdd2??"", 123, 785);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, "GSTIN : ",123, 770);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Mobile No. : ", 123, 755);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Phone : ", 280, 755);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, "Email : ", 123, 740);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchGSTIN??"", 190, 770);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchNum??"", 190, 755);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchOther1??"", 330, 755);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 3, data.voucher.FirstOrDefault().BranchEmail??"", 190, 740);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Reverse Charges : ", 23, 720);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Voucher No : ", 23, 705);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Invoice Date : ", 23, 690);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 23, 675);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code : ", 180, 675);
+
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Transporter : ", 297, 720);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Vehicle No : ", 297, 705);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "G/R No : ", 297, 690);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Eway Bill No. : ", 297, 675);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 23, 605);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 23, 592);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 23, 580);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code : ", 155, 580);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State : ", 308, 580);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "State Code : ", 440, 580);
+
+                    // Reverse charge is always printed as "No". It is not read from the voucher.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No" , 110, 720);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.FormatedNumber??"", 107, 705);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.VoucherDate.ToDate().ToString("dd-MMM-yyyy"), 107, 690);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BranchState, 107, 675);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BranchGSTCode, 245, 675);
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().TransporterName ?? "", 430, 720);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.TransportVehicleNumber ?? "", 430, 705);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.TransportDocNumber ?? "", 430, 690);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.EwayBill ?? "", 430, 675);
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BillTo ?? "", 23, 645);
+                    // Both address lines are shown, joined by ", ". The text wraps inside
+                    // the box from x 23 to 304 and y 610 to 645.
+                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((data.voucher.FirstOrDefault().BAddress1 ?? "") + ", " + data.voucher.FirstOrDefault().BAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 23, 610, 304, 645, 10, Element.ALIGN_TOP);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BMobile ?? "", 80, 605);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BGSTIN ?? "", 75, 592);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BState ?? "", 75, 580);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().BGSTCode ?? "", 260, 580);
+
+                    // A cash customer name replaces the consignee block with the cash name, address
+                    // and mobile. Otherwise the ship-to party's details are shown.
+                    if (!string.IsNullOrWhiteSpace(result.CashCustomerName))
+                    {
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 595);
+                        // Drawn at y=645, at the top of the consignee block.
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.CashCustomerName??"", 298, 645);
+
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((result.CashAddress1 ?? "") + ", " + result.CashAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_TOP);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, result.CashMobile ?? "", 365, 605);
+                    }
+                    else
+                    {
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 605);
+                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 298, 592);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().ShipTo ?? "", 298, 645);
+
+                        OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((data.voucher.FirstOrDefault().SAddress1 ?? "") + ", " + data.voucher.FirstOrDefault().SAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_TOP);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SMobile ?? "", 365, 605);
+                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SGSTIN ?? "", 360, 592);
+                    }
+                    // Consignee state and code come from the ship-to fields in both branches,
+                    // including for cash customers.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SState ?? "", 360, 580);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SGSTCode ?? "", 500, 580);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Receiver | Billed to", 150, 660);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Consignee | Shipped to", 430, 660);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "S.No.", 40, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Description", 60, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "HSN Code", 239, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "UOM", 305, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Qty", 350, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "MRP", 380, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Rate", 440, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Q.D.", 476, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "C.D.", 508, 561);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "Amount", 580, 561);
                 }
-                else
-                {
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Mobile No : ", 298, 605);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GSTIN : ", 298, 592);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().ShipTo ?? "", 298, 645);
+                DrawPageHeader();
 
-                    OblazoPdf.DrawColumnText(cb, new iTextSharp.text.Phrase(new Chunk((data.voucher.FirstOrDefault().SAddress1 ?? "") + ", " + data.voucher.FirstOrDefault().SAddress2, FontFactory.GetFont("Helvetica", 10f, iTextSharp.text.Font.NORMAL))), 298, 610, 575, 645, 10, Element.ALIGN_TOP);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SMobile ?? "", 365, 605);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SGSTIN ?? "", 360, 592);
-                }
-                // Consignee state and code come from the ship-to fields in both branches,
-                // including for cash customers.
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SState ?? "", 360, 580);
-                OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, data.voucher.FirstOrDefault().SGSTCode ?? "", 500, 580);
-
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Receiver | Billed to", 150, 660);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Details of Consignee | Shipped to", 430, 660);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "S.No.", 40, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Description", 60, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "HSN Code", 239, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "UOM", 305, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Qty", 350, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "MRP", 380, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Rate", 440, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Q.D.", 476, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "C.D.", 508, 561);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, "Amount", 580, 561);
-
-                // Item rows start at y=542 and move down the page. There is no check against the
-                // totals row at 250, so roughly 29 short rows or 14 wrapped rows fit before text
-                // overlaps the summary.
+                // Item rows start at y=542 and move down the page. A row whose last line would
+                // fall below 272, just above the rule at 262 over the totals row, starts a new
+                // page, on which the header and item table are drawn again. So 28 short rows or
+                // 14 wrapped rows fit on a page; the totals, summary and footer follow on the last.
                 y = 542;
                 int serialNumber = 1;
                 foreach (var item in data.voucher)
                 {
+                    string remark = item.ItemName + " " + item.Remark;
+                    if (y < (remark.Length < 30 ? 272 : 282))
+                    {
+                        document.NewPage();
+                        DrawPageHeader();
+                        y = 542;
+                    }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 1, serialNumber.ToString(), 40, y);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.HSNCode??"", 239, y);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, item.Variant??"", 305, y);
@@ -200,7 +213,6 @@ namespace BusinessLogic
                     // The line amount shown is the taxable value plus CGST, SGST and IGST. For
                     // example, 100.00 + 9.00 + 9.00 + 0 prints as 118.00.
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, Math.Round((item.TaxableAmount + item.CAmt + item.SAmt + item.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, y);
-                    string remark = item.ItemName + " " + item.Remark;
                     // Names of up to 29 characters take a single 10-point line. Longer ones wrap
                     // in a two-line box 172 points wide and use 20 points of height. Text beyond
                     // two lines is clipped by the column box.
