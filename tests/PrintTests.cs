@@ -286,7 +286,7 @@ namespace Tests
             })["Id"];
 
             // Each layout's HSN summary column and the line under the summary the rows must stay above.
-            foreach (var (layout, x, floor) in new[] { ("SyraRoOld", 37, 125), ("GP1", 17, 95), ("KP", 23, 95) })
+            foreach (var (layout, x, floor) in new[] { ("SyraRoOld", 37, 125), ("GP1", 17, 95), ("KP", 23, 95), ("DrasatroAutoWithSummary", 23, 150) })
             {
                 var rows = Placed(Pdf(voucher, layout)).Where(l => l.X == x && l.Text.StartsWith("853669")).ToList();
                 Assert.Equal(9, rows.Count);

@@ -234,32 +234,46 @@ namespace BusinessLogic
                 // Footer total is the sum of the line amounts above and is rounded once after
                 // summing. It can differ by a paisa from adding the rounded line figures.
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(data.voucher.Sum(o => o.TaxableAmount) + data.voucher.Sum(o => o.CAmt) + data.voucher.Sum(o => o.SAmt) + data.voucher.Sum(o => o.IAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 250);
-                // Thin 0.5-point separators for the HSN summary grid, which occupies x 20 to 370
-                // and y 244 to 150.
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70, 244, 70, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105, 244, 105, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 244, 165, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212, 244, 212, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259, 244, 259, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306, 244, 306, 150);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370, 244, 370, 150);
-                // Font names here are "BOLD" instead of "Bold". How the style string is matched
-                // depends on OblazoPdf.DrawText.
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 0, "HSN Code", 22, 235);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 0, "GST%", 72, 235);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "Taxable Amt.", 162, 235);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "CGST", 209, 235);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "SGST", 256, 235);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "IGST", 303, 235);
-                OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "Amount", 367, 235);
-                OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 232, 370, 232);
+                // The HSN summary heading, drawn here and again on each page the summary continues on.
+                void DrawHsnHeading()
+                {
+                    // Thin 0.5-point separators for the HSN summary grid, which occupies x 20 to 370
+                    // and y 244 to 150.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 70, 244, 70, 150);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 105, 244, 105, 150);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 165, 244, 165, 150);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 212, 244, 212, 150);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 259, 244, 259, 150);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 306, 244, 306, 150);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 370, 244, 370, 150);
+                    // Font names here are "BOLD" instead of "Bold". How the style string is matched
+                    // depends on OblazoPdf.DrawText.
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 0, "HSN Code", 22, 235);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 0, "GST%", 72, 235);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "Taxable Amt.", 162, 235);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "CGST", 209, 235);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "SGST", 256, 235);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "IGST", 303, 235);
+                    OblazoPdf.DrawText(cb, "BOLD", "", "0,0,0", 9, 2, "Amount", 367, 235);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 0.5f, 20, 232, 370, 232);
+                }
+                DrawHsnHeading();
 
-                // HSN rows start at 222 and step 10 points. Only about seven rows fit above the
-                // rule at 150.
+                // HSN rows start at 222 and step 10 points. Eight rows, the last at 152, fit above
+                // the rule at 150. A ninth row starts a new page, on which the header, item table
+                // and summary heading are drawn again, and the tax totals, amount in words and
+                // footer that follow are drawn there too.
                 y = 222;
                 // For HSN Summary
                 foreach (var item in data.hsnSummary)
                 {
+                    if (y < 152)
+                    {
+                        document.NewPage();
+                        DrawPageHeader();
+                        DrawHsnHeading();
+                        y = 222;
+                    }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, item.HSNCode, 23, y);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(hindi, "{0:C}", item.GSTPer), 102, y);
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 2, String.Format(hindi, "{0:C}", item.TaxableAmount), 162, y);
