@@ -156,6 +156,101 @@ namespace BusinessLogic
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Rate", 470, 580, 0);
                 OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Amount", 550, 580, 0);
 
+                // The header, bill-to and bank blocks and column titles drawn again at the top of each continuation page.
+                void DrawPageHeader()
+                {
+                    if (isLogo == true)
+                    {
+                        OblazoPdf.DrawImage(writer, "Icons\\SyraRoLogo.png", 30, 730, 130, 90);
+                    }
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 20, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 25, 585, 25);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 585, 818, 585, 25);
+
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 729, 585, 729);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 705, 585, 705);
+
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 595, 585, 595);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 570, 585, 570);
+
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 705, 380, 595);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, p.voucher.FirstOrDefault().VoucherSeries ?? "", 250, 800, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, 2, p.voucher.FirstOrDefault().BusinessName, 570, 800, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchAdd1 ?? "", 570, 785, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchAdd2 ?? "", 570, 772, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchState + " " + p.voucher.FirstOrDefault().BranchPincode, 570, 759, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : " + p.voucher.FirstOrDefault().BranchGSTIN + ", Mobile No. : " + p.voucher.FirstOrDefault().BranchNum, 570, 746, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "(A class Government Contractor and Supplier )", 570, 733, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Auth. Dealer : Havells, Bajaj, Arkaylite, Luminous, Usha, Microtek, Vihan, Standard, Polar, Surya", 304, 715, 0);
+
+                    // "Bill To" is drawn with the regular font on continuation pages, but with
+                    // the bold font on the first page.
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Bill To", 150, 690, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Party Name", 23, 678, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Address", 23, 665, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "City", 23, 652, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Pin Code", 23, 639, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Mobile", 23, 626, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN", 23, 613, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "State", 23, 599, 0);
+
+                    if (!string.IsNullOrEmpty(v.CashCustomerName))
+                    {
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 90, 678, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashAddress1 ?? "", 90, 665, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashCity ?? "", 90, 652, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashPincode ?? "", 90, 639, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashMobile ?? "", 90, 626, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashCustGSTIN, 90, 613, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashPartyState + "  (" + p.voucher.FirstOrDefault().CashPartyStateGSTCode + ")", 90, 599, 0);
+                    }
+                    else
+                    {
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BillTo ?? "", 90, 678, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BAddress1 ?? "", 90, 665, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BCity ?? "", 90, 652, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BPincode ?? "", 90, 639, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BMobile ?? "", 90, 626, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BGSTIN ?? "", 90, 613, 0);
+                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BState + " " + p.voucher.FirstOrDefault().BGSTCode, 90, 599, 0);
+                    }
+
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 685, 585, 685);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 645, 585, 645);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, CopyName, 487, 690, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Reverse Charge ", 390, 671, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No", 485, 671, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Invoice No ", 390, 662, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.FormatedNumber, 485, 662, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Invoice Date ", 390, 653, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Utility.ToDate(v.VoucherDate).ToString("dd-MM-yyyy"), 485, 653, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Bank Name ", 390, 634, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1Name ?? "", 485, 634, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Account No ", 390, 624, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 485, 624, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "IFSC Code ", 390, 614, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1IFSC ?? "", 485, 614, 0);
+
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Branch Name", 390, 604, 0);
+                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1Branch ?? "", 485, 604, 0);
+
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Sr. No.", 40, 580, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Description", 135, 580, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Packing", 295, 580, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "HSN", 370, 580, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Qty.", 420, 580, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Rate", 470, 580, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Amount", 550, 580, 0);
+                }
+
                 // Despite its name, x is the vertical position of the next item row and y is the
                 // serial number. y keeps counting across pages, so numbering continues from page
                 // to page.
@@ -229,102 +324,13 @@ namespace BusinessLogic
                         OblazoPdf.DrawLine(cb, "0,0,0", 1, 510, 595, 510, 25);
 
                         // NewPage gives a blank page, so the full header, buyer block, bank block
-                        // and column titles are redrawn below. Every continuation page looks like
+                        // and column titles are redrawn. Every continuation page looks like
                         // the first one apart from the totals.
                         document.NewPage();
 
                         // Rows on the new page start again just under the column header.
                         x = 555;
-                        if (isLogo == true)
-                        {
-                            OblazoPdf.DrawImage(writer, "Icons\\SyraRoLogo.png", 30, 730, 130, 90);
-                        }
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 20, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 25, 585, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 585, 818, 585, 25);
-
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 729, 585, 729);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 705, 585, 705);
-
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 595, 585, 595);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 570, 585, 570);
-
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 705, 380, 595);
-
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, p.voucher.FirstOrDefault().VoucherSeries ?? "", 250, 800, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, 2, p.voucher.FirstOrDefault().BusinessName, 570, 800, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchAdd1 ?? "", 570, 785, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchAdd2 ?? "", 570, 772, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchState + " " + p.voucher.FirstOrDefault().BranchPincode, 570, 759, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : " + p.voucher.FirstOrDefault().BranchGSTIN + ", Mobile No. : " + p.voucher.FirstOrDefault().BranchNum, 570, 746, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "(A class Government Contractor and Supplier )", 570, 733, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Auth. Dealer : Havells, Bajaj, Arkaylite, Luminous, Usha, Microtek, Vihan, Standard, Polar, Surya", 304, 715, 0);
-
-                        // "Bill To" is drawn with the regular font on continuation pages, but with
-                        // the bold font on the first page.
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Bill To", 150, 690, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Party Name", 23, 678, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Address", 23, 665, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "City", 23, 652, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Pin Code", 23, 639, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Mobile", 23, 626, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN", 23, 613, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "State", 23, 599, 0);
-
-                        if (!string.IsNullOrEmpty(v.CashCustomerName))
-                        {
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 90, 678, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashAddress1 ?? "", 90, 665, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashCity ?? "", 90, 652, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashPincode ?? "", 90, 639, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashMobile ?? "", 90, 626, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashCustGSTIN, 90, 613, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashPartyState + "  (" + p.voucher.FirstOrDefault().CashPartyStateGSTCode + ")", 90, 599, 0);
-                        }
-                        else
-                        {
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BillTo ?? "", 90, 678, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BAddress1 ?? "", 90, 665, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BCity ?? "", 90, 652, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BPincode ?? "", 90, 639, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BMobile ?? "", 90, 626, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BGSTIN ?? "", 90, 613, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BState + " " + p.voucher.FirstOrDefault().BGSTCode, 90, 599, 0);
-                        }
-
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 685, 585, 685);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 645, 585, 645);
-
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, CopyName, 487, 690, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Reverse Charge ", 390, 671, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No", 485, 671, 0);
-
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Invoice No ", 390, 662, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.FormatedNumber, 485, 662, 0);
-
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Invoice Date ", 390, 653, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Utility.ToDate(v.VoucherDate).ToString("dd-MM-yyyy"), 485, 653, 0);
-
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Bank Name ", 390, 634, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1Name ?? "", 485, 634, 0);
-
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Account No ", 390, 624, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 485, 624, 0);
-
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "IFSC Code ", 390, 614, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1IFSC ?? "", 485, 614, 0);
-
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Branch Name", 390, 604, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1Branch ?? "", 485, 604, 0);
-
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Sr. No.", 40, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Description", 135, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Packing", 295, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "HSN", 370, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Qty.", 420, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Rate", 470, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Amount", 550, 580, 0);
+                        DrawPageHeader();
                     }
                     y++;
                 }
@@ -346,114 +352,31 @@ namespace BusinessLogic
 
                     document.NewPage();
 
-                    if (isLogo == true)
-                    {
-                        OblazoPdf.DrawImage(writer, "Icons\\SyraRoLogo.png", 30, 730, 130, 90);
-                    }
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 20, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 25, 585, 25);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 585, 818, 585, 25);
-
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 729, 585, 729);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 705, 585, 705);
-
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 595, 585, 595);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 570, 585, 570);
-
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 705, 380, 595);
-
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, p.voucher.FirstOrDefault().VoucherSeries ?? "", 250, 800, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, 2, p.voucher.FirstOrDefault().BusinessName, 570, 800, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchAdd1 ?? "", 570, 785, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchAdd2 ?? "", 570, 772, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchState + " " + p.voucher.FirstOrDefault().BranchPincode, 570, 759, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : " + p.voucher.FirstOrDefault().BranchGSTIN + ", Mobile No. : " + p.voucher.FirstOrDefault().BranchNum, 570, 746, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "(A class Government Contractor and Supplier )", 570, 733, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Auth. Dealer : Havells, Bajaj, Arkaylite, Luminous, Usha, Microtek, Vihan, Standard, Polar, Surya", 304, 715, 0);
-
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Bill To", 150, 690, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Party Name", 23, 678, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Address", 23, 665, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "City", 23, 652, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Pin Code", 23, 639, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Mobile", 23, 626, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN", 23, 613, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "State", 23, 599, 0);
-
-                    if (!string.IsNullOrEmpty(v.CashCustomerName))
-                    {
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 90, 678, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashAddress1 ?? "", 90, 665, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashCity ?? "", 90, 652, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashPincode ?? "", 90, 639, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashMobile ?? "", 90, 626, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashCustGSTIN, 90, 613, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashPartyState + "  (" + p.voucher.FirstOrDefault().CashPartyStateGSTCode + ")", 90, 599, 0);
-                    }
-                    else
-                    {
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BillTo ?? "", 90, 678, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BAddress1 ?? "", 90, 665, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BCity ?? "", 90, 652, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BPincode ?? "", 90, 639, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BMobile ?? "", 90, 626, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BGSTIN ?? "", 90, 613, 0);
-                        OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BState + " " + p.voucher.FirstOrDefault().BGSTCode, 90, 599, 0);
-                    }
-
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 685, 585, 685);
-                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 645, 585, 645);
-
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, CopyName, 487, 690, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Reverse Charge ", 390, 671, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No", 485, 671, 0);
-
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Invoice No ", 390, 662, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.FormatedNumber, 485, 662, 0);
-
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Invoice Date ", 390, 653, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Utility.ToDate(v.VoucherDate).ToString("dd-MM-yyyy"), 485, 653, 0);
-
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Bank Name ", 390, 634, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1Name ?? "", 485, 634, 0);
-
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Account No ", 390, 624, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 485, 624, 0);
-
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "IFSC Code ", 390, 614, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1IFSC ?? "", 485, 614, 0);
-
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Branch Name", 390, 604, 0);
-                    OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1Branch ?? "", 485, 604, 0);
-
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Sr. No.", 40, 580, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Description", 135, 580, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Packing", 295, 580, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "HSN", 370, 580, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Qty.", 420, 580, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Rate", 470, 580, 0);
-                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Amount", 550, 580, 0);
-
+                    DrawPageHeader();
                 }
 
-                // On the last page, the item columns stop at 220, where the totals area begins.
-                // The divider at 400 runs on to 125 so that it separates the HSN summary on the
-                // left from the tax totals on the right.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 57, 595, 57, 220);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, 595, 280, 220);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 340, 595, 340, 220);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 400, 595, 400, 125);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 450, 595, 450, 220);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 510, 595, 510, 220);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 220, 585, 220);
-                // The line at 205 under the right-hand part closes the row that shows total
-                // quantity and total taxable amount.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 400, 205, 585, 205);
-                // The band between 125 and 110 holds the amount in words. The terms and the
-                // signature block sit below 110.
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 125, 585, 125);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 110, 585, 110);
+                // The lines of the totals area, drawn here and again on each page the HSN summary continues on.
+                void DrawTotalsFrame()
+                {
+                    // On the last page, the item columns stop at 220, where the totals area begins.
+                    // The divider at 400 runs on to 125 so that it separates the HSN summary on the
+                    // left from the tax totals on the right.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 57, 595, 57, 220);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, 595, 280, 220);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 340, 595, 340, 220);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 400, 595, 400, 125);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 450, 595, 450, 220);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 510, 595, 510, 220);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 220, 585, 220);
+                    // The line at 205 under the right-hand part closes the row that shows total
+                    // quantity and total taxable amount.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 400, 205, 585, 205);
+                    // The band between 125 and 110 holds the amount in words. The terms and the
+                    // signature block sit below 110.
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 125, 585, 125);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 110, 585, 110);
+                }
+                DrawTotalsFrame();
 
                 // Total quantity is summed before rounding. Example: three lines of 0.4 each print
                 // as 1, even though each individual line prints as 0.
@@ -483,21 +406,26 @@ namespace BusinessLogic
                     OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 2, Math.Round(p.voucher.Sum(o => o.SAmt), 2, MidpointRounding.AwayFromZero).ToString("N2"), 580, 169, 0);
                 }
 
-                // The HSN summary header sits at 208, with its first data row at 193. Its columns
-                // fill the area left of x 400, down to 125.
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "HSN", 40, 208, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Tax. Amt", 100, 208, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GST %", 165, 208, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 230, 208, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 290, 208, 0);
-                OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 350, 208, 0);
+                // The HSN summary heading, drawn here and again on each page the summary continues on.
+                void DrawHsnHeading()
+                {
+                    // The HSN summary header sits at 208, with its first data row at 193. Its columns
+                    // fill the area left of x 400, down to 125.
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "HSN", 40, 208, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Tax. Amt", 100, 208, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GST %", 165, 208, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 230, 208, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 290, 208, 0);
+                    OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 350, 208, 0);
 
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 80, 220, 80, 125);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 150, 220, 150, 125);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 220, 220, 220, 125);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, 220, 280, 125);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 340, 220, 340, 125);
-                OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 205, 400, 205);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 80, 220, 80, 125);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 150, 220, 150, 125);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 220, 220, 220, 125);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, 220, 280, 125);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 340, 220, 340, 125);
+                    OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 205, 400, 205);
+                }
+                DrawHsnHeading();
                 // Summary rows are 10 points apart. Rows at 193, 183 and so on down to 133 fit
                 // above the 125 line, which is seven rows. An eighth goes on a new page, with the
                 // header and the totals area drawn again, where the charges, total amount, amount
@@ -508,101 +436,9 @@ namespace BusinessLogic
                     if (hsnY < 133)
                     {
                         document.NewPage();
-                        if (isLogo == true)
-                        {
-                            OblazoPdf.DrawImage(writer, "Icons\\SyraRoLogo.png", 30, 730, 130, 90);
-                        }
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 585, 818);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 818, 20, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 25, 585, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 585, 818, 585, 25);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 729, 585, 729);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 705, 585, 705);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 595, 585, 595);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 570, 585, 570);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 705, 380, 595);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, p.voucher.FirstOrDefault().VoucherSeries ?? "", 250, 800, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 17, 2, p.voucher.FirstOrDefault().BusinessName, 570, 800, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchAdd1 ?? "", 570, 785, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchAdd2 ?? "", 570, 772, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, p.voucher.FirstOrDefault().BranchState + " " + p.voucher.FirstOrDefault().BranchPincode, 570, 759, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "GSTIN : " + p.voucher.FirstOrDefault().BranchGSTIN + ", Mobile No. : " + p.voucher.FirstOrDefault().BranchNum, 570, 746, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 2, "(A class Government Contractor and Supplier )", 570, 733, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Auth. Dealer : Havells, Bajaj, Arkaylite, Luminous, Usha, Microtek, Vihan, Standard, Polar, Surya", 304, 715, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Bill To", 150, 690, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Party Name", 23, 678, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Address", 23, 665, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "City", 23, 652, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Pin Code", 23, 639, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Mobile", 23, 626, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "GSTIN", 23, 613, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "State", 23, 599, 0);
-                        if (!string.IsNullOrEmpty(v.CashCustomerName))
-                        {
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashCustomerName ?? "", 90, 678, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashAddress1 ?? "", 90, 665, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashCity ?? "", 90, 652, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashPincode ?? "", 90, 639, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, v.CashMobile ?? "", 90, 626, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashCustGSTIN, 90, 613, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().CashPartyState + "  (" + p.voucher.FirstOrDefault().CashPartyStateGSTCode + ")", 90, 599, 0);
-                        }
-                        else
-                        {
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BillTo ?? "", 90, 678, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BAddress1 ?? "", 90, 665, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BCity ?? "", 90, 652, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BPincode ?? "", 90, 639, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BMobile ?? "", 90, 626, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BGSTIN ?? "", 90, 613, 0);
-                            OblazoPdf.DrawText(cb, "bold", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().BState + " " + p.voucher.FirstOrDefault().BGSTCode, 90, 599, 0);
-                        }
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 685, 585, 685);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 380, 645, 585, 645);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, CopyName, 487, 690, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Reverse Charge ", 390, 671, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "No", 485, 671, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Invoice No ", 390, 662, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, v.FormatedNumber, 485, 662, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Invoice Date ", 390, 653, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, Utility.ToDate(v.VoucherDate).ToString("dd-MM-yyyy"), 485, 653, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Bank Name ", 390, 634, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1Name ?? "", 485, 634, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Account No ", 390, 624, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1AccountNumber ?? "", 485, 624, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "IFSC Code ", 390, 614, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1IFSC ?? "", 485, 614, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, "Branch Name", 390, 604, 0);
-                        OblazoPdf.DrawText(cb, "", "", "0,0,0", 10, 0, p.voucher.FirstOrDefault().Bank1Branch ?? "", 485, 604, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Sr. No.", 40, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Description", 135, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Packing", 295, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "HSN", 370, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Qty.", 420, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Rate", 470, 580, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 1, "Amount", 550, 580, 0);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 57, 595, 57, 220);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, 595, 280, 220);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 340, 595, 340, 220);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 400, 595, 400, 125);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 450, 595, 450, 220);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 510, 595, 510, 220);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 220, 585, 220);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 400, 205, 585, 205);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 125, 585, 125);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 110, 585, 110);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "HSN", 40, 208, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "Tax. Amt", 100, 208, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "GST %", 165, 208, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "CGST", 230, 208, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "SGST", 290, 208, 0);
-                        OblazoPdf.DrawText(cb, "Bold", "", "0,0,0", 10, 0, "IGST", 350, 208, 0);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 80, 220, 80, 125);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 150, 220, 150, 125);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 220, 220, 220, 125);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 280, 220, 280, 125);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 340, 220, 340, 125);
-                        OblazoPdf.DrawLine(cb, "0,0,0", 1, 20, 205, 400, 205);
+                        DrawPageHeader();
+                        DrawTotalsFrame();
+                        DrawHsnHeading();
                         hsnY = 193;
                     }
                     OblazoPdf.DrawText(cb, "", "", "0,0,0", 9, 0, f.HSNCode, 37, hsnY, 0);
